@@ -1,0 +1,46 @@
+using Localization;
+using Dialogs;
+
+namespace Adapters
+{
+    internal class PromptBuilder
+    {
+        /// <summary>
+        /// The description and tutor role parts are added only when non-empty, so missing values
+        /// leave no empty labels in the prompt.
+        /// </summary>
+        public static string BuildQuestionPrompt(LectureItem lecture)
+        {
+            string text = StringTable.CachedText54();
+            if (!string.IsNullOrEmpty(lecture.GetDescription()))
+            {
+                text = StringTable.odd() + lecture.GetDescription() + StringTable.ode();
+            }
+            string text2 = StringTable.CachedText54();
+            if (!string.IsNullOrEmpty(lecture.GetVirtualTutorRole()))
+            {
+                text2 = StringTable.odf() + lecture.GetVirtualTutorRole() + StringTable.odg();
+            }
+            return StringTable.odh() + lecture.GetSection().emw() + StringTable.odi() + lecture.GetFolder() + StringTable.odj() + text + StringTable.CachedText71() + text2 + StringTable.odk();
+        }
+
+        /// <summary>
+        /// Builds the same lesson context as the question prompt, with the question text placed
+        /// first.
+        /// </summary>
+        public static string BuildSolutionPrompt(LectureItem lecture, QuizQuestion question)
+        {
+            string text = StringTable.CachedText54();
+            if (!string.IsNullOrEmpty(lecture.GetDescription()))
+            {
+                text = StringTable.odl() + lecture.GetDescription() + StringTable.ode();
+            }
+            string text2 = StringTable.CachedText54();
+            if (!string.IsNullOrEmpty(lecture.GetVirtualTutorRole()))
+            {
+                text2 = StringTable.odf() + lecture.GetVirtualTutorRole() + StringTable.odg();
+            }
+            return StringTable.odm() + question.ToTextBlock(StringTable.CachedText148()) + StringTable.odn() + lecture.GetSection().emw() + StringTable.odi() + lecture.GetFolder() + StringTable.odj() + text + StringTable.odo() + text2 + StringTable.odp();
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using a;
+using c;
+using App.Rendering;
+using App.Shapes;
+
+namespace App.Quiz
+{
+    internal class Sine : TrigFunction
+  {
+    public Sine()
+    {
+    }
+
+    public Sine(List<Term> arguments) => this.GetArguments().AddRange((IEnumerable<Term>) arguments);
+
+    public override double Evaluate() => Math.Sin(this.GetArguments()[0].Evaluate());
+
+    public override double Evaluate(Dictionary<string, double> variables) => Math.Sin(this.GetArguments()[0].Evaluate(variables));
+
+    public override Expression Differentiate(string variable)
+    {
+      Term argument = this.GetArguments()[0];
+      if (!argument.GetVariables().Contains(variable))
+        return (Expression) new Constant(0.0);
+      Operation operation = new Operation();
+      Cosine cosine = new Cosine(new List<Term>() { argument.Clone() });
+      operation.GetOperands().Add((Expression) cosine);
+      Term outer = new Term(operation);
+      return (Expression) new TermExpression(outer.MultiplyBy(argument.Differentiate(variable), false));
+    }
+  }
+}

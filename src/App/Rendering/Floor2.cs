@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using a;
+using c;
+using App.Shapes;
+
+namespace App.Rendering
+{
+    internal class Floor2 : FunctionBase
+  {
+    public Floor2()
+    {
+    }
+
+    public Floor2(List<Term> arguments) => this.GetArguments().AddRange((IEnumerable<Term>) arguments);
+
+    public override double Evaluate() => Math.Floor(this.GetArguments()[0].Evaluate());
+
+    public override double Evaluate(Dictionary<string, double> variables) => Math.Floor(this.GetArguments()[0].Evaluate(variables));
+
+    public override Expression Differentiate(string variable) => (Expression) new Floor2(this.DifferentiateArguments(variable));
+  }
+}

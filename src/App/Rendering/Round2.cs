@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using a;
+using c;
+using App.Shapes;
+
+namespace App.Rendering
+{
+    internal class Round2 : FunctionBase
+  {
+    public Round2()
+    {
+    }
+
+    public Round2(List<Term> arguments) => this.GetArguments().AddRange((IEnumerable<Term>) arguments);
+
+    public override double Evaluate()
+    {
+      double digits = 0.0;
+      if (this.GetArguments().Count > 1)
+        digits = this.GetArguments()[1].Evaluate();
+      return Math.Round(this.GetArguments()[0].Evaluate(), (int) digits);
+    }
+
+    public override double Evaluate(Dictionary<string, double> variables)
+    {
+      double digits = 0.0;
+      if (this.GetArguments().Count > 1)
+        digits = this.GetArguments()[1].Evaluate(variables);
+      return Math.Round(this.GetArguments()[0].Evaluate(variables), (int) digits);
+    }
+
+    public override Expression Differentiate(string variable) => (Expression) new Round2(this.DifferentiateArguments(variable));
+  }
+}

@@ -1,0 +1,16 @@
+namespace ContentEditor.Properties {
+  [global::System.Runtime.CompilerServices.CompilerGenerated()]
+  [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "17.11.0.0")]
+  internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase {
+    public static Settings Default {
+      get {
+        return defaultInstance;
+      }
+    }
+
+    public Settings() {
+    }
+
+    private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+  }
+}

@@ -1,0 +1,26 @@
+namespace Editor
+{
+    internal class CountItemsHandler : App.Validation.CommandHandler<Expressions.ExportOptions>
+    {
+        public override string GetDisplayName()
+        {
+            return Localization.StringTable.nxt();
+        }
+
+        public override string GetDescription()
+        {
+            return Localization.StringTable.moc();
+        }
+
+        protected override int Execute(CommandContext context, Expressions.ExportOptions typedRequestModel)
+        {
+            ChecklistSession session = new ChecklistSession(new Dialogs.ContentPackage(typedRequestModel.ReportPath));
+            session.Restore();
+            // This handler has no empty-content check. The session's result is split into the
+            // parts of the command result.
+            App.Search.OperationResult result = session.Export(typedRequestModel.IncludeSummary, typedRequestModel.IncludeDetails, typedRequestModel.ShowHeader, typedRequestModel.ShowTotals, typedRequestModel.UseCache);
+            CommandResult response = new CommandResult(result.can(), result.cao(), result.cap(), Localization.StringTable.CachedText54());
+            return context.Output.kba(response, 0, 40);
+        }
+    }
+}

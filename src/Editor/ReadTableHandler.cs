@@ -1,0 +1,31 @@
+namespace Editor
+{
+    internal class ReadTableHandler : App.Validation.CommandHandler<Expressions.JsonSettings>
+    {
+        public override string GetDisplayName()
+        {
+            return Localization.StringTable.mig();
+        }
+
+        public override string GetDescription()
+        {
+            return Localization.StringTable.nxl();
+        }
+
+        protected override int Execute(CommandContext context, Expressions.JsonSettings typedRequestModel)
+        {
+            string docxPath = typedRequestModel.FilePath;
+            Dialogs.ValidationRules.CreateShortTitle();
+            ChecklistSession session = new ChecklistSession(new Dialogs.ContentPackage(docxPath));
+            session.Restore();
+            // Without content the command ends with status 40 and ContentKey is never called.
+            if (session.IsEmpty)
+            {
+                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+            }
+            // The session's result is wrapped directly into the command result.
+            App.Search.OperationResult result = session.ContentKey(typedRequestModel.Sections);
+            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+        }
+    }
+}

@@ -53,110 +53,118 @@ namespace Adapters
 
         private ApiClient apiClient;
 
-        public void AddFailed(Action<List<string>> handler)
+        public event Action<List<string>> BatchReceived
         {
-            // Lock-free subscribe: re-read and retry whenever another thread replaced the delegate
-            // between the read and the compare-exchange. Equality is by reference.
-            Action<List<string>> current = this.batchReceived;
-            Action<List<string>> previous;
-            do
+            add
             {
-                previous = current;
-                Action<List<string>> combined = (Action<List<string>>)System.Delegate.Combine(previous, handler);
-                current = System.Threading.Interlocked.CompareExchange<Action<List<string>>>(ref this.batchReceived, combined, previous);
+                // Lock-free subscribe: re-read and retry whenever another thread replaced the delegate
+                // between the read and the compare-exchange. Equality is by reference.
+                Action<List<string>> current = this.batchReceived;
+                Action<List<string>> previous;
+                do
+                {
+                    previous = current;
+                    Action<List<string>> combined = (Action<List<string>>)System.Delegate.Combine(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<Action<List<string>>>(ref this.batchReceived, combined, previous);
+                }
+                while ((object)current != (object)previous);
             }
-            while ((object)current != (object)previous);
+            remove
+            {
+                Action<List<string>> current = this.batchReceived;
+                Action<List<string>> previous;
+                do
+                {
+                    previous = current;
+                    Action<List<string>> combined = (Action<List<string>>)System.Delegate.Remove(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<Action<List<string>>>(ref this.batchReceived, combined, previous);
+                }
+                while ((object)current != (object)previous);
+            }
         }
 
-        public void RemoveFailed(Action<List<string>> handler)
+        public event Action<List<string>> Completed
         {
-            Action<List<string>> current = this.batchReceived;
-            Action<List<string>> previous;
-            do
+            add
             {
-                previous = current;
-                Action<List<string>> combined = (Action<List<string>>)System.Delegate.Remove(previous, handler);
-                current = System.Threading.Interlocked.CompareExchange<Action<List<string>>>(ref this.batchReceived, combined, previous);
+                Action<List<string>> current = this.completed;
+                Action<List<string>> previous;
+                do
+                {
+                    previous = current;
+                    Action<List<string>> combined = (Action<List<string>>)System.Delegate.Combine(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<Action<List<string>>>(ref this.completed, combined, previous);
+                }
+                while ((object)current != (object)previous);
             }
-            while ((object)current != (object)previous);
+            remove
+            {
+                Action<List<string>> current = this.completed;
+                Action<List<string>> previous;
+                do
+                {
+                    previous = current;
+                    Action<List<string>> combined = (Action<List<string>>)System.Delegate.Remove(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<Action<List<string>>>(ref this.completed, combined, previous);
+                }
+                while ((object)current != (object)previous);
+            }
         }
 
-        public void AddCompleted(Action<List<string>> handler)
+        public event Action Stopped
         {
-            Action<List<string>> current = this.completed;
-            Action<List<string>> previous;
-            do
+            add
             {
-                previous = current;
-                Action<List<string>> combined = (Action<List<string>>)System.Delegate.Combine(previous, handler);
-                current = System.Threading.Interlocked.CompareExchange<Action<List<string>>>(ref this.completed, combined, previous);
+                Action current = this.stopped;
+                Action previous;
+                do
+                {
+                    previous = current;
+                    Action combined = (Action)System.Delegate.Combine(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<Action>(ref this.stopped, combined, previous);
+                }
+                while ((object)current != (object)previous);
             }
-            while ((object)current != (object)previous);
+            remove
+            {
+                Action current = this.stopped;
+                Action previous;
+                do
+                {
+                    previous = current;
+                    Action combined = (Action)System.Delegate.Remove(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<Action>(ref this.stopped, combined, previous);
+                }
+                while ((object)current != (object)previous);
+            }
         }
 
-        public void RemoveCompleted(Action<List<string>> handler)
+        public event Action<string> Failed
         {
-            Action<List<string>> current = this.completed;
-            Action<List<string>> previous;
-            do
+            add
             {
-                previous = current;
-                Action<List<string>> combined = (Action<List<string>>)System.Delegate.Remove(previous, handler);
-                current = System.Threading.Interlocked.CompareExchange<Action<List<string>>>(ref this.completed, combined, previous);
+                Action<string> current = this.failed;
+                Action<string> previous;
+                do
+                {
+                    previous = current;
+                    Action<string> combined = (Action<string>)System.Delegate.Combine(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<Action<string>>(ref this.failed, combined, previous);
+                }
+                while ((object)current != (object)previous);
             }
-            while ((object)current != (object)previous);
-        }
-
-        public void AddFailed(Action handler)
-        {
-            Action current = this.stopped;
-            Action previous;
-            do
+            remove
             {
-                previous = current;
-                Action combined = (Action)System.Delegate.Combine(previous, handler);
-                current = System.Threading.Interlocked.CompareExchange<Action>(ref this.stopped, combined, previous);
+                Action<string> current = this.failed;
+                Action<string> previous;
+                do
+                {
+                    previous = current;
+                    Action<string> combined = (Action<string>)System.Delegate.Remove(previous, value);
+                    current = System.Threading.Interlocked.CompareExchange<Action<string>>(ref this.failed, combined, previous);
+                }
+                while ((object)current != (object)previous);
             }
-            while ((object)current != (object)previous);
-        }
-
-        public void RemoveFailed(Action handler)
-        {
-            Action current = this.stopped;
-            Action previous;
-            do
-            {
-                previous = current;
-                Action combined = (Action)System.Delegate.Remove(previous, handler);
-                current = System.Threading.Interlocked.CompareExchange<Action>(ref this.stopped, combined, previous);
-            }
-            while ((object)current != (object)previous);
-        }
-
-        public void AddFailed(Action<string> handler)
-        {
-            Action<string> current = this.failed;
-            Action<string> previous;
-            do
-            {
-                previous = current;
-                Action<string> combined = (Action<string>)System.Delegate.Combine(previous, handler);
-                current = System.Threading.Interlocked.CompareExchange<Action<string>>(ref this.failed, combined, previous);
-            }
-            while ((object)current != (object)previous);
-        }
-
-        public void RemoveFailed(Action<string> handler)
-        {
-            Action<string> current = this.failed;
-            Action<string> previous;
-            do
-            {
-                previous = current;
-                Action<string> combined = (Action<string>)System.Delegate.Remove(previous, handler);
-                current = System.Threading.Interlocked.CompareExchange<Action<string>>(ref this.failed, combined, previous);
-            }
-            while ((object)current != (object)previous);
         }
 
         public List<string> Questions
@@ -237,7 +245,7 @@ namespace Adapters
             // The syllabus section stays at its default unless the active profile has a non-empty
             // syllabus.
             string syllabusNote = StringTable.CachedText54();
-            string syllabus = AppEnvironment.ActiveProfile.epe().Syllabus;
+            string syllabus = AppEnvironment.ActiveProfile.DeploySettings.Syllabus;
             if (!string.IsNullOrEmpty(syllabus))
                 syllabusNote = StringTable.nzt() + syllabus + StringTable.CachedText128();
             // Answers is read at the same index, so it needs at least as many entries as Questions
@@ -268,7 +276,7 @@ namespace Adapters
             {
                 try
                 {
-                    Dictionary<string, object> dictionary = JsonHelper.cgk<Dictionary<string, object>>(response.GetValue<Dictionary<string, object>>(StringTable.mnv()), StringTable.mny());
+                    Dictionary<string, object> dictionary = JsonHelper.GetByPath<Dictionary<string, object>>(response.GetValue<Dictionary<string, object>>(StringTable.mnv()), StringTable.mny());
                     string content = dictionary[StringTable.CachedText290()].ToString();
                     // The regex is applied only when the reply lacks the prefix. If it does not
                     // match, the raw text goes to the deserializer, and a parse error lands in the
@@ -290,7 +298,7 @@ namespace Adapters
                     // question is never skipped.
                     ++this.index;
                     // A 1000 ms pause, equal to BatchDelayMs, before the next request.
-                    TaskRunner.bzn(new Action(this.ContinueNext), 1000);
+                    TaskRunner.Run(new Action(this.ContinueNext), 1000);
                 }
                 catch
                 {

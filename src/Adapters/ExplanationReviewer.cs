@@ -343,7 +343,7 @@ namespace Adapters
                      {
                          try
                          {
-                             string content = JsonHelper.cgk<Dictionary<string, object>>(response.GetValue<Dictionary<string, object>>(StringTable.mnv()), StringTable.mny())[StringTable.CachedText290()].ToString();
+                             string content = JsonHelper.GetByPath<Dictionary<string, object>>(response.GetValue<Dictionary<string, object>>(StringTable.mnv()), StringTable.mny())[StringTable.CachedText290()].ToString();
                              // Strips surrounding backticks before the JSON check below.
                              if (content.StartsWith(StringTable.pcc()))
                                  content = content.Trim('`');
@@ -377,7 +377,7 @@ namespace Adapters
                                  if (batchReceived != null)
                                      batchReceived(objectList);
                                  // A 1000 ms pause, equal to ShortDelayMs, before the next batch.
-                                 TaskRunner.bzn(new Action(this.ContinueNext), 1000);
+                                 TaskRunner.Run(new Action(this.ContinueNext), 1000);
                              }
                          }
                          catch (Exception)
@@ -424,7 +424,7 @@ namespace Adapters
                 ++this.retryCount;
                 // Waits 10000 ms, equal to RetryDelayMs, before resending from the rewound
                 // position.
-                TaskRunner.bzn(new Action(this.ContinueNext), 10000);
+                TaskRunner.Run(new Action(this.ContinueNext), 10000);
             }
         }
 

@@ -21,7 +21,7 @@ namespace Adapters
             {
                 text2 = StringTable.odf() + lecture.GetVirtualTutorRole() + StringTable.odg();
             }
-            return StringTable.odh() + lecture.GetSection().emw() + StringTable.odi() + lecture.GetFolder() + StringTable.odj() + text + StringTable.CachedText71() + text2 + StringTable.odk();
+            return StringTable.odh() + lecture.GetSection().GetName() + StringTable.odi() + lecture.GetFolder() + StringTable.odj() + text + StringTable.CachedText71() + text2 + StringTable.odk();
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace Adapters
             {
                 text2 = StringTable.odf() + lecture.GetVirtualTutorRole() + StringTable.odg();
             }
-            return StringTable.odm() + question.ToTextBlock(StringTable.CachedText148()) + StringTable.odn() + lecture.GetSection().emw() + StringTable.odi() + lecture.GetFolder() + StringTable.odj() + text + StringTable.odo() + text2 + StringTable.odp();
+            return StringTable.odm() + question.ToTextBlock(StringTable.CachedText148()) + StringTable.odn() + lecture.GetSection().GetName() + StringTable.odi() + lecture.GetFolder() + StringTable.odj() + text + StringTable.odo() + text2 + StringTable.odp();
         }
     }
 }

@@ -213,7 +213,7 @@ namespace Adapters
         /// </summary>
         public QuestionGenerator(QuestionSet set, int count, int answers, string subject, string topicName, string notes = "", string context = "")
         {
-            choiceMode = set.Workspace.evi.__n52971bcba71a75792dbd36ac();
+            choiceMode = set.Workspace.Workspace.IsLocked();
             questionSet = set;
             totalCount = count;
             answerCount = answers;
@@ -503,7 +503,7 @@ namespace Adapters
             }
             try
             {
-                string text = JsonHelper.cgk<Dictionary<string, dynamic>>(response.GetValue<Dictionary<string, dynamic>>(StringTable.mnv()), StringTable.mny())[StringTable.CachedText290()].ToString();
+                string text = JsonHelper.GetByPath<Dictionary<string, dynamic>>(response.GetValue<Dictionary<string, dynamic>>(StringTable.mnv()), StringTable.mny())[StringTable.CachedText290()].ToString();
                 // Replies that do not start with the expected JSON opening are searched for an
                 // embedded block, and group 1 of the match is parsed instead; with no match the
                 // raw text is parsed and any error falls into the catch below.
@@ -533,7 +533,7 @@ namespace Adapters
                 batchReady?.Invoke(list2);
                 // The next batch starts after the fixed delay so requests are spaced out; this
                 // runs only on success.
-                TaskRunner.bzn(ContinueGenerating, 1000);
+                TaskRunner.Run(ContinueGenerating, 1000);
             }
             catch
             {

@@ -146,7 +146,7 @@ namespace Adapters
             string questionSuffix = ((batchCount > 1) ? StringTable.CachedText101() : StringTable.CachedText54());
             string questionsJson = JsonConvert.SerializeObject(questionTexts);
             string syllabusText = StringTable.CachedText54();
-            string syllabus = AppEnvironment.ActiveProfile.epe().Syllabus;
+            string syllabus = AppEnvironment.ActiveProfile.DeploySettings.Syllabus;
             if (!string.IsNullOrEmpty(syllabus))
             {
                 syllabusText = StringTable.odv() + syllabus + StringTable.odw();
@@ -174,7 +174,7 @@ namespace Adapters
                     {
                         // Any missing key or unexpected shape in the response throws here and
                         // lands in the catch below.
-                        string content = JsonHelper.cgk<Dictionary<string, object>>(response.GetValue<Dictionary<string, object>>(StringTable.mnv()), StringTable.mny())[StringTable.CachedText290()].ToString();
+                        string content = JsonHelper.GetByPath<Dictionary<string, object>>(response.GetValue<Dictionary<string, object>>(StringTable.mnv()), StringTable.mny())[StringTable.CachedText290()].ToString();
                         // When the reply does not start with the expected prefix, the JSON is
                         // taken from the first capture group of codeBlockRegex; if nothing
                         // matches, the text is parsed as it is.
@@ -197,7 +197,7 @@ namespace Adapters
                         this.BatchTagged?.Invoke(currentBatch);
                         // The next batch is scheduled with a 1000 ms delay instead of a direct
                         // call, so requests are spaced out.
-                        TaskRunner.bzn(delegate
+                        TaskRunner.Run(delegate
                         {
                             this.TagNextBatch();
                         }, 1000);

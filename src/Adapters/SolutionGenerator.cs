@@ -297,7 +297,7 @@ namespace Adapters
                 {
                     try
                     {
-                        string text2 = JsonHelper.cgk<Dictionary<string, dynamic>>(response.GetValue<Dictionary<string, dynamic>>(StringTable.mnv()), StringTable.mny())[StringTable.CachedText290()].ToString();
+                        string text2 = JsonHelper.GetByPath<Dictionary<string, dynamic>>(response.GetValue<Dictionary<string, dynamic>>(StringTable.mnv()), StringTable.mny())[StringTable.CachedText290()].ToString();
                         if (!text2.StartsWith(StringTable.CachedText234()))
                         {
                             Match match = jsonBlockRegex.Match(text2);
@@ -315,7 +315,7 @@ namespace Adapters
                             list2[i].ApplyAIResponse(list4[i]);
                         }
                         batchSolved?.Invoke(list2);
-                        TaskRunner.bzn(delegate
+                        TaskRunner.Run(delegate
                         {
                             SolveNextBatch();
                         }, 1000);

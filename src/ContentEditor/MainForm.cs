@@ -70,10 +70,10 @@ namespace ContentEditor
             // Initial for all control(s)
             //--------------------------------------------
             this.Text = AppEnvironment.ActiveProfile.ProjectFilePath;
-            EditorView.Current.SelectTab(0);
+            EditorView.Current().SelectTab(0);
             RefreshLayout(this, null);
             // The schedule is applied only after the editor has finished refreshing its content.
-            EditorView.Current.Refresh(rd => {
+            EditorView.Current().Refresh(rd => {
                 SyncScheduler.GetSharedInstance().ApplySchedule();
             });
         }
@@ -100,7 +100,7 @@ namespace ContentEditor
             int toolbarSectionBottom = MainToolbar.GetInstance().GetControl().Bottom;
             int height = fnavbar.ItemGroup.GetControl().Top - toolbarSectionBottom;
 
-            EditorView.Current.Resize(0, toolbarSectionBottom, ClientSize.Width, height);
+            EditorView.Current().Resize(0, toolbarSectionBottom, ClientSize.Width, height);
         }
         #endregion
 

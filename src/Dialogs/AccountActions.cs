@@ -42,11 +42,11 @@ namespace Dialogs {
             dialog.SetResizable(false);
             // Both fields are read-only, so this dialog only displays the stored values and never
             // writes settings back.
-            dialog.AddField(StringTable.NameLabel(), 1f, AppSettings.country, false, StringTable.CachedText54())
-                .Input()
+            dialog.AddTextField(StringTable.NameLabel(), 1f, AppSettings.country, false, StringTable.CachedText54())
+                .GetTextBox()
                 .ReadOnly = true;
-            dialog.AddField(StringTable.EmailLabel(), 1f, AppSettings.currency, false, StringTable.CachedText54())
-                .Input()
+            dialog.AddTextField(StringTable.EmailLabel(), 1f, AppSettings.currency, false, StringTable.CachedText54())
+                .GetTextBox()
                 .ReadOnly = true;
             dialog.SetTitle(StringTable.ProfileTitle());
             dialog.SetCancelText(StringTable.CloseText());
@@ -58,7 +58,7 @@ namespace Dialogs {
         public void ShowAccountMenu() {
             var dialog = ControlFactory.CreateModal(ModalSize.SMALL, ModalSize.MEDIUM);
             dialog.SetResizable(false);
-            dialog.AddText(StringTable.AccountMenuText(), false, ContentAlignment.MiddleCenter, 1f, 1f, false, StringTable.CachedText54());
+            dialog.AddLabel(StringTable.AccountMenuText(), false, ContentAlignment.MiddleCenter, 1f, 1f, false, StringTable.CachedText54());
             dialog.SetCancelText(StringTable.CachedText207());
             // The menu is closed before the next form opens, so only one account dialog is showing
             // at a time.
@@ -76,8 +76,8 @@ namespace Dialogs {
         /// Show the user sign up modal window
         public void ShowCreditForm() {
             var dialog = ControlFactory.CreateModal(ModalSize.SMALL, ModalSize.MEDIUM);
-            dialog.AddField(StringTable.NameLabel(), 1f, StringTable.CachedText54(), false, StringTable.NameKey(), BindingSource.ForName(StringTable.NameLabel()));
-            dialog.AddField(StringTable.EmailLabel(), 1f, StringTable.CachedText54(), false, StringTable.EmailKey(), BindingSource.ForEmail(StringTable.EmailLabel()));
+            dialog.AddTextField(StringTable.NameLabel(), 1f, StringTable.CachedText54(), false, StringTable.NameKey(), BindingSource.ForName(StringTable.NameLabel()));
+            dialog.AddTextField(StringTable.EmailLabel(), 1f, StringTable.CachedText54(), false, StringTable.EmailKey(), BindingSource.ForEmail(StringTable.EmailLabel()));
             dialog.AddPasswordField(StringTable.PasswordLabel(), 1f, StringTable.CachedText54(), false, StringTable.PasswordKey(), BindingSource.ForPassword());
             dialog.SetResizable(false);
             dialog.SetTitle(StringTable.CreateAccountTitle());
@@ -121,12 +121,12 @@ namespace Dialogs {
             }
 
             var dialog = ControlFactory.CreateModal(ModalSize.SMALL, ModalSize.MEDIUM);
-            dialog.AddText(message, true, ContentAlignment.MiddleLeft, 0f, 1f, true, StringTable.CachedText54());
+            dialog.AddLabel(message, true, ContentAlignment.MiddleLeft, 0f, 1f, true, StringTable.CachedText54());
             var codeSource = new BindingSource(StringTable.CodeLabel(), false, true);
             // The code must be between 4 and 20 characters long, and ValidateInputs enforces this
             // before any request is sent.
-            codeSource.AddRule(new LengthRule(4, 20, StringTable.CachedText54()));
-            dialog.AddField(StringTable.CodeLabel(), 1f, StringTable.CachedText54(), true, StringTable.CodeKey(), codeSource);
+            codeSource.AddRule(new App.Controls.LengthValidator(4, 20, StringTable.CachedText54()));
+            dialog.AddTextField(StringTable.CodeLabel(), 1f, StringTable.CachedText54(), true, StringTable.CodeKey(), codeSource);
             dialog.SetTitle(StringTable.VerifyAccountTitle());
             dialog.SetCancelText(StringTable.CloseText());
             // The dialog cannot be closed from its frame, so the user leaves it only through the
@@ -149,7 +149,7 @@ namespace Dialogs {
                     StatusPanel.GetInstance().RemoveItem(status);
                     if (response.IsSuccess()) {
                         dialog.CloseDialog();
-                        NotificationHelper.Show(StringTable.VerifyAccountTitle(), response.GetMessage());
+                        NotificationHelper.ShowNotification(StringTable.VerifyAccountTitle(), response.GetMessage());
                         var accountData = response.GetValue<Dictionary<string, string>>(StringTable.AccountDataKey());
                         // The submitted values are applied first and the server's account data
                         // second. Where a key appears in both, the server value wins, and the
@@ -191,7 +191,7 @@ namespace Dialogs {
         public void ShowLinkForm() {
             var dialog = ControlFactory.CreateModal(ModalSize.SMALL, ModalSize.MEDIUM);
             // The email field starts filled with the stored AppSettings.currency value.
-            dialog.AddField(StringTable.EmailLabel(), 1f, AppSettings.currency, false, StringTable.EmailKey(), BindingSource.ForEmail(StringTable.EmailLabel()));
+            dialog.AddTextField(StringTable.EmailLabel(), 1f, AppSettings.currency, false, StringTable.EmailKey(), BindingSource.ForEmail(StringTable.EmailLabel()));
             dialog.AddPasswordField(StringTable.PasswordLabel(), 1f, StringTable.CachedText54(), false, StringTable.PasswordKey(), BindingSource.ForPassword());
             dialog.SetResizable(false);
             dialog.SetTitle(StringTable.SignInTitle());
@@ -209,7 +209,7 @@ namespace Dialogs {
                     StatusPanel.GetInstance().RemoveItem(status);
                     if (response.IsSuccess()) {
                         dialog.CloseDialog();
-                        NotificationHelper.Show(StringTable.SignedInText(), response.GetMessage());
+                        NotificationHelper.ShowNotification(StringTable.SignedInText(), response.GetMessage());
                         // The order is the reverse of sign-up. The form values are applied after
                         // the server data, so the typed email and password take precedence for any
                         // shared key.
@@ -236,7 +236,7 @@ namespace Dialogs {
         public void ShowPasswordForm(string email = "") {
             // The size arguments are swapped compared with the other dialogs.
             var dialog = ControlFactory.CreateModal(ModalSize.MEDIUM, ModalSize.SMALL);
-            dialog.AddField(StringTable.EmailLabel(), 1f, email, false, StringTable.EmailKey(), BindingSource.ForEmail(StringTable.EmailLabel()));
+            dialog.AddTextField(StringTable.EmailLabel(), 1f, email, false, StringTable.EmailKey(), BindingSource.ForEmail(StringTable.EmailLabel()));
             dialog.SetResizable(false);
             dialog.SetTitle(StringTable.ResetPasswordTitle());
             dialog.SetCancelText(StringTable.CachedText207());
@@ -271,10 +271,10 @@ namespace Dialogs {
             }
 
             var dialog = ControlFactory.CreateModal(ModalSize.SMALL, ModalSize.MEDIUM);
-            dialog.AddText(message, true, ContentAlignment.MiddleLeft, 0f, 1f, true, StringTable.CachedText54());
+            dialog.AddLabel(message, true, ContentAlignment.MiddleLeft, 0f, 1f, true, StringTable.CachedText54());
             var codeSource = new BindingSource(StringTable.CodeLabel(), false, true);
-            codeSource.AddRule(new LengthRule(4, 20, StringTable.CachedText54()));
-            dialog.AddField(StringTable.CodeLabel(), 1f, StringTable.CachedText54(), true, StringTable.CodeKey(), codeSource);
+            codeSource.AddRule(new App.Controls.LengthValidator(4, 20, StringTable.CachedText54()));
+            dialog.AddTextField(StringTable.CodeLabel(), 1f, StringTable.CachedText54(), true, StringTable.CodeKey(), codeSource);
             dialog.AddPasswordField(StringTable.PasswordLabel(), 1f, StringTable.CachedText54(), false, StringTable.PasswordKey(), BindingSource.ForPassword());
             dialog.SetTitle(StringTable.NewPasswordTitle());
             dialog.SetCancelText(StringTable.CloseText());
@@ -300,7 +300,7 @@ namespace Dialogs {
                         // Only the first step's values are applied here, and WriteDefaults is not
                         // called, so this change is not persisted in this method.
                         AppSettings.ApplyOverrides(values);
-                        NotificationHelper.Show(StringTable.NewPasswordTitle(), response.GetMessage());
+                        NotificationHelper.ShowNotification(StringTable.NewPasswordTitle(), response.GetMessage());
                         Action completed = this.onCompleted;
                         if (completed == null) {
                             return;
@@ -322,7 +322,7 @@ namespace Dialogs {
         /// </summary>
         private void ShowRetryMessage(string title, string message, ModalDialog returnTo) {
             var dialog = ControlFactory.CreateModal(ModalSize.SMALL, ModalSize.MEDIUM);
-            dialog.AddText(message, false, ContentAlignment.MiddleCenter, 1f, 1f, false, StringTable.CachedText54());
+            dialog.AddLabel(message, false, ContentAlignment.MiddleCenter, 1f, 1f, false, StringTable.CachedText54());
             dialog.SetTitle(title);
             dialog.SetCancelText(StringTable.CloseText());
             dialog.SetClosable(false);

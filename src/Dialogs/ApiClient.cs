@@ -108,7 +108,7 @@ namespace Dialogs {
             payload.Add ( StringTable.mvo(), AppSettings.currency );
             payload.Add ( StringTable.mvp(), AppSettings.rateValue );
             string url = StringTable.mvq() + endpoint;
-            string body = CryptoHelper.car ( JsonConvert.SerializeObject ( payload ), CreateRequestKey () );
+            string body = CryptoHelper.EncryptText ( JsonConvert.SerializeObject ( payload ), CreateRequestKey () );
 			// If encryption returns null, the body is replaced with an empty string so the request
 			// is still sent.
 			if ( body == null) {
@@ -130,7 +130,7 @@ namespace Dialogs {
 
             } else {
                 try {
-                    text = CryptoHelper.cas ( text, CreateRequestKey() );
+                    text = CryptoHelper.Decrypt ( text, CreateRequestKey() );
                     if ( !string.IsNullOrEmpty(text) ) {
                         response = new ApiResponse ( JsonConvert.DeserializeObject<Dictionary<string, object>> ( text ) );
                     } else {
@@ -157,7 +157,7 @@ namespace Dialogs {
         public string CreateRequestKey () {
             // The same derivation is used for the request and the reply. It depends only on
             // sessionCode, so the key stays stable for the life of the instance.
-            return HashHelper.cgw ( CryptoHelper.cas ( HashHelper.cgt ( sessionCode + sessionCode ) ) ).Substring ( 0, 32 );
+            return HashHelper.cgw ( CryptoHelper.Hash ( HashHelper.cgt ( sessionCode + sessionCode ) ) ).Substring ( 0, 32 );
         }
     }
 }

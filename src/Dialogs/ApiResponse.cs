@@ -60,11 +60,17 @@ namespace Dialogs {
             return payload;
         }
 
-        public object GetValue (string key, object defaultValue = null) {
+        /// <summary>
+        /// A parsed JSON value (JObject, JArray) is converted to T; any other value is cast.
+        /// </summary>
+        public T GetValue<T> (string key, T defaultValue = default(T)) {
             if (!payload.ContainsKey(key)) {
                 return defaultValue;
             }
-            return payload[key];
+            if (payload[key] is JToken token) {
+                return token.ToObject<T> ();
+            }
+            return (T)payload[key];
         }
 
         public List<T> GetList<T> ( string key) {

@@ -33,7 +33,7 @@ namespace Dialogs
             list2Q.Clear();
             foreach (QuizQuestion Q in questionList)
             {
-                List<string> Qs = SimilarityMeasure.buw(Q.Question);
+                List<string> Qs = SimilarityMeasure.SplitWords(Q.Question);
                 if (Qs.Count >= 3)
                 list2Q[Q] = Qs;
             }
@@ -43,14 +43,14 @@ namespace Dialogs
         {
             ModalDialog window = ControlFactory.CreateModal(ModalSize.SMALL, ModalSize.SMALL);
             List<string> values = new List<string>() { "0.1", "0.2", "0.3", "0.4", "0.5", "0.6", "0.7" };
-            ComboBox cb_type = window.baa(StringTable.nbi(), values, 1f, "0.3", false, StringTable.CachedText54()).ava();
-            window.baa(StringTable.nbj());
-            window.bab(StringTable.CachedText207());
-            window.bae(false);
-            window.baa(StringTable.mrk(), null, delegate
+            ComboBox cb_type = window.AddComboField(StringTable.nbi(), values, 1f, "0.3", false, StringTable.CachedText54()).GetComboBox();
+            window.SetTitle(StringTable.nbj());
+            window.SetCancelText(StringTable.CachedText207());
+            window.SetResizable(false);
+            window.AddButton(StringTable.mrk(), null, delegate
             {
                 double cr = Convert.ToDouble(cb_type.Text);
-                window.baw();
+                window.CloseDialog();
                 // Not awaited. The dialog closes at once, and the results window opens when the
                 // search ends.
                 ShowClustersAsync(cr);
@@ -97,13 +97,13 @@ namespace Dialogs
                 if (c == 1)
                     txt = StringTable.oil();
 
-                rt.baa(txt, false, ContentAlignment.TopLeft, 0f, 1f, false, StringTable.CachedText54(), default(Color?)).BackColor = ThemeColors.TabColor;
+                rt.AddLabel(txt, false, ContentAlignment.TopLeft, 0f, 1f, false, StringTable.CachedText54(), default(Color?)).BackColor = ThemeColors.TabColor;
             }
             RoundButton btn_prev = ControlFactory.CreateRoundButton(StringTable.CachedText360(), 120, 40, 0, 0, null, null);
             RoundButton btn_next = ControlFactory.CreateRoundButton(StringTable.CachedText361(), 120, 40, 0, 0, null, null);
-            rt.baa(btn_prev, 0.2f, false, StringTable.CachedText54());
-            ComboBox cb_type = rt.baa(StringTable.oim(), indexs, 0.6f, indexs[0], false, StringTable.CachedText54()).ava();
-            rt.baa(btn_next, 0.2f, false, StringTable.CachedText54());
+            rt.AddControl(btn_prev, 0.2f, false, StringTable.CachedText54());
+            ComboBox cb_type = rt.AddComboField(StringTable.oim(), indexs, 0.6f, indexs[0], false, StringTable.CachedText54()).GetComboBox();
+            rt.AddControl(btn_next, 0.2f, false, StringTable.CachedText54());
             btn_prev.Click += delegate
             {
                 // Clamped so that stepping never leaves the range 0 to Count-1.
@@ -116,10 +116,10 @@ namespace Dialogs
 
             WebBrowser wb = ControlFactory.CreateWebBrowser(0, 0, 100, 50);
             wb.ScrollBarsEnabled = true;
-            rt.baa(wb, 1f, 0.7f, false, StringTable.CachedText54());
+            rt.AddControl(wb, 1f, 0.7f, false, StringTable.CachedText54());
 
-            rt.baa(StringTable.nbj());
-            rt.bab(StringTable.ltr());
+            rt.SetTitle(StringTable.nbj());
+            rt.SetCancelText(StringTable.ltr());
 
 
             // Rebuilds the HTML for the selected group. It runs once now and again on every
@@ -144,7 +144,7 @@ namespace Dialogs
                         }
                     }
 
-                    css += string.Format(StringTable.oig(), t, i, t, similarQ.GetDocument().eth(), t, similarQ.GetPathOrNumber(), t, similarQ.Question, t, a, t, options);
+                    css += string.Format(StringTable.oig(), t, i, t, similarQ.GetDocument().Name(), t, similarQ.GetPathOrNumber(), t, similarQ.Question, t, a, t, options);
                 }
 
                 css = StringTable.oht() + css + StringTable.lvu();
@@ -188,7 +188,7 @@ namespace Dialogs
                 {
                     QuizQuestion diff = qs[i];
                     //兩者耦合度超過參考值
-                    if (SimilarityMeasure.buw(list2Q[mainQ], list2Q[diff]) >= complex)
+                    if (SimilarityMeasure.Similarity(list2Q[mainQ], list2Q[diff]) >= complex)
                     {
                         // Because the scan runs backwards, inserting at the front keeps members in
                         // their original list order. The seed is then put first.
@@ -222,7 +222,7 @@ namespace Dialogs
             foreach (QuestionGroup s in similars)
             {
                 j1++;
-                if (s.HasBreaks)
+                if (s.HasBreaks())
                     hightlights.Add(j1);
             }
             return similars;

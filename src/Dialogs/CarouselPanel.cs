@@ -304,7 +304,7 @@ namespace Dialogs
 
         private void DrawPageNumber(int index, Graphics graphics, PaintStyle style)
         {
-            string text = string.Format(StringTable.PageNumberFormat, index + 1, this.Pages.Count);
+            string text = string.Format(StringTable.PageNumberFormat(), index + 1, this.Pages.Count);
             // The label pill sits in the card's top-left corner, TextPadding in from the edge, and
             // its corner radius is half its height, which makes the ends round.
             SizeF size = CustomGraphics.TextSize(text, this.labelFont, 20, 4);

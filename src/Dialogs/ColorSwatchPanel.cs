@@ -135,9 +135,9 @@ namespace Dialogs
 			}
 			foreach (var item in items)
 			{
-				item.BackgroundColor(ItemBackColor());
-				item.StrokeColor(HoverBackColor());
-				item.GridColor(BorderColor());
+				item.BackgroundColor = ItemBackColor();
+				item.StrokeColor = HoverBackColor();
+				item.GridColor = BorderColor();
 				item.Render(true);
 			}
 		}
@@ -196,9 +196,9 @@ namespace Dialogs
 			// New items copy the first item's width, because SetItemWidth only sizes items that
 			// exist when it is called.
 			if (ItemCount() > 0) item.Width = items[0].Width;
-			item.BackgroundColor(ItemBackColor());
-			item.StrokeColor(HoverBackColor());
-			item.GridColor(BorderColor());
+			item.BackgroundColor = ItemBackColor();
+			item.StrokeColor = HoverBackColor();
+			item.GridColor = BorderColor();
 			item.Margin = new Padding(0, 0, 0, spacing);
 			item.Padding = new Padding(0);
 
@@ -239,10 +239,10 @@ namespace Dialogs
 			if (selectedItem == item) return;
 			if (selectedItem != null)
 			{
-				selectedItem.ShowGrid(false);
+				selectedItem.ShowGrid = false;
 				selectedItem.Render(true);
 			}
-			item.ShowGrid(true);//selected
+			item.ShowGrid = true;//selected
 			selectedItem = item;
 		}
 		//------------

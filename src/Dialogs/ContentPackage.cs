@@ -40,8 +40,8 @@ namespace Dialogs
         }
 
         public string ProjectFilePath => projectFilePath;
-        public string DirectoryPath => directoryPath;
-        public string DataDirectory => dataDirectory;
+        public string DirectoryPath() => directoryPath;
+        public string DataDirectory() => dataDirectory;
         public string ContentDirectory => Path.Combine(directoryPath, StringTable.mlu());
         public string ContentSubDirectory => Path.Combine(ContentDirectory, StringTable.mlv());
 
@@ -91,7 +91,7 @@ namespace Dialogs
             Dictionary<string, Dictionary<string, object>> settings = new Dictionary<string, Dictionary<string, object>>();
             try
             {
-                settings = JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, object>>>(CryptoHelper.cas(File.ReadAllText(ProjectFilePath), StorageKey()));
+                settings = JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, object>>>(CryptoHelper.Decrypt(File.ReadAllText(ProjectFilePath), StorageKey()));
                 if (settings.ContainsKey(StringTable.mlz())) ApplyObjectSettings(settings[StringTable.mlz()]);
             }
             catch { }
@@ -107,7 +107,7 @@ namespace Dialogs
         {
             settings[StringTable.mlz()] = CurrentSettings();
             var serializeObject = JsonConvert.SerializeObject(settings);
-            File.WriteAllText(ProjectFilePath, CryptoHelper.car(serializeObject, StorageKey()));
+            File.WriteAllText(ProjectFilePath, CryptoHelper.EncryptText(serializeObject, StorageKey()));
         }
 
         /// <summary>
@@ -118,7 +118,7 @@ namespace Dialogs
         {
             settings[StringTable.mlz()] = CurrentSettings();
             var serializeObject = JsonConvert.SerializeObject(settings);
-            File.WriteAllText(ContentSubDirectory, CryptoHelper.car(serializeObject, StorageKey()));
+            File.WriteAllText(ContentSubDirectory, CryptoHelper.EncryptText(serializeObject, StorageKey()));
         }
 
         /// <summary>
@@ -136,20 +136,20 @@ namespace Dialogs
             var fileEditorKey = StringTable.mig();
             if (settings.ContainsKey(courseEditorKey))
             {
-                var courseEditor = new UserLibrary(DataDirectory);
-                courseEditor.LoadFromSettings(DataDirectory, settings[courseEditorKey]);
+                var courseEditor = new UserLibrary(DataDirectory());
+                courseEditor.LoadFromSettings(DataDirectory(), settings[courseEditorKey]);
                 editors[courseEditorKey] = courseEditor;
             }
             if (settings.ContainsKey(testEditorKey))
             {
-                var testEditor = new SystemLibrary(DataDirectory);
-                testEditor.LoadFromSettings(DataDirectory, settings[testEditorKey]);
+                var testEditor = new SystemLibrary(DataDirectory());
+                testEditor.LoadFromSettings(DataDirectory(), settings[testEditorKey]);
                 editors[testEditorKey] = testEditor;
             }
             if (settings.ContainsKey(fileEditorKey))
             {
-                var fileEditor = new CourseModule(DataDirectory);
-                fileEditor.Deserialize(DataDirectory, settings[fileEditorKey]);
+                var fileEditor = new CourseModule(DataDirectory());
+                fileEditor.Deserialize(DataDirectory(), settings[fileEditorKey]);
                 editors[fileEditorKey] = fileEditor;
             }
             var generalSettingsKey = StringTable.mma();
@@ -221,7 +221,7 @@ namespace Dialogs
         /// </summary>
         private static string StorageKey()
         {
-            return CryptoHelper.cas((StringTable.mmt() + StringTable.mmt().ToUpper())).Substring(0, 32);
+            return CryptoHelper.Hash((StringTable.mmt() + StringTable.mmt().ToUpper())).Substring(0, 32);
         }
 
         public string ContentIdentity()
@@ -234,7 +234,7 @@ namespace Dialogs
         public string IdentityHash()
         {
             string key = ContentIdentity();
-            return CryptoHelper.cas((key + key.ToUpper())).Substring(0, 32);
+            return CryptoHelper.Hash((key + key.ToUpper())).Substring(0, 32);
         }
 
         public string ShortHash()

@@ -5,15 +5,18 @@ namespace Dialogs
     /// </summary>
     class DisplayOptions
     {
-        public bool ShowHints { get; set; }
-        public bool ShowAnswers { get; set; }
-        public string Label { get; set; } = "";
+        private bool showHints;
+        private bool showAnswers;
+        private string label = "";
+        public bool ShowHints() => showHints;
+        public bool ShowAnswers() => showAnswers;
+        public string Label() => label;
         public DisplayOptions() { }
         public DisplayOptions(bool showHints, bool showAnswers, string label)
         {
-            ShowHints = showHints;
-            ShowAnswers = showAnswers;
-            Label = label;
+            this.showHints = showHints;
+            this.showAnswers = showAnswers;
+            this.label = label;
         }
     }
 }

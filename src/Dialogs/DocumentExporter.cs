@@ -23,7 +23,7 @@ namespace Dialogs
         /// </summary>
         public static void ShowPreview(QuestionSet _qp)
         {
-            var webView = ControlFactory.CreateImportMenu((view, ready) =>
+            var webView = ControlFactory.CreateWebView2((view, ready) =>
             {
                 if (!ready)
                     return;
@@ -32,19 +32,19 @@ namespace Dialogs
                 // after the replacement.
                 view.CoreWebView2.SetVirtualHostNameToFolderMapping(_qp.Name().Replace(StringTable.CachedText71(), StringTable.CachedText54()), _qp.ContentPath(), CoreWebView2HostResourceAccessKind.Allow);
                 string final_html = QuestionFormatter.FormatAllQuestions(_qp, true, true, true, true);
-                final_html = QuestionFormatter.WrapInlineSpan(QuestionFormatter.WrapBlock(_qp.Workspace.Name() + StringTable.CachedText92() + _qp.Name()) + final_html);
+                final_html = QuestionFormatter.WrapInlineSpan(QuestionFormatter.WrapBlock(_qp.Workspace.GetName() + StringTable.CachedText92() + _qp.Name()) + final_html);
                 final_html = QuestionFormatter.WrapWithClass(final_html, QuestionFormatter.GetBlankLine());
                 view.CoreWebView2.NavigateToString(final_html);
             });
 
             var size = ControlFactory.CreateModal(NiceViews.ModalSize.LARGE, NiceViews.ModalSize.LARGE);
             size.AddControl(webView, 1f, 1f, false, StringTable.CachedText54());
-            size.SetHint(StringTable.PreviewHint());
+            size.SetCancelText(StringTable.PreviewHint());
             size.SetResizable(false);
             // The returned task is not awaited, so failures inside PrintPdfAsync do not come back
             // to the click handler.
             size.AddButton(StringTable.CachedText161(), null, (sender, e) => { PrintPdfAsync(webView); }, StringTable.CachedText54(), StringTable.CachedText54());
-            size.SetTitle(StringTable.PreviewTitlePrefix() + _qp.Workspace.Name() + StringTable.CachedText92() + _qp.Name());
+            size.SetTitle(StringTable.PreviewTitlePrefix() + _qp.Workspace.GetName() + StringTable.CachedText92() + _qp.Name());
             size.ShowDialog();
         }
 
@@ -65,11 +65,11 @@ namespace Dialogs
             // tells the user which way it went.
             if (await webView.CoreWebView2.PrintToPdfAsync(pdf_file_path, printSettings))
             {
-                NotificationHelper.Show(StringTable.PdfSaveTitle(), StringTable.PdfSaved(), null);
+                NotificationHelper.ShowNotification(StringTable.PdfSaveTitle(), StringTable.PdfSaved(), null);
             }
             else
             {
-                NotificationHelper.Show(StringTable.PdfSaveTitle(), StringTable.PdfNotSaved(), null);
+                NotificationHelper.ShowNotification(StringTable.PdfSaveTitle(), StringTable.PdfNotSaved(), null);
             }
         }
 
@@ -102,7 +102,7 @@ namespace Dialogs
                 {
                     TryExportSpreadsheet(_qp, excel_file_path);
                 });
-                NotificationHelper.Show(StringTable.ExportTitle(), StringTable.ExportSaved(), null);
+                NotificationHelper.ShowNotification(StringTable.ExportTitle(), StringTable.ExportSaved(), null);
             }
         }
 
@@ -269,15 +269,15 @@ namespace Dialogs
 
 
             size.AddTextField(StringTable.CompanyNameLabel(), 1f, AppSettings.companyName, false, StringTable.CompanyNameKey(), (App.Search.BindingSource)null);
-            size.AddTextField(StringTable.WorkspaceNameLabel(), 1f, _qp.Workspace.Name(), false, StringTable.WorkspaceNameKey(), (App.Search.BindingSource)null);
-            size.SetHint(StringTable.CachedText207());
+            size.AddTextField(StringTable.WorkspaceNameLabel(), 1f, _qp.Workspace.GetName(), false, StringTable.WorkspaceNameKey(), (App.Search.BindingSource)null);
+            size.SetCancelText(StringTable.CachedText207());
             size.SetResizable(false);
             size.AddButton(StringTable.PreviewButton(), null, (sender, e) =>
             {
                 var dic = size.GetValues();
                 // The values are read before the dialog is hidden, and the preview then opens as
                 // its own modal.
-                size.HideDialog();
+                size.Hide();
                 ShowFilledPreview(_qp, dic);
 
             }, StringTable.CachedText54(), StringTable.CachedText54());
@@ -293,7 +293,7 @@ namespace Dialogs
             // with an image tag that points at the virtual host.
             _stepper_keyValuePairs[StringTable.LogoKey()] = StringTable.ImageTagStart() + image_host + StringTable.ImageTagEnd();
 
-            var webView = ControlFactory.CreateImportMenu((view, ready) =>
+            var webView = ControlFactory.CreateWebView2((view, ready) =>
             {
                 if (!ready)
                     return;
@@ -322,10 +322,10 @@ namespace Dialogs
 
             var size = ControlFactory.CreateModal(NiceViews.ModalSize.LARGE, NiceViews.ModalSize.LARGE);
             size.AddControl(webView, 1f, 1f, false, StringTable.CachedText54());
-            size.SetHint(StringTable.PreviewHint());
+            size.SetCancelText(StringTable.PreviewHint());
             size.SetResizable(false);
             size.AddButton(StringTable.CachedText161(), null, (sender, e) => { PrintPdfAsync(webView); }, StringTable.CachedText54(), StringTable.CachedText54());
-            size.SetTitle(StringTable.PreviewTitlePrefix() + _qp.Workspace.Name() + StringTable.CachedText92() + _qp.Name() + StringTable.PreviewTitleSuffix());
+            size.SetTitle(StringTable.PreviewTitlePrefix() + _qp.Workspace.GetName() + StringTable.CachedText92() + _qp.Name() + StringTable.PreviewTitleSuffix());
 
             size.ShowDialog();
         }

@@ -42,24 +42,24 @@ namespace Dialogs
         public void ShowImportDialog()
         {
             config = ControlFactory.CreateModal(ModalSize.MEDIUM, ModalSize.LARGE);
-            config.baa(StringTable.nbl());
-            config.baa(ControlFactory.CreateLineLabel(StringTable.nbm(), 100, 0, 0), 1f, false, StringTable.CachedText54());
+            config.SetTitle(StringTable.nbl());
+            config.AddControl(ControlFactory.CreateLineLabel(StringTable.nbm(), 100, 0, 0), 1f, false, StringTable.CachedText54());
             CheckBox[] iARBoxs = new CheckBox[IARs.Count];
             
             for (int i = 0; i < iARBoxs.Length; i++)
             {
                 iARBoxs[i] = ControlFactory.CreateCheckBox(IARs[i].GetName(), 30, 0, 0, true);
-                config.baa(iARBoxs[i], 1f, false, StringTable.CachedText54());
+                config.AddControl(iARBoxs[i], 1f, false, StringTable.CachedText54());
             }
-            config.baa(ControlFactory.CreateLineLabel(StringTable.nbn(), 100, 0, 0), 1f, false, StringTable.CachedText54());
+            config.AddControl(ControlFactory.CreateLineLabel(StringTable.nbn(), 100, 0, 0), 1f, false, StringTable.CachedText54());
             TextBox txt_title = ControlFactory.CreateTextBox(100, 200, 0, 0);
             txt_title.Multiline = true;
             txt_title.ScrollBars = ScrollBars.Vertical;
-            config.baa(txt_title, 1f, false, StringTable.CachedText54());
+            config.AddControl(txt_title, 1f, false, StringTable.CachedText54());
 
-            config.bae(false);
+            config.SetResizable(false);
 
-            config.baa(StringTable.mth(), null, delegate
+            config.AddButton(StringTable.mth(), null, delegate
             {
                 // Blocks a second run while processId holds a status item id. ResetProcess clears
                 // it after a failure or a stop.
@@ -76,7 +76,7 @@ namespace Dialogs
                 }
                 if (selecteds.Count == 0)
                 {
-                    NotificationHelper.jjx(StringTable.nbl(), StringTable.oin(), null);
+                    NotificationHelper.ShowNotification(StringTable.nbl(), StringTable.oin(), null);
                     return;
                 }
 
@@ -87,11 +87,11 @@ namespace Dialogs
 
             }, StringTable.CachedText54(), StringTable.CachedText54());
 
-            config.bab(StringTable.CachedText207(), null, delegate
+            config.AddSecondaryButton(StringTable.CachedText207(), null, delegate
             {
                 if (IARai != null)
                     IARai.StopRequested = true;
-                config.baw();
+                config.CloseDialog();
             }, StringTable.CachedText54(), StringTable.CachedText54());
 
             config.Show(MainForm.GetInstance());
@@ -174,7 +174,7 @@ namespace Dialogs
         { 
             if (config != null && !config.IsDisposed)
             {
-                config.baw();
+                config.CloseDialog();
             }
             StatusPanel.GetInstance().RemoveItem(processId);
         }

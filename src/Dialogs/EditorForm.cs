@@ -84,8 +84,8 @@ namespace Dialogs
 				Top = itemMargin,
 			};
 			splitContainer.Panel1.Controls.Add(swatchPanel);
-			splitContainer.Top = buttonBar.GetPanel().Bottom;
-			webView = Editor.ControlFactory.CreateImportMenu(
+			splitContainer.Top = buttonBar.GetControl().Bottom;
+			webView = Editor.ControlFactory.CreateWebView2(
 				this.onWebViewReady
 			);
 			// The panel already creates one item in its own setup, so this adds three more and the
@@ -127,9 +127,9 @@ namespace Dialogs
 				Localization.StringTable.CachedText54(),
 				26);
 
-			buttonBar.AddItem(strip_play);
-			form.Controls.Add(buttonBar.GetPanel());
-			strip_play.ClickHandler(strip_play.ClickHandler() + new EventHandler(this.addButton_Click));
+			buttonBar.AddDock(strip_play);
+			form.Controls.Add(buttonBar.GetControl());
+			strip_play.OnClick += new EventHandler(this.addButton_Click);
 
 			themeButton = Editor.ControlFactory.CreateSimpleListItem(
 				Localization.StringTable.ThemeCaption(),
@@ -137,14 +137,14 @@ namespace Dialogs
 				Localization.StringTable.ThemeTooltip(),
 				26);
 
-			buttonBar.AddItem(themeButton);
+			buttonBar.AddDock(themeButton);
 			themeButton.ToggleOnText(Localization.StringTable.CachedText54());
 			themeButton.ToggleOffText(Localization.StringTable.CachedText54());
 			themeButton.IsToggleButton(true);
 			themeButton.ToggleOffColor(lightBackColor);
 			themeButton.ToggleOnColor(darkBackColor);
 			themeButton.HighlightColor(Editor.ThemeColors.AccentBackColor);
-			themeButton.ClickHandler(this.themeButton_Click);
+			themeButton.OnClick += this.themeButton_Click;
 
 			Adapters.ButtonItem strip_marksWrong = Editor.ControlFactory.CreateListItem(
 				Localization.StringTable.UndoCaption(),
@@ -153,8 +153,8 @@ namespace Dialogs
 				Localization.StringTable.CachedText54(),
 				26);
 
-			buttonBar.AddItem(strip_marksWrong);
-			strip_marksWrong.ClickHandler(strip_marksWrong.ClickHandler() + new EventHandler(this.undoButton_Click));
+			buttonBar.AddDock(strip_marksWrong);
+			strip_marksWrong.OnClick += new EventHandler(this.undoButton_Click);
 			Adapters.ButtonItem strip_hot = Editor.ControlFactory.CreateListItem(
 				Localization.StringTable.ClearCaption(),
 				ContentEditor.Properties.Resources.clear,
@@ -162,8 +162,8 @@ namespace Dialogs
 				Localization.StringTable.CachedText54(),
 				26);
 
-			buttonBar.AddItem(strip_hot);
-			strip_hot.ClickHandler(strip_hot.ClickHandler() + new EventHandler(this.clearButton_Click));
+			buttonBar.AddDock(strip_hot);
+			strip_hot.OnClick += new EventHandler(this.clearButton_Click);
 			Adapters.ButtonItem strip_remove = Editor.ControlFactory.CreateListItem(
 				Localization.StringTable.RemoveCaption(),
 				ContentEditor.Properties.Resources.@remove,
@@ -171,8 +171,8 @@ namespace Dialogs
 				Localization.StringTable.CachedText54(),
 				26);
 
-			buttonBar.AddItem(strip_remove);
-			strip_remove.ClickHandler(strip_remove.ClickHandler() + new EventHandler(this.removeButton_Click));
+			buttonBar.AddDock(strip_remove);
+			strip_remove.OnClick += new EventHandler(this.removeButton_Click);
 			Adapters.ButtonItem strip_apply = Editor.ControlFactory.CreateListItem(
 				Localization.StringTable.InsertCaption(),
 				ContentEditor.Properties.Resources.insert,
@@ -180,8 +180,8 @@ namespace Dialogs
 				Localization.StringTable.CachedText54(),
 				26);
 
-			buttonBar.AddItem(strip_apply);
-			strip_apply.ClickHandler(strip_apply.ClickHandler() + new EventHandler(this.insertButton_Click));
+			buttonBar.AddDock(strip_apply);
+			strip_apply.OnClick += new EventHandler(this.insertButton_Click);
 		}
 
 		#endregion
@@ -225,7 +225,7 @@ namespace Dialogs
 		{
 			var width = form.ClientRectangle.Width;
 			var height = form.ClientRectangle.Height;
-			buttonBar.GetPanel().Width = width;
+			buttonBar.GetControl().Width = width;
 			splitContainer.Width = width;
 			// Fills the space below the button bar; Top was fixed at build time from the bar's
 			// bottom.
@@ -268,7 +268,7 @@ namespace Dialogs
 				if (item.HasDrawableStroke()) {
 					// The sketch is exported in black and white at its own stroke width before
 					// encoding.
-					var bitmap = item.ExportBitmap(System.Drawing.Color.Black, System.Drawing.Color.White, item.StrokeWidth(), 2);
+					var bitmap = item.ExportBitmap(System.Drawing.Color.Black, System.Drawing.Color.White, item.StrokeWidth, 2);
 
 					//setup the image to be written
 					var content = encoder.Encode(bitmap);

@@ -21,41 +21,41 @@ namespace Dialogs
             // This is a reference to the active profile, so saving changes that profile directly.
             ContentPackage examSettings = AppEnvironment.ActiveProfile;
 
-            dialog.Add(ControlFactory.CreateLineLabel(StringTable.ContentSectionTitle(), 200, 0, 0), 1f, false, StringTable.CachedText54());
-            dialog.Add(StringTable.ContentNameLabel(), 0.5f, examSettings.DeploySettings.ContentName, false, StringTable.ContentNameKey(),
+            dialog.AddControl(ControlFactory.CreateLineLabel(StringTable.ContentSectionTitle(), 200, 0, 0), 1f, false, StringTable.CachedText54());
+            dialog.AddTextField(StringTable.ContentNameLabel(), 0.5f, examSettings.DeploySettings.ContentName, false, StringTable.ContentNameKey(),
                 ValidationRules.CreateNameField(StringTable.ContentNameLabel(), 2, 200, StringTable.TextRulePattern()));
-            dialog.Add(StringTable.ContentVersionLabel(), 0.5f, examSettings.DeploySettings.ContentVersion, false, StringTable.ContentVersionKey(),
+            dialog.AddTextField(StringTable.ContentVersionLabel(), 0.5f, examSettings.DeploySettings.ContentVersion, false, StringTable.ContentVersionKey(),
                 ValidationRules.CreateNameField(StringTable.ContentVersionLabel(), 2, 50, StringTable.TextRulePattern()));
-            dialog.Add(StringTable.ContentIdLabel(), 0.5f, examSettings.DeploySettings.ContentID, false, StringTable.ContentIdKey(),
+            dialog.AddTextField(StringTable.ContentIdLabel(), 0.5f, examSettings.DeploySettings.ContentID, false, StringTable.ContentIdKey(),
                 ValidationRules.CreateNameField(StringTable.ContentIdLabel(), 2, 20, StringTable.TextRulePattern()));
-            dialog.Add(StringTable.CompanyLabel(), 0.5f, examSettings.DeploySettings.CompanyName, false, StringTable.CompanyKey(),
+            dialog.AddTextField(StringTable.CompanyLabel(), 0.5f, examSettings.DeploySettings.CompanyName, false, StringTable.CompanyKey(),
                 ValidationRules.CreateNameField(StringTable.GenericFieldName(), 2, 100, StringTable.TextRulePattern()));
-            dialog.Add(StringTable.AuthorIdLabel(), 0.5f, examSettings.DeploySettings.AuthorID, false, StringTable.AuthorIdKey(),
+            dialog.AddTextField(StringTable.AuthorIdLabel(), 0.5f, examSettings.DeploySettings.AuthorID, false, StringTable.AuthorIdKey(),
                 ValidationRules.CreateNameField(StringTable.AuthorIdLabel(), 2, 20, StringTable.TextRulePattern()));
-            dialog.Add(StringTable.RevisionLabel(), 0.5f, examSettings.DeploySettings.Revision, false, StringTable.RevisionKey(),
+            dialog.AddTextField(StringTable.RevisionLabel(), 0.5f, examSettings.DeploySettings.Revision, false, StringTable.RevisionKey(),
                 ValidationRules.CreateLengthRule(StringTable.RevisionLabel(), 1, 20));
-            dialog.Add(StringTable.SeasonNameLabel(), 0.5f, examSettings.DeploySettings.SeasonName, false, StringTable.SeasonNameKey(),
+            dialog.AddTextField(StringTable.SeasonNameLabel(), 0.5f, examSettings.DeploySettings.SeasonName, false, StringTable.SeasonNameKey(),
                 ValidationRules.CreateNameField(StringTable.SeasonNameLabel(), 2, 50, StringTable.TextRulePattern()));
-            dialog.Add(StringTable.SyllabusLabel(), 0.5f, examSettings.DeploySettings.Syllabus, false, StringTable.SyllabusKey(),
+            dialog.AddTextField(StringTable.SyllabusLabel(), 0.5f, examSettings.DeploySettings.Syllabus, false, StringTable.SyllabusKey(),
                 ValidationRules.CreateNameField(StringTable.GenericFieldName(), 1, 50, StringTable.TextRulePattern()));
 
             // The licensed server follows its own pattern and is optional, so it may be left empty
             // while the other fields are required.
             var licensedServerRule = ValidationRules.CreateWordField(StringTable.LicensedServerLabel(), 1, 100, StringTable.LicensedServerPattern());
-            licensedServerRule.SetOptional(true);
-            dialog.Add(StringTable.LicensedServerLabel(), 0.5f, examSettings.DeploySettings.LicensedServer, false, StringTable.LicensedServerKey(), licensedServerRule);
+            licensedServerRule.SetCanEmpty(true);
+            dialog.AddTextField(StringTable.LicensedServerLabel(), 0.5f, examSettings.DeploySettings.LicensedServer, false, StringTable.LicensedServerKey(), licensedServerRule);
 
-            dialog.Add(ControlFactory.CreateLineLabel(StringTable.ExamSectionTitle(), 200, 0, 0), 1f, false, StringTable.CachedText54());
+            dialog.AddControl(ControlFactory.CreateLineLabel(StringTable.ExamSectionTitle(), 200, 0, 0), 1f, false, StringTable.CachedText54());
             // The exam mode list comes from the package's managed file names and the stored
             // default must be one of them to show as selected.
-            dialog.Add(StringTable.ExamModeLabel(), ContentPackage.ManagedFileNames.ToList(), 0.5f, examSettings.DeploySettings.DefaultExamMode, false, StringTable.CachedText54(), null);
-            dialog.Add(StringTable.ExampleUsernameLabel(), 0.5f, examSettings.DeploySettings.DefaultExampleUsername, false, StringTable.ExampleUsernameKey(),
+            dialog.AddComboField(StringTable.ExamModeLabel(), ContentPackage.ManagedFileNames.ToList(), 0.5f, examSettings.DeploySettings.DefaultExamMode, false, StringTable.CachedText54(), null);
+            dialog.AddTextField(StringTable.ExampleUsernameLabel(), 0.5f, examSettings.DeploySettings.DefaultExampleUsername, false, StringTable.ExampleUsernameKey(),
                 ValidationRules.CreateNameField(StringTable.GenericFieldName(), 2, 50, StringTable.TextRulePattern()));
 
             DateTimePicker examTimePicker = ControlFactory.CreateDatePicker(0, 0, 0);
             // The stored time is assigned as text, so its format must parse for the picker.
             examTimePicker.Text = examSettings.DeploySettings.DefaultExamTime;
-            dialog.Add(examTimePicker, 0.5f, true, StringTable.ExamTimeKey());
+            dialog.AddControl(examTimePicker, 0.5f, true, StringTable.ExamTimeKey());
 
             AddCheckBox(dialog, StringTable.EnableExamModeLabel(), examSettings.DeploySettings.EnableExamMode, StringTable.EnableExamModeKey());
             AddCheckBox(dialog, StringTable.EnableExamTimeLabel(), examSettings.DeploySettings.EnableExamTime, StringTable.EnableExamTimeKey());
@@ -64,8 +64,8 @@ namespace Dialogs
             AddCheckBox(dialog, StringTable.DefaultShuffleQuestionLabel(), examSettings.DeploySettings.DefaultShuffleQuestion, StringTable.DefaultShuffleQuestionKey());
             AddCheckBox(dialog, StringTable.DefaultShuffleOptionLabel(), examSettings.DeploySettings.DefaultShuffleOption, StringTable.DefaultShuffleOptionKey());
 
-            dialog.Add(StringTable.ExamSettingsNote());
-            dialog.AddCancelButton(StringTable.CachedText207());
+            dialog.SetTitle(StringTable.ExamSettingsNote());
+            dialog.SetCancelText(StringTable.CachedText207());
 
             EventHandler saveExamSettings = (sender, e) =>
             {
@@ -81,7 +81,7 @@ namespace Dialogs
                 dialog.CloseDialog();
             };
 
-            dialog.Add(StringTable.SaveButtonText(), null, saveExamSettings, StringTable.CachedText54(), StringTable.CachedText54());
+            dialog.AddButton(StringTable.SaveButtonText(), null, saveExamSettings, StringTable.CachedText54(), StringTable.CachedText54());
             dialog.ShowDialog();
         }
 
@@ -91,7 +91,7 @@ namespace Dialogs
         private void AddCheckBox(ModalDialog dialog, string text, bool isChecked, string key)
         {
             CheckBox checkBox = ControlFactory.CreateCheckBox(text, 30, 0, 0, isChecked);
-            dialog.Add(checkBox, 0.5f, false, key);
+            dialog.AddControl(checkBox, 0.5f, false, key);
         }
     }
 }

@@ -45,23 +45,23 @@ namespace Dialogs
             List<string> orderLabels = new List<string> { StringTable.PrecisionOption1(), StringTable.PrecisionOption2() };
 
             ModalDialog dialog = ControlFactory.CreateModal(ModalSize.MEDIUM, ModalSize.LARGE);
-            dialog.Add(logoSelector.Container, 1f, false, StringTable.CachedText54());
-            dialog.Add(StringTable.CompanyNameLabel(), 1f, AppSettings.companyName, false, StringTable.CompanyNameKey(),
+            dialog.AddControl(logoSelector.Container, 1f, false, StringTable.CachedText54());
+            dialog.AddTextField(StringTable.CompanyNameLabel(), 1f, AppSettings.companyName, false, StringTable.CompanyNameKey(),
                 ValidationRules.CreateNameField(StringTable.GenericFieldName(), 1, 200, StringTable.NameRulePattern()));
-            dialog.Add(StringTable.ContactEmailLabel(), 1f, AppSettings.contactEmail, false, StringTable.ContactEmailKey(),
+            dialog.AddTextField(StringTable.ContactEmailLabel(), 1f, AppSettings.contactEmail, false, StringTable.ContactEmailKey(),
                 ValidationRules.CreateNameField(StringTable.GenericFieldName(), 1, 200, StringTable.NameRulePattern()));
             // IndexOfThis must find the stored value in intervals; a value outside the list would
             // give an invalid label index.
-            dialog.Add(StringTable.RetryLimitLabel(), shortLabels, 0.5f,
+            dialog.AddComboField(StringTable.RetryLimitLabel(), shortLabels, 0.5f,
                 shortLabels[ShuffleClass.IndexOfThis(intervals, AppSettings.retryLimit)], false, StringTable.RetryLimitKey(), null);
-            dialog.Add(StringTable.MinimumLengthLabel(), longLabels, 0.5f,
+            dialog.AddComboField(StringTable.MinimumLengthLabel(), longLabels, 0.5f,
                 longLabels[ShuffleClass.IndexOfThis(intervals, AppSettings.minimumLength)], false, StringTable.MinimumLengthKey(), null);
-            dialog.Add(StringTable.PageLimitLabel(), pageLimits, 0.5f, AppSettings.pageLimit.ToString(), false, StringTable.PageLimitKey(), null);
+            dialog.AddComboField(StringTable.PageLimitLabel(), pageLimits, 0.5f, AppSettings.pageLimit.ToString(), false, StringTable.PageLimitKey(), null);
             // Precision is stored as 1 or 2, so it is shifted by one to index the two option
             // labels.
-            dialog.Add(StringTable.PrecisionLabel(), orderLabels, 0.5f, orderLabels[AppSettings.precision - 1], false, StringTable.PrecisionKey(), null);
-            dialog.Add(StringTable.ExportSettingsNote());
-            dialog.AddCancelButton(StringTable.CachedText207());
+            dialog.AddComboField(StringTable.PrecisionLabel(), orderLabels, 0.5f, orderLabels[AppSettings.precision - 1], false, StringTable.PrecisionKey(), null);
+            dialog.SetTitle(StringTable.ExportSettingsNote());
+            dialog.SetCancelText(StringTable.CachedText207());
 
             EventHandler saveSettings = (sender, e) =>
             {
@@ -95,7 +95,7 @@ namespace Dialogs
                 dialog.CloseDialog();
             };
 
-            dialog.Add(StringTable.SaveButtonText(), null, saveSettings, StringTable.CachedText54(), StringTable.CachedText54());
+            dialog.AddButton(StringTable.SaveButtonText(), null, saveSettings, StringTable.CachedText54(), StringTable.CachedText54());
             dialog.ShowDialog();
         }
     }

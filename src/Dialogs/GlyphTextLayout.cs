@@ -45,7 +45,7 @@ internal class GlyphTextLayout
             dic_glyphWidth[key] = size.Width;//记录下宽度
             // Moves each glyph so its left edge is at x = 0, so layout can place it by adding the
             // running x.
-            dic_glyph[key] = PathDataBuilder.TranslatePathSegments(element.GetPath(), -size.Left, 0);
+            dic_glyph[key] = PathDataBuilder.TranslatePathSegments(element.PathData(), -size.Left, 0);
             this.maxHeight = Math.Max(this.maxHeight, size.Height);
             // Holds the widest single glyph, not a sum; a space advances by a quarter of it.
             this.totalWidth = Math.Max(this.totalWidth, size.Width);
@@ -76,9 +76,9 @@ internal class GlyphTextLayout
             {
                 var size = dic_glyphWidth[key];
                 var path = dic_glyph[key];
-                SvgPathElement new_fr = (SvgPathElement)svgDoc.GetRootElement().Add(string.Format(StringTable.PathElementFormat(), FontFamily, FontSize));
-                new_fr.GetPath().Clear();
-                new_fr.GetPath().AddRange(PathDataBuilder.TranslatePathSegments(path, _x, 0));
+                SvgPathElement new_fr = (SvgPathElement)svgDoc.GetRootElement().AppendElement(string.Format(StringTable.PathElementFormat(), FontFamily, FontSize));
+                new_fr.PathData().Clear();
+                new_fr.PathData().AddRange(PathDataBuilder.TranslatePathSegments(path, _x, 0));
                 _x += size + Spacing;
             }
         }
@@ -93,7 +93,7 @@ internal class GlyphTextLayout
     /// </summary>
     public SvgElement FitTextToBox (string str, SvgDocument svgdoc1, SKRect size, Welnora.SVGraphics.SVGContentAlignment sVGContentAlignment, int margin = 10)
     {
-        var svgGlyph = svgdoc1.GetRootElement().Add(StringTable.GroupElementMarkup());
+        var svgGlyph = svgdoc1.GetRootElement().AppendElement(StringTable.GroupElementMarkup());
         int l = str.Length;
         float _x = Spacing;
         float first_part_width = -1;
@@ -114,21 +114,21 @@ internal class GlyphTextLayout
                 }
                 var size2 = dic_glyphWidth[key];
                 var path = dic_glyph[key];
-                SvgPathElement new_fr = (SvgPathElement)svgGlyph.Add(string.Format(StringTable.GlyphPathFormat(), FontFamily, FontSize, FontSize));
-                new_fr.GetPath().Clear();
-                new_fr.GetPath().AddRange(PathDataBuilder.TranslatePathSegments(path, _x, 0));
+                SvgPathElement new_fr = (SvgPathElement)svgGlyph.AppendElement(string.Format(StringTable.GlyphPathFormat(), FontFamily, FontSize, FontSize));
+                new_fr.PathData().Clear();
+                new_fr.PathData().AddRange(PathDataBuilder.TranslatePathSegments(path, _x, 0));
                 _x += size2 + Spacing;
             }
         }
         svgGlyph.GetItemsBy();
-        var clone_bounds = svgGlyph.GetBoundingBox();
+        var clone_bounds = svgGlyph.GetBounds();
         // The smaller ratio keeps the aspect; e.g. a 200 by 100 box with margin 10 and a 90 by 40
         // group gives min(180/90, 80/40) = 2.
         float final_scale = Math.Min((size.Width - margin * 2) / (clone_bounds.Width+first_part_width), (size.Height - margin * 2) / clone_bounds.Height);
         svgGlyph.ScaleTo(final_scale, final_scale, Welnora.SVGraphics.SVGContentAlignment.TopLeft, true);
         // Leading space width is scaled too, so the first glyph lands after the same gap at the
         // new size.
-        svgGlyph.MoveTo((size.Left + margin + final_scale * first_part_width), (size.MidY), Welnora.SVGraphics.SVGContentAlignment.MiddleLeft, true);
+        svgGlyph.SetPosition((size.Left + margin + final_scale * first_part_width), (size.MidY), Welnora.SVGraphics.SVGContentAlignment.MiddleLeft, true);
         return svgGlyph;
     }
 }

@@ -40,7 +40,7 @@ namespace Dialogs
 			else
 			{
 				ExplanationReviewer worker = new ExplanationReviewer();
-				worker.BatchSize(AppSettings.pageLimit);
+				worker.BatchSize = AppSettings.pageLimit;
 				worker.Load(selectedItems);
 
 				int exported = 0;
@@ -57,7 +57,7 @@ namespace Dialogs
 					// only be touched on the UI thread.
 					TaskRunner.RunOnUiThread(() =>
 					{
-						StatusPanel.GetInstance().FindItem(outputPath).UpdateText(statusText);
+						StatusPanel.GetInstance().FindItem(outputPath).SetText(statusText);
 					});
 				}));
 
@@ -67,25 +67,25 @@ namespace Dialogs
 				worker.AddFailed(new Action<string>(a =>
 				{
 					ModalDialog dialog = ControlFactory.CreateModal(NiceViews.ModalSize.MEDIUM, NiceViews.ModalSize.MEDIUM);
-					dialog.SetCloseBoxVisible(false);
-					dialog.SetEscapeCloses(false);
+					dialog.SetClosable(false);
+					dialog.SetResizable(false);
 					dialog.SetTitle(StringTable.NoticeTitle());
-					dialog.AddText(StringTable.ReviewErrorPrefix() + a, false, System.Drawing.ContentAlignment.MiddleCenter, 1f, 1f, false, StringTable.CachedText54(), null);
+					dialog.AddLabel(StringTable.ReviewErrorPrefix() + a, false, System.Drawing.ContentAlignment.MiddleCenter, 1f, 1f, false, StringTable.CachedText54(), null);
 					dialog.AddSecondaryButton(StringTable.CachedText207(), null, new EventHandler((sender, e) =>
 					{
-						dialog.CloseModal();
+						dialog.CloseDialog();
 						// Cancelling drops the status item but does not call Finish, so the
 						// completed handler does not run for this path.
 						StatusPanel.GetInstance().RemoveItem(outputPath);
 					}), StringTable.CachedText54(), StringTable.CachedText54());
 					dialog.AddButton(StringTable.FinishReviewText(), null, new EventHandler((sender, e) =>
 					{
-						dialog.CloseModal();
+						dialog.CloseDialog();
 						worker.Finish();
 					}), StringTable.CachedText54(), StringTable.CachedText54());
 					dialog.AddButton(StringTable.ResendBatchText(), null, new EventHandler((sender, e) =>
 					{
-						dialog.CloseModal();
+						dialog.CloseDialog();
 						worker.SendBatch();
 					}), StringTable.CachedText54(), StringTable.CachedText54());
 					dialog.ShowDialog();
@@ -116,7 +116,7 @@ namespace Dialogs
 						if (!isCorrect && !answer.Equals(expected))
 						{
 							mismatches++;
-							report += string.Format(StringTable.ReportRowFormat(), separator, mismatches, separator, question.GetDocument().Notebook.GetName(), separator, question.GetDocument().GetTitle(), separator, question.GetPathOrNumber(), separator, answer, separator, expected);
+							report += string.Format(StringTable.ReportRowFormat(), separator, mismatches, separator, question.GetDocument().Workspace.GetName(), separator, question.GetDocument().Name(), separator, question.GetPathOrNumber(), separator, answer, separator, expected);
 						}
 					}
 
@@ -137,7 +137,7 @@ namespace Dialogs
 
 						ModalDialog preview = ControlFactory.CreateModal(NiceViews.ModalSize.LARGE, NiceViews.ModalSize.LARGE);
 						preview.AddControl(browser, 1f, 1f, false, StringTable.CachedText54());
-						preview.AddCloseButton(StringTable.CloseText());
+						preview.SetCancelText(StringTable.CloseText());
 						preview.AddButton(StringTable.CachedText161(), null, new EventHandler((sender, e) =>
 						{
 							browser.ShowPrintDialog();

@@ -473,11 +473,11 @@ namespace Dialogs
 			}
 			if (data.ContainsKey(StringTable.KeyFile()))
 			{
-				SetFile(JsonHelper.GetObject<Content.LectureFileAttribute>(data, StringTable.KeyFile()));
+				SetFile(JsonHelper.GetValue<Content.LectureFileAttribute>(data, StringTable.KeyFile()));
 			}
 			if (data.ContainsKey(StringTable.KeyTest()))
 			{
-				SetTest(JsonHelper.GetObject<Content.LectureTestAttribute>(data, StringTable.KeyTest()));
+				SetTest(JsonHelper.GetValue<Content.LectureTestAttribute>(data, StringTable.KeyTest()));
 			}
 			if (data.ContainsKey(StringTable.KeyVirtualTutorRole()))
 			{
@@ -561,7 +561,7 @@ namespace Dialogs
 
 		public bool IsComplete()
 		{
-			Content.MaterialCompletionChecklist checklist = module.Course.CompletionChecklist;
+			Content.MaterialCompletionChecklist checklist = module.Course.Checklist;
 			// A local file that is gone from disk makes the item incomplete, whatever the
 			// checklist says.
 			if (IsMissingFile())

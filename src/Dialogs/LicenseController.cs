@@ -34,12 +34,12 @@ namespace Dialogs {
             // source, so a value outside that range fails the dialog's validation before any
             // request is built.
             transferAmountSource = new App.Search.BindingSource (StringTable.mum (), false, true);
-            transferAmountSource.cfb ( new RangeRule ( 1000, 10000000, StringTable.CachedText54 () ) );
+            transferAmountSource.AddRule ( new App.Controls.RangeValidator ( 1000, 10000000, StringTable.CachedText54 () ) );
 
             // Buy amounts must fall between 200 and 100000. The entered number is an amount that
             // gets divided by the unit price, not a license count.
             buyAmountSource = new App.Search.BindingSource (StringTable.mum (), false, true);
-            buyAmountSource.cfb ( new RangeRule ( 200, 100000, StringTable.CachedText54 () ) );
+            buyAmountSource.AddRule ( new App.Controls.RangeValidator ( 200, 100000, StringTable.CachedText54 () ) );
         }
 
         public void ShowBuyDialog () {
@@ -51,59 +51,59 @@ namespace Dialogs {
                 return;
             }
             ModalDialog dialog = ControlFactory.CreateModal ( ModalSize.SMALL, ModalSize.MEDIUM );
-            dialog.baa ( licenseName );
+            dialog.SetTitle ( licenseName );
 
-            TextInput quantityInput = dialog.baa ( StringTable.muo (), 1f, StringTable.CachedText54 (), false, StringTable.mup (), buyAmountSource) as TextInput;
-            dialog.baa ( StringTable.muq (), false, ContentAlignment.TopLeft, 0f, 1f, false, StringTable.CachedText54 () );
+            TextInput quantityInput = dialog.AddTextField ( StringTable.muo (), 1f, StringTable.CachedText54 (), false, StringTable.mup (), buyAmountSource) as TextInput;
+            dialog.AddLabel ( StringTable.muq (), false, ContentAlignment.TopLeft, 0f, 1f, false, StringTable.CachedText54 () );
 
             TextLabel quantityLabel = ControlFactory.CreateCaptionBox ( StringTable.mur (), 100, 40, 40 );
-            dialog.baa ( quantityLabel, 1f, false, StringTable.CachedText54 () );
+            dialog.AddControl ( quantityLabel, 1f, false, StringTable.CachedText54 () );
 
             // The pricing is read once, when the dialog opens. If Current() returns null here, the
             // first keystroke throws inside the handler.
             var pricing = LicensePricing.Current ();
             // Recomputes the quantity preview on each edit. The label is blanked first, so invalid
             // or unparsable text leaves it empty rather than showing a stale number.
-            quantityInput.axd ().TextChanged += ( sender, args ) => {
-                quantityLabel.bep ( StringTable.CachedText54 () );
-                if ( quantityInput.awj () ) {
+            quantityInput.GetTextBox ().TextChanged += ( sender, args ) => {
+                quantityLabel.SetText ( StringTable.CachedText54 () );
+                if ( !quantityInput.IsValid () ) {
                     return;
                 }
                 int amount;
-                if ( int.TryParse ( quantityInput.__nf4e48e664a603543865edc77 (), out amount ) ) {
+                if ( int.TryParse ( quantityInput.GetValue (), out amount ) ) {
                     // The int amount is divided by a double price, so the quotient is fractional
                     // and Convert.ToInt32 rounds it to nearest, with halves going to even. For
                     // example, 250 at a price of 100 gives 2.5, which becomes 2, and 350 gives
                     // 3.5, which becomes 4.
                     int quantity = Convert.ToInt32 ( amount / pricing.GetUnitPrice ( StringTable.ohc () ) );
-                    quantityLabel.bep ( quantity.ToString ( StringTable.mul () ) + StringTable.ohd () );
+                    quantityLabel.SetText ( quantity.ToString ( StringTable.mul () ) + StringTable.ohd () );
                 }
             };
-            dialog.bae ( false );
-            dialog.bab ( StringTable.CachedText207 () );
-            dialog.baa ( StringTable.mrk (), null, ( sender, args ) => {
-                // bbj gates submission. When it returns false the dialog stays open and nothing is
+            dialog.SetResizable ( false );
+            dialog.SetCancelText ( StringTable.CachedText207 () );
+            dialog.AddButton ( StringTable.mrk (), null, ( sender, args ) => {
+                // ValidateInputs gates submission. When it returns false the dialog stays open and nothing is
                 // sent.
-                if ( !dialog.bbj () ) {
+                if ( !dialog.ValidateInputs () ) {
                     return;
                 }
                 // The dialog is only hidden, not closed, so ShowResult can reopen it with the
                 // user's input intact after a failed request.
                 dialog.Hide ();
                 string itemName = StatusPanel.GetInstance ().AddItem ( licenseName, ContentEditor.Properties.Resources.buy, Lib.ItemAlignment.Center, null );
-                var request = dialog.bbi ();
+                var request = dialog.GetValues ();
                 // The value sent here is the double quotient turned into text. It is not rounded
                 // like the preview, so 250 at 100 sends "2.5". ConvertFields then turns it back
                 // into an int.
-                request[StringTable.mtv ()] = ( Convert.ToInt32 ( quantityInput.__nf4e48e664a603543865edc77 () ) / pricing.GetUnitPrice ( StringTable.ohc () ) ).ToString ();
+                request[StringTable.mtv ()] = ( Convert.ToInt32 ( quantityInput.GetValue () ) / pricing.GetUnitPrice ( StringTable.ohc () ) ).ToString ();
                 request[StringTable.mtu ()] = StringTable.ohc ();
                 ApiClient client = new ApiClient ();
                 client.SendBuyRequest ( request, ( response ) => {
                     StatusPanel.GetInstance ().RemoveItem ( itemName );
                     if ( response.IsSuccess () ) {
-                        dialog.baw ();
+                        dialog.CloseDialog ();
 
-                        var paymentInfo = (Dictionary<string, string>)response.GetValue ( StringTable.mnv () );
+                        var paymentInfo = response.GetValue<Dictionary<string, string>> ( StringTable.mnv () );
                         ShowPaymentLink ( response.GetMessage (), paymentInfo );
                     } else {
                         // An unreachable response (network failure or empty reply) gets extra
@@ -128,32 +128,32 @@ namespace Dialogs {
                 return;
             }
             ModalDialog dialog = ControlFactory.CreateModal ( ModalSize.SMALL, ModalSize.MEDIUM );
-            dialog.baa ( licenseName );
+            dialog.SetTitle ( licenseName );
 
 
-            dialog.baa ( StringTable.mut (), 1f, StringTable.CachedText54 (), false, StringTable.mtv (), transferAmountSource);
-            dialog.baa ( StringTable.muu (), 1f, StringTable.CachedText54 (), false, StringTable.mtj (), App.Search.BindingSource.cfc ( StringTable.muv (), false ) );
+            dialog.AddTextField ( StringTable.mut (), 1f, StringTable.CachedText54 (), false, StringTable.mtv (), transferAmountSource);
+            dialog.AddTextField ( StringTable.muu (), 1f, StringTable.CachedText54 (), false, StringTable.mtj (), App.Search.BindingSource.ForEmail ( StringTable.muv (), false ) );
 
-            dialog.bae ( false );
-            dialog.bab ( StringTable.CachedText207 () );
-            dialog.baa ( StringTable.mrk (), null, ( sender, args ) => {
-                if ( !dialog.bbj () ) {
+            dialog.SetResizable ( false );
+            dialog.SetCancelText ( StringTable.CachedText207 () );
+            dialog.AddButton ( StringTable.mrk (), null, ( sender, args ) => {
+                if ( !dialog.ValidateInputs () ) {
                     return;
                 }
                 dialog.Hide ();
                 string itemName = StatusPanel.GetInstance ().AddItem ( licenseName, ContentEditor.Properties.Resources.transfer, Lib.ItemAlignment.Center, null );
 
-                var request = dialog.bbi ();
+                var request = dialog.GetValues ();
                 request[StringTable.mtu ()] = StringTable.ohc ();
                 ApiClient client = new ApiClient ();
                 client.SendTransferRequest ( request, ( response ) => {
                     StatusPanel.GetInstance ().RemoveItem ( itemName );
                     if ( response.IsSuccess () ) {
-                        dialog.baw ();
+                        dialog.CloseDialog ();
                         // Runs only on success, after the dialog is closed, so callers can refresh
                         // anything that depends on license counts.
                         transferCallback?.Invoke ();
-                        NotificationHelper.jjx ( licenseName, response.GetMessage (), null );
+                        NotificationHelper.ShowNotification ( licenseName, response.GetMessage (), null );
                     } else {
                         ShowResult ( licenseName, response.GetMessage (), dialog, 1 );
                     }
@@ -170,9 +170,9 @@ namespace Dialogs {
             string url = paymentInfo[StringTable.lyb ()];
 
             ModalDialog dialog = ControlFactory.CreateModal ( ModalSize.SMALL, ModalSize.SMALL );
-            dialog.baa ( message, false, ContentAlignment.MiddleCenter, 1f, 1f, false, StringTable.CachedText54 () );
-            dialog.baa ( StringTable.mrk (), null, ( sender, args ) => {
-                dialog.baw ();
+            dialog.AddLabel ( message, false, ContentAlignment.MiddleCenter, 1f, 1f, false, StringTable.CachedText54 () );
+            dialog.AddButton ( StringTable.mrk (), null, ( sender, args ) => {
+                dialog.CloseDialog ();
                 Uri link;
                 // Only absolute http or https links are opened. Process.Start on any other string
                 // could launch a local program or file handler.
@@ -189,13 +189,13 @@ namespace Dialogs {
         /// </summary>
         private void ShowResult (string title, string message, ModalDialog previousDialog, int mode = 1) {
             ModalDialog resultDialog = ControlFactory.CreateModal ( ModalSize.SMALL, ModalSize.MEDIUM );
-            resultDialog.baa ( message, mode == 0, ContentAlignment.MiddleCenter, mode, 1f, false, StringTable.CachedText54 () );
-            resultDialog.baa ( title);
-            resultDialog.bab ( StringTable.ltr () );
-            resultDialog.bad ( false );
-            resultDialog.bae ( false );
-            resultDialog.baa ( StringTable.mtt (), null, ( sender, args) => {
-                resultDialog.baw ();
+            resultDialog.AddLabel ( message, mode == 0, ContentAlignment.MiddleCenter, mode, 1f, false, StringTable.CachedText54 () );
+            resultDialog.SetTitle ( title);
+            resultDialog.SetCancelText ( StringTable.ltr () );
+            resultDialog.SetClosable ( false );
+            resultDialog.SetResizable ( false );
+            resultDialog.AddButton ( StringTable.mtt (), null, ( sender, args) => {
+                resultDialog.CloseDialog ();
                 // Confirming reopens the hidden input dialog, so the user can correct the input
                 // and retry.
                 previousDialog.ShowDialog ( owner );
@@ -211,19 +211,19 @@ namespace Dialogs {
             }
 
             ModalDialog dialog = ControlFactory.CreateModal ( ModalSize.LARGE, ModalSize.LARGE );
-            dialog.baa ( title );
+            dialog.SetTitle ( title );
 
             TextLabel countLabel = ControlFactory.CreateCaptionBox ( StringTable.mux (), 100, 40, 40 );
             // Shows the cached count right away, before the fetch below replaces it.
-            countLabel.bep ( licenseCount.ToString ( StringTable.mul () ) );
-            dialog.baa ( countLabel, 0.5f, false, StringTable.CachedText54 () );
+            countLabel.SetText ( licenseCount.ToString ( StringTable.mul () ) );
+            dialog.AddControl ( countLabel, 0.5f, false, StringTable.CachedText54 () );
 
             var itemPanel = new ItemListPanel ();
             var flowPanel = new FlowPanel { Width = 100, Height = 500 };
-            flowPanel.bcu ( FlowDirection.LeftToRight );
-            flowPanel.bcu ( 20 );
-            flowPanel.bcu ( itemPanel );
-            dialog.baa ( flowPanel, 1f, false, StringTable.CachedText54 () );
+            flowPanel.SetDirection ( FlowDirection.LeftToRight );
+            flowPanel.SetPageSize ( 20 );
+            flowPanel.SetSource ( itemPanel );
+            dialog.AddControl ( flowPanel, 1f, false, StringTable.CachedText54 () );
             // Fills the list from the static cache first, so the previous results are visible
             // while the new fetch is in flight.
             itemPanel.SetItems ( licenses );
@@ -232,8 +232,8 @@ namespace Dialogs {
             // the labels while the dialog is open.
             LoadLicenses ( title, countLabel, itemPanel );
 
-            dialog.bae ( false );
-            dialog.bab ( StringTable.ltr () );
+            dialog.SetResizable ( false );
+            dialog.SetCancelText ( StringTable.ltr () );
 
             dialog.ShowDialog ( owner );
         }
@@ -250,8 +250,8 @@ namespace Dialogs {
                         LoadLicenses ( licenseName, countLabel, itemPanel );
                     } );
                 } else {
-                    var data = (Dictionary<string, object>)response.GetValue ( StringTable.mnv () );
-                    var entries = JsonHelper.cgl<Dictionary<string, object>> ( data, StringTable.oha () );
+                    var data = response.GetValue<Dictionary<string, object>> ( StringTable.mnv () );
+                    var entries = JsonHelper.GetList<Dictionary<string, object>> ( data, StringTable.oha () );
                     // The shared list is cleared and refilled in place, so the panel sees the new
                     // entries only after SetItems copies them.
                     licenses.Clear ();
@@ -260,13 +260,13 @@ namespace Dialogs {
                         licenses.Add ( transaction );
                     }
 
-                    var summary = JsonHelper.cgk<Dictionary<string, object>> ( data, StringTable.ohb () );
+                    var summary = JsonHelper.GetByPath<Dictionary<string, object>> ( data, StringTable.ohb () );
                     // If the summary has no count for this product, licenseCount keeps its
                     // previous value rather than being reset to zero.
                     if ( summary.ContainsKey ( StringTable.ohc () ) ) {
                         licenseCount = Convert.ToInt32 ( summary[StringTable.ohc ()] );
                     }
-                    countLabel.bep ( licenseCount.ToString ( StringTable.mul () ) );
+                    countLabel.SetText ( licenseCount.ToString ( StringTable.mul () ) );
                     itemPanel.SetItems ( licenses );
                 }
             } );

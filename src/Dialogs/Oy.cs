@@ -63,7 +63,7 @@ namespace Dialogs
             // The noun is chosen by count, singular for one question and plural otherwise; zero
             // questions also take the singular form.
             string q = count > 1 ? StringTable.CachedText101() : StringTable.CachedText54();
-            NotificationHelper.ShowToast(StringTable.PlainTextTitle(), string.Format(StringTable.PlainTextDoneFormat(), count, q), null);
+            NotificationHelper.ShowNotification(StringTable.PlainTextTitle(), string.Format(StringTable.PlainTextDoneFormat(), count, q), null);
             pm.SaveChanges();
         }
         // remove the questions of the chosen topics
@@ -91,11 +91,11 @@ namespace Dialogs
                     if (d.IsMultipleChoice())
                         d.Remove2();
                     else
-                        pm.GetSummary().DeleteQuestion(d);
+                        pm.GetSummary().RemoveNode(d);
                 }
                 pm.SaveChanges();
                 // The toast reports how many questions matched the chosen topics.
-                NotificationHelper.ShowToast(k, string.Format(StringTable.QuestionsRemovedFormat(), ds.Count), null);
+                NotificationHelper.ShowNotification(k, string.Format(StringTable.QuestionsRemovedFormat(), ds.Count), null);
             }, null);
             dr.SetMessageSuffix(StringTable.TopicLabel());
             dr.SetAllowSelectAll(true);
@@ -129,7 +129,7 @@ namespace Dialogs
                     lessonTree.MergeFrom(b);
                 }
                 pm.SaveChanges();
-                NotificationHelper.ShowToast(k, StringTable.MergeDoneMessage(), null);
+                NotificationHelper.ShowNotification(k, StringTable.MergeDoneMessage(), null);
             }, null);
             dr.SetMessageSuffix(StringTable.CategoryLabel());
             dr.SetMinCount(1);
@@ -171,7 +171,7 @@ namespace Dialogs
                     // topics from the other notebook.
                     chapter.NormalizeTags();
                     pm.SaveChanges();
-                    NotificationHelper.ShowToast(k, StringTable.MergeDoneMessage(), null);
+                    NotificationHelper.ShowNotification(k, StringTable.MergeDoneMessage(), null);
                 }, null);
                 picker.SetMessageSuffix(StringTable.CategoryLabel());
                 picker.SetMinCount(1);
@@ -211,9 +211,9 @@ namespace Dialogs
             // When the source notebook changes, the categories validator is rebuilt so entered
             // names are checked against that notebook's categories.
             se.GetComboBox().SelectedIndexChanged += (_, __) => {
-                wf.SetValidator(ValidationRules.CreateListedField(StringTable.CategoryRuleName(), folder.FindItem(se.GetValue()).GetCategoryNames().ToArray(), 0, StringTable.CategoriesHint()));
+                wf.SetRules(ValidationRules.CreateListedField(StringTable.CategoryRuleName(), folder.FindItem(se.GetValue()).GetCategoryNames().ToArray(), 0, StringTable.CategoriesHint()));
             };
-            dr.AddNote(StringTable.ExportNote());
+            dr.SetTitle(StringTable.ExportNote());
             dr.SetCancelText(StringTable.CachedText207());
             dr.AddButton(StringTable.ExportButton(), null, (_, __) => {
                 if (!dr.ValidateInputs())
@@ -223,7 +223,7 @@ namespace Dialogs
             }, StringTable.CachedText54(), StringTable.CachedText54());
             dr.ShowDialog();
         }
-        public void RunExport(Dictionary<string, string> d, Action<OperationResult> a)
+        public void RunExport(Dictionary<string, string> d, Action<App.Search.OperationResult> a)
         {
             string idf = d[StringTable.SourceNotebookKey()];
             string topic = d[StringTable.TargetNotebookKey()];
@@ -314,7 +314,7 @@ namespace Dialogs
                 BrowseFile();
             };
 
-            dialog.AddNote(StringTable.GenerateNote());
+            dialog.SetTitle(StringTable.GenerateNote());
             dialog.SetCancelText(StringTable.CachedText207());
             dialog.AddButton(StringTable.GenerateButton(), null, (_, __) => {
                 if (!dialog.ValidateInputs())
@@ -341,7 +341,7 @@ namespace Dialogs
                 generator = new QuestionGenerator(questionSet, requestedCount, num, project, topic, prompt, source);
                 generator.BatchReady += OnBatchReady;
                 generator.Stopped += OnStopped;
-                generator.MessageReceived += OnMessage;
+                generator.Failed += OnMessage;
                 // The returned key is kept in statusKey so OnBatchReady and OnStopped can find and
                 // later remove the same status item.
                 statusKey = StatusPanel.GetInstance().AddItem(string.Format(StringTable.GenerationProgressFormat(), generatedCount, requestedCount), ContentEditor.Properties.Resources.ai, ItemAlignment.Center, null);
@@ -423,7 +423,7 @@ namespace Dialogs
 
         private void OnMessage(string a)
         {
-            NotificationHelper.ShowToast(StringTable.GeneratorMessageTitle(), a, null);
+            NotificationHelper.ShowNotification(StringTable.GeneratorMessageTitle(), a, null);
         }
         #endregion
 
@@ -484,7 +484,7 @@ namespace Dialogs
             fsn.AddTextField(StringTable.QuestionsPerSetLabel(), 0.5f, StringTable.CachedText54(), false, StringTable.QuestionsPerSetKey(), ValidationRules.CreateIntegerField(StringTable.NumberLabel(), 1, notebook.GetTotalCardCount()));
             fsn.AddTextField(StringTable.QuizSetNameLabel(), 0.5f, StringTable.DefaultSetName(), false, StringTable.SetNameKey(), ValidationRules.TextWithOptions(StringTable.CategoryLabel(), null, 0));
             fsn.AddComboField(StringTable.QuizLevelLabel(), levelOptions.ToList(), 0.5f, StringTable.LevelOption1(), false, StringTable.QuizLevelKey(), null);
-            fsn.AddNote(title);
+            fsn.SetTitle(title);
             fsn.SetCancelText(StringTable.CachedText207());
             fsn.AddButton(StringTable.CreateButton(), null, (_, __) => {
                 if (!fsn.ValidateInputs())
@@ -518,7 +518,7 @@ namespace Dialogs
                     // to 1000, is shared by all the fields.
                     e1.AddTextField(item, 1.0f, StringTable.CachedText54(), true, item, d);
                 }
-                e1.AddNote(StringTable.TopicCountNote());
+                e1.SetTitle(StringTable.TopicCountNote());
                 e1.SetCancelText(StringTable.CachedText207());
                 e1.SetResizable(false);
                 e1.AddButton(StringTable.OkButton(), null, (_, __) => {
@@ -557,12 +557,12 @@ namespace Dialogs
                 List<List<QuizQuestion>> buf = QuizHelpers.SampleGroups(notebook.GetCardGroups(null), questionsPerSet, setCount);
                 Notebook lesson = notebook.Workspace.AddItem(targetName);
                 List<QuestionSet> lessons = lesson.AddCategoriesFromGroups(buf, setPrefix, setLevel);
-                PathTreeNode t = view.GetSummary().AddFolderNode(lesson.GetName());
+                PathTreeNode t = view.GetSummary().CreateNode(lesson.GetName());
                 foreach (QuestionSet item in lessons)
                 {
-                    view.GetSummary().AddSetNode(t, item.Name());
+                    view.GetSummary().AddSiblingNode(t, item.Name());
                 }
-                NotificationHelper.ShowToast(title, string.Format(StringTable.QuizCreatedFormat(), lessons.Count, lesson.GetName()), null);
+                NotificationHelper.ShowNotification(title, string.Format(StringTable.QuizCreatedFormat(), lessons.Count, lesson.GetName()), null);
             });
         }
         private void GenerateFromCounts(Dictionary<string, int> a)
@@ -573,12 +573,12 @@ namespace Dialogs
             List<List<QuizQuestion>> buf = QuizHelpers.MergeSubjectGroups(notebook.GetCardGroupsByTopic(null), a, tags, setCount);
             Notebook lesson = notebook.Workspace.AddItem(targetName);
             List<QuestionSet> lessons = lesson.AddCategoriesFromGroups(buf, setPrefix, setLevel);
-            PathTreeNode t = view.GetSummary().AddFolderNode(lesson.GetName());
+            PathTreeNode t = view.GetSummary().CreateNode(lesson.GetName());
             foreach (QuestionSet item in lessons)
             {
-                view.GetSummary().AddSetNode(t, item.Name());
+                view.GetSummary().AddSiblingNode(t, item.Name());
             }
-            NotificationHelper.ShowToast(title, string.Format(StringTable.QuizCreatedFormat(), lessons.Count, lesson.GetName()), null);
+            NotificationHelper.ShowNotification(title, string.Format(StringTable.QuizCreatedFormat(), lessons.Count, lesson.GetName()), null);
         }
         private void GenerateWithCounts(Dictionary<string, int> a)
         {
@@ -641,7 +641,7 @@ namespace Dialogs
             bf.ScrollBars = ScrollBars.Vertical;
             bc.AddControl(bf, 1.0f, 1.0f, true, StringTable.CachedText54());
             string error = StringTable.JsonCountsNote();
-            bc.AddNote(error);
+            bc.SetTitle(error);
             bc.SetCancelText(StringTable.CachedText207());
             bc.SetResizable(false);
             bc.AddButton(StringTable.OkButton(), null, (_, __) => {

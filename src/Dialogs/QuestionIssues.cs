@@ -14,8 +14,8 @@ namespace Dialogs {
         public List<string> Messages {
             get { return messages; }
             set { messages = value; } }
-        public bool HasMessages {
-            get { return Messages.Count > 0; } }
+        public bool HasMessages() {
+            return Messages.Count > 0; }
         
         
         private List<string> messages = new List<string>();
@@ -92,7 +92,7 @@ namespace Dialogs {
         /// subjects and categories.
         /// </summary>
         public QuestionIssues(LectureItem content, Expressions.ContentFolder appProj) {
-            Content.MaterialCompletionChecklist checker = content.GetSection().enf().ejj;
+            Content.MaterialCompletionChecklist checker = content.GetSection().Course.Checklist;
             
             if(content.IsMissingFile())
                 Messages.Add(StringTable.mjg());
@@ -115,7 +115,7 @@ namespace Dialogs {
                         if (!test.IsQuestionNumberAll()) {
                             // Throws on a question number that is not numeric.
                             int qn = Convert.ToInt32(test.QuestionNumber);
-                            if(qn>sn.QuestionCount){
+                            if(qn>sn.QuestionCount()){
                                 Messages.Add(StringTable.mjj());  
                             }
                             if (checker.QuestionNumber > 0) {
@@ -126,7 +126,7 @@ namespace Dialogs {
                             }
                         } else // ALL option
                         if(checker.QuestionNumber > 0) { 
-                            if(sn.QuestionCount<checker.QuestionNumber){
+                            if(sn.QuestionCount()<checker.QuestionNumber){
                                 Messages.Add(string.Format(StringTable.mjl(), checker.QuestionNumber));
                             }
                         }

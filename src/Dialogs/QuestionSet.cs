@@ -141,7 +141,7 @@ namespace Dialogs
             // added to an empty set gets "1".
             var q = new QuizQuestion(this);
             Questions().Add(q);
-            if (Workspace.Workspace.UseNodePath())
+            if (Workspace.Workspace.IsLocked())
             {
                 q.NodePath = QuestionCount().ToString();
             }
@@ -554,7 +554,7 @@ namespace Dialogs
                 var p = MetadataPath();
                 var data = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(p));
                 var size = Convert.ToInt32(data[StringTable.CountKey()]);
-                var a = JsonHelper.ReadListInData<QuizQuestion>(data, StringTable.QuestionsKey());
+                var a = JsonHelper.GetList<QuizQuestion>(data, StringTable.QuestionsKey());
                 foreach (var q in a)
                 {
                     // 正式加入小考題目
@@ -683,7 +683,7 @@ namespace Dialogs
             // decoded twice.
             var dict = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(qip));
             var nodes = Newtonsoft.Json.JsonConvert.DeserializeObject<string[]>(dict[StringTable.NodesKey()]);
-            var isNewVersion = Workspace.Workspace.UseNodePath();
+            var isNewVersion = Workspace.Workspace.IsLocked();
             foreach (var node in nodes)
             {
                 var qdict = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(node);
@@ -799,7 +799,7 @@ namespace Dialogs
             var root = new TreeNode2(Name());
             foreach (var q in Questions())
             {
-                TreeNode2.GetOrCreatePath(root, q.GetPathOrNumber().Split(new string[] { StringTable.CachedText261() }, System.StringSplitOptions.RemoveEmptyEntries).ToList()).Data(q);
+                TreeNode2.GetOrCreatePath(root, q.GetPathOrNumber().Split(new string[] { StringTable.CachedText261() }, System.StringSplitOptions.RemoveEmptyEntries).ToList()).Data = q;
             }
             return root;
         }
@@ -813,7 +813,7 @@ namespace Dialogs
 
         public bool UsesNumbering()
         {
-            return Workspace.Workspace.UseNodePath();
+            return Workspace.Workspace.IsLocked();
         }
 
         public int MaxOptionCount()

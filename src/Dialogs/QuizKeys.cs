@@ -177,7 +177,7 @@ namespace Dialogs
         /// </summary>
         public static string ComputeHash32(string key)
         {
-            return CryptoHelper.cas(CryptoHelper.cas(key) + key + CryptoHelper.cas(key)).Substring(0, 32);
+            return CryptoHelper.Hash(CryptoHelper.Hash(key) + key + CryptoHelper.Hash(key)).Substring(0, 32);
         }
         public static string ComputeDefaultKey()
         {

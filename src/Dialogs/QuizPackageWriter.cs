@@ -152,7 +152,7 @@ namespace Dialogs
             List<string> parts = new List<string>();
             List<string> extras = new List<string>();
             Dictionary<string, string> part = new Dictionary<string, string>();
-            part[StringTable.NameKey()] = this.package.DeploySettings().ContentName;
+            part[StringTable.NameKey()] = this.package.DeploySettings.ContentName;
             part[StringTable.IdentityKey()] = info[StringTable.IdentityKey()];
             part[StringTable.ImagesKey()] = StringTable.CachedText54();
             part[StringTable.TotalQuestionsKey()] = totalCount.ToString();
@@ -179,19 +179,19 @@ namespace Dialogs
                 },
                 { 
                     StringTable.ContentNameKey(),
-                    this.package.DeploySettings().ContentName
+                    this.package.DeploySettings.ContentName
                 },
                 { 
                     StringTable.ContentIdKey(),
-                    this.package.DeploySettings().ContentName.Replace(StringTable.CachedText71(), StringTable.CachedText54())
+                    this.package.DeploySettings.ContentName.Replace(StringTable.CachedText71(), StringTable.CachedText54())
                 },
                 { 
                     StringTable.VersionKey(),
-                    this.package.DeploySettings().ContentVersion
+                    this.package.DeploySettings.ContentVersion
                 },
                 { 
                     StringTable.AuthorKey(),
-                    this.package.DeploySettings().AuthorID
+                    this.package.DeploySettings.AuthorID
                 },
                 { 
                     StringTable.NonceKey(),
@@ -199,11 +199,11 @@ namespace Dialogs
                 },
                 { 
                     StringTable.ServerKey(),
-                    this.package.DeploySettings().LicensedServer
+                    this.package.DeploySettings.LicensedServer
                 },
                 { 
                     StringTable.SyllabusKey(),
-                    this.package.DeploySettings().Syllabus
+                    this.package.DeploySettings.Syllabus
                 },
                 { 
                     StringTable.TotalQuestionsKey(),
@@ -254,7 +254,7 @@ namespace Dialogs
                 Directory.CreateDirectory(notebookFolder);
                 string resourcesFolder = Path.Combine(notebookFolder, StringTable.ResourcesFolderName());
                 Directory.CreateDirectory(resourcesFolder);
-                notebook.ForEachCard(questionSet =>
+                notebook.ForEachCategory(questionSet =>
                 {
                     string setFolder = Path.Combine(resourcesFolder, questionSet.Name());
                     Directory.CreateDirectory(setFolder);
@@ -331,7 +331,7 @@ namespace Dialogs
             string template = StringTable.QuizTemplateStart() + this.templateVariant + StringTable.TreeTemplateEnd();
             int count = 0;
             string body = StringTable.CachedText54();
-            foreach (TreeNode2 node in questionSet.ToTree().Children())
+            foreach (TreeNode2 node in questionSet.ToTree().Children)
             {
                 Dictionary<string, object> rendered = this.RenderNode(node);
                 // Each rendered node reports how many questions it holds, and the sum goes into
@@ -391,24 +391,24 @@ namespace Dialogs
         private Dictionary<string, object> RenderNode(TreeNode2 node)
         {
             Dictionary<string, object> dictionary = new Dictionary<string, object>();
-            if (node.Data() != null)
+            if (node.Data != null)
             {
                 // The as cast yields null for data of another type, which RenderAnswerKey would
                 // not survive.
-                QuizQuestion question = node.Data() as QuizQuestion;
+                QuizQuestion question = node.Data as QuizQuestion;
                 dictionary[StringTable.BodyKey()] = this.RenderAnswerKey(question);
                 dictionary[StringTable.CountKey()] = 1;
                 return dictionary;
             }
             int count = 0;
             string body = StringTable.CachedText54();
-            foreach (TreeNode2 child in node.Children())
+            foreach (TreeNode2 child in node.Children)
             {
                 Dictionary<string, object> rendered = this.RenderNode(child);
                 count += (int) rendered[StringTable.CountKey()];
                 body = body + rendered[StringTable.BodyKey()].ToString();
             }
-            string nodeText = string.Format(StringTable.NodeTemplate(), new object[] { StringTable.NodeTagName(), StringTable.CachedText291(), node.GetFullPath(), StringTable.NodeTotalTagName(), count, body, StringTable.NameTagName(), node.Name() });
+            string nodeText = string.Format(StringTable.NodeTemplate(), new object[] { StringTable.NodeTagName(), StringTable.CachedText291(), node.GetFullPath(), StringTable.NodeTotalTagName(), count, body, StringTable.NameTagName(), node.Name });
             dictionary[StringTable.BodyKey()] = nodeText;
             dictionary[StringTable.CountKey()] = count;
             return dictionary;

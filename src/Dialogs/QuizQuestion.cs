@@ -80,7 +80,7 @@ namespace Dialogs
                 ? StringTable.MultipleChoicePrefix()
                 : StringTable.DescriptivePrefix();
 
-            text += StringTable.CachedText261() + _OwnerNodes.Workspace.GetGradeCode() + StringTable.CachedText261() + _OwnerNodes.Name() + StringTable.CachedText261() + GetPathOrNumber();
+            text += StringTable.CachedText261() + _OwnerNodes.Workspace.GetName() + StringTable.CachedText261() + _OwnerNodes.Name() + StringTable.CachedText261() + GetPathOrNumber();
 
             return text;
         }
@@ -425,7 +425,7 @@ namespace Dialogs
 
         public List<string> GetPathSegments()
         {
-            List<string> ls = new List<string>() { _OwnerNodes.Workspace.GetGradeCode(), _OwnerNodes.Name() };
+            List<string> ls = new List<string>() { _OwnerNodes.Workspace.GetName(), _OwnerNodes.Name() };
             ls.AddRange(GetPathOrNumber().Split(new string[] { StringTable.CachedText261() }, StringSplitOptions.RemoveEmptyEntries));
             return ls;
         }
@@ -457,7 +457,7 @@ namespace Dialogs
         {
             string DotBefore = GetPathOrNumber();
             DotBefore = DotBefore.Replace(StringTable.CachedText261(), StringTable.DotSeparator());
-            return _OwnerNodes.Workspace.GetGradeCode() + StringTable.DotSeparator() + _OwnerNodes.Name() + StringTable.DotSeparator() + DotBefore;
+            return _OwnerNodes.Workspace.GetName() + StringTable.DotSeparator() + _OwnerNodes.Name() + StringTable.DotSeparator() + DotBefore;
         }
 
         public void SetOptionCount(int count)
@@ -626,7 +626,7 @@ namespace Dialogs
 
         public bool IsMultipleChoice()
         {
-            return _OwnerNodes.Workspace.map.IsexamtoolData();
+            return _OwnerNodes.Workspace.Workspace.IsLocked();
         }
 
         public bool IsComplete()
@@ -663,7 +663,7 @@ namespace Dialogs
                     return false;
             }
 
-            Content.TestCompletionChecklist checkList = _OwnerNodes.Workspace.map.GetTestCompletionChecklist();
+            Content.TestCompletionChecklist checkList = _OwnerNodes.Workspace.Workspace.Checklist();
 
             if (checkList.ExplanationLength > 0)
             {
@@ -1068,7 +1068,7 @@ namespace Dialogs
                 {
                     string val = QuizHelpers.CollapseUpperText(topic);
 
-                    if (_OwnerNodes.Workspace.GetTopicsCodesLeveled().Contains(val))
+                    if (_OwnerNodes.Workspace.GetTags().Contains(val))
                         validTopics.Add(val);
                 }
 

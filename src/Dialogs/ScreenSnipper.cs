@@ -88,7 +88,7 @@ namespace Dialogs
                 StartPosition = FormStartPosition.CenterScreen,
                 WindowState = FormWindowState.Maximized,
                 FormBorderStyle = FormBorderStyle.None,
-                Text = StringTable.SnipWindowTitle
+                Text = StringTable.SnipWindowTitle()
             };
             this.overlayForm.FormClosing += this.OnOverlayClosing;
             this.pictureBox = new PictureBox();

@@ -50,7 +50,7 @@ namespace Dialogs {
                     input = input.Replace ( StringTable.CachedText71(), StringTable.mwd() );
                     result = Evaluate ( input ).Replace ( StringTable.CachedText242(), StringTable.CachedText231() );
                 } else {
-                    var expression = new Expression(MathConverter.eaq(input));
+                    var expression = new Expression(MathConverter.Convert(input));
                     string plain = MathConverter.eax(expression.ToPlainText());
                     result = Evaluate ( plain ).Replace(StringTable.CachedText242(), StringTable.CachedText231());
                 }
@@ -80,7 +80,7 @@ namespace Dialogs {
 
             // Requires the pattern to have a capture group 1. Otherwise, the empty value is
             // converted.
-            var expression = new Expression(MathConverter.eaq(match.Groups[1].Value));
+            var expression = new Expression(MathConverter.Convert(match.Groups[1].Value));
             string plain = MathConverter.eax(expression.ToPlainText());
             return Evaluate ( plain ).Replace ( StringTable.CachedText242(), StringTable.CachedText231());
         }

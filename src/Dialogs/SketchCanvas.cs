@@ -56,6 +56,12 @@ namespace Dialogs
 
         private bool showGrid;
         /// <summary>
+        /// Background, ink and grid layers of the canvas document.
+        /// </summary>
+        private SvgShapeElement backgroundRect;
+        private SvgPathElement inkPath;
+        private SvgShapeElement gridElement;
+        /// <summary>
         /// 在控件中修改墨水后调用
         /// </summary>
         private Action<SketchCanvas> modified;

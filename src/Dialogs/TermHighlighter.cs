@@ -32,7 +32,7 @@ namespace Dialogs
         /// Returns how many unknown occurrences were found; a repeated term counts each time, and
         /// onTerm may be null to get only the count.
         /// </summary>
-        public int ReportUnknownTerms(string text, Action<string> onTerm)
+        public int CountMatches(string text, Action<string> onTerm)
         {
             int count = 0;
             foreach (Match match in this.Pattern().Matches(text))
@@ -52,7 +52,7 @@ namespace Dialogs
             return count;
         }
 
-        public string ReplaceTerms(string text)
+        public string Highlight(string text)
         {
             // Ignored matches are returned unchanged, so only unknown terms get wrapped.
             text = this.Pattern().Replace(text, match => this.HighlightMatch(match));

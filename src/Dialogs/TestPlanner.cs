@@ -334,23 +334,23 @@ namespace Dialogs
 			// Fields are copied from the inputs before BuildDescription, which reads them from
 			// plan; Convert.ToInt32 throws on non-numeric text, aborting the save.
 			plan.TestCount = plan.TestDates.Count;
-			plan.AttemptCount = Convert.ToInt32(attemptsInput.GetText().Trim());
-			plan.NationalTestCount = Convert.ToInt32(nationalTestsInput.GetText().Trim());
-			plan.QuestionsPerTest = Convert.ToInt32(questionsPerTestInput.GetText().Trim());
-			plan.DurationSeconds = Convert.ToInt32(durationInput.GetText().Trim());
+			plan.AttemptCount = Convert.ToInt32(attemptsInput.GetValue().Trim());
+			plan.NationalTestCount = Convert.ToInt32(nationalTestsInput.GetValue().Trim());
+			plan.QuestionsPerTest = Convert.ToInt32(questionsPerTestInput.GetValue().Trim());
+			plan.DurationSeconds = Convert.ToInt32(durationInput.GetValue().Trim());
 
 			// The description is rebuilt from the template text with placeholders filled, so
 			// saving replaces the placeholders in the box's text permanently in the plan.
 			plan.Description = BuildDescription();
 
 			//KIỂM TRA LỖI
-			OperationResult result = plan.Validate(folder, courseLimits, topicQuotas);
+			App.Search.OperationResult result = plan.Validate(folder, courseLimits, topicQuotas);
 
 			// Validation errors are shown but do not stop the save; the plan is written and
 			// uploaded either way.
-			if (!result.IsSuccess())
+			if (!result.can())
 			{
-				ControlFactory.ShowHtmlDialog(result.GetMessage().Replace(StringTable.CachedText148(), StringTable.LineBreakHtml()), StringTable.ValidationTitle(), NiceViews.ModalSize.MEDIUM, NiceViews.ModalSize.LARGE, StringTable.CachedText54(), null, null);
+				ControlFactory.ShowHtmlDialog(result.cao().Replace(StringTable.CachedText148(), StringTable.LineBreakHtml()), StringTable.ValidationTitle(), NiceViews.ModalSize.MEDIUM, NiceViews.ModalSize.LARGE, StringTable.CachedText54(), null, null);
 			}
 
 			//LƯU FILE
@@ -484,7 +484,7 @@ namespace Dialogs
 			{
 				// The next date starts from the last stored date, converted back to a file time,
 				// so each new test defaults to the previous one plus delta days.
-				t = TimeConverter.PhPToCSharpTime(plan.TestDates[number - 2]);
+				t = Common.PhPToCSharpTime(plan.TestDates[number - 2]);
 			}
 
 			// Default gap, in days, between consecutive test dates.
@@ -494,7 +494,7 @@ namespace Dialogs
 			DateTimePicker datePicker = pickers[0];
 			DateTimePicker timePicker = pickers[1];
 			dialog.SetTitle(string.Format(StringTable.NewTestDateTitleFormat(), number));
-			dialog.AddCloseButton(StringTable.CachedText207());
+			dialog.SetCancelText(StringTable.CachedText207());
 			dialog.AddButton(StringTable.AddButtonText(), null, OnDateConfirmed, StringTable.CachedText54(), StringTable.CachedText54());
 			dialog.ShowDialog();
 
@@ -516,7 +516,7 @@ namespace Dialogs
 				testDatesPanel.Controls.Add(badge);
 
 				testCountIcon.Text = plan.TestDates.Count.ToString();
-				dialog.CloseModal();
+				dialog.CloseDialog();
 			}
 		}
 
@@ -531,7 +531,7 @@ namespace Dialogs
 			f2.Text = StringTable.DefaultTestTime();
 			f2.ShowUpDown = true;
 
-			dialog.AddText(label, false, ContentAlignment.TopLeft, 0f, 1f, false, StringTable.CachedText54(), null);
+			dialog.AddLabel(label, false, ContentAlignment.TopLeft, 0f, 1f, false, StringTable.CachedText54(), null);
 			dialog.AddControl(f1, 0.75f, false, StringTable.CachedText54());
 			dialog.AddControl(f2, 0.25f, false, StringTable.CachedText54());
 			return new DateTimePicker[] { f1, f2 };

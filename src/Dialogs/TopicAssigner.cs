@@ -41,8 +41,8 @@ namespace Dialogs
             List<string> codes = new List<string>();
             // The questions' own notebook is left out of the targets, and only notebooks with at
             // least one tag are offered.
-            string defaultCode = questions[0].GetDocument().etg.GetName();
-            ContentFolder lessons = questions[0].GetDocument().etg.Workspace;
+            string defaultCode = questions[0].GetDocument().Workspace.GetName();
+            ContentFolder lessons = questions[0].GetDocument().Workspace.Workspace;
             lessons.ForEachItem(delegate (Notebook l)
             {
                 if (!l.GetName().Equals(defaultCode) && l.GetTags().Count > 0)
@@ -58,8 +58,8 @@ namespace Dialogs
                 return;
             }
             ModalDialog window = ControlFactory.CreateModal(ModalSize.MEDIUM, ModalSize.LARGE);
-            window.baa(StringTable.nas());
-            window.baa(StringTable.nau(), false, ContentAlignment.TopLeft, 0f, 1f, false, StringTable.CachedText54(), default(Color?));
+            window.SetTitle(StringTable.nas());
+            window.AddLabel(StringTable.nau(), false, ContentAlignment.TopLeft, 0f, 1f, false, StringTable.CachedText54(), default(Color?));
             CheckedListBox cl = new CheckedListBox
             {
                 MultiColumn = false,
@@ -67,10 +67,10 @@ namespace Dialogs
                 Height = 100
             };
             cl.Items.AddRange(topics.ToArray());
-            window.baa(cl, 1f, false, StringTable.CachedText54());
-            ComboBox cb_code = window.baa(StringTable.nav(), codes, 1f, codes[0], false, StringTable.CachedText54()).ava();
+            window.AddControl(cl, 1f, false, StringTable.CachedText54());
+            ComboBox cb_code = window.AddComboField(StringTable.nav(), codes, 1f, codes[0], false, StringTable.CachedText54()).GetComboBox();
             Notebook lesson = lessons.FindItem(codes[0]);
-            ComboBox cb_unit = window.baa(StringTable.naw(), lesson.GetTags(), 1f, lesson.GetTags()[0], false, StringTable.CachedText54()).ava();
+            ComboBox cb_unit = window.AddComboField(StringTable.naw(), lesson.GetTags(), 1f, lesson.GetTags()[0], false, StringTable.CachedText54()).GetComboBox();
             // Refills the tags whenever the target notebook changes and selects the first one.
             // This works only because every offered notebook has at least one tag.
             cb_code.SelectedIndexChanged += delegate
@@ -80,10 +80,10 @@ namespace Dialogs
                 cb_unit.SelectedIndex = 0;
             };
             CheckBox shuffleOption = ControlFactory.CreateCheckBox(StringTable.nax(), 30, 0, 0, false);
-            window.baa(shuffleOption, 0.5f, false, StringTable.CachedText54());
-            window.bab(StringTable.CachedText207());
-            window.bae(false);
-            window.baa(StringTable.nay(), null, delegate
+            window.AddControl(shuffleOption, 0.5f, false, StringTable.CachedText54());
+            window.SetCancelText(StringTable.CachedText207());
+            window.SetResizable(false);
+            window.AddButton(StringTable.nay(), null, delegate
             {
                 // With no topic checked the click does nothing and the dialog stays open.
                 if (cl.CheckedItems.Count == 0)
@@ -100,7 +100,7 @@ namespace Dialogs
                 bool shuffle = shuffleOption.Checked;
 
                 // The choices are read into locals before the window is closed.
-                window.baw();
+                window.CloseDialog();
                 AssignTopics(questions, selectedTopics, l, u, shuffle);
             }, StringTable.CachedText54(), StringTable.CachedText54());
             window.ShowDialog();
@@ -158,7 +158,7 @@ namespace Dialogs
             }
 
             // Tags are normalized once, after all the copies are done.
-            questions[0].GetDocument().etg.NormalizeTags();
+            questions[0].GetDocument().Workspace.NormalizeTags();
             ControlFactory.ShowMessageDialog(string.Format(StringTable.nbb(), Q1.Count), StringTable.nas(), StringTable.CachedText54());
         }
     }

@@ -1,4 +1,5 @@
 using App.Search;
+using App.Controls;
 using Adapters;
 using Localization;
 using System;
@@ -30,14 +31,14 @@ namespace Dialogs
             tagRule.SetCanEmpty(false);
             // A length of zero or less falls back to DefaultMaxLength: 0 gives 1..30, while 80
             // gives 1..80.
-            tagRule.AddRule(new LengthRule(1, length <= 0 ? DefaultMaxLength : length, StringTable.CachedText54()));
+            tagRule.AddRule(new LengthValidator(1, length <= 0 ? DefaultMaxLength : length, StringTable.CachedText54()));
             // A list rule is added only when the topics array holds items; null or empty leaves
             // the field limited to length and pattern.
             if (topics != null && topics.Length > 0)
             {
-                tagRule.AddRule(new ListRule(topics, StringTable.CachedText54(), true));
+                tagRule.AddRule(new ListValidator(topics, StringTable.CachedText54(), true));
             }
-            tagRule.AddRule(new MessageRule(StringTable.TextPattern(), StringTable.CachedText54()));
+            tagRule.AddRule(new RegexValidator(StringTable.TextPattern(), StringTable.CachedText54()));
 
             return tagRule;
         }
@@ -48,8 +49,8 @@ namespace Dialogs
         public static BindingSource CreateLengthRule(string name, int min = 1, int max = 30)
         {
             BindingSource tagRule = new BindingSource(name, false, true);
-            tagRule.AddRule(new LengthRule(min, max, StringTable.CachedText54()));
-            tagRule.AddRule(new MessageRule(StringTable.LengthFieldPattern(), StringTable.CachedText54()));
+            tagRule.AddRule(new LengthValidator(min, max, StringTable.CachedText54()));
+            tagRule.AddRule(new RegexValidator(StringTable.LengthFieldPattern(), StringTable.CachedText54()));
 
             return tagRule;
         }
@@ -59,11 +60,11 @@ namespace Dialogs
         /// </summary>
         public static BindingSource CreateNumberField(string name = "Number")
         {
-            ValidatedField numberRule = new ValidatedField(name, false, true);
+            BindingSource numberRule = new BindingSource(name, false, true);
             // The range is fixed at 1 to 10000 whatever the caller needs; use CreateIntegerField
             // or CreateFloatField for other bounds.
-            numberRule.AddRule(new RangeRule(1d, 10000d, StringTable.CachedText54()));
-            numberRule.AddRule(new MessageRule(StringTable.NumberPattern(), StringTable.CachedText54()));
+            numberRule.AddRule(new RangeValidator(1d, 10000d, StringTable.CachedText54()));
+            numberRule.AddRule(new RegexValidator(StringTable.NumberPattern(), StringTable.CachedText54()));
             numberRule.AddRule(new RequiredFlag());
 
             return numberRule;
@@ -75,8 +76,8 @@ namespace Dialogs
         public static BindingSource CreateIntegerField(string name = "Number", int min = 1, int max = 1000)
         {
             BindingSource numberRule = new BindingSource(name, false, true);
-            numberRule.AddRule(new RangeRule(min, max, StringTable.CachedText54()));
-            numberRule.AddRule(new MessageRule(StringTable.NumberPattern(), StringTable.CachedText54()));
+            numberRule.AddRule(new RangeValidator(min, max, StringTable.CachedText54()));
+            numberRule.AddRule(new RegexValidator(StringTable.NumberPattern(), StringTable.CachedText54()));
             numberRule.AddRule(new RequiredFlag());
 
             return numberRule;
@@ -88,8 +89,8 @@ namespace Dialogs
         public static BindingSource CreateFloatField(string name = "Number", float min = 1, float max = 1000)
         {
             BindingSource numberRule = new BindingSource(name, false, true);
-            numberRule.AddRule(new RangeRule(min, max, StringTable.CachedText54()));
-            numberRule.AddRule(new MessageRule(StringTable.FloatPattern(), StringTable.CachedText54()));
+            numberRule.AddRule(new RangeValidator(min, max, StringTable.CachedText54()));
+            numberRule.AddRule(new RegexValidator(StringTable.FloatPattern(), StringTable.CachedText54()));
             numberRule.AddRule(new RequiredFlag());
 
             return numberRule;
@@ -105,12 +106,12 @@ namespace Dialogs
             BindingSource tagRule = new BindingSource(title, false, true);
             tagRule.SetCanEmpty(false);
             // Topic fields allow up to 150 characters, five times DefaultMaxLength.
-            tagRule.AddRule(new LengthRule(1, TopicMaxLength, StringTable.CachedText54()));
+            tagRule.AddRule(new LengthValidator(1, TopicMaxLength, StringTable.CachedText54()));
             if (topics != null && topics.Length > 0)
             {
-                tagRule.AddRule(new ListRule(topics, StringTable.CachedText54(), true));
+                tagRule.AddRule(new ListValidator(topics, StringTable.CachedText54(), true));
             }
-            tagRule.AddRule(new MessageRule(StringTable.TopicPattern(), StringTable.CachedText54()));
+            tagRule.AddRule(new RegexValidator(StringTable.TopicPattern(), StringTable.CachedText54()));
 
             return tagRule;
         }
@@ -119,8 +120,8 @@ namespace Dialogs
         {
             BindingSource tagRule = new BindingSource(StringTable.ShortTitleName(), false, true);
             // A short title must have 2 to 50 characters.
-            tagRule.AddRule(new LengthRule(2, 50, StringTable.CachedText54()));
-            tagRule.AddRule(new MessageRule(StringTable.ShortTitlePattern(), StringTable.CachedText54()));
+            tagRule.AddRule(new LengthValidator(2, 50, StringTable.CachedText54()));
+            tagRule.AddRule(new RegexValidator(StringTable.ShortTitlePattern(), StringTable.CachedText54()));
 
             return tagRule;
         }
@@ -128,7 +129,7 @@ namespace Dialogs
         public static BindingSource CreateRequiredField()
         {
             BindingSource tagRule = new BindingSource(StringTable.RequiredFieldName(), false, true);
-            tagRule.AddRule(new MessageRule(StringTable.RequiredFieldPattern(), StringTable.CachedText54()));
+            tagRule.AddRule(new RegexValidator(StringTable.RequiredFieldPattern(), StringTable.CachedText54()));
 
             return tagRule;
         }
@@ -142,8 +143,8 @@ namespace Dialogs
         {
             BindingSource tagRule = new BindingSource(title, false, true);
             tagRule.SetCanEmpty(false);
-            tagRule.AddRule(new LengthRule(min, max, StringTable.CachedText54()));
-            tagRule.AddRule(new MessageRule(regex, StringTable.CachedText54()));
+            tagRule.AddRule(new LengthValidator(min, max, StringTable.CachedText54()));
+            tagRule.AddRule(new RegexValidator(regex, StringTable.CachedText54()));
 
             return tagRule;
         }
@@ -153,9 +154,9 @@ namespace Dialogs
         /// </summary>
         public static BindingSource CreateWordField(string title = "Name", int min = 1, int max = 50, string regex = "^\\w+$")
         {
-            ValidatedField tagRule = new ValidatedField(title, false, true);
-            tagRule.AddRule(new LengthRule(min, max, StringTable.CachedText54()));
-            tagRule.AddRule(new MessageRule(regex, StringTable.CachedText54()));
+            BindingSource tagRule = new BindingSource(title, false, true);
+            tagRule.AddRule(new LengthValidator(min, max, StringTable.CachedText54()));
+            tagRule.AddRule(new RegexValidator(regex, StringTable.CachedText54()));
             tagRule.AddRule(new RequiredFlag());
 
             return tagRule;
@@ -163,19 +164,19 @@ namespace Dialogs
 
         public static BindingSource CreateListedField(string title, string[] topics, int length = 0, string regex = "^[\\w]+[\\w\\s\\-]*$")
         {
-            ValidatedField tagRule = new ValidatedField(title, false, true);
+            BindingSource tagRule = new BindingSource(title, false, true);
             tagRule.SetCanEmpty(false);
-            tagRule.AddRule(new LengthRule(1, length <= 0 ? DefaultMaxLength : length, StringTable.CachedText54()));
+            tagRule.AddRule(new LengthValidator(1, length <= 0 ? DefaultMaxLength : length, StringTable.CachedText54()));
             if (topics != null && topics.Length > 0)
             {
-                // The third ListRule argument is false here, whereas TextWithOptions and
+                // The third ListValidator argument is false here, whereas TextWithOptions and
                 // CreateTopicField pass true.
-                tagRule.AddRule(new ListRule(topics, StringTable.CachedText54(), false));
+                tagRule.AddRule(new ListValidator(topics, StringTable.CachedText54(), false));
             }
             // The required flag is added before the pattern rule, unlike CreateNumberField and
             // CreateWordField, which add it last.
             tagRule.AddRule(new RequiredFlag());
-            tagRule.AddRule(new MessageRule(regex, StringTable.CachedText54()));
+            tagRule.AddRule(new RegexValidator(regex, StringTable.CachedText54()));
 
             return tagRule;
         }
@@ -197,7 +198,7 @@ namespace Dialogs
             {
                 // Stops at the first rejected topic. The message quotes both that topic and the
                 // whole input.
-                if (!ruleItemSchedule.AddRule(splitTopics[i]))
+                if (!ruleItemSchedule.IsValid(splitTopics[i]))
                 {
                     return new OperationResult(false, $"{StringTable.TopicErrorPrefix()}{splitTopics[i]}{StringTable.TopicErrorMiddle()}{value}{StringTable.TopicErrorSuffix()}", null);
                 }
@@ -223,7 +224,7 @@ namespace Dialogs
                 }
                 for (int i = 0; i < splitTopics.Length; i++)
                 {
-                    if (!ruleItemSchedule.AddRule(splitTopics[i]))
+                    if (!ruleItemSchedule.IsValid(splitTopics[i]))
                     {
                         return new OperationResult(false,
                             $"{StringTable.TopicErrorPrefix()}{splitTopics[i]}{StringTable.TopicErrorMiddle()}{value}{StringTable.TopicErrorSuffix()}", null);

@@ -10,6 +10,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using static Localization.StringTable;
+using OperationResult = App.Search.OperationResult;
 
 namespace Dialogs
 {
@@ -27,7 +28,7 @@ namespace Dialogs
             string waitBoardID = StatusPanel.GetInstance().AddItem(mrr(), ContentEditor.Properties.Resources.doc_file, Lib.ItemAlignment.Center, null);
             // The status item is removed before the callback runs, so the callback sees the panel
             // without it.
-            TaskRunner.bzn<OperationResult>(() => ReadQuestionRows(references, filePath, autoDetectQuestion), result =>
+            TaskRunner.Run<OperationResult>(() => ReadQuestionRows(references, filePath, autoDetectQuestion), result =>
             {
                 StatusPanel.GetInstance().RemoveItem(waitBoardID);
                 callback?.Invoke(result);
@@ -55,11 +56,11 @@ namespace Dialogs
             int needOption = -1;    // 题目的缩进级别
             // Controls whether lettered lines are read as options and whether field lines need an
             // option before them.
-            bool allowMultiChoise = references.Workspace.Workspace.AllowsMultipleChoice();  // 允许多选题
+            bool allowMultiChoise = references.Workspace.Workspace.IsLocked();  // 允许多选题
 
             Action<QuizQuestion, string> addOption = null;
             QuestionRowParser op = new QuestionRowParser(references);
-            foreach (object item in documentComponents.Blocks())
+            foreach (object item in documentComponents.Blocks)
             {
                 // 文本内容
                 if (item is ParagraphContent transportText)
@@ -71,7 +72,7 @@ namespace Dialogs
                     {
                         count++;//总题目数量增加
 
-                        needOption = transportText.IndentLevel2();
+                        needOption = transportText.IndentLevel2;
                         // Reuses the last question while its text is still empty, so a numbered
                         // line that follows a question that got no text fills that question
                         // instead of adding another blank one.
@@ -82,12 +83,12 @@ namespace Dialogs
                     {
                         // Turns the option letter into a zero-based slot: "A" gives 65 - 65 = 0
                         // and "c" becomes "C", which gives 67 - 65 = 2.
-                        singleChoiseIndex = (int)char.ConvertToUtf32(transportText.LevelText2().ToUpper(), 0) - 65;
+                        singleChoiseIndex = (int)char.ConvertToUtf32(transportText.LevelText2.ToUpper(), 0) - 65;
                         //Add Option
                         addOption = op.CreateOptionSetter(singleChoiseIndex);
                     }
                     // 答案、主题、分值等字段
-                    else if (!transportText.HasNumberFormat() && transportText.IndentLevel2() <= needOption && op.QuestionPattern.IsMatch(transportText.ToPlainText()))
+                    else if (!transportText.HasNumberFormat() && transportText.IndentLevel2 <= needOption && op.QuestionPattern.IsMatch(transportText.ToPlainText()))
                     {
                         // When multiple choice is allowed and the question has no options yet, a
                         // line that looks like a field is still taken as question text, so fields
@@ -135,7 +136,7 @@ namespace Dialogs
                         }
                     }
                     // 解释
-                    else if (!transportText.HasNumberFormat() && transportText.IndentLevel2() < needOption)
+                    else if (!transportText.HasNumberFormat() && transportText.IndentLevel2 < needOption)
                     {
                         if (autoDetectQuestion)
                         {
@@ -158,7 +159,7 @@ namespace Dialogs
                     // A table only switches the target to the explanation when it is indented less
                     // than the question and auto-detect is off. Otherwise its HTML goes to
                     // whatever target was last set.
-                    if (tableBlock.Indentation() < needOption && !autoDetectQuestion)
+                    if (tableBlock.Indentation < needOption && !autoDetectQuestion)
                     {
                         addOption = op.SetExplanationText;
                     }
@@ -185,7 +186,7 @@ namespace Dialogs
         {
             // open board
             string waitBoardID = StatusPanel.GetInstance().AddItem(mru(), ContentEditor.Properties.Resources.doc_file, Lib.ItemAlignment.Center, null);
-            TaskRunner.bzn<OperationResult>(() => ImportSpreadsheetAnswers(references, filePath), result =>
+            TaskRunner.Run<OperationResult>(() => ImportSpreadsheetAnswers(references, filePath), result =>
             {
                 StatusPanel.GetInstance().RemoveItem(waitBoardID);
                 callback?.Invoke(result);
@@ -384,7 +385,7 @@ namespace Dialogs
                 foreach (string category in data.Keys)
                 {
                     // 目录不存在，返回失败
-                    if (!validator.cfb(category))
+                    if (!validator.IsValid(category))
                     {
                         return new OperationResult(false, category + msf(), null);
                     }
@@ -415,7 +416,7 @@ namespace Dialogs
                 // The lecture count in the message is read after loading, so it reflects the
                 // board's full state.
                 board.LoadFromDictionary(data);
-                return new OperationResult(true, string.Format(msi(), board.Lectures.Count, board.get_Name()), null);
+                return new OperationResult(true, string.Format(msi(), board.Lectures.Count, board.Name), null);
             }
             catch (Exception e)
             {
@@ -548,7 +549,7 @@ namespace Dialogs
                     clearedText = match.Groups[1].Value.Trim().ToUpper();
                 }
                 // 校验主题
-                if (!topicValidator.cfb(clearedText))
+                if (!topicValidator.IsValid(clearedText))
                 {
                     return;
                 }
@@ -568,7 +569,7 @@ namespace Dialogs
                     clearedText = match.Groups[1].Value.Trim();
                 }
                 // 校验分值
-                if (!markValidator.cfb(clearedText))
+                if (!markValidator.IsValid(clearedText))
                 {
                     return;
                 }
@@ -592,7 +593,7 @@ namespace Dialogs
                 foreach (string node in paths)
                 {
                     // 校验目录
-                    if (!pathValidator.cfb(node))
+                    if (!pathValidator.IsValid(node))
                     {
                         return;
                     }
@@ -729,7 +730,7 @@ namespace Dialogs
             // The key and the name both come from the hex digest of the file, so the same content
             // always gives the same published name. The digest must have at least 32 characters or
             // Substring throws.
-            string m5 = CryptoHelper.cas(CryptoHelper.cax(sourceFile));
+            string m5 = CryptoHelper.Hash(Common.GetMD5Hash(sourceFile));
             // 前 32 字符作为密钥
             string key = m5.Substring(0, 32);
             // Characters 1 to 10 of the digest, upper-cased, plus the source extension in lower
@@ -748,13 +749,13 @@ namespace Dialogs
                 return new OperationResult(false, msx() + sourceFile + msy(), null);
             }
             // 加密文件移到目录
-            CryptoHelper.cax(sourceFile, targetFilePath, key);
+            CryptoHelper.EncryptFileTo(sourceFile, targetFilePath, key);
 
             // 生成课件文件
             string attributeFilePath = Path.Combine(Path.GetDirectoryName(sourceFile), Path.GetFileNameWithoutExtension(sourceFile)) + mky();
             // The metadata JSON is encrypted with the default key, not the per-file key stored
             // inside it.
-            string json = CryptoHelper.car(JsonConvert.SerializeObject(attribute), QuizKeys.ComputeDefaultKey());
+            string json = CryptoHelper.EncryptText(JsonConvert.SerializeObject(attribute), QuizKeys.ComputeDefaultKey());
             File.WriteAllText(attributeFilePath, json);
             return new OperationResult(true, msz() + targetFilePath + mta() + attributeFilePath, null);
         }

@@ -31,7 +31,7 @@ namespace Editor
             if (!typedRequestModel.GetIsContentRequired())
             {
                 return context.Output.kba(
-                    new CommandResult(true, Localization.StringTable.nya(), session.Settings.CurrentSettings, Localization.StringTable.nww()),
+                    new CommandResult(true, Localization.StringTable.nya(), session.Settings.CurrentSettings(), Localization.StringTable.nww()),
                     0, 40);
             }
             // 反序列化设置数据
@@ -54,7 +54,7 @@ namespace Editor
             session.SaveState();
             // The response carries the settings as they stand after the save.
             return context.Output.kba(
-                new CommandResult(true, Localization.StringTable.nyd(), session.Settings.CurrentSettings, Localization.StringTable.nww()),
+                new CommandResult(true, Localization.StringTable.nyd(), session.Settings.CurrentSettings(), Localization.StringTable.nww()),
                 0, 40);
         }
     }

@@ -71,12 +71,12 @@ namespace Editor
         /// collection as built, so a package with only material data restores with empty test and
         /// content collections. A null or empty file reports failure and changes nothing.
         /// </summary>
-        public OperationResult Restore()
+        public App.Search.OperationResult Restore()
         {
             Dictionary<string, Dictionary<string, object>> data = Settings.ReadSettingsFile();
             if (data == null || data.Count == 0)
             {
-                return new OperationResult(false, StringTable.CachedText1778(), null);
+                return new App.Search.OperationResult(false, StringTable.CachedText1778(), null);
             }
 
             if (data.ContainsKey(StringTable.CachedText862()))
@@ -101,24 +101,27 @@ namespace Editor
                 ExtraData = data[StringTable.CachedText962()];
             }
 
-            return new OperationResult(true, StringTable.CachedText1779(), null);
+            return new App.Search.OperationResult(true, StringTable.CachedText1779(), null);
         }
 
         /// <summary>
         /// True only when every collection is null or empty. The nesting means any non-empty test
         /// or content collection returns false at once.
         /// </summary>
-        public bool IsEmpty()
+        public bool IsEmpty
         {
-            if (TestChecklist == null || TestChecklist.ItemCount() == 0)
+            get
             {
-                if (ContentChecklist == null || ContentChecklist.ItemCount() == 0)
+                if (TestChecklist == null || TestChecklist.ItemCount() == 0)
                 {
-                    return MaterialChecklist == null || MaterialChecklist.TopicCount() == 0;
+                    if (ContentChecklist == null || ContentChecklist.ItemCount() == 0)
+                    {
+                        return MaterialChecklist == null || MaterialChecklist.TopicCount() == 0;
+                    }
                 }
-            }
 
-            return false;
+                return false;
+            }
         }
 
         /// <summary>
@@ -156,7 +159,7 @@ namespace Editor
             Dictionary<string, object> summary = new Dictionary<string, object>();
             int testWeight = TestChecklist.TotalWeight();
             int contentWeight = ContentChecklist.TotalWeight();
-            summary[StringTable.CachedText963()] = Settings.DeploySettings().ContentName;
+            summary[StringTable.CachedText963()] = Settings.DeploySettings.ContentName;
             summary[StringTable.CachedText1020()] = testWeight;
             summary[StringTable.CachedText1021()] = contentWeight;
             summary[StringTable.CachedText1019()] = testWeight + contentWeight;
@@ -169,11 +172,11 @@ namespace Editor
         /// Merging a package into itself is refused by comparing directory paths as exact strings.
         /// A path spelled differently but pointing at the same folder is not caught by this check.
         /// </summary>
-        public OperationResult MergeFrom(ChecklistSession other)
+        public App.Search.OperationResult MergeFrom(ChecklistSession other)
         {
             if (other.Settings.DirectoryPath().Equals(Settings.DirectoryPath()))
             {
-                return new OperationResult(false, StringTable.CachedText1714(), null);
+                return new App.Search.OperationResult(false, StringTable.CachedText1714(), null);
             }
 
             // Topics are merged first, then the three collections in a fixed order. If one of the
@@ -182,7 +185,7 @@ namespace Editor
             TestChecklist.MergeFrom(other.TestChecklist);
             ContentChecklist.MergeFrom(other.ContentChecklist);
             MaterialChecklist.MergeFrom(other.MaterialChecklist);
-            return new OperationResult(true, StringTable.CachedText1781(), null);
+            return new App.Search.OperationResult(true, StringTable.CachedText1781(), null);
         }
 
         /// <summary>
@@ -255,7 +258,7 @@ namespace Editor
                 {
                     // Keys are built from notebook and document names, so questions that share a
                     // document add into one count.
-                    string key = StringTable.CachedText2358() + notebook.GetName() + StringTable.CachedText939() + question.GetDocument().Name;
+                    string key = StringTable.CachedText2358() + notebook.GetName() + StringTable.CachedText939() + question.GetDocument().Name();
                     if (exclude != null && exclude.IsMatch(key))
                     {
                         return;
@@ -273,7 +276,7 @@ namespace Editor
                 notebook.ForEachCard(question =>
                 {
                     QuestionIssues issues = new QuestionIssues(question, checklist);
-                    string key = StringTable.CachedText2359() + notebook.GetName() + StringTable.CachedText939() + question.GetDocument().Name;
+                    string key = StringTable.CachedText2359() + notebook.GetName() + StringTable.CachedText939() + question.GetDocument().Name();
                     record(issues, key);
                 });
             });
@@ -291,7 +294,7 @@ namespace Editor
                     }
 
                     QuestionIssues issues = new QuestionIssues(lecture, folder);
-                    string key = string.Concat(StringTable.CachedText2360(), topic.get_Name());
+                    string key = string.Concat(StringTable.CachedText2360(), topic.Name);
                     record(issues, key);
                 });
             });
@@ -345,7 +348,7 @@ namespace Editor
                 notebook.ForEachCard(question =>
                 {
                     QuestionIssues issues = new QuestionIssues(question, checklist);
-                    string key = StringTable.CachedText2359() + notebook.GetName() + StringTable.CachedText939() + question.GetDocument().Name;
+                    string key = StringTable.CachedText2359() + notebook.GetName() + StringTable.CachedText939() + question.GetDocument().Name();
                     record(issues, key);
                 });
             });
@@ -360,7 +363,7 @@ namespace Editor
                     }
 
                     QuestionIssues issues = new QuestionIssues(lecture, folder);
-                    string key = string.Concat(StringTable.CachedText2360(), topic.get_Name());
+                    string key = string.Concat(StringTable.CachedText2360(), topic.Name);
                     record(issues, key);
                 });
             });
@@ -372,20 +375,20 @@ namespace Editor
         /// when there are no issues or the caller passes ignoreIssues. The issue counts are
         /// returned either way: in the failure result, or under a key in the success result.
         /// </summary>
-        public OperationResult Export(bool firstOption, bool secondOption, bool thirdOption, bool ignoreIssues, bool flatten)
+        public App.Search.OperationResult Export(bool firstOption, bool secondOption, bool thirdOption, bool ignoreIssues, bool flatten)
         {
             Dictionary<string, int> issues = CountMatches(new Content.InspectionChecklist(), StringTable.CachedText54());
             if (!ignoreIssues && issues.Count > 0)
             {
-                return new OperationResult(false, StringTable.CachedText1783(), issues);
+                return new App.Search.OperationResult(false, StringTable.CachedText1783(), issues);
             }
 
             QuizPackageWriter writer = new QuizPackageWriter(Settings, firstOption, secondOption, thirdOption);
-            writer.Flattened = flatten;
+            writer.Flattened(flatten);
             writer.WritePackage(TestChecklist, ContentChecklist, MaterialChecklist);
             Dictionary<string, object> result = new Dictionary<string, object>();
             result[StringTable.CachedText1784()] = issues;
-            return new OperationResult(true, StringTable.CachedText1785(), result);
+            return new App.Search.OperationResult(true, StringTable.CachedText1785(), result);
         }
 
         /// <summary>
@@ -394,7 +397,7 @@ namespace Editor
         /// unknown section key, fails the whole import before anything is saved. Section keys are
         /// matched trimmed and case-insensitively.
         /// </summary>
-        public OperationResult Import(Dictionary<string, List<string>> selection, string targetPath)
+        public App.Search.OperationResult Import(Dictionary<string, List<string>> selection, string targetPath)
         {
             // The target is opened or created before the same-directory check, so a refused import
             // can still leave a new package behind.
@@ -402,7 +405,7 @@ namespace Editor
             ChecklistSession session = new ChecklistSession(target);
             if (target.DirectoryPath().Equals(Settings.DirectoryPath()))
             {
-                return new OperationResult(false, StringTable.CachedText1786(), null);
+                return new App.Search.OperationResult(false, StringTable.CachedText1786(), null);
             }
 
             try
@@ -416,7 +419,7 @@ namespace Editor
                         {
                             if (!TestChecklist.ContainsName(name))
                             {
-                                return new OperationResult(false, string.Concat(name, StringTable.CachedText1787(), key, StringTable.CachedText1788()), null);
+                                return new App.Search.OperationResult(false, string.Concat(name, StringTable.CachedText1787(), key, StringTable.CachedText1788()), null);
                             }
                         }
 
@@ -430,7 +433,7 @@ namespace Editor
                         {
                             if (!ContentChecklist.ContainsName(name))
                             {
-                                return new OperationResult(false, string.Concat(name, StringTable.CachedText1787(), key, StringTable.CachedText1788()), null);
+                                return new App.Search.OperationResult(false, string.Concat(name, StringTable.CachedText1787(), key, StringTable.CachedText1788()), null);
                             }
                         }
 
@@ -440,9 +443,9 @@ namespace Editor
                     {
                         foreach (string name in names)
                         {
-                            if (!MaterialChecklist.ContainsTopic(name))
+                            if (!MaterialChecklist.ContainsName(name))
                             {
-                                return new OperationResult(false, string.Concat(name, StringTable.CachedText1787(), key, StringTable.CachedText1788()), null);
+                                return new App.Search.OperationResult(false, string.Concat(name, StringTable.CachedText1787(), key, StringTable.CachedText1788()), null);
                             }
                         }
 
@@ -450,7 +453,7 @@ namespace Editor
                     }
                     else
                     {
-                        return new OperationResult(false, string.Concat(key, StringTable.CachedText1789(), JsonConvert.SerializeObject(names)), null);
+                        return new App.Search.OperationResult(false, string.Concat(key, StringTable.CachedText1789(), JsonConvert.SerializeObject(names)), null);
                     }
                 }
 
@@ -461,11 +464,11 @@ namespace Editor
                 session.AddTopics(GetTopicList());
                 session.Settings.ApplyObjectSettings(Settings.CurrentSettings());
                 session.SaveState();
-                return new OperationResult(true, StringTable.CachedText1790(), null);
+                return new App.Search.OperationResult(true, StringTable.CachedText1790(), null);
             }
             catch (Exception ex)
             {
-                return new OperationResult(false, string.Concat(StringTable.CachedText1791(), ex.Message), null);
+                return new App.Search.OperationResult(false, string.Concat(StringTable.CachedText1791(), ex.Message), null);
             }
         }
 
@@ -541,7 +544,7 @@ namespace Editor
         /// are assumed non-null here, unlike the material collection, which is null-checked. Fails
         /// when all three are empty.
         /// </summary>
-        public OperationResult CollectContents()
+        public App.Search.OperationResult CollectContents()
         {
             Dictionary<string, object> contents = new Dictionary<string, object>();
             if (TestChecklist.ItemCount() > 0)
@@ -566,17 +569,17 @@ namespace Editor
             {
                 contents[StringTable.CachedText864()] = new Dictionary<string, object>
                 {
-                    { StringTable.CachedText822(), MaterialChecklist.TopicNames() },
+                    { StringTable.CachedText822(), MaterialChecklist.GetItemNames() },
                     { StringTable.CachedText1022(), MaterialChecklist.CountAllItems() }
                 };
             }
 
             if (contents.Count == 0)
             {
-                return new OperationResult(false, StringTable.CachedText1792(), null);
+                return new App.Search.OperationResult(false, StringTable.CachedText1792(), null);
             }
 
-            return new OperationResult(true, StringTable.CachedText1793(), contents);
+            return new App.Search.OperationResult(true, StringTable.CachedText1793(), contents);
         }
 
         /// <summary>
@@ -628,7 +631,7 @@ namespace Editor
         /// categories inside each item. The material kind falls through to topic sorting. Any other
         /// kind fails without saving.
         /// </summary>
-        public OperationResult SetEnabled(string kind, bool enabled = true, bool applyToItems = false)
+        public App.Search.OperationResult SetEnabled(string kind, bool enabled = true, bool applyToItems = false)
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
@@ -643,24 +646,24 @@ namespace Editor
                 }
 
                 SaveState();
-                return new OperationResult(true, StringTable.CachedText1794() + kind + StringTable.CachedText1795(), null);
+                return new App.Search.OperationResult(true, StringTable.CachedText1794() + kind + StringTable.CachedText1795(), null);
             }
 
             if (kind.Equals(StringTable.CachedText864(), StringComparison.OrdinalIgnoreCase))
             {
                 MaterialChecklist.SortTopics(enabled);
                 SaveState();
-                return new OperationResult(true, StringTable.CachedText1794() + kind + StringTable.CachedText1795(), null);
+                return new App.Search.OperationResult(true, StringTable.CachedText1794() + kind + StringTable.CachedText1795(), null);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1796(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1796(), null);
         }
 
         /// <summary>
         /// Calls ResetState on each named entry and silently skips names that are not found. The
         /// call still saves and reports success even when no name matched.
         /// </summary>
-        public OperationResult ApplyToItems(string kind, List<string> names)
+        public App.Search.OperationResult ApplyToItems(string kind, List<string> names)
         {
             Course container = GetContainer(kind);
             if (container != null)
@@ -675,17 +678,17 @@ namespace Editor
                 }
 
                 SaveState();
-                return new OperationResult(true, StringTable.CachedText1797(), null);
+                return new App.Search.OperationResult(true, StringTable.CachedText1797(), null);
             }
 
-            return new OperationResult(false, string.Concat(kind, StringTable.CachedText1796()), null);
+            return new App.Search.OperationResult(false, string.Concat(kind, StringTable.CachedText1796()), null);
         }
 
         /// <summary>
         /// Applies the same values to every named entry and skips unknown names. It always saves
         /// and succeeds when the kind is valid.
         /// </summary>
-        public OperationResult ApplyMetadata(string kind, List<string> names, Dictionary<string, object> values)
+        public App.Search.OperationResult ApplyMetadata(string kind, List<string> names, Dictionary<string, object> values)
         {
             Course container = GetContainer(kind);
             if (container != null)
@@ -695,220 +698,220 @@ namespace Editor
                     IAppGateway entry = container.FindEntry(name);
                     if (entry != null)
                     {
-                        entry.ApplyData(values);
+                        entry.ApplySettings(values);
                     }
                 }
 
                 SaveState();
-                return new OperationResult(true, StringTable.CachedText1798(), null);
+                return new App.Search.OperationResult(true, StringTable.CachedText1798(), null);
             }
 
-            return new OperationResult(false, string.Concat(kind, StringTable.CachedText1796()), null);
+            return new App.Search.OperationResult(false, string.Concat(kind, StringTable.CachedText1796()), null);
         }
 
         /// <summary>
         /// Names are checked with ContainsName before adding, so a duplicate name fails and nothing
         /// is saved.
         /// </summary>
-        public OperationResult AddItem(string kind, string name)
+        public App.Search.OperationResult AddItem(string kind, string name)
         {
             Course container = GetContainer(kind);
             if (container != null)
             {
                 if (container.ContainsName(name))
                 {
-                    return new OperationResult(false, string.Concat(name, StringTable.CachedText1799()), null);
+                    return new App.Search.OperationResult(false, string.Concat(name, StringTable.CachedText1799()), null);
                 }
 
                 container.AddNamedItem(name);
                 SaveState();
-                return new OperationResult(true, string.Concat(name, StringTable.CachedText1800()), null);
+                return new App.Search.OperationResult(true, string.Concat(name, StringTable.CachedText1800()), null);
             }
 
-            return new OperationResult(false, string.Concat(kind, StringTable.CachedText1801()), null);
+            return new App.Search.OperationResult(false, string.Concat(kind, StringTable.CachedText1801()), null);
         }
 
         /// <summary>
         /// Removal is carried out by ResetState on the entry; the name must already exist.
         /// </summary>
-        public OperationResult RemoveItem(string kind, string name)
+        public App.Search.OperationResult RemoveItem(string kind, string name)
         {
             Course container = GetContainer(kind);
             if (container != null)
             {
                 if (!container.ContainsName(name))
                 {
-                    return new OperationResult(false, string.Concat(name, StringTable.CachedText1802()), null);
+                    return new App.Search.OperationResult(false, string.Concat(name, StringTable.CachedText1802()), null);
                 }
 
                 container.FindEntry(name).ResetState();
                 SaveState();
-                return new OperationResult(true, string.Concat(name, StringTable.CachedText1803()), null);
+                return new App.Search.OperationResult(true, string.Concat(name, StringTable.CachedText1803()), null);
             }
 
-            return new OperationResult(false, string.Concat(kind, StringTable.CachedText1801()), null);
+            return new App.Search.OperationResult(false, string.Concat(kind, StringTable.CachedText1801()), null);
         }
 
         /// <summary>
         /// Renames an entry. It fails if the old name is missing or the new name is already taken,
         /// checked in that order.
         /// </summary>
-        public OperationResult LinkItems(string kind, string name, string newName)
+        public App.Search.OperationResult LinkItems(string kind, string name, string newName)
         {
             Course container = GetContainer(kind);
             if (container != null)
             {
                 if (!container.ContainsName(name))
                 {
-                    return new OperationResult(false, string.Concat(name, StringTable.CachedText1802()), null);
+                    return new App.Search.OperationResult(false, string.Concat(name, StringTable.CachedText1802()), null);
                 }
 
                 if (container.ContainsName(newName))
                 {
-                    return new OperationResult(false, string.Concat(newName, StringTable.CachedText1799()), null);
+                    return new App.Search.OperationResult(false, string.Concat(newName, StringTable.CachedText1799()), null);
                 }
 
                 container.FindEntry(name).Rename(newName);
                 SaveState();
-                return new OperationResult(true, string.Concat(name, StringTable.CachedText1804(), newName), null);
+                return new App.Search.OperationResult(true, string.Concat(name, StringTable.CachedText1804(), newName), null);
             }
 
-            return new OperationResult(false, string.Concat(kind, StringTable.CachedText1801()), null);
+            return new App.Search.OperationResult(false, string.Concat(kind, StringTable.CachedText1801()), null);
         }
 
         /// <summary>
         /// Creates the target entry first, then moves the source into it. Both checks run before
         /// anything is created, so a failed move leaves no stray entry.
         /// </summary>
-        public OperationResult MoveItem(string kind, string name, string target)
+        public App.Search.OperationResult MoveItem(string kind, string name, string target)
         {
             Course container = GetContainer(kind);
             if (container != null)
             {
                 if (!container.ContainsName(name))
                 {
-                    return new OperationResult(false, string.Concat(name, StringTable.CachedText1802()), null);
+                    return new App.Search.OperationResult(false, string.Concat(name, StringTable.CachedText1802()), null);
                 }
 
                 if (container.ContainsName(target))
                 {
-                    return new OperationResult(false, string.Concat(target, StringTable.CachedText1799()), null);
+                    return new App.Search.OperationResult(false, string.Concat(target, StringTable.CachedText1799()), null);
                 }
 
                 IAppGateway created = container.AddNamedItem(target);
-                container.FindEntry(name).MoveTo(created);
+                container.FindEntry(name).CopyFrom(created);
                 SaveState();
-                return new OperationResult(true, string.Concat(name, StringTable.CachedText1805(), target), null);
+                return new App.Search.OperationResult(true, string.Concat(name, StringTable.CachedText1805(), target), null);
             }
 
-            return new OperationResult(false, string.Concat(kind, StringTable.CachedText1806()), null);
+            return new App.Search.OperationResult(false, string.Concat(kind, StringTable.CachedText1806()), null);
         }
 
         /// <summary>
         /// For a non-leaf entry a non-empty scope narrows it to a sub-notebook before its info is
         /// read. Leaf entries ignore the scope.
         /// </summary>
-        public OperationResult ReadItem(string kind, string name, string scope = "")
+        public App.Search.OperationResult ReadItem(string kind, string name, string scope = "")
         {
             Course container = GetContainer(kind);
             if (container != null)
             {
                 if (!container.ContainsName(name))
                 {
-                    return new OperationResult(false, string.Concat(name, StringTable.CachedText1802()), null);
+                    return new App.Search.OperationResult(false, string.Concat(name, StringTable.CachedText1802()), null);
                 }
 
                 IAppGateway entry = container.FindEntry(name);
                 // The cast assumes every non-leaf entry is a Notebook; any other type would make
                 // the cast yield null.
-                if (!entry.IsLeaf() && !string.IsNullOrEmpty(scope))
+                if (!entry.IsCourseModule() && !string.IsNullOrEmpty(scope))
                 {
                     entry = (entry as Notebook).ResolveScope(scope);
                 }
 
-                Dictionary<string, object> info = entry.DirectoryName();
-                return new OperationResult(true, string.Concat(name, StringTable.CachedText1807()), info);
+                Dictionary<string, object> info = entry.ToSummary();
+                return new App.Search.OperationResult(true, string.Concat(name, StringTable.CachedText1807()), info);
             }
 
-            return new OperationResult(false, string.Concat(kind, StringTable.CachedText1801()), null);
+            return new App.Search.OperationResult(false, string.Concat(kind, StringTable.CachedText1801()), null);
         }
 
         /// <summary>
         /// The result payload is the entry's lock state, not its data.
         /// </summary>
-        public OperationResult GetItemValue(string kind, string name)
+        public App.Search.OperationResult GetItemValue(string kind, string name)
         {
             Course container = GetContainer(kind);
             if (container != null)
             {
                 if (!container.ContainsName(name))
                 {
-                    return new OperationResult(false, string.Concat(name, StringTable.CachedText1802()), null);
+                    return new App.Search.OperationResult(false, string.Concat(name, StringTable.CachedText1802()), null);
                 }
 
                 IAppGateway entry = container.FindEntry(name);
-                return new OperationResult(true, string.Concat(name, StringTable.CachedText1808()), entry.IsLocked());
+                return new App.Search.OperationResult(true, string.Concat(name, StringTable.CachedText1808()), entry.IsLocked());
             }
 
-            return new OperationResult(false, string.Concat(kind, StringTable.CachedText1801()), null);
+            return new App.Search.OperationResult(false, string.Concat(kind, StringTable.CachedText1801()), null);
         }
 
         /// <summary>
         /// Returns the lock state after the data has been applied and saved.
         /// </summary>
-        public OperationResult SetItemData(string kind, string name, Dictionary<string, object> values)
+        public App.Search.OperationResult SetItemData(string kind, string name, Dictionary<string, object> values)
         {
             Course container = GetContainer(kind);
             if (container != null)
             {
                 if (!container.ContainsName(name))
                 {
-                    return new OperationResult(false, string.Concat(name, StringTable.CachedText1802()), null);
+                    return new App.Search.OperationResult(false, string.Concat(name, StringTable.CachedText1802()), null);
                 }
 
                 IAppGateway entry = container.FindEntry(name);
-                entry.ApplyData(values);
+                entry.ApplySettings(values);
                 SaveState();
-                return new OperationResult(true, string.Concat(name, StringTable.CachedText1809()), entry.IsLocked());
+                return new App.Search.OperationResult(true, string.Concat(name, StringTable.CachedText1809()), entry.IsLocked());
             }
 
-            return new OperationResult(false, string.Concat(kind, StringTable.CachedText1801()), null);
+            return new App.Search.OperationResult(false, string.Concat(kind, StringTable.CachedText1801()), null);
         }
 
         /// <summary>
         /// The flag controls category sorting in the named item and is also echoed in the message.
         /// Only the test and content kinds are accepted.
         /// </summary>
-        public OperationResult SetItemFlag(string kind, string name, bool flag)
+        public App.Search.OperationResult SetItemFlag(string kind, string name, bool flag)
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, name + StringTable.CachedText1802(), null);
+                    return new App.Search.OperationResult(false, name + StringTable.CachedText1802(), null);
                 }
 
                 folder.FindItem(name).SortCategories(flag);
                 SaveState();
                 string state = flag ? StringTable.CachedText1811() : StringTable.CachedText1810();
-                return new OperationResult(true, StringTable.CachedText1812() + name + StringTable.CachedText1813() + state + StringTable.CachedText1814(), null);
+                return new App.Search.OperationResult(true, StringTable.CachedText1812() + name + StringTable.CachedText1813() + state + StringTable.CachedText1814(), null);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1801(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1801(), null);
         }
 
         /// <summary>
         /// An empty match list is reported as a failure, not as a success with zero results.
         /// </summary>
-        public OperationResult SearchItems(string kind, string name, string query, string mode = "normal", string scope = "")
+        public App.Search.OperationResult SearchItems(string kind, string name, string query, string mode = "normal", string scope = "")
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, name + StringTable.CachedText1802(), null);
+                    return new App.Search.OperationResult(false, name + StringTable.CachedText1802(), null);
                 }
 
                 Notebook notebook = folder.FindItem(name).ResolveScope(scope);
@@ -920,71 +923,71 @@ namespace Editor
 
                 if (paths.Count == 0)
                 {
-                    return new OperationResult(false, StringTable.CachedText1815(), null);
+                    return new App.Search.OperationResult(false, StringTable.CachedText1815(), null);
                 }
 
-                return new OperationResult(true, string.Format(StringTable.CachedText1816(), paths.Count), paths);
+                return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1816(), paths.Count), paths);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1801(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1801(), null);
         }
 
         /// <summary>
         /// Groups the cards within scope into clusters at the given threshold. No clusters is a
         /// failure, and the threshold is echoed in the message.
         /// </summary>
-        public OperationResult PageItems(string kind, string name, double threshold, string scope = "")
+        public App.Search.OperationResult PageItems(string kind, string name, double threshold, string scope = "")
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, name + StringTable.CachedText1802(), null);
+                    return new App.Search.OperationResult(false, name + StringTable.CachedText1802(), null);
                 }
 
                 CardClusterer clusterer = new CardClusterer(folder.FindItem(name).ResolveScope(scope).GetAllCards());
                 List<Dictionary<string, object>> clusters = CardClusterer.BuildClusterReport(clusterer.FindClusters(threshold));
                 if (clusters.Count == 0)
                 {
-                    return new OperationResult(false, string.Format(StringTable.CachedText1817(), threshold), null);
+                    return new App.Search.OperationResult(false, string.Format(StringTable.CachedText1817(), threshold), null);
                 }
 
-                return new OperationResult(true, string.Format(StringTable.CachedText1818(), clusters.Count), clusters);
+                return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1818(), clusters.Count), clusters);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1819(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1819(), null);
         }
 
-        public OperationResult GetItemSummary(string kind, string name)
+        public App.Search.OperationResult GetItemSummary(string kind, string name)
         {
             Course container = GetContainer(kind);
             if (container != null)
             {
                 if (!container.ContainsName(name))
                 {
-                    return new OperationResult(false, string.Concat(name, StringTable.CachedText1802()), null);
+                    return new App.Search.OperationResult(false, string.Concat(name, StringTable.CachedText1802()), null);
                 }
 
                 IAppGateway entry = container.FindEntry(name);
-                return new OperationResult(true, string.Concat(name, StringTable.CachedText1820()), entry.GetFullPath());
+                return new App.Search.OperationResult(true, string.Concat(name, StringTable.CachedText1820()), entry.GetFullPath());
             }
 
-            return new OperationResult(false, string.Concat(kind, StringTable.CachedText1819()), null);
+            return new App.Search.OperationResult(false, string.Concat(kind, StringTable.CachedText1819()), null);
         }
 
         /// <summary>
         /// Maps each question's full path to its absolute media paths. Questions with the same path
         /// collapse to the last one found.
         /// </summary>
-        public OperationResult ListItems(string kind, string name, string scope = "")
+        public App.Search.OperationResult ListItems(string kind, string name, string scope = "")
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, name + StringTable.CachedText1802(), null);
+                    return new App.Search.OperationResult(false, name + StringTable.CachedText1802(), null);
                 }
 
                 List<QuizQuestion> questions = folder.FindItem(name).ResolveScope(scope).GetAllCardsFlattened();
@@ -996,27 +999,27 @@ namespace Editor
 
                 if (media.Count == 0)
                 {
-                    return new OperationResult(false, StringTable.CachedText1821(), null);
+                    return new App.Search.OperationResult(false, StringTable.CachedText1821(), null);
                 }
 
-                return new OperationResult(true, StringTable.CachedText1822(), media);
+                return new App.Search.OperationResult(true, StringTable.CachedText1822(), media);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1819(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1819(), null);
         }
 
         /// <summary>
         /// Applies one field to every card in scope. Field names are matched case-insensitively and
         /// unknown fields change nothing, yet the change is still saved and reported as a success.
         /// </summary>
-        public OperationResult UpdateItemField(string kind, string name, string field, string value, string scope = "")
+        public App.Search.OperationResult UpdateItemField(string kind, string name, string field, string value, string scope = "")
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, name + StringTable.CachedText1802(), null);
+                    return new App.Search.OperationResult(false, name + StringTable.CachedText1802(), null);
                 }
 
                 Notebook notebook = folder.FindItem(name);
@@ -1047,44 +1050,44 @@ namespace Editor
                     }
                 });
                 SaveState();
-                return new OperationResult(true, string.Format(StringTable.CachedText1823(), value, notebook.GetTotalCardCount(), field), null);
+                return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1823(), value, notebook.GetTotalCardCount(), field), null);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1819(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1819(), null);
         }
 
-        public OperationResult SetTopics(string kind, string name, List<string> tags)
+        public App.Search.OperationResult SetTopics(string kind, string name, List<string> tags)
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, name + StringTable.CachedText1802(), null);
+                    return new App.Search.OperationResult(false, name + StringTable.CachedText1802(), null);
                 }
 
                 // Tags are added to the notebook's tag set, not replaced. The reported count is
                 // the number passed in, not the number of tags actually new.
                 folder.FindItem(name).AddTags(tags.ToArray());
                 SaveState();
-                return new OperationResult(true, string.Format(StringTable.CachedText1824(), tags.Count), null);
+                return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1824(), tags.Count), null);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1819(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1819(), null);
         }
 
         /// <summary>
         /// The rename runs twice: once with the tags as given and once with their collapsed form.
         /// This lets tags stored either way reach the target.
         /// </summary>
-        public OperationResult AssignTopics(string kind, string name, List<string> tags, string target)
+        public App.Search.OperationResult AssignTopics(string kind, string name, List<string> tags, string target)
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, name + StringTable.CachedText1802(), null);
+                    return new App.Search.OperationResult(false, name + StringTable.CachedText1802(), null);
                 }
 
                 Notebook notebook = folder.FindItem(name);
@@ -1092,42 +1095,42 @@ namespace Editor
                 notebook.RenameTags(tags.Select(tag => QuizHelpers.CollapseUpperText(tag)).ToList(), target);
                 SaveState();
                 string joined = string.Join(StringTable.CachedText367(), tags);
-                return new OperationResult(true, StringTable.CachedText1825() + joined + StringTable.CachedText1826() + target + StringTable.CachedText1827(), null);
+                return new App.Search.OperationResult(true, StringTable.CachedText1825() + joined + StringTable.CachedText1826() + target + StringTable.CachedText1827(), null);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1819(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1819(), null);
         }
 
         /// <summary>
         /// With all set, the notebook's full tag list is returned, otherwise only its own tags. An
         /// empty list is a failure.
         /// </summary>
-        public OperationResult ListEntries(string kind, string name, bool all = false)
+        public App.Search.OperationResult ListEntries(string kind, string name, bool all = false)
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, name + StringTable.CachedText1802(), null);
+                    return new App.Search.OperationResult(false, name + StringTable.CachedText1802(), null);
                 }
 
                 Notebook notebook = folder.FindItem(name);
                 List<string> tags = all ? notebook.GetAllTags(false) : notebook.GetTags();
                 if (tags.Count == 0)
                 {
-                    return new OperationResult(false, StringTable.CachedText1828() + name, null);
+                    return new App.Search.OperationResult(false, StringTable.CachedText1828() + name, null);
                 }
 
                 if (all)
                 {
-                    return new OperationResult(true, string.Format(StringTable.CachedText1829(), tags.Count, name), tags);
+                    return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1829(), tags.Count, name), tags);
                 }
 
-                return new OperationResult(true, string.Format(StringTable.CachedText1830(), tags.Count, name), tags);
+                return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1830(), tags.Count, name), tags);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1819(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1819(), null);
         }
 
         /// <summary>
@@ -1135,14 +1138,14 @@ namespace Editor
         /// Each adds its part to one message. The message starts from a table entry and is trimmed
         /// only at the end. If that first entry is empty and no step ran, the save is skipped.
         /// </summary>
-        public OperationResult CleanTags(string kind, string name, List<string> tags = null, bool clearAll = false, bool removeUnused = false)
+        public App.Search.OperationResult CleanTags(string kind, string name, List<string> tags = null, bool clearAll = false, bool removeUnused = false)
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, name + StringTable.CachedText1802(), null);
+                    return new App.Search.OperationResult(false, name + StringTable.CachedText1802(), null);
                 }
 
                 Notebook notebook = folder.FindItem(name);
@@ -1170,13 +1173,13 @@ namespace Editor
                 if (!string.IsNullOrEmpty(message))
                 {
                     SaveState();
-                    return new OperationResult(true, message.Trim(), null);
+                    return new App.Search.OperationResult(true, message.Trim(), null);
                 }
 
-                return new OperationResult(true, StringTable.CachedText1834(), null);
+                return new App.Search.OperationResult(true, StringTable.CachedText1834(), null);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1819(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1819(), null);
         }
 
         /// <summary>
@@ -1186,19 +1189,19 @@ namespace Editor
         /// questionCount or taken from the caller. A missing or empty distribution fails before
         /// anything is created.
         /// </summary>
-        public OperationResult ComputeDistribution(string kind, string name, string mode, string target, int setCount, int questionCount, string prefix, string code, List<string> topics = null, Dictionary<string, int> distribution = null)
+        public App.Search.OperationResult ComputeDistribution(string kind, string name, string mode, string target, int setCount, int questionCount, string prefix, string code, List<string> topics = null, Dictionary<string, int> distribution = null)
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, name + StringTable.CachedText1802(), null);
+                    return new App.Search.OperationResult(false, name + StringTable.CachedText1802(), null);
                 }
 
                 if (folder.ContainsName(target))
                 {
-                    return new OperationResult(false, target + StringTable.CachedText1835(), null);
+                    return new App.Search.OperationResult(false, target + StringTable.CachedText1835(), null);
                 }
 
                 code = code.ToUpper();
@@ -1212,7 +1215,7 @@ namespace Editor
                     Notebook created = source.Workspace.AddItem(target);
                     List<QuestionSet> sets = created.AddCategoriesFromGroups(groups, prefix, code);
                     SaveState();
-                    return new OperationResult(true, string.Format(StringTable.CachedText1837(), target, sets.Count, created.GetTotalCardCount()), sets.ToDictionary(set => set.Name, set => set.QuestionCount()));
+                    return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1837(), target, sets.Count, created.GetTotalCardCount()), sets.ToDictionary(set => set.Name(), set => set.QuestionCount()));
                 }
 
                 if (mode.Equals(StringTable.CachedText1838()))
@@ -1222,7 +1225,7 @@ namespace Editor
 
                 if (distribution == null || distribution.Count == 0)
                 {
-                    return new OperationResult(false, StringTable.CachedText1839(), null);
+                    return new App.Search.OperationResult(false, StringTable.CachedText1839(), null);
                 }
 
                 List<string> allTags = source.GetAllTags(false);
@@ -1232,10 +1235,10 @@ namespace Editor
                 Notebook result = source.Workspace.AddItem(target);
                 List<QuestionSet> createdSets = result.AddCategoriesFromGroups(merged, prefix, code);
                 SaveState();
-                return new OperationResult(true, string.Format(StringTable.CachedText1837(), target, createdSets.Count, result.GetTotalCardCount()), createdSets.ToDictionary(set => set.Name, set => set.QuestionCount()));
+                return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1837(), target, createdSets.Count, result.GetTotalCardCount()), createdSets.ToDictionary(set => set.Name(), set => set.QuestionCount()));
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1819(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1819(), null);
         }
 
         /// <summary>
@@ -1244,19 +1247,19 @@ namespace Editor
         /// case-insensitively. For example, 5 selected cards and 8 matching slots fill the first 5
         /// slots. 6 cards and 5 slots fails before any copy.
         /// </summary>
-        public OperationResult DrawSample(string kind, string name, List<string> topics, string target, string topic, bool shuffle, string scope = "")
+        public App.Search.OperationResult DrawSample(string kind, string name, List<string> topics, string target, string topic, bool shuffle, string scope = "")
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, name + StringTable.CachedText1802(), null);
+                    return new App.Search.OperationResult(false, name + StringTable.CachedText1802(), null);
                 }
 
                 if (!folder.ContainsName(target))
                 {
-                    return new OperationResult(false, target + StringTable.CachedText1840(), null);
+                    return new App.Search.OperationResult(false, target + StringTable.CachedText1840(), null);
                 }
 
                 Notebook notebook = folder.FindItem(name);
@@ -1272,7 +1275,7 @@ namespace Editor
 
                 if (selected.Count == 0)
                 {
-                    return new OperationResult(false, StringTable.CachedText1841(), null);
+                    return new App.Search.OperationResult(false, StringTable.CachedText1841(), null);
                 }
 
                 List<QuizQuestion> slots = new List<QuizQuestion>();
@@ -1285,7 +1288,7 @@ namespace Editor
                 });
                 if (selected.Count > slots.Count)
                 {
-                    return new OperationResult(false, string.Format(StringTable.CachedText1352(), selected.Count, slots.Count), null);
+                    return new App.Search.OperationResult(false, string.Format(StringTable.CachedText1352(), selected.Count, slots.Count), null);
                 }
 
                 if (shuffle)
@@ -1305,50 +1308,50 @@ namespace Editor
                 // Tags are normalized on the source notebook, whose cards were just overwritten.
                 notebook.NormalizeTags();
                 SaveState();
-                return new OperationResult(true, string.Format(StringTable.CachedText1353(), selected.Count), null);
+                return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1353(), selected.Count), null);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1819(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1819(), null);
         }
 
         /// <summary>
         /// Writes the entry's JSON, overwriting any file at the path. Nothing is saved to the
         /// package.
         /// </summary>
-        public OperationResult SaveItemToFile(string kind, string name, string path)
+        public App.Search.OperationResult SaveItemToFile(string kind, string name, string path)
         {
             Course container = GetContainer(kind);
             if (container != null)
             {
                 if (!container.ContainsName(name))
                 {
-                    return new OperationResult(false, string.Concat(name, StringTable.CachedText1802()), null);
+                    return new App.Search.OperationResult(false, string.Concat(name, StringTable.CachedText1802()), null);
                 }
 
                 string json = JsonConvert.SerializeObject(container.FindEntry(name).ToJsonDictionary());
                 File.WriteAllText(path, json);
-                return new OperationResult(true, string.Concat(StringTable.CachedText1842(), name, StringTable.CachedText1843()), null);
+                return new App.Search.OperationResult(true, string.Concat(StringTable.CachedText1842(), name, StringTable.CachedText1843()), null);
             }
 
-            return new OperationResult(false, string.Concat(kind, StringTable.CachedText1819()), null);
+            return new App.Search.OperationResult(false, string.Concat(kind, StringTable.CachedText1819()), null);
         }
 
         /// <summary>
         /// The import result is passed through unchanged, and the package is saved only when the
         /// import succeeds.
         /// </summary>
-        public OperationResult ApplyTransform(string kind, string name, string path)
+        public App.Search.OperationResult ApplyTransform(string kind, string name, string path)
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, name + StringTable.CachedText1802(), null);
+                    return new App.Search.OperationResult(false, name + StringTable.CachedText1802(), null);
                 }
 
-                OperationResult result = QuizImporter.ImportJsonByTopic(folder.FindItem(name), path);
-                if (result.IsSuccess())
+                App.Search.OperationResult result = QuizImporter.ImportJsonByTopic(folder.FindItem(name), path);
+                if (result.can())
                 {
                     SaveState();
                 }
@@ -1356,7 +1359,7 @@ namespace Editor
                 return result;
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1819(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1819(), null);
         }
 
         /// <summary>
@@ -1364,14 +1367,14 @@ namespace Editor
         /// case-sensitive, unlike the topic checks elsewhere. When nothing matches, the call fails
         /// without saving.
         /// </summary>
-        public OperationResult RemoveTopicItems(string kind, string name, List<string> topics, string scope = "")
+        public App.Search.OperationResult RemoveTopicItems(string kind, string name, List<string> topics, string scope = "")
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, name + StringTable.CachedText1802(), null);
+                    return new App.Search.OperationResult(false, name + StringTable.CachedText1802(), null);
                 }
 
                 List<QuizQuestion> questions = folder.FindItem(name).ResolveScope(scope).GetAllCards();
@@ -1387,28 +1390,28 @@ namespace Editor
 
                 if (count == 0)
                 {
-                    return new OperationResult(false, StringTable.CachedText1844(), null);
+                    return new App.Search.OperationResult(false, StringTable.CachedText1844(), null);
                 }
 
                 SaveState();
-                return new OperationResult(true, string.Format(StringTable.CachedText1845(), count), null);
+                return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1845(), count), null);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1819(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1819(), null);
         }
 
         /// <summary>
         /// Rewrites matching cards' question text as trimmed plain text. The topic matching follows
         /// RemoveTopicItems.
         /// </summary>
-        public OperationResult ChangeTopics(string kind, string name, List<string> topics, string scope = "")
+        public App.Search.OperationResult ChangeTopics(string kind, string name, List<string> topics, string scope = "")
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, name + StringTable.CachedText1802(), null);
+                    return new App.Search.OperationResult(false, name + StringTable.CachedText1802(), null);
                 }
 
                 List<QuizQuestion> questions = folder.FindItem(name).ResolveScope(scope).GetAllCards();
@@ -1424,28 +1427,28 @@ namespace Editor
 
                 if (count == 0)
                 {
-                    return new OperationResult(false, StringTable.CachedText1846(), null);
+                    return new App.Search.OperationResult(false, StringTable.CachedText1846(), null);
                 }
 
                 SaveState();
-                return new OperationResult(true, string.Format(StringTable.CachedText1847(), count), null);
+                return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1847(), count), null);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1819(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1819(), null);
         }
 
         /// <summary>
         /// Reports validation messages per full path within scope. When no question has messages,
         /// the result is a failure.
         /// </summary>
-        public OperationResult FindMismatches(string kind, string name, Content.InspectionChecklist checklist, string scope = "")
+        public App.Search.OperationResult FindMismatches(string kind, string name, Content.InspectionChecklist checklist, string scope = "")
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, name + StringTable.CachedText1802(), null);
+                    return new App.Search.OperationResult(false, name + StringTable.CachedText1802(), null);
                 }
 
                 List<QuizQuestion> questions = folder.FindItem(name).ResolveScope(scope).GetAllCards();
@@ -1461,152 +1464,152 @@ namespace Editor
 
                 if (mismatches.Count == 0)
                 {
-                    return new OperationResult(false, StringTable.CachedText1848(), null);
+                    return new App.Search.OperationResult(false, StringTable.CachedText1848(), null);
                 }
 
-                return new OperationResult(true, string.Format(StringTable.CachedText1849(), mismatches.Count), mismatches);
+                return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1849(), mismatches.Count), mismatches);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1819(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1819(), null);
         }
 
         /// <summary>
         /// Builds the answer map for one topic against both the test and content collections. An
         /// empty map is a failure.
         /// </summary>
-        public OperationResult ExportTopicCompletion(string topic)
+        public App.Search.OperationResult ExportTopicCompletion(string topic)
         {
-            if (!MaterialChecklist.ContainsTopic(topic))
+            if (!MaterialChecklist.ContainsName(topic))
             {
-                return new OperationResult(false, string.Concat(topic, StringTable.CachedText1802()), null);
+                return new App.Search.OperationResult(false, string.Concat(topic, StringTable.CachedText1802()), null);
             }
 
             Dictionary<string, List<string>> answers = MaterialChecklist.FindTopic(topic).BuildAnswerMap(TestChecklist, ContentChecklist);
             if (answers.Count == 0)
             {
-                return new OperationResult(false, StringTable.CachedText1848(), null);
+                return new App.Search.OperationResult(false, StringTable.CachedText1848(), null);
             }
 
-            return new OperationResult(true, string.Format(StringTable.CachedText1849(), answers.Count), answers);
+            return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1849(), answers.Count), answers);
         }
 
         /// <summary>
         /// Adds an empty category. The existence check ignores case, so a name differing from an
         /// existing one only in case is refused.
         /// </summary>
-        public OperationResult RenameEntry(string kind, string name, string category)
+        public App.Search.OperationResult RenameEntry(string kind, string name, string category)
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, StringTable.CachedText1850() + name + StringTable.CachedText1851(), null);
+                    return new App.Search.OperationResult(false, StringTable.CachedText1850() + name + StringTable.CachedText1851(), null);
                 }
 
                 Notebook notebook = folder.FindItem(name);
                 if (notebook.HasCategoryNamed(category, StringComparison.OrdinalIgnoreCase))
                 {
-                    return new OperationResult(false, category + StringTable.CachedText1799(), null);
+                    return new App.Search.OperationResult(false, category + StringTable.CachedText1799(), null);
                 }
 
                 notebook.AddCategory(category);
                 SaveState();
-                return new OperationResult(true, category + StringTable.CachedText1852() + name, null);
+                return new App.Search.OperationResult(true, category + StringTable.CachedText1852() + name, null);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1819(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1819(), null);
         }
 
         /// <summary>
         /// Copies the source category's questions into a new target category. The source category
         /// is kept.
         /// </summary>
-        public OperationResult SwapEntries(string kind, string name, string source, string target)
+        public App.Search.OperationResult SwapEntries(string kind, string name, string source, string target)
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, StringTable.CachedText1850() + name + StringTable.CachedText1851(), null);
+                    return new App.Search.OperationResult(false, StringTable.CachedText1850() + name + StringTable.CachedText1851(), null);
                 }
 
                 Notebook notebook = folder.FindItem(name);
                 if (!notebook.HasCategoryNamed(source, StringComparison.OrdinalIgnoreCase))
                 {
-                    return new OperationResult(false, source + StringTable.CachedText1802(), null);
+                    return new App.Search.OperationResult(false, source + StringTable.CachedText1802(), null);
                 }
 
                 if (notebook.HasCategoryNamed(target, StringComparison.OrdinalIgnoreCase))
                 {
-                    return new OperationResult(false, target + StringTable.CachedText1799(), null);
+                    return new App.Search.OperationResult(false, target + StringTable.CachedText1799(), null);
                 }
 
                 QuestionSet from = notebook.FindCategory(source);
                 QuestionSet to = notebook.AddCategory(target);
                 from.CopyQuestionsTo(to);
                 SaveState();
-                return new OperationResult(true, source + StringTable.CachedText1853() + target + StringTable.CachedText1854() + name + StringTable.CachedText1855(), null);
+                return new App.Search.OperationResult(true, source + StringTable.CachedText1853() + target + StringTable.CachedText1854() + name + StringTable.CachedText1855(), null);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1856(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1856(), null);
         }
 
-        public OperationResult RemoveAnswer(string kind, string name, string category)
+        public App.Search.OperationResult RemoveAnswer(string kind, string name, string category)
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, StringTable.CachedText1850() + name + StringTable.CachedText1851(), null);
+                    return new App.Search.OperationResult(false, StringTable.CachedText1850() + name + StringTable.CachedText1851(), null);
                 }
 
                 Notebook notebook = folder.FindItem(name);
                 if (!notebook.HasCategoryNamed(category, StringComparison.OrdinalIgnoreCase))
                 {
-                    return new OperationResult(false, category + StringTable.CachedText1802(), null);
+                    return new App.Search.OperationResult(false, category + StringTable.CachedText1802(), null);
                 }
 
                 notebook.FindCategory(category).Delete();
                 SaveState();
-                return new OperationResult(true, category + StringTable.CachedText1857() + name, null);
+                return new App.Search.OperationResult(true, category + StringTable.CachedText1857() + name, null);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1819(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1819(), null);
         }
 
         /// <summary>
         /// Renames a category. The target must not already exist, compared case-insensitively.
         /// </summary>
-        public OperationResult RemoveFromGroup(string kind, string name, string source, string target)
+        public App.Search.OperationResult RemoveFromGroup(string kind, string name, string source, string target)
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, StringTable.CachedText1850() + name + StringTable.CachedText1851(), null);
+                    return new App.Search.OperationResult(false, StringTable.CachedText1850() + name + StringTable.CachedText1851(), null);
                 }
 
                 Notebook notebook = folder.FindItem(name);
                 if (!notebook.HasCategoryNamed(source, StringComparison.OrdinalIgnoreCase))
                 {
-                    return new OperationResult(false, source + StringTable.CachedText1802(), null);
+                    return new App.Search.OperationResult(false, source + StringTable.CachedText1802(), null);
                 }
 
                 if (notebook.HasCategoryNamed(target, StringComparison.OrdinalIgnoreCase))
                 {
-                    return new OperationResult(false, target + StringTable.CachedText1799(), null);
+                    return new App.Search.OperationResult(false, target + StringTable.CachedText1799(), null);
                 }
 
                 notebook.FindCategory(source).Rename(target);
                 SaveState();
-                return new OperationResult(true, source + StringTable.CachedText1804() + target + StringTable.CachedText1854() + name + StringTable.CachedText1855(), null);
+                return new App.Search.OperationResult(true, source + StringTable.CachedText1804() + target + StringTable.CachedText1854() + name + StringTable.CachedText1855(), null);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1856(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1856(), null);
         }
 
         /// <summary>
@@ -1614,24 +1617,24 @@ namespace Editor
         /// the spreadsheet import. keepExisting applies only to the first importer, where it is
         /// passed inverted.
         /// </summary>
-        public OperationResult ApplyRule(string kind, string name, string category, string path, bool keepExisting = false)
+        public App.Search.OperationResult ApplyRule(string kind, string name, string category, string path, bool keepExisting = false)
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, StringTable.CachedText1850() + name + StringTable.CachedText1851(), null);
+                    return new App.Search.OperationResult(false, StringTable.CachedText1850() + name + StringTable.CachedText1851(), null);
                 }
 
                 Notebook notebook = folder.FindItem(name);
                 if (!notebook.HasCategoryNamed(category, StringComparison.OrdinalIgnoreCase))
                 {
-                    return new OperationResult(false, category + StringTable.CachedText1802(), null);
+                    return new App.Search.OperationResult(false, category + StringTable.CachedText1802(), null);
                 }
 
                 QuestionSet set = notebook.FindCategory(category);
-                OperationResult result;
+                App.Search.OperationResult result;
                 if (path.EndsWith(StringTable.CachedText504()))
                 {
                     result = QuizImporter.ReadQuestionRows(set, path, !keepExisting);
@@ -1645,7 +1648,7 @@ namespace Editor
                     result = QuizImporter.ImportSpreadsheetAnswers(set, path);
                 }
 
-                if (result.IsSuccess())
+                if (result.can())
                 {
                     SaveState();
                 }
@@ -1653,23 +1656,23 @@ namespace Editor
                 return result;
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1856(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1856(), null);
         }
 
-        public OperationResult ExportItemFile(string kind, string name, string category, string path)
+        public App.Search.OperationResult ExportItemFile(string kind, string name, string category, string path)
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, StringTable.CachedText1850() + name + StringTable.CachedText1851(), null);
+                    return new App.Search.OperationResult(false, StringTable.CachedText1850() + name + StringTable.CachedText1851(), null);
                 }
 
                 Notebook notebook = folder.FindItem(name);
                 if (!notebook.HasCategoryNamed(category, StringComparison.OrdinalIgnoreCase))
                 {
-                    return new OperationResult(false, category + StringTable.CachedText1802(), null);
+                    return new App.Search.OperationResult(false, category + StringTable.CachedText1802(), null);
                 }
 
                 QuestionSet set = notebook.FindCategory(category);
@@ -1682,13 +1685,13 @@ namespace Editor
 
                 if (DocumentExporter.TryExportSpreadsheet(set, path))
                 {
-                    return new OperationResult(true, StringTable.CachedText1842() + name + StringTable.CachedText939() + category + StringTable.CachedText1860(), null);
+                    return new App.Search.OperationResult(true, StringTable.CachedText1842() + name + StringTable.CachedText939() + category + StringTable.CachedText1860(), null);
                 }
 
-                return new OperationResult(false, StringTable.CachedText1861(), null);
+                return new App.Search.OperationResult(false, StringTable.CachedText1861(), null);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1856(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1856(), null);
         }
 
         /// <summary>
@@ -1696,20 +1699,20 @@ namespace Editor
         /// before that point stay, and nothing is saved either way. The success count is the number
         /// of entries passed in.
         /// </summary>
-        public OperationResult AddFiles(string kind, string name, string category, Dictionary<string, string> files)
+        public App.Search.OperationResult AddFiles(string kind, string name, string category, Dictionary<string, string> files)
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, StringTable.CachedText1850() + name + StringTable.CachedText1851(), null);
+                    return new App.Search.OperationResult(false, StringTable.CachedText1850() + name + StringTable.CachedText1851(), null);
                 }
 
                 Notebook notebook = folder.FindItem(name);
                 if (!notebook.HasCategoryNamed(category, StringComparison.OrdinalIgnoreCase))
                 {
-                    return new OperationResult(false, category + StringTable.CachedText1802(), null);
+                    return new App.Search.OperationResult(false, category + StringTable.CachedText1802(), null);
                 }
 
                 QuestionSet set = notebook.FindCategory(category);
@@ -1717,16 +1720,16 @@ namespace Editor
                 {
                     if (!File.Exists(file.Key))
                     {
-                        return new OperationResult(false, file.Key + StringTable.CachedText1840(), null);
+                        return new App.Search.OperationResult(false, file.Key + StringTable.CachedText1840(), null);
                     }
 
                     set.CopyFileTo(file.Key, file.Value);
                 }
 
-                return new OperationResult(true, string.Format(StringTable.CachedText1862(), files.Count, name, category), null);
+                return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1862(), files.Count, name, category), null);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1856(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1856(), null);
         }
 
         /// <summary>
@@ -1734,20 +1737,20 @@ namespace Editor
         /// path with no match fails the call, after earlier paths have already been copied, and the
         /// save is then skipped.
         /// </summary>
-        public OperationResult AddRelatedItems(string kind, string name, string category, List<string> paths)
+        public App.Search.OperationResult AddRelatedItems(string kind, string name, string category, List<string> paths)
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
             {
                 if (!folder.ContainsName(name))
                 {
-                    return new OperationResult(false, StringTable.CachedText1850() + name + StringTable.CachedText1851(), null);
+                    return new App.Search.OperationResult(false, StringTable.CachedText1850() + name + StringTable.CachedText1851(), null);
                 }
 
                 Notebook notebook = folder.FindItem(name);
                 if (!notebook.HasCategoryNamed(category, StringComparison.OrdinalIgnoreCase))
                 {
-                    return new OperationResult(false, category + StringTable.CachedText1802(), null);
+                    return new App.Search.OperationResult(false, category + StringTable.CachedText1802(), null);
                 }
 
                 QuestionSet set = notebook.FindCategory(category);
@@ -1757,7 +1760,7 @@ namespace Editor
                     List<QuizQuestion> matches = folder.FindAllByPath(path);
                     if (matches.Count == 0)
                     {
-                        return new OperationResult(false, StringTable.CachedText1863() + path, null);
+                        return new App.Search.OperationResult(false, StringTable.CachedText1863() + path, null);
                     }
 
                     foreach (QuizQuestion match in matches)
@@ -1771,21 +1774,21 @@ namespace Editor
 
                 if (total == 0)
                 {
-                    return new OperationResult(false, StringTable.CachedText1864(), null);
+                    return new App.Search.OperationResult(false, StringTable.CachedText1864(), null);
                 }
 
                 SaveState();
-                return new OperationResult(true, string.Format(StringTable.CachedText1865(), total, name, category), null);
+                return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1865(), total, name, category), null);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1856(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1856(), null);
         }
 
         /// <summary>
         /// Setting plainText rewrites the question text of the found cards in memory. The change is
         /// not saved here but would be written by any later save.
         /// </summary>
-        public OperationResult CollectEntries(string kind, List<string> paths, bool plainText = false)
+        public App.Search.OperationResult CollectEntries(string kind, List<string> paths, bool plainText = false)
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
@@ -1798,7 +1801,7 @@ namespace Editor
 
                 if (questions.Count == 0)
                 {
-                    return new OperationResult(false, StringTable.CachedText1866(), null);
+                    return new App.Search.OperationResult(false, StringTable.CachedText1866(), null);
                 }
 
                 Dictionary<string, object> entries = new Dictionary<string, object>();
@@ -1812,17 +1815,17 @@ namespace Editor
                     entries[question.GetFullPath()] = question;
                 }
 
-                return new OperationResult(true, string.Format(StringTable.CachedText1867(), entries.Count), entries);
+                return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1867(), entries.Count), entries);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1856(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1856(), null);
         }
 
         /// <summary>
         /// Updates are applied path by path, and the first unknown path stops the call without
         /// saving. Updates already applied stay in memory.
         /// </summary>
-        public OperationResult ApplyGroupSettings(string kind, Dictionary<string, Dictionary<string, object>> updates)
+        public App.Search.OperationResult ApplyGroupSettings(string kind, Dictionary<string, Dictionary<string, object>> updates)
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
@@ -1832,7 +1835,7 @@ namespace Editor
                     QuizQuestion question = folder.FindByPath(path);
                     if (question == null)
                     {
-                        return new OperationResult(false, StringTable.CachedText1868() + path + StringTable.CachedText128(), null);
+                        return new App.Search.OperationResult(false, StringTable.CachedText1868() + path + StringTable.CachedText128(), null);
                     }
 
                     Dictionary<string, object> values = updates[path];
@@ -1840,17 +1843,17 @@ namespace Editor
                 }
 
                 SaveState();
-                return new OperationResult(true, string.Format(StringTable.CachedText1869(), updates.Count), null);
+                return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1869(), updates.Count), null);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1856(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1856(), null);
         }
 
         /// <summary>
         /// Removes all cards found by the paths. No save follows, so the removals reach disk only
         /// with a later save.
         /// </summary>
-        public OperationResult DeleteEntries(string kind, List<string> paths)
+        public App.Search.OperationResult DeleteEntries(string kind, List<string> paths)
         {
             ContentFolder folder = GetChecklist(kind);
             if (folder != null)
@@ -1863,7 +1866,7 @@ namespace Editor
 
                 if (questions.Count == 0)
                 {
-                    return new OperationResult(false, StringTable.CachedText1866(), null);
+                    return new App.Search.OperationResult(false, StringTable.CachedText1866(), null);
                 }
 
                 foreach (QuizQuestion question in questions)
@@ -1871,24 +1874,24 @@ namespace Editor
                     question.Remove2();
                 }
 
-                return new OperationResult(true, string.Format(StringTable.CachedText1845(), questions.Count), null);
+                return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1845(), questions.Count), null);
             }
 
-            return new OperationResult(false, kind + StringTable.CachedText1856(), null);
+            return new App.Search.OperationResult(false, kind + StringTable.CachedText1856(), null);
         }
 
         /// <summary>
         /// Replaces oldValue with newValue in one topic, or in every topic when topic is empty. No
         /// save follows. A count of zero is reported as a failure.
         /// </summary>
-        public OperationResult DeleteMatches(string topic, string oldValue, string newValue, string filter = "")
+        public App.Search.OperationResult DeleteMatches(string topic, string oldValue, string newValue, string filter = "")
         {
             int count = 0;
             if (!string.IsNullOrEmpty(topic))
             {
-                if (!MaterialChecklist.ContainsTopic(topic))
+                if (!MaterialChecklist.ContainsName(topic))
                 {
-                    return new OperationResult(false, StringTable.CachedText1850() + topic + StringTable.CachedText1851(), null);
+                    return new App.Search.OperationResult(false, StringTable.CachedText1850() + topic + StringTable.CachedText1851(), null);
                 }
 
                 count = MaterialChecklist.FindTopic(topic).BulkUpdate(oldValue, newValue, filter);
@@ -1903,70 +1906,70 @@ namespace Editor
 
             if (count == 0)
             {
-                return new OperationResult(false, StringTable.CachedText1870() + oldValue + StringTable.CachedText1871(), null);
+                return new App.Search.OperationResult(false, StringTable.CachedText1870() + oldValue + StringTable.CachedText1871(), null);
             }
 
-            return new OperationResult(true, string.Format(StringTable.CachedText1872(), oldValue, newValue, count), null);
+            return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1872(), oldValue, newValue, count), null);
         }
 
         /// <summary>
         /// Overload for the material collection that keyed on topic. It saves even when the
         /// assignment result is a failure.
         /// </summary>
-        public OperationResult ApplyMetadata(string topic, List<string> names, Dictionary<string, string> subjects)
+        public App.Search.OperationResult ApplyMetadata(string topic, List<string> names, Dictionary<string, string> subjects)
         {
-            if (!MaterialChecklist.ContainsTopic(topic))
+            if (!MaterialChecklist.ContainsName(topic))
             {
-                return new OperationResult(false, topic + StringTable.CachedText1802(), null);
+                return new App.Search.OperationResult(false, topic + StringTable.CachedText1802(), null);
             }
 
-            OperationResult result = MaterialChecklist.FindTopic(topic).AssignSubjects(names, subjects);
+            App.Search.OperationResult result = MaterialChecklist.FindTopic(topic).AssignSubjects(names, subjects);
             SaveState();
             return result;
         }
 
-        public OperationResult CreateGroups(List<string> paths, string scope = "")
+        public App.Search.OperationResult CreateGroups(List<string> paths, string scope = "")
         {
             List<LectureItem> items = MaterialChecklist.FindItemsByPaths(paths, scope);
             if (items.Count == 0)
             {
-                return new OperationResult(false, StringTable.CachedText1873(), null);
+                return new App.Search.OperationResult(false, StringTable.CachedText1873(), null);
             }
 
-            return new OperationResult(true, string.Format(StringTable.CachedText1874(), items.Count), items);
+            return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1874(), items.Count), items);
         }
 
         /// <summary>
         /// Lecture updates are applied in the order given, and the first unknown path stops the
         /// call without saving.
         /// </summary>
-        public OperationResult UpdateLectures(Dictionary<string, Dictionary<string, object>> updates)
+        public App.Search.OperationResult UpdateLectures(Dictionary<string, Dictionary<string, object>> updates)
         {
             foreach (string path in updates.Keys)
             {
                 LectureItem item = MaterialChecklist.FindItem(path);
                 if (item == null)
                 {
-                    return new OperationResult(false, StringTable.CachedText1493() + path + StringTable.CachedText1875(), null);
+                    return new App.Search.OperationResult(false, StringTable.CachedText1493() + path + StringTable.CachedText1875(), null);
                 }
 
                 item.FromDictionary(updates[path]);
             }
 
             SaveState();
-            return new OperationResult(true, string.Format(StringTable.CachedText1876(), updates.Count), null);
+            return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1876(), updates.Count), null);
         }
 
         /// <summary>
         /// Removes every lecture that the paths match within scope. Nothing matched is a failure
         /// and leaves the package unsaved.
         /// </summary>
-        public OperationResult DeleteGroups(List<string> paths, string scope = "")
+        public App.Search.OperationResult DeleteGroups(List<string> paths, string scope = "")
         {
             List<LectureItem> items = MaterialChecklist.FindItemsByPaths(paths, scope);
             if (items.Count == 0)
             {
-                return new OperationResult(false, StringTable.CachedText1873(), null);
+                return new App.Search.OperationResult(false, StringTable.CachedText1873(), null);
             }
 
             foreach (LectureItem item in items)
@@ -1975,18 +1978,18 @@ namespace Editor
             }
 
             SaveState();
-            return new OperationResult(true, string.Format(StringTable.CachedText1877(), items.Count), null);
+            return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1877(), items.Count), null);
         }
 
         /// <summary>
         /// An empty list fails. The first unknown topic stops the loop, after earlier topics have
         /// already been sorted, and skips the save.
         /// </summary>
-        public OperationResult SetGroupFlags(List<string> topics, bool enabled = false)
+        public App.Search.OperationResult SetGroupFlags(List<string> topics, bool enabled = false)
         {
             if (topics.Count == 0)
             {
-                return new OperationResult(false, StringTable.CachedText1878(), null);
+                return new App.Search.OperationResult(false, StringTable.CachedText1878(), null);
             }
 
             foreach (string name in topics)
@@ -1994,25 +1997,25 @@ namespace Editor
                 CourseModule2 module = MaterialChecklist.FindTopic(name);
                 if (module == null)
                 {
-                    return new OperationResult(false, name + StringTable.CachedText1840(), null);
+                    return new App.Search.OperationResult(false, name + StringTable.CachedText1840(), null);
                 }
 
                 module.SortLectures(enabled);
             }
 
             SaveState();
-            return new OperationResult(true, string.Format(StringTable.CachedText1879(), topics.Count), null);
+            return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1879(), topics.Count), null);
         }
 
-        public OperationResult ApplyGroupSettings(string topic, Dictionary<string, object> data)
+        public App.Search.OperationResult ApplyGroupSettings(string topic, Dictionary<string, object> data)
         {
-            if (!MaterialChecklist.ContainsTopic(topic))
+            if (!MaterialChecklist.ContainsName(topic))
             {
-                return new OperationResult(false, topic + StringTable.CachedText1802(), null);
+                return new App.Search.OperationResult(false, topic + StringTable.CachedText1802(), null);
             }
 
-            OperationResult result = MaterialChecklist.FindTopic(topic).AddLectureFromData(data);
-            if (!result.IsSuccess())
+            App.Search.OperationResult result = MaterialChecklist.FindTopic(topic).AddLectureFromData(data);
+            if (!result.can())
             {
                 return result;
             }
@@ -2021,18 +2024,18 @@ namespace Editor
             return result;
         }
 
-        public OperationResult GetGroupStatistics(string topic)
+        public App.Search.OperationResult GetGroupStatistics(string topic)
         {
-            if (!MaterialChecklist.ContainsTopic(topic))
+            if (!MaterialChecklist.ContainsName(topic))
             {
-                return new OperationResult(false, topic + StringTable.CachedText1802(), null);
+                return new App.Search.OperationResult(false, topic + StringTable.CachedText1802(), null);
             }
 
             CourseModule2 module = MaterialChecklist.FindTopic(topic);
             Dictionary<string, Dictionary<string, int>> statistics = new Dictionary<string, Dictionary<string, int>>();
             statistics[StringTable.CachedText1880()] = module.CountByName();
             statistics[StringTable.CachedText1881()] = module.GetNameCounts(StringTable.CachedText148());
-            return new OperationResult(true, StringTable.CachedText1882() + topic + StringTable.CachedText128(), statistics);
+            return new App.Search.OperationResult(true, StringTable.CachedText1882() + topic + StringTable.CachedText128(), statistics);
         }
 
         /// <summary>
@@ -2040,11 +2043,11 @@ namespace Editor
         /// deleted first, so a failed export leaves no file. Errors become a failure carrying the
         /// exception text.
         /// </summary>
-        public OperationResult SaveGroupFile(string topic, string path)
+        public App.Search.OperationResult SaveGroupFile(string topic, string path)
         {
-            if (!MaterialChecklist.ContainsTopic(topic))
+            if (!MaterialChecklist.ContainsName(topic))
             {
-                return new OperationResult(false, topic + StringTable.CachedText1802(), null);
+                return new App.Search.OperationResult(false, topic + StringTable.CachedText1802(), null);
             }
 
             CourseModule2 module = MaterialChecklist.FindTopic(topic);
@@ -2063,22 +2066,23 @@ namespace Editor
                 using (FileStream stream = new FileStream(path, FileMode.OpenOrCreate, FileAccess.Write))
                 {
                     bool saved = module.ExportZip(stream, Settings.IdentityHash());
-                    return new OperationResult(saved, saved ? StringTable.CachedText1884() : StringTable.CachedText1883(), null);
+                    return new App.Search.OperationResult(saved, saved ? StringTable.CachedText1884() : StringTable.CachedText1883(), null);
                 }
             }
             catch (Exception ex)
             {
-                return new OperationResult(false, StringTable.CachedText1885() + ex.Message, null);
+                return new App.Search.OperationResult(false, StringTable.CachedText1885() + ex.Message, null);
             }
         }
 
         /// <summary>
         /// Only the test collection is evaluated against the given limits and matrix.
+        /// The plan is read from the file at path, as the test planner saves it.
         /// </summary>
-        public OperationResult EvaluateChecklist(string path, Dictionary<string, int> limits, Dictionary<string, Dictionary<string, int>> matrix)
+        public App.Search.OperationResult EvaluateChecklist(string path, Dictionary<string, int> limits, Dictionary<string, Dictionary<string, int>> matrix)
         {
-            ChecklistEvaluator evaluator = new ChecklistEvaluator(path);
-            return evaluator.Evaluate(TestChecklist, limits, matrix);
+            StudyPlan evaluator = new StudyPlan(File.ReadAllText(path));
+            return evaluator.Validate(TestChecklist, limits, matrix);
         }
     }
 }

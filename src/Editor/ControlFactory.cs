@@ -369,7 +369,7 @@ namespace Editor
             };
             tt.Alignment = alignment;
             tt.Tag = objectId;
-            tt.SetImageSize(36);
+            tt.SetHeight(36);
             tt.Init();
             return tt;
         }
@@ -453,19 +453,19 @@ namespace Editor
 
             // KeyPress fires before the pressed key changes the text. The check therefore sees the
             // text as it was before this keystroke.
-            inputBox.Textbox().KeyPress += (s, e) =>
+            inputBox.GetTextBox().KeyPress += (s, e) =>
             {
-                var str = inputBox.Textbox().Text;
+                var str = inputBox.GetTextBox().Text;
 
                 if (!rx.IsMatch(str))
                 {
-                    inputBox.SetError(true);
-                    inputBox.SetMessage(msg);
+                    inputBox.SetErrorVisible(true);
+                    inputBox.SetErrorText(msg);
                 }
                 else
                 {                    
-                    inputBox.SetError(false);
-                    inputBox.SetMessage(StringTable.CachedText54());
+                    inputBox.SetErrorVisible(false);
+                    inputBox.SetErrorText(StringTable.CachedText54());
                 }
             };
         }
@@ -495,19 +495,19 @@ namespace Editor
             // When buttonText is empty, no action button is added, so only the close glyph
             // dismisses the dialog.
             ModalDialog box = CreateModal(ModalSize.SMALL, ModalSize.MEDIUM);            
-            box.ADD(title, false, ContentAlignment.MiddleCenter);
+            box.AddLabel(title, false, ContentAlignment.MiddleCenter);
             box.HEADERSEPARATION = 20;
 
             if (!string.IsNullOrEmpty(buttonText))
             {
-                box.ADD(buttonText, null, (sender,e) => {
-                    box.CLOSE();
+                box.AddButton(buttonText, null, (sender,e) => {
+                    box.CloseDialog();
                     action?.Invoke(box);
                 });
             }            
 
-            box.ADD(msg);
-            box.SHOWCLOSE = true;
+            box.SetTitle(msg);
+            box.SetClosable(true);
             box.MOVABLE = true;
 
             if (form != null)
@@ -656,19 +656,19 @@ namespace Editor
             var dt1 = CreateDefaultDatePicker();
             var dt2 = CreateDefaultDatePicker();
             
-            box.ADD(StringTable.Calendar_Fry(), false, ContentAlignment.TopLeft, 0.0f, 0.3f, false);
-            box.ADD(dt1, 0.7f, false);
+            box.AddLabel(StringTable.Calendar_Fry(), false, ContentAlignment.TopLeft, 0.0f, 0.3f, false);
+            box.AddControl(dt1, 0.7f, false);
 
-            box.ADD(StringTable.Calendar_To(), false, ContentAlignment.TopLeft, 0.0f, 0.3f, false);
-            box.ADD(dt2, 0.7f, false);
+            box.AddLabel(StringTable.Calendar_To(), false, ContentAlignment.TopLeft, 0.0f, 0.3f, false);
+            box.AddControl(dt2, 0.7f, false);
 
-            box.ADD(StringTable.Calendar_Search());
+            box.SetTitle(StringTable.Calendar_Search());
             box.HEADERSEPARATION = 20;
             // The dialog closes before the values are computed and the callback runs. The callback
             // gets the report title, the day-aligned start and end, and the unrounded file times.
-            box.ADD(StringTable.Report_Generate_U(), null, new EventHandler((ss, ee) =>
+            box.AddButton(StringTable.Report_Generate_U(), null, new EventHandler((ss, ee) =>
             {
-                box.CLOSE();
+                box.CloseDialog();
 
                 // The picker value is turned into a file time and converted by
                 // Common.CSharpToPhPTime before it is cast to int. The action gets these rounded
@@ -701,11 +701,11 @@ namespace Editor
             var dt1 = CreateDefaultDatePicker();
             var dt2 = CreateDefaultDatePicker();
 
-            box.ADD(StringTable.Calendar_Fry(), false, ContentAlignment.TopLeft, 0.0f, 0.3f, false);
-            box.ADD(dt1, 0.7f, false);
+            box.AddLabel(StringTable.Calendar_Fry(), false, ContentAlignment.TopLeft, 0.0f, 0.3f, false);
+            box.AddControl(dt1, 0.7f, false);
 
-            box.ADD(StringTable.Calendar_To(), false, ContentAlignment.TopLeft, 0.0f, 0.3f, false);
-            box.ADD(dt2, 0.7f, false);
+            box.AddLabel(StringTable.Calendar_To(), false, ContentAlignment.TopLeft, 0.0f, 0.3f, false);
+            box.AddControl(dt2, 0.7f, false);
 
             return new []{dt1, dt2};
         }
@@ -983,7 +983,7 @@ namespace Editor
             //Browser
             var browser = CreateWebView2(act);
             // The browser takes the full width and height share of the modal body.
-            box.ADD(browser, 1f, 1f, false);
+            box.AddControl(browser, 1f, 1f, false);
             
             box.HEADERSEPARATION = 20;
             
@@ -991,16 +991,16 @@ namespace Editor
             if (!string.IsNullOrEmpty(buttonText))
             {
                 // The dialog is closed first, and then the action gets the closed box.
-                box.ADD(buttonText, null, (sender,e) => {
-                    box.CLOSE();
+                box.AddButton(buttonText, null, (sender,e) => {
+                    box.CloseDialog();
                     action?.Invoke(box);
                 });
             }
 
             //Title
-            box.ADD(title);
+            box.SetTitle(title);
             
-            box.SHOWCLOSE = false;
+            box.SetClosable(false);
             box.MOVABLE = false;
             if (form != null)
             {                
@@ -1027,7 +1027,7 @@ namespace Editor
         public static void ShowTextInputDialog(string title, string subTitle, string defaultText, string buttonText, Func<string, bool> action)
         {            
             ModalDialog clip = CreateModal(ModalSize.SMALL, ModalSize.LARGE);
-            clip.ADD(subTitle, false, ContentAlignment.TopLeft, 0.0f);
+            clip.AddLabel(subTitle, false, ContentAlignment.TopLeft, 0.0f);
             // The edit box height is two thirds of the child height measured after the subtitle is
             // added. For example, a child height of 90 gives 60.
             var height = clip.GetChildHeight();
@@ -1039,13 +1039,13 @@ namespace Editor
                 Text = defaultText,
                 ScrollBars = ScrollBars.Vertical
             };
-            clip.ADD(editBox, 1f, false);
-            clip.ADD(title);
+            clip.AddControl(editBox, 1f, false);
+            clip.SetTitle(title);
             clip.HEADERSEPARATION = 20;
-            clip.ADD(buttonText, null, (o, e) =>
+            clip.AddButton(buttonText, null, (o, e) =>
             {
                 if (action(editBox.Text))
-                    clip.CLOSE();                
+                    clip.CloseDialog();                
             });
             clip.ShowDialog();
         }

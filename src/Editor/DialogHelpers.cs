@@ -24,9 +24,9 @@ namespace Editor
             // adds the entered name to the course once the user confirms.
             string g = StringTable.mrj();
             string m = StringTable.mal();
-            ShowNameInputDialog(g, m, a.__nabfbd10daf8965c8860b3582(), StringTable.CachedText54(), delegate (string n)
+            ShowNameInputDialog(g, m, a.GetItemNames(), StringTable.CachedText54(), delegate (string n)
             {
-            a.__n21c067dc6baf8054608a6d16(n);
+            a.AddNamedItem(n);
                 e?.Invoke(n);
             });
         }
@@ -84,12 +84,12 @@ namespace Editor
             string u = StringTable.mal();
             ShowNameInputDialog(x, u, m, StringTable.CachedText54(), delegate (string p)
             {
-                LectureItem _ = e.enb(p, g, StringTable.mlb());
+                LectureItem _ = e.AddLecture(p, g, StringTable.mlb());
                 string z = StatusPanel.GetInstance().AddItem(StringTable.oko(), Resources.file, Lib.ItemAlignment.Center, null);
                 // The file loads on a background task. The second delegate receives its bool
                 // result, so any exception from LoadFile becomes false instead of escaping the
                 // task.
-                TaskRunner.bzn<bool>(() =>
+                TaskRunner.Run<bool>(() =>
                 {
                     try
                     {
@@ -123,7 +123,7 @@ namespace Editor
             string p = StringTable.mal();
             ShowNameInputDialog(n, p, g, StringTable.CachedText54(), delegate (string x)
             {
-                LectureItem _ = a.enb(x, e, StringTable.mlc());
+                LectureItem _ = a.AddLecture(x, e, StringTable.mlc());
             // A new list-type item starts with one answer already in its answer list.
             _.GetAnswers().Add(StringTable.CachedText54());
                 m?.Invoke(x);
@@ -149,38 +149,38 @@ namespace Editor
             {
                 w = a.Items[0];
             }
-            TextInput n3 = y.baa(StringTable.lrs(), 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), z);
-            ComboField i = y.baa(StringTable.nkw(), a.GetItemNames(), 1f, w.GetName(), false, StringTable.CachedText54(), null);
-            ComboField j = y.baa(StringTable.nkx(), w.GetCategoryNames(), 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), null);
+            TextInput n3 = y.AddTextField(StringTable.lrs(), 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), z);
+            ComboField i = y.AddComboField(StringTable.nkw(), a.GetItemNames(), 1f, w.GetName(), false, StringTable.CachedText54(), null);
+            ComboField j = y.AddComboField(StringTable.nkx(), w.GetCategoryNames(), 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), null);
             // Changing the folder refills the category choices from that folder, so a category
             // always belongs to the selected folder.
-            i.ava().SelectedIndexChanged += delegate (object r, EventArgs s)
+            i.GetComboBox().SelectedIndexChanged += delegate (object r, EventArgs s)
             {
-            string text = i.ava().Text;
-                j.ava().Items.Clear();
-                j.ava().Items.AddRange(a.FindItem(text).GetCategoryNames().ToArray());
+            string text = i.GetComboBox().Text;
+                j.GetComboBox().Items.Clear();
+                j.GetComboBox().Items.AddRange(a.FindItem(text).GetCategoryNames().ToArray());
             };
-            y.baa(u + StringTable.CachedText71() + p);
-            y.bab(StringTable.CachedText207());
-            y.baa(u, null, delegate
+            y.SetTitle(u + StringTable.CachedText71() + p);
+            y.SetCancelText(StringTable.CachedText207());
+            y.AddButton(u, null, delegate
             {
-            if (!y.bbj())
+            if (!y.ValidateInputs())
                 {
                     return;
                 }
-            string r = n3.__nf4e48e664a603543865edc77().Trim();
-                string s = i.__nf4e48e664a603543865edc77();
-                string text = j.__nf4e48e664a603543865edc77();
+            string r = n3.GetValue().Trim();
+                string s = i.GetValue();
+                string text = j.GetValue();
                 // A test item is made only when both a folder and a category are chosen; otherwise
                 // the dialog stays open.
                 if (s.Length != 0 && !(text.Length == 0))
                 {
-                LectureItem _ = e.enb(r, g, StringTable.mla());
+                LectureItem _ = e.AddLecture(r, g, StringTable.mla());
                     _.InitTest(s, text);
                 // The test is marked objective exactly when the folder is locked.
                 _.GetTest().IsObjective = a.IsLocked();
                     n?.Invoke(r);
-                    y.baw();
+                    y.CloseDialog();
                 }
             }, StringTable.CachedText54(), StringTable.CachedText54());
             y.ShowDialog();
@@ -189,17 +189,17 @@ namespace Editor
         {
             string m = StringTable.mrj();
             string n = StringTable.nky();
-            Course x = a.__n537257adfe56263f50e0da3d();
+            Course x = a.GetCourse();
             // The current name is removed from the taken-names list so the user can confirm the
             // unchanged name without it counting as a duplicate.
-            List<string> list = x.__nabfbd10daf8965c8860b3582();
-            list.Remove(a.__nabfbd10daf8965c8860b3582());
-            ShowNameInputDialog(m, n, list, a.__nabfbd10daf8965c8860b3582(), delegate (string u)
+            List<string> list = x.GetItemNames();
+            list.Remove(a.GetName());
+            ShowNameInputDialog(m, n, list, a.GetName(), delegate (string u)
             {
                 // The optional g callback runs before the rename is applied, so it still sees the
                 // old name.
                 g?.Invoke();
-                a.__nabfbd10daf8965c8860b3582(u);
+                a.Rename(u);
                 e?.Invoke(u);
             });
         }
@@ -275,14 +275,14 @@ namespace Editor
         {
             string g = StringTable.mrj();
             string m = StringTable.CachedText184();
-            Course p = a.__n537257adfe56263f50e0da3d();
-            List<string> list = p.__nabfbd10daf8965c8860b3582();
+            Course p = a.GetCourse();
+            List<string> list = p.GetItemNames();
             // The proposed copy name is the current name, a separator and the copy label. The
             // taken-names list still holds the original, so the copy cannot reuse it.
-            ShowNameInputDialog(g, m, list, a.__nabfbd10daf8965c8860b3582() + StringTable.CachedText71() + m, delegate (string u)
+            ShowNameInputDialog(g, m, list, a.GetName() + StringTable.CachedText71() + m, delegate (string u)
             {
-                IAppGateway _ = p.__n21c067dc6baf8054608a6d16(u);
-                a.__nabfbd10daf8965c8860b3582(_);
+                IAppGateway _ = p.AddNamedItem(u);
+                a.CopyFrom(_);
                 e?.Invoke(u);
             });
         }
@@ -307,19 +307,19 @@ namespace Editor
             // less gets CachedText54.
             string n = ((e > 1) ? StringTable.CachedText101() : StringTable.CachedText54());
             ModalDialog z = ControlFactory.CreateModal(NiceViews.ModalSize.SMALL, NiceViews.ModalSize.SMALL);
-            z.baa(string.Format(StringTable.nkz(), e, n), multiLine: false, ContentAlignment.TopLeft, 0f);
-            TextInput nn = z.baa(a, 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), g);
-            z.baa(StringTable.nla() + a + StringTable.nlb() + n);
-            z.bab(StringTable.CachedText207());
-            z.baa(StringTable.mrk(), null, delegate
+            z.AddLabel(string.Format(StringTable.nkz(), e, n), multiLine: false, ContentAlignment.TopLeft, 0f);
+            TextInput nn = z.AddTextField(a, 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), g);
+            z.SetTitle(StringTable.nla() + a + StringTable.nlb() + n);
+            z.SetCancelText(StringTable.CachedText207());
+            z.AddButton(StringTable.mrk(), null, delegate
             {
-            if (!z.bbj())
+            if (!z.ValidateInputs())
                 {
                     return;
                 }
                 // The dialog is closed before the input is read and passed on.
-                z.baw();
-            string text = nn.__nf4e48e664a603543865edc77();
+                z.CloseDialog();
+            string text = nn.GetValue();
                 m?.Invoke(text);
             }, StringTable.CachedText54(), StringTable.CachedText54());
             z.ShowDialog();
@@ -329,18 +329,18 @@ namespace Editor
             // Same dialog as ShowCountMessage, but it uses the nlc heading and nld label strings.
             string n = ((e > 1) ? StringTable.CachedText101() : StringTable.CachedText54());
             ModalDialog z = ControlFactory.CreateModal(NiceViews.ModalSize.SMALL, NiceViews.ModalSize.SMALL);
-            z.baa(string.Format(StringTable.nlc(), e, n), multiLine: false, ContentAlignment.TopLeft, 0f);
-            TextInput nn = z.baa(a, 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), g);
-            z.baa(StringTable.nla() + a + StringTable.nld() + n);
-            z.bab(StringTable.CachedText207());
-            z.baa(StringTable.mrk(), null, delegate
+            z.AddLabel(string.Format(StringTable.nlc(), e, n), multiLine: false, ContentAlignment.TopLeft, 0f);
+            TextInput nn = z.AddTextField(a, 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), g);
+            z.SetTitle(StringTable.nla() + a + StringTable.nld() + n);
+            z.SetCancelText(StringTable.CachedText207());
+            z.AddButton(StringTable.mrk(), null, delegate
             {
-            if (!z.bbj())
+            if (!z.ValidateInputs())
                 {
                     return;
                 }
-                z.baw();
-            string text = nn.__nf4e48e664a603543865edc77();
+                z.CloseDialog();
+            string text = nn.GetValue();
                 m?.Invoke(text);
             }, StringTable.CachedText54(), StringTable.CachedText54());
             z.ShowDialog();
@@ -349,19 +349,19 @@ namespace Editor
         {
             string p = ((e > 1) ? StringTable.CachedText101() : StringTable.CachedText54());
             ModalDialog y = ControlFactory.CreateModal(NiceViews.ModalSize.SMALL, NiceViews.ModalSize.SMALL);
-            y.baa(string.Format(StringTable.nlc(), e, p), multiLine: false, ContentAlignment.TopLeft, 0f);
+            y.AddLabel(string.Format(StringTable.nlc(), e, p), multiLine: false, ContentAlignment.TopLeft, 0f);
             // The first entry is used as the initial choice, so the list g must not be empty.
-            ComboField x = y.baa(a, g, 1f, g[0], false, StringTable.CachedText54(), m);
-            y.baa(StringTable.nla() + a + StringTable.nld() + p);
-            y.bab(StringTable.CachedText207());
-            y.baa(StringTable.mrk(), null, delegate
+            ComboField x = y.AddComboField(a, g, 1f, g[0], false, StringTable.CachedText54(), m);
+            y.SetTitle(StringTable.nla() + a + StringTable.nld() + p);
+            y.SetCancelText(StringTable.CachedText207());
+            y.AddButton(StringTable.mrk(), null, delegate
             {
-            if (!y.bbj())
+            if (!y.ValidateInputs())
                 {
                     return;
                 }
-                y.baw();
-            string text = x.__nf4e48e664a603543865edc77();
+                y.CloseDialog();
+            string text = x.GetValue();
                 n?.Invoke(text);
             }, StringTable.CachedText54(), StringTable.CachedText54());
             y.ShowDialog();
@@ -370,18 +370,18 @@ namespace Editor
         {
             string m = ((e > 1) ? StringTable.CachedText101() : StringTable.CachedText54());
             ModalDialog y = ControlFactory.CreateModal(NiceViews.ModalSize.SMALL, NiceViews.ModalSize.SMALL);
-            y.baa(string.Format(StringTable.nlc(), e, m), multiLine: false, ContentAlignment.TopLeft, 0f);
+            y.AddLabel(string.Format(StringTable.nlc(), e, m), multiLine: false, ContentAlignment.TopLeft, 0f);
             DateTimePicker dateTimePicker = ControlFactory.CreateDatePicker(0, 0, 0);
-            y.baa(a, dateTimePicker, 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), null);
-            y.baa(StringTable.nla() + a + StringTable.nld() + m);
-            y.bab(StringTable.CachedText207());
-            y.baa(StringTable.mrk(), null, delegate
+            y.AddControl(a, dateTimePicker, 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), null);
+            y.SetTitle(StringTable.nla() + a + StringTable.nld() + m);
+            y.SetCancelText(StringTable.CachedText207());
+            y.AddButton(StringTable.mrk(), null, delegate
             {
-            if (!y.bbj())
+            if (!y.ValidateInputs())
                 {
                     return;
                 }
-                y.baw();
+                y.CloseDialog();
             // Only the time of day counts; the date is dropped. For example, 01:02:03 becomes
             // "3723".
             string n2 = ((int)dateTimePicker.Value.TimeOfDay.TotalSeconds).ToString();
@@ -416,20 +416,20 @@ namespace Editor
             {
                 z = ValidationRules.TextWithOptions(a, g.ToArray(), 0);
             }
-            TextInput v = y.baa(StringTable.lrs(), 1f, m, false, StringTable.CachedText54(), z);
-            y.baa(e + StringTable.CachedText71() + a);
-            y.bab(StringTable.CachedText207());
-            y.baa(e, null, delegate
+            TextInput v = y.AddTextField(StringTable.lrs(), 1f, m, false, StringTable.CachedText54(), z);
+            y.SetTitle(e + StringTable.CachedText71() + a);
+            y.SetCancelText(StringTable.CachedText207());
+            y.AddButton(e, null, delegate
             {
-            if (!y.bbj())
+            if (!y.ValidateInputs())
                 {
                     return;
                 }
             // The name is trimmed before validation results are used. The callback runs before the
             // dialog closes, so it can still act while the dialog is showing.
-            string obj = v.__nf4e48e664a603543865edc77().Trim();
+            string obj = v.GetValue().Trim();
                 n?.Invoke(obj);
-                y.baw();
+                y.CloseDialog();
             }, StringTable.CachedText54(), StringTable.CachedText54());
             y.ShowDialog();
         }
@@ -452,7 +452,7 @@ namespace Editor
                 // Conversion runs on a background task. Exceptions are turned into a failed
                 // OperationResult whose text includes the exception message, so the user always
                 // gets a message.
-                TaskRunner.bzn<OperationResult>(() =>
+                TaskRunner.Run<App.Search.OperationResult>(() =>
                 {
                     try
                     {
@@ -460,9 +460,9 @@ namespace Editor
                     }
                     catch (Exception ex)
                     {
-                        return new OperationResult(success: false, StringTable.okc() + ex.Message);
+                        return new App.Search.OperationResult(success: false, StringTable.okc() + ex.Message);
                     }
-                }, (OperationResult b) =>
+                }, (App.Search.OperationResult b) =>
                 {
                     // The status entry is cleared before the result is shown, whether or not the
                     // conversion succeeded.
@@ -498,7 +498,7 @@ namespace Editor
                     }
 
             string zy = StatusPanel.GetInstance().AddItem(StringTable.nlg(), Resources.file, Lib.ItemAlignment.Center, null);
-                    TaskRunner.bzn<OperationResult>(() =>
+                    TaskRunner.Run<App.Search.OperationResult>(() =>
                     {
                         try
                         {
@@ -508,9 +508,9 @@ namespace Editor
                         }
                         catch (Exception ex)
                         {
-                            return new OperationResult(success: false, StringTable.okc() + ex.Message);
+                            return new App.Search.OperationResult(success: false, StringTable.okc() + ex.Message);
                         }
-                    }, (OperationResult b) =>
+                    }, (App.Search.OperationResult b) =>
                     {
                         StatusPanel.GetInstance().RemoveItem(zy);
                         ControlFactory.ShowMessageDialog(b.cao(), StringTable.okd());
@@ -531,11 +531,11 @@ namespace Editor
                 return;
             }
             ModalDialog modal = ControlFactory.CreateModal(NiceViews.ModalSize.LARGE, NiceViews.ModalSize.LARGE);
-            TextBox textBox = modal.baa(StringTable.nls(), 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), null).axd();
+            TextBox textBox = modal.AddTextField(StringTable.nls(), 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), null).GetTextBox();
             WebBrowser webBrowser = ControlFactory.CreateWebBrowser(0, 0, 100, 400);
-            modal.baa(webBrowser, 1f, multiLine: false, StringTable.CachedText54());
-            modal.baa(StringTable.nlt());
-            modal.bab(StringTable.CachedText207());
+            modal.AddControl(webBrowser, 1f, false, StringTable.CachedText54());
+            modal.SetTitle(StringTable.nlt());
+            modal.SetCancelText(StringTable.CachedText207());
             textBox.TextChanged += delegate
             {
             // The match ignores case. An empty query clears the results instead of listing
@@ -591,24 +591,24 @@ namespace Editor
         public static void EditTwoTextsDialog(CourseModule2 a, Action e)
         {
             // The return value is discarded.
-            a.__n537257adfe56263f50e0da3d();
+            a.GetCourse();
             string text = StringTable.nlu();
             ModalDialog modal = ControlFactory.CreateModal(NiceViews.ModalSize.MEDIUM, NiceViews.ModalSize.LARGE);
             TextBox textBox = ControlFactory.CreateTextBox(100, 50, 0, 0);
-            modal.baa(StringTable.nlv(), multiLine: false, ContentAlignment.TopLeft, 0f);
+            modal.AddLabel(StringTable.nlv(), multiLine: false, ContentAlignment.TopLeft, 0f);
             textBox.Multiline = true;
             textBox.Height = 200;
-            modal.baa(textBox, 1f, multiLine: false, StringTable.CachedText54());
+            modal.AddControl(textBox, 1f, false, StringTable.CachedText54());
             TextBox textBox2 = ControlFactory.CreateTextBox(100, 50, 0, 0);
-            modal.baa(StringTable.nlw(), multiLine: false, ContentAlignment.TopLeft, 0f);
+            modal.AddLabel(StringTable.nlw(), multiLine: false, ContentAlignment.TopLeft, 0f);
             textBox2.Multiline = true;
             textBox2.Height = 200;
-            modal.baa(textBox2, 1f, multiLine: false, StringTable.CachedText54());
-            modal.bab(StringTable.CachedText207());
-            modal.bae(value: false);
-            modal.baa(StringTable.nlx(), null, delegate
+            modal.AddControl(textBox2, 1f, false, StringTable.CachedText54());
+            modal.SetCancelText(StringTable.CachedText207());
+            modal.SetResizable(value: false);
+            modal.AddButton(StringTable.nlx(), null, delegate
             {
-            if (!modal.bbj())
+            if (!modal.ValidateInputs())
                 {
                     return;
                 }
@@ -632,7 +632,7 @@ namespace Editor
                 }
                 catch
                 {
-                    NotificationHelper.jjx(text, StringTable.okm());
+                    NotificationHelper.ShowNotification(text, StringTable.okm());
                     return;
                 }
 
@@ -642,18 +642,18 @@ namespace Editor
                 }
                 catch
                 {
-                    NotificationHelper.jjx(text, StringTable.okn());
+                    NotificationHelper.ShowNotification(text, StringTable.okn());
                     return;
                 }
 
                 // The dialog closes only after both inputs parse, and before the background work
                 // starts.
-                modal.baw();
-                Func<OperationResult> function = delegate
+                modal.CloseDialog();
+                Func<App.Search.OperationResult> function = delegate
             {
             // Validation runs inside the task, and subjects are assigned only if the topic list
             // passes.
-            OperationResult dd = ValidationRules.ValidateTopicList(list);
+            App.Search.OperationResult dd = ValidationRules.ValidateTopicList(list);
                     if (!dd.can())
                     {
                         return dd;
@@ -661,7 +661,7 @@ namespace Editor
 
                     return a.AssignSubjects(list, dictionary);
                 };
-                TaskRunner.bzn(function, delegate (OperationResult r)
+                TaskRunner.Run(function, delegate (App.Search.OperationResult r)
             {
                     // Failures show their message; the callback runs only on success.
                     if (!r.can())
@@ -673,7 +673,7 @@ namespace Editor
                     e?.Invoke();
                 });
             }, StringTable.CachedText54(), StringTable.CachedText54());
-            modal.baa(text);
+            modal.SetTitle(text);
             modal.ShowDialog();
         }
     }

@@ -89,7 +89,7 @@ namespace Editor
         private void BuildContextMenu()
         {
             menu = new ActionMenu();
-            editor.ContextMenuStrip = menu.Menu;
+            editor.ContextMenuStrip = menu.Menu();
             AddInsertMenu();
             menu.AddSeparator();
             menu.AddItem(StringTable.SuperscriptMenuText(), ContentEditor.Properties.Resources.superscript, new Action(ApplySuperscript), Keys.None);
@@ -200,7 +200,7 @@ namespace Editor
             filters[StringTable.DataDirectoryFilterKey()] = AppEnvironment.dataDirectory;
             var template = AppEnvironment.ReadBaseTemplate();
             var editorForm = new EditorForm(AppEnvironment.GetDataStore(), template, filters);
-            editorForm.Form.Icon = AppImages.GetLogoIcon();
+            editorForm.Form().Icon = AppImages.GetLogoIcon();
             editorForm.ColorsSubmitted += new Action<List<string>>(InsertEquationLines);
             editorForm.ShowEditor();
         }
@@ -453,10 +453,10 @@ namespace Editor
                 grid.Rows.Add(new DataGridViewRow[6]);
             };
             var dialog = ControlFactory.CreateModal(NiceViews.ModalSize.MEDIUM, NiceViews.ModalSize.LARGE);
-            dialog.Add(StringTable.TableDialogTitle());
-            dialog.Add(grid, 1f, 1f, false, StringTable.CachedText54());
-            dialog.AddNote(StringTable.CachedText207());
-            dialog.SetOption(false);
+            dialog.SetTitle(StringTable.TableDialogTitle());
+            dialog.AddControl(grid, 1f, 1f, false, StringTable.CachedText54());
+            dialog.SetCancelText(StringTable.CachedText207());
+            dialog.SetResizable(false);
             var addColumnButton = ControlFactory.CreateRoundButton(StringTable.AddColumnText(), 120, 40, 0, 0, null, null);
             addColumnButton.Click += new EventHandler((object sender, EventArgs args) =>
             {
@@ -465,11 +465,11 @@ namespace Editor
                 string columnName = char.ConvertFromUtf32(grid.Columns.Count + 65);
                 grid.Columns.Add(columnName, columnName);
             });
-            dialog.Add(addColumnButton, Lib.ItemAlignment.Left);
-            dialog.Add(StringTable.InsertText(), null, new EventHandler((object sender, EventArgs args) =>
+            dialog.AddButton(addColumnButton, Lib.ItemAlignment.Left);
+            dialog.AddButton(StringTable.InsertText(), null, new EventHandler((object sender, EventArgs args) =>
             {
                 this.InsertTable(grid);
-                dialog.CloseModal();
+                dialog.CloseDialog();
             }), StringTable.CachedText54(), StringTable.CachedText54());
             dialog.ShowDialog();
         }

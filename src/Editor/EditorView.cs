@@ -115,10 +115,10 @@ namespace Editor
             // Each tab's click handler captures its own page key, so clicking a tab shows that
             // page; tabs are added in the dictionary's enumeration order, which GetTabIndex and
             // SelectTab(0) rely on.
-            foreach (string s in pages.Keys) tabGroup.AddTab(pages[s].Title(), (o, e) =>
+            foreach (string s in pages.Keys) tabGroup.AddTab(pages[s].Title, (o, e) =>
             {
                 ShowPage(s);
-            }, 40, pages[s].Icon());
+            }, 40, pages[s].Icon);
         }
 
         /// <summary>
@@ -165,12 +165,12 @@ namespace Editor
             // Throws KeyNotFoundException for an unknown key; callers must pass a key taken from a
             // page's Key().
             PanelBase panel = pages[tabName];
-            // Re-selecting the shown page does nothing, so OnActivating and OnActivated run only
+            // Re-selecting the shown page does nothing, so EnsureControl and Activate run only
             // on a real switch.
             if (panel == currentPage) return;
-            panel.OnActivating();
+            panel.EnsureControl();
 
-            Control c = panel.RootControl();
+            Control c = panel.RootControl;
             // The page is sized to the content area before it is attached, so it never shows at a
             // stale size.
             panel.Resize(contentPanel.Width, contentPanel.Height);
@@ -181,7 +181,7 @@ namespace Editor
 
             currentPage = panel;
 
-            panel.OnActivated();
+            panel.Activate();
         }
         /// <summary>
         /// 左侧panel位置
@@ -244,11 +244,11 @@ namespace Editor
         /// 将对象保存到文件
         /// </summary>
         /// <param name="resHandler"></param>
-        public void Save(Action<OperationResult> resHandler)
+        public void Save(Action<App.Search.OperationResult> resHandler)
         {
             // The work runs through TaskRunner. The handler receives the result, success or
             // failure, and is never called with null from here.
-            TaskRunner.Run<OperationResult>(() =>
+            TaskRunner.Run<App.Search.OperationResult>(() =>
             {
                 Dictionary<string, Dictionary<string, object>> saveDics = new Dictionary<string, Dictionary<string, object>>();
                 try
@@ -256,10 +256,10 @@ namespace Editor
                     foreach (var key in pages.Keys)
                     {
                         PanelBase panel = pages[key];
-                        // Commit runs before GetSaveData so that pending edits on each page are
+                        // Commit runs before GetSettings so that pending edits on each page are
                         // included in the saved data.
                         panel.Commit();
-                        saveDics[panel.Key()] = panel.GetSaveData();
+                        saveDics[panel.Key()] = panel.GetSettings();
                     }
 
                     //不在界面上的隐藏字段
@@ -278,7 +278,7 @@ namespace Editor
                     int teacherTestCount = GetTestChecklist(true).TotalWeight();
                     int studentTestCount = GetTestChecklist(false).TotalWeight();
 
-                    statictisDic[StringTable.ContentNameKey()] = document.DeploySettings().ContentName;
+                    statictisDic[StringTable.ContentNameKey()] = document.DeploySettings.ContentName;
                     statictisDic[StringTable.TeacherTestCountKey()] = teacherTestCount;
                     statictisDic[StringTable.StudentTestCountKey()] = studentTestCount;
                     statictisDic[StringTable.TotalTestCountKey()] = teacherTestCount + studentTestCount;
@@ -291,31 +291,31 @@ namespace Editor
                     // ApplyObjectSettings call after everything is gathered, so a failure while
                     // gathering writes nothing.
                     document.ApplyObjectSettings(saveDics);
-                    return new OperationResult(true, StringTable.SaveSucceeded());
+                    return new App.Search.OperationResult(true, StringTable.SaveSucceeded());
                 }
                 catch { }
 
-                return new OperationResult(false, StringTable.SaveFailed());
+                return new App.Search.OperationResult(false, StringTable.SaveFailed());
             }, (rs) => { resHandler?.Invoke(rs); });
         }
 
         /// <summary>
         /// 获取指定目录下的课件练习信息
         /// </summary>
-        public void Refresh(Action<OperationResult> resHandler)
+        public void Refresh(Action<App.Search.OperationResult> resHandler)
         {
             // Settings are read on the calling thread before the progress item appears. With no
             // settings there is no progress item and the handler gets a failure straight away.
             Dictionary<string, Dictionary<string, object>> liteInfo = document.ReadSettingsFile();
             if (liteInfo == null || liteInfo.Count == 0)
             {
-                resHandler?.Invoke(new OperationResult(false, StringTable.CachedText54()));
+                resHandler?.Invoke(new App.Search.OperationResult(false, StringTable.CachedText54()));
                 return;
             }
 
             string progressToken = StatusPanel.GetInstance().AddItem(StringTable.LoadingText(), ContentEditor.Properties.Resources.loading, ItemAlignment.Center, null);
 
-            TaskRunner.Run<OperationResult>(() =>
+            TaskRunner.Run<App.Search.OperationResult>(() =>
             {
                 bool loaded = false;
                 foreach (PanelBase panel in pages.Values)
@@ -329,7 +329,7 @@ namespace Editor
                         loaded = true;
                     }
                 }
-                return new OperationResult(loaded, StringTable.LoadCompleted());
+                return new App.Search.OperationResult(loaded, StringTable.LoadCompleted());
             }, (rs) =>
             {
                 // Refreshing the pages and removing the progress item happen in the completion
@@ -357,8 +357,7 @@ namespace Editor
 
                 // Files without hidden fields are reported as failures even when some pages
                 // loaded.
-                rs.SetSuccess(false);
-                resHandler?.Invoke(rs);
+                resHandler?.Invoke(new App.Search.OperationResult(false, rs.cao(), rs.cap()));
             });
         }
 
@@ -367,7 +366,7 @@ namespace Editor
         /// </summary>
         /// <param name="path"></param>
         /// <param name="resHandler"></param>
-        public void OpenFile(string path, Action<OperationResult> resHandler)
+        public void OpenFile(string path, Action<App.Search.OperationResult> resHandler)
         {
             // Replaces the document before reloading, so Refresh reads settings from the new path.
             document = new ContentPackage(path);
@@ -379,7 +378,7 @@ namespace Editor
         /// </summary>
         /// <param name="path"></param>
         /// <param name="resHandler"></param>
-        public void OpenPath(string path, Action<OperationResult> resHandler)
+        public void OpenPath(string path, Action<App.Search.OperationResult> resHandler)
         {
             LoadDocument(new ContentPackage(path), resHandler);
         }
@@ -389,19 +388,19 @@ namespace Editor
         /// </summary>
         /// <param name="source"></param>
         /// <param name="resHandler"></param>
-        public void LoadDocument(ContentPackage source, Action<OperationResult> resHandler)
+        public void LoadDocument(ContentPackage source, Action<App.Search.OperationResult> resHandler)
         {
             // Opening the project that is already open is refused. The comparison is an ordinal,
             // case-sensitive string match.
             if (source.DirectoryPath().Equals(document.DirectoryPath()))
             {
-                resHandler?.Invoke(new OperationResult(false, StringTable.SameProjectOpen()));
+                resHandler?.Invoke(new App.Search.OperationResult(false, StringTable.SameProjectOpen()));
                 return;
             }
 
             string progressToken = StatusPanel.GetInstance().AddItem(StringTable.OpeningProject(), ContentEditor.Properties.Resources.project1, ItemAlignment.Center, null);
 
-            TaskRunner.Run<OperationResult>(() =>
+            TaskRunner.Run<App.Search.OperationResult>(() =>
             {
                 try
                 {
@@ -409,7 +408,7 @@ namespace Editor
                     // itself is not replaced here.
                     Dictionary<string, object> liteInfo = source.LoadContentSections();
                     if (liteInfo.Count == 0)
-                        return new OperationResult(false, StringTable.NoContentFound());
+                        return new App.Search.OperationResult(false, StringTable.NoContentFound());
                     foreach (var key in pages.Keys)
                     {
                         PanelBase panel = pages[key];
@@ -426,11 +425,11 @@ namespace Editor
                         if (dic != null && dic.ContainsKey(StringTable.CustomWordsKey()))
                             WordDictionary.GetInstance().AddWords(JsonHelper.GetList<string>(dic, StringTable.CustomWordsKey()));
                     }
-                    return new OperationResult(true, StringTable.LoadSucceeded());
+                    return new App.Search.OperationResult(true, StringTable.LoadSucceeded());
                 }
                 catch { }
 
-                return new OperationResult(false, StringTable.LoadFailed());
+                return new App.Search.OperationResult(false, StringTable.LoadFailed());
             }, (rs) =>
             {
                 // Pages are refreshed even after a failure, because ApplyObject may have changed
@@ -451,14 +450,14 @@ namespace Editor
         /// <param name="selected"></param>
         /// <param name="savePath"></param>
         /// <param name="resHandler"></param>
-        public void SaveAs(Dictionary<string, List<string>> selected, string savePath, Action<OperationResult> resHandler)
+        public void SaveAs(Dictionary<string, List<string>> selected, string savePath, Action<App.Search.OperationResult> resHandler)
         {
             // The target is opened or created before the same-path check. Refusing the current
             // project stops SaveAs from overwriting the source it reads from.
             ContentPackage toSaveContent = ContentPackage.OpenOrCreate(savePath);
             if (toSaveContent.DirectoryPath().Equals(document.DirectoryPath()))
             {
-                resHandler?.Invoke(new OperationResult(false, StringTable.SameProjectSaveAs()));
+                resHandler?.Invoke(new App.Search.OperationResult(false, StringTable.SameProjectSaveAs()));
                 return;
             }
             // Copies the current settings first; the chosen chapters are written on top of them
@@ -467,7 +466,7 @@ namespace Editor
 
             string progressToken = StatusPanel.GetInstance().AddItem(StringTable.SavingProject(), ContentEditor.Properties.Resources.project1, ItemAlignment.Center, null);
 
-            TaskRunner.Run<OperationResult>(() =>
+            TaskRunner.Run<App.Search.OperationResult>(() =>
             {
                 try
                 {
@@ -514,7 +513,7 @@ namespace Editor
                     Dictionary<string, object> statictisDic = new Dictionary<string, object>();
 
                     // The statistics describe the target package, not the open document.
-                    statictisDic[StringTable.ContentNameKey()] = toSaveContent.DeploySettings().ContentName;
+                    statictisDic[StringTable.ContentNameKey()] = toSaveContent.DeploySettings.ContentName;
                     statictisDic[StringTable.TeacherTestCountKey()] = teacherCount;
                     statictisDic[StringTable.StudentTestCountKey()] = studentCount;
                     statictisDic[StringTable.TotalTestCountKey()] = teacherCount + studentCount;
@@ -524,11 +523,11 @@ namespace Editor
                     #endregion
 
                     toSaveContent.ApplyObjectSettings(saveDics);
-                    return new OperationResult(true, StringTable.SaveAsSucceeded());
+                    return new App.Search.OperationResult(true, StringTable.SaveAsSucceeded());
                 }
                 catch { }
 
-                return new OperationResult(false, StringTable.SaveAsFailed());
+                return new App.Search.OperationResult(false, StringTable.SaveAsFailed());
             }, (rs) =>
             {
                 StatusPanel.GetInstance().RemoveItem(progressToken);
@@ -636,18 +635,18 @@ namespace Editor
         /// </summary>
         /// <param name="filePath"></param>
         /// <param name="resHandler"></param>
-        public void ImportFile(string filePath, Action<OperationResult> resHandler)
+        public void ImportFile(string filePath, Action<App.Search.OperationResult> resHandler)
         {
             string progressToken = StatusPanel.GetInstance().AddItem(StringTable.ImportingText(), ContentEditor.Properties.Resources.project1, ItemAlignment.Center, null);
 
-            TaskRunner.Run<OperationResult>(() =>
+            TaskRunner.Run<App.Search.OperationResult>(() =>
             {
                 // Only the document's LoadSettingsFile reader is used; the current project is not
                 // changed.
                 Dictionary<string, Dictionary<string, string>> liteInfo = document.LoadSettingsFile(filePath);
 
                 if (liteInfo.Count == 0)
-                    return new OperationResult(false, StringTable.ImportEmpty());
+                    return new App.Search.OperationResult(false, StringTable.ImportEmpty());
 
                 foreach (var key in liteInfo.Keys)
                 {
@@ -659,13 +658,13 @@ namespace Editor
                     // it.
                     panel.ApplyValues(System.IO.Path.GetDirectoryName(filePath), liteInfo[key]);
                 }
-                return new OperationResult(true, StringTable.ImportSucceeded());
+                return new App.Search.OperationResult(true, StringTable.ImportSucceeded());
             }, (rs) =>
             {
                 StatusPanel.GetInstance().RemoveItem(progressToken);
 
                 // Pages are refreshed only on success; a failed import leaves them as they were.
-                if (rs.IsSuccess())
+                if (rs.can())
                     foreach (var key in pages.Keys)
                     {
                         PanelBase panel = pages[key];
@@ -696,11 +695,11 @@ namespace Editor
         /// 将该项目导出到课件目录
         /// </summary>
         /// <param name="resHandler"></param>
-        public void ExportDocument(Action<OperationResult> resHandler)
+        public void ExportDocument(Action<App.Search.OperationResult> resHandler)
         {
-            string dir = document.ContentDirectory();
+            string dir = document.ContentDirectory;
 
-            TaskRunner.Run<OperationResult>(() =>
+            TaskRunner.Run<App.Search.OperationResult>(() =>
             {
                 // The export folder is created before the try block, so an error while creating it
                 // is not caught here.
@@ -719,7 +718,7 @@ namespace Editor
                     foreach (var key in pages.Keys)
                     {
                         PanelBase panel = pages[key];
-                        saveDics[panel.Key()] = panel.GetSaveData();
+                        saveDics[panel.Key()] = panel.GetSettings();
                     }
 
                     //不在界面上的隐藏字段
@@ -730,12 +729,12 @@ namespace Editor
 
                     document.SaveExportFile(saveDics);
 
-                    return new OperationResult(true, StringTable.ExportSucceeded());
+                    return new App.Search.OperationResult(true, StringTable.ExportSucceeded());
                 }
                 catch
                 { }
                 // Export failures reuse the save-failed message.
-                return new OperationResult(false, StringTable.SaveFailed());
+                return new App.Search.OperationResult(false, StringTable.SaveFailed());
             }, (rs) => { resHandler?.Invoke(rs); });
         }
         /// <summary>

@@ -22,9 +22,9 @@ namespace Editor
             App.Search.BindingSource nameRule = Dialogs.ValidationRules.CreateShortTitle();
             // The project name is checked alone; the root directory is not checked by the name
             // rule.
-            if (!nameRule.cfb(projectName))
+            if (!nameRule.IsValid(projectName))
             {
-                return context.Output.kba(new CommandResult(false, nameRule.cfd(), null, Localization.StringTable.nwu()), 0, 40);
+                return context.Output.kba(new CommandResult(false, nameRule.Description(), null, Localization.StringTable.nwu()), 0, 40);
             }
 
             // The package is opened or created, then its checklists are reset and saved, so any

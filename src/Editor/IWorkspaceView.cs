@@ -25,6 +25,13 @@ namespace Editor
         void ShowDeferredAction(Action action, string title);
         void SaveChanges();
         void ShowStatusText(string text);
+        /// <summary>
+        /// ShowConfirmation registers an action under an event type and an id; ShowMessage runs
+        /// every action registered under the type.
+        /// </summary>
+        void ShowConfirmation(string type, Action action, string id);
+        void ShowMessage(string type);
+        DisplayOptions GetItemAt(int index);
         void SetItemVisibility(QuizQuestion item, bool visible);
         void SelectItem(QuizQuestion item);
         void OpenItem(QuestionSet item);

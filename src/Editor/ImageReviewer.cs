@@ -162,7 +162,7 @@ namespace Editor {
       // The original is loaded on the calling thread; only the binarizing and the temp save run in
       // the background.
       var image = CustomGraphics.ImageFromFile(imagePaths[index]);
-      App.Search.TaskRunner.bzn<System.Drawing.Bitmap>(() => {
+      App.Search.TaskRunner.Run<System.Drawing.Bitmap>(() => {
         System.Drawing.Bitmap result = Dialogs.ImageBinarizer.Binarize(image, 0.03, 20);
         result.Save(tempOutputPath);
         return result;
@@ -248,20 +248,20 @@ namespace Editor {
     }
     private void ShowSizeFilterDialog() {
       App.Search.BindingSource binding = new App.Search.BindingSource(Localization.StringTable.nre(), false, true);
-      binding.cfb(new Adapters.RangeRule(1, 1000 * 1000 * 1000, Localization.StringTable.CachedText54()));
-      binding.cfb(new Adapters.MessageRule(Localization.StringTable.nrf(), Localization.StringTable.CachedText54()));
+      binding.AddRule(new App.Controls.RangeValidator(1, 1000 * 1000 * 1000, Localization.StringTable.CachedText54()));
+      binding.AddRule(new App.Controls.RegexValidator(Localization.StringTable.nrf(), Localization.StringTable.CachedText54()));
       App.Search.ModalDialog dialog = ControlFactory.CreateModal(NiceViews.ModalSize.SMALL, NiceViews.ModalSize.MEDIUM);
-      dialog.baa(Localization.StringTable.nrg());
-      var intervalTextBox = dialog.baa(Localization.StringTable.nrh(), 1f, Localization.StringTable.CachedText54(), false, Localization.StringTable.CachedText54(), binding).axd();
-      dialog.bab(Localization.StringTable.CachedText207());
-      dialog.bae(false);
-      dialog.baa(Localization.StringTable.nra(), null, (sender, e) => {
-        if (!dialog.bbj()) {
+      dialog.SetTitle(Localization.StringTable.nrg());
+      var intervalTextBox = dialog.AddTextField(Localization.StringTable.nrh(), 1f, Localization.StringTable.CachedText54(), false, Localization.StringTable.CachedText54(), binding).GetTextBox();
+      dialog.SetCancelText(Localization.StringTable.CachedText207());
+      dialog.SetResizable(false);
+      dialog.AddButton(Localization.StringTable.nra(), null, (sender, e) => {
+        if (!dialog.ValidateInputs()) {
           return;
         }
         // The value is entered in KB and multiplied by 1000 to get bytes, e.g. 250 gives 250,000.
         int sizeInKb = System.Convert.ToInt32(intervalTextBox.Text.Trim());
-        dialog.baw();
+        dialog.CloseDialog();
         FilterBySize(sizeInKb * 1000);
       }, Localization.StringTable.CachedText54(), Localization.StringTable.CachedText54());
       dialog.ShowDialog();
@@ -307,7 +307,7 @@ namespace Editor {
       if (dialog.ShowDialog() == System.Windows.Forms.DialogResult.OK) {
         (CustomGraphics.ImageFromFile(dialog.FileName)).Save(path);
         ShowImage(currentIndex);
-        NotificationHelper.jjx(Localization.StringTable.nri(), Localization.StringTable.nrj() + path + Localization.StringTable.CachedText128(), null);
+        NotificationHelper.ShowNotification(Localization.StringTable.nri(), Localization.StringTable.nrj() + path + Localization.StringTable.CachedText128(), null);
       }
     }
     private void OnPreviousClick(object sender, System.EventArgs e) {

@@ -40,7 +40,7 @@ namespace Editor
 				// without ever building the registry.
 				if (commandArgs.Length < 2)
 				{
-					return output.WriteResult(new CommandResult(false, StringTable.nvo(), null, StringTable.nvp()), 0, 2);
+					return output.kba(new CommandResult(false, StringTable.nvo(), null, StringTable.nvp()), 0, 2);
 				}
 				string sourceName = commandArgs[0];
 				string targetName = commandArgs[1];
@@ -53,18 +53,18 @@ namespace Editor
 				{
 					// An unknown pair exits with 3 and puts both names in the result data, so JSON
 					// callers can see what was asked for.
-					return output.WriteResult(new CommandResult(false, StringTable.nvq() + sourceName + StringTable.CachedText71() + targetName, new k<string, string>(sourceName, targetName), StringTable.nvr()), 0, 3);
+					return output.kba(new CommandResult(false, StringTable.nvq() + sourceName + StringTable.CachedText71() + targetName, new k<string, string>(sourceName, targetName), StringTable.nvr()), 0, 3);
 				}
 				// With a force option present the resolved category goes to the error stream,
 				// leaving standard output for the result alone.
-				context.Output().WriteErrorIf(context.IsForced(), StringTable.nvs() + command.GetCategory());
+				context.Output.kba(context.IsForced, StringTable.nvs() + command.GetCategory());
 				return command.ComputeRank(context);
 			}
 			catch (CliException ex)
 			{
 				// CLI errors carry their own exit code and hint; nothing else is added here, even
 				// in text mode.
-				return output.WriteResult(new CommandResult(false, ex.Message, null, ex.Hint()), 0, ex.ExitCode());
+				return output.kba(new CommandResult(false, ex.Message, null, ex.Hint()), 0, ex.ExitCode());
 			}
 			catch (Exception ex)
 			{
@@ -75,7 +75,7 @@ namespace Editor
 					output.WriteErrorDetail(ex.ToString());
 				}
 				// Any other failure exits with 1.
-				return output.WriteResult(new CommandResult(false, StringTable.nvt() + ex.Message, null, StringTable.nvu()), 0, 1);
+				return output.kba(new CommandResult(false, StringTable.nvt() + ex.Message, null, StringTable.nvu()), 0, 1);
 			}
 		}
 
@@ -107,7 +107,7 @@ namespace Editor
 				new SortItemsHandler(), new MergeItemsHandler(), new FilterItemsHandler(), new SearchItemsHandler(), new FindItemsHandler(),
 				new DeleteColumnHandler(), new WriteCellHandler(), new ReadPageHandler(), new UpdateRowHandler(), new WriteRowHandler(),
 				new DeleteRowHandler(), new WriteColumnHandler(), new ReadRangeHandler(), new ReadSectionHandler(), new ReadTableHandler(),
-				new CheckUploadedFileHandler()
+				new CheckUploadedFileHandler(), new ApplyResultMappingHandler()
 			};
 			// ToDictionary throws if two handlers report the same category, even differing only in
 			// case, so each category must be unique.
@@ -174,9 +174,12 @@ namespace Editor
 		}
 
 		[CompilerGenerated]
-		public OutputWriter Output()
+		public OutputWriter Output
 		{
-			return outputWriter;
+			get
+			{
+				return outputWriter;
+			}
 		}
 
 		[CompilerGenerated]
@@ -222,13 +225,16 @@ namespace Editor
 		}
 
 		[CompilerGenerated]
-		public bool IsForced()
+		public bool IsForced
 		{
-			return Options().HasAny(new string[2]
+			get
 			{
-				StringTable.nvx(),
-				StringTable.nvy()
-			});
+				return Options().HasAny(new string[2]
+				{
+					StringTable.nvx(),
+					StringTable.nvy()
+				});
+			}
 		}
 
 		[CompilerGenerated]
@@ -277,7 +283,7 @@ namespace Editor
 
 		public string PromptValue(string prompt, bool required = true)
 		{
-			Output().WritePrompt(prompt);
+			Output.WritePrompt(prompt);
 			// ReadLine returns null at end of input; a required prompt then fails with exit code
 			// 2, and an optional one gives empty.
 			string line = Input().ReadLine();
@@ -291,7 +297,7 @@ namespace Editor
 		public bool ConfirmPrompt(string prompt, bool defaultValue = false)
 		{
 			// The suffix shown depends on the default, which is what a blank answer returns.
-			Output().WritePrompt(prompt + (defaultValue ? StringTable.nwh() : StringTable.nwg()));
+			Output.WritePrompt(prompt + (defaultValue ? StringTable.nwh() : StringTable.nwg()));
 			string line = Input().ReadLine();
 			if (string.IsNullOrWhiteSpace(line))
 			{

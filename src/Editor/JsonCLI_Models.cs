@@ -244,7 +244,7 @@ namespace Editor
 		/// Returns the exit code for the caller; a null result counts as a failure and returns
 		/// failureCode.
 		/// </summary>
-		public int WriteResult(CommandResult result, int successCode = 0, int failureCode = 40)
+		public int kba(CommandResult result, int successCode = 0, int failureCode = 40)
 		{
 			if (result == null)
 			{
@@ -299,7 +299,7 @@ namespace Editor
 			errorOutput.Flush();
 		}
 
-		public void WriteErrorIf(bool condition, string text)
+		public void kba(bool condition, string text)
 		{
 			if (condition)
 			{
@@ -328,7 +328,6 @@ namespace Editor
 
 		private static void WriteJson(TextWriter writer, object value)
 		{
-			// Private fields with no public properties may not serialize by default.
 			string json = Newtonsoft.Json.JsonConvert.SerializeObject(value, Newtonsoft.Json.Formatting.Indented);
 			writer.WriteLine(json);
 			writer.Flush();
@@ -337,12 +336,16 @@ namespace Editor
 
 	internal sealed class CommandResult
 	{
+		[Newtonsoft.Json.JsonProperty("success")]
 		private bool success;
 
+		[Newtonsoft.Json.JsonProperty("message")]
 		private string message;
 
+		[Newtonsoft.Json.JsonProperty("data")]
 		private object data;
 
+		[Newtonsoft.Json.JsonProperty("hint")]
 		private string hint;
 
 		[CompilerGenerated]

@@ -90,14 +90,14 @@ namespace Editor
                 var validator = ValidationRules.CreateShortTitle();
                 // Only the file name, not the whole path, is checked against the short-title rule;
                 // on failure nothing is changed.
-                if (!validator.cfb(fileName))
+                if (!validator.IsValid(fileName))
                 {
-                    ControlFactory.ShowMessageDialog(validator.cfd(), StringTable.nni(), StringTable.CachedText54());
+                    ControlFactory.ShowMessageDialog(validator.Description(), StringTable.nni(), StringTable.CachedText54());
                     return;
                 }
                 EditorView.Current().ApplyDocumentPath(path);
                 AppEnvironment.ActiveProfile = EditorView.Current().GetDocument();
-                ContentEditor.MainForm.GetInstance().Text = AppEnvironment.ActiveProfile.ProjectFilePath();
+                ContentEditor.MainForm.GetInstance().Text = AppEnvironment.ActiveProfile.ProjectFilePath;
             }
         }
 
@@ -115,7 +115,7 @@ namespace Editor
                 EditorView.Current().OpenPath(path, result =>
                 {
                     SyncScheduler.GetSharedInstance().ApplySchedule();
-                    NotificationHelper.jjx(StringTable.nnj(), result.cao());
+                    NotificationHelper.ShowNotification(StringTable.nnj(), result.cao());
                 });
             }
         }
@@ -135,12 +135,12 @@ namespace Editor
                     // in both cases.
                     if (!result.can())
                     {
-                        NotificationHelper.jjx(StringTable.nnj(), result.cao());
+                        NotificationHelper.ShowNotification(StringTable.nnj(), result.cao());
                     }
                     else
                     {
                         AppEnvironment.ActiveProfile = EditorView.Current().GetDocument();
-                        ContentEditor.MainForm.GetInstance().Text = AppEnvironment.ActiveProfile.ProjectFilePath();
+                        ContentEditor.MainForm.GetInstance().Text = AppEnvironment.ActiveProfile.ProjectFilePath;
                     }
                     SyncScheduler.GetSharedInstance().ApplySchedule();
                 });
@@ -157,8 +157,8 @@ namespace Editor
                 Height = 200
             };
             list.Items.AddRange(items.ToArray());
-            dialog.baa(caption, false, ContentAlignment.TopLeft, 0f, 1f, false, StringTable.CachedText54(), null);
-            dialog.baa(list, 1f, false, StringTable.CachedText54());
+            dialog.AddLabel(caption, false, ContentAlignment.TopLeft, 0f, 1f, false, StringTable.CachedText54(), null);
+            dialog.AddControl(list, 1f, false, StringTable.CachedText54());
             return list;
         }
 
@@ -182,7 +182,7 @@ namespace Editor
             }
             if (material.TopicCount() > 0)
             {
-                listsByType[StringTable.mig()] = AddCheckList(StringTable.nnt(), dialog, material.TopicNames());
+                listsByType[StringTable.mig()] = AddCheckList(StringTable.nnt(), dialog, material.GetItemNames());
             }
             // With nothing to export the modal is closed before it is shown and a message is
             // displayed instead.
@@ -192,10 +192,10 @@ namespace Editor
                 ControlFactory.ShowMessageDialog(StringTable.nnu(), StringTable.nnv(), StringTable.CachedText54());
                 return;
             }
-            dialog.baa(StringTable.nnv());
-            dialog.bab(StringTable.CachedText207());
-            dialog.bae(false);
-            dialog.baa(StringTable.mrk(), null, delegate (object sender, EventArgs args)
+            dialog.SetTitle(StringTable.nnv());
+            dialog.SetCancelText(StringTable.CachedText207());
+            dialog.SetResizable(false);
+            dialog.AddButton(StringTable.mrk(), null, delegate (object sender, EventArgs args)
             {
                 int checkedCount = 0;
                 var selection = new Dictionary<string, List<string>>();
@@ -216,7 +216,7 @@ namespace Editor
                 {
                     return;
                 }
-                dialog.baw();
+                dialog.CloseDialog();
                 ExportSelection(selection);
             }, StringTable.CachedText54(), StringTable.CachedText54());
             dialog.ShowDialog();
@@ -231,16 +231,16 @@ namespace Editor
                 string path = dialog.FileName;
                 string fileName = System.IO.Path.GetFileName(path);
                 var validator = ValidationRules.CreateShortTitle();
-                if (!validator.cfb(fileName))
+                if (!validator.IsValid(fileName))
                 {
-                    ControlFactory.ShowMessageDialog(validator.cfd(), StringTable.nnv(), StringTable.CachedText54());
+                    ControlFactory.ShowMessageDialog(validator.Description(), StringTable.nnv(), StringTable.CachedText54());
                     return;
                 }
                 SyncScheduler.GetSharedInstance().StopAll();
-                EditorView.Current().SaveAs(selection, path, delegate (OperationResult result)
+                EditorView.Current().SaveAs(selection, path, delegate (App.Search.OperationResult result)
                 {
                     SyncScheduler.GetSharedInstance().ApplySchedule();
-                    NotificationHelper.jjx(StringTable.nnj(), result.cao());
+                    NotificationHelper.ShowNotification(StringTable.nnj(), result.cao());
                 });
             }
         }
@@ -257,7 +257,7 @@ namespace Editor
                 EditorView.Current().ImportFile(path, result =>
                 {
                     SyncScheduler.GetSharedInstance().ApplySchedule();
-                    NotificationHelper.jjx(StringTable.nnj(), result.cao());
+                    NotificationHelper.ShowNotification(StringTable.nnj(), result.cao());
                 });
             }
         }
@@ -278,14 +278,14 @@ namespace Editor
         {
             var dialog = ControlFactory.CreateModal(ModalSize.SMALL, ModalSize.MEDIUM);
             var includeOptionCheck = ControlFactory.CreateCheckBox(StringTable.noa(), 30, 0, 0, true);
-            dialog.baa(includeOptionCheck, 0.5f, false, StringTable.CachedText54());
+            dialog.AddControl(includeOptionCheck, 0.5f, false, StringTable.CachedText54());
             var secondOptionCheck = ControlFactory.CreateCheckBox(StringTable.nob(), 30, 0, 0, false);
-            dialog.baa(secondOptionCheck, 0.5f, false, StringTable.CachedText54());
-            dialog.baa(StringTable.noc());
-            dialog.bab(StringTable.CachedText207());
-            dialog.baa(StringTable.nod(), null, delegate (object sender, EventArgs args)
+            dialog.AddControl(secondOptionCheck, 0.5f, false, StringTable.CachedText54());
+            dialog.SetTitle(StringTable.noc());
+            dialog.SetCancelText(StringTable.CachedText207());
+            dialog.AddButton(StringTable.nod(), null, delegate (object sender, EventArgs args)
             {
-                dialog.baw();
+                dialog.CloseDialog();
                 this.InspectAndDeploy(includeOptionCheck.Checked, secondOptionCheck.Checked, true);
             }, StringTable.CachedText54(), StringTable.CachedText54());
             dialog.ShowDialog();
@@ -304,19 +304,19 @@ namespace Editor
             if (material.HasPendingItems())
             {
                 var dialog = ControlFactory.CreateModal(ModalSize.SMALL, ModalSize.MEDIUM);
-                dialog.baa(StringTable.onv());
-                dialog.baa(StringTable.onw(), false, ContentAlignment.MiddleCenter, 1f, 1f, false, StringTable.CachedText54(), null);
+                dialog.SetTitle(StringTable.onv());
+                dialog.AddLabel(StringTable.onw(), false, ContentAlignment.MiddleCenter, 1f, 1f, false, StringTable.CachedText54(), null);
                 // Both buttons set the flag explicitly, so closing the prompt any other way leaves
                 // proceedAnyway at false.
-                dialog.bab(StringTable.onx(), null, delegate (object sender, EventArgs args)
+                dialog.AddSecondaryButton(StringTable.onx(), null, delegate (object sender, EventArgs args)
                 {
                     proceedAnyway = true;
-                    dialog.baw();
+                    dialog.CloseDialog();
                 }, StringTable.CachedText54(), StringTable.CachedText54());
-                dialog.bab(StringTable.ony(), null, delegate (object sender, EventArgs args)
+                dialog.AddSecondaryButton(StringTable.ony(), null, delegate (object sender, EventArgs args)
                 {
                     proceedAnyway = false;
-                    dialog.baw();
+                    dialog.CloseDialog();
                 }, StringTable.CachedText54(), StringTable.CachedText54());
                 dialog.ShowDialog();
             }
@@ -371,29 +371,29 @@ namespace Editor
             // Scheduled syncing is stopped while the package is written and restored in the
             // completion callback, whether the write succeeded or failed.
             SyncScheduler.GetSharedInstance().StopAll();
-            TaskRunner.bzn(() =>
+            TaskRunner.Run(() =>
             {
                 try
                 {
                     var writer = new QuizPackageWriter(project, useDraft, useTest, includeLogs);
                     writer.Flattened(skipChecks);
                     writer.WritePackage(passedChecks, failedChecks, checkSet);
-                    return new OperationResult(true, StringTable.nrr(), null);
+                    return new App.Search.OperationResult(true, StringTable.nrr(), null);
                 }
                 catch (Exception ex)
                 {
                     // Failures are turned into a failed OperationResult so the completion callback
                     // always runs and always removes the status item.
-                    return new OperationResult(false, StringTable.onm() + ex.Message, null);
+                    return new App.Search.OperationResult(false, StringTable.onm() + ex.Message, null);
                 }
-            }, delegate (OperationResult result)
+            }, delegate (App.Search.OperationResult result)
             {
                 SyncScheduler.GetSharedInstance().ApplySchedule();
                 string title = StringTable.onn();
                 StatusPanel.GetInstance().RemoveItem(statusItem);
                 if (result.can())
                 {
-                    NotificationHelper.jjx(title, StringTable.nrr());
+                    NotificationHelper.ShowNotification(title, StringTable.nrr());
                     return;
                 }
                 ControlFactory.ShowMessageDialog(result.cao(), title, StringTable.CachedText54());
@@ -421,7 +421,7 @@ namespace Editor
             {
                 var issueCounts = new Dictionary<string, int>();
                 string statusItem = StatusPanel.GetInstance().AddItem(StringTable.ono(), Resources.check_file, ItemAlignment.Center);
-                TaskRunner.bzn(delegate ()
+                TaskRunner.Run(delegate ()
                 {
                     CollectIssues(checklist, issueCounts);
                 }, delegate ()
@@ -468,7 +468,7 @@ namespace Editor
                 {
                     issueCounts[key] = 0;
                 }
-                issueCounts[key] += issues.Messages().Count;
+                issueCounts[key] += issues.Messages.Count;
             };
             passedSet.ForEachItem(delegate (Notebook notebook)
             {
@@ -478,7 +478,7 @@ namespace Editor
                 notebook.ForEachCard(delegate (QuizQuestion question)
                 {
                     var issues = new QuestionIssues(question, checklist);
-                    string key = StringTable.ons() + notebook.GetName() + StringTable.mld() + question.GetDocument().eth();
+                    string key = StringTable.ons() + notebook.GetName() + StringTable.mld() + question.GetDocument().Name();
                     recordCallback(issues, key);
                 });
             });
@@ -488,7 +488,7 @@ namespace Editor
                 notebook.ForEachCard(delegate (QuizQuestion question)
                 {
                     var issues = new QuestionIssues(question, checklist);
-                    string key = StringTable.ont() + notebook.GetName() + StringTable.mld() + question.GetDocument().eth();
+                    string key = StringTable.ont() + notebook.GetName() + StringTable.mld() + question.GetDocument().Name();
                     recordCallback(issues, key);
                 });
             });
@@ -539,7 +539,7 @@ namespace Editor
         {
             this.LogoutItem.Visible = AppSettings.HasAllFields();
             this.LoginItem.Visible = !AppSettings.HasAllFields();
-            MainToolbar.GetInstance().ProfileButton().cdb(AppSettings.GetTruncatedCountry());
+            MainToolbar.GetInstance().ProfileButton.SetText(AppSettings.GetTruncatedCountry());
         }
 
         public void ShowLogin()

@@ -68,27 +68,27 @@ namespace Editor
 
         public int GetLeft()
         {
-            return _contentDock.GetContainer().Left;
+            return _contentDock.GetControl().Left;
         }
 
         public int GetTop()
         {
-            return _contentDock.GetContainer().Top;
+            return _contentDock.GetControl().Top;
         }
 
         public int GetWidth()
         {
-            return this._contentDock.GetContainer().Width;
+            return this._contentDock.GetControl().Width;
         }
 
         public int GetHeight()
         {
-            return this._contentDock.GetContainer().Height;
+            return this._contentDock.GetControl().Height;
         }
 
         public Control GetControl()
         {
-            return this._contentDock.GetContainer();
+            return this._contentDock.GetControl();
         }
 
         public static MainToolbar GetInstance()
@@ -111,13 +111,13 @@ namespace Editor
             StatusPanel panel = StatusPanel.GetInstance();
             string panelKey = StringTable.SavingStatusKey();
             panel.AddItem(StringTable.SavingText(), ContentEditor.Properties.Resources.save, ItemAlignment.Center, panelKey);
-            EditorView.Current.Save((result) =>
+            EditorView.Current().Save((result) =>
             {
                 // Removed before re-enabling the button, so the bar is back to ready by the time
                 // another save can start.
                 panel.RemoveItem(panelKey);
                 _saveButton.SetEnabled(true);
-                NotificationHelper.Show(StringTable.SaveResultTitle(), result.GetMessage(), null);
+                NotificationHelper.ShowNotification(StringTable.SaveResultTitle(), result.cao(), null);
             });
         }
     }

@@ -246,8 +246,8 @@ namespace Editor
 				material = questionSet.Items[0];
 			}
 
-			ComboField chapterBox = dialog.AddComboBox(StringTable.ContentTypeLabel(), questionSet.GetItemNames(), 1f, material.GetName(), false, StringTable.CachedText54(), null);
-			ComboField sectionBox = dialog.AddComboBox(StringTable.ModeLabel(), material.GetCategoryNames(), 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), null);
+			ComboField chapterBox = dialog.AddComboField(StringTable.ContentTypeLabel(), questionSet.GetItemNames(), 1f, material.GetName(), false, StringTable.CachedText54(), null);
+			ComboField sectionBox = dialog.AddComboField(StringTable.ModeLabel(), material.GetCategoryNames(), 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), null);
 
 			// Reloads the mode list whenever the material type changes, so the mode always belongs
 			// to the chosen type.
@@ -260,10 +260,10 @@ namespace Editor
 			};
 
 			dialog.SetTitle(lt + StringTable.CachedText71() + loc);
-			dialog.SetDescription(StringTable.CachedText207());
+			dialog.SetCancelText(StringTable.CachedText207());
 			dialog.AddButton(lt, null, (sender, args) =>
 			{
-				if (!dialog.ValidateFields())
+				if (!dialog.ValidateInputs())
 				{
 					return;
 				}
@@ -290,7 +290,7 @@ namespace Editor
 				lecture.GetTest().Mode = oldAttrs.Mode;
 				lecture.GetTest().EnableChatBot = oldAttrs.EnableChatBot;
 				this.mainDisplay.RefreshView();
-				dialog.CloseModal();
+				dialog.CloseDialog();
 			}, StringTable.CachedText54(), StringTable.CachedText54());
 			dialog.ShowDialog();
 		}
@@ -330,17 +330,17 @@ namespace Editor
 				string progressItem = StatusPanel.GetInstance().AddItem(StringTable.LoadingMaterials(),
 					Resources.file, ItemAlignment.Center, null);
 
-				TaskRunner.Run<OperationResult>(
+				TaskRunner.Run<App.Search.OperationResult>(
 					() =>
 					{
 						try
 						{
 							lecture.ReplaceFile(selectedPath);
-							return new OperationResult(true, StringTable.Success(), null);
+							return new App.Search.OperationResult(true, StringTable.Success(), null);
 						}
 						catch (Exception exc)
 						{
-							return new OperationResult(false, StringTable.LoadMaterialError() + exc.Message, null);
+							return new App.Search.OperationResult(false, StringTable.LoadMaterialError() + exc.Message, null);
 						}
 					},
 					r =>
@@ -348,13 +348,13 @@ namespace Editor
 						StatusPanel.GetInstance().RemoveItem(progressItem);
 						mainDisplay.RefreshView();
 
-						if (!r.Status)
+						if (!r.can())
 						{
-							ControlFactory.ShowMessageDialog(r.Message, errorTitle, StringTable.CachedText54(), null, null);
+							ControlFactory.ShowMessageDialog(r.cao(), errorTitle, StringTable.CachedText54(), null, null);
 							return;
 						}
 
-						NotificationHelper.Show(errorTitle, r.Message, null);
+						NotificationHelper.ShowNotification(errorTitle, r.cao(), null);
 					});
 			}
 		}	
@@ -393,7 +393,7 @@ namespace Editor
 				() =>
 				{
 					StatusPanel.GetInstance().RemoveItem(progressItem);
-					NotificationHelper.Show(StringTable.Download(), StringTable.MaterialDownloadSuccess(), null);
+					NotificationHelper.ShowNotification(StringTable.Download(), StringTable.MaterialDownloadSuccess(), null);
 				});
 			}
 		}
@@ -411,7 +411,7 @@ namespace Editor
 
 		public void MoveToPrevious()
 		{
-			CourseModule2 module = mainDisplay.GetNavigator().GetSelectedModule();
+			CourseModule2 module = mainDisplay.GetNavigator().CurrentTopic();
 			LectureItem cur = mainDisplay.GetNavigator().GetSelectedLecture();
 			// A null lecture or the first lecture leaves the index unchanged, so it never drops
 			// below the first item.
@@ -425,7 +425,7 @@ namespace Editor
 
 		public void MoveToNext()
 		{
-			CourseModule2 module = mainDisplay.GetNavigator().GetSelectedModule();
+			CourseModule2 module = mainDisplay.GetNavigator().CurrentTopic();
 			LectureItem cur = mainDisplay.GetNavigator().GetSelectedLecture();
 			if (cur == null)
 				return;

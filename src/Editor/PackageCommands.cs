@@ -14,9 +14,9 @@ namespace Editor
 			App.Search.BindingSource rules = ValidationRules.CreateShortTitle();
 			// The name is checked against the short-title rules before any package file is opened
 			// or created.
-			if (!rules.cfb(name))
+			if (!rules.IsValid(name))
 			{
-				return new CommandResult(false, rules.cfd(), StringTable.nwu(),
+				return new CommandResult(false, rules.Description(), StringTable.nwu(),
 					StringTable.CachedText54());
 			}
 			// Opens or creates the package, then resets its checklists and saves the state.
@@ -87,11 +87,11 @@ namespace Editor
 				source.Restore();
 				// Each source's question sets are listed before its merge, and the merged totals
 				// after all merges, all on the error stream.
-				foreach (Notebook notebook in source.TestChecklist().epo)
+				foreach (Notebook notebook in source.TestChecklist.Items)
 				{
 					foreach (QuestionSet questionSet in notebook.GetCategories())
 					{
-						context.Output().WriteError(string.Format(StringTable.nxc(),
+						context.Output.WriteError(string.Format(StringTable.nxc(),
 							notebook.GetName(), questionSet.Name(), questionSet.QuestionCount()));
 					}
 				}
@@ -100,11 +100,11 @@ namespace Editor
 				session.MergeFrom(source);
 			}
 
-			foreach (Notebook notebook in session.TestChecklist().epo)
+			foreach (Notebook notebook in session.TestChecklist.Items)
 			{
 				foreach (QuestionSet questionSet in notebook.GetCategories())
 				{
-					context.Output().WriteError(string.Format(StringTable.nxd(),
+					context.Output.WriteError(string.Format(StringTable.nxd(),
 						notebook.GetName(), questionSet.Name(), questionSet.QuestionCount()));
 				}
 			}

@@ -114,7 +114,7 @@ namespace Editor
         /// <summary>
         /// Subscribing again with the same type and id replaces the earlier action.
         /// </summary>
-        public void Subscribe(string type, Action a, string id)
+        public void ShowConfirmation(string type, Action a, string id)
         {
             Dictionary<string, Action> list = new Dictionary<string, Action>();
 
@@ -134,7 +134,7 @@ namespace Editor
         /// <summary>
         /// Null actions are skipped; the order of the handlers is not guaranteed by Dictionary.
         /// </summary>
-        public void Publish(string type)
+        public void ShowMessage(string type)
         {
             if (!this.actionsByEvent.ContainsKey(type))
             {
@@ -186,14 +186,14 @@ namespace Editor
         /// <summary>
         /// Clones the most recently added page, or returns default options when no page is open.
         /// </summary>
-        public DisplayOptions GetPageData(int size)
+        public DisplayOptions GetItemAt(int size)
         {
             if (pagesByKey.Count == 0)
             {
                 return new DisplayOptions();
             }
 
-            return (pagesByKey[pagesByKey.Count - 1] as ControlBase).CreateClone(size);
+            return (pagesByKey[pagesByKey.Count - 1] as ControlBase).CreateModel(size);
         }
     }
 }

@@ -14,7 +14,8 @@ namespace Editor
     internal class PathTreeNode : TreeNode
     {
         private bool flagged;
-        public bool Flagged { get => flagged; set => flagged = value; }
+        public bool Flagged() => flagged;
+        public void Flagged(bool value) => flagged = value;
 
         public PathTreeNode(string text) : base(text)
         {
@@ -32,9 +33,9 @@ namespace Editor
         /// A node at level 0 is never expandable; a childless node is expandable only while it is
         /// not flagged.
         /// </summary>
-        public bool IsExpandable() => Level > 0 && (Nodes.Count > 0 || !Flagged);
+        public bool IsExpandable() => Level > 0 && (Nodes.Count > 0 || !Flagged());
 
-        public bool IsFlaggedLeaf() => Level > 0 && Nodes.Count == 0 && Flagged;
+        public bool IsFlaggedLeaf() => Level > 0 && Nodes.Count == 0 && Flagged();
 
         /// <summary>
         /// Empty segments are dropped, so a separator at the start or end, or two in a row, does

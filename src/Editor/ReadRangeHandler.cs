@@ -14,7 +14,7 @@ namespace Editor
 
         protected override int Execute(CommandContext context, Expressions.ArchiveSettings typedRequestModel)
         {
-            string docxPath = typedRequestModel.FilePath;
+            string docxPath = typedRequestModel.FilePath();
             Dialogs.ValidationRules.CreateShortTitle();
             ChecklistSession session = new ChecklistSession(new Dialogs.ContentPackage(docxPath));
             session.Restore();
@@ -25,7 +25,7 @@ namespace Editor
             }
 
             // Format comes from the same request model as the input file list.
-            App.Search.OperationResult result = session.CreateGroups(typedRequestModel.InputFiles, typedRequestModel.Format);
+            App.Search.OperationResult result = session.CreateGroups(typedRequestModel.InputFiles(), typedRequestModel.Format());
             return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }

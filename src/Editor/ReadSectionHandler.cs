@@ -29,7 +29,7 @@ namespace Editor
         protected override int Execute(CommandContext context, Expressions.ArchiveSettings typedRequestModel)
         {
             // FilePath is used directly rather than a GetConfigPath accessor.
-            string docxPath = typedRequestModel.FilePath;
+            string docxPath = typedRequestModel.FilePath();
             Dialogs.ValidationRules.CreateShortTitle();
             ChecklistSession session = new ChecklistSession(new Dialogs.ContentPackage(docxPath));
             session.Restore();
@@ -39,7 +39,7 @@ namespace Editor
                 return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
             // The shared text constant is passed both to DeleteGroups and as the result hint.
-            App.Search.OperationResult result = session.DeleteGroups(typedRequestModel.InputFiles, Localization.StringTable.CachedText54());
+            App.Search.OperationResult result = session.DeleteGroups(typedRequestModel.InputFiles(), Localization.StringTable.CachedText54());
             return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }

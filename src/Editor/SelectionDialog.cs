@@ -16,7 +16,7 @@ namespace Editor
     /// </summary>
     class SelectionDialog
     {
-        public SelectionDialog(string widgetInfo, List<string> widgetOptionList, Action<List<string>> promptCallback, Action calloncelAction)
+        public SelectionDialog(string widgetInfo, List<string> widgetOptionList, Action<List<string>> promptCallback, Action calloncelAction = null)
         {
             SetTitleText(widgetInfo);
             SetOptions(widgetOptionList);
@@ -139,10 +139,10 @@ namespace Editor
                 }
                 state.checkBoxes[i] = cb;
             }
-            state.dialog.AddTitle(GetTitleText());
+            state.dialog.SetTitle(GetTitleText());
             state.dialog.AddSecondaryButton(StringTable.CachedText207(), null, state.OnCancelClicked, StringTable.CachedText54(), StringTable.CachedText54());
-            state.dialog.AddPrimaryButton(StringTable.ConfirmText(), null, state.OnConfirmClicked, StringTable.CachedText54(), StringTable.CachedText54());
-            state.dialog.SetShowCloseButton(false);
+            state.dialog.AddButton(StringTable.ConfirmText(), null, state.OnConfirmClicked, StringTable.CachedText54(), StringTable.CachedText54());
+            state.dialog.SetClosable(false);
             state.dialog.ShowDialog();
         }
 
@@ -152,13 +152,13 @@ namespace Editor
             messageState.owner = this;
             messageState.dialog = ControlFactory.CreateModal(ModalSize.SMALL, ModalSize.MEDIUM);
             messageState.dialog.AddLabel(err, false, ContentAlignment.MiddleCenter, 1f, 1f, false, StringTable.CachedText54(), null).ForeColor = GetTextColor();
-            messageState.dialog.AddTitle(GetTitleText());
+            messageState.dialog.SetTitle(GetTitleText());
             messageState.dialog.AddSecondaryButton(StringTable.CachedText207(), null, messageState.OnOkClicked, StringTable.CachedText54(), StringTable.CachedText54());
-            messageState.dialog.AddPrimaryButton(StringTable.RetryText(), null, messageState.OnRetryClicked, StringTable.CachedText54(), StringTable.CachedText54());
+            messageState.dialog.AddButton(StringTable.RetryText(), null, messageState.OnRetryClicked, StringTable.CachedText54(), StringTable.CachedText54());
             messageState.dialog.SetResizable(false);
-            messageState.dialog.SetShowCloseButton(false);
+            messageState.dialog.SetClosable(false);
             // The error dialog is shown 200 ms later through TaskRunner instead of right away.
-            TaskRunner.RunThen(() => Thread.Sleep(200), messageState.ShowDialogAgain);
+            TaskRunner.Run(() => Thread.Sleep(200), messageState.ShowDialogAgain);
         }
 
         private class ChoiceModalState
@@ -171,7 +171,7 @@ namespace Editor
             internal void OnCancelClicked(object o, EventArgs e)
             {
                 owner.GetCancelCallback()?.Invoke();
-                dialog.HideDialog();
+                dialog.Hide();
             }
 
             internal void OnConfirmClicked(object o, EventArgs e)
@@ -212,7 +212,7 @@ namespace Editor
                     owner.ShowError(StringTable.RequiredCountText() + owner.GetRequiredCount().ToString() + StringTable.CachedText71() + owner.GetMessageSuffix());
                     return;
                 }
-                dialog.HideDialog();
+                dialog.Hide();
                 owner.GetConfirmCallback()?.Invoke(owner.GetSelectedItems());
             }
         }
@@ -243,14 +243,14 @@ namespace Editor
             {
                 // Choosing OK on the error counts as a cancel of the whole selection.
                 owner.GetCancelCallback()?.Invoke();
-                dialog.HideDialog();
+                dialog.Hide();
             }
 
             internal void OnRetryClicked(object o, EventArgs e)
             {
-                dialog.HideDialog();
+                dialog.Hide();
                 // retryAction is created on first use and reused after that.
-                TaskRunner.RunThen(() => Thread.Sleep(200), retryAction ?? (retryAction = new Action(RetryOptions)));
+                TaskRunner.Run(() => Thread.Sleep(200), retryAction ?? (retryAction = new Action(RetryOptions)));
             }
 
             internal void RetryOptions() => owner.ShowOptionsDialog(ModalSize.MEDIUM, ModalSize.MEDIUM);

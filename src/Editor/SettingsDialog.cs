@@ -39,7 +39,7 @@ namespace Editor
             // input.
             EventHandler callback = (o, e) =>
             {
-                if (!_modal.IsFormFilled())
+                if (!_modal.ValidateInputs())
                 {
                     return;
                 }
@@ -76,7 +76,7 @@ namespace Editor
                     }
                 }
 
-                Dictionary<string, string> value = _modal.FormValue();
+                Dictionary<string, string> value = _modal.GetValues();
 
                 // The daily limit must match one comma-separated entry exactly as typed; for
                 // example sequence "5,10,20" accepts "10" but not " 10" or "15".
@@ -99,7 +99,7 @@ namespace Editor
                 _subject.SetIsEnabled(Convert.ToBoolean(value[StringTable.EnabledField()]));
                 _subject.SetVersion(Convert.ToInt32(value[StringTable.VersionField()]));
 
-                _modal.CloseModal();
+                _modal.CloseDialog();
             };
 
             // A notebook with no categories gets a message with only a close button, and the save
@@ -107,35 +107,35 @@ namespace Editor
             if (_subject.GetCategoryCount() == 0)
             {
                 _modal = ControlFactory.CreateModal(ModalSize.SMALL, ModalSize.MEDIUM);
-                _modal.AddForm(StringTable.NoCategoriesText(), false, ContentAlignment.MiddleCenter, 1f, 1f, false, StringTable.CachedText54(), null);
-                _modal.AddCloseButton(StringTable.CloseText());
+                _modal.AddLabel(StringTable.NoCategoriesText(), false, ContentAlignment.MiddleCenter, 1f, 1f, false, StringTable.CachedText54(), null);
+                _modal.SetCancelText(StringTable.CloseText());
                 return;
             }
 
             _modal = ControlFactory.CreateModal(ModalSize.MEDIUM, ModalSize.LARGE);
 
             // elements
-            _modal.AddForm(StringTable.ProfileInfoTitle(), false, ContentAlignment.TopLeft, 0f, 1f, false, StringTable.CachedText54(), null);
+            _modal.AddLabel(StringTable.ProfileInfoTitle(), false, ContentAlignment.TopLeft, 0f, 1f, false, StringTable.CachedText54(), null);
 
             _imagePicker = new ImagePicker(_subject.GetIconPath(), _subject.HasIcon() ? _subject.LoadIcon() : ContentEditor.Properties.Resources.school, 150);
-            _modal.AddForm(_imagePicker.Container, 1f, false, StringTable.CachedText54());
+            _modal.AddControl(_imagePicker.Container, 1f, false, StringTable.CachedText54());
 
-            _modal.AddForm(StringTable.DisplayNameLabel(), 0.5f, _subject.GetDisplayName(), false, StringTable.DisplayNameField(), ValidationRules.TextWithOptions(StringTable.DisplayNameLabel(), null, 0));
-            _modal.AddForm(StringTable.ThemeLabel(), 0.5f, _subject.GetTheme(), false, StringTable.ThemeField(), ValidationRules.CreateLengthRule(StringTable.ThemeLabel(), 1, 30));
-            _modal.AddForm(StringTable.SequenceLabel(), 0.5f, _subject.GetSequence(), false, StringTable.SequenceField(), ValidationRules.CreateNumberField(StringTable.NumberFieldName()));
+            _modal.AddTextField(StringTable.DisplayNameLabel(), 0.5f, _subject.GetDisplayName(), false, StringTable.DisplayNameField(), ValidationRules.TextWithOptions(StringTable.DisplayNameLabel(), null, 0));
+            _modal.AddTextField(StringTable.ThemeLabel(), 0.5f, _subject.GetTheme(), false, StringTable.ThemeField(), ValidationRules.CreateLengthRule(StringTable.ThemeLabel(), 1, 30));
+            _modal.AddTextField(StringTable.SequenceLabel(), 0.5f, _subject.GetSequence(), false, StringTable.SequenceField(), ValidationRules.CreateNumberField(StringTable.NumberFieldName()));
             // txt is kept so the save callback can show the sequence error on this field; the
             // callback only runs after it is assigned.
-            txt = this._modal.AddForm(StringTable.DailyLimitLabel(), 0.5f, _subject.GetDailyLimit().ToString(), false, StringTable.DailyLimitField(), ValidationRules.CreateIntegerField(StringTable.NumberFieldName(), 1, 1000));
+            txt = this._modal.AddTextField(StringTable.DailyLimitLabel(), 0.5f, _subject.GetDailyLimit().ToString(), false, StringTable.DailyLimitField(), ValidationRules.CreateIntegerField(StringTable.NumberFieldName(), 1, 1000));
 
-            _modal.AddForm(StringTable.CategoryLabel(), _subject.GetCategoryNames(), 0.5f, _subject.GetCurrentCategoryName(), false, StringTable.CategoryField(), null);
+            _modal.AddComboField(StringTable.CategoryLabel(), _subject.GetCategoryNames(), 0.5f, _subject.GetCurrentCategoryName(), false, StringTable.CategoryField(), null);
 
-            _modal.AddForm(StringTable.VersionLabel(), 0.5f, _subject.GetVersion().ToString(), false, StringTable.VersionField(), ValidationRules.CreateIntegerField(StringTable.NumberFieldName(), 1, 5));
-            _modal.AddForm(ControlFactory.CreateCheckBox(StringTable.LockedLabel(), 30, 0, 0, _subject.GetIsLocked()), 0.5f, false, StringTable.LockedField());
-            _modal.AddForm(ControlFactory.CreateCheckBox(StringTable.EnabledLabel(), 30, 0, 0, _subject.GetIsEnabled()), 0.5f, false, StringTable.EnabledField());
+            _modal.AddTextField(StringTable.VersionLabel(), 0.5f, _subject.GetVersion().ToString(), false, StringTable.VersionField(), ValidationRules.CreateIntegerField(StringTable.NumberFieldName(), 1, 5));
+            _modal.AddControl(ControlFactory.CreateCheckBox(StringTable.LockedLabel(), 30, 0, 0, _subject.GetIsLocked()), 0.5f, false, StringTable.LockedField());
+            _modal.AddControl(ControlFactory.CreateCheckBox(StringTable.EnabledLabel(), 30, 0, 0, _subject.GetIsEnabled()), 0.5f, false, StringTable.EnabledField());
 
-            _modal.AddForm(_subject.GetName() + StringTable.DescriptionSuffix());
-            _modal.AddCloseButton(StringTable.CloseText());
-            _modal.AddForm(StringTable.SaveText(), null, callback, StringTable.CachedText54(), StringTable.CachedText54());
+            _modal.SetTitle(_subject.GetName() + StringTable.DescriptionSuffix());
+            _modal.SetCancelText(StringTable.CloseText());
+            _modal.AddButton(StringTable.SaveText(), null, callback, StringTable.CachedText54(), StringTable.CachedText54());
         }
 
         public void Show()

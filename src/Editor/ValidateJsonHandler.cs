@@ -25,9 +25,9 @@ namespace Editor
             App.Search.BindingSource nameRule = Dialogs.ValidationRules.CreateShortTitle();
             // The output file name is checked against the name rule before the template is parsed
             // or any file is read.
-            if (!nameRule.cfb(outputFileName))
+            if (!nameRule.IsValid(outputFileName))
             {
-                return context.Output.kba(new CommandResult(false, nameRule.cfd(), null, Localization.StringTable.nwu()), 0, 40);
+                return context.Output.kba(new CommandResult(false, nameRule.Description(), null, Localization.StringTable.nwu()), 0, 40);
             }
 
             Dictionary<string, List<string>> template = new Dictionary<string, List<string>>();

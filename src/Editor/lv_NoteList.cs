@@ -24,9 +24,9 @@ namespace Editor
             set { this.userdata = value; }
         }
 
-        public ContextMenuStrip Menu
+        public ContextMenuStrip Menu()
         {
-            get { return this.contextMenu; }
+            return this.contextMenu;
         }
 
         public ActionMenu()

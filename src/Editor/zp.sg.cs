@@ -29,19 +29,19 @@ namespace Editor
 		private void BuildDialog()
 		{
 			dialog = ControlFactory.CreateModal(ModalSize.MEDIUM, ModalSize.LARGE);
-			dialog.baa(StringTable.npc());
+			dialog.SetTitle(StringTable.npc());
 			// Falls back to the bundled school image when the module has no image of its own.
 			imagePicker = new ImagePicker(module.GetImagePath(), module.HasImage() ? module.LoadImage() : ContentEditor.Properties.Resources.school);
-			dialog.baa(imagePicker.Container);
-			dialog.baa(StringTable.npd(), 0.5F, module.FolderName, false, StringTable.npe(), ValidationRules.TextWithOptions(StringTable.npd(), null, 0));
-			dialog.baa(StringTable.ncr(), 0.5F, module.Subtitle, false, StringTable.mmg(), ValidationRules.CreateLengthRule(StringTable.ncr(), 1, 30));
+			dialog.AddControl(imagePicker.Container);
+			dialog.AddTextField(StringTable.npd(), 0.5F, module.FolderName, false, StringTable.npe(), ValidationRules.TextWithOptions(StringTable.npd(), null, 0));
+			dialog.AddTextField(StringTable.ncr(), 0.5F, module.Subtitle, false, StringTable.mmg(), ValidationRules.CreateLengthRule(StringTable.ncr(), 1, 30));
 			var showOnHome = ControlFactory.CreateCheckBox(StringTable.npf(), 30, 0, 0, module.IsVisible);
-			dialog.baa(showOnHome, 0.5F);
-			dialog.baa(module.Name + StringTable.npg());
-			dialog.bab(StringTable.ltr());
-			dialog.baa(StringTable.mwm(), null, (x, e) =>
+			dialog.AddControl(showOnHome, 0.5F);
+			dialog.SetTitle(module.Name + StringTable.npg());
+			dialog.SetCancelText(StringTable.ltr());
+			dialog.AddButton(StringTable.mwm(), null, (x, e) =>
 			{
-				if (!dialog.bbj())
+				if (!dialog.ValidateInputs())
 				{
 					return;
 				}
@@ -69,13 +69,13 @@ namespace Editor
 						module.SaveImage(imagePicker.FileName);
 					}
 				}
-				var values = dialog.bbi();
-				// Values are read by the field keys passed to baa in BuildDialog, so both must
+				var values = dialog.GetValues();
+				// Values are read by the field keys passed to AddTextField in BuildDialog, so both must
 				// stay the same.
 				module.FolderName = values[StringTable.npe()];
 				module.Subtitle = values[StringTable.mmg()];
 				module.IsVisible = showOnHome.Checked;
-				dialog.baw();
+				dialog.CloseDialog();
 			});
 		}
 

@@ -105,7 +105,7 @@ namespace Expressions {
 		}
 		
 		private void empty_question () {
-			var q_test = owner.GetActivePanel().CurrentQuestion();
+			var q_test = owner.GetActivePanel().CurrentItemContent();
 			owner.SetItemVisibility(q_test, true);
 		}
 		
@@ -113,7 +113,7 @@ namespace Expressions {
 			return control;
 		}
 		
-		public void ResizeBar (int width, int height) {
+		public void ResizeLayout (int width, int height) {
 			control.Width = width;
 		}
 		
@@ -122,8 +122,8 @@ namespace Expressions {
 		/// saves.
 		/// </summary>
 		public void PreviousQuestion() {
-			var db = owner.GetActivePanel().CurrentSet();
-			var que=owner.GetActivePanel().CurrentQuestion();
+			var db = owner.GetActivePanel().CurrentItemData();
+			var que=owner.GetActivePanel().CurrentItemContent();
 			if (que==null||que.IsFirst())
 				return;
 			db.CurrentIndex(db.CurrentIndex() - 1);
@@ -135,8 +135,8 @@ namespace Expressions {
 		/// then moved to; read-only mode stops at the end instead.
 		/// </summary>
 		public void NextQuestion () {
-			var db = owner.GetActivePanel().CurrentSet();
-			var que=owner.GetActivePanel().CurrentQuestion();
+			var db = owner.GetActivePanel().CurrentItemData();
+			var que=owner.GetActivePanel().CurrentItemContent();
 			if (que==null)
 				return;
 			var last = que.IsLastInDocument();
@@ -161,7 +161,7 @@ namespace Expressions {
 		}
 		
 		private void update_question () {
-			var test = owner.GetActivePanel().CurrentQuestion();
+			var test = owner.GetActivePanel().CurrentItemContent();
 			if (test==null)
 				return;
 			UpdateButtons(test);
@@ -185,7 +185,7 @@ namespace Expressions {
 		}
 		
 		private void preview_question () {
-			var test = owner.GetActivePanel().CurrentQuestion();
+			var test = owner.GetActivePanel().CurrentItemContent();
 			owner.SelectItem(test);
 		}
 		
@@ -209,27 +209,27 @@ namespace Expressions {
 		/// Review tools act on a list holding just the current question.
 		/// </summary>
 		private void review_answers () {
-			var desv = owner.GetActivePanel().CurrentQuestion();
+			var desv = owner.GetActivePanel().CurrentItemContent();
 			AnswerReviewView.ShowReview(owner, new List<QuizQuestion>{desv}, false);
 		}
 		
 		private void import_text () {
-			var desv = owner.GetActivePanel().CurrentQuestion();
+			var desv = owner.GetActivePanel().CurrentItemContent();
 			// After an import the summary is rebuilt from the document and the work is saved.
 			var import = new TextImportController(desv.GetDocument(), () => {
-				owner.GetSummary().UpdateFrom(desv.GetDocument());
+				owner.GetSummary().AddTopicNodes(desv.GetDocument());
 				owner.SaveChanges();
 			});
 			import.Show();
 		}
 		
 		private void request_ai_review () {
-			var desv = owner.GetActivePanel().CurrentQuestion();
+			var desv = owner.GetActivePanel().CurrentItemContent();
 			ReviewPanel.Show(owner, new List<QuizQuestion>{desv}, false, false);
 		}
 		
 		private void request_ai_structure_review () {
-			var desv = owner.GetActivePanel().CurrentQuestion();
+			var desv = owner.GetActivePanel().CurrentItemContent();
 			// The true flag is the only difference from the plain AI review request.
 			ReviewPanel.Show(owner, new List<QuizQuestion>{desv}, true, false);
 		}

@@ -35,11 +35,11 @@ namespace Expressions
             EnsureDirectory();
         }
 
-        public TestCompletionChecklist Checklist => checklist;
+        public TestCompletionChecklist Checklist() => checklist;
         public void SetChecklist(TestCompletionChecklist checklist) => this.checklist = checklist;
         public List<Notebook> Items = new List<Notebook>();
 
-        public int ItemCount => Items.Count;
+        public int ItemCount() => Items.Count;
 
         /// <summary>
         /// Reports only whether the folder is unlocked; Items is not consulted.
@@ -99,7 +99,7 @@ namespace Expressions
             return Items.Contains(file);
         }
 
-        public bool ContainsName(string filename)
+        public override bool ContainsName(string filename)
         {
             return ContainsItemNamed(filename, StringComparison.OrdinalIgnoreCase);
         }
@@ -126,7 +126,7 @@ namespace Expressions
             return file;
         }
 
-        public List<string> GetItemNames()
+        public override List<string> GetItemNames()
         {
             List<string> files = new List<string>();
             foreach (var file in Items)
@@ -137,7 +137,7 @@ namespace Expressions
             return files;
         }
 
-        public IAppGateway GetItem(string filename)
+        public override IAppGateway FindEntry(string filename)
         {
             return FindItem(filename);
         }
@@ -214,7 +214,7 @@ namespace Expressions
         /// </summary>
         public void MoveItemTo(Notebook file, int index)
         {
-            var count = ItemCount;
+            var count = ItemCount();
             if (count <= 1) return;
             var originalIndex = Items.IndexOf(file);
             if (originalIndex < 0)
@@ -230,7 +230,7 @@ namespace Expressions
 
         public void MoveItemToEnd(Notebook file)
         {
-            var count = ItemCount;
+            var count = ItemCount();
             MoveItemTo(file, count - 1);
         }
 
@@ -285,9 +285,9 @@ namespace Expressions
 
             folderData[StringTable.mnp()] = files;
             folderData[StringTable.mno()] = questionCount;
-            folderData[StringTable.ofd()] = ItemCount;
+            folderData[StringTable.ofd()] = ItemCount();
             folderData[StringTable.mnn()] = CurrentIndex;
-            folderData[StringTable.ofe()] = Checklist;
+            folderData[StringTable.ofe()] = Checklist();
 
             return folderData;
         }
@@ -305,7 +305,7 @@ namespace Expressions
             {
                 if (Convert.ToInt32(folder[StringTable.ofd()]) > 0)
                 {
-                    foreach (var f in JsonHelper.cgl<Dictionary<string, object>>(folder, StringTable.mnp()))
+                    foreach (var f in JsonHelper.GetList<Dictionary<string, object>>(folder, StringTable.mnp()))
                     {
                         var file = new Notebook(f[StringTable.lwq()].ToString(), this);
                         file.TryLoad(f);
@@ -313,7 +313,7 @@ namespace Expressions
                     }
                 }
                 SetCurrentIndex(Convert.ToInt32(folder[StringTable.mnn()]));
-                SetChecklist(JsonHelper.cgk<TestCompletionChecklist>(folder, StringTable.ofe()));
+                SetChecklist(JsonHelper.GetByPath<TestCompletionChecklist>(folder, StringTable.ofe()));
                 return true;
             }
             catch { return false; }
@@ -454,7 +454,7 @@ namespace Expressions
             return file.FindCardsByPath(fileKeys.Skip(1).ToArray());
         }
 
-        public IAppGateway AddNamedItem(string filePath)
+        public override IAppGateway AddNamedItem(string filePath)
         {
             return AddItem(filePath);
         }

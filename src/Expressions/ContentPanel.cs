@@ -107,7 +107,7 @@ namespace Expressions
 			return cont;
 		}
 
-		public void ResizeContent(int w, int h)
+		public void ResizeLayout(int w, int h)
 		{
 			cont.Width = w;
 			cont.Height = h;
@@ -122,7 +122,7 @@ namespace Expressions
 
 			foreach(ViewBase edr in editors)
 			{
-				edr.ResizeContent(newW, h);
+				edr.ResizeLayout(newW, h);
 			}
 		}
 

@@ -17,12 +17,9 @@ namespace Expressions
     {
         public string FolderPath = "";
         private int selectedIndex;
-        public int TopicCount
+        public int TopicCount()
         {
-            get
-            {
-                return Topics.Count;
-            }
+            return Topics.Count;
         }
         /// <summary>
         /// Reading first clamps the index into range, or -1 when there are no topics. Setting
@@ -70,7 +67,7 @@ namespace Expressions
                 selectedIndex = Topics.Count - 1;
             }
         }
-        public bool ContainsTopic(string name)
+        public override bool ContainsName(string name)
         {
             foreach (var topic in Topics)
             {
@@ -83,7 +80,7 @@ namespace Expressions
         }
         public CourseModule2 AddTopic(string nameID)
         {
-            if (ContainsTopic(nameID))
+            if (ContainsName(nameID))
             {
                 return null;
             }
@@ -100,7 +97,7 @@ namespace Expressions
             return Path.Combine(FolderPath, "thumbnail.jpg");
         }
 
-        public List<string> TopicNames()
+        public override List<string> GetItemNames()
         {
             List<string> retList = new List<string>();
             foreach (var lmt in Topics)
@@ -109,7 +106,7 @@ namespace Expressions
             }
             return retList;
         }
-        public IAppGateway GetTopicEntry(string mixedName)
+        public override IAppGateway FindEntry(string mixedName)
         {
             return FindTopic(mixedName);
         }
@@ -146,7 +143,7 @@ namespace Expressions
             }
             return Topics[index];
         }
-        public LectureItem CurrentItem()
+        public LectureItem GetSelectedLecture()
         {
             CourseModule2 lm = CurrentTopic();
             if (lm == null)
@@ -184,7 +181,7 @@ namespace Expressions
         /// </summary>
         public void MoveTopicTo(CourseModule2 lm, int newIndex)
         {
-            int totalMaterial = TopicCount;
+            int totalMaterial = TopicCount();
             if (totalMaterial <= 1)
             {
                 return;
@@ -209,7 +206,7 @@ namespace Expressions
 
         public void MoveTopicToLast(CourseModule2 topic)
         {
-            MoveTopicTo(topic, TopicCount - 1);
+            MoveTopicTo(topic, TopicCount() - 1);
         }
 
         /// <summary>
@@ -237,7 +234,7 @@ namespace Expressions
             }
         }
 
-        public IAppGateway CreateTopicEntry(string name)
+        public override IAppGateway AddNamedItem(string name)
         {
             return AddTopic(name);
         }
@@ -249,7 +246,7 @@ namespace Expressions
         public Dictionary<string, object> Serialize(bool encodedMedia = false)
         {
             Dictionary<string, object> rObj = new Dictionary<string, object>();
-            rObj["NumberOfMaterial"] = TopicCount;
+            rObj["NumberOfMaterial"] = TopicCount();
             List<Dictionary<string, object>> allMaterialData = new List<Dictionary<string, object>>();
             foreach (CourseModule2 lm in Topics)
             {
@@ -258,7 +255,7 @@ namespace Expressions
 
             rObj["Materials"] = allMaterialData;
             rObj["CurrentMaterialIndex"] = (encodedMedia) ? 0 : selectedIndex;
-            rObj["TotalMaterial"] = TopicCount;
+            rObj["TotalMaterial"] = TopicCount();
             if (!encodedMedia)
             {
                 rObj["CompletionChecklist"] = Checklist;
@@ -286,7 +283,7 @@ namespace Expressions
                 int totalMaterial = Convert.ToInt32(settings["TotalMaterial"]);
                 if (totalMaterial > 0)
                 {
-                    List<Dictionary<string, object>> allMaterials = JsonHelper.CastFromObjectToList<Dictionary<string, object>>(settings, "Materials");
+                    List<Dictionary<string, object>> allMaterials = JsonHelper.GetList<Dictionary<string, object>>(settings, "Materials");
                     foreach (var materialSettings in allMaterials)
                     {
                         CourseModule2 material = new CourseModule2(materialSettings["Name"].ToString(), this);
@@ -295,10 +292,10 @@ namespace Expressions
                     }
                 }
                 SelectedIndex = Convert.ToInt32(settings["CurrentMaterialIndex"]);
-                Checklist = JsonHelper.CastFromObject<MaterialCompletionChecklist>(settings, "CompletionChecklist");
+                Checklist = JsonHelper.GetValue<MaterialCompletionChecklist>(settings, "CompletionChecklist");
                 if (settings.ContainsKey("SyllabusTags"))
                 {
-                    Tags = JsonHelper.CastFromObjectToList<string>(settings, "SyllabusTags");
+                    Tags = JsonHelper.GetList<string>(settings, "SyllabusTags");
                 }
 
                 return true;
@@ -432,7 +429,7 @@ namespace Expressions
             return unusedTags;
         }
 
-        public void ApplyToAll(bool flag, string oldValue, string newValue)
+        public void SetEntry(bool flag, string oldValue, string newValue)
         {
             foreach (var topic in Topics)
             {
@@ -440,7 +437,7 @@ namespace Expressions
             }
         }
 
-        public void ApplyToAll(bool flag, string scope, string oldValue, string newValue)
+        public void SetEntry(bool flag, string scope, string oldValue, string newValue)
         {
             foreach (var topic in Topics)
             {
@@ -487,7 +484,7 @@ namespace Expressions
                 return items;
             }
             string topicName = parts[0];
-            if (!ContainsTopic(topicName))
+            if (!ContainsName(topicName))
             {
                 return items;
             }
@@ -518,7 +515,7 @@ namespace Expressions
                 return null;
             }
             string topicName = parts[0];
-            if (!ContainsTopic(topicName))
+            if (!ContainsName(topicName))
             {
                 return null;
             }

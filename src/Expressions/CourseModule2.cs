@@ -170,6 +170,7 @@ namespace Expressions
         {
             return Path.Combine(Course.GetManifestPath(), GetSafeFolderName());
         }
+        public string GetFullPath() { return GetItemDirectory(); }
         /// <summary>
         /// 获得公共资料文件夹的路径
         /// </summary>
@@ -357,7 +358,7 @@ namespace Expressions
         /// 修改文件夹名称
         /// </summary>
         /// <param name="FolderName"></param>
-        public void RenameFolder(string FolderName)
+        public void Rename(string FolderName)
         {
             // The old path must be captured before Name changes, because the directory path is
             // derived from Name.
@@ -531,7 +532,7 @@ namespace Expressions
         /// 将试卷列表按照传入的路径列表的顺序排序，不在列表中的试卷将被移除
         /// </summary>
         /// <param name="Keys">文件相对路径排序列表</param>
-        public void ReorderLectures(List<string> Keys)
+        public void LoadFromDictionary(List<string> Keys)
         {
             // The selected item is captured before the list is rebuilt so that the selection can
             // follow it to its new position.
@@ -642,7 +643,7 @@ namespace Expressions
         /// <summary>
         /// 获得当前文件夹所在的试卷集文件夹
         /// </summary>
-        public Dialogs.Course GetParentCourse()
+        public Dialogs.Course GetCourse()
         {
             return Course;
         }
@@ -674,7 +675,7 @@ namespace Expressions
         /// 将当前试卷文件夹转换成字典格式
         /// </summary>
         /// <returns>字典格式的试卷文件夹</returns>
-        public Dictionary<string, object> ToSummaryDictionary()
+        public Dictionary<string, object> ToSummary()
         {
             Dictionary<string, object> xnKVDir = new Dictionary<string, object>();
             xnKVDir[StringTable.lwq()] = Name;
@@ -705,7 +706,7 @@ namespace Expressions
                 //加载文件夹内的文件
                 if (Convert.ToInt32(dKV[StringTable.ofd()]) > 0)
                 {
-                    List<Dictionary<string, object>> ctList = JsonHelper.cgl<Dictionary<string, object>>(dKV, StringTable.mnp());
+                    List<Dictionary<string, object>> ctList = JsonHelper.GetList<Dictionary<string, object>>(dKV, StringTable.mnp());
                     foreach (var fileNameInfo in ctList)
                     {
                         string FileName = fileNameInfo[StringTable.lwq()].ToString();
@@ -1048,7 +1049,7 @@ namespace Expressions
         /// 从较小体积的性能优化格式转化回来
         /// </summary>
         /// <returns></returns>
-        public void ApplyDictionary(Dictionary<string, object> mergeTo)
+        public void ApplySettings(Dictionary<string, object> mergeTo)
         {
             // Each field is applied only when its key is present, so a partial dictionary leaves
             // the other fields unchanged.
@@ -1134,6 +1135,10 @@ namespace Expressions
         {
             return false;
         }
+        public bool IsCourseModule()
+        {
+            return true;
+        }
         public bool IsHidden()
         {
             return false;
@@ -1163,7 +1168,7 @@ namespace Expressions
             Notes = dKV[StringTable.mll()].ToString();
             Subtitle = dKV[StringTable.mmg()].ToString();
             // The lecture list is replaced, not merged.
-            Lectures = JsonHelper.cgl<LectureItem>(dKV, StringTable.ofi());
+            Lectures = JsonHelper.GetList<LectureItem>(dKV, StringTable.ofi());
             FolderName = dKV[StringTable.mlf()].ToString();
         }
         /// <summary>
@@ -1189,7 +1194,7 @@ namespace Expressions
                 // found.
                 if (cFAFO.HasMessages())
                 {
-                    AllAnswer[fileInfo.GetFullPath()] = cFAFO.Messages();
+                    AllAnswer[fileInfo.GetFullPath()] = cFAFO.Messages;
                 }
             }
             return AllAnswer;

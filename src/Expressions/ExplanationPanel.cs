@@ -18,7 +18,7 @@ namespace Expressions {
                 new Func<string, string, bool>(_check));
 
             form.ShowActionPrompt(OverriddenLoadQuestion, StringTable.oks());
-            this.explanation.TextChanged(new System.Action<string>(
+            this.explanation.TextChanged += (new System.Action<string>(
                 SaveExplanation));
         }
 
@@ -27,7 +27,7 @@ namespace Expressions {
         /// to copy it to.
         /// </summary>
         private bool _check(string path, string type) {
-            var m = form.GetActivePanel().eqa();
+            var m = form.GetActivePanel().CurrentItemData();
             if (m == null) {
                 return false;
             }
@@ -38,12 +38,12 @@ namespace Expressions {
 
         public Control GetControl() => this.explanation.GetPanel();
 
-        public void ResizeEditor(int width, int height) {
+        public void ResizeLayout(int width, int height) {
             this.explanation.Resize(width, height);
         }
 
         private void OverriddenLoadQuestion() {
-            var q = this.form.GetActivePanel().eqb();
+            var q = this.form.GetActivePanel().CurrentItemContent();
             if (q == null) {
                 return;
             }
@@ -54,12 +54,12 @@ namespace Expressions {
         /// Stores the edited text as the question's explanation.
         /// </summary>
         private void SaveExplanation(string explanation) {
-            var q = this.form.GetActivePanel().eqb();
+            var q = this.form.GetActivePanel().CurrentItemContent();
             if (q == null) {
                 return;
             }
             q.Explanation = explanation;
-            form.ShowDialog(StringTable.olm());
+            form.ShowMessage(StringTable.olm());
         }
 
         #endregion

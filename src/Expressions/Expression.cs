@@ -228,7 +228,7 @@ namespace Expressions
                     part.Factors().Add(r);
                     input = MathConverter.Consume(input, (IExpression)r);
                     Match match = MathConverter.TextPattern.Match(input);
-                    r.Text(match.Groups[2].Value);
+                    r.Text = match.Groups[2].Value;
 
                     input = match.Groups[3].Value;
                 }

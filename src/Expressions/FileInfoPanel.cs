@@ -32,7 +32,7 @@ namespace Expressions
         {
             // Shows badges for the item currently open in the navigator. The item must not be
             // null.
-            LectureItem source = mainView.GetNavigator().CurrentItem();
+            LectureItem source = mainView.GetNavigator().GetSelectedLecture();
             
             infoPanel.Controls.Clear();
             Color c = ThemeColors.TabColor;
@@ -86,9 +86,9 @@ namespace Expressions
             }
         }
 
-        public Control GetPanel() => infoPanel;
+        public Control GetControl() => infoPanel;
 
-        public void SetSize(int displayType, int contentType)
+        public void ResizeLayout(int displayType, int contentType)
         {
             
         }

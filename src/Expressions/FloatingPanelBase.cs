@@ -11,7 +11,7 @@ namespace Expressions
 {
 	/// <summary>
 	/// Base for a floating panel held in a PopupForm with a close label at the top right. Close
-	/// clicks and Dismiss run the same handler list.
+	/// clicks and Close run the same handler list.
 	/// </summary>
 	abstract class FloatingPanelBase : ControlBase
     {
@@ -96,13 +96,13 @@ namespace Expressions
             handlers = (Action)Delegate.Remove(handlers, action);
         }
 
-        public Control GetPanel() => popupForm;
+        public Control GetControl() => popupForm;
 
         /// <summary>
         /// First moves the panel left or up to fit inside maxRight and maxBottom, never to a
         /// position below padding. If it still overflows, it shrinks, but never below MinimumSize.
         /// </summary>
-        public void KeepInBounds(int tx, int ty, int maxRight, int maxBottom)
+        public void SetBounds(int tx, int ty, int maxRight, int maxBottom)
         {
             int w = popupForm.Width + padding * 2;
             int h = popupForm.Height - padding * 2;
@@ -150,12 +150,12 @@ namespace Expressions
             return new Rectangle(left, top, popupForm.Width - 2 * left, popupForm.Height - top - EdgeOffset);
         }
 
-        public void Subscribe(Action click)
+        public void AddCloseHandler(Action click)
         {
             AddHandler(click);
         }
 
-        public void Dismiss()
+        public void Close()
         {
             InvokeHandlers();
         }

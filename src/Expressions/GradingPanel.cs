@@ -74,28 +74,28 @@ namespace Expressions {
             this.contains.Controls.Add(_controls);
 
             var padding = new Padding(0, margin, margin, 0);
-            this.typeChooser = ComboFactory.avl(StringTable.olg(), 500, 80, 4);
+            this.typeChooser = ComboFactory.CreateComboField(StringTable.olg(), 500, 80, 4);
             this.typeChooser.Margin = padding;
             var content = mapper.Keys.ToArray();
-            this.typeChooser.ava().Items.AddRange(content);
-            this.typeChooser.ava().SelectedIndex = 0;
+            this.typeChooser.GetComboBox().Items.AddRange(content);
+            this.typeChooser.GetComboBox().SelectedIndex = 0;
             // The first type is selected up front so the chooser always starts with a mapped
             // value.
-            this.typeChooser.awe(mapper[this.typeChooser.awe()]);
+            this.typeChooser.SetHint(mapper[this.typeChooser.GetValue()]);
             _controls.Controls.Add(this.typeChooser);
 
-            this.answerField = ComboFactory.avk(StringTable.olh(), dimen, 80, 4);
+            this.answerField = ComboFactory.CreateTextInput(StringTable.olh(), dimen, 80, 4);
             this.answerField.Margin = padding;
             _controls.Controls.Add(this.answerField);
             this.answerField.Visible = false;
             // The answer is saved on every key release, trimmed of surrounding whitespace.
-            this.answerField.awc().KeyUp += UpdateAnswer;
+            this.answerField.GetTextBox().KeyUp += UpdateAnswer;
 
             this.seeRealTable = ControlFactory.CreateRoundButton(StringTable.oli(), 120, 32,
                 0, 0, null, ContentEditor.Properties.Resources.table);
             this.seeRealTable.Visible = false;
             _controls.Controls.Add(this.seeRealTable);
-            this.typeChooser.ava().SelectionChangeCommitted += UpdateAnswer;
+            this.typeChooser.GetComboBox().SelectionChangeCommitted += UpdateAnswer;
             this.seeRealTable.Click += OnSeeRealTable;
         }
 
@@ -119,21 +119,21 @@ namespace Expressions {
             // One empty row is added so the grid has a row ready to edit as soon as it opens.
             dataTable.Rows.Add();
             dataGrid.DataSource = dataTable;
-            window.baa(dataGrid, 1f, 1f, false, StringTable.CachedText54());
-            window.baa(StringTable.oll());
-            window.bab(StringTable.CachedText207());
-            window.baa(StringTable.mwm(), null, (a, b) => window.baw(),
+            window.AddControl(dataGrid, 1f, 1f, false, StringTable.CachedText54());
+            window.SetTitle(StringTable.oll());
+            window.SetCancelText(StringTable.CachedText207());
+            window.AddButton(StringTable.mwm(), null, (a, b) => window.CloseDialog(),
                 StringTable.CachedText54(), StringTable.CachedText54());
             window.ShowDialog();
         }
 
         private void UpdateAnswer(object _, KeyEventArgs a) {
-            var q = this.form.GetActivePanel().eqb();
+            var q = this.form.GetActivePanel().CurrentItemContent();
             if (q == null) {
                 return;
             }
-            q.Answer = answerField.awe().Trim();
-            this.form.ShowDialog(StringTable.olm());
+            q.Answer = answerField.GetValue().Trim();
+            this.form.ShowMessage(StringTable.olm());
         }
 
         /// <summary>
@@ -141,18 +141,18 @@ namespace Expressions {
         /// only from those keys.
         /// </summary>
         private void UpdateAnswer(object _, EventArgs a) {
-            var q = this.form.GetActivePanel().eqb();
+            var q = this.form.GetActivePanel().CurrentItemContent();
             if (q == null) {
                 return;
             }
-            var type = typeChooser.awe();
+            var type = typeChooser.GetValue();
             q.ResponseType = type;
-            typeChooser.awe(mapper[type]);
+            typeChooser.SetHint(mapper[type]);
             // The answer box is shown for two types, and the table button for one of them only.
             answerField.Visible = type.Equals(StringTable.mix())
                 || type.Equals(StringTable.okw());
             seeRealTable.Visible = type.Equals(StringTable.okw());
-            this.form.ShowDialog(StringTable.olm());
+            this.form.ShowMessage(StringTable.olm());
         }
 
         #region Delegates
@@ -165,17 +165,17 @@ namespace Expressions {
         }
 
         private void OverriddenLoadQuestion() {
-            var q = this.form.GetActivePanel().eqb();
+            var q = this.form.GetActivePanel().CurrentItemContent();
             if (q == null) {
                 return;
             }
             var mappedType = q.ResponseType;
-            this.answerField.axd().Text = q.Answer;
-            this.typeChooser.ava().Text = mappedType;
+            this.answerField.GetTextBox().Text = q.Answer;
+            this.typeChooser.GetComboBox().Text = mappedType;
             // A loaded type may not be one of the mapper's keys, so it is checked before the
             // lookup.
             if (mapper.ContainsKey(mappedType)) {
-                this.typeChooser.awe(mapper[mappedType]);
+                this.typeChooser.SetHint(mapper[mappedType]);
             }
             // On load the answer box is shown for one type only, which is narrower than the rule
             // used when the type is changed.

@@ -37,8 +37,8 @@ namespace Expressions {
             var transaction = items[index];
 
             var icon = new StatusIcon ();
-            icon.bdk ( transaction.IsCredit () ? ThemeColors.SelectionColor : ThemeColors.HoverColor);
-            icon.bdk ( 0f );
+            icon.FillColor = transaction.IsCredit () ? ThemeColors.SelectionColor : ThemeColors.HoverColor;
+            icon.Radius = 0f;
             icon.Width = iconSize;
             icon.Height = iconSize;
             icon.Left = margin;
@@ -76,7 +76,7 @@ namespace Expressions {
             // Copies the list rather than keeping a reference, so later Clear calls on the
             // caller's list do not change this panel until SetItems is called again.
             items.AddRange ( newItems );
-            bdp ();
+            NotifyChanged ();
         }
     }
 }

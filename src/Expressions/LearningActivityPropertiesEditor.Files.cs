@@ -32,7 +32,7 @@ namespace Expressions
         private Label placeholderMessage;
 
         /// <summary>
-        /// All viewers are listed here so ResizeControls can set one width on each, including those
+        /// All viewers are listed here so ResizeLayout can set one width on each, including those
         /// not shown.
         /// </summary>
         private List<Control> controls;
@@ -106,7 +106,7 @@ namespace Expressions
         /// </summary>
         private bool checkFormatError(string initialText, string finalText)
         {
-            CourseModule2 kt = this.mainDisplay.GetNavigator().GetSelectedModule();
+            CourseModule2 kt = this.mainDisplay.GetNavigator().CurrentTopic();
             if (kt == null)
             {
                 return false;
@@ -114,12 +114,12 @@ namespace Expressions
             return kt.TryCopyContent(initialText, finalText);
         }
 
-        public Control GetFileControl()
+        public Control GetControl()
         {
             return cont;
         }
 
-        public void ResizeControls(int width, int height)
+        public void ResizeLayout(int width, int height)
         {
             foreach (Control control in controls)
             {
@@ -127,7 +127,7 @@ namespace Expressions
             }            
         }
 
-        public void UpdateFileView()
+        public void UpdateInfo()
         {
             LectureItem lecture = mainDisplay.GetNavigator().GetSelectedLecture();
 
@@ -147,7 +147,7 @@ namespace Expressions
             if (lecture.IsMissingFile())
             {
                 cont.Visible = true;
-                NotificationHelper.Show(StringTable.LoadingFileMaterials(), StringTable.FileLoadingMaterialMessage(), null);
+                NotificationHelper.ShowNotification(StringTable.LoadingFileMaterials(), StringTable.FileLoadingMaterialMessage(), null);
                 return;
             }
 

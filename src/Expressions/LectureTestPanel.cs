@@ -91,7 +91,7 @@ namespace Expressions
             durationPicker.Margin = margin;
             Adapters.FieldHost durationHost = App.Search.ComboFactory.CreateFieldHost(Localization.StringTable.TimeLimitLabel(), width, 80, 4);
             durationHost.SetContent(durationPicker);
-            // TextChanged also fires when LoadFromLecture assigns Value, which writes the loaded
+            // TextChanged also fires when UpdateInfo assigns Value, which writes the loaded
             // duration straight back to the current test.
             durationPicker.TextChanged += OnDurationChanged;
             // Passing null rules leaves the mode field without validation.
@@ -116,7 +116,7 @@ namespace Expressions
         {
             CheckBox checkBox = Editor.ControlFactory.CreateCheckBox(label, itemWidth, 0, 0, false);
             checkBox.Margin = new Padding(GridSpacing);
-            // Click, not CheckedChanged, is used so that setting Checked from LoadFromLecture does
+            // Click, not CheckedChanged, is used so that setting Checked from UpdateInfo does
             // not write back into the test.
             checkBox.Click += (sender, args) =>
             {
@@ -172,17 +172,17 @@ namespace Expressions
         ///@text 获取当前课节设置的课节相关问题数据
         private Content.LectureTestAttribute GetCurrentTest()
         {
-            return mainView.GetNavigator().GetCurrentLecture().GetTest();
+            return mainView.GetNavigator().GetSelectedLecture().GetTest();
         }
 
         ///@text 获取设置界面
-        public Control GetRootControl()
+        public Control GetControl()
         {
             return rootPanel;
         }
 
         ///@text 设置下拉组合框控件和数字输入框控件宽度
-        public void SetMaxWidth(int width, int height)
+        public void ResizeLayout(int width, int height)
         {
             // A height of 0 leaves height unbounded; only width caps the rows so they wrap. The
             // height argument is not used.
@@ -191,9 +191,9 @@ namespace Expressions
         }
 
         ///@text 显示当前课节课节相关问题数据
-        public void LoadFromLecture()
+        public void UpdateInfo()
         {
-            Dialogs.LectureItem lecture = mainView.GetNavigator().GetCurrentLecture();
+            Dialogs.LectureItem lecture = mainView.GetNavigator().GetSelectedLecture();
             // Non-test lectures hide the whole panel and leave the controls holding their previous
             // values.
             if (!lecture.IsTest())

@@ -73,13 +73,13 @@ namespace Expressions
 			// created first.
 			titleLabel = ControlFactory.CreateLabel(materialName, margin, margin + menuButton.Right, 0, 0, AppFonts.BodyBoldFont);
 			container.Controls.Add(titleLabel);
-			// Placed just below the title; SetSize later uses this Top and Left to size the panel.
+			// Placed just below the title; ResizeLayout later uses this Top and Left to size the panel.
 			pagePanel = new FlowPanel() { Width = 100, Height = 50, Top = titleLabel.Bottom + 8, Left = 0 };
-			pagePanel.bcu(FlowDirection.LeftToRight);
+			pagePanel.SetDirection(FlowDirection.LeftToRight);
 			// Built with pageSize before being handed to pagePanel, after pageSize was configured.
 			thumbnails = new ThumbnailStrip(pageSize, mainView);
-			pagePanel.bcu(pageSize);
-			pagePanel.bcu(thumbnails);
+			pagePanel.SetPageSize(pageSize);
+			pagePanel.SetSource(thumbnails);
 			container.Controls.Add(pagePanel);
 			actionMenu = new ActionMenu();
 			actionMenu.AddItem(StringTable.omk(), ContentEditor.Properties.Resources.checklist, OnChecklistClick);
@@ -92,7 +92,7 @@ namespace Expressions
 			return container;
 		}
 
-		public void SetSize(int width, int height)
+		public void ResizeLayout(int width, int height)
 		{
 			container.Width = width;
 			container.Height = height;
@@ -113,7 +113,7 @@ namespace Expressions
 		/// </summary>
 		private void Reload()
 		{
-			var module = mainView.GetNavigator().ejt();
+			var module = mainView.GetNavigator().CurrentTopic();
 			if (module == null)
 			{
 				return;
@@ -122,7 +122,7 @@ namespace Expressions
 			// and index 73 gives page 2.
 			int page = module.SelectedIndex / pageSize + 1;
 			thumbnails.SetSelectedIndex(module.LectureCount);
-			pagePanel.bcv(page);
+			pagePanel.SetPageCount(page);
 			UpdateProgress(module);
 		}
 
@@ -137,7 +137,7 @@ namespace Expressions
 		/// </summary>
 		private void OnLectureChanged()
 		{
-			var module = mainView.GetNavigator().ejt();
+			var module = mainView.GetNavigator().CurrentTopic();
 			if (module == null)
 			{
 				return;
@@ -151,9 +151,9 @@ namespace Expressions
 			{
 				return;
 			}
-			if (item.bwu() != lecture.IsComplete())
+			if (item.IsComplete() != lecture.IsComplete())
 			{
-				item.bwn(lecture.IsComplete());
+				item.SetComplete(lecture.IsComplete());
 				UpdateProgress(module);
 			}
 		}
@@ -175,45 +175,45 @@ namespace Expressions
 				StringTable.oov()
 			};
 
-			var checklist = mainView.GetNavigator().ejj;
+			var checklist = mainView.GetNavigator().Checklist;
 			var checkDescription = AddCheckBox(dialog, StringTable.oow(), checklist.CheckDescription);
 			var checkTags = AddCheckBox(dialog, StringTable.oox(), checklist.CheckTags);
 			var checkVirtualTutorRole = AddCheckBox(dialog, StringTable.ooy(), checklist.CheckVirtualTutorRole);
 			// The first entry is prepended ahead of the known test modes, so the choice list is
 			// never empty.
-			var testMode = dialog.baa(StringTable.ooz(), (new List<string> { StringTable.CachedText54() }).Concat(Content.LectureTestAttribute.GetTestModes()).ToList(), 1, checklist.TestMode);
-			var questionNumber = dialog.baa(StringTable.opa(), 1, checklist.QuestionNumber.ToString(), true, StringTable.CachedText54(), ValidationRules.CreateIntegerField(StringTable.msp(), 0, 1000));
-			var obtainableMark = dialog.baa(StringTable.olo(), 1, checklist.ObtainableMark.ToString(), true, StringTable.CachedText54(), ValidationRules.CreateIntegerField(StringTable.msp(), 0, 1000));
+			var testMode = dialog.AddComboField(StringTable.ooz(), (new List<string> { StringTable.CachedText54() }).Concat(Content.LectureTestAttribute.GetTestModes()).ToList(), 1, checklist.TestMode);
+			var questionNumber = dialog.AddTextField(StringTable.opa(), 1, checklist.QuestionNumber.ToString(), true, StringTable.CachedText54(), ValidationRules.CreateIntegerField(StringTable.msp(), 0, 1000));
+			var obtainableMark = dialog.AddTextField(StringTable.olo(), 1, checklist.ObtainableMark.ToString(), true, StringTable.CachedText54(), ValidationRules.CreateIntegerField(StringTable.msp(), 0, 1000));
 			// Pass mark is limited to 0 to 100, while question count and obtainable mark allow up
 			// to 1000.
-			var passMark = dialog.baa(StringTable.opb(), 1, checklist.PassMark.ToString(), true, StringTable.CachedText54(), ValidationRules.CreateIntegerField(StringTable.msp(), 0, 100));
+			var passMark = dialog.AddTextField(StringTable.opb(), 1, checklist.PassMark.ToString(), true, StringTable.CachedText54(), ValidationRules.CreateIntegerField(StringTable.msp(), 0, 100));
 			// The modulo keeps a stored index outside 0 to 2 from throwing: a stored 4 selects
 			// option 1.
-			var enableTutor = dialog.baa(StringTable.opc(), options, 1, options[checklist.EnableTutor % options.Count]);
-			var allowTestRetake = dialog.baa(StringTable.opd(), options, 1, options[checklist.AllowTestRetake % options.Count]);
+			var enableTutor = dialog.AddComboField(StringTable.opc(), options, 1, options[checklist.EnableTutor % options.Count]);
+			var allowTestRetake = dialog.AddComboField(StringTable.opd(), options, 1, options[checklist.AllowTestRetake % options.Count]);
 			var testDuration = ControlFactory.CreateDatePicker(0,0,0);
-			dialog.baa(StringTable.mwx(), testDuration, 1);
+			dialog.AddControl(StringTable.mwx(), testDuration, 1);
 			// The duration in seconds is shown through the time part of a DateTime, so only values
 			// under one day round-trip.
 			testDuration.Value = TimeConverter.SecondsToDateTime(checklist.TestDuration);
-			dialog.baa(StringTable.omk());
-			dialog.bab(StringTable.CachedText207());
-			dialog.baa(StringTable.mwm(), null, (x, e) =>
+			dialog.SetTitle(StringTable.omk());
+			dialog.SetCancelText(StringTable.CachedText207());
+			dialog.AddButton(StringTable.mwm(), null, (x, e) =>
 			{
-				if (!dialog.bbj())
+				if (!dialog.ValidateInputs())
 				{
 					return;
 				}
-				dialog.baw();
+				dialog.CloseDialog();
 				checklist.CheckDescription = checkDescription.Checked;
 				checklist.CheckTags = checkTags.Checked;
 				checklist.CheckVirtualTutorRole = checkVirtualTutorRole.Checked;
-				checklist.TestMode = testMode.__nf4e48e664a603543865edc77();
-				checklist.QuestionNumber = Convert.ToInt32(questionNumber.__nf4e48e664a603543865edc77());
-				checklist.ObtainableMark = Convert.ToInt32(obtainableMark.__nf4e48e664a603543865edc77());
-				checklist.PassMark = Convert.ToInt32(passMark.__nf4e48e664a603543865edc77());
-				checklist.EnableTutor = enableTutor.ava().SelectedIndex;
-				checklist.AllowTestRetake = allowTestRetake.ava().SelectedIndex;
+				checklist.TestMode = testMode.GetValue();
+				checklist.QuestionNumber = Convert.ToInt32(questionNumber.GetValue());
+				checklist.ObtainableMark = Convert.ToInt32(obtainableMark.GetValue());
+				checklist.PassMark = Convert.ToInt32(passMark.GetValue());
+				checklist.EnableTutor = enableTutor.GetComboBox().SelectedIndex;
+				checklist.AllowTestRetake = allowTestRetake.GetComboBox().SelectedIndex;
 				// Only the time of day is read back, for example 01:30:00 is stored as 5400
 				// seconds.
 				checklist.TestDuration = (int)testDuration.Value.TimeOfDay.TotalSeconds;
@@ -226,7 +226,7 @@ namespace Expressions
 		private CheckBox AddCheckBox(ModalDialog dialog, string text, bool isChecked)
 		{
 			CheckBox checkBox = ControlFactory.CreateCheckBox(text, 200, 0, 0, isChecked);
-			dialog.baa(checkBox, 1, false, StringTable.CachedText54());
+			dialog.AddControl(checkBox, 1, false, StringTable.CachedText54());
 			return checkBox;
 		}
 

@@ -37,7 +37,7 @@ namespace Expressions
         #region methods
         #region getters/setters
 
-        public Control GetPanel()
+        public Control GetControl()
         {
             return panel;
         }
@@ -173,7 +173,7 @@ namespace Expressions
             PathTreeNode node = null;
             var path = new List<string>();
 
-            var item = GetStore().CurrentItem();
+            var item = GetStore().GetSelectedLecture();
             if (item != null)
             {
                 path.AddRange(item.GetPathSegments());
@@ -952,7 +952,7 @@ namespace Expressions
             {
                 var names = module.GetLectureNames();
                 Common.CopyToClipboard(Newtonsoft.Json.JsonConvert.SerializeObject(names));
-                NotificationHelper.jjx(StringTable.oqj(),
+                NotificationHelper.ShowNotification(StringTable.oqj(),
                     String.Format(StringTable.oqk(), names.Count), null);
             }
             else
@@ -965,7 +965,7 @@ namespace Expressions
                         exported[lecture.GetRelativePath()] = lecture.ToExportDictionary();
                     });
                     Common.CopyToClipboard(Newtonsoft.Json.JsonConvert.SerializeObject(exported));
-                    NotificationHelper.jjx(StringTable.oql(),
+                    NotificationHelper.ShowNotification(StringTable.oql(),
                         String.Format(StringTable.oqm(), exported.Count), null);
                 }
                 else
@@ -976,7 +976,7 @@ namespace Expressions
                         all[lecture.GetRelativePath()] = lecture.ToDictionary();
                     });
                     Common.CopyToClipboard(Newtonsoft.Json.JsonConvert.SerializeObject(all));
-                    NotificationHelper.jjx(StringTable.oqn(),
+                    NotificationHelper.ShowNotification(StringTable.oqn(),
                         String.Format(StringTable.oqo(), all.Count), null);
                 }
             }
@@ -1351,8 +1351,8 @@ namespace Expressions
         private void ShowSettingDialog(string setting, List<CourseModule2> modules)
         {
             var dialog = ControlFactory.CreateModal(ModalSize.MEDIUM, ModalSize.SMALL);
-            dialog.bab(StringTable.CachedText207());
-            dialog.baa(StringTable.oqr());
+            dialog.SetCancelText(StringTable.CachedText207());
+            dialog.SetTitle(StringTable.oqr());
             App.Search.BindingSource rule = ValidationRules.CreateFloatField(StringTable.msp(),
                 1f,
                 1000000f);
@@ -1365,16 +1365,16 @@ namespace Expressions
                     1);
             }
 
-            var valueBox = dialog.baa(setting, 1,
+            var valueBox = dialog.AddTextField(setting, 1,
                     StringTable.CachedText54(),
                     false,
                     StringTable.CachedText54(),
                     rule)
-                .axd();
-            dialog.baa(StringTable.mwm(), null, (sender, args) =>
+                .GetTextBox();
+            dialog.AddButton(StringTable.mwm(), null, (sender, args) =>
             {
                 // When validation fails the dialog stays open and no subject is changed.
-                if (!dialog.bbj())
+                if (!dialog.ValidateInputs())
                 {
                     return;
                 }
@@ -1393,7 +1393,7 @@ namespace Expressions
                     }
                 }
 
-                dialog.baw();
+                dialog.CloseDialog();
             }, StringTable.CachedText54(), StringTable.CachedText54());
             dialog.ShowDialog();
         }
@@ -1468,7 +1468,7 @@ namespace Expressions
             }
             else
             {
-                NotificationHelper.jjx(title,
+                NotificationHelper.ShowNotification(title,
                     StringTable.CachedText317(), null);
             }
         }
@@ -1597,7 +1597,7 @@ namespace Expressions
             // for it.
             if (target == null)
             {
-                target = module.enb(targetName,
+                target = module.AddLecture(targetName,
                     path,
                     StringTable.mlc());
                 AddItemNode(node,
@@ -1658,7 +1658,7 @@ namespace Expressions
             node.Nodes.Clear();
             AddChildNodes(node, module);
             mainView.RefreshView();
-            NotificationHelper.jjx(StringTable.ops(),
+            NotificationHelper.ShowNotification(StringTable.ops(),
                 StringTable.orf()
                 + module.Name + StringTable.CachedText128(), null);
         }
@@ -1922,7 +1922,7 @@ namespace Expressions
                 return;
             }
 
-            var names = GetStore().TopicNames();
+            var names = GetStore().GetItemNames();
             var dialog = new SelectionDialog(StringTable.oqr(), names, (selected) =>
             {
                 var modules = new List<CourseModule2>();

@@ -39,9 +39,9 @@ namespace Expressions {
             };
             var dimen = 150;
             var padding = new Padding(0, margin, margin, 0);
-            this.markBox = ComboFactory.avk(StringTable.olo(), dimen, 80, 4);
+            this.markBox = ComboFactory.CreateTextInput(StringTable.olo(), dimen, 80, 4);
             this.markBox.Margin = padding;
-            this.markBox.awe(ValidationRules.CreateFloatField(StringTable.msp(), 0f, 1000f));
+            this.markBox.SetRules(ValidationRules.CreateFloatField(StringTable.msp(), 0f, 1000f));
             this.contains.Controls.Add(this.markBox);
 
             // Difficulty choices are a "none" entry followed by three numbered levels, so the
@@ -51,37 +51,37 @@ namespace Expressions {
             for (var i = 0; i < 3; i++) {
                 options.Add(StringTable.olp() + (i + 1));
             }
-            this.difficultyCombo = ComboFactory.avl(StringTable.olq(), dimen, 80, 4);
+            this.difficultyCombo = ComboFactory.CreateComboField(StringTable.olq(), dimen, 80, 4);
             this.difficultyCombo.Margin = padding;
-            this.difficultyCombo.ava().Items.AddRange(options.ToArray());
-            this.difficultyCombo.ava().SelectedIndex = 0;
+            this.difficultyCombo.GetComboBox().Items.AddRange(options.ToArray());
+            this.difficultyCombo.GetComboBox().SelectedIndex = 0;
             this.contains.Controls.Add(this.difficultyCombo);
 
-            this.markBox.awc().KeyUp += OnMarkUpdate;
-            this.difficultyCombo.ava().SelectionChangeCommitted += OnMarkUpdate;
+            this.markBox.GetTextBox().KeyUp += OnMarkUpdate;
+            this.difficultyCombo.GetComboBox().SelectionChangeCommitted += OnMarkUpdate;
         }
 
         private void OnMarkUpdate(object a, EventArgs e) {
-            var r = this.form.GetActivePanel().eqb();
+            var r = this.form.GetActivePanel().CurrentItemContent();
             if (r == null) {
                 return;
             }
-            r.Level = this.difficultyCombo.ava().SelectedIndex;
-            this.form.ShowDialog(StringTable.olm());
+            r.Level = this.difficultyCombo.GetComboBox().SelectedIndex;
+            this.form.ShowMessage(StringTable.olm());
         }
 
         private void OnMarkUpdate(object _, KeyEventArgs a) {
             // The mark is written only when the field's check passes, so invalid input never
             // reaches the question.
-            if (!this.markBox.awp()) {
+            if (!this.markBox.IsValid()) {
                 return;
             }
-            var r = this.form.GetActivePanel().eqb();
+            var r = this.form.GetActivePanel().CurrentItemContent();
             if (r == null) {
                 return;
             }
-            r.Mark = this.markBox.__nf4e48e664a603543865edc77();
-            this.form.ShowDialog(StringTable.olm());
+            r.Mark = this.markBox.GetValue();
+            this.form.ShowMessage(StringTable.olm());
         }
 
         #region Delegates
@@ -93,14 +93,14 @@ namespace Expressions {
         }
 
         private void OverriddenLoadQuestion() {
-            var question = this.form.GetActivePanel().eqb();
+            var question = this.form.GetActivePanel().CurrentItemContent();
             if (question == null) {
                 return;
             }
-            this.markBox.axd().Text = question.Mark;
+            this.markBox.GetTextBox().Text = question.Mark;
             // A level outside the list leaves the current selection unchanged instead of throwing.
-            if (question.Level < this.difficultyCombo.ava().Items.Count) {
-                this.difficultyCombo.ava().SelectedIndex = question.Level;
+            if (question.Level < this.difficultyCombo.GetComboBox().Items.Count) {
+                this.difficultyCombo.GetComboBox().SelectedIndex = question.Level;
             }
         }
 

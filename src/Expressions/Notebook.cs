@@ -41,6 +41,7 @@ namespace Expressions
         public void SetName(string a) { name = a; }
 
         public bool GetIsLocked() { return isLocked; }
+        public bool IsLocked() { return GetIsLocked(); }
         public void SetIsLocked(bool a) { isLocked = a; }
         public string GetSequence() { return sequence; }
         public void SetSequence(string a) { sequence = a; }
@@ -133,6 +134,7 @@ namespace Expressions
         {
             return Path.Combine(Workspace.BasePath(), GetFolderName());
         }
+        public string GetFullPath() { return GetFolderPath(); }
 
         public List<string> GetCategoryNames()
         {
@@ -190,7 +192,7 @@ namespace Expressions
             if (!Directory.Exists(a)) { Directory.CreateDirectory(a); }
         }
 
-        public void MergeFrom(IAppGateway a)
+        public void CopyFrom(IAppGateway a)
         {
             MergeFrom(a as Notebook);
         }
@@ -659,6 +661,7 @@ namespace Expressions
         }
 
         public string GetTitle() { return GetName(); }
+        public bool IsCourseModule() { return false; }
         public Course GetCourse()
         {
             return Workspace;
@@ -888,7 +891,7 @@ namespace Expressions
             return f;
         }
 
-        public Notebook FilterByCategory(string a)
+        public Notebook ResolveScope(string a)
         {
             if (string.IsNullOrEmpty(a)) { return this; }
             return FilterCategories(new string[] { a });
@@ -1002,7 +1005,7 @@ namespace Expressions
 
 
 
-        public Dictionary<string, object> GetCategoryData()
+        public Dictionary<string, object> ToJsonDictionary()
         {
             var b = new Dictionary<string, object>();
             GetCategories().ForEach(a =>
@@ -1057,7 +1060,7 @@ namespace Expressions
                 QuestionIssues d = new QuestionIssues(c, a);
                 if (d.HasMessages())
                 {
-                    b[c.GetFullPath()] = d.Messages();
+                    b[c.GetFullPath()] = d.Messages;
                 }
             }
             return b;

@@ -36,9 +36,13 @@ namespace Expressions
         public virtual string GetKeyword()
         {
             string name = GetType().Name.ToLower();
-            // Strips the last nine characters of the lower-cased type name, so a type name must be
-            // longer than nine characters or Substring throws; the rest becomes the keyword.
-            name = name.Substring(0, name.Length - 9);
+            // The keyword is the type name without the suffix that Create appends, e.g. the sine
+            // class gives its short name.
+            string suffix = StringTable.TypeNameSuffix().ToLower();
+            if (name.EndsWith(suffix))
+            {
+                name = name.Substring(0, name.Length - suffix.Length);
+            }
             return name;
         }
 
@@ -46,7 +50,7 @@ namespace Expressions
         /// this overriding method concatenates the args returned by a call to ToPlainText();
         /// </summary>
         /// <returns>the string.</returns>
-        public override string ToString2()
+        public override string ToString()
         {
             string n = GetKeyword();
             if (Operands().Count == 0)
@@ -112,10 +116,9 @@ namespace Expressions
                 elements.Add(h.Copy());
             }
             // Requires every concrete subclass to have a public constructor taking a
-            // List<Expression>; otherwise CreateInstance throws. Bounds and sign are not carried
-            // over to the clone.
+            // List<Expression>; otherwise CreateInstance throws. Bounds and sign go to the clone.
             Operation other = Activator.CreateInstance(GetType(), elements) as Operation;
-            return other;
+            return CopyStateTo(other);
         }
 
         /// <summary>
@@ -127,9 +130,9 @@ namespace Expressions
         public static Operation Create(string name, List<Expression> args)
         {
 
-            // Builds the full type name from this namespace, a prefix, the given name and a
-            // suffix; the lookup ignores case, so "Sin" and "sin" find the same type.
-            string cn = string.Concat(typeof(Operation).Namespace + StringTable.TypeNamePrefix(), name, StringTable.TypeNameSuffix());
+            // Builds the full type name from the functions' namespace, a prefix, the given name and
+            // a suffix; the lookup ignores case, so "Sin" and "sin" find the same type.
+            string cn = string.Concat(typeof(App.Validation.FunctionCall).Namespace + StringTable.TypeNamePrefix(), name, StringTable.TypeNameSuffix());
             // Passing false means an unknown name yields null instead of an exception, which lets
             // the parser fall back to a NamedOperation.
             Type TypeToCreate = Assembly.GetExecutingAssembly().GetType(cn, false, true);
@@ -210,7 +213,7 @@ namespace Expressions
         /// </summary>
         /// <param name="other">the object to compare.</param>
         /// <returns>true or false.</returns>
-        public override bool Equals2(object other)
+        public override bool Equals(object other)
         {
             // Functions of different concrete types are never equal even when their operands
             // match.
@@ -272,6 +275,42 @@ namespace Expressions
         {
             // Function calls bind at precedence level 3 when the formatter decides on brackets.
             return 3;
+        }
+
+        /// <summary>
+        /// Display form with bounds; see FormatNested.
+        /// </summary>
+        public override string ToPlainString(int position)
+        {
+            return FormatNested(position);
+        }
+
+        /// <summary>
+        /// A copy of this function whose arguments are their derivatives for the symbol.
+        /// </summary>
+        protected IExpression ReplaceSymbol(string symbol)
+        {
+            Operation other = (Operation)Clone();
+            other.Operands().Clear();
+            other.Operands().AddRange(ChildrenNamed(symbol));
+            return other;
+        }
+
+        /// <summary>
+        /// The plain form of the function with its arguments, which precedes the bounds.
+        /// </summary>
+        protected string GetPrefix()
+        {
+            return StringTable.CachedText93() + GetKeyword() + StringTable.ArgumentsOpen()
+                + string.Join(StringTable.CachedText80(), Operands().Select(a => a.ToPlainText())) + StringTable.ArgumentsClose();
+        }
+
+        /// <summary>
+        /// True when the first argument is a sum of several terms and must be bracketed.
+        /// </summary>
+        protected bool NeedsWrap()
+        {
+            return Operands().Count > 0 && Operands()[0].Terms().Count > 1;
         }
 
         public List<Expression> ChildrenNamed(string begin)

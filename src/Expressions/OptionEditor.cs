@@ -38,12 +38,12 @@ namespace Expressions {
 			this.position = position;
 		}
 		
-		public RoundButton NumberButton () {
-			return btn;
+		public RoundButton NumberButton {
+			get { return btn; }
 		}
 		
-		public CounterChip Chip () {
-			return counter;
+		public CounterChip Chip {
+			get { return counter; }
 		}
 		
 		public void AddClickedHandler (Action<OptionEditor> cb) {
@@ -88,7 +88,7 @@ namespace Expressions {
 		}
 		
 		private bool update_answer (string param, string value) {
-			var db = owner.GetActivePanel().CurrentSet();
+			var db = owner.GetActivePanel().CurrentItemData();
 			if (db == null) return false;
 			
 			return db.CopyFileTo(param, value);
@@ -108,7 +108,7 @@ namespace Expressions {
 		/// cannot go out of range.
 		/// </summary>
 		private void update_answer () {
-			var db = owner.GetActivePanel().CurrentQuestion();
+			var db = owner.GetActivePanel().CurrentItemContent();
 			if (db == null) return;
 			
 			var pos = position(this);
@@ -116,7 +116,7 @@ namespace Expressions {
 			if (pos >= db.Options.Count)
 				db.SetOptionCount(pos + 1);
 			db.Options[pos] = textbox.Text;
-			owner.MarkEdited(StringTable.QuestionUpdated());
+			owner.ShowMessage(StringTable.QuestionUpdated());
 		}
 		
 		public Control GetControl () {
@@ -134,7 +134,7 @@ namespace Expressions {
 			init_control ();
 		}
 		
-		public void ResizeEditor (int width, int height) {
+		public void ResizeLayout (int width, int height) {
 			textbox.Width = width - textbox.Left - textbox.Margin.Right;
 		}
 		

@@ -102,7 +102,7 @@ namespace Expressions {
                 return;
             }
             var indx = this.options.IndexOf(x);
-            var q = this.form.GetActivePanel().eqb();
+            var q = this.form.GetActivePanel().CurrentItemContent();
             if (q == null) {
                 return;
             }
@@ -141,7 +141,7 @@ namespace Expressions {
                 return;
             }
             var indx = options.IndexOf(option);
-            var q = this.form.GetActivePanel().eqb();
+            var q = this.form.GetActivePanel().CurrentItemContent();
             if (q == null) {
                 return;
             }
@@ -161,12 +161,12 @@ namespace Expressions {
                     for (var i = indx; i < N; i++) {
                         options[i].RefreshChip();
                     }
-                    this.form.ShowDialog(StringTable.olm());
+                    this.form.ShowMessage(StringTable.olm());
                 }, null);
         }
 
         private void OnRequestOptionAdd(object _, EventArgs e) {
-            var r = this.form.GetActivePanel().eqb();
+            var r = this.form.GetActivePanel().CurrentItemContent();
             if (r == null) {
                 return;
             }
@@ -174,7 +174,7 @@ namespace Expressions {
             // index.
             r.Options.Add(StringTable.CachedText54());
             AddOption();
-            this.form.ShowDialog(StringTable.olm());
+            this.form.ShowMessage(StringTable.olm());
         }
 
         /// <summary>
@@ -182,7 +182,7 @@ namespace Expressions {
         /// only the first answer is kept.
         /// </summary>
         private void OnChangeAlpha(object _, EventArgs e) {
-            var q = this.form.GetActivePanel().eqb();
+            var q = this.form.GetActivePanel().CurrentItemContent();
             if (q == null) {
                 return;
             }
@@ -195,7 +195,7 @@ namespace Expressions {
             var set = q.GetAnswerNumbers();
             for (var i = 0; i < options.Count; i++) {
                 // Answer numbers are 1-based while editor indices start at 0.
-                options[i].Chip.bvk(set.Contains(i + 1));
+                options[i].Chip.SetChecked(set.Contains(i + 1));
             }
         }
 
@@ -208,27 +208,27 @@ namespace Expressions {
             options.Add(container);
             container.Initialize();
             this._area.Controls.Add(container.GetControl());
-            container.ResizeEditor(width, 0);
+            container.ResizeLayout(width, 0);
             container.NumberButton.Click += (x, e) => OnRequestMore(container);
             return container;
         }
 
         private void OnAnswerToggled(OptionEditor option) {
-            var q = this.form.GetActivePanel().eqb();
+            var q = this.form.GetActivePanel().CurrentItemContent();
             if (q == null) {
                 return;
             }
             var number = options.IndexOf(option) + 1;
-            if (option.Chip.bvp()) {
+            if (option.Chip.IsChecked()) {
                 q.AddAnswer(number, IsRandomized());
             } else {
                 q.RemoveAnswer(number);
             }
             var set = q.GetAnswerNumbers();
             for (var i = 0; i < options.Count; i++) {
-                options[i].Chip.bvk(set.Contains(i + 1));
+                options[i].Chip.SetChecked(set.Contains(i + 1));
             }
-            this.form.ShowDialog(StringTable.olm());
+            this.form.ShowMessage(StringTable.olm());
         }
 
         /// <returns>true if the toggle is on</returns>
@@ -244,12 +244,12 @@ namespace Expressions {
             var w2 = width - 2 * margin;
             this.width = w2;
             foreach (var op in options) {
-                op.ResizeEditor(w2, 0);
+                op.ResizeLayout(w2, 0);
             }
         }
 
         private void OverriddenLoadQuestion() {
-            var q = this.form.GetActivePanel().eqb();
+            var q = this.form.GetActivePanel().CurrentItemContent();
             if (q == null) {
                 return;
             }
@@ -309,7 +309,7 @@ namespace Expressions {
             _menu.Tag = option;
             // Menu actions are disabled when there is only one option, since moving or removing it
             // does nothing.
-            this._menu.Menu.Enabled = options.Count > 1;
+            this._menu.Menu().Enabled = options.Count > 1;
             _menu.ShowAt(option.NumberButton, new Point(0, option.NumberButton.Height));
         }
         #endregion

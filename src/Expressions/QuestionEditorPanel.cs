@@ -73,11 +73,11 @@ namespace Expressions
 
         public Control GetControl() => _contains;
 
-        public void Resize(int width, int height)
+        public void ResizeLayout(int width, int height)
         {
             _contains.Width = width;
             _contains.Height = height;
-            buttonBar.ResizeBar(width, height);
+            buttonBar.ResizeLayout(width, height);
             _incontrols.Width = width;
             _incontrols.Height = height - _incontrols.Top;
 
@@ -86,7 +86,7 @@ namespace Expressions
 
             foreach (var control in controls)
             {
-                control.Resize(x2contentWidth, height);
+                control.ResizeLayout(x2contentWidth, height);
             }
         }
 

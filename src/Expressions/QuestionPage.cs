@@ -80,12 +80,12 @@ namespace Expressions
             Height();
             var split = control as SplitContainer;
             materialTree.ResizeLayout(split.Panel1.Width, split.Panel1.Height);
-            contentPanel.ResizeContent(contentSplit.Panel1.Width, contentSplit.Panel1.Height);
-            quickView.SetSize(contentSplit.Panel2.Width, contentSplit.Panel2.Height);
+            contentPanel.ResizeLayout(contentSplit.Panel1.Width, contentSplit.Panel1.Height);
+            quickView.ResizeLayout(contentSplit.Panel2.Width, contentSplit.Panel2.Height);
             // 子容器布局
             foreach (var view in pagesByKey.Values)
             {
-                (view as ControlBase).Arrange(split.Panel2.Left, split.Panel2.Top, split.Panel2.Width, split.Panel2.Height);
+                (view as ControlBase).SetBounds(split.Panel2.Left, split.Panel2.Top, split.Panel2.Width, split.Panel2.Height);
             }
         }
 
@@ -114,16 +114,16 @@ namespace Expressions
         /// </summary>
         public void RefreshView()
         {
-            var item = courseModule.CurrentItem();
+            var item = courseModule.GetSelectedLecture();
             if (item == null)
             {
                 contentSplit.Visible = false;
-                MainToolbar.GetInstance().TitleItem().SetText(StringTable.CachedText54());
+                MainToolbar.GetInstance().TitleItem.SetText(StringTable.CachedText54());
                 return;
             }
             contentSplit.Visible = true;
-            MainToolbar.GetInstance().TitleItem().SetText(item.GetFullPath());
-            Publish(StringTable.ContentChangedEvent());
+            MainToolbar.GetInstance().TitleItem.SetText(item.GetFullPath());
+            ShowMessage(StringTable.ContentChangedEvent());
         }
 
         public void ApplyFilterState(LectureItem pItem, Boolean refreshContent)
@@ -143,9 +143,9 @@ namespace Expressions
             }), null);
         }
 
-        public override void OnActivated()
+        public override void Activate()
         {
-            base.OnActivated();
+            base.Activate();
             RefreshView();
         }
 
@@ -153,12 +153,12 @@ namespace Expressions
         {
         }
 
-        public override Dictionary<String, Object> SaveData()
+        public override Dictionary<String, Object> GetSettings()
         {
             return courseModule.Serialize(false);
         }
 
-        public override Boolean Load2(ContentPackage pPackage, Dictionary<String, Object> pCourseData)
+        public override Boolean Load(ContentPackage pPackage, Dictionary<String, Object> pCourseData)
         {
             return courseModule.Deserialize(pPackage.DataDirectory(), pCourseData);
         }
@@ -173,13 +173,13 @@ namespace Expressions
             RefreshView();
         }
 
-        public override void ApplyObject2(Object pModule)
+        public override void ApplyObject(Object pModule)
         {
             var targetModule = pModule as CourseModule;
             courseModule.MergeFrom(targetModule);
         }
 
-        public override void ApplyItem2(ContentPackage pPackage)
+        public override void ApplyItem(ContentPackage pPackage)
         {
             courseModule.ResetTo(pPackage.DataDirectory());
         }
@@ -221,7 +221,7 @@ namespace Expressions
 
         public void ClearSelection()
         {
-            Publish(StringTable.SelectionClearedEvent());
+            ShowMessage(StringTable.SelectionClearedEvent());
         }
 
         private void OnSplitterMoved(Object pSender, SplitterEventArgs pSplitterEvent)

@@ -19,32 +19,32 @@ namespace Expressions {
 		public QuestionPanel (IWorkspaceView owner) {
 			this.owner = owner;
 			panel = new EditorPanel (StringTable.EditingAreaTitle(), (param, value) => {
-				var db = owner.GetActivePanel().CurrentSet();
+				var db = owner.GetActivePanel().CurrentItemData();
 				if (db == null) return false;
 				
 				return db.CopyFileTo(param, value);
 			});
 			// Registers the refresh that reloads the editor text from the current question.
 			owner.ShowActionPrompt(update_question, StringTable.EditingAreaHandlerKey());
-			panel.TextChanged (text => {
-				var test = owner.GetActivePanel().CurrentQuestion();
+			panel.TextChanged += text => {
+				var test = owner.GetActivePanel().CurrentItemContent();
 				if (test == null) return;
 				
 				test.Question = text;
-				owner.MarkEdited(StringTable.QuestionUpdated());
-			});
+				owner.ShowMessage(StringTable.QuestionUpdated());
+			};
 		}
 		
 		public Control GetControl () {
 			return panel.GetPanel ();
 		}
 		
-		public void ResizeView(int width, int height) {
+		public void ResizeLayout(int width, int height) {
 			panel.Resize(width, height);
 		}
 		
 		private void update_question () {
-			var test = owner.GetActivePanel().CurrentQuestion();
+			var test = owner.GetActivePanel().CurrentItemContent();
 			if (test == null) return;
 			
 			panel.SetText(test.Question);

@@ -43,7 +43,7 @@ namespace Expressions
 
         private QuizQuestion GetMenuQuestion()
         {
-            var tile = menu.Tag() as ChecklistItem;
+            var tile = menu.Tag as ChecklistItem;
             if (tile == null)
             {
                 return null;
@@ -54,7 +54,7 @@ namespace Expressions
                 return null;
             }
             // Tile numbers are 1-based, while question indices are 0-based.
-            return questionSet.Questions()[tile.Number() - 1];
+            return questionSet.Questions()[tile.GetNumber() - 1];
         }
 
         private void CreateMenu()
@@ -175,16 +175,16 @@ namespace Expressions
                 // Choosing the current position changes nothing.
                 var dialog = ControlFactory.CreateModal(NiceViews.ModalSize.SMALL, NiceViews.ModalSize.SMALL);
                 var positionRule = ValidationRules.CreateIntegerField(StringTable.PositionFieldName(), 1, questionSet.QuestionCount());
-                var positionInput = dialog.AddInputField(StringTable.PositionLabel(), 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), positionRule);
-                dialog.AddText(string.Format(StringTable.CurrentPositionFormat(), position + 1));
-                dialog.AddNote(StringTable.CachedText207());
+                var positionInput = dialog.AddTextField(StringTable.PositionLabel(), 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), positionRule);
+                dialog.SetTitle(string.Format(StringTable.CurrentPositionFormat(), position + 1));
+                dialog.SetCancelText(StringTable.CachedText207());
                 dialog.AddButton(StringTable.MoveQuestionText(), null, new EventHandler((sender, args) =>
                 {
                     if (!dialog.ValidateInputs())
                     {
                         return;
                     }
-                    dialog.Dismiss();
+                    dialog.CloseDialog();
                     int target = Convert.ToInt32(positionInput.GetValue());
                     if (target == position + 1)
                     {
@@ -200,12 +200,12 @@ namespace Expressions
             workspace.SaveChanges();
         }
 
-        public override int ItemCount()
+        public override int GetItemCount()
         {
             return itemCount;
         }
 
-        public override Control GetTileControl(int pIndex)
+        public override Control CreateItemControl(int pIndex)
         {
             // Index 25 with a pageSize of 20 reuses slot 5. The tile is renumbered on every call,
             // so the pooled control always shows its current index.
@@ -214,16 +214,16 @@ namespace Expressions
             if (tile == null)
             {
                 tile = new ChecklistItem();
-                tile.Number(pIndex + 1);
+                tile.SetNumber(pIndex + 1);
                 tile.Width = 60;
                 tile.Height = 50;
-                tile.FillColor(ThemeColors.FooterColor);
-                tile.BorderColor(ThemeColors.LightBorderColor);
-                tile.SelectedColor(ThemeColors.TabColor);
-                tile.CornerRadius(6);
+                tile.SetFillColor(ThemeColors.FooterColor);
+                tile.SetBorderColor(ThemeColors.LightBorderColor);
+                tile.SetHighlightColor(ThemeColors.TabColor);
+                tile.SetCornerRadius(6);
                 tile.Margin = new Padding(4, 4, 0, 0);
                 tile.Cursor = Cursors.Hand;
-                tile.BadgeFont(AppFonts.TinyFont);
+                tile.SetLabelFont(AppFonts.TinyFont);
                 tile.Font = AppFonts.SmallFont;
                 tile.MouseUp += OnTileMouseUp;
                 // The click handler captures the tile object, not an index, so it stays valid
@@ -231,15 +231,15 @@ namespace Expressions
                 tile.Click += (sender, args) => SelectTile(tile);
                 tiles[slot] = tile;
             }
-            tile.Number(pIndex + 1);
+            tile.SetNumber(pIndex + 1);
             QuestionSet questionSet = workspace.GetActivePanel().CurrentItemData();
             QuizQuestion question = questionSet.Questions()[pIndex];
-            tile.Selected(pIndex == questionSet.CurrentIndex());
-            tile.Completed(question.IsComplete());
-            DisplayOptions options = workspace.GetBadge(pIndex);
-            tile.ShowBadge(options.ShowHints());
-            tile.BadgeText(options.Label());
-            tile.Highlighted(options.ShowAnswers());
+            tile.SetSelected(pIndex == questionSet.CurrentIndex());
+            tile.SetComplete(question.IsComplete());
+            DisplayOptions options = workspace.GetItemAt(pIndex);
+            tile.SetShowHints(options.ShowHints());
+            tile.SetLabel(options.Label());
+            tile.SetShowAnswers(options.ShowAnswers());
             return tile;
         }
 
@@ -253,14 +253,14 @@ namespace Expressions
             // again when they run.
             menu.Menu().Enabled = workspace.HasPendingChanges();
             var tile = sender as ChecklistItem;
-            menu.Tag(tile);
+            menu.Tag = tile;
             menu.ShowAt(tile, e.Location);
         }
 
         private void SelectTile(ChecklistItem pTile)
         {
             // Tiles with number 0 or less are ignored.
-            int index = pTile.Number() - 1;
+            int index = pTile.GetNumber() - 1;
             if (index < 0)
             {
                 return;

@@ -13,6 +13,7 @@ using Editor;
 using Localization;
 using NiceViews;
 using Newtonsoft.Json;
+using OperationResult = App.Search.OperationResult;
 
 namespace Expressions
 {
@@ -412,7 +413,7 @@ namespace Expressions
             // being duplicated. A notification is shown whether the import succeeded or not.
             Action<OperationResult> onImported = result =>
             {
-                if (result.IsSuccess())
+                if (result.can())
                 {
                     if (parent.IsReadOnly())
                     {
@@ -423,7 +424,7 @@ namespace Expressions
                     }
                     parent.SaveChanges();
                 }
-                NotificationHelper.Show(StringTable.ImportResultPrefix() + fileType + StringTable.ImportResultSuffix(), result.GetMessage(), null);
+                NotificationHelper.ShowNotification(StringTable.ImportResultPrefix() + fileType + StringTable.ImportResultSuffix(), result.cao(), null);
             };
 
             if (fileType.Equals(StringTable.WordFileText()))
@@ -435,7 +436,7 @@ namespace Expressions
                     ModalDialog dialog = ControlFactory.CreateModal(ModalSize.MEDIUM, ModalSize.SMALL);
                     CheckBox optionBox = ControlFactory.CreateCheckBox(StringTable.ImportOptionText(), 30, 0, 0, false);
                     dialog.AddControl(optionBox, 1f, false, StringTable.CachedText54());
-                    dialog.SetCloseText(StringTable.CachedText207());
+                    dialog.SetCancelText(StringTable.CachedText207());
                     dialog.AddButton(StringTable.ImportText(), null, (sender, e) =>
                     {
                         // The checkbox value is inverted before it is passed to the importer.
@@ -908,7 +909,7 @@ namespace Expressions
             }, null);
         }
 
-        public void RemoveQuestionNode(QuizQuestion question)
+        public void RemoveNode(QuizQuestion question)
         {
             PathTreeNode node = PathTreeNode.FindNodeByPath(questionTree, question.GetPathSegments());
             if (node == null)
@@ -933,7 +934,7 @@ namespace Expressions
             browser.ScrollBarsEnabled = true;
             dialog.AddControl(browser, 1f, 0.7f, false, StringTable.CachedText54());
             dialog.SetTitle(StringTable.SearchTitlePrefix() + notebook.GetName());
-            dialog.SetCloseText(StringTable.CloseText());
+            dialog.SetCancelText(StringTable.CloseText());
 
             Action search = () =>
             {
@@ -963,7 +964,7 @@ namespace Expressions
                     if (count > 0)
                     {
                         index++;
-                        html += string.Format(StringTable.SearchRowFormat(), cellStyle, index, cellStyle, question.GetDocument().Name, cellStyle, question.GetPathOrNumber(), cellStyle, count);
+                        html += string.Format(StringTable.SearchRowFormat(), cellStyle, index, cellStyle, question.GetDocument().Name(), cellStyle, question.GetPathOrNumber(), cellStyle, count);
                     }
                 });
                 // The table rows are built first and then wrapped in the page start and end markup
@@ -995,11 +996,11 @@ namespace Expressions
             {
                 // A root collects images from every set's content files; a category uses AllFiles.
                 // Other node levels open the viewer with an empty list.
-                notebook.ForEachCard((QuestionSet bank) =>
+                notebook.ForEachCategory((QuestionSet bank) =>
                 {
                     foreach (var path in bank.ContentFiles())
                     {
-                        if (CustomGraphics.IMAGE_EXTENSIONS.Contains(System.IO.Path.GetExtension(path)))
+                        if (CustomGraphics.IMAGE_EXTENSION_LIST.Contains(System.IO.Path.GetExtension(path)))
                         {
                             paths.Add(path);
                         }
@@ -1010,7 +1011,7 @@ namespace Expressions
             {
                 foreach (var path in notebook.FindCategory(treeNode.GetCategoryName()).AllFiles())
                 {
-                    if (CustomGraphics.IMAGE_EXTENSIONS.Contains(System.IO.Path.GetExtension(path)))
+                    if (CustomGraphics.IMAGE_EXTENSION_LIST.Contains(System.IO.Path.GetExtension(path)))
                     {
                         paths.Add(path);
                     }
@@ -1206,11 +1207,11 @@ namespace Expressions
                 PathTreeNode rootNode = CreateNode(notebook.GetName());
                 foreach (QuestionSet bank in notebook.GetCategories())
                 {
-                    PathTreeNode bankNode = AddSiblingNode(rootNode, bank.Name);
+                    PathTreeNode bankNode = AddSiblingNode(rootNode, bank.Name());
                     if (DataService.HasItems())
                     {
                         AddQuestionNodes(bank, bankNode);
-                        if (currentBank != null && currentBank.Name.Equals(bankNode.Text))
+                        if (currentBank != null && currentBank.Name().Equals(bankNode.Text))
                         {
                             bankNode.Expand();
                         }
@@ -1305,7 +1306,7 @@ namespace Expressions
             {
                 // Each category is keyed by its name, so two categories with the same name leave
                 // only the last one in the export.
-                export[bank.Name] = bank.CloneQuestions();
+                export[bank.Name()] = bank.CloneQuestions();
             }
             string json = JsonConvert.SerializeObject(export);
             SaveFileDialog saveFileDialog = new SaveFileDialog();
@@ -1342,7 +1343,7 @@ namespace Expressions
                     // category keeps the last text.
                     texts[question.NodePath] = GeneralUtility.HtmlToPlainText(QuestionFormatter.FormatText(question.Question.Replace(StringTable.CachedText259(), StringTable.CachedText71()), null, true));
                 });
-                export[bank.Name] = texts;
+                export[bank.Name()] = texts;
             }
             string json = JsonConvert.SerializeObject(export);
             SaveFileDialog saveFileDialog = new SaveFileDialog();
@@ -1374,7 +1375,7 @@ namespace Expressions
         private void EditSettings(string setting, List<Notebook> notebooks)
         {
             ModalDialog dialog = ControlFactory.CreateModal(ModalSize.MEDIUM, ModalSize.SMALL);
-            dialog.SetCloseText(StringTable.CachedText207());
+            dialog.SetCancelText(StringTable.CachedText207());
             dialog.SetTitle(StringTable.SettingsMenuText());
             // Theme, daily limit and version values must be between 1 and 1000000; sequence takes
             // a number, and enabled takes 0 or 1.
@@ -1390,7 +1391,7 @@ namespace Expressions
             TextBox valueBox = dialog.AddTextField(setting, 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), rule).GetTextBox();
             dialog.AddButton(StringTable.ConfirmText(), null, (sender, e) =>
             {
-                if (!dialog.ValidateFields())
+                if (!dialog.ValidateInputs())
                 {
                     return;
                 }

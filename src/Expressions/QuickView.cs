@@ -17,6 +17,7 @@ namespace Expressions {
 		private Label label;
 		private string current = StringTable.QuickViewDefaultText();
 		private FlowPanel dcontainer;
+		private QuestionStrip strip;
 		private IWorkspaceView owner;
 		private RoundButton checklist;
 		private ActionMenu clist_mgr;
@@ -41,7 +42,7 @@ namespace Expressions {
 			owner.ShowActionPrompt(update_all_questions, StringTable.QuickViewHandlerKey());
 			// Only a question-updated edit refreshes a single tile; other refreshes go through
 			// update_all_questions.
-			owner.AddEditHandler(StringTable.QuestionUpdated(), update_question, StringTable.QuickViewHandlerKey());
+			owner.ShowConfirmation(StringTable.QuestionUpdated(), update_question, StringTable.QuickViewHandlerKey());
 		}
 		
 		private void init_panel() {
@@ -84,7 +85,7 @@ namespace Expressions {
 		}
 		
 		private void update_all_questions () {
-			var db = owner.GetActivePanel().CurrentSet();
+			var db = owner.GetActivePanel().CurrentItemData();
 			if (db == null) return;
 			
 			// Page count follows from the current index, e.g. index 120 with 50 per page gives 120
@@ -100,7 +101,7 @@ namespace Expressions {
 		}
 		
 		private void update_question () {
-			var db = owner.GetActivePanel().CurrentSet();
+			var db = owner.GetActivePanel().CurrentItemData();
 			if (db == null) return;
 
 			var des_test = db.CurrentQuestion();
@@ -109,35 +110,35 @@ namespace Expressions {
 			// slot 23.
 			var des_lc = strip.GetTiles()[des_q % clone_size];
 			if (des_lc == null) return;
-			var des_tmp = owner.GetDisplayOptions(des_q);
-			des_lc.SetHintVisible(des_tmp.ShowHints());
+			var des_tmp = owner.GetItemAt(des_q);
+			des_lc.SetShowHints(des_tmp.ShowHints());
 			des_lc.SetLabel(des_tmp.Label());
-			des_lc.SetAnswerVisible(des_tmp.ShowAnswers());
+			des_lc.SetShowAnswers(des_tmp.ShowAnswers());
 			// The progress line is rebuilt only when the done state actually flips, so plain text
 			// edits do not recount answered questions.
-			if (des_lc.IsDone() != des_test.IsComplete()) {
-				des_lc.SetDone(des_test.IsComplete());
+			if (des_lc.IsComplete() != des_test.IsComplete()) {
+				des_lc.SetComplete(des_test.IsComplete());
 				update_progress (db);
 			}
 		}
 		
 		private void show_settings_dialog(){
-			var checklist = owner.GetActivePanel().CompletionChecklist();
+			var checklist = owner.GetActivePanel().Checklist();
 			var dlg = ControlFactory.CreateModal(ModalSize.SMALL, ModalSize.MEDIUM);
 			// Explanation length is limited to 0..10000 and options per question to 0..20 by the
 			// field rules.
-			var lep = dlg.AddField(StringTable.ExplanationLengthLabel(), 1.0f, checklist.ExplanationLength.ToString(), false, StringTable.CachedText54(), ValidationRules.CreateIntegerField(StringTable.IntegerRuleName(), 0, 10000));
+			var lep = dlg.AddTextField(StringTable.ExplanationLengthLabel(), 1.0f, checklist.ExplanationLength.ToString(), false, StringTable.CachedText54(), ValidationRules.CreateIntegerField(StringTable.IntegerRuleName(), 0, 10000));
 			var check_topic = add_check_box(dlg, StringTable.CheckTopicLabel(), checklist.CheckTopic);
 			var check_level = add_check_box(dlg, StringTable.CheckLevelLabel(), checklist.CheckLevel);
-			var nchoice = dlg.AddField(StringTable.OptionsPerQuestionLabel(), 1.0f, checklist.OptionPerQuestion.ToString(), false, StringTable.CachedText54(), ValidationRules.CreateIntegerField(StringTable.IntegerRuleName(), 0, 20));
+			var nchoice = dlg.AddTextField(StringTable.OptionsPerQuestionLabel(), 1.0f, checklist.OptionPerQuestion.ToString(), false, StringTable.CachedText54(), ValidationRules.CreateIntegerField(StringTable.IntegerRuleName(), 0, 20));
 			nchoice.SetHint(StringTable.FieldHint());
-			var mark = dlg.AddField(StringTable.MarkLabel(), 1.0f, checklist.Mark.ToString(), false, StringTable.CachedText54(), ValidationRules.CreateFloatField(StringTable.IntegerRuleName(), 0.0f, 100000.0f));
+			var mark = dlg.AddTextField(StringTable.MarkLabel(), 1.0f, checklist.Mark.ToString(), false, StringTable.CachedText54(), ValidationRules.CreateFloatField(StringTable.IntegerRuleName(), 0.0f, 100000.0f));
 			mark.SetHint(StringTable.FieldHint());
 			dlg.SetTitle(StringTable.ShowChecklist());
-			dlg.SetSubtitle(StringTable.CachedText207());
+			dlg.SetCancelText(StringTable.CachedText207());
 			dlg.AddButton(StringTable.ApplyLabel(), null, delegate(Object sender, EventArgs evt) {
 				// Nothing is applied or closed while any field fails validation.
-				if (!dlg.Validate()) return;
+				if (!dlg.ValidateInputs()) return;
 				dlg.CloseDialog();
 				
 				checklist.ExplanationLength = Convert.ToInt32(lep.GetValue());

@@ -22,7 +22,7 @@ namespace Expressions {
 			return panel.GetControl ();
 		}
 		
-		public void ResizeQuickView (int width, int height) {
+		public void ResizeLayout (int width, int height) {
 			panel.ResizeLayout (width, height);
 		}
 	}

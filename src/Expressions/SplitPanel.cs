@@ -24,9 +24,9 @@ namespace Expressions
 
         public abstract bool HasPendingChanges();
 
-        public ContentFolder ViewModel
+        public ContentFolder ViewModel()
         {
-            get { return viewModel; }
+            return viewModel;
         }
 
         protected KeyValuePair<string, Func<QuizQuestion, DisplayOptions>> defaultHandler = new KeyValuePair<string, Func<QuizQuestion, DisplayOptions>>(StringTable.CachedText54(), null);
@@ -97,8 +97,8 @@ namespace Expressions
         {
             SplitContainer container = this.control as SplitContainer;
             this.sidebar.ResizeLayout(container.Panel1.Width, container.Panel1.Height);
-            this.toolPane.Resize(this.splitter.Panel1.Width, this.splitter.Panel1.Height);
-            this.contentPane.ResizeQuickView(this.splitter.Panel2.Width, this.splitter.Panel2.Height);
+            this.toolPane.ResizeLayout(this.splitter.Panel1.Width, this.splitter.Panel1.Height);
+            this.contentPane.ResizeLayout(this.splitter.Panel2.Width, this.splitter.Panel2.Height);
 
             foreach (object page in this.pagesByKey.Values)
             {
@@ -132,7 +132,7 @@ namespace Expressions
         /// </summary>
         public void SaveChanges()
         {
-            QuizQuestion question = this.viewModel.CurrentItemContent;
+            QuizQuestion question = this.viewModel.CurrentItemContent();
 
             if (question == null)
             {
@@ -143,19 +143,19 @@ namespace Expressions
 
             this.splitter.Visible = true;
             MainToolbar.GetInstance().TitleItem.SetText(question.GetFullPath());
-            Publish(StringTable.ActionEventKey());
+            ShowMessage(StringTable.ActionEventKey());
         }
 
         public void SetItemVisibility(QuizQuestion question, bool refresh)
         {
             // Nothing is removed for a missing or orphaned question, or for a multiple-choice
             // question that is the only one in its document.
-            if (question == null || question.IsOrphaned() || question.IsMultipleChoice() && question.GetDocument().QuestionCount == 1)
+            if (question == null || question.IsOrphaned() || question.IsMultipleChoice() && question.GetDocument().QuestionCount() == 1)
             {
                 return;
             }
 
-            if (HasPendingChanges() && question.GetDocument().QuestionCount == 0)
+            if (HasPendingChanges() && question.GetDocument().QuestionCount() == 0)
             {
                 return;
             }
@@ -207,7 +207,7 @@ namespace Expressions
 
         public override bool Load(ContentPackage package, Dictionary<string, object> value)
         {
-            return this.viewModel.LoadFromSettings(package.DataDirectory, value);
+            return this.viewModel.LoadFromSettings(package.DataDirectory(), value);
         }
 
         public override void Refresh()
@@ -229,7 +229,7 @@ namespace Expressions
 
         public override void ApplyItem(ContentPackage package)
         {
-            this.viewModel.ResetTo(package.DataDirectory);
+            this.viewModel.ResetTo(package.DataDirectory());
         }
 
         public void ApplyValues(string name, Dictionary<string, string> value)
@@ -252,21 +252,21 @@ namespace Expressions
                     return;
                 }
 
-                existing.RemoveHandlerControl();
+                existing.Close();
             }
 
             SplitContainer container = this.control as SplitContainer;
             this.pagesByKey[id] = page;
-            container.Panel2.Controls.Add(page.GetHandlerControl());
-            page.GetHandlerControl().BringToFront();
+            container.Panel2.Controls.Add(page.GetControl());
+            page.GetControl().BringToFront();
 
             this.LayoutControl();
             // Close callback: unregisters the page, removes its control, drops every subscription
             // under its id and refreshes the view.
-            page.InitHandler(new Action(() =>
+            page.AddCloseHandler(new Action(() =>
             {
                 this.pagesByKey.Remove(id);
-                container.Panel2.Controls.Remove(page.GetHandlerControl());
+                container.Panel2.Controls.Remove(page.GetControl());
                 ShowStatusText(id);
                 SaveChanges();
             }));
@@ -274,12 +274,12 @@ namespace Expressions
 
         public void SetSectionTitle(string title, string text)
         {
-            EditorView.Current.GetMaterialChecklist().SetEntry(HasPendingChanges(), title, text);
+            EditorView.Current().GetMaterialChecklist().SetEntry(HasPendingChanges(), title, text);
         }
 
         public void ShowDialog(string title, string text, string detail)
         {
-            EditorView.Current.GetMaterialChecklist().SetEntry(HasPendingChanges(), title, text, detail);
+            EditorView.Current().GetMaterialChecklist().SetEntry(HasPendingChanges(), title, text, detail);
         }
     }
 }

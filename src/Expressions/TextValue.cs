@@ -12,6 +12,8 @@ namespace Expressions
 	{
 		#region Attributes
 
+		private string name;
+
 		#region Text
 
 		/// <summary>
@@ -123,7 +125,7 @@ namespace Expressions
 		/// </summary>
 		/// <param name="Object">需要进行比较的对象</param>
 		/// <returns></returns>
-		public override bool Equals3(object Object)
+		public override bool Equals(object Object)
 		{
 			if (Object == null || Object.GetType() != GetType())
 			{

@@ -32,8 +32,8 @@ namespace Expressions
             mainView = panel;
         }
 
-        public override int GetSelectedIndex() => selectedIndex;
-        public override Control GetItemView(int index)
+        public override int GetItemCount() => selectedIndex;
+        public override Control CreateItemControl(int index)
         {
             // Items that share a column share one control. For example, with 20 per row, items 3
             // and 23 both use slot 3.
@@ -91,7 +91,7 @@ namespace Expressions
         public void SetSelectedIndex(int i)
         {
             selectedIndex = i;
-            RefreshItems();
+            NotifyChanged();
         }
 
         public List<ChecklistItem> GetSlots() => slots;

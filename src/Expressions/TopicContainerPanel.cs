@@ -82,7 +82,7 @@ namespace Expressions
         private void topicQuery_addBtn_Click(object sender, EventArgs e)
         {
             // With no notebook active the click does nothing.
-            Notebook record = recordForm.GetActivePanel().epz();
+            Notebook record = recordForm.GetActivePanel().CurrentItem();
 
             if (record == null)
             {
@@ -142,17 +142,17 @@ namespace Expressions
         /// </summary>
         private void add_topic_category(Action callback)
         {
-            Notebook record = recordForm.GetActivePanel().epz();
+            Notebook record = recordForm.GetActivePanel().CurrentItem();
 
             ModalDialog result = ControlFactory.CreateModal(NiceViews.ModalSize.LARGE, NiceViews.ModalSize.MEDIUM);
-            result.baa(StringTable.ong(), false, ContentAlignment.TopLeft, 0f, 1f, false, StringTable.CachedText54(), null);
+            result.AddLabel(StringTable.ong(), false, ContentAlignment.TopLeft, 0f, 1f, false, StringTable.CachedText54(), null);
 
             RichTextBoxEx richTextBoxEx = ControlFactory.CreateLineNumberedEditor(100, 50, 0, 0);
-            result.baa(richTextBoxEx, 1f, 1f, false, StringTable.CachedText54());
+            result.AddControl(richTextBoxEx, 1f, 1f, false, StringTable.CachedText54());
 
-            result.baa(StringTable.onb()); 
-            result.bab(StringTable.CachedText207());
-            result.baa(StringTable.mwm(), null, (sender, e) => {
+            result.SetTitle(StringTable.onb()); 
+            result.SetCancelText(StringTable.CachedText207());
+            result.AddButton(StringTable.mwm(), null, (sender, e) => {
 
                 // Whitespace-only input leaves the dialog open and adds nothing.
                 if (richTextBoxEx.Text.Trim().Length == 0)
@@ -168,11 +168,11 @@ namespace Expressions
                 {
                     // Only set when a callback follows, so the plain menu path keeps the default
                     // close behaviour.
-                    result.bae(false);
+                    result.SetResizable(false);
                 }
-                result.baw();
+                result.CloseDialog();
                 callback?.Invoke();
-                recordForm.__nabfbd10daf8965c8860b3582(StringTable.olm());
+                recordForm.ShowMessage(StringTable.olm());
             }, StringTable.CachedText54(), StringTable.CachedText54());
             result.ShowDialog();
         }
@@ -180,7 +180,7 @@ namespace Expressions
         private void rename_topic_category()
         {
 
-            Notebook record = recordForm.GetActivePanel().epz();
+            Notebook record = recordForm.GetActivePanel().CurrentItem();
 
             List<string> topicCategoryList = record.GetTags();
 
@@ -195,24 +195,24 @@ namespace Expressions
 
             // The combo starts on the first tag, which exists because the empty case returned
             // above.
-            var new_topic_category_editor = result.baa(StringTable.onh(), topicCategoryList, 1f, topicCategoryList[0], false, StringTable.CachedText54(), null);
+            var new_topic_category_editor = result.AddComboField(StringTable.onh(), topicCategoryList, 1f, topicCategoryList[0], false, StringTable.CachedText54(), null);
             
             // The validator gets all current tag names, so the new name is checked against them.
-            var nameEditor = result.baa(StringTable.oju(), 1f, StringTable.CachedText54(), false, 
+            var nameEditor = result.AddTextField(StringTable.oju(), 1f, StringTable.CachedText54(), false, 
                 StringTable.CachedText54(),
                  ValidationRules.CreateTopicField(StringTable.mrf(), topicCategoryList.ToArray()));
 
             // Choosing a tag copies its name into the edit box as a starting point.
-            new_topic_category_editor.ava().SelectedIndexChanged += (sender, e) => {
-                nameEditor.axd().Text = new_topic_category_editor.awe();
+            new_topic_category_editor.GetComboBox().SelectedIndexChanged += (sender, e) => {
+                nameEditor.GetTextBox().Text = new_topic_category_editor.GetValue();
             };
 
-            result.baa(StringTable.onc());
-            result.bab(StringTable.CachedText207());
-            result.baa(StringTable.mrk(), null, (_, __) => {
+            result.SetTitle(StringTable.onc());
+            result.SetCancelText(StringTable.CachedText207());
+            result.AddButton(StringTable.mrk(), null, (_, __) => {
 
                 // Stops here while validation fails, keeping the dialog open.
-                if (!result.bbj())
+                if (!result.ValidateInputs())
                 {
                     return;
                 }
@@ -220,12 +220,12 @@ namespace Expressions
                 // The question's topic text is taken before the rename so a change can be detected
                 // afterwards.
                 string selectedTopic = record.GetSelectedCard().Topic;
-                string originalCategoryTitle = new_topic_category_editor.awe();
+                string originalCategoryTitle = new_topic_category_editor.GetValue();
                 // New names are trimmed and upper-cased before the rename.
-                string newCategoryTitle = nameEditor.awe().Trim().ToUpper();
+                string newCategoryTitle = nameEditor.GetValue().Trim().ToUpper();
 
                 record.RenameTag(originalCategoryTitle, newCategoryTitle);
-                result.baw();
+                result.CloseDialog();
                 // Badges are redrawn only when the rename touched the selected question.
                 if (!record.GetSelectedCard().Topic.Equals(selectedTopic))
                 {
@@ -237,7 +237,7 @@ namespace Expressions
 
         private void merge_topic_category()
         {
-            Notebook record = recordForm.GetActivePanel().epz();
+            Notebook record = recordForm.GetActivePanel().CurrentItem();
             List<string> topicCategoryList = record.GetTags();
 
             if (topicCategoryList.Count == 0)
@@ -263,23 +263,23 @@ namespace Expressions
             ModalDialog result = ControlFactory.CreateModal(NiceViews.ModalSize.MEDIUM, NiceViews.ModalSize.SMALL);
             // The target list holds every tag with the first preselected; no existing names are
             // passed to the validator, so an existing tag may be the merge target.
-            var categoryEditor = result.baa(StringTable.pgi(), topicCategoryList, 1f, topicCategoryList[0], false, StringTable.CachedText54(), ValidationRules.CreateTopicField(StringTable.mrf(), null));
-            categoryEditor.awe(string.Format(StringTable.pgj(), selected.Count, suffix));
+            var categoryEditor = result.AddComboField(StringTable.pgi(), topicCategoryList, 1f, topicCategoryList[0], false, StringTable.CachedText54(), ValidationRules.CreateTopicField(StringTable.mrf(), null));
+            categoryEditor.SetHint(string.Format(StringTable.pgj(), selected.Count, suffix));
             // DropDown style lets the user type a new name as well as pick an existing one.
-            categoryEditor.ava().DropDownStyle = ComboBoxStyle.DropDown;
+            categoryEditor.GetComboBox().DropDownStyle = ComboBoxStyle.DropDown;
 
-            result.baa(StringTable.ond());
-            result.bab(StringTable.CachedText207());
-            result.baa(StringTable.pgk(), null, (_, __) => {
+            result.SetTitle(StringTable.ond());
+            result.SetCancelText(StringTable.CachedText207());
+            result.AddButton(StringTable.pgk(), null, (_, __) => {
 
-                if (!result.bbj())
+                if (!result.ValidateInputs())
                 {
                     return;
                 }
 
                 // Read and trim before closing the dialog.
-                string newCategoryTitle = categoryEditor.__nf4e48e664a603543865edc77().Trim();
-                result.baw();
+                string newCategoryTitle = categoryEditor.GetValue().Trim();
+                result.CloseDialog();
                 record.RenameTags(selected, newCategoryTitle);
                 // Always redraws, since any merged tag may be one of the question's topics.
                 load_record_topic_container(record.GetSelectedCard().GetTopics(false).ToList());
@@ -289,7 +289,7 @@ namespace Expressions
 
         private void remove_unused_topic_category()
         {
-            Notebook record = recordForm.GetActivePanel().epz();
+            Notebook record = recordForm.GetActivePanel().CurrentItem();
             List<string> unusedCategoryList = record.GetUnusedTags();
 
             if (unusedCategoryList.Count == 0)
@@ -308,7 +308,7 @@ namespace Expressions
         private void handle_clearAll()
         {
 
-            Notebook record = recordForm.GetActivePanel().epz();
+            Notebook record = recordForm.GetActivePanel().CurrentItem();
 
             if (record.GetTags().Count == 0)
             {
@@ -324,7 +324,7 @@ namespace Expressions
             }, null);
         }
         
-        public Control GetHeaderPanel()
+        public Control GetControl()
         {
             return this.topicQueryPanel;
         }
@@ -333,7 +333,7 @@ namespace Expressions
         /// The height argument is ignored; 32 leaves room for the 16-pixel padding on each side,
         /// e.g. width 400 lets badges wrap at 368.
         /// </summary>
-        public void SetAvailableWidth(int width, int height)
+        public void ResizeLayout(int width, int height)
         {
             int contentWidth = width - 32;
             this.topicQuery_topicPanel.MaximumSize = new Size(contentWidth, 0);
@@ -348,7 +348,7 @@ namespace Expressions
         private void load_record_topic_container(  )
         {
             
-            var record = recordForm.GetActivePanel().eqb();
+            var record = recordForm.GetActivePanel().CurrentItemContent();
             if (record == null)
             {
                 return;
@@ -388,7 +388,7 @@ namespace Expressions
         private void handle_categoryContentCopy()
         {
 
-            Notebook noteDetail = recordForm.GetActivePanel().epz();
+            Notebook noteDetail = recordForm.GetActivePanel().CurrentItem();
 
             // An empty text means the notebook has no tags, which is reported instead of copying
             // nothing.
@@ -399,7 +399,7 @@ namespace Expressions
                 return;
             }
             Common.CopyToClipboard(text);
-            NotificationHelper.jjx(StringTable.onf(), StringTable.onl(), null);
+            NotificationHelper.ShowNotification(StringTable.onf(), StringTable.onl(), null);
         }
 
         private void topicQuery_collapse_show_Click(object sender, EventArgs e)

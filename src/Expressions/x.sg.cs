@@ -35,13 +35,13 @@ namespace Expressions
 		{
 			// Writes on every keystroke, trimming surrounding whitespace; only the stored value is
 			// trimmed, the box keeps what was typed.
-			mainView.GetNavigator().eju().SetTags(tagsBox.Text.Trim());
+			mainView.GetNavigator().GetSelectedLecture().SetTags(tagsBox.Text.Trim());
 			mainView.ShowMessage(StringTable.oos());
 		}
 
-		public void LoadText()
+		public void UpdateInfo()
 		{
-			var lecture = mainView.GetNavigator().eju();
+			var lecture = mainView.GetNavigator().GetSelectedLecture();
 			tagsBox.Text = lecture.GetTags();
 		}
 
@@ -53,7 +53,7 @@ namespace Expressions
 		/// <summary>
 		/// Only the width follows the host; height stays at the initial 50.
 		/// </summary>
-		public void SetSize(int width, int height)
+		public void ResizeLayout(int width, int height)
 		{
 			tagsBox.Width = width;
 		}

@@ -47,20 +47,20 @@ namespace Expressions
 		{
 			// The lesson is read at click time, so the chat opens for whichever lesson is current
 			// then.
-			AiChatPanel.OpenAiChat(mainView, mainView.GetNavigator().eju());
+			AiChatPanel.OpenAiChat(mainView, mainView.GetNavigator().GetSelectedLecture());
 		}
 
 		private void OnTextKeyUp(object sender, KeyEventArgs e)
 		{
 			// Saved on every key release with surrounding whitespace trimmed; the text box itself
 			// is left unchanged.
-			mainView.GetNavigator().eju().SetVirtualTutorRole(tutorRoleBox.Text.Trim());
+			mainView.GetNavigator().GetSelectedLecture().SetVirtualTutorRole(tutorRoleBox.Text.Trim());
 			mainView.ShowMessage(StringTable.oos());
 		}
 
-		public void LoadText()
+		public void UpdateInfo()
 		{
-			var lecture = mainView.GetNavigator().eju();
+			var lecture = mainView.GetNavigator().GetSelectedLecture();
 			tutorRoleBox.Text = lecture.GetVirtualTutorRole();
 		}
 
@@ -72,7 +72,7 @@ namespace Expressions
 		/// <summary>
 		/// Only the width follows the host; the multiline box keeps its 100-pixel height.
 		/// </summary>
-		public void SetSize(int width, int height)
+		public void ResizeLayout(int width, int height)
 		{
 			tutorRoleBox.Width = width;
 		}

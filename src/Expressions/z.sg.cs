@@ -35,13 +35,13 @@ namespace Expressions
 		private void OnTextKeyUp(object sender, KeyEventArgs e)
 		{
 			// Each keystroke stores the trimmed text; the box keeps the untrimmed text.
-			mainView.GetNavigator().eju().SetDescription(descriptionBox.Text.Trim());
+			mainView.GetNavigator().GetSelectedLecture().SetDescription(descriptionBox.Text.Trim());
 			mainView.ShowMessage(StringTable.oos());
 		}
 
-		public void LoadText()
+		public void UpdateInfo()
 		{
-			var lecture = mainView.GetNavigator().eju();
+			var lecture = mainView.GetNavigator().GetSelectedLecture();
 			descriptionBox.Text = lecture.GetDescription();
 		}
 
@@ -53,7 +53,7 @@ namespace Expressions
 		/// <summary>
 		/// Only the width follows the host; height stays at the initial 100.
 		/// </summary>
-		public void SetSize(int width, int height)
+		public void ResizeLayout(int width, int height)
 		{
 			descriptionBox.Width = width;
 		}

@@ -1,6 +1,4 @@
-using a;
-using b;
-using c;
+using Adapters;
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -14,7 +12,7 @@ namespace App.Controls
     /// Owner-drawn button. Its width is recomputed from margin, image and text on every paint, and
     /// the hosting control is then resized to fit.
     /// </summary>
-    internal class ImageTextButton : fb
+    internal class ImageTextButton : BarItem
     {
         public ImageTextButton(string text = null, Image img = null, int height = 26)
         {
@@ -105,7 +103,7 @@ namespace App.Controls
             width += left;
             // The path is one pixel smaller than the width and height so the rounded outline stays
             // inside the client area.
-            System.Drawing.Drawing2D.GraphicsPath path = x.GetRoundedRect(0f, 0f, (float)(width - 1), (float)(height - 1), (float)radius, (float)radius);
+            System.Drawing.Drawing2D.GraphicsPath path = CustomGraphics.RoundRectangle(0, 0, width - 1, height - 1, radius, radius);
             System.Drawing.Brush brush = GetBrush();
             g.FillPath(brush, path);
 
@@ -114,7 +112,7 @@ namespace App.Controls
                 // Images without alpha are recoloured to the text colour, and images with alpha
                 // are drawn as they are. The image is centred vertically, so height 26 and an
                 // image of 16 give y = 5.
-                g.DrawImage((!imgHasAlpha) ? x.GetImageChangeColor(img, btnForeColor) : img, new PointF(xLocation, (height - img.Height) / 2));
+                g.DrawImage((!imgHasAlpha) ? CustomGraphics.Tint(img, btnForeColor) : img, new PointF(xLocation, (height - img.Height) / 2));
                 xLocation += img.Width;
             }
             if (!string.IsNullOrEmpty(Text))

@@ -1,6 +1,4 @@
-using a;
-using b;
-using c;
+using Adapters;
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -14,7 +12,7 @@ namespace App.Controls
     /// Same layout as ImageTextButton, but no background shape is filled, so only the image and
     /// text are painted.
     /// </summary>
-    internal class ImageTextLabel : fb
+    internal class ImageTextLabel : BarItem
     {
         public ImageTextLabel(string text = null, Image img = null, int height = 26)
         {
@@ -95,7 +93,7 @@ namespace App.Controls
 
             if (this.img != null)
             {
-                g.DrawImage((!imgHasAlpha) ? x.GetImageChangeColor(img, btnForeColor) : img, new PointF(xLocation, (height - img.Height) / 2));
+                g.DrawImage((!imgHasAlpha) ? CustomGraphics.Tint(img, btnForeColor) : img, new PointF(xLocation, (height - img.Height) / 2));
                 xLocation += img.Width;
             }
             if (!string.IsNullOrEmpty(Text))

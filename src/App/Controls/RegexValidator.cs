@@ -1,5 +1,4 @@
-using a;
-using c;
+using Localization;
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -39,11 +38,11 @@ namespace App.Controls
             bool result = _RE.IsMatch(value);
             if (!result)
             {
-                errMsg = string.Concat(Labels.mpu(), FieldName, Labels.mpv());
+                errMsg = string.Concat(StringTable.mpu(), FieldName, StringTable.mpv());
             }
             else
             {
-                errMsg = Labels.kch();
+                errMsg = StringTable.kch();
             }
             return result;
         }
@@ -73,7 +72,7 @@ namespace App.Controls
             bool result = value.Length >= _min && value.Length <= _max;
             if (result)
             {
-                errMsg = Labels.kch();
+                errMsg = StringTable.kch();
                 return result;
             }
 
@@ -81,11 +80,11 @@ namespace App.Controls
             // length is above 1.
             if (_min == _max)
             {
-                string suffix = _max > 1 ? Labels.kec() : Labels.kch();
-                errMsg = string.Format(Labels.mpw(), FieldName, _max, suffix);
+                string suffix = _max > 1 ? StringTable.kec() : StringTable.kch();
+                errMsg = string.Format(StringTable.mpw(), FieldName, _max, suffix);
             }
             else
-                errMsg = string.Format(Labels.mpx(), FieldName, _min, _max);
+                errMsg = string.Format(StringTable.mpx(), FieldName, _min, _max);
             return result;
         }
     }
@@ -118,14 +117,14 @@ namespace App.Controls
                 // Both bounds are inclusive, so for 0..10 the values 0 and 10 pass.
                 result = d >= _min && d <= _max;
                 if (result)
-                    errMsg = Labels.kch();
+                    errMsg = StringTable.kch();
                 else
-                    errMsg = string.Format(Labels.mpy(), FieldName, _min, _max);
+                    errMsg = string.Format(StringTable.mpy(), FieldName, _min, _max);
 
             }
             else
             {
-                errMsg = string.Concat(FieldName, Labels.mpz());
+                errMsg = string.Concat(FieldName, StringTable.mpz());
             }
             return result;
         }
@@ -154,16 +153,16 @@ namespace App.Controls
                 result = d >= _min;
                 if (result)
                 {
-                    errMsg = Labels.kch();
+                    errMsg = StringTable.kch();
                 }
                 else
                 {
-                    errMsg = string.Format(Labels.mqa(), FieldName, _min);
+                    errMsg = string.Format(StringTable.mqa(), FieldName, _min);
                 }
             }
             else
             {
-                errMsg = string.Concat(FieldName, Labels.mpz());
+                errMsg = string.Concat(FieldName, StringTable.mpz());
             }
             return result;
 
@@ -193,16 +192,16 @@ namespace App.Controls
                 result = d <= _max;
                 if (result)
                 {
-                    errMsg = Labels.kch();
+                    errMsg = StringTable.kch();
                 }
                 else
                 {
-                    errMsg = string.Format(Labels.mqb(), FieldName, _max);
+                    errMsg = string.Format(StringTable.mqb(), FieldName, _max);
                 }
             }
             else
             {
-                errMsg = string.Concat(FieldName, Labels.mpz());
+                errMsg = string.Concat(FieldName, StringTable.mpz());
             }
             return result;
 
@@ -230,7 +229,7 @@ namespace App.Controls
             // A null or empty list accepts every value, even when shouldnt is set.
             if (validStrings == null || validStrings.Length == 0)
             {
-                errMsg = Labels.kch();
+                errMsg = StringTable.kch();
                 return true;
             }
 
@@ -253,15 +252,15 @@ namespace App.Controls
 
             if (result)
             {
-                errMsg = Labels.kch();
+                errMsg = StringTable.kch();
             }
             else if (shouldnt)
             {
-                errMsg = string.Concat(FieldName, Labels.mqc());
+                errMsg = string.Concat(FieldName, StringTable.mqc());
             }
             else
             {
-                errMsg = string.Concat(FieldName, Labels.mqd());
+                errMsg = string.Concat(FieldName, StringTable.mqd());
             }
 
             return result;

@@ -1,6 +1,5 @@
-using a;
-using b;
-using c;
+using Adapters;
+using Labels = Localization.StringTable;
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -15,7 +14,7 @@ namespace App.Controls
     /// On/off switch with an optional caption on the left and a pill-shaped track on the right. The
     /// state is held in _Switch.
     /// </summary>
-    internal class ToggleSwitch : fb
+    internal class ToggleSwitch : BarItem
     {
         private Color OffBackgroundColor;
         private Color OnBackgroundColor;
@@ -158,7 +157,7 @@ namespace App.Controls
             // Total width is margin + track + text + margin.
             width += left; //控件宽度等于初始左边距+开关外形直径+文本宽度+开关按钮右边边距（与左边边距等长）
 
-            System.Drawing.Drawing2D.GraphicsPath path = x.GetRoundedRect(0f, 0f, (float)(width - 1), (float)(height - 1), (float)radius, (float)radius);
+            System.Drawing.Drawing2D.GraphicsPath path = CustomGraphics.RoundRectangle(0, 0, width - 1, height - 1, radius, radius);
             control.Width = width;
             control.Height = height;
             //设置控件底色
@@ -188,7 +187,7 @@ namespace App.Controls
         {//绘制开关位置圆角为高度的一半
             // A corner radius of half the height makes the track ends fully round.
             int switchRadius = switchRect.Height / 2;
-            System.Drawing.Drawing2D.GraphicsPath backgroundPath = x.GetRoundedRect(switchRect, switchRadius, true, true, true, true);
+            System.Drawing.Drawing2D.GraphicsPath backgroundPath = CustomGraphics.RoundRectangle(switchRect.X, switchRect.Y, switchRect.Width, switchRect.Height, switchRadius, switchRadius);
             var backgroundBrush = new SolidBrush(_Switch ? OnBackgroundColor : OffBackgroundColor);
             g.FillPath(backgroundBrush, backgroundPath);
 
@@ -202,7 +201,7 @@ namespace App.Controls
             // When on, the thumb sits at the right end; when off, it sits at the inset. For
             // example, width 44, diameter 8 and inset 6 give x = 30 when on and x = 6 when off.
             int switchInnerLeft = _Switch ? switchRect.Width - switchOuterPadding - switchInnerDiameter : switchOuterPadding;
-            System.Drawing.Drawing2D.GraphicsPath path1 = x.GetRoundedRect(new Rectangle(switchInnerLeft + switchRect.X, switchInnerPadding + switchRect.Y, switchInnerDiameter, switchInnerDiameter), switchInnerRadius, true, true, true, true);
+            System.Drawing.Drawing2D.GraphicsPath path1 = CustomGraphics.RoundRectangle(switchInnerLeft + switchRect.X, switchInnerPadding + switchRect.Y, switchInnerDiameter, switchInnerDiameter, switchInnerRadius, switchInnerRadius);
             var switchBrush = new SolidBrush(SwitchColor);
             g.FillPath(switchBrush, path1);
             switchBrush.Dispose();

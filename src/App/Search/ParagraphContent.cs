@@ -8,6 +8,16 @@ using DocumentFormat.OpenXml.Wordprocessing;
 
 using DocumentFormat.OpenXml.Math;
 
+using Paragraph = DocumentFormat.OpenXml.Wordprocessing.Paragraph;
+
+using Run = DocumentFormat.OpenXml.Wordprocessing.Run;
+
+using Text = DocumentFormat.OpenXml.Wordprocessing.Text;
+
+using RunProperties = DocumentFormat.OpenXml.Wordprocessing.RunProperties;
+
+using OfficeMath = DocumentFormat.OpenXml.Math.OfficeMath;
+
 using DocumentFormat.OpenXml;
 
 using DocumentFormat.OpenXml.Packaging;

@@ -85,7 +85,7 @@ namespace App.Validation
                 sectionBox.SelectedIndexChanged += syncSection;
             }
 
-            webView = ControlFactory.CreateImportMenu( onWebViewReady );
+            webView = ControlFactory.CreateWebView2( onWebViewReady );
             webView.Height = 100;
             webView.Left = padding;
             webView.Top = t;
@@ -151,7 +151,7 @@ namespace App.Validation
         private void onFailed( string message )
         {
             setInputEnabled( true );
-            NotificationHelper.ShowError( StringTable.AiChatErrorTitle(), message, null );
+            NotificationHelper.ShowNotification( StringTable.AiChatErrorTitle(), message, null );
         }
 
         /// <summary>
@@ -168,9 +168,9 @@ namespace App.Validation
 
             // The question set is looked up by the test's objective flag, subject and season. The
             // picker index maps directly to set.Questions, because the picker lists
-            // 1..QuestionCount in order.
+            // 1..QuestionCount() in order.
             QuestionSet set = view.GetPanel( lecture.GetTest().IsObjective ).FindItem( lecture.GetTest().Subject ).FindCategory( lecture.GetTest().Season );
-            QuizQuestion question = set.Questions[sectionBox.SelectedIndex];
+            QuizQuestion question = set.Questions()[sectionBox.SelectedIndex];
             string text = QuestionFormatter.FormatText( question.ToTextBlock( StringTable.CachedText148() ), null, true );
             // Choosing a question starts a fresh conversation. The prompt is reset, the old
             // messages are cleared, and the question text is shown as the first user-side message.
@@ -245,7 +245,7 @@ namespace App.Validation
             {
                 QuestionSet set = view.GetPanel( entry.GetTest().IsObjective ).FindItem( entry.GetTest().Subject ).FindCategory( entry.GetTest().Season );
                 sectionBox.Items.Clear();
-                for ( int i = 0; i < set.QuestionCount; i++ )
+                for ( int i = 0; i < set.QuestionCount(); i++ )
                 {
                     sectionBox.Items.Add( ( 1 + i ).ToString() );
                 }
@@ -263,7 +263,7 @@ namespace App.Validation
             updateTitle();
         }
 
-        public override void RefreshSelection()
+        public override void InitializeContent()
         {
             // File lectures have no question picker, so there is nothing to resync.
             if ( !lecture.IsFile() )

@@ -10,7 +10,7 @@ using Lib;
 using Localization;
 using Microsoft.Web.WebView2.WinForms;
 using NiceViews;
-using Workspaces;
+using Expressions;
 
 namespace App.Validation
 {
@@ -34,7 +34,7 @@ namespace App.Validation
         private int pendingCount;
         private List<QuizQuestion> visibleAnswers = new List<QuizQuestion>();
         /// <summary>
-        /// Name of the question set whose questions are listed; RefreshView reloads the list when
+        /// Name of the question set whose questions are listed; InitializeContent reloads the list when
         /// the active set's name differs from this, except in preview mode or while generation
         /// runs.
         /// </summary>
@@ -61,10 +61,10 @@ namespace App.Validation
             this.SetPreviewMode(previewMode);
             this.SetVisibleAnswers(questions);
             this.worker = new SolutionGenerator(host.HasPendingChanges(), StringTable.CachedText54());
-            this.worker.BatchCompleted += new Action<List<QuizQuestion>>(this.OnBatchCompleted);
+            this.worker.BatchSolved += new Action<List<QuizQuestion>>(this.OnBatchCompleted);
             this.worker.Finished += new Action<List<QuizQuestion>>(this.OnGenerationFinished);
-            this.worker.Failed += new Action(this.OnGenerationStopped);
-            this.worker.MessageReceived += new Action<string>(this.OnGenerationMessage);
+            this.worker.Stopped += new Action(this.OnGenerationStopped);
+            this.worker.Failed += new Action<string>(this.OnGenerationMessage);
             this.InitializeComponent();
         }
 
@@ -82,7 +82,7 @@ namespace App.Validation
 
             if (!this.GetPreviewMode())
             {
-                this.lastAnswerKey = questions[0].GetDocument().Name;
+                this.lastAnswerKey = questions[0].GetDocument().Name();
             }
 
             this.visibleAnswers = new List<QuizQuestion>();
@@ -125,7 +125,7 @@ namespace App.Validation
             this.aiButton = ControlFactory.CreateRoundButton(StringTable.CachedText207(), tmpW, tmpH1, this.pendingLabel.Right + tmpH, 0, ThemeColors.HoverColor, null);
             this.actionPanel.Controls.Add(this.aiButton);
 
-            this.previewBrowser = ControlFactory.CreateWebView(new Action<WebView2, bool>(this.LoadBrowser));
+            this.previewBrowser = ControlFactory.CreateWebView2(new Action<WebView2, bool>(this.LoadBrowser));
             this.previewBrowser.Left = tmpH; //宽度设置在resize事件
             this.previewBrowser.Top = this.scoreLabel.Bottom;
             this.actionPanel.Controls.Add(this.previewBrowser);
@@ -154,7 +154,7 @@ namespace App.Validation
             ApplyAnswerContext context = new ApplyAnswerContext();
             context.owner = this;
             string title = StringTable.ApplyAnswerTitle();
-            context.answer = this.host.GetActivePanel().GetSelectedQuestion();
+            context.answer = this.host.GetActivePanel().CurrentItemContent();
             if (!context.answer.HasAIExplanation())
             {
                 ControlFactory.ShowMessageDialog(StringTable.NoAIAnswerMessage(), title, StringTable.CachedText54(), null, null);
@@ -206,13 +206,13 @@ namespace App.Validation
             {
                 StringTable.FilterAllText(), StringTable.FilterMatchingText(), StringTable.FilterDifferentText()
             };
-            context.answerFilterBox = context.dialog.AddComboBox(StringTable.AnswerFilterLabel(), filters, 1f, filters[0], false,
+            context.answerFilterBox = context.dialog.AddComboField(StringTable.AnswerFilterLabel(), filters, 1f, filters[0], false,
                 StringTable.CachedText54(), null);
-            context.explanationLimitBox = context.dialog.AddTextBox(StringTable.ExplanationLimitLabel(), 1f, StringTable.CachedText169(), false,
+            context.explanationLimitBox = context.dialog.AddTextField(StringTable.ExplanationLimitLabel(), 1f, StringTable.CachedText169(), false,
                 StringTable.CachedText54(), ValidationRules.CreateIntegerField(StringTable.IntegerFieldName(), 0, 10000));
-            context.dialog.SetSubtitle(StringTable.CachedText207());
+            context.dialog.SetCancelText(StringTable.CachedText207());
             context.dialog.SetTitle(context.dialogTitle);
-            context.dialog.ShowCancelButton(false);
+            context.dialog.SetResizable(false);
             context.dialog.AddButton(StringTable.ApplyAnswerText(), null, new EventHandler(context.OnBulkApplyClick),
                 StringTable.CachedText54(), StringTable.CachedText54());
             context.dialog.ShowDialog();
@@ -223,7 +223,7 @@ namespace App.Validation
             ClearAnswerContext context = new ClearAnswerContext();
             context.owner = this;
             string title = StringTable.ClearAnswerTitle();
-            context.answer = this.host.GetActivePanel().GetSelectedQuestion();
+            context.answer = this.host.GetActivePanel().CurrentItemContent();
             if (!context.answer.HasAIExplanation())
             {
                 ControlFactory.ShowMessageDialog(StringTable.NoAIAnswerMessage(), title, StringTable.CachedText54(), null, null);
@@ -260,15 +260,15 @@ namespace App.Validation
         /// running batch keeps its questions. Questions outside the list or without an AI
         /// explanation get a short message instead of the preview.
         /// </summary>
-        public override void RefreshView()
+        public override void InitializeContent()
         {
-            if (!this.GetPreviewMode() && !this.lastAnswerKey.Equals(this.host.GetActivePanel().GetQuestionSet().Name) && !this.IsWorkerRunning())
+            if (!this.GetPreviewMode() && !this.lastAnswerKey.Equals(this.host.GetActivePanel().CurrentItemData().Name()) && !this.IsWorkerRunning())
             {
-                this.SetVisibleAnswers(this.host.GetActivePanel().GetQuestionSet().Questions);
+                this.SetVisibleAnswers(this.host.GetActivePanel().CurrentItemData().Questions());
             }
 
             this.UpdateCounts();
-            QuizQuestion question = this.host.GetActivePanel().GetSelectedQuestion();
+            QuizQuestion question = this.host.GetActivePanel().CurrentItemContent();
             this.UpdateTitle(question);
             if (!this.visibleAnswers.Contains(question))
             {
@@ -386,7 +386,7 @@ namespace App.Validation
 
         private void OnGenerationMessage(string message)
         {
-            NotificationHelper.Show(StringTable.GenerationErrorTitle(), message, null);
+            NotificationHelper.ShowNotification(StringTable.GenerationErrorTitle(), message, null);
         }
 
         /// <summary>
@@ -435,9 +435,9 @@ namespace App.Validation
         /// Index refers to the active set, not the listed questions. Example badge: stored answer 2
         /// and AI answer 3 give "B", the separator, then "C".
         /// </summary>
-        public override DisplayOptions GetListItemState(int index)
+        public override DisplayOptions CreateModel(int index)
         {
-            QuizQuestion question = this.host.GetActivePanel().GetQuestionSet().Questions[index];
+            QuizQuestion question = this.host.GetActivePanel().CurrentItemData().Questions()[index];
             if (!question.HasAIExplanation())
             {
                 return new DisplayOptions();
@@ -629,7 +629,7 @@ namespace App.Validation
 
                 // The input dialog closes before the confirm or no-match message, so the two
                 // modals never overlap.
-                this.dialog.CloseModal();
+                this.dialog.CloseDialog();
                 if (selection.matchingAnswers.Count == 0)
                 {
                     ControlFactory.ShowMessageDialog(StringTable.NoMatchingAnswersMessage(), this.dialogTitle, StringTable.CachedText54(), null, null);

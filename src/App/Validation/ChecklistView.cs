@@ -9,7 +9,7 @@ using Editor;
 using Localization;
 using Microsoft.Web.WebView2.WinForms;
 using NiceViews;
-using Workspaces;
+using Expressions;
 
 namespace App.Validation
 {
@@ -29,7 +29,7 @@ namespace App.Validation
         private bool refreshPending;
         /// <summary>
         /// Issues per question from the last check; CountAllIssues clears and rebuilds it,
-        /// GetListItemState reads it and checks missing entries without caching them.
+        /// CreateModel reads it and checks missing entries without caching them.
         /// </summary>
         private Dictionary<QuizQuestion, QuestionIssues> checklistCache = new Dictionary<QuizQuestion, QuestionIssues>();
         private ActionMenu toolbar;
@@ -56,7 +56,7 @@ namespace App.Validation
             this.statusLabel.AutoSize = true;
             this.actionPanel.Controls.Add(this.statusLabel);
 
-            this.previewBrowser = ControlFactory.CreateWebView(new Action<WebView2, bool>(this.LoadBrowser));
+            this.previewBrowser = ControlFactory.CreateWebView2(new Action<WebView2, bool>(this.LoadBrowser));
             this.previewBrowser.Left = tmpH;
             this.previewBrowser.Top = this.statusLabel.Bottom;
             this.actionPanel.Controls.Add(this.previewBrowser);
@@ -89,8 +89,8 @@ namespace App.Validation
             context.repeatedOptionsBox = ControlFactory.CreateCheckBox(StringTable.CheckRepeatedOptionsText(), 120, 0, 0, context.checklist.CheckRepeatedOptions);
             context.dialog.AddControl(context.missingImageBox, 1f, false, StringTable.CachedText54());
             context.dialog.AddControl(context.repeatedOptionsBox, 1f, false, StringTable.CachedText54());
-            context.dialog.SetSubtitle(StringTable.CachedText207());
-            context.dialog.ShowCancelButton(false);
+            context.dialog.SetCancelText(StringTable.CachedText207());
+            context.dialog.SetResizable(false);
             context.dialog.AddButton(StringTable.OkText(), null, new EventHandler(context.OnOkClick),
                 StringTable.CachedText54(), StringTable.CachedText54());
             context.dialog.SetTitle(StringTable.ChecklistSettingsText());
@@ -109,7 +109,7 @@ namespace App.Validation
         /// refreshPending, and ShowChecklistHtml starts one more refresh after finishing, so
         /// several calls collapse into one.
         /// </summary>
-        public override void RefreshView()
+        public override void InitializeContent()
         {
             ChecklistRefreshContext context = new ChecklistRefreshContext();
             context.owner = this;
@@ -120,12 +120,12 @@ namespace App.Validation
             }
 
             this.isRefreshing = true;
-            context.currentState = this.host.GetActivePanel().GetQuestionSet();
-            context.currentItem = context.currentState.CurrentQuestion;
+            context.currentState = this.host.GetActivePanel().CurrentItemData();
+            context.currentItem = context.currentState.CurrentQuestion();
             this.previewBrowser.CoreWebView2.NavigateToString(QuestionFormatter.WrapWithClass(
                 QuestionFormatter.FormatPadded(StringTable.CheckingMessage(), 24), StringTable.CachedText54()));
             this.UpdateTitle(context.currentItem);
-            TaskRunner.RunInBackground<string>(new Func<string>(context.BuildChecklistHtml), new Action<string>(context.ShowChecklistHtml));
+            TaskRunner.Run<string>(new Func<string>(context.BuildChecklistHtml), new Action<string>(context.ShowChecklistHtml));
         }
 
         private void UpdateTitle(QuizQuestion question)
@@ -136,9 +136,9 @@ namespace App.Validation
         private int CountAllIssues()
         {
             int total = 0;
-            QuestionSet questionSet = this.host.GetActivePanel().GetQuestionSet();
+            QuestionSet questionSet = this.host.GetActivePanel().CurrentItemData();
             this.checklistCache.Clear();
-            foreach (QuizQuestion question in questionSet.Questions)
+            foreach (QuizQuestion question in questionSet.Questions())
             {
                 total += this.CheckQuestion(question, true).Messages.Count;
             }
@@ -157,10 +157,10 @@ namespace App.Validation
             return issues;
         }
 
-        public override DisplayOptions GetListItemState(int index)
+        public override DisplayOptions CreateModel(int index)
         {
-            QuestionSet questionSet = this.host.GetActivePanel().GetQuestionSet();
-            QuizQuestion question = questionSet.Questions[index];
+            QuestionSet questionSet = this.host.GetActivePanel().CurrentItemData();
+            QuizQuestion question = questionSet.Questions()[index];
             QuestionIssues issues;
             if (this.checklistCache.ContainsKey(question))
             {
@@ -170,7 +170,7 @@ namespace App.Validation
             {
                 // The completion checklist is reloaded from workspace settings before an uncached
                 // check, so a badge reflects current settings.
-                this.checklist.CompletionChecklist = questionSet.Workspace.Settings.GetCompletionChecklist();
+                this.checklist.CompletionChecklist = questionSet.Workspace.Workspace.Checklist();
                 issues = this.CheckQuestion(question, false);
             }
 
@@ -194,7 +194,7 @@ namespace App.Validation
         {
             if (host.IsSectionVisible(StringTable.ChecklistSection()))
             {
-                host.FindSection(StringTable.ChecklistSection()).RefreshView();
+                host.FindSection(StringTable.ChecklistSection()).InitializeContent();
                 return;
             }
 
@@ -244,7 +244,7 @@ namespace App.Validation
 
             internal void OnOkClick(object sender, EventArgs e)
             {
-                this.dialog.CloseModal();
+                this.dialog.CloseDialog();
                 this.checklist.CheckMissingImage = this.missingImageBox.Checked;
                 this.checklist.CheckRepeatedOptions = this.repeatedOptionsBox.Checked;
                 this.onConfirm?.Invoke();
@@ -264,9 +264,9 @@ namespace App.Validation
             /// </summary>
             internal string BuildChecklistHtml()
             {
-                this.owner.checklist.CompletionChecklist = this.currentState.Workspace.Settings.GetCompletionChecklist();
-                if (!this.owner.lastAnswerKey.Equals(this.currentState.Name) ||
-                    this.owner.checklistCache.Count != this.currentState.QuestionCount ||
+                this.owner.checklist.CompletionChecklist = this.currentState.Workspace.Workspace.Checklist();
+                if (!this.owner.lastAnswerKey.Equals(this.currentState.Name()) ||
+                    this.owner.checklistCache.Count != this.currentState.QuestionCount() ||
                     !this.owner.checklistCache.ContainsKey(this.currentItem))
                 {
                     this.owner.issueCount = this.owner.CountAllIssues();
@@ -278,7 +278,7 @@ namespace App.Validation
                     this.owner.issueCount = this.owner.issueCount + this.owner.checklistCache[this.currentItem].Messages.Count;
                 }
 
-                this.owner.lastAnswerKey = this.currentState.Name;
+                this.owner.lastAnswerKey = this.currentState.Name();
                 // The cache always holds the current question here, since both branches above add
                 // it.
                 if (this.owner.checklistCache[this.currentItem].Messages.Count > 0)

@@ -50,10 +50,10 @@ namespace App.Validation
                 T0 requestModel = System.Activator.CreateInstance<T0>();
                 // The model is filled from the context before validation; Execute receives only a
                 // model that passed validation.
-                requestModel.__nabfbd10daf8965c8860b3582(context);
+                requestModel.Load(context);
 
                 // 步骤3: 验证请求参数
-                Editor.OperationResult validationResult = requestModel.__nabfbd10daf8965c8860b3582();
+                Editor.OperationResult validationResult = requestModel.Validate();
                 // On failure the validation message and its error list go into the result, and the
                 // hint marks it as a request error.
                 if (!validationResult.IsSuccess)
@@ -71,7 +71,7 @@ namespace App.Validation
             catch (Editor.CliException coreEx)
             {
                 // 捕获命令异常，返回指定的错误响应和状态码
-                return context.Output.kba(new Editor.CommandResult(false, coreEx.Message, null, coreEx.Hint), 0, coreEx.ExitCode);
+                return context.Output.kba(new Editor.CommandResult(false, coreEx.Message, null, coreEx.Hint()), 0, coreEx.ExitCode());
             }
             catch (System.Exception ex)
             {

@@ -2,6 +2,7 @@ using Localization;
 using App.Search;
 using Dialogs;
 using Editor;
+using OperationResult = Editor.OperationResult;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -35,18 +36,18 @@ namespace App.Validation
 
     public void Load(CommandContext context)
     {
-      this.InputPath = context.Options().kat(StringTable.oua(), StringTable.oub());
-      this.Language = context.Options().kat(StringTable.oup(), StringTable.ouq());
-      this.Host = context.Options().kat(StringTable.ovw(), StringTable.otz());
-      this.UserName = context.Options().kat(StringTable.ozn(), StringTable.ozo());
-      this.Password = context.Options().kat(StringTable.ozp(), StringTable.ozq());
-      this.IsEnabled = context.Options().kas(StringTable.ozr());
-      this.Keys = context.Options().kav(StringTable.ozs(), StringTable.ozt()).ToList<string>();
+      this.InputPath = context.Options().GetLastValue(StringTable.oua(), StringTable.oub());
+      this.Language = context.Options().GetLastValue(StringTable.oup(), StringTable.ouq());
+      this.Host = context.Options().GetLastValue(StringTable.ovw(), StringTable.otz());
+      this.UserName = context.Options().GetLastValue(StringTable.ozn(), StringTable.ozo());
+      this.Password = context.Options().GetLastValue(StringTable.ozp(), StringTable.ozq());
+      this.IsEnabled = context.Options().HasAny(StringTable.ozr());
+      this.Keys = context.Options().GetValues(StringTable.ozs(), StringTable.ozt()).ToList<string>();
       // Label keeps its initial value unless the option is present, so an absent option never
-      // replaces it with whatever kat returns for a missing key.
-      if (!context.Options().kas(StringTable.owd(), StringTable.ova()))
+      // replaces it with whatever GetLastValue returns for a missing key.
+      if (!context.Options().HasAny(StringTable.owd(), StringTable.ova()))
         return;
-      this.Label = context.Options().kat(StringTable.owd(), StringTable.ova());
+      this.Label = context.Options().GetLastValue(StringTable.owd(), StringTable.ova());
     }
 
     public OperationResult Validate()
@@ -62,9 +63,9 @@ namespace App.Validation
         stringList.Add(StringTable.oza());
       BindingSource validator = ValidationRules.TextWithOptions(StringTable.mrj(), null, 0);
       // The language is checked even when blank, so a blank language can add a second message,
-      // suffixed with the allowed values from cfd.
-      if (!validator.cfb(this.Language))
-        stringList.Add(StringTable.ozb() + validator.cfd());
+      // suffixed with the allowed values from Description.
+      if (!validator.IsValid(this.Language))
+        stringList.Add(StringTable.ozb() + validator.Description());
       if (string.IsNullOrWhiteSpace(this.Host))
         stringList.Add(StringTable.oye());
       // Host must equal one of exactly two values. The comparison is ordinal and case-sensitive,
@@ -75,7 +76,7 @@ namespace App.Validation
         stringList.Add(StringTable.ozu());
       if (string.IsNullOrWhiteSpace(this.Password))
         stringList.Add(StringTable.ozv());
-      // Null is checked too because Load overwrites the initial empty list with whatever kav
+      // Null is checked too because Load overwrites the initial empty list with whatever GetValues
       // returns.
       if (this.Keys == null || this.Keys.Count == 0)
         stringList.Add(StringTable.ozw());

@@ -1,6 +1,7 @@
 using App.Search;
 using Dialogs;
 using Editor;
+using OperationResult = Editor.OperationResult;
 using Localization;
 using System;
 using System.Collections.Generic;
@@ -42,26 +43,26 @@ namespace App.Validation
 
         public void Load(CommandContext context)
         {
-            ListPath(context.Options().Single(new string[]{StringTable.InputOption(), StringTable.InputOptionLong()}));
-            Version(context.Options().Single(new string[]{StringTable.VersionOption(), StringTable.VersionOptionLong()}));
-            Platform(context.Options().Single(new string[]{StringTable.PlatformOption(), StringTable.PlatformOptionLong()}));
+            ListPath(context.Options().GetLastValue(new string[]{StringTable.InputOption(), StringTable.InputOptionLong()}));
+            Version(context.Options().GetLastValue(new string[]{StringTable.VersionOption(), StringTable.VersionOptionLong()}));
+            Platform(context.Options().GetLastValue(new string[]{StringTable.PlatformOption(), StringTable.PlatformOptionLong()}));
             // The sources are applied in this order, and each one that is present replaces the
             // list from the earlier ones: JSON value, then separated list, then file.
-            if (context.Options().Exists(new string[]{StringTable.ValueOption()}))
+            if (context.Options().HasAny(new string[]{StringTable.ValueOption()}))
             {
                 // The value must be a JSON array of strings. Malformed JSON makes Newtonsoft throw
                 // here, before Validate runs.
-                Entries(Newtonsoft.Json.JsonConvert.DeserializeObject<List<string>>(context.Options().Single(new string[]{StringTable.ValueOption()})));
+                Entries(Newtonsoft.Json.JsonConvert.DeserializeObject<List<string>>(context.Options().GetLastValue(new string[]{StringTable.ValueOption()})));
             }
-            if (context.Options().Exists(new string[]{StringTable.ListOption()}))
+            if (context.Options().HasAny(new string[]{StringTable.ListOption()}))
             {
                 // Only the whole text is trimmed. Empty pieces are dropped, but spaces around
                 // individual entries remain and must pass the identifier rule.
-                Entries(context.Options().Single(new string[]{StringTable.ListOption()}).Trim().Split(new string[]{StringTable.Semicolon(), StringTable.CachedText148()}, StringSplitOptions.RemoveEmptyEntries).ToList());
+                Entries(context.Options().GetLastValue(new string[]{StringTable.ListOption()}).Trim().Split(new string[]{StringTable.Semicolon(), StringTable.CachedText148()}, StringSplitOptions.RemoveEmptyEntries).ToList());
             }
-            if (context.Options().Exists(new string[]{StringTable.FileOption()}))
+            if (context.Options().HasAny(new string[]{StringTable.FileOption()}))
             {
-                var filePath = context.Options().Single(new string[]{StringTable.FileOption()});
+                var filePath = context.Options().GetLastValue(new string[]{StringTable.FileOption()});
                 // A missing file is ignored, which keeps whatever the earlier options produced.
                 if (File.Exists(filePath))
                 {

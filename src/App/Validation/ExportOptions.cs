@@ -2,6 +2,7 @@ using Localization;
 using App.Search;
 using Dialogs;
 using Editor;
+using OperationResult = Editor.OperationResult;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,10 +26,10 @@ namespace App.Validation
 
     public void Load(CommandContext context)
     {
-      this.InputPath = context.Options().kat(StringTable.oua(), StringTable.oub());
-      this.Language = context.Options().kat(StringTable.oup(), StringTable.ouq());
-      this.Host = context.Options().kat(StringTable.ovw(), StringTable.otz());
-      this.IsEnabled = context.Options().kas(StringTable.pbb(), StringTable.paw());
+      this.InputPath = context.Options().GetLastValue(StringTable.oua(), StringTable.oub());
+      this.Language = context.Options().GetLastValue(StringTable.oup(), StringTable.ouq());
+      this.Host = context.Options().GetLastValue(StringTable.ovw(), StringTable.otz());
+      this.IsEnabled = context.Options().HasAny(StringTable.pbb(), StringTable.paw());
     }
 
     public OperationResult Validate()
@@ -43,8 +44,8 @@ namespace App.Validation
       if (string.IsNullOrWhiteSpace(this.Language))
         stringList.Add(StringTable.oza());
       BindingSource validator = ValidationRules.TextWithOptions(StringTable.mrj(), null, 0);
-      if (!validator.cfb(this.Language))
-        stringList.Add(StringTable.ozb() + validator.cfd());
+      if (!validator.IsValid(this.Language))
+        stringList.Add(StringTable.ozb() + validator.Description());
       if (string.IsNullOrWhiteSpace(this.Host))
         stringList.Add(StringTable.oye());
       // Host is accepted only as one of two exact values. Blank hosts are reported by the previous

@@ -29,11 +29,11 @@ namespace App.Validation
 
         public void Load(CommandContext context)
         {
-            Folder(context.Options().Single(new string[]{StringTable.FolderOption(), StringTable.FolderOptionLong()}));
+            Folder(context.Options().GetLastValue(new string[]{StringTable.FolderOption(), StringTable.FolderOptionLong()}));
             // Repeated extension options accumulate. Each is split on commas without trimming, so
             // "a, b" yields " b", which must match a valid extension exactly. Calling Load again
             // appends to the same list.
-            foreach (var value in context.Options().All(new string[]{StringTable.ExtensionsOption(), StringTable.ExtensionsOptionLong()}))
+            foreach (var value in context.Options().GetValues(new string[]{StringTable.ExtensionsOption(), StringTable.ExtensionsOptionLong()}))
             {
                 Extensions().AddRange(value.Split(new char[]{','}));
             }

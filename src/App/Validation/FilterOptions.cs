@@ -2,6 +2,7 @@ using Localization;
 using App.Search;
 using Dialogs;
 using Editor;
+using OperationResult = Editor.OperationResult;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -31,22 +32,22 @@ namespace App.Validation
 
     public void Load(CommandContext context)
     {
-      this.InputPath = context.Options().kat(StringTable.oua(), StringTable.oub());
-      this.Language = context.Options().kat(StringTable.oup(), StringTable.ouq());
-      this.Host = context.Options().kat(StringTable.ovw(), StringTable.otz());
-      this.IsEnabled = context.Options().kas(StringTable.pav(), StringTable.paw());
-      this.IsVerbose = context.Options().kas(StringTable.pax(), StringTable.pay());
-      if (context.Options().kas(StringTable.ouc()))
-        this.Entries = JsonConvert.DeserializeObject<List<string>>(context.Options().kat(StringTable.ouc()));
-      if (context.Options().kas(StringTable.paz()))
-        this.Entries = context.Options().kat(StringTable.paz()).Trim().Split(new string[2]
+      this.InputPath = context.Options().GetLastValue(StringTable.oua(), StringTable.oub());
+      this.Language = context.Options().GetLastValue(StringTable.oup(), StringTable.ouq());
+      this.Host = context.Options().GetLastValue(StringTable.ovw(), StringTable.otz());
+      this.IsEnabled = context.Options().HasAny(StringTable.pav(), StringTable.paw());
+      this.IsVerbose = context.Options().HasAny(StringTable.pax(), StringTable.pay());
+      if (context.Options().HasAny(StringTable.ouc()))
+        this.Entries = JsonConvert.DeserializeObject<List<string>>(context.Options().GetLastValue(StringTable.ouc()));
+      if (context.Options().HasAny(StringTable.paz()))
+        this.Entries = context.Options().GetLastValue(StringTable.paz()).Trim().Split(new string[2]
         {
           StringTable.ngq(),
           StringTable.CachedText148()
         }, StringSplitOptions.RemoveEmptyEntries).ToList<string>();
-      if (!context.Options().kas(StringTable.oue()))
+      if (!context.Options().HasAny(StringTable.oue()))
         return;
-      string path = context.Options().kat(StringTable.oue());
+      string path = context.Options().GetLastValue(StringTable.oue());
       if (!System.IO.File.Exists(path))
         return;
       string str = System.IO.File.ReadAllText(path).Trim();
@@ -72,8 +73,8 @@ namespace App.Validation
       if (string.IsNullOrWhiteSpace(this.Language))
         stringList.Add(StringTable.oza());
       BindingSource validator = ValidationRules.TextWithOptions(StringTable.mrj(), null, 0);
-      if (!validator.cfb(this.Language))
-        stringList.Add(StringTable.ozb() + validator.cfd());
+      if (!validator.IsValid(this.Language))
+        stringList.Add(StringTable.ozb() + validator.Description());
       if (string.IsNullOrWhiteSpace(this.Host))
         stringList.Add(StringTable.oye());
       if (!string.IsNullOrEmpty(this.Host) && !this.Host.Equals(StringTable.mie()) && !this.Host.Equals(StringTable.mif()))

@@ -1,6 +1,7 @@
 using App.Search;
 using Dialogs;
 using Editor;
+using OperationResult = Editor.OperationResult;
 using Localization;
 using System;
 using System.Collections.Generic;
@@ -36,10 +37,10 @@ namespace App.Validation
 
         public void Load(CommandContext context)
         {
-            SourceFile(context.Options().Single(new string[]{StringTable.InputOption(), StringTable.InputOptionLong()}));
-            Name(context.Options().Single(new string[]{StringTable.VersionOption(), StringTable.VersionOptionLong()}));
-            Alias(context.Options().Single(new string[]{StringTable.AliasOption()}));
-            Filter(context.Options().Single(new string[]{StringTable.PlatformOption(), StringTable.PlatformOptionLong()}));
+            SourceFile(context.Options().GetLastValue(new string[]{StringTable.InputOption(), StringTable.InputOptionLong()}));
+            Name(context.Options().GetLastValue(new string[]{StringTable.VersionOption(), StringTable.VersionOptionLong()}));
+            Alias(context.Options().GetLastValue(new string[]{StringTable.AliasOption()}));
+            Filter(context.Options().GetLastValue(new string[]{StringTable.PlatformOption(), StringTable.PlatformOptionLong()}));
         }
 
         public OperationResult Validate()

@@ -39,7 +39,7 @@ namespace App.Validation
             // An open find panel is refreshed instead of a second panel being created.
             if ( view.IsSectionVisible( StringTable.FindReplaceSectionKey() ) )
             {
-                view.FindSection( StringTable.FindReplaceSectionKey() ).RefreshFind();
+                view.FindSection( StringTable.FindReplaceSectionKey() ).InitializeContent();
                 return;
             }
             new FindReplacePanel( view );
@@ -56,12 +56,12 @@ namespace App.Validation
             int fieldWidth = 200;
             int fieldHeight = 64;
 
-            findField = ComboFactory.CreateLabeledTextBox( StringTable.FindText(), fieldWidth, fieldHeight, 4 );
+            findField = ComboFactory.CreateTextInput( StringTable.FindText(), fieldWidth, fieldHeight, 4 );
             findField.SetLabelVisible( false );
             findField.Left = padding;
             container.Controls.Add( findField );
 
-            modeField = ComboFactory.CreateLabeledCombo( StringTable.ModeLabel(), fieldWidth, fieldHeight, 4 );
+            modeField = ComboFactory.CreateComboField( StringTable.ModeLabel(), fieldWidth, fieldHeight, 4 );
             modeField.SetLabelVisible( false );
             modeField.Left = findField.Right + padding;
             container.Controls.Add( modeField );
@@ -73,7 +73,7 @@ namespace App.Validation
             // this order.
             modeField.GetComboBox().SelectedIndex = 0;
 
-            replaceField = ComboFactory.CreateLabeledTextBox( StringTable.ReplaceText(), fieldWidth, fieldHeight, 4 );
+            replaceField = ComboFactory.CreateTextInput( StringTable.ReplaceText(), fieldWidth, fieldHeight, 4 );
             replaceField.SetLabelVisible( false );
             replaceField.Left = padding;
             replaceField.Top = findField.Bottom + padding;
@@ -99,7 +99,7 @@ namespace App.Validation
             statusLabel.AutoSize = true;
             container.Controls.Add( statusLabel );
 
-            webView = ControlFactory.CreateImportMenu( onWebViewReady );
+            webView = ControlFactory.CreateWebView2( onWebViewReady );
             webView.Left = padding;
             webView.Top = statusLabel.Bottom;
             container.Controls.Add( webView );
@@ -134,13 +134,13 @@ namespace App.Validation
             modeField.GetComboBox().SelectedIndexChanged += ( sender, e ) => buildPattern();
             replaceButton.Click += ( sender, e ) =>
             {
-                replaceIn( view.GetActivePanel().CurrentItemContent );
+                replaceIn( view.GetActivePanel().CurrentItemContent() );
                 resetCounts();
                 view.SaveChanges();
             };
             replaceAllButton.Click += ( sender, e ) =>
             {
-                replaceAll( view.GetActivePanel().CurrentItemData );
+                replaceAll( view.GetActivePanel().CurrentItemData() );
                 resetCounts();
                 view.SaveChanges();
             };
@@ -159,7 +159,7 @@ namespace App.Validation
             }
             registerSection();
             resetCounts();
-            updateTitle( view.GetActivePanel().CurrentItemContent );
+            updateTitle( view.GetActivePanel().CurrentItemContent() );
         }
 
         #endregion
@@ -174,7 +174,7 @@ namespace App.Validation
 
         private void buildPattern()
         {
-            string text = findField.GetText();
+            string text = findField.GetValue();
             int mode = modeField.GetComboBox().SelectedIndex;
             // An input that is empty or only whitespace turns matching off. Every count is then 0
             // and replace does nothing.
@@ -209,7 +209,7 @@ namespace App.Validation
             view.OpenSection( StringTable.FindReplaceSectionKey(), this );
         }
 
-        public override void RefreshFind()
+        public override void InitializeContent()
         {
             RefreshAsync( null );
         }
@@ -225,18 +225,18 @@ namespace App.Validation
             }
             isRefreshing = true;
 
-            QuestionSet set = view.GetActivePanel().CurrentItemData;
-            QuizQuestion current = set.CurrentQuestion;
+            QuestionSet set = view.GetActivePanel().CurrentItemData();
+            QuizQuestion current = set.CurrentQuestion();
             webView.CoreWebView2.NavigateToString( QuestionFormatter.WrapWithClass( QuestionFormatter.FormatPadded( StringTable.LoadingMessage(), 24 ), StringTable.CachedText54() ) );
             updateTitle( current );
 
-            TaskRunner.RunAsync<string>( () =>
+            TaskRunner.Run<string>( () =>
             {
                 // A full recount happens when the set changed, the cache size differs from the
                 // question count, or the current question is missing. Otherwise only the current
                 // question's share is swapped: with a total of 7 and a current count of 2 that
                 // becomes 4, the total is 9.
-                if ( !lastSetName.Equals( set.Name ) || matchCounts.Count != set.QuestionCount || !matchCounts.ContainsKey( current ) )
+                if ( !lastSetName.Equals( set.Name() ) || matchCounts.Count != set.QuestionCount() || !matchCounts.ContainsKey( current ) )
                 {
                     matchCount = countAll();
                 }
@@ -246,7 +246,7 @@ namespace App.Validation
                     countMatches( current, true );
                     matchCount = matchCount + matchCounts[current];
                 }
-                lastSetName = set.Name;
+                lastSetName = set.Name();
                 // Both branches store the current question, so this key is always present.
                 if ( matchCounts[current] > 0 )
                 {
@@ -282,9 +282,9 @@ namespace App.Validation
         private int countAll()
         {
             int total = 0;
-            QuestionSet set = view.GetActivePanel().CurrentItemData;
+            QuestionSet set = view.GetActivePanel().CurrentItemData();
             matchCounts.Clear();
-            foreach ( QuizQuestion question in set.Questions )
+            foreach ( QuizQuestion question in set.Questions() )
             {
                 total += countMatches( question, true );
             }
@@ -322,7 +322,7 @@ namespace App.Validation
 
         private void replaceAll( QuestionSet set )
         {
-            foreach ( QuizQuestion question in set.Questions )
+            foreach ( QuizQuestion question in set.Questions() )
             {
                 replaceIn( question );
             }
@@ -346,7 +346,7 @@ namespace App.Validation
         {
             // The replacement text and mode are read on every call, so they follow the current
             // field values.
-            string replacement = replaceField.GetText();
+            string replacement = replaceField.GetValue();
             int mode = modeField.GetComboBox().SelectedIndex;
             return pattern.Replace( text, match =>
             {
@@ -367,9 +367,9 @@ namespace App.Validation
             } );
         }
 
-        public override DisplayOptions GetFindBadge( int index )
+        public override DisplayOptions CreateModel( int index )
         {
-            QuizQuestion question = view.GetActivePanel().CurrentItemData.Questions[index];
+            QuizQuestion question = view.GetActivePanel().CurrentItemData().Questions()[index];
             int count = 0;
             if ( matchCounts.ContainsKey( question ) )
             {

@@ -1,6 +1,7 @@
 using App.Search;
 using Dialogs;
 using Editor;
+using OperationResult = Editor.OperationResult;
 using Localization;
 using System;
 using System.Collections.Generic;
@@ -44,21 +45,21 @@ namespace App.Validation
 
         public void Load(CommandContext context)
         {
-            ProjectFile(context.Options().Single(new string[]{StringTable.InputOption(), StringTable.InputOptionLong()}));
-            TargetVersion(context.Options().Single(new string[]{StringTable.VersionOption(), StringTable.VersionOptionLong()}));
+            ProjectFile(context.Options().GetLastValue(new string[]{StringTable.InputOption(), StringTable.InputOptionLong()}));
+            TargetVersion(context.Options().GetLastValue(new string[]{StringTable.VersionOption(), StringTable.VersionOptionLong()}));
             // ConfigPath comes from the platform option keys. It is checked with
             // QuizKeys.IsSpecialValue, not as a file path.
-            ConfigPath(context.Options().Single(new string[]{StringTable.PlatformOption(), StringTable.PlatformOptionLong()}));
-            IsEnabled(context.Options().Exists(new string[]{StringTable.EnableOption(), StringTable.SharedOptionLong()}));
-            if (context.Options().Exists(new string[]{StringTable.ValueOption()}))
+            ConfigPath(context.Options().GetLastValue(new string[]{StringTable.PlatformOption(), StringTable.PlatformOptionLong()}));
+            IsEnabled(context.Options().HasAny(new string[]{StringTable.EnableOption(), StringTable.SharedOptionLong()}));
+            if (context.Options().HasAny(new string[]{StringTable.ValueOption()}))
             {
-                Label(context.Options().Single(new string[]{StringTable.ValueOption()}));
+                Label(context.Options().GetLastValue(new string[]{StringTable.ValueOption()}));
             }
             // A file option pointing at an existing file overrides the value option. A missing
             // file leaves the label from the value option in place.
-            if (context.Options().Exists(new string[]{StringTable.FileOption()}))
+            if (context.Options().HasAny(new string[]{StringTable.FileOption()}))
             {
-                var filePath = context.Options().Single(new string[]{StringTable.FileOption()});
+                var filePath = context.Options().GetLastValue(new string[]{StringTable.FileOption()});
                 if (File.Exists(filePath))
                 {
                     // Only file content is trimmed; a label from the value option is kept as

@@ -89,7 +89,7 @@ namespace App.Validation
 		/// 转化为字符串(Name)
 		/// </summary>
 		/// <returns></returns>
-		public override string ToString2()
+		public override string ToString()
 		{
 			//初始字符串
 			string exp = GetKeyword();
@@ -135,15 +135,15 @@ namespace App.Validation
 			string exp = StringTable.CachedText93() + GetKeyword();
 
 			//底数
-			if (GetSubscript() != null)
+			if (Subscript() != null)
 			{
-				exp += StringTable.cube() + MathConverter.ToDisplay(GetSubscript().ToPlainText()) + StringTable.CachedText323();
+				exp += StringTable.cube() + MathConverter.ToDisplay(Subscript().ToPlainText()) + StringTable.CachedText323();
 			}
 
 			//指数
-			if (GetExponent() != null)
+			if (Superscript() != null)
 			{
-				exp += StringTable.exponent() + MathConverter.ToDisplay(GetExponent().ToPlainText()) + StringTable.CachedText323();
+				exp += StringTable.exponent() + MathConverter.ToDisplay(Superscript().ToPlainText()) + StringTable.CachedText323();
 			}
 
 			//如果参数列表无内容
@@ -168,19 +168,19 @@ namespace App.Validation
 			string prefix = GetKeyword();
 
 			//获取上下标和格式
-			UpdateFormat();
+			Refresh();
 
 			//有设置指数上标
-			if (GetExponent() != null)
+			if (Superscript() != null)
 			{
 				// The exponent is appended before the subscript, the reverse of FormatWithDepth.
-				prefix += StringTable.CachedText244() + GetExponent().ToString() + StringTable.CachedText243();
+				prefix += StringTable.CachedText244() + Superscript().ToString() + StringTable.CachedText243();
 			}
 
 			//有设置底数下标
-			if (GetSubscript() != null)
+			if (Subscript() != null)
 			{
-				prefix += StringTable.CachedText245() + GetSubscript().ToString() + StringTable.CachedText243();
+				prefix += StringTable.CachedText245() + Subscript().ToString() + StringTable.CachedText243();
 			}
 
 			//参数列表
@@ -191,7 +191,7 @@ namespace App.Validation
 
 			// Vertical layout always gets its prefix. Otherwise a prefix is added only when
 			// indents > 0, so a top-level call has none.
-			if (!IsVerticalLayout())
+			if (!IsNegative())
 			{
 				if (indents > 0)
 				{

@@ -18,7 +18,7 @@ namespace App.Validation
     {
         private readonly List<string> mappedHosts;
         private readonly IWorkspaceView workspace;
-        private readonly WordMatcher wordMatcher;
+        private readonly TermHighlighter wordMatcher;
         private WebView2 webView;
         private bool isRendering;
         private bool refreshPending;
@@ -37,7 +37,7 @@ namespace App.Validation
 
         private void CreateControls()
         {
-            webView = ControlFactory.CreateImportMenu(new Action<WebView2, bool>(OnWebViewInitialized));
+            webView = ControlFactory.CreateWebView2(new Action<WebView2, bool>(OnWebViewInitialized));
             SetContent(webView);
             UpdateLayout();
             AddHandler(new Action(OnClosed));
@@ -54,7 +54,7 @@ namespace App.Validation
         /// A refresh that arrives while a render is in flight is not started in parallel. It is
         /// recorded and replayed once, after the current render completes.
         /// </summary>
-        public override void RefreshView()
+        public override void InitializeContent()
         {
             if (isRendering)
             {

@@ -29,7 +29,7 @@ namespace App.Validation
         private Control countBadge;
         private CheckBox baseWordsToggle;
         private WebView2 webView;
-        private WordMatcher wordMatcher;
+        private TermHighlighter wordMatcher;
         private ActionMenu menu;
 
         public KeywordPage(IWorkspaceView pWorkspace)
@@ -60,7 +60,7 @@ namespace App.Validation
             baseWordsToggle.Checked = false;
             container.Controls.Add(baseWordsToggle);
             wordMatcher = WordDictionary.GetInstance().GetAllWords();
-            webView = ControlFactory.CreateImportMenu(new Action<WebView2, bool>(OnWebViewInitialized));
+            webView = ControlFactory.CreateWebView2(new Action<WebView2, bool>(OnWebViewInitialized));
             webView.Left = spacing;
             webView.Top = countBadge.Bottom;
             container.Controls.Add(webView);
@@ -111,7 +111,7 @@ namespace App.Validation
             workspace.OpenSection(StringTable.KeywordPageKey(), this);
         }
 
-        public override void RefreshView()
+        public override void InitializeContent()
         {
             RefreshView(null);
         }
@@ -219,7 +219,7 @@ namespace App.Validation
         /// Uncached questions are counted without being stored, so badges do not fill the cache.
         /// Counts over 999 are shown as a short text instead of a number.
         /// </summary>
-        public override DisplayOptions GetBadge(int pIndex)
+        public override DisplayOptions CreateModel(int pIndex)
         {
             QuizQuestion question = workspace.GetActivePanel().CurrentItemData().Questions()[pIndex];
             int count = 0;
@@ -249,7 +249,7 @@ namespace App.Validation
         {
             if (pWorkspace.IsSectionVisible(StringTable.KeywordPageKey()))
             {
-                pWorkspace.FindSection(StringTable.KeywordPageKey()).RefreshView();
+                pWorkspace.FindSection(StringTable.KeywordPageKey()).InitializeContent();
                 return;
             }
             new KeywordPage(pWorkspace);

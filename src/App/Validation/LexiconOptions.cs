@@ -2,6 +2,7 @@ using Localization;
 using App.Search;
 using Dialogs;
 using Editor;
+using OperationResult = Editor.OperationResult;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -57,32 +58,32 @@ namespace App.Validation
 
     public void Load(CommandContext context)
     {
-      this.InputPath = context.Options().kat(StringTable.oua(), StringTable.oub());
-      this.Language = context.Options().kat(StringTable.oup(), StringTable.ouq());
-      this.Host = context.Options().kat(StringTable.ovw(), StringTable.otz());
-      this.Mode = context.Options().kat(StringTable.ozx(), StringTable.CachedText129());
-      this.SourceLanguage = context.Options().kat(StringTable.ozy(), StringTable.ozz());
-      this.MinCount = context.Options().kas(StringTable.paa(), StringTable.pab(), 0);
-      this.MaxCount = context.Options().kas(StringTable.pac(), StringTable.pad(), 0);
+      this.InputPath = context.Options().GetLastValue(StringTable.oua(), StringTable.oub());
+      this.Language = context.Options().GetLastValue(StringTable.oup(), StringTable.ouq());
+      this.Host = context.Options().GetLastValue(StringTable.ovw(), StringTable.otz());
+      this.Mode = context.Options().GetLastValue(StringTable.ozx(), StringTable.CachedText129());
+      this.SourceLanguage = context.Options().GetLastValue(StringTable.ozy(), StringTable.ozz());
+      this.MinCount = context.Options().GetInt(StringTable.paa(), StringTable.pab(), 0);
+      this.MaxCount = context.Options().GetInt(StringTable.pac(), StringTable.pad(), 0);
       // The option is read only when present, so the initial target language survives when it is
       // absent.
-      this.TargetLanguage = !context.Options().kas(StringTable.pae(), StringTable.paf()) ? this.TargetLanguage : context.Options().kat(StringTable.pae(), StringTable.paf());
-      this.Category = !context.Options().kas(StringTable.pag(), StringTable.ozo()) ? this.Category : context.Options().kat(StringTable.pag(), StringTable.ozo());
+      this.TargetLanguage = !context.Options().HasAny(StringTable.pae(), StringTable.paf()) ? this.TargetLanguage : context.Options().GetLastValue(StringTable.pae(), StringTable.paf());
+      this.Category = !context.Options().HasAny(StringTable.pag(), StringTable.ozo()) ? this.Category : context.Options().GetLastValue(StringTable.pag(), StringTable.ozo());
       // Replacements can come from two options. The file option is read second and wins whenever
       // its file exists and parses.
-      if (context.Options().kas(StringTable.ouc()))
+      if (context.Options().HasAny(StringTable.ouc()))
       {
         try
         {
-          this.Replacements = JsonConvert.DeserializeObject<Dictionary<string, int>>(context.Options().kat(StringTable.ouc()));
+          this.Replacements = JsonConvert.DeserializeObject<Dictionary<string, int>>(context.Options().GetLastValue(StringTable.ouc()));
         }
         catch
         {
         }
       }
-      if (context.Options().kas(StringTable.oue()))
+      if (context.Options().HasAny(StringTable.oue()))
       {
-        string path = context.Options().kat(StringTable.oue());
+        string path = context.Options().GetLastValue(StringTable.oue());
         if (System.IO.File.Exists(path))
         {
           try
@@ -94,13 +95,13 @@ namespace App.Validation
           }
         }
       }
-      if (context.Options().kas(StringTable.pah()))
+      if (context.Options().HasAny(StringTable.pah()))
       {
         try
         {
           // A JSON literal "null" makes Words null. Validate never reads Words, so that gives no
           // message.
-          this.Words = JsonConvert.DeserializeObject<List<string>>(context.Options().kat(StringTable.pah()));
+          this.Words = JsonConvert.DeserializeObject<List<string>>(context.Options().GetLastValue(StringTable.pah()));
         }
         catch
         {
@@ -108,9 +109,9 @@ namespace App.Validation
       }
       // The words file is read last and overrides the inline list. A missing file silently keeps
       // the earlier value.
-      if (!context.Options().kas(StringTable.pai()))
+      if (!context.Options().HasAny(StringTable.pai()))
         return;
-      string path1 = context.Options().kat(StringTable.pai());
+      string path1 = context.Options().GetLastValue(StringTable.pai());
       if (!System.IO.File.Exists(path1))
         return;
       try
@@ -133,8 +134,8 @@ namespace App.Validation
         stringList.Add(StringTable.oza());
       BindingSource languageValidator = ValidationRules.TextWithOptions(StringTable.mrj(), null, 0);
       BindingSource targetValidator = ValidationRules.TextWithOptions(StringTable.mse(), null, 0);
-      if (!languageValidator.cfb(this.Language))
-        stringList.Add(StringTable.ozb() + languageValidator.cfd());
+      if (!languageValidator.IsValid(this.Language))
+        stringList.Add(StringTable.ozb() + languageValidator.Description());
       if (string.IsNullOrWhiteSpace(this.Host))
         stringList.Add(StringTable.oye());
       if (!string.IsNullOrEmpty(this.Host) && !this.Host.Equals(StringTable.mie()) && !this.Host.Equals(StringTable.mif()))
@@ -145,8 +146,8 @@ namespace App.Validation
         stringList.Add(StringTable.pak() + string.Join(StringTable.CachedText367(), LexiconOptions.validModes));
       if (string.IsNullOrEmpty(this.SourceLanguage))
         stringList.Add(StringTable.pal());
-      else if (!languageValidator.cfb(this.SourceLanguage))
-        stringList.Add(this.SourceLanguage + StringTable.pam() + languageValidator.cfd());
+      else if (!languageValidator.IsValid(this.SourceLanguage))
+        stringList.Add(this.SourceLanguage + StringTable.pam() + languageValidator.Description());
       // Both counts default to 0 when absent, so each is required. Nothing checks that MinCount is
       // at most MaxCount.
       if (this.MinCount <= 0)
@@ -155,8 +156,8 @@ namespace App.Validation
         stringList.Add(StringTable.pao());
       if (string.IsNullOrEmpty(this.TargetLanguage))
         stringList.Add(StringTable.pap());
-      else if (!targetValidator.cfb(this.TargetLanguage))
-        stringList.Add(StringTable.paq() + targetValidator.cfd());
+      else if (!targetValidator.IsValid(this.TargetLanguage))
+        stringList.Add(StringTable.paq() + targetValidator.Description());
       if (string.IsNullOrEmpty(this.Category))
         stringList.Add(StringTable.par());
       else if (!LexiconOptions.validCategories.Contains<string>(this.Category))

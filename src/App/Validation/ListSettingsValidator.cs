@@ -1,6 +1,7 @@
 using App.Search;
 using Dialogs;
 using Editor;
+using OperationResult = Editor.OperationResult;
 using Localization;
 using System;
 using System.Collections.Generic;
@@ -41,13 +42,13 @@ namespace App.Validation
 
         public void Load(CommandContext context)
         {
-            InputPath(context.Options().Single(new string[]{StringTable.InputOption(), StringTable.InputOptionLong()}));
-            Version(context.Options().Single(new string[]{StringTable.VersionOption(), StringTable.VersionOptionLong()}));
-            Configuration(context.Options().Single(new string[]{StringTable.PlatformOption(), StringTable.PlatformOptionLong()}));
+            InputPath(context.Options().GetLastValue(new string[]{StringTable.InputOption(), StringTable.InputOptionLong()}));
+            Version(context.Options().GetLastValue(new string[]{StringTable.VersionOption(), StringTable.VersionOptionLong()}));
+            Configuration(context.Options().GetLastValue(new string[]{StringTable.PlatformOption(), StringTable.PlatformOptionLong()}));
             // Every occurrence of the items option is kept as given. Items only have to be
             // present; their values are not checked.
-            Items(context.Options().All(new string[]{StringTable.ItemsOption()}).ToList());
-            Owner(context.Options().Single(new string[]{StringTable.AliasOption()}));
+            Items(context.Options().GetValues(new string[]{StringTable.ItemsOption()}).ToList());
+            Owner(context.Options().GetLastValue(new string[]{StringTable.AliasOption()}));
         }
 
         public OperationResult Validate()

@@ -1,6 +1,7 @@
 using App.Search;
 using Dialogs;
 using Editor;
+using OperationResult = Editor.OperationResult;
 using Localization;
 using System;
 using System.Collections.Generic;
@@ -40,10 +41,10 @@ namespace App.Validation
 
         public void Load(CommandContext context)
         {
-            ProjectFile(context.Options().Single(new string[]{StringTable.InputOption(), StringTable.InputOptionLong()}));
-            TargetVersion(context.Options().Single(new string[]{StringTable.VersionOption(), StringTable.VersionOptionLong()}));
-            Platform(context.Options().Single(new string[]{StringTable.PlatformOption(), StringTable.PlatformOptionLong()}));
-            Mode(context.Options().Single(new string[]{StringTable.ModeSelectOption(), StringTable.ModeSelectOptionLong()}));
+            ProjectFile(context.Options().GetLastValue(new string[]{StringTable.InputOption(), StringTable.InputOptionLong()}));
+            TargetVersion(context.Options().GetLastValue(new string[]{StringTable.VersionOption(), StringTable.VersionOptionLong()}));
+            Platform(context.Options().GetLastValue(new string[]{StringTable.PlatformOption(), StringTable.PlatformOptionLong()}));
+            Mode(context.Options().GetLastValue(new string[]{StringTable.ModeSelectOption(), StringTable.ModeSelectOptionLong()}));
             // ToLower uses the current culture. The later comparison is case-sensitive, so input
             // such as "Fast" matches only if the stored mode values are lower case.
             if (!string.IsNullOrEmpty(Mode()))

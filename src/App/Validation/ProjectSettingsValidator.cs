@@ -1,6 +1,7 @@
 using App.Search;
 using Dialogs;
 using Editor;
+using OperationResult = Editor.OperationResult;
 using Localization;
 using System;
 using System.Collections.Generic;
@@ -50,11 +51,11 @@ namespace App.Validation
 
         public void Load(CommandContext context)
         {
-            ProjectFile(context.Options().Single(new string[]{StringTable.InputOption(), StringTable.InputOptionLong()}));
-            TargetVersion(context.Options().Single(new string[]{StringTable.VersionOption(), StringTable.VersionOptionLong()}));
-            Platform(context.Options().Single(new string[]{StringTable.PlatformOption(), StringTable.PlatformOptionLong()}));
-            OutputDirectory(context.Options().Single(new string[]{StringTable.OutputDirectoryOption(), StringTable.OutputDirectoryOptionLong()}));
-            var label = context.Options().Single(new string[]{StringTable.LabelOption(), StringTable.LabelOptionLong()});
+            ProjectFile(context.Options().GetLastValue(new string[]{StringTable.InputOption(), StringTable.InputOptionLong()}));
+            TargetVersion(context.Options().GetLastValue(new string[]{StringTable.VersionOption(), StringTable.VersionOptionLong()}));
+            Platform(context.Options().GetLastValue(new string[]{StringTable.PlatformOption(), StringTable.PlatformOptionLong()}));
+            OutputDirectory(context.Options().GetLastValue(new string[]{StringTable.OutputDirectoryOption(), StringTable.OutputDirectoryOptionLong()}));
+            var label = context.Options().GetLastValue(new string[]{StringTable.LabelOption(), StringTable.LabelOptionLong()});
             // An empty label option keeps the default instead of clearing it. The label check in
             // Validate therefore fails only when the default itself is blank.
             if (!string.IsNullOrEmpty(label))
@@ -62,9 +63,9 @@ namespace App.Validation
                 Label(label);
             }
             // Mode is replaced only when its option is present; otherwise the default stays.
-            if (context.Options().Exists(new string[]{StringTable.ModeOption(), StringTable.SharedOptionLong()}))
+            if (context.Options().HasAny(new string[]{StringTable.ModeOption(), StringTable.SharedOptionLong()}))
             {
-                Mode(context.Options().Single(new string[]{StringTable.ModeOption(), StringTable.SharedOptionLong()}));
+                Mode(context.Options().GetLastValue(new string[]{StringTable.ModeOption(), StringTable.SharedOptionLong()}));
             }
         }
 

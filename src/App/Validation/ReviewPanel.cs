@@ -65,10 +65,10 @@ namespace App.Validation
 			taskRunner = new QuestionTagger();
 			// Saving after every batch keeps the results already tagged even if the run stops
 			// early.
-			taskRunner.SubscribeBatchTagged(new Action<List<QuizQuestion>>(this.OnBatchTagged));
-			taskRunner.SubscribeCompleted(new Action<List<QuizQuestion>>(OnTaggingCompleted));
-			taskRunner.SubscribeBatchTagged(new Action(OnStopped));
-			taskRunner.SubscribeBatchTagged(new Action<string>(this.OnTaskMessage));
+			taskRunner.BatchTagged += new Action<List<QuizQuestion>>(this.OnBatchTagged);
+			taskRunner.Completed += new Action<List<QuizQuestion>>(OnTaggingCompleted);
+			taskRunner.Stopped += new Action(OnStopped);
+			taskRunner.ErrorReported += new Action<string>(this.OnTaskMessage);
 
 			// 初始化界面
 			InitializeLayout();
@@ -96,7 +96,7 @@ namespace App.Validation
 			{
 				// Path comes from the first question's document, so the list is expected to belong
 				// to one document. Refresh compares against it to decide when to reload.
-				currentPath = variables[0].GetDocument().GetPath();
+				currentPath = variables[0].GetDocument().FolderPath();
 			}
 
 			//重置列表
@@ -145,7 +145,7 @@ namespace App.Validation
 			panel.Controls.Add(reviewButton);
 
 			//	创建浏览器控件
-			webView = ControlFactory.CreateImportMenu(new Action<WebView2, bool>(this.OnWebViewReady));
+			webView = ControlFactory.CreateWebView2(new Action<WebView2, bool>(this.OnWebViewReady));
 			webView.Left = loadingIndex;
 			// The web view starts below the summary label, and OnPanelResize gives it the rest of
 			// the height.
@@ -308,13 +308,13 @@ namespace App.Validation
 		/// <summary>
 		/// 刷新数据
 		/// </summary>
-		public override void Refresh()
+		public override void InitializeContent()
 		{
 			// 非只读、路径已变化且没有任务在执行时
-			if (!IsReadOnly() && !currentPath.Equals(workspace.GetActivePanel().CurrentItemData().GetPath()) && !IsWorking())
+			if (!IsReadOnly() && !currentPath.Equals(workspace.GetActivePanel().CurrentItemData().FolderPath()) && !IsWorking())
 			{
 				// 进行更新
-				SetItems(workspace.GetActivePanel().CurrentItemData().GetQuestions(), isAiMode);
+				SetItems(workspace.GetActivePanel().CurrentItemData().Questions(), isAiMode);
 			}
 
 			//刷新计数
@@ -434,11 +434,11 @@ namespace App.Validation
 			taskRunner.ClearQuestions();
 			// Tags and version come from the notebook of the first pending question, so all
 			// pending questions are expected to share it.
-			Notebook notebook = list[0].GetDocument().Notebook;
+			Notebook notebook = list[0].GetDocument().Workspace;
 			taskRunner.Load(list, notebook.GetTags(), notebook.GetVersion());
 			// Batch size is AppSettings.pageLimit. Each finished batch triggers OnBatchTagged,
 			// which saves.
-			taskRunner.SetBatchSize(AppSettings.pageLimit);
+			taskRunner.BatchSize = AppSettings.pageLimit;
 			taskRunner.Restart();
 		}
 		#endregion
@@ -486,7 +486,7 @@ namespace App.Validation
 		/// <param name="tip">提示文本</param>
 		private void OnTaskMessage(string tip)
 		{
-			NotificationHelper.Show(StringTable.tv_TreeTitle() + labelPrefix + StringTable.rn_error(), tip, null);
+			NotificationHelper.ShowNotification(StringTable.tv_TreeTitle() + labelPrefix + StringTable.rn_error(), tip, null);
 		}
 
 		/// <summary>
@@ -532,7 +532,7 @@ namespace App.Validation
 			reviewButton.Visible = reviewedCount < items.Count;
 
 			// 检查是否正在执行
-			if (taskRunner.IsBusy())
+			if (taskRunner.IsBusy)
 			{
 				// While busy, the button shows the same text it was created with.
 				reviewButton.Text = StringTable.CachedText207();
@@ -552,7 +552,7 @@ namespace App.Validation
 		/// </summary>
 		private void ShowHoverItem(QuizQuestion variable)
 		{
-			statusLabel.Text = StringTable.tv_TreeTitle() + labelPrefix + StringTable.vc_MouseOn() + variable.GetPathOrNumber();
+			popupForm.Text = StringTable.tv_TreeTitle() + labelPrefix + StringTable.vc_MouseOn() + variable.GetPathOrNumber();
 		}
 		#endregion
 
@@ -563,11 +563,11 @@ namespace App.Validation
 		/// </summary>
 		/// <param name="Index">索引值</param>
 		/// <returns></returns>
-		public override DisplayOptions GetItemState(int Index)
+		public override DisplayOptions CreateModel(int Index)
 		{
 			// This indexes the active panel's questions, not items, so states follow the panel. An
 			// index out of range throws.
-			QuizQuestion variable = workspace.GetActivePanel().CurrentItemData().GetQuestions()[Index];
+			QuizQuestion variable = workspace.GetActivePanel().CurrentItemData().Questions()[Index];
 
 			//无数据
 			if (!variable.HasAIValue(isAiMode))
@@ -592,7 +592,7 @@ namespace App.Validation
 		/// <returns></returns>
 		public bool IsWorking()
 		{
-			return taskRunner.IsBusy();
+			return taskRunner.IsBusy;
 		}
 		#endregion
 
@@ -605,13 +605,13 @@ namespace App.Validation
 		{
 			// This is the same call the review button uses to stop a running task. It is issued
 			// before the controls are disposed.
-			taskRunner.SetAutoAdvance(true);
+			taskRunner.AutoAdvance = true;
 
 			// 释放浏览器控件
 			webView.Dispose();
 
 			// 释放提示栏
-			statusLabel.Dispose();
+			popupForm.Dispose();
 		}
 		#endregion
 
@@ -708,11 +708,11 @@ namespace App.Validation
 		private void OnReviewButtonClick(object sender, EventArgs e)
 		{
 			// 如果正在执行,则停止
-			if (taskRunner.IsBusy())
+			if (taskRunner.IsBusy)
 			{
 				// A stop is requested and the button is disabled until OnStopped re-enables it, so
 				// repeated clicks cannot restart the run.
-				taskRunner.SetAutoAdvance(true);
+				taskRunner.AutoAdvance = true;
 				// 按钮不可点击
 				reviewButton.Enabled = false;
 

@@ -90,9 +90,9 @@ namespace App.Validation
 			//求导
 			ExpressionGroup group = new ExpressionGroup();
 			//cos(x)
-			CosineNode cosine = new CosineNode(new List<Expression>() { operand.Copy() });
+			CosFunction cosine = new CosFunction(new List<Expression>() { operand.Copy() });
 			//d/dx = dy/dx*cos(x)
-			group.Items().Add(cosine);
+			group.Factors().Add(cosine);
 
 			// Chain rule: cos(u) is multiplied by the derivative of u with respect to Attr. The
 			// cos node is built from operand.Copy(), not from the operand itself.

@@ -72,9 +72,9 @@ namespace App.Validation
 			//求导
 			ExpressionGroup group = new ExpressionGroup();
 			//cosh(x)
-			CoshNode cosh = new CoshNode(new List<Expression>() { operand.Copy() });
+			CoshFunction cosh = new CoshFunction(new List<Expression>() { operand.Copy() });
 			//d/dx = dy/dx*cosh(x)
-			group.Items().Add(cosh);
+			group.Factors().Add(cosh);
 
 			// Chain rule: cosh(u) is multiplied by the derivative of u with respect to Attr. The
 			// cosh node is built from operand.Copy().

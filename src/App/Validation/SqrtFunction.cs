@@ -37,7 +37,7 @@ namespace App.Validation
 		/// 转化为字符串(Name)
 		/// </summary>
 		/// <returns></returns>
-		public override string ToString2()
+		public override string ToString()
 		{
 			//没有参数的情况
 			if (Operands().Count == 0)
@@ -67,17 +67,17 @@ namespace App.Validation
 		{
 			string expression = GetPrefix();
 			//底数
-			if (GetSubscript() != null)
+			if (Subscript() != null)
 			{
 				// The subscript is appended before the exponent, and each is added only when it is
 				// set.
-				expression += StringTable.cube() + MathConverter.ToDisplay(GetSubscript().ToPlainText()) + StringTable.CachedText323();
+				expression += StringTable.cube() + MathConverter.ToDisplay(Subscript().ToPlainText()) + StringTable.CachedText323();
 			}
 
 			//指数
-			if (GetExponent() != null)
+			if (Superscript() != null)
 			{
-				expression += StringTable.exponent() + MathConverter.ToDisplay(GetExponent().ToPlainText()) + StringTable.CachedText323();
+				expression += StringTable.exponent() + MathConverter.ToDisplay(Superscript().ToPlainText()) + StringTable.CachedText323();
 			}
 
 			return expression;
@@ -123,16 +123,16 @@ namespace App.Validation
 			ConstantNode two = new ConstantNode(2);
 			// The constant 1 is the numerator, and 2 and sqrt(u) are both marked as in the
 			// denominator, giving 1/(2·sqrt(u)).
-			two.SetInDenominator(true);
+			two.IsNegative(true);
 			//1/2
-			group.Items().Add(two);
+			group.Factors().Add(two);
 
 			//f(x)
 			SqrtFunction root = new SqrtFunction(new List<Expression>() { operand.Copy() });
-			root.SetInDenominator(true);
+			root.IsNegative(true);
 
 			// 1/(2*sqrt(x))
-			group.Items().Add(root);
+			group.Factors().Add(root);
 
 			// The result is multiplied by the derivative of u. For u = x at x = 4, this gives
 			// 1/(2·2) = 0.25.

@@ -37,7 +37,7 @@ namespace App.Validation
             // An open summary is refreshed instead of a second panel being created.
             if ( view.IsSectionVisible( StringTable.SummarySectionKey() ) )
             {
-                view.FindSection( StringTable.SummarySectionKey() ).RefreshSummary();
+                view.FindSection( StringTable.SummarySectionKey() ).InitializeContent();
                 return;
             }
             new SummaryPanel( view );
@@ -58,7 +58,7 @@ namespace App.Validation
             summaryLabel.AutoSize = true;
             container.Controls.Add( summaryLabel );
 
-            webView = ControlFactory.CreateImportMenu( onWebViewReady );
+            webView = ControlFactory.CreateWebView2( onWebViewReady );
             webView.Left = padding;
             webView.Top = summaryLabel.Bottom;
             container.Controls.Add( webView );
@@ -111,7 +111,7 @@ namespace App.Validation
             view.OpenSection( StringTable.SummarySectionKey(), this );
         }
 
-        public override void RefreshSummary()
+        public override void InitializeContent()
         {
             // A refresh that arrives while one is running is recorded rather than started. It is
             // replayed once when the current one finishes, so overlapping requests collapse into a
@@ -123,13 +123,13 @@ namespace App.Validation
             }
             isRefreshing = true;
 
-            CourseModule2 module = view.GetNavigator().CurrentModule();
+            CourseModule2 module = view.GetNavigator().CurrentTopic();
             LectureItem lecture = module.GetSelectedLecture();
             // A loading page is shown while the count runs off the UI thread.
             webView.CoreWebView2.NavigateToString( QuestionFormatter.WrapWithClass( QuestionFormatter.FormatPadded( StringTable.LoadingMessage(), 24 ), StringTable.CachedText54() ) );
             updateTitle( lecture );
 
-            TaskRunner.RunAsync<string>( () =>
+            TaskRunner.Run<string>( () =>
             {
                 // A full recount happens when the module changed, the cache size no longer matches
                 // the lecture count, or the selected lecture is not cached. Otherwise only that
@@ -177,7 +177,7 @@ namespace App.Validation
         private int countIssues()
         {
             int total = 0;
-            CourseModule2 module = view.GetNavigator().CurrentModule();
+            CourseModule2 module = view.GetNavigator().CurrentTopic();
             // The cache is cleared first so lectures removed from the module do not survive the
             // recount.
             issues.Clear();
@@ -205,9 +205,9 @@ namespace App.Validation
             return result;
         }
 
-        public override DisplayOptions GetSummaryBadge( int index )
+        public override DisplayOptions CreateModel( int index )
         {
-            LectureItem lecture = view.GetNavigator().CurrentModule().Lectures[index];
+            LectureItem lecture = view.GetNavigator().CurrentTopic().Lectures[index];
             QuestionIssues found;
             if ( issues.ContainsKey( lecture ) )
             {
@@ -216,7 +216,7 @@ namespace App.Validation
             else
             {
                 // Lectures that are not cached are evaluated without being stored, so drawing a
-                // badge does not change the cache that RefreshSummary compares against.
+                // badge does not change the cache that InitializeContent compares against.
                 found = collectIssues( lecture, false );
             }
             if ( found.Messages.Count == 0 )

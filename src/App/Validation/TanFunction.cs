@@ -89,14 +89,14 @@ namespace App.Validation
 			//求导
 			ExpressionGroup group = new ExpressionGroup(new ConstantNode(1));
 			//cos
-			CosineNode cosine = new CosineNode(new List<Expression>() { operand.Copy() });
+			CosFunction cosine = new CosFunction(new List<Expression>() { operand.Copy() });
 			//指数
-			cosine.SetExponent(new Expression(2));
+			cosine.Superscript(new Expression(2));
 			//在分数中
-			cosine.SetInDenominator(true);
+			cosine.IsNegative(true);
 			// This builds sec²(u) as 1 over cos(u) with exponent 2 in the denominator. It is then
 			// multiplied by the derivative of u.
-			group.Items().Add(cosine);
+			group.Factors().Add(cosine);
 
 			return new ResultNode(new Expression(group).Multiply(operand.SelectSymbol(Attr), false));
 		}

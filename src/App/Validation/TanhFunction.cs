@@ -74,9 +74,9 @@ namespace App.Validation
 			//tanh(x)
 			TanhFunction square = new TanhFunction(new List<Expression>() { operand.Copy() });
 			//指数
-			square.SetExponent(new Expression(2));
+			square.Superscript(new Expression(2));
 			// The node named square is tanh(u) with exponent 2.
-			group.Items().Add(square);
+			group.Factors().Add(square);
 			//1 - tanh^2(x)
 			Expression result = new Expression(1);
 			// The group is appended after the constant 1, so it is joined to 1 by the operator set

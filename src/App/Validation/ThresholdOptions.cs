@@ -2,6 +2,7 @@ using Localization;
 using App.Search;
 using Dialogs;
 using Editor;
+using OperationResult = Editor.OperationResult;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -27,16 +28,16 @@ namespace App.Validation
 
     public void Load(CommandContext context)
     {
-      this.InputPath = context.Options().kat(StringTable.oua(), StringTable.oub());
-      this.Language = context.Options().kat(StringTable.oup(), StringTable.ouq());
-      this.Host = context.Options().kat(StringTable.ovw(), StringTable.otz());
+      this.InputPath = context.Options().GetLastValue(StringTable.oua(), StringTable.oub());
+      this.Language = context.Options().GetLastValue(StringTable.oup(), StringTable.ouq());
+      this.Host = context.Options().GetLastValue(StringTable.ovw(), StringTable.otz());
       // The threshold is a fraction. Validate accepts 0.0 through 1.0 inclusive, so 1 passes and
       // 1.5 or -0.1 fail.
-      this.Threshold = context.Options().kas(StringTable.pbc(), StringTable.oum(), 0.8);
+      this.Threshold = context.Options().GetDouble(StringTable.pbc(), StringTable.oum(), 0.8);
       // Label keeps its initial value unless its option is present.
-      if (!context.Options().kas(StringTable.owd(), StringTable.ova()))
+      if (!context.Options().HasAny(StringTable.owd(), StringTable.ova()))
         return;
-      this.Label = context.Options().kat(StringTable.owd(), StringTable.ova());
+      this.Label = context.Options().GetLastValue(StringTable.owd(), StringTable.ova());
     }
 
     public OperationResult Validate()
@@ -49,8 +50,8 @@ namespace App.Validation
       if (string.IsNullOrWhiteSpace(this.Language))
         stringList.Add(StringTable.oza());
       BindingSource validator = ValidationRules.TextWithOptions(StringTable.mrj(), null, 0);
-      if (!validator.cfb(this.Language))
-        stringList.Add(StringTable.ozb() + validator.cfd());
+      if (!validator.IsValid(this.Language))
+        stringList.Add(StringTable.ozb() + validator.Description());
       if (string.IsNullOrWhiteSpace(this.Host))
         stringList.Add(StringTable.oye());
       if (!string.IsNullOrEmpty(this.Host) && !this.Host.Equals(StringTable.mie()) && !this.Host.Equals(StringTable.mif()))

@@ -37,7 +37,7 @@ namespace App.Validation
             // An open stats panel is refreshed instead of a second panel being created.
             if ( view.IsSectionVisible( StringTable.TopicStatsSectionKey() ) )
             {
-                view.FindSection( StringTable.TopicStatsSectionKey() ).RefreshStats();
+                view.FindSection( StringTable.TopicStatsSectionKey() ).InitializeContent();
                 return;
             }
             new TopicStatsPanel( view );
@@ -52,7 +52,7 @@ namespace App.Validation
             container = new Panel();
             int padding = 4;
 
-            topicField = ComboFactory.CreateLabeledCombo( StringTable.TopicLabel(), 260, 80, 4 );
+            topicField = ComboFactory.CreateComboField( StringTable.TopicLabel(), 260, 80, 4 );
             topicField.Left = padding;
             topicField.Top = padding;
             container.Controls.Add( topicField );
@@ -95,7 +95,7 @@ namespace App.Validation
         /// </summary>
         private void onTopicChanged( object sender, EventArgs e )
         {
-            selectedTopic = topicField.GetText();
+            selectedTopic = topicField.GetValue();
             countTopics();
             view.SaveChanges();
         }
@@ -118,9 +118,9 @@ namespace App.Validation
             view.OpenSection( StringTable.TopicStatsSectionKey(), this );
         }
 
-        public override void RefreshStats()
+        public override void InitializeContent()
         {
-            QuestionSet set = view.GetActivePanel().CurrentItemData;
+            QuestionSet set = view.GetActivePanel().CurrentItemData();
             Notebook notebook = set.Workspace;
             string name = notebook.GetName();
             // A new notebook reloads the topic list. Selecting index 0 raises onTopicChanged,
@@ -129,7 +129,7 @@ namespace App.Validation
             if ( !lastNotebookName.Equals( name ) )
             {
                 lastNotebookName = notebook.GetName();
-                lastSetName = set.Name;
+                lastSetName = set.Name();
                 topicField.GetComboBox().Items.Clear();
                 ComboBox.ObjectCollection items = topicField.GetComboBox().Items;
                 object[] tags = notebook.GetAllCardTags().ToArray();
@@ -140,9 +140,9 @@ namespace App.Validation
                     return;
                 }
             }
-            else if ( !set.Name.Equals( lastSetName ) )
+            else if ( !set.Name().Equals( lastSetName ) )
             {
-                lastSetName = set.Name;
+                lastSetName = set.Name();
                 countTopics();
             }
         }
@@ -154,7 +154,7 @@ namespace App.Validation
 
         private void countTopics()
         {
-            QuestionSet set = view.GetActivePanel().CurrentItemData;
+            QuestionSet set = view.GetActivePanel().CurrentItemData();
             Notebook notebook = set.Workspace;
             string name = notebook.GetName();
 
@@ -178,12 +178,12 @@ namespace App.Validation
                     setCount++;
                 }
             } );
-            setLabel.Text = string.Format( StringTable.SetTopicCountFormat(), set.Name, setCount );
+            setLabel.Text = string.Format( StringTable.SetTopicCountFormat(), set.Name(), setCount );
         }
 
-        public override DisplayOptions GetTopicBadge( int index )
+        public override DisplayOptions CreateModel( int index )
         {
-            QuizQuestion question = view.GetActivePanel().CurrentItemData.Questions[index];
+            QuizQuestion question = view.GetActivePanel().CurrentItemData().Questions()[index];
             // Highlights questions that carry the selected topic. This badge never shows a count.
             return new DisplayOptions( selectedTopic.Equals( question.Topic ), true, StringTable.CachedText54() );
         }

@@ -37,7 +37,7 @@ namespace App.Validation
 		/// 获取完整路径
 		/// </summary>
 		/// <returns></returns>
-		public override string GetFullPath()
+		public override string BasePath()
 		{
 			// The full path is Name combined with the same string-table name that DirectoryName
 			// returns.

@@ -7,6 +7,7 @@ using Newtonsoft.Json;
 namespace App.Validation
 {
     using Localization; using App.Search; using Dialogs; using Editor;
+    using OperationResult = Editor.OperationResult;
 
     /// <summary>
     /// Reads one import command's options and checks them all in one pass. Every problem found is
@@ -35,32 +36,32 @@ namespace App.Validation
         public List<string> Tags { get { return tags; } private set { tags = value; } }
 
         /// <summary>
-        /// Each option can be given under either of two names, passed together to kat. Tags is set
+        /// Each option can be given under either of two names, passed together to GetLastValue. Tags is set
         /// only when its option is present, so without it Tags stays null, and Validate reports
         /// that as an empty list.
         /// </summary>
         public void Load(CommandContext context)
         {
-            SourcePath = context.Options().kat(new string[] {
+            SourcePath = context.Options().GetLastValue(new string[] {
                         StringTable.oua(),
                         StringTable.oub()
                     });
-            CultureName = context.Options().kat(new string[] {
+            CultureName = context.Options().GetLastValue(new string[] {
                         StringTable.oup(),
                         StringTable.ouq()
                     });
-            OutputMode = context.Options().kat(new string[] {
+            OutputMode = context.Options().GetLastValue(new string[] {
                         StringTable.ovw(),
                         StringTable.otz()
                     });
-            TargetPath = context.Options().kat(new string[] {
+            TargetPath = context.Options().GetLastValue(new string[] {
                         StringTable.ovs(),
                         StringTable.ova()
                     });
-            if (context.Options().kas(new string[] {
+            if (context.Options().HasAny(new string[] {
                         StringTable.oyi()
                     }))
-                Tags = context.Options().kav(new string[] {
+                Tags = context.Options().GetValues(new string[] {
                             StringTable.oyi()
                         }).ToList();
         }
@@ -82,18 +83,18 @@ namespace App.Validation
             }
 
             // One rule object serves two checks. The culture name is tested against it as first
-            // built, before the rule.cfc call further down.
+            // built, before the rule.SetName call further down.
             BindingSource rule = ValidationRules.TextWithOptions(StringTable.mse(), null, 0);
             if (string.IsNullOrWhiteSpace(CultureName))
             {
                 errors.Add(StringTable.oyj());
             }
 
-            else if (!rule.cfb(CultureName))
+            else if (!rule.IsValid(CultureName))
             {
-                // Messages that quote a rejected value end with rule.cfd(), so the user also sees
+                // Messages that quote a rejected value end with rule.Description(), so the user also sees
                 // what the rule expects.
-                errors.Add(StringTable.ous() + CultureName + StringTable.ouu() + rule.cfd());
+                errors.Add(StringTable.ous() + CultureName + StringTable.ouu() + rule.Description());
             }
 
             // A whitespace-only mode passes the IsNullOrEmpty guard below and fails both Equals
@@ -110,18 +111,18 @@ namespace App.Validation
                 errors.Add(StringTable.oyf() + OutputMode + StringTable.oyg());
             }
 
-            // rule.cfc changes the rule between the two checks. The culture check must stay above
+            // rule.SetName changes the rule between the two checks. The culture check must stay above
             // this call and the target-path check below it, or each is tested against the wrong
             // rule.
-            rule.cfc(StringTable.mrj());
+            rule.SetName(StringTable.mrj());
             if (string.IsNullOrWhiteSpace(TargetPath))
             {
                 errors.Add(StringTable.oyk());
             }
 
-            else if (!rule.cfb(TargetPath))
+            else if (!rule.IsValid(TargetPath))
             {
-                errors.Add(StringTable.nue() + TargetPath + StringTable.ouu() + rule.cfd());
+                errors.Add(StringTable.nue() + TargetPath + StringTable.ouu() + rule.Description());
             }
 
             if (Tags == null || Tags.Count == 0)
@@ -166,25 +167,25 @@ namespace App.Validation
 
         public void Load(CommandContext context)
         {
-            FilePath = context.Options().kat(new string[] {
+            FilePath = context.Options().GetLastValue(new string[] {
                         StringTable.oua(),
                         StringTable.oub()
                     });
-            OutputMode = context.Options().kat(new string[] {
+            OutputMode = context.Options().GetLastValue(new string[] {
                         StringTable.ovw(),
                         StringTable.otz()
                     });
-            // When the plain list option is present, kav's result replaces the initial empty list.
+            // When the plain list option is present, GetValues's result replaces the initial empty list.
             // The JSON sources are then appended to that replacement.
-            if (context.Options().kas(new string[] {
+            if (context.Options().HasAny(new string[] {
                         StringTable.oxy(),
                         StringTable.owq()
                     }))
-                Entries = context.Options().kav(new string[] {
+                Entries = context.Options().GetValues(new string[] {
                             StringTable.oxy(),
                             StringTable.owq()
                         }).ToList();
-            if (context.Options().kas(new string[] {
+            if (context.Options().HasAny(new string[] {
                         StringTable.oxz(),
                         StringTable.oya()
                     }))
@@ -195,7 +196,7 @@ namespace App.Validation
                 // entries.
                 try
                 {
-                    Entries.AddRange(JsonConvert.DeserializeObject<List<string>>(context.Options().kat(new string[] {
+                    Entries.AddRange(JsonConvert.DeserializeObject<List<string>>(context.Options().GetLastValue(new string[] {
                                         StringTable.oxz(),
                                         StringTable.oya()
                                     })));
@@ -206,7 +207,7 @@ namespace App.Validation
                 }
             }
 
-            if (context.Options().kas(new string[] {
+            if (context.Options().HasAny(new string[] {
                         StringTable.oyb(),
                         StringTable.oyc()
                     }))
@@ -215,7 +216,7 @@ namespace App.Validation
                 // also swallowed, not reported.
                 try
                 {
-                    Entries.AddRange(JsonConvert.DeserializeObject<List<string>>(File.ReadAllText(context.Options().kat(new string[] {
+                    Entries.AddRange(JsonConvert.DeserializeObject<List<string>>(File.ReadAllText(context.Options().GetLastValue(new string[] {
                                                 StringTable.oyb(),
                                                 StringTable.oyc()
                                             }))));
@@ -226,7 +227,7 @@ namespace App.Validation
                 }
             }
 
-            Strict = context.Options().kas(new string[] {
+            Strict = context.Options().HasAny(new string[] {
                         StringTable.oym(),
                         StringTable.oub()
                     });
@@ -299,40 +300,40 @@ namespace App.Validation
 
         public void Load(CommandContext context)
         {
-            SourcePath = context.Options().kat(new string[] {
+            SourcePath = context.Options().GetLastValue(new string[] {
                         StringTable.oua(),
                         StringTable.oub()
                     });
-            CultureName = context.Options().kat(new string[] {
+            CultureName = context.Options().GetLastValue(new string[] {
                         StringTable.oup(),
                         StringTable.ouq()
                     });
-            OutputMode = context.Options().kat(new string[] {
+            OutputMode = context.Options().GetLastValue(new string[] {
                         StringTable.ovw(),
                         StringTable.otz()
                     });
-            TargetPath = context.Options().kat(new string[] {
+            TargetPath = context.Options().GetLastValue(new string[] {
                         StringTable.ovs(),
                         StringTable.ova()
                     });
             // Inline JSON is read first. If the file option is also given, its mapping replaces
             // the inline one entirely; the two are not merged.
-            if (context.Options().kas(new string[] {
+            if (context.Options().HasAny(new string[] {
                         StringTable.ouc(),
                         StringTable.oud()
                     }))
-                Replacements = JsonConvert.DeserializeObject<Dictionary<string, string>>(context.Options().kat(new string[] {
+                Replacements = JsonConvert.DeserializeObject<Dictionary<string, string>>(context.Options().GetLastValue(new string[] {
                                 StringTable.ouc(),
                                 StringTable.oud()
                             }));
             // Unlike the list validator, nothing here catches exceptions. Malformed JSON or an
             // unreadable file makes Load throw instead of yielding a validation message. Duplicate
             // keys in the JSON make deserialization throw as well.
-            if (context.Options().kas(new string[] {
+            if (context.Options().HasAny(new string[] {
                         StringTable.oue(),
                         StringTable.ouf()
                     }))
-                Replacements = JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(context.Options().kat(new string[] {
+                Replacements = JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(context.Options().GetLastValue(new string[] {
                                     StringTable.oue(),
                                     StringTable.ouf()
                                 })));
@@ -357,9 +358,9 @@ namespace App.Validation
                 errors.Add(StringTable.oyj());
             }
 
-            else if (!rule.cfb(CultureName))
+            else if (!rule.IsValid(CultureName))
             {
-                errors.Add(StringTable.ous() + CultureName + StringTable.ouu() + rule.cfd());
+                errors.Add(StringTable.ous() + CultureName + StringTable.ouu() + rule.Description());
             }
 
             if (string.IsNullOrWhiteSpace(OutputMode))
@@ -372,15 +373,15 @@ namespace App.Validation
                 errors.Add(StringTable.oyf() + OutputMode + StringTable.oyg());
             }
 
-            rule.cfc(StringTable.mrj());
+            rule.SetName(StringTable.mrj());
             if (string.IsNullOrWhiteSpace(TargetPath))
             {
                 errors.Add(StringTable.oyk());
             }
 
-            else if (!rule.cfb(TargetPath))
+            else if (!rule.IsValid(TargetPath))
             {
-                errors.Add(StringTable.nue() + TargetPath + StringTable.ouu() + rule.cfd());
+                errors.Add(StringTable.nue() + TargetPath + StringTable.ouu() + rule.Description());
             }
 
             // A JSON literal null leaves Replacements null, and this check reports it the same as
@@ -432,23 +433,23 @@ namespace App.Validation
 
         public void Load(CommandContext context)
         {
-            SourcePath = context.Options().kat(new string[] {
+            SourcePath = context.Options().GetLastValue(new string[] {
                         StringTable.oua(),
                         StringTable.oub()
                     });
-            CultureName = context.Options().kat(new string[] {
+            CultureName = context.Options().GetLastValue(new string[] {
                         StringTable.oup(),
                         StringTable.ouq()
                     });
-            OutputMode = context.Options().kat(new string[] {
+            OutputMode = context.Options().GetLastValue(new string[] {
                         StringTable.ovw(),
                         StringTable.otz()
                     });
-            TargetPath = context.Options().kat(new string[] {
+            TargetPath = context.Options().GetLastValue(new string[] {
                         StringTable.ovs(),
                         StringTable.ova()
                     });
-            OutputPath = context.Options().kat(new string[] {
+            OutputPath = context.Options().GetLastValue(new string[] {
                         StringTable.oyo(),
                         StringTable.oyp()
                     });
@@ -473,9 +474,9 @@ namespace App.Validation
                 errors.Add(StringTable.oyj());
             }
 
-            else if (!rule.cfb(CultureName))
+            else if (!rule.IsValid(CultureName))
             {
-                errors.Add(StringTable.ous() + CultureName + StringTable.ouu() + rule.cfd());
+                errors.Add(StringTable.ous() + CultureName + StringTable.ouu() + rule.Description());
             }
 
             if (string.IsNullOrWhiteSpace(OutputMode))
@@ -488,15 +489,15 @@ namespace App.Validation
                 errors.Add(StringTable.oyf() + OutputMode + StringTable.oyg());
             }
 
-            rule.cfc(StringTable.mrj());
+            rule.SetName(StringTable.mrj());
             if (string.IsNullOrWhiteSpace(TargetPath))
             {
                 errors.Add(StringTable.oyk());
             }
 
-            else if (!rule.cfb(TargetPath))
+            else if (!rule.IsValid(TargetPath))
             {
-                errors.Add(StringTable.nue() + TargetPath + StringTable.ouu() + rule.cfd());
+                errors.Add(StringTable.nue() + TargetPath + StringTable.ouu() + rule.Description());
             }
 
             // The three branches are exclusive. The extension is checked only when the path is
@@ -573,29 +574,29 @@ namespace App.Validation
 
         public void Load(CommandContext context)
         {
-            SourcePath = context.Options().kat(new string[] {
+            SourcePath = context.Options().GetLastValue(new string[] {
                         StringTable.oua(),
                         StringTable.oub()
                     });
-            CultureName = context.Options().kat(new string[] {
+            CultureName = context.Options().GetLastValue(new string[] {
                         StringTable.oup(),
                         StringTable.ouq()
                     });
-            OutputMode = context.Options().kat(new string[] {
+            OutputMode = context.Options().GetLastValue(new string[] {
                         StringTable.ovw(),
                         StringTable.otz()
                     });
-            TargetPath = context.Options().kat(new string[] {
+            TargetPath = context.Options().GetLastValue(new string[] {
                         StringTable.ovs(),
                         StringTable.ova()
                     });
             // This input option shares its second name with the template validator's output
             // option, both read through the same string table entry.
-            InputFile = context.Options().kat(new string[] {
+            InputFile = context.Options().GetLastValue(new string[] {
                         StringTable.oyu(),
                         StringTable.oyp()
                     });
-            Overwrite = context.Options().kas(new string[] {
+            Overwrite = context.Options().HasAny(new string[] {
                         StringTable.oyv(),
                         StringTable.oyw()
                     });
@@ -620,9 +621,9 @@ namespace App.Validation
                 errors.Add(StringTable.oyj());
             }
 
-            else if (!rule.cfb(CultureName))
+            else if (!rule.IsValid(CultureName))
             {
-                errors.Add(StringTable.ous() + CultureName + StringTable.ouu() + rule.cfd());
+                errors.Add(StringTable.ous() + CultureName + StringTable.ouu() + rule.Description());
             }
 
             if (string.IsNullOrWhiteSpace(OutputMode))
@@ -635,15 +636,15 @@ namespace App.Validation
                 errors.Add(StringTable.oyf() + OutputMode + StringTable.oyg());
             }
 
-            rule.cfc(StringTable.mrj());
+            rule.SetName(StringTable.mrj());
             if (string.IsNullOrWhiteSpace(TargetPath))
             {
                 errors.Add(StringTable.oyk());
             }
 
-            else if (!rule.cfb(TargetPath))
+            else if (!rule.IsValid(TargetPath))
             {
-                errors.Add(StringTable.nue() + TargetPath + StringTable.ouu() + rule.cfd());
+                errors.Add(StringTable.nue() + TargetPath + StringTable.ouu() + rule.Description());
             }
 
             if (string.IsNullOrWhiteSpace(InputFile))
@@ -704,24 +705,24 @@ namespace App.Validation
 
         public void Load(CommandContext context)
         {
-            SourcePath = context.Options().kat(new string[] {
+            SourcePath = context.Options().GetLastValue(new string[] {
                         StringTable.oua(),
                         StringTable.oub()
                     });
-            SourceKey = context.Options().kat(new string[] {
+            SourceKey = context.Options().GetLastValue(new string[] {
                         StringTable.oup(),
                         StringTable.ouq()
                     });
             // The target key has only one option name, unlike the other options, which each accept
             // two.
-            TargetKey = context.Options().kat(new string[] {
+            TargetKey = context.Options().GetLastValue(new string[] {
                         StringTable.ovp()
                     });
-            OutputMode = context.Options().kat(new string[] {
+            OutputMode = context.Options().GetLastValue(new string[] {
                         StringTable.ovw(),
                         StringTable.otz()
                     });
-            TargetPath = context.Options().kat(new string[] {
+            TargetPath = context.Options().GetLastValue(new string[] {
                         StringTable.ovs(),
                         StringTable.ova()
                     });
@@ -746,11 +747,11 @@ namespace App.Validation
                 errors.Add(StringTable.oza());
             }
 
-            else if (!rule.cfb(SourceKey))
+            else if (!rule.IsValid(SourceKey))
             {
                 // Unlike the culture messages in the other validators, this message does not quote
                 // the rejected key, only the rule's expectation.
-                errors.Add(StringTable.ozb() + rule.cfd());
+                errors.Add(StringTable.ozb() + rule.Description());
             }
 
             if (string.IsNullOrWhiteSpace(TargetKey))
@@ -758,9 +759,9 @@ namespace App.Validation
                 errors.Add(StringTable.ovq());
             }
 
-            else if (!rule.cfb(TargetKey))
+            else if (!rule.IsValid(TargetKey))
             {
-                errors.Add(StringTable.ovr() + rule.cfd());
+                errors.Add(StringTable.ovr() + rule.Description());
             }
 
             else if (SourceKey != null && TargetKey.ToLower().Equals(SourceKey.ToLower()))
@@ -780,15 +781,15 @@ namespace App.Validation
 
             // As in the other validators, the rule change must stay after both key checks and
             // before the target-path check.
-            rule.cfc(StringTable.mrj());
+            rule.SetName(StringTable.mrj());
             if (string.IsNullOrWhiteSpace(TargetPath))
             {
                 errors.Add(StringTable.oyk());
             }
 
-            else if (!rule.cfb(TargetPath))
+            else if (!rule.IsValid(TargetPath))
             {
-                errors.Add(StringTable.nue() + TargetPath + StringTable.ouu() + rule.cfd());
+                errors.Add(StringTable.nue() + TargetPath + StringTable.ouu() + rule.Description());
             }
 
             if (errors.Count > 0)

@@ -1,0 +1,31 @@
+namespace Editor
+{
+    internal class CheckCodingHandler : App.Validation.CommandHandler<App.Validation.FilterPairValidator>
+    {
+        public override string GetDisplayName()
+        {
+            return Localization.StringTable.mlk();
+        }
+
+        public override string GetDescription()
+        {
+            return Localization.StringTable.MoveItemAction();
+        }
+
+        protected override int Execute(CommandContext context, App.Validation.FilterPairValidator typedRequestModel)
+        {
+            string docxPath = typedRequestModel.SourceFile();
+            Dialogs.ValidationRules.CreateShortTitle();
+            ChecklistSession session = new ChecklistSession(new Dialogs.ContentPackage(docxPath));
+            session.Restore();
+            if (session.IsEmpty)
+            {
+                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+            }
+
+            // The alias names the new entry the item is moved into.
+            App.Search.OperationResult result = session.MoveItem(typedRequestModel.Filter(), typedRequestModel.Name(), typedRequestModel.Alias());
+            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+        }
+    }
+}

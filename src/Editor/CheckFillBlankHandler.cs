@@ -1,0 +1,31 @@
+namespace Editor
+{
+    internal class CheckFillBlankHandler : App.Validation.CommandHandler<App.Validation.CategoryValidator>
+    {
+        public override string GetDisplayName()
+        {
+            return Localization.StringTable.mlk();
+        }
+
+        public override string GetDescription()
+        {
+            return Localization.StringTable.RenameEntryAction();
+        }
+
+        protected override int Execute(CommandContext context, App.Validation.CategoryValidator typedRequestModel)
+        {
+            string docxPath = typedRequestModel.SourcePath;
+            Dialogs.ValidationRules.CreateShortTitle();
+            ChecklistSession session = new ChecklistSession(new Dialogs.ContentPackage(docxPath));
+            session.Restore();
+            if (session.IsEmpty)
+            {
+                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+            }
+
+            // An empty category of that name is added to the notebook.
+            App.Search.OperationResult result = session.RenameEntry(typedRequestModel.OutputMode, typedRequestModel.TargetPath, typedRequestModel.CultureName);
+            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+        }
+    }
+}

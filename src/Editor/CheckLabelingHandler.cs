@@ -1,0 +1,31 @@
+namespace Editor
+{
+    internal class CheckLabelingHandler : App.Validation.CommandHandler<App.Validation.DependencyListValidator>
+    {
+        public override string GetDisplayName()
+        {
+            return Localization.StringTable.mlk();
+        }
+
+        public override string GetDescription()
+        {
+            return Localization.StringTable.SetTopicsAction();
+        }
+
+        protected override int Execute(CommandContext context, App.Validation.DependencyListValidator typedRequestModel)
+        {
+            string docxPath = typedRequestModel.ListPath();
+            Dialogs.ValidationRules.CreateShortTitle();
+            ChecklistSession session = new ChecklistSession(new Dialogs.ContentPackage(docxPath));
+            session.Restore();
+            if (session.IsEmpty)
+            {
+                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+            }
+
+            // The entries are added to the notebook's topics.
+            App.Search.OperationResult result = session.SetTopics(typedRequestModel.Platform(), typedRequestModel.Version(), typedRequestModel.Entries());
+            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+        }
+    }
+}

@@ -1,0 +1,31 @@
+namespace Editor
+{
+    internal class CheckVideoHandler : App.Validation.CommandHandler<App.Validation.BasicFileValidator>
+    {
+        public override string GetDisplayName()
+        {
+            return Localization.StringTable.mlk();
+        }
+
+        public override string GetDescription()
+        {
+            return Localization.StringTable.GetItemSummaryAction();
+        }
+
+        protected override int Execute(CommandContext context, App.Validation.BasicFileValidator typedRequestModel)
+        {
+            string docxPath = typedRequestModel.SourceFile();
+            Dialogs.ValidationRules.CreateShortTitle();
+            ChecklistSession session = new ChecklistSession(new Dialogs.ContentPackage(docxPath));
+            session.Restore();
+            if (session.IsEmpty)
+            {
+                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+            }
+
+            // The result carries the entry's full path.
+            App.Search.OperationResult result = session.GetItemSummary(typedRequestModel.Filter(), typedRequestModel.Name());
+            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+        }
+    }
+}

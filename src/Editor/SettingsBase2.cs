@@ -1,0 +1,13 @@
+namespace Editor
+{
+    /// <summary>
+    /// A command's request model: filled from the command options, then checked before the
+    /// handler runs.
+    /// </summary>
+    internal interface SettingsBase2
+    {
+        void Load(CommandContext context);
+
+        OperationResult Validate();
+    }
+}

@@ -11,15 +11,16 @@ namespace Dialogs
         static readonly Random random = new Random();
 
         /// <summary>
-        /// Returns the items in a new list, shuffled from position start on; the items before it
-        /// keep their places.
+        /// Returns the items shuffled in a new list. A given seed always gives the same order;
+        /// without one the order is random.
         /// </summary>
-        public static List<T> ShuffleByFY<T>(this IEnumerable<T> items, int start = 0)
+        public static List<T> ShuffleByFY<T>(this IEnumerable<T> items, int? seed = null)
         {
+            Random generator = seed.HasValue ? new Random(seed.Value) : random;
             List<T> result = new List<T>(items);
-            for (int i = result.Count - 1; i > start; i--)
+            for (int i = result.Count - 1; i > 0; i--)
             {
-                int j = random.Next(start, i + 1);
+                int j = generator.Next(i + 1);
                 T item = result[i];
                 result[i] = result[j];
                 result[j] = item;

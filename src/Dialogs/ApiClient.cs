@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Security.Cryptography;
 
 using Lib;
@@ -28,6 +29,9 @@ namespace Dialogs {
         public const string FetchLicenseEndpoint = "fetch_license";
 
         private string sessionCode = StringTable.CachedText54 ();
+
+        // The service address from App.config's appSettings, when given (the stand-in on this machine).
+        internal static string ServiceAddress = ConfigurationManager.AppSettings["ServiceAddress"];
 
 		public ApiClient () {
             sessionCode = Common.GetRandomCode ( 32 );
@@ -63,8 +67,8 @@ namespace Dialogs {
         }
 
         public void SendLicenseRequest ( Dictionary<string, string> fields, Action<ApiResponse> callback ) {
-            // Quantity fields become ints. Convert.ToInt32 on text such as "2.5" throws
-            // FormatException here, synchronously in the caller.
+            // Quantity fields become ints; text such as "2.5" is rounded as the buy dialog's
+            // preview rounds it.
             var payload = ConvertFields ( fields );
             PostSignedRequest ( StringTable.mvi(), payload, callback );
         }
@@ -93,7 +97,7 @@ namespace Dialogs {
             var result = new Dictionary<string, object> ();
             foreach ( string key in fields.Keys ) {
                 if ( key == StringTable.mtv () ) {
-                    result[key] = Convert.ToInt32 ( fields[key] );
+                    result[key] = Convert.ToInt32 ( Convert.ToDouble ( fields[key] ) );
                 } else {
                     result[key] = fields[key];
                 }                
@@ -107,7 +111,7 @@ namespace Dialogs {
             payload.Add ( StringTable.mvn(), AppEnvironment.DocumentsFolder );
             payload.Add ( StringTable.mvo(), AppSettings.currency );
             payload.Add ( StringTable.mvp(), AppSettings.rateValue );
-            string url = StringTable.mvq() + endpoint;
+            string url = ( ServiceAddress ?? StringTable.mvq() ) + endpoint;
             string body = CryptoHelper.EncryptText ( JsonConvert.SerializeObject ( payload ), CreateRequestKey () );
 			// If encryption returns null, the body is replaced with an empty string so the request
 			// is still sent.

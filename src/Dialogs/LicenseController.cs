@@ -93,8 +93,8 @@ namespace Dialogs {
                 string itemName = StatusPanel.GetInstance ().AddItem ( licenseName, ContentEditor.Properties.Resources.buy, Lib.ItemAlignment.Center, null );
                 var request = dialog.GetValues ();
                 // The value sent here is the double quotient turned into text. It is not rounded
-                // like the preview, so 250 at 100 sends "2.5". ConvertFields then turns it back
-                // into an int.
+                // like the preview, so 250 at 100 sends "2.5". ConvertFields then rounds it to an
+                // int as the preview does.
                 request[StringTable.mtv ()] = ( Convert.ToInt32 ( quantityInput.GetValue () ) / pricing.GetUnitPrice ( StringTable.ohc () ) ).ToString ();
                 request[StringTable.mtu ()] = StringTable.ohc ();
                 ApiClient client = new ApiClient ();

@@ -452,7 +452,7 @@ namespace Expressions
         private double Coefficient()
         {
             double value = 1.0;
-            foreach (IExpression factor in factors.Where(f => f is ConstantNode))
+            foreach (IExpression factor in factors.Where(f => f is ConstantNode && HasNumericPower(f)))
             {
                 value *= ApplyBounds(factor, factor.Evaluate(), e => e.Evaluate());
             }
@@ -461,7 +461,7 @@ namespace Expressions
 
         private List<IExpression> NonConstantFactors()
         {
-            return factors.Where(f => !(f is ConstantNode)).ToList();
+            return factors.Where(f => !(f is ConstantNode && HasNumericPower(f))).ToList();
         }
 
         private string LikeTermKey()
@@ -599,7 +599,7 @@ namespace Expressions
             for (int i = 0; i < factors.Count; i++)
             {
                 IExpression factor = factors[i];
-                if ((factor is ConstantNode || factor is Grouping) && factor.Superscript() != null && factor.Superscript().ContainsSymbol(variable))
+                if (factor.GetVariables().Count == 0 && factor.Superscript() != null && factor.Superscript().ContainsSymbol(variable))
                 {
                     // A constant base b with the variable in the power u: b^u * ln(b) * u'
                     ExpressionGroup exponential = Copy();

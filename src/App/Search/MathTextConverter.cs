@@ -329,9 +329,9 @@ namespace App.Search
                 }
             }
 
-            // Escapes a begin character that starts with a backslash; an empty one becomes "." so
+            // An opening brace must be escaped as "\{"; an empty begin character becomes "." so
             // \left still has an argument.
-            if (begingChr.StartsWith("\\"))
+            if (begingChr.StartsWith("{"))
             {
                 begingChr = "\\" + begingChr;
             }

@@ -144,7 +144,7 @@ namespace App.Search
 
         {
 
-            return (!string.IsNullOrEmpty(this.NumberFormat2) && this.NumberFormat2.ToLower().EndsWith("lowerletter"));
+            return (!string.IsNullOrEmpty(this.NumberFormat2) && this.NumberFormat2.ToLower().EndsWith("letter"));
 
         }
 
@@ -157,7 +157,7 @@ namespace App.Search
 
         {
 
-            return (!string.IsNullOrEmpty(this.NumberFormat2) && this.NumberFormat2.ToLower().EndsWith("lowerroman"));
+            return (!string.IsNullOrEmpty(this.NumberFormat2) && this.NumberFormat2.ToLower().EndsWith("roman"));
 
         }
 

@@ -48,8 +48,8 @@ class PathDataBuilder //path缓冲器
 
     /// <summary>
     /// Returns a new list of cloned value arrays moved by the offset; the input list and its arrays
-    /// are never changed. Only absolute (upper-case) commands get the offset, because relative ones
-    /// follow the moved point they are relative to.
+    /// are never changed. Only absolute (upper-case) commands and a relative move that opens the
+    /// path get the offset, because other relative ones follow the moved point they are relative to.
     /// </summary>
     public static List<KeyValuePair<string, float[]>> TranslatePathSegments (List<KeyValuePair<string, float[]>> list, float _offX, float _offY)
     {
@@ -82,7 +82,13 @@ class PathDataBuilder //path缓冲器
                 break;
             case "m":
                 // Relative move: values are left as they are, only the tracked point and subpath
-                // start advance.
+                // start advance; a move that opens the path has no point before it, so it is
+                // absolute and gets the offset.
+                if (_result.Count == 1)
+                {
+                    value[0] += _offX;
+                    value[1] += _offY;
+                }
                 x0 = value[0] + a;
                 y0 = value[1] + b;
                 a = x0;

@@ -1,0 +1,350 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using App.Search;
+using App.Validation;
+using Dialogs;
+using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Wordprocessing;
+using Expressions;
+using Localization;
+using MiniExcelLibs;
+using Newtonsoft.Json;
+using Xunit;
+using A = DocumentFormat.OpenXml.Drawing;
+using DW = DocumentFormat.OpenXml.Drawing.Wordprocessing;
+using M = DocumentFormat.OpenXml.Math;
+using PIC = DocumentFormat.OpenXml.Drawing.Pictures;
+
+namespace ContentEditor.Tests
+{
+	/// <summary>
+	/// The question bank's imports (Word, spreadsheet, JSON) and exports (Excel, CSV, JSON), with
+	/// the rules they rest on.
+	/// </summary>
+	public class ImportExportTests : IDisposable
+	{
+		readonly string root = Path.Combine(Path.GetTempPath(), "ce-bank-" + Guid.NewGuid().ToString("N"));
+
+		public ImportExportTests()
+		{
+			Directory.CreateDirectory(root);
+		}
+
+		public void Dispose()
+		{
+			try { Directory.Delete(root, true); } catch (IOException) { }
+		}
+
+		/// <summary>An empty set in a notebook of the objective (multiple-choice) or theory bank.</summary>
+		QuestionSet NewSet(bool multipleChoice, string notebook = "Algebra")
+		{
+			string data = Path.Combine(root, "data");
+			ContentFolder library = multipleChoice ? (ContentFolder)new UserLibrary(data) : new SystemLibrary(data);
+			return library.AddItem(notebook).AddCategory("Set1");
+		}
+
+		static QuizQuestion Add(QuestionSet set, string text, string answer, params string[] options)
+		{
+			QuizQuestion question = set.AddQuestion();
+			question.Question = text;
+			question.Answer = answer;
+			question.Options = options.ToList();
+			question.Explanation = "because";
+			question.Mark = "2";
+			question.Topic = "ALGEBRA";
+			question.Level = 3;
+			return question;
+		}
+
+		static Paragraph Text(string text, bool bold = false, int indent = 0)
+		{
+			var run = new Run(new Text(text));
+			if (bold) run.PrependChild(new RunProperties(new Bold()));
+			var paragraph = new Paragraph(run);
+			if (indent > 0) paragraph.PrependChild(new ParagraphProperties(new Indentation { Left = indent.ToString() }));
+			return paragraph;
+		}
+
+		static TableCell Cell(string text)
+		{
+			return new TableCell(new Paragraph(new Run(new Text(text))));
+		}
+
+		string WriteDocx(params OpenXmlElement[] blocks)
+		{
+			return WriteDocx(part => blocks);
+		}
+
+		string WriteDocx(Func<MainDocumentPart, OpenXmlElement[]> blocks)
+		{
+			string path = Path.Combine(root, "questions.docx");
+			using (WordprocessingDocument document = WordprocessingDocument.Create(path, WordprocessingDocumentType.Document))
+			{
+				MainDocumentPart part = document.AddMainDocumentPart();
+				part.Document = new Document(new Body(blocks(part)));
+			}
+			return path;
+		}
+
+		/// <summary>A paragraph holding one embedded picture, as Word writes it.</summary>
+		static Paragraph Picture(MainDocumentPart part)
+		{
+			ImagePart image = part.AddImagePart(ImagePartType.Png);
+			using (var bitmap = new System.Drawing.Bitmap(2, 2))
+			using (var stream = new MemoryStream())
+			{
+				bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+				stream.Position = 0;
+				image.FeedData(stream);
+			}
+			var picture = new PIC.Picture(
+				new PIC.NonVisualPictureProperties(new PIC.NonVisualDrawingProperties { Id = 0U, Name = "graph.png" }, new PIC.NonVisualPictureDrawingProperties()),
+				new PIC.BlipFill(new A.Blip { Embed = part.GetIdOfPart(image) }, new A.Stretch(new A.FillRectangle())),
+				new PIC.ShapeProperties());
+			var inline = new DW.Inline(new DW.Extent { Cx = 19050, Cy = 19050 }, new DW.DocProperties { Id = 1U, Name = "graph" },
+				new A.Graphic(new A.GraphicData(picture) { Uri = "http://schemas.openxmlformats.org/drawingml/2006/picture" }));
+			return new Paragraph(new Run(new Drawing(inline)));
+		}
+
+		static M.OfficeMath Math(params OpenXmlElement[] parts)
+		{
+			return new M.OfficeMath(parts);
+		}
+
+		static M.Run MathText(string text)
+		{
+			return new M.Run(new M.Text(text));
+		}
+
+		[Fact]
+		public void WordImportSavesTheDocumentsPicturesIntoTheSetAndLeavesTheFileAsItWas()
+		{
+			QuestionSet set = NewSet(true);
+			string path = WriteDocx(part => new OpenXmlElement[] { Text("Which graph is linear?"), Picture(part) });
+			byte[] before = File.ReadAllBytes(path);
+
+			OperationResult result = QuizImporter.ReadQuestionRows(set, path);
+
+			Assert.True(result.can());
+			string saved = Assert.Single(Directory.GetFiles(set.ContentPath()));
+			Assert.EndsWith(StringTable.CachedText141(), saved);
+			Assert.Equal(before, File.ReadAllBytes(path));
+			using (File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+		}
+
+		[Fact]
+		public void WordImportOfAnEmptyDocumentFails()
+		{
+			QuestionSet set = NewSet(true);
+			OperationResult result = QuizImporter.ReadQuestionRows(set, WriteDocx());
+
+			Assert.False(result.can());
+			Assert.Equal(StringTable.mrs(), result.cao());
+		}
+
+		[Fact]
+		public void WordBlocksKeepTextIndentTablesAndMath()
+		{
+			var table = new Table(
+				new TableProperties(new TableIndentation { Width = 360, Type = TableWidthUnitValues.Dxa }),
+				new TableRow(Cell("x"), Cell("y")),
+				new TableRow(Cell("1"), Cell("2")));
+			var math = new Paragraph(Math(new M.Fraction(new M.Numerator(MathText("1")), new M.Denominator(MathText("2")))),
+				Math(new M.Superscript(new M.Base(MathText("x")), new M.SuperArgument(MathText("2")))),
+				Math(new M.Radical(new M.Degree(MathText("3")), new M.Base(MathText("y")))));
+			string path = WriteDocx(Text("Solve:", bold: true), Text("the table below", indent: 720), table, math);
+
+			List<object> blocks = new DocumentReader(path).ExtractBlocks().Blocks;
+
+			Assert.Equal(4, blocks.Count);
+			var first = Assert.IsType<ParagraphContent>(blocks[0]);
+			Assert.Equal("Solve:", first.ToPlainText());
+			Assert.True(first.Items2[0].IsBold);
+			var second = Assert.IsType<ParagraphContent>(blocks[1]);
+			Assert.Equal(720, second.IndentLevel2);
+			// Indents are ranked over the whole document: 0, 360 (the table) and 720.
+			Assert.Equal(0, first.NumberingLevel2);
+			Assert.Equal(2, second.NumberingLevel2);
+			var grid = Assert.IsType<TableBlock>(blocks[2]);
+			Assert.Equal(360, grid.Indentation);
+			Assert.Equal(1, grid.Margin);
+			Assert.Equal(new[] { "x", "y", "1", "2" }, grid.Rows.SelectMany(r => r.Select(c => Assert.Single(c.Paragraphs).ToPlainText())));
+			var equations = Assert.IsType<ParagraphContent>(blocks[3]);
+			Assert.Equal("[$\\frac{1}{2}$][$x^{2}$][$\\sqrt{y}$]", equations.ToPlainText());
+		}
+
+		[Theory]
+		[InlineData("Decimal", 2, "3")]
+		[InlineData("UpperLetter", 2, "C")]
+		[InlineData("LowerLetter", 0, "a")]
+		[InlineData("LowerRoman", 3, "iv")]
+		[InlineData("UpperRoman", 8, "ix")]
+		public void ListLabelsFollowTheNumberFormat(string format, int position, string label)
+		{
+			string path = WriteDocx(Text("option"));
+			var paragraph = (ParagraphContent)new DocumentReader(path).ExtractBlocks().Blocks[0];
+			paragraph.NumberFormat2 = format;
+
+			paragraph.SetLabel(position);
+
+			Assert.Equal(label, paragraph.LevelText2);
+			// Letter lists are the options of a question; roman lists carry their label inline.
+			Assert.Equal(format.EndsWith("Letter"), paragraph.IsLetterFormat());
+			Assert.Equal(format.EndsWith("Roman"), paragraph.ToHtml().StartsWith(label + "."));
+		}
+
+		[Theory]
+		[InlineData("(", ")", "\\left(a\\right)")]
+		[InlineData("[", "]", "\\left[a\\right]")]
+		[InlineData(null, null, "\\left\\{a\\right\\}")]
+		[InlineData("", "", "\\left.a\\right.")]
+		public void WordDelimitersBecomeLeftRightPairs(string begin, string end, string latex)
+		{
+			var properties = new M.DelimiterProperties();
+			if (begin != null) properties.Append(new M.BeginChar { Val = begin });
+			if (end != null) properties.Append(new M.EndChar { Val = end });
+			var delimiter = new M.Delimiter(properties, new M.Base(MathText("a")));
+
+			Assert.Equal(latex, new MathTextConverter().ConvertMath(Math(delimiter)).Text);
+		}
+
+		[Fact]
+		public void SpreadsheetColumnsFillQuestionOptionsExplanationAndLevel()
+		{
+			QuestionSet set = NewSet(true);
+			QuizQuestion question = set.AddQuestion();
+			Dictionary<string, Action<QuizQuestion, string>> columns = new QuestionRowParser(set, false).CreateActionMap();
+
+			columns[StringTable.msq()](question, "Lyon");
+			columns[StringTable.msq()](question, "Paris");
+			columns[StringTable.mne()](question, "Capital of France?");
+			columns[StringTable.mng()](question, "It is Paris.");
+			columns[StringTable.mni()](question, "4");
+			columns[StringTable.mni()](question, "high");
+
+			// Each option column appends the next option, in column order.
+			Assert.Equal(2, question.Options.Count);
+			Assert.EndsWith("Lyon", question.Options[0]);
+			Assert.EndsWith("Paris", question.Options[1]);
+			Assert.EndsWith("Capital of France?", question.Question);
+			Assert.EndsWith("It is Paris.", question.Explanation);
+			Assert.Equal(4, question.Level);
+		}
+
+		[Theory]
+		[InlineData("B", 2)]
+		[InlineData("b", 2)]
+		[InlineData("3", 3)]
+		[InlineData("BC", 0)]
+		public void SpreadsheetAnswerLettersAndDigitsBecomeOptionNumbers(string cell, int number)
+		{
+			QuestionSet set = NewSet(true);
+			QuizQuestion question = set.AddQuestion();
+			question.Options = new List<string> { "a", "b", "c" };
+
+			new QuestionRowParser(set, false).CreateActionMap()[StringTable.mnh()](question, cell);
+
+			Assert.Equal(number > 0 ? new[] { number } : new int[0], question.GetAnswerNumbers().Where(n => n > 0));
+		}
+
+		[Fact]
+		public void SpreadsheetAnswerOfATheoryQuestionIsKeptAsText()
+		{
+			QuestionSet set = NewSet(false);
+			QuizQuestion question = set.AddQuestion();
+
+			new QuestionRowParser(set, false).CreateActionMap()[StringTable.mnh()](question, "Photosynthesis");
+
+			Assert.Equal("Photosynthesis", question.Answer);
+			Assert.Equal(StringTable.mix(), question.ResponseType);
+		}
+
+		[Fact]
+		public void ExcelExportWritesAHeaderRowAndOneRowPerQuestion()
+		{
+			QuestionSet set = NewSet(true);
+			Add(set, "2 + 2?", "2", "3", "4", "5");
+			Add(set, "1 + 1?", "1", "2", "3");
+			string path = Path.Combine(root, "bank.xlsx");
+
+			Assert.True(DocumentExporter.TryExportSpreadsheet(set, path));
+
+			List<object[]> rows = MiniExcel.Query(path).Cast<IDictionary<string, object>>().Select(r => r.Values.ToArray()).ToList();
+			Assert.Equal(3, rows.Count);
+			Assert.Equal(new object[] { StringTable.QuestionHeader(), StringTable.OptionHeader(), StringTable.OptionHeader(), StringTable.OptionHeader(), StringTable.AnswerHeader(), StringTable.ExplanationHeader(), StringTable.MarkHeader(), StringTable.TopicHeader(), StringTable.LevelHeader() }, rows[0]);
+			Assert.Equal(new object[] { "2 + 2?", "3", "4", "5", "B", "because", "2", "ALGEBRA", 3d }, rows[1]);
+			Assert.Equal(new object[] { "1 + 1?", "2", "3", StringTable.CachedText54(), "A", "because", "2", "ALGEBRA", 3d }, rows[2]);
+		}
+
+		[Fact]
+		public void CsvExportWritesCommaSeparatedRows()
+		{
+			QuestionSet set = NewSet(false);
+			Add(set, "Define energy", "The capacity to do work");
+			// SaveAsCsv offers this extension, and the exporter picks CSV by it.
+			string path = Path.Combine(root, "bank" + StringTable.CsvExtension());
+
+			Assert.True(DocumentExporter.TryExportSpreadsheet(set, path));
+
+			List<object[]> rows = MiniExcel.Query(path, excelType: ExcelType.CSV).Cast<IDictionary<string, object>>().Select(r => r.Values.ToArray()).ToList();
+			Assert.Equal(2, rows.Count);
+			Assert.Equal(new object[] { StringTable.QuestionHeader(), StringTable.AnswerHeader(), StringTable.ExplanationHeader(), StringTable.MarkHeader(), StringTable.TopicHeader(), StringTable.LevelHeader() }, rows[0]);
+			Assert.Equal(new object[] { "Define energy", "The capacity to do work", "because", "2", "ALGEBRA", "3" }, rows[1]);
+			Assert.Contains("\"Define energy\",", File.ReadAllText(path));
+		}
+
+		[Theory]
+		[InlineData("2", "B")]
+		[InlineData("7", "7")]
+		[InlineData("x", "x")]
+		public void ExportedAnswerIsALetterOnlyForAValidOption(string answer, string cell)
+		{
+			QuestionSet set = NewSet(true);
+			Add(set, "q", answer, "a", "b", "c");
+
+			List<Dictionary<string, object>> rows = DocumentExporter.BuildRows(set);
+
+			Assert.Equal(cell, rows[1].Values.ElementAt(4));
+		}
+
+		[Fact]
+		public void JsonExportedQuestionsImportIntoAnotherSet()
+		{
+			QuestionSet source = NewSet(true);
+			Add(source, "2 + 2?", "2", "3", "4");
+			Add(source, "3 + 3?", "1", "6", "7");
+			// QuestionTreePanel.ExportQuestions writes each set's copies under its name.
+			string file = Path.Combine(root, "export.json");
+			File.WriteAllText(file, JsonConvert.SerializeObject(new Dictionary<string, List<QuizQuestion>> { [source.Name()] = source.CloneQuestions() }));
+			var exported = JsonConvert.DeserializeObject<Dictionary<string, List<QuizQuestion>>>(File.ReadAllText(file));
+			string list = Path.Combine(root, "set.json");
+			File.WriteAllText(list, JsonConvert.SerializeObject(exported[source.Name()]));
+			QuestionSet target = NewSet(true, "Review");
+
+			OperationResult result = QuizImporter.ImportJsonQuestions(target, list);
+
+			Assert.True(result.can());
+			Assert.Equal(new[] { "2 + 2?", "3 + 3?" }, target.Questions().Select(q => q.Question));
+			Assert.Equal(new[] { "3", "4" }, target.Questions()[0].Options);
+			Assert.True(target.Questions()[0].IsCorrectOption(2));
+			Assert.All(target.Questions(), q => Assert.Same(target, q.GetDocument()));
+			Assert.Equal(2, source.QuestionCount());
+		}
+
+		[Theory]
+		[InlineData("[]")]
+		[InlineData("{not json")]
+		public void JsonImportOfNoQuestionsOrBadJsonFails(string json)
+		{
+			QuestionSet target = NewSet(true);
+			string file = Path.Combine(root, "set.json");
+			File.WriteAllText(file, json);
+
+			Assert.False(QuizImporter.ImportJsonQuestions(target, file).can());
+			Assert.Equal(0, target.QuestionCount());
+		}
+	}
+}

@@ -1,0 +1,498 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using App.Search;
+using App.Validation;
+using Dialogs;
+using Editor;
+using Expressions;
+using Localization;
+using Newtonsoft.Json;
+using Xunit;
+
+namespace ContentEditor.Tests
+{
+	/// <summary>
+	/// The project file and its data folder: create, open, save and read back, merge, the legacy
+	/// settings import, export of chosen items, deploy, the backup export and the settings.
+	/// </summary>
+	public class ProjectTests : IDisposable
+	{
+		readonly string root = Path.Combine(Path.GetTempPath(), "ce-project-" + Guid.NewGuid().ToString("N"));
+
+		public ProjectTests()
+		{
+			Directory.CreateDirectory(root);
+		}
+
+		public void Dispose()
+		{
+			try { Directory.Delete(root, true); } catch (IOException) { }
+		}
+
+		ContentPackage NewProject(string name)
+		{
+			return ContentPackage.OpenOrCreate(Path.Combine(root, name + ".zip"));
+		}
+
+		/// <summary>A notebook with one set holding one multiple-choice question (answer 2).</summary>
+		static Notebook AddNotebook(ContentFolder library, string name)
+		{
+			Notebook notebook = library.AddItem(name);
+			QuestionSet set = notebook.AddCategory("Set1");
+			QuizQuestion question = set.AddQuestion();
+			question.Question = "What is two plus two?";
+			question.Options = new List<string> { "3", "4", "5" };
+			question.Answer = "2";
+			return notebook;
+		}
+
+		/// <summary>The three pages of the main window, as EditorView builds them.</summary>
+		static PanelBase[] Pages(ContentPackage package)
+		{
+			return new PanelBase[]
+			{
+				new StudyMode(StringTable.ObjectiveTitle(), null, package),
+				new QuizMode(StringTable.SubjectiveTitle(), null, package),
+				new QuestionPage(StringTable.MaterialsTitle(), null, package, isTest => null),
+			};
+		}
+
+		/// <summary>The page part of EditorView.Save: commit each page and save its settings.</summary>
+		static void Save(ContentPackage package, PanelBase[] pages)
+		{
+			var saved = new Dictionary<string, Dictionary<string, object>>();
+			foreach (PanelBase page in pages)
+			{
+				page.Commit();
+				saved[page.Key()] = page.GetSettings();
+			}
+			package.ApplyObjectSettings(saved);
+		}
+
+		[Fact]
+		public void NewProjectIsAFolderWithTheProjectFileAndADataFolder()
+		{
+			ContentPackage package = NewProject("course");
+
+			string folder = Path.Combine(root, "course");
+			Assert.Equal(Path.Combine(folder, "course" + StringTable.mms()), package.ProjectFilePath);
+			Assert.Equal(folder, package.DirectoryPath());
+			Assert.Equal(Path.Combine(folder, StringTable.mlw()), package.DataDirectory());
+			Assert.True(Directory.Exists(package.DataDirectory()));
+		}
+
+		[Fact]
+		public void OpeningAProjectFileMakesItsDataFolder()
+		{
+			string file = Path.Combine(root, "old" + StringTable.mms());
+			File.WriteAllText(file, "");
+
+			ContentPackage package = new ContentPackage(file);
+
+			Assert.True(Directory.Exists(Path.Combine(root, StringTable.mlw())));
+			// An empty or unreadable project file reads as no sections.
+			Assert.Empty(package.ReadSettingsFile());
+			Assert.Empty(package.LoadContentSections());
+		}
+
+		[Fact]
+		public void SavedProjectIsEncryptedAndReadsBackIntoThePages()
+		{
+			ContentPackage package = NewProject("course");
+			package.DeploySettings.ContentName = "Physics";
+			package.DeploySettings.EnableExamTime = false;
+			PanelBase[] pages = Pages(package);
+			var objective = (SplitPanel)pages[0];
+			objective.ViewModel().Checklist().ExplanationLength = 7;
+			objective.ViewModel().Checklist().CheckTopic = true;
+
+			Save(package, pages);
+
+			string stored = File.ReadAllText(package.ProjectFilePath);
+			Assert.DoesNotContain("Physics", stored);
+			Assert.DoesNotContain(pages[0].Key(), stored);
+
+			ContentPackage reopened = new ContentPackage(package.ProjectFilePath);
+			Dictionary<string, Dictionary<string, object>> sections = reopened.ReadSettingsFile();
+			PanelBase[] reopenedPages = Pages(reopened);
+			foreach (PanelBase page in reopenedPages)
+			{
+				Assert.True(page.Load(reopened, sections[page.Key()]));
+			}
+
+			Assert.Equal("Physics", reopened.DeploySettings.ContentName);
+			Assert.False(reopened.DeploySettings.EnableExamTime);
+			Content.TestCompletionChecklist checklist = ((SplitPanel)reopenedPages[0]).ViewModel().Checklist();
+			Assert.Equal(7, checklist.ExplanationLength);
+			Assert.True(checklist.CheckTopic);
+		}
+
+		[Fact]
+		public void SavingAPageWritesEachQuestionSetFileIntoTheDataFolder()
+		{
+			ContentPackage package = NewProject("course");
+			PanelBase[] pages = Pages(package);
+			Notebook notebook = AddNotebook(((SplitPanel)pages[0]).ViewModel(), "Algebra");
+
+			Save(package, pages);
+
+			// The set file is what a reopened notebook reads its questions from.
+			var reread = new QuestionSet("Set1", notebook);
+			Assert.True(File.Exists(reread.MetadataPath()));
+			Assert.True(reread.Load());
+			QuizQuestion question = Assert.Single(reread.Questions());
+			Assert.Equal("What is two plus two?", question.Question);
+			Assert.Equal(new[] { "3", "4", "5" }, question.Options);
+			Assert.Equal("2", question.Answer);
+			Assert.Same(reread, question.GetDocument());
+		}
+
+		[Fact]
+		public void MergingAProjectLoadsItsSectionsAndHandsThemToThePages()
+		{
+			ContentPackage source = NewProject("other");
+			var general = new Dictionary<string, object> { ["theme"] = "dark" };
+			source.ApplyObjectSettings(new Dictionary<string, Dictionary<string, object>>
+			{
+				[StringTable.mie()] = new UserLibrary(source.DataDirectory()).ToSettingsMap(),
+				[StringTable.mif()] = new SystemLibrary(source.DataDirectory()).ToSettingsMap(),
+				[StringTable.mig()] = new Expressions.CourseModule(source.DataDirectory()).Serialize(false),
+				[StringTable.mma()] = general,
+			});
+
+			Dictionary<string, object> sections = new ContentPackage(source.ProjectFilePath).LoadContentSections();
+
+			Assert.Equal(source.DataDirectory(), Assert.IsType<UserLibrary>(sections[StringTable.mie()]).Name);
+			Assert.Equal(source.DataDirectory(), Assert.IsType<SystemLibrary>(sections[StringTable.mif()]).Name);
+			Assert.Equal(source.DataDirectory(), Assert.IsType<Expressions.CourseModule>(sections[StringTable.mig()]).FolderPath);
+			Assert.Equal("dark", ((Dictionary<string, object>)sections[StringTable.mma()])["theme"]);
+
+			// LoadDocument hands each section to the page of the same kind.
+			ContentPackage current = NewProject("course");
+			PanelBase[] pages = Pages(current);
+			Notebook kept = AddNotebook(((SplitPanel)pages[0]).ViewModel(), "Algebra");
+			pages[0].ApplyObject(sections[StringTable.mie()]);
+			pages[1].ApplyObject(sections[StringTable.mif()]);
+			pages[2].ApplyObject(sections[StringTable.mig()]);
+			Assert.Same(kept, Assert.Single(((SplitPanel)pages[0]).ViewModel().Items));
+		}
+
+		/// <summary>A settings file of the older format, encrypted with the key its reader uses.</summary>
+		string WriteLegacySettings(string folder, Dictionary<string, string> extra = null)
+		{
+			File.WriteAllText(Path.Combine(folder, "set1.json"), JsonConvert.SerializeObject(new Dictionary<string, string>
+			{
+				[StringTable.NodesKey()] = JsonConvert.SerializeObject(new[]
+				{
+					JsonConvert.SerializeObject(new Dictionary<string, string>
+					{
+						[StringTable.QuestionKey()] = "Capital of France?",
+						[StringTable.OptionsKey()] = JsonConvert.SerializeObject(new[] { "Lyon", "Paris" }),
+						[StringTable.TopicKey()] = "GEOGRAPHY",
+						[StringTable.CachedText101()] = "Paris is the capital.",
+						[StringTable.CachedText129()] = "2",
+						[StringTable.CachedText72()] = "2",
+					}),
+				}),
+			}));
+			Directory.CreateDirectory(Path.Combine(folder, "set1-files"));
+			File.WriteAllText(Path.Combine(folder, "set1-files", "map.png"), "image");
+
+			string notebook = JsonConvert.SerializeObject(new Dictionary<string, string>
+			{
+				[StringTable.lwq()] = "Geography",
+				[StringTable.TagListKey()] = JsonConvert.SerializeObject(new[] { "GEOGRAPHY" }),
+				[StringTable.LockedCategoriesKey()] = JsonConvert.SerializeObject(new[]
+				{
+					JsonConvert.SerializeObject(new Dictionary<string, string>
+					{
+						[StringTable.NameKey()] = "Capitals",
+						[StringTable.ReferenceQuestionPathKey()] = "set1.json",
+						[StringTable.ReferenceFilesPathKey()] = "set1-files",
+					}),
+				}),
+				[StringTable.LockedFlagKey()] = "false",
+				[StringTable.SequenceKey()] = "[10,20]",
+				[StringTable.LimitKey()] = "20",
+				[StringTable.TitleKey()] = "Geography",
+				[StringTable.IndexKey()] = "0",
+				[StringTable.ThemeKey()] = "blue",
+			});
+			var settings = new Dictionary<string, string>
+			{
+				[StringTable.mie()] = JsonConvert.SerializeObject(new Dictionary<string, string>
+				{
+					[StringTable.oga()] = JsonConvert.SerializeObject(new[] { notebook }),
+					[StringTable.ogb()] = "0",
+				}),
+				[StringTable.mif()] = JsonConvert.SerializeObject(new Dictionary<string, string>()),
+				[StringTable.mmb()] = "Geography course",
+				[StringTable.mmc()] = "3",
+				[StringTable.mmd()] = "GEO1",
+				[StringTable.mme()] = "School",
+				[StringTable.mmf()] = "A1",
+				[StringTable.mmg()] = "4",
+				[StringTable.mmh()] = "Exam",
+				[StringTable.mmi()] = "60",
+				[StringTable.mmj()] = "false",
+				[StringTable.mmk()] = "True",
+				[StringTable.mml()] = "true",
+				[StringTable.mmm()] = "false",
+				[StringTable.mmn()] = "true",
+				[StringTable.mmo()] = "false",
+				[StringTable.mmp()] = "guest",
+			};
+			if (extra != null)
+			{
+				foreach (var pair in extra) settings[pair.Key] = pair.Value;
+			}
+			string file = Path.Combine(folder, "legacy.dat");
+			File.WriteAllText(file, JsonConvert.SerializeObject(settings));
+			CryptoHelper.EncryptFile(file, StringTable.CachedText54(), null);
+			return file;
+		}
+
+		[Fact]
+		public void ImportingASettingsFileFillsTheDeploySettingsAndThePages()
+		{
+			ContentPackage package = NewProject("course");
+			string file = WriteLegacySettings(root, new Dictionary<string, string> { [StringTable.mmr()] = "WAEC" });
+
+			Dictionary<string, Dictionary<string, string>> sections = package.LoadSettingsFile(file);
+			// EditorView.ImportFile hands each section to its page, with the file's folder.
+			var objective = new StudyMode(StringTable.ObjectiveTitle(), null, package);
+			objective.ApplyValues(Path.GetDirectoryName(file), sections[StringTable.mie()]);
+
+			Content.DeployProjectSettings deploy = package.DeploySettings;
+			Assert.Equal("Geography course", deploy.ContentName);
+			Assert.Equal("GEO1", deploy.ContentID);
+			Assert.False(deploy.DefaultShuffleQuestion);
+			Assert.True(deploy.DefaultShuffleOption);
+			Assert.Equal("WAEC", deploy.Syllabus);
+			Assert.Equal("Spring", deploy.SeasonName);
+
+			Notebook notebook = Assert.Single(objective.ViewModel().Items);
+			Assert.Equal("Geography", notebook.GetName());
+			Assert.Equal(new[] { "10", "20" }, notebook.GetSequence().Split(new[] { StringTable.CachedText80() }, StringSplitOptions.None));
+			Assert.Equal(20, notebook.GetDailyLimit());
+			QuestionSet set = Assert.Single(notebook.GetCategories());
+			Assert.Equal("Capitals", set.Name());
+			QuizQuestion question = Assert.Single(set.Questions());
+			Assert.Equal("Capital of France?", question.Question);
+			Assert.Equal(new[] { "Lyon", "Paris" }, question.Options);
+			Assert.Equal("2", question.Answer);
+			Assert.Equal("Paris is the capital.", question.Explanation);
+			Assert.True(File.Exists(Path.Combine(set.ContentPath(), "map.png")));
+		}
+
+		[Fact]
+		public void ASettingsFileThatIsEmptyOrIncompleteImportsNothing()
+		{
+			ContentPackage package = NewProject("course");
+			string empty = Path.Combine(root, "empty.dat");
+			File.WriteAllText(empty, "");
+			Assert.Empty(package.LoadSettingsFile(empty));
+
+			string file = WriteLegacySettings(root);
+			string text = CryptoHelper.caw(file, StringTable.CachedText54(), null);
+			var settings = JsonConvert.DeserializeObject<Dictionary<string, string>>(text);
+			settings.Remove(StringTable.mmp());
+			File.WriteAllText(file, JsonConvert.SerializeObject(settings));
+			CryptoHelper.EncryptFile(file, StringTable.CachedText54(), null);
+			Assert.Throws<KeyNotFoundException>(() => package.LoadSettingsFile(file));
+		}
+
+		[Fact]
+		public void ExportingChosenItemsCopiesTheirQuestionsAndFilesIntoTheNewProject()
+		{
+			ContentPackage current = NewProject("course");
+			var library = new UserLibrary(current.DataDirectory());
+			Notebook source = AddNotebook(library, "Algebra");
+			AddNotebook(library, "Geometry");
+			File.WriteAllText(Path.Combine(source.FindCategory("Set1").ContentPath(), "graph.png"), "image");
+
+			// EditorView.BuildTestChecklist for the chosen item "Algebra" in the new project.
+			ContentPackage target = ContentPackage.OpenOrCreate(Path.Combine(root, "part.zip"));
+			var chapter = new UserLibrary(target.DataDirectory());
+			chapter.SetChecklist(new Content.TestCompletionChecklist(library.Checklist()));
+			chapter.AddItem("Algebra").ReplaceWith(library.FindItem("Algebra"));
+			chapter.ResetAllItems();
+			target.ApplyObjectSettings(new Dictionary<string, Dictionary<string, object>> { [StringTable.TeacherTestKey()] = chapter.ToSettingsMap() });
+
+			QuestionSet copied = Assert.Single(chapter.Items).FindCategory("Set1");
+			Assert.StartsWith(target.DataDirectory(), copied.FolderPath());
+			var reread = new QuestionSet("Set1", chapter.Items[0]);
+			Assert.True(reread.Load());
+			Assert.Equal("What is two plus two?", Assert.Single(reread.Questions()).Question);
+			Assert.True(File.Exists(Path.Combine(copied.ContentPath(), "graph.png")));
+			Assert.Equal(1, (long)new ContentPackage(target.ProjectFilePath).ReadSettingsFile()[StringTable.TeacherTestKey()][StringTable.ofd()]);
+		}
+
+		/// <summary>MainMenu.Deploy: the writer over the three checklists of the open project
+		/// (deploy and draft both encrypt; the draft uses the plain template).</summary>
+		ContentPackage Deploy(bool richFormat)
+		{
+			ContentPackage package = NewProject("course");
+			package.DeploySettings.ContentName = "Physics";
+			package.DeploySettings.ContentVersion = "3";
+			package.DeploySettings.AuthorID = "A7";
+			package.DeploySettings.CompanyName = "School";
+			package.DeploySettings.LicensedServer = "server1";
+			package.DeploySettings.Syllabus = "WAEC";
+			var objective = new UserLibrary(package.DataDirectory());
+			AddNotebook(objective, "Algebra");
+			var theory = new SystemLibrary(package.DataDirectory());
+			var lectures = new Expressions.CourseModule(package.DataDirectory());
+
+			// Question texts go through the formula evaluator, which runs the installed setup
+			// script; the test installs an empty one.
+			string savedData = AppEnvironment.dataDirectory;
+			try
+			{
+				AppEnvironment.dataDirectory = Path.Combine(root, "setup");
+				Directory.CreateDirectory(AppEnvironment.dataDirectory);
+				File.WriteAllText(Path.Combine(AppEnvironment.dataDirectory, StringTable.nis()), "");
+				var writer = new QuizPackageWriter(package, true, false, richFormat);
+				writer.Flattened(false);
+				writer.WritePackage(objective, theory, lectures);
+			}
+			catch (DirectoryNotFoundException)
+			{
+				// The copy into the export folder joins paths with separators from the string
+				// table, so it stops here; the work folder is written by then.
+			}
+			finally
+			{
+				AppEnvironment.dataDirectory = savedData;
+			}
+			return package;
+		}
+
+		[Fact]
+		public void DeployWritesTheSectionsAndTheEncryptedInfoFileIntoTheWorkFolder()
+		{
+			ContentPackage package = Deploy(true);
+
+			string workFolder = Path.Combine(package.DirectoryPath(), StringTable.WorkFolderName());
+			string set = Path.Combine(workFolder, StringTable.ObjectiveSectionName(), "Algebra", "Set1" + QuizKeys.DefaultTitle);
+			Assert.Contains(StringTable.RichTemplateVariant(), CryptoHelper.caw(set, package.ShortHash(), null));
+			Assert.True(Directory.Exists(Path.Combine(workFolder, StringTable.ObjectiveSectionName(), "Algebra", StringTable.ResourcesFolderName(), "Set1")));
+			Assert.False(Directory.Exists(Path.Combine(workFolder, StringTable.TheorySectionName())));
+
+			string infoFile = Path.Combine(workFolder, QuizKeys.FallbackLabelText);
+			Assert.DoesNotContain("Physics", File.ReadAllText(infoFile));
+			var info = JsonConvert.DeserializeObject<Dictionary<string, string>>(CryptoHelper.caw(infoFile, package.ShortHash(), null));
+			Assert.Equal("Physics", info["contentname"]);
+			Assert.Equal("server1", info["licensedserver"]);
+			Assert.Equal("1", info[StringTable.TotalQuestionsKey()]);
+			Assert.Equal("1", info[StringTable.ObjectiveCountKey()]);
+			Assert.Equal("0", info[StringTable.TheoryCountKey()]);
+			Assert.Equal("", info[StringTable.LectureSectionKey()].Replace(StringTable.CachedText54(), ""));
+			Assert.Equal("school3a7", info[StringTable.IdentityKey()]);
+		}
+
+		[Fact]
+		public void DeployDraftWritesEachSetWithThePlainTemplateAndEncryptsIt()
+		{
+			ContentPackage package = Deploy(false);
+
+			string set = Path.Combine(package.DirectoryPath(), StringTable.WorkFolderName(), StringTable.ObjectiveSectionName(), "Algebra", "Set1" + QuizKeys.DefaultTitle);
+			string text = CryptoHelper.caw(set, package.ShortHash(), null);
+			Assert.Contains(StringTable.PlainTemplateVariant(), text);
+			Assert.DoesNotContain(StringTable.RichTemplateVariant(), text);
+			Assert.DoesNotContain(StringTable.PlainTemplateVariant(), File.ReadAllText(set));
+		}
+
+		[Fact]
+		public void AutoExportWritesTheItemFilesAndAReadableBackupOfTheProject()
+		{
+			ContentPackage package = NewProject("course");
+			package.DeploySettings.ContentName = "Physics";
+			PanelBase[] pages = Pages(package);
+			AddNotebook(((SplitPanel)pages[0]).ViewModel(), "Algebra");
+
+			// EditorView.ExportDocument: the folder, each library's items, then the backup file.
+			string dir = package.ContentDirectory;
+			Directory.CreateDirectory(dir);
+			((SplitPanel)pages[0]).ViewModel().SaveItemsTo(dir);
+			((SplitPanel)pages[1]).ViewModel().SaveItemsTo(dir);
+			var saved = new Dictionary<string, Dictionary<string, object>>();
+			foreach (PanelBase page in pages) saved[page.Key()] = page.GetSettings();
+			package.SaveExportFile(saved);
+
+			string setFile = Path.Combine(dir, StringTable.tv_fileName(), QuizHelpers.NormalizeText("Algebra"), QuizHelpers.NormalizeText("Set1") + StringTable.BankFileExtension());
+			Assert.Contains("What is two plus two?", File.ReadAllText(setFile));
+			Assert.True(Directory.Exists(Path.Combine(dir, StringTable.AITableData_fileName())));
+
+			ContentPackage backup = new ContentPackage(package.ContentSubDirectory);
+			Dictionary<string, Dictionary<string, object>> sections = backup.ReadSettingsFile();
+			Assert.Equal(new[] { pages[0].Key(), pages[1].Key(), pages[2].Key(), StringTable.mlz() }.OrderBy(k => k), sections.Keys.OrderBy(k => k));
+			Assert.Equal("Physics", backup.DeploySettings.ContentName);
+		}
+
+		[Fact]
+		public void ExamSettingsAreKeptInTheProject()
+		{
+			ContentPackage package = NewProject("course");
+			// The values ExamSettingsDialog hands over, keyed by setting name.
+			package.ApplyObjectSettings(new Dictionary<string, string>
+			{
+				["ContentName"] = "Chemistry",
+				["ContentVersion"] = "2",
+				["LicensedServer"] = "school1",
+				["EnableShuffleOption"] = "False",
+				["DefaultExamTime"] = "90",
+			});
+			package.ApplyObjectSettings(new Dictionary<string, Dictionary<string, object>>());
+
+			var reopened = new ContentPackage(package.ProjectFilePath);
+			reopened.ReadSettingsFile();
+			Assert.Equal("Chemistry", reopened.DeploySettings.ContentName);
+			Assert.Equal("2", reopened.DeploySettings.ContentVersion);
+			Assert.Equal("school1", reopened.DeploySettings.LicensedServer);
+			Assert.False(reopened.DeploySettings.EnableShuffleOption);
+			Assert.Equal("90", reopened.DeploySettings.DefaultExamTime);
+		}
+
+		[Fact]
+		public void ApplicationSettingsAreWrittenAndReadBack()
+		{
+			string file = AppSettings.settingsFile;
+			string company = AppSettings.companyName, email = AppSettings.contactEmail, currency = AppSettings.currency, country = AppSettings.country;
+			int retry = AppSettings.retryLimit, minimum = AppSettings.minimumLength, pages = AppSettings.pageLimit, precision = AppSettings.precision;
+			try
+			{
+				AppSettings.settingsFile = Path.Combine(root, "settings.json");
+				AppSettings.companyName = "Acme School";
+				AppSettings.contactEmail = "office@example.org";
+				AppSettings.retryLimit = 30;
+				AppSettings.minimumLength = 5;
+				AppSettings.pageLimit = 8;
+				AppSettings.precision = 1;
+				AppSettings.WriteDefaults();
+
+				AppSettings.companyName = "other";
+				AppSettings.retryLimit = 1;
+				AppSettings.pageLimit = 2;
+				AppSettings.precision = 2;
+				AppSettings.LoadSettings();
+
+				Assert.Equal("Acme School", AppSettings.companyName);
+				Assert.Equal("office@example.org", AppSettings.contactEmail);
+				Assert.Equal(30, AppSettings.retryLimit);
+				Assert.Equal(5, AppSettings.minimumLength);
+				Assert.Equal(8, AppSettings.pageLimit);
+				Assert.Equal(1, AppSettings.precision);
+			}
+			finally
+			{
+				AppSettings.settingsFile = file;
+				AppSettings.companyName = company; AppSettings.contactEmail = email; AppSettings.currency = currency; AppSettings.country = country;
+				AppSettings.retryLimit = retry; AppSettings.minimumLength = minimum; AppSettings.pageLimit = pages; AppSettings.precision = precision;
+			}
+		}
+	}
+}

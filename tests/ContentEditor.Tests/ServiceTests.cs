@@ -1,0 +1,285 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using System.Threading.Tasks;
+using Adapters;
+using App.Search;
+using Dialogs;
+using Editor;
+using Expressions;
+using Localization;
+using VendorService;
+using Xunit;
+
+namespace ContentEditor.Tests
+{
+	/// <summary>
+	/// The account and licence jobs and the AI request through ApiClient against the vendor
+	/// service stand-in, started here on a free 127.0.0.1 port. Each test starts signed out, with
+	/// the settings file in a temporary folder; what the dialogs do with a reply is done as their
+	/// callbacks do it. In the "AppSettings" collection: other classes that change the account
+	/// settings or the settings file must not run beside it.
+	/// </summary>
+	[Collection("AppSettings")]
+	public class ServiceTests : IDisposable
+	{
+		static readonly TimeSpan Timeout = TimeSpan.FromSeconds(30);
+
+		readonly VendorServer server;
+		readonly string folder = Path.Combine(Path.GetTempPath(), "service-tests-" + Guid.NewGuid().ToString("N"));
+		readonly string savedAddress = ApiClient.ServiceAddress;
+		readonly string[] savedSettings = { AppSettings.country, AppSettings.currency, AppSettings.rateValue, AppSettings.settingsFile };
+
+		public ServiceTests()
+		{
+			Directory.CreateDirectory(folder);
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			server = new VendorServer(port);
+			server.Start();
+			ApiClient.ServiceAddress = server.Address;
+			AppSettings.country = AppSettings.currency = AppSettings.rateValue = "";
+			AppSettings.settingsFile = Path.Combine(folder, "settings.json");
+		}
+
+		public void Dispose()
+		{
+			server.Dispose();
+			ApiClient.ServiceAddress = savedAddress;
+			AppSettings.country = savedSettings[0];
+			AppSettings.currency = savedSettings[1];
+			AppSettings.rateValue = savedSettings[2];
+			AppSettings.settingsFile = savedSettings[3];
+			Directory.Delete(folder, true);
+		}
+
+		[Fact]
+		public void SignUpSendsACodeAndTheCodeCheckSignsIn()
+		{
+			Assert.False(AppSettings.HasAllFields());
+			var values = new Dictionary<string, string> { { StringTable.NameKey(), "Writer" }, { StringTable.EmailKey(), "writer@example.org" }, { StringTable.PasswordKey(), "secret1" } };
+			ApiResponse sent = Call(done => new ApiClient().SendPayload(values, done));
+			Assert.True(sent.IsSuccess(), sent.GetMessage());
+
+			values[StringTable.CodeKey()] = "000000";
+			Assert.False(Call(done => new ApiClient().SendPayload(values, done)).IsSuccess());
+			values[StringTable.CodeKey()] = CodeIn(sent);
+			ApiResponse verified = Call(done => new ApiClient().SendPayload(values, done));
+			Assert.True(verified.IsSuccess(), verified.GetMessage());
+			// As ShowDebitForm does with the reply.
+			AppSettings.ApplyOverrides(values);
+			AppSettings.ApplyOverrides(verified.GetValue<Dictionary<string, string>>(StringTable.AccountDataKey()));
+			AppSettings.WriteDefaults();
+
+			Assert.True(AppSettings.HasAllFields());
+			Assert.Equal("writer@example.org", AppSettings.currency);
+			Assert.Equal("Writer", AppSettings.country);
+			Assert.Contains("writer@example.org", File.ReadAllText(AppSettings.settingsFile));
+		}
+
+		[Fact]
+		public void SignInAppliesTheAccountThatTheProfileShows()
+		{
+			SignUp("reader@example.org", "secret1");
+			AppSettings.country = AppSettings.currency = AppSettings.rateValue = "";
+
+			Assert.False(SignIn("reader@example.org", "wrong").IsSuccess());
+			Assert.True(SignIn("reader@example.org", "secret1").IsSuccess());
+			Assert.True(AppSettings.HasAllFields());
+			Assert.Equal("reader@example.org", AppSettings.currency);
+			Assert.Equal("Reader", AppSettings.country);
+		}
+
+		[Fact]
+		public void PasswordChangeWithTheCodeSetsTheNewPassword()
+		{
+			SignUp("editor@example.org", "old-secret");
+			// ShowPasswordForm sends the e-mail, ShowPasswordFormWithValues the code and password.
+			var values = new Dictionary<string, string> { { StringTable.EmailKey(), AppSettings.currency } };
+			ApiResponse sent = Call(done => new ApiClient().SendAccountRequest(values, done));
+			Assert.True(sent.IsSuccess(), sent.GetMessage());
+			var input = new Dictionary<string, string> { { StringTable.CodeKey(), CodeIn(sent) }, { StringTable.PasswordKey(), "new-secret" } };
+			input[StringTable.EmailKey()] = values[StringTable.EmailKey()];
+			ApiResponse changed = Call(done => new ApiClient().SendAccountRequest(input, done));
+			Assert.True(changed.IsSuccess(), changed.GetMessage());
+
+			Assert.False(SignIn("editor@example.org", "old-secret").IsSuccess());
+			Assert.True(SignIn("editor@example.org", "new-secret").IsSuccess());
+		}
+
+		[Fact]
+		public void LogOutDropsTheSecretSoTheServiceRefusesTheNextRequest()
+		{
+			SignUp("checker@example.org", "secret1");
+			Assert.True(Call(done => new ApiClient().SendPayload(ChatRequest("prompt", new ChatMessage("Hello", false)), done)).IsSuccess());
+			bool notified = false;
+			new AccountActions(null, () => notified = true).ClearAndNotify();
+
+			Assert.True(notified);
+			Assert.Equal(StringTable.CachedText54(), AppSettings.rateValue);
+			ApiResponse response = Call(done => new ApiClient().SendPayload(ChatRequest("prompt", new ChatMessage("Hello", false)), done));
+			Assert.False(response.IsSuccess());
+			Assert.True(response.IsReachable());
+		}
+
+		[Fact]
+		public void BuyingAnAmountThatIsNoWholeNumberOfLicencesAnswersUnpaid()
+		{
+			SignUp("author@example.org", "secret1");
+			Assert.True(AppSettings.HasAllFields());
+			// As ShowBuyDialog builds the request: 250 at a unit price of 100.
+			var request = new Dictionary<string, string> { { StringTable.mup(), "250" } };
+			request[StringTable.mtv()] = (Convert.ToInt32("250") / 100d).ToString();
+			request[StringTable.mtu()] = StringTable.ohc();
+			ApiResponse response = Call(done => new ApiClient().SendBuyRequest(request, done));
+
+			Assert.False(response.IsSuccess());
+			Assert.True(response.IsReachable());
+			var order = response.GetValue<Dictionary<string, object>>(StringTable.mnv());
+			Assert.Equal(2, Convert.ToInt32(order[StringTable.mtv()]));
+		}
+
+		[Fact]
+		public void LicenceTransferAndListAreRefused()
+		{
+			SignUp("buyer@example.org", "secret1");
+			var request = new Dictionary<string, string> { { StringTable.mtv(), "5000" }, { StringTable.mtj(), "writer@example.org" }, { StringTable.mtu(), StringTable.ohc() } };
+			ApiResponse transfer = Call(done => new ApiClient().SendTransferRequest(request, done));
+			ApiResponse list = Call(done => new ApiClient().FetchLicenses(done));
+
+			Assert.False(transfer.IsSuccess());
+			Assert.True(transfer.IsReachable());
+			Assert.False(list.IsSuccess());
+			Assert.True(list.IsReachable());
+		}
+
+		[Fact]
+		public void AChatCompletionRequestGetsTheAnswerWhereTheTutorChatReadsIt()
+		{
+			SignUp("teacher@example.org", "secret1");
+			var lecture = new LectureItem("Lenses", "Optics", "text", new CourseModule2("Module", new CourseModule(folder)));
+			Dictionary<string, object> payload = ChatRequest(PromptBuilder.BuildQuestionPrompt(lecture), new ChatMessage("What is refraction?", false));
+			ApiResponse response = Call(done => new ApiClient().SendPayload(payload, done));
+
+			Assert.True(response.IsSuccess(), response.GetMessage());
+			// As ChatSession.OnResponse reads it.
+			string answer = JsonHelper.GetByPath<Dictionary<string, object>>(response.GetValue<Dictionary<string, object>>(StringTable.DataKey()), StringTable.MessagePathKey())[StringTable.CachedText290()].ToString();
+			Assert.Contains("What is refraction?", answer);
+		}
+
+		[Fact]
+		public void TheRequestKeyIsTheSessionsOwnAndDecryptsWhatItEncrypts()
+		{
+			var client = new ApiClient();
+			string key = client.CreateRequestKey();
+			string body = CryptoHelper.EncryptText("{\"a\":1}", key);
+
+			Assert.Equal(32, key.Length);
+			Assert.Equal(key, client.CreateRequestKey());
+			Assert.Equal("{\"a\":1}", CryptoHelper.Decrypt(body, key));
+			string other;
+			try { other = CryptoHelper.Decrypt(body, new ApiClient().CreateRequestKey()); } catch (Exception) { other = null; }
+			Assert.NotEqual("{\"a\":1}", other);
+		}
+
+		[Fact]
+		public void AStoppedServiceGivesTheUnreachableFailure()
+		{
+			server.Dispose();
+			ApiResponse response = Call(done => new ApiClient().FetchLicenses(done));
+
+			Assert.False(response.IsSuccess());
+			Assert.False(response.IsReachable());
+			Assert.Equal(StringTable.mvu(), response.GetMessage());
+		}
+
+		/// <summary>
+		/// Sign-up and code check as ShowCreditForm and ShowDebitForm do them.
+		/// </summary>
+		void SignUp(string email, string password)
+		{
+			string name = char.ToUpper(email[0]) + email.Substring(1, email.IndexOfAny(new[] { '@', '.' }) - 1);
+			var values = new Dictionary<string, string> { { StringTable.NameKey(), name }, { StringTable.EmailKey(), email }, { StringTable.PasswordKey(), password } };
+			ApiResponse sent = Call(done => new ApiClient().SendPayload(values, done));
+			Assert.True(sent.IsSuccess(), sent.GetMessage());
+			values[StringTable.CodeKey()] = CodeIn(sent);
+			ApiResponse verified = Call(done => new ApiClient().SendPayload(values, done));
+			Assert.True(verified.IsSuccess(), verified.GetMessage());
+			AppSettings.ApplyOverrides(values);
+			AppSettings.ApplyOverrides(verified.GetValue<Dictionary<string, string>>(StringTable.AccountDataKey()));
+			AppSettings.WriteDefaults();
+		}
+
+		/// <summary>
+		/// Sign-in as ShowLinkForm does it; the settings change only on success.
+		/// </summary>
+		ApiResponse SignIn(string email, string password)
+		{
+			var values = new Dictionary<string, string> { { StringTable.EmailKey(), email }, { StringTable.PasswordKey(), password } };
+			ApiResponse response = Call(done => new ApiClient().SendLicenseRequest(values, done));
+			if (response.IsSuccess())
+			{
+				AppSettings.ApplyOverrides(response.GetValue<Dictionary<string, string>>(StringTable.AccountDataKey()));
+				AppSettings.ApplyOverrides(values);
+				AppSettings.WriteDefaults();
+			}
+			return response;
+		}
+
+		/// <summary>
+		/// The stand-in sends no mail: its message ends with the code.
+		/// </summary>
+		static string CodeIn(ApiResponse response)
+		{
+			return Regex.Match(response.GetMessage(), @"(\d+)$").Groups[1].Value;
+		}
+
+		/// <summary>
+		/// The payload ApiClient.SendUsageReport builds for every AI feature (question generation,
+		/// solving, tagging, explanation review, tests from lecture material, tutor chat), with the
+		/// temperature ChatSession uses. SendUsageReport itself stops at the report id, whose Guid
+		/// format (muz) is a hidden string.
+		/// </summary>
+		static Dictionary<string, object> ChatRequest(string prompt, params ChatMessage[] entries)
+		{
+			var messages = new List<Dictionary<string, string>> { new Dictionary<string, string> { { StringTable.CachedText289(), StringTable.CachedText301() }, { StringTable.CachedText290(), prompt } } };
+			messages.AddRange(entries.Select(entry => entry.ToDictionary()));
+			var content = new Dictionary<string, object> { { StringTable.CachedText304(), messages } };
+			return new Dictionary<string, object>
+			{
+				{ StringTable.mva(), content },
+				{ StringTable.CachedText306(), 0.2f },
+				{ StringTable.mvb(), StringTable.mvc() },
+				{ StringTable.CachedText294(), AppSettings.precision == 1 ? StringTable.mve() : StringTable.mvd() },
+				{ StringTable.mvf(), Guid.NewGuid().ToString() },
+			};
+		}
+
+		static ApiResponse Call(Action<Action<ApiResponse>> start)
+		{
+			return Call<ApiResponse>(start);
+		}
+
+		/// <summary>
+		/// Starts the job off the test's synchronization context and waits (bounded) for its first
+		/// callback.
+		/// </summary>
+		static T Call<T>(Action<Action<T>> start)
+		{
+			var result = new TaskCompletionSource<T>();
+			Task.Run(() =>
+			{
+				try { start(value => result.TrySetResult(value)); }
+				catch (Exception e) { result.TrySetException(e); }
+			});
+			Assert.True(result.Task.Wait(Timeout), "no answer in time");
+			return result.Task.Result;
+		}
+	}
+}

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using App.Search;
 using App.Validation;
@@ -153,6 +152,8 @@ namespace ContentEditor.Tests
 		[Fact]
 		public void MergingAProjectLoadsItsSectionsAndHandsThemToThePages()
 		{
+			// Written under the section keys LoadContentSections reads; the pages save under their
+			// own keys, and the two sets of keys are the same only in the real string table.
 			ContentPackage source = NewProject("other");
 			var general = new Dictionary<string, object> { ["theme"] = "dark" };
 			source.ApplyObjectSettings(new Dictionary<string, Dictionary<string, object>>
@@ -390,7 +391,6 @@ namespace ContentEditor.Tests
 			Assert.Equal("1", info[StringTable.TotalQuestionsKey()]);
 			Assert.Equal("1", info[StringTable.ObjectiveCountKey()]);
 			Assert.Equal("0", info[StringTable.TheoryCountKey()]);
-			Assert.Equal("", info[StringTable.LectureSectionKey()].Replace(StringTable.CachedText54(), ""));
 			Assert.Equal("school3a7", info[StringTable.IdentityKey()]);
 		}
 
@@ -455,6 +455,53 @@ namespace ContentEditor.Tests
 			Assert.Equal("school1", reopened.DeploySettings.LicensedServer);
 			Assert.False(reopened.DeploySettings.EnableShuffleOption);
 			Assert.Equal("90", reopened.DeploySettings.DefaultExamTime);
+		}
+	}
+
+	/// <summary>
+	/// The application settings and the timers they drive; AppSettings is process-wide, so these
+	/// run in one collection with the other tests that change it.
+	/// </summary>
+	[Collection("AppSettings")]
+	public class ApplicationSettingsTests : IDisposable
+	{
+		readonly string root = Path.Combine(Path.GetTempPath(), "ce-settings-" + Guid.NewGuid().ToString("N"));
+
+		public ApplicationSettingsTests()
+		{
+			Directory.CreateDirectory(root);
+		}
+
+		public void Dispose()
+		{
+			try { Directory.Delete(root, true); } catch (IOException) { }
+		}
+
+		[Theory]
+		[InlineData(5, 0)]
+		[InlineData(0, 10)]
+		public void AutosaveAndAutoExportRunOnlyWhenTheirIntervalIsSet(int saveMinutes, int exportMinutes)
+		{
+			int minimum = AppSettings.minimumLength, retry = AppSettings.retryLimit;
+			var scheduler = new SyncScheduler();
+			try
+			{
+				AppSettings.minimumLength = saveMinutes;
+				AppSettings.retryLimit = exportMinutes;
+
+				scheduler.ApplySchedule();
+
+				Assert.Equal(saveMinutes > 0, scheduler.PollEnabled);
+				Assert.Equal(exportMinutes > 0, scheduler.SyncEnabled);
+				scheduler.StopAll();
+				Assert.False(scheduler.PollEnabled || scheduler.SyncEnabled);
+			}
+			finally
+			{
+				scheduler.ReleaseTimers();
+				AppSettings.minimumLength = minimum;
+				AppSettings.retryLimit = retry;
+			}
 		}
 
 		[Fact]

@@ -33,7 +33,7 @@ namespace Editor
         /// Defaults to the same table entry that keys the test collection in the settings file.
         /// SaveState writes it into ExtraData, and Import copies it to the new package.
         /// </summary>
-        public string ContentKey { get; set; } = StringTable.CachedText862();
+        public string ContentKey { get; set; } = StringTable.mie();
 
         /// <summary>
         /// Opens the package at the given path and builds empty collections over its data
@@ -79,19 +79,19 @@ namespace Editor
                 return new App.Search.OperationResult(false, StringTable.CachedText1778(), null);
             }
 
-            if (data.ContainsKey(StringTable.CachedText862()))
+            if (data.ContainsKey(StringTable.mie()))
             {
-                TestChecklist.LoadFromSettings(Settings.DataDirectory(), data[StringTable.CachedText862()]);
+                TestChecklist.LoadFromSettings(Settings.DataDirectory(), data[StringTable.mie()]);
             }
 
-            if (data.ContainsKey(StringTable.CachedText863()))
+            if (data.ContainsKey(StringTable.mif()))
             {
-                ContentChecklist.LoadFromSettings(Settings.DataDirectory(), data[StringTable.CachedText863()]);
+                ContentChecklist.LoadFromSettings(Settings.DataDirectory(), data[StringTable.mif()]);
             }
 
-            if (data.ContainsKey(StringTable.CachedText864()))
+            if (data.ContainsKey(StringTable.mig()))
             {
-                MaterialChecklist.Deserialize(Settings.DataDirectory(), data[StringTable.CachedText864()]);
+                MaterialChecklist.Deserialize(Settings.DataDirectory(), data[StringTable.mig()]);
             }
 
             // ExtraData is replaced outright, not merged. Topics added before Restore are lost if
@@ -145,10 +145,10 @@ namespace Editor
         {
             Dictionary<string, Dictionary<string, object>> data = new Dictionary<string, Dictionary<string, object>>();
             TestChecklist.ResetAllItems();
-            data[StringTable.CachedText862()] = TestChecklist.ToSettingsMap();
+            data[StringTable.mie()] = TestChecklist.ToSettingsMap();
             ContentChecklist.ResetAllItems();
-            data[StringTable.CachedText863()] = ContentChecklist.ToSettingsMap();
-            data[StringTable.CachedText864()] = MaterialChecklist.Serialize(false);
+            data[StringTable.mif()] = ContentChecklist.ToSettingsMap();
+            data[StringTable.mig()] = MaterialChecklist.Serialize(false);
             // ContentKey is stored inside ExtraData, not as its own section, so Restore brings it
             // back only through ExtraData.
             ExtraData[StringTable.CachedText1001()] = ContentKey;
@@ -413,7 +413,7 @@ namespace Editor
                 foreach (string key in selection.Keys)
                 {
                     List<string> names = selection[key];
-                    if (key.Trim().Equals(StringTable.CachedText862(), StringComparison.OrdinalIgnoreCase))
+                    if (key.Trim().Equals(StringTable.mie(), StringComparison.OrdinalIgnoreCase))
                     {
                         foreach (string name in names)
                         {
@@ -427,7 +427,7 @@ namespace Editor
                         // section key appears twice in different case, the later one wins.
                         session.TestChecklist = ExtractChecklist(target.DataDirectory(), names, true) as UserLibrary;
                     }
-                    else if (key.Trim().Equals(StringTable.CachedText863(), StringComparison.OrdinalIgnoreCase))
+                    else if (key.Trim().Equals(StringTable.mif(), StringComparison.OrdinalIgnoreCase))
                     {
                         foreach (string name in names)
                         {
@@ -439,7 +439,7 @@ namespace Editor
 
                         session.ContentChecklist = ExtractChecklist(target.DataDirectory(), names, false) as SystemLibrary;
                     }
-                    else if (key.Trim().Equals(StringTable.CachedText864(), StringComparison.OrdinalIgnoreCase))
+                    else if (key.Trim().Equals(StringTable.mig(), StringComparison.OrdinalIgnoreCase))
                     {
                         foreach (string name in names)
                         {
@@ -549,7 +549,7 @@ namespace Editor
             Dictionary<string, object> contents = new Dictionary<string, object>();
             if (TestChecklist.ItemCount() > 0)
             {
-                contents[StringTable.CachedText862()] = new Dictionary<string, object>
+                contents[StringTable.mie()] = new Dictionary<string, object>
                 {
                     { StringTable.CachedText822(), TestChecklist.GetItemNames() },
                     { StringTable.CachedText1002(), TestChecklist.TotalWeight() }
@@ -558,7 +558,7 @@ namespace Editor
 
             if (ContentChecklist.ItemCount() > 0)
             {
-                contents[StringTable.CachedText863()] = new Dictionary<string, object>
+                contents[StringTable.mif()] = new Dictionary<string, object>
                 {
                     { StringTable.CachedText822(), ContentChecklist.GetItemNames() },
                     { StringTable.CachedText1002(), ContentChecklist.TotalWeight() }
@@ -567,7 +567,7 @@ namespace Editor
 
             if (MaterialChecklist != null && MaterialChecklist.TopicCount() > 0)
             {
-                contents[StringTable.CachedText864()] = new Dictionary<string, object>
+                contents[StringTable.mig()] = new Dictionary<string, object>
                 {
                     { StringTable.CachedText822(), MaterialChecklist.GetItemNames() },
                     { StringTable.CachedText1022(), MaterialChecklist.CountAllItems() }
@@ -589,12 +589,12 @@ namespace Editor
         /// </summary>
         public ContentFolder GetChecklist(string kind)
         {
-            if (kind.Equals(StringTable.CachedText862(), StringComparison.OrdinalIgnoreCase))
+            if (kind.Equals(StringTable.mie(), StringComparison.OrdinalIgnoreCase))
             {
                 return TestChecklist;
             }
 
-            if (kind.Equals(StringTable.CachedText863(), StringComparison.OrdinalIgnoreCase))
+            if (kind.Equals(StringTable.mif(), StringComparison.OrdinalIgnoreCase))
             {
                 return ContentChecklist;
             }
@@ -608,17 +608,17 @@ namespace Editor
         /// </summary>
         public Course GetContainer(string kind)
         {
-            if (kind.Equals(StringTable.CachedText862(), StringComparison.OrdinalIgnoreCase))
+            if (kind.Equals(StringTable.mie(), StringComparison.OrdinalIgnoreCase))
             {
                 return TestChecklist;
             }
 
-            if (kind.Equals(StringTable.CachedText863(), StringComparison.OrdinalIgnoreCase))
+            if (kind.Equals(StringTable.mif(), StringComparison.OrdinalIgnoreCase))
             {
                 return ContentChecklist;
             }
 
-            if (kind.Equals(StringTable.CachedText864(), StringComparison.OrdinalIgnoreCase))
+            if (kind.Equals(StringTable.mig(), StringComparison.OrdinalIgnoreCase))
             {
                 return MaterialChecklist;
             }
@@ -649,7 +649,7 @@ namespace Editor
                 return new App.Search.OperationResult(true, StringTable.CachedText1794() + kind + StringTable.CachedText1795(), null);
             }
 
-            if (kind.Equals(StringTable.CachedText864(), StringComparison.OrdinalIgnoreCase))
+            if (kind.Equals(StringTable.mig(), StringComparison.OrdinalIgnoreCase))
             {
                 MaterialChecklist.SortTopics(enabled);
                 SaveState();
@@ -1850,8 +1850,7 @@ namespace Editor
         }
 
         /// <summary>
-        /// Removes all cards found by the paths. No save follows, so the removals reach disk only
-        /// with a later save.
+        /// Removes all cards found by the paths and saves the package.
         /// </summary>
         public App.Search.OperationResult DeleteEntries(string kind, List<string> paths)
         {
@@ -1874,6 +1873,7 @@ namespace Editor
                     question.Remove2();
                 }
 
+                SaveState();
                 return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1845(), questions.Count), null);
             }
 
@@ -1909,6 +1909,7 @@ namespace Editor
                 return new App.Search.OperationResult(false, StringTable.CachedText1870() + oldValue + StringTable.CachedText1871(), null);
             }
 
+            SaveState();
             return new App.Search.OperationResult(true, string.Format(StringTable.CachedText1872(), oldValue, newValue, count), null);
         }
 

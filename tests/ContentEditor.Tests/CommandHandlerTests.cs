@@ -10,6 +10,7 @@ using Localization;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
+using static ContentEditor.Tests.PackageFixture;
 
 namespace ContentEditor.Tests
 {
@@ -83,44 +84,9 @@ namespace ContentEditor.Tests
 			return session;
 		}
 
-		/// <summary>
-		/// The package writer and its reader name the same fields by different hidden strings
-		/// (notebook NameKey / lwq; topic lwq / "Name"; lecture KeyName, KeyFolder, KeyKind /
-		/// lwq, mlg, mlh), so a saved package restores empty. The test saves through the program,
-		/// then adds the reader's names beside the writer's ones.
-		/// </summary>
-		private static void SaveReadable(ChecklistSession session)
-		{
-			session.SaveState();
-			var data = session.Settings.ReadSettingsFile();
-			foreach (string kind in new[] { StringTable.CachedText862(), StringTable.CachedText863() })
-			{
-				foreach (JObject notebook in (JArray)data[kind][StringTable.mnp()])
-				{
-					notebook[StringTable.lwq()] = notebook[StringTable.NameKey()];
-				}
-			}
-			foreach (JObject topic in (JArray)data[StringTable.CachedText864()]["Materials"])
-			{
-				topic["Name"] = topic[StringTable.lwq()];
-				foreach (JObject lecture in (JArray)topic[StringTable.mnp()])
-				{
-					lecture[StringTable.lwq()] = lecture[StringTable.KeyName()];
-					lecture[StringTable.mlg()] = lecture[StringTable.KeyFolder()];
-					lecture[StringTable.mlh()] = lecture[StringTable.KeyKind()];
-				}
-			}
-			session.Settings.ApplyObjectSettings(data);
-		}
-
-		private static Dictionary<string, Dictionary<string, object>> Saved(string projectFile)
-		{
-			return new ContentPackage(projectFile).ReadSettingsFile();
-		}
-
 		private static List<string> SavedNotebooks(string projectFile)
 		{
-			return ((JArray)Saved(projectFile)[StringTable.CachedText862()][StringTable.mnp()]).Select(n => (string)n[StringTable.NameKey()]).ToList();
+			return ((JArray)Saved(projectFile)[StringTable.mie()][StringTable.mnp()]).Select(n => (string)n[StringTable.NameKey()]).ToList();
 		}
 
 		/// <summary>
@@ -128,7 +94,7 @@ namespace ContentEditor.Tests
 		/// </summary>
 		private static List<string> SavedLectures(string projectFile)
 		{
-			var topic = ((JArray)Saved(projectFile)[StringTable.CachedText864()]["Materials"])[0];
+			var topic = ((JArray)Saved(projectFile)[StringTable.mig()]["Materials"])[0];
 			return topic[StringTable.mnp()].Select(l => (string)l[StringTable.KeyFolder()] + Sep + (string)l[StringTable.KeyName()]).ToList();
 		}
 
@@ -192,7 +158,7 @@ namespace ContentEditor.Tests
 			var project = NewProject();
 			// The output file name is checked by the same hidden-pattern rule as a project name.
 			string name = StringTable.ShortTitlePattern();
-			string template = JsonConvert.SerializeObject(new Dictionary<string, List<string>> { [StringTable.CachedText862()] = new List<string> { "nb" } });
+			string template = JsonConvert.SerializeObject(new Dictionary<string, List<string>> { [StringTable.mie()] = new List<string> { "nb" } });
 			int code = RunOn(project, StringTable.nxt(), StringTable.nyh(), out _, StringTable.oyo(), Path.Combine(root, name), StringTable.ouc(), template);
 			Assert.Equal(0, code);
 			Assert.Equal(new[] { "nb" }, SavedNotebooks(Path.Combine(root, name, name + StringTable.mms())));
@@ -216,9 +182,9 @@ namespace ContentEditor.Tests
 			int code = RunOn(NewProject(), StringTable.nxt(), StringTable.nxw(), out var result);
 			Assert.Equal(0, code);
 			var data = result["data"];
-			Assert.Equal(new[] { "nb" }, data[StringTable.CachedText862()][StringTable.CachedText822()].Select(n => (string)n));
-			Assert.Equal(new[] { "t" }, data[StringTable.CachedText864()][StringTable.CachedText822()].Select(n => (string)n));
-			Assert.Equal(3, (int)data[StringTable.CachedText864()][StringTable.CachedText1022()]);
+			Assert.Equal(new[] { "nb" }, data[StringTable.mie()][StringTable.CachedText822()].Select(n => (string)n));
+			Assert.Equal(new[] { "t" }, data[StringTable.mig()][StringTable.CachedText822()].Select(n => (string)n));
+			Assert.Equal(3, (int)data[StringTable.mig()][StringTable.CachedText1022()]);
 		}
 
 		[Fact]
@@ -314,7 +280,7 @@ namespace ContentEditor.Tests
 			var sections = new Dictionary<string, Dictionary<string, object>> { ["t" + Sep + "f" + Sep + "a"] = new Dictionary<string, object> { [StringTable.KeyTitle()] = "Intro" } };
 			int code = RunOn(project, StringTable.mig(), StringTable.nxl(), out _, StringTable.ouc(), JsonConvert.SerializeObject(sections));
 			Assert.Equal(0, code);
-			var lectures = ((JArray)Saved(project.Settings.ProjectFilePath)[StringTable.CachedText864()]["Materials"])[0][StringTable.mnp()];
+			var lectures = ((JArray)Saved(project.Settings.ProjectFilePath)[StringTable.mig()]["Materials"])[0][StringTable.mnp()];
 			Assert.Equal("Intro", (string)lectures.Single(l => (string)l[StringTable.KeyName()] == "a")[StringTable.KeyTitle()]);
 		}
 	}

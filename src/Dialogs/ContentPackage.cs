@@ -152,7 +152,7 @@ namespace Dialogs
                 fileEditor.Deserialize(DataDirectory(), settings[fileEditorKey]);
                 editors[fileEditorKey] = fileEditor;
             }
-            var generalSettingsKey = StringTable.mma();
+            var generalSettingsKey = StringTable.HiddenFieldsKey();
             if (settings.ContainsKey(generalSettingsKey))
             {
                 editors[generalSettingsKey] = settings[generalSettingsKey];

@@ -103,9 +103,9 @@ namespace Dialogs
 
 					foreach (Dictionary<string, object> row in a)
 					{
-						QuizQuestion question = row[StringTable.QuestionKey()] as QuizQuestion;
-						bool isCorrect = Convert.ToBoolean(row[StringTable.CorrectKey()]);
-						string answer = Convert.ToString(row[StringTable.AnswerKey()]);
+						QuizQuestion question = row[StringTable.mne()] as QuizQuestion;
+						bool isCorrect = Convert.ToBoolean(row[StringTable.oab()]);
+						string answer = Convert.ToString(row[StringTable.nzz()]);
 						// GetAnswerNumber is 1-based here: adding 64 maps 1 to "A", 2 to "B", so
 						// the key compares against the letter the reviewer returns.
 						string expected = Char.ConvertFromUtf32(question.GetAnswerNumber() + 64);

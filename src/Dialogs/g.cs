@@ -752,7 +752,7 @@ namespace Dialogs
             CryptoHelper.EncryptFileTo(sourceFile, targetFilePath, key);
 
             // 生成课件文件
-            string attributeFilePath = Path.Combine(Path.GetDirectoryName(sourceFile), Path.GetFileNameWithoutExtension(sourceFile)) + mky();
+            string attributeFilePath = Path.Combine(Path.GetDirectoryName(sourceFile), Path.GetFileNameWithoutExtension(sourceFile)) + LinkFileExtension();
             // The metadata JSON is encrypted with the default key, not the per-file key stored
             // inside it.
             string json = CryptoHelper.EncryptText(JsonConvert.SerializeObject(attribute), QuizKeys.ComputeDefaultKey());

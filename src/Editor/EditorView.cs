@@ -478,7 +478,7 @@ namespace Editor
                         List<string> chapters = selected[key];
                         // A key that matches neither test key is treated as material, whatever its
                         // value.
-                        if (key.Equals(StringTable.TeacherTestKey()))
+                        if (key.Equals(StringTable.mie()))
                         {
                             // The new package's data directory is passed as the chapter name of
                             // the built chapter.
@@ -488,7 +488,7 @@ namespace Editor
                             // absent leaves its count at 0.
                             teacherCount = chapter.TotalWeight();
                         }
-                        else if (key.Equals(StringTable.StudentTestKey()))
+                        else if (key.Equals(StringTable.mif()))
                         {
                             ContentFolder chapter = BuildTestChecklist(toSaveContent.DataDirectory(), chapters, false);
                             saveDics[key] = chapter.ToSettingsMap();
@@ -682,13 +682,13 @@ namespace Editor
         {
             // true selects the teacher test page and false the student test page. Both pages must
             // be SplitPanels.
-            string reqChapter = isTest ? StringTable.TeacherTestKey() : StringTable.StudentTestKey();
+            string reqChapter = isTest ? StringTable.mie() : StringTable.mif();
             return (pages[reqChapter] as SplitPanel).ViewModel();
         }
 
         public CourseModule GetMaterialChecklist()
         {
-            return (pages[StringTable.MaterialsKey()] as QuestionPage).DeckCollection();
+            return (pages[StringTable.mig()] as QuestionPage).DeckCollection();
         }
 
         /// <summary>
@@ -743,7 +743,7 @@ namespace Editor
         /// <returns></returns>
         public QuestionPage MaterialPage()
         {
-            return pages[StringTable.MaterialsKey()] as QuestionPage;
+            return pages[StringTable.mig()] as QuestionPage;
         }
 
         /// <summary>
@@ -754,7 +754,7 @@ namespace Editor
         public SplitPanel TestPage(bool isTestOrLearn)
         {
             // true gives the teacher test page and false gives the student test page.
-            return isTestOrLearn ? pages[StringTable.TeacherTestKey()] as SplitPanel : pages[StringTable.StudentTestKey()] as SplitPanel;
+            return isTestOrLearn ? pages[StringTable.mie()] as SplitPanel : pages[StringTable.mif()] as SplitPanel;
         }
 
         /// <summary>

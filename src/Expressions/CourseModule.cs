@@ -286,7 +286,7 @@ namespace Expressions
                     List<Dictionary<string, object>> allMaterials = JsonHelper.GetList<Dictionary<string, object>>(settings, "Materials");
                     foreach (var materialSettings in allMaterials)
                     {
-                        CourseModule2 material = new CourseModule2(materialSettings["Name"].ToString(), this);
+                        CourseModule2 material = new CourseModule2(materialSettings[StringTable.lwq()].ToString(), this);
                         material.FromDictionary(materialSettings);
                         Topics.Add(material);
                     }

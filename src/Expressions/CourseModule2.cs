@@ -709,9 +709,9 @@ namespace Expressions
                     List<Dictionary<string, object>> ctList = JsonHelper.GetList<Dictionary<string, object>>(dKV, StringTable.mnp());
                     foreach (var fileNameInfo in ctList)
                     {
-                        string FileName = fileNameInfo[StringTable.lwq()].ToString();
-                        string DateTimeInfo = fileNameInfo[StringTable.mlg()].ToString();
-                        string FileType = fileNameInfo[StringTable.mlh()].ToString();
+                        string FileName = fileNameInfo[StringTable.KeyName()].ToString();
+                        string DateTimeInfo = fileNameInfo[StringTable.KeyFolder()].ToString();
+                        string FileType = fileNameInfo[StringTable.KeyKind()].ToString();
                         LectureItem cFileInfo = new LectureItem(FileName, DateTimeInfo, FileType, this);
                         cFileInfo.FromDictionary(fileNameInfo);
                         Lectures.Add(cFileInfo);
@@ -846,9 +846,9 @@ namespace Expressions
                 }
             }
 
-            nCntKV[StringTable.mok()] = ObjectCount.ToString();
-            nCntKV[StringTable.moj()] = SubjectCount.ToString();
-            nCntKV[StringTable.moi()] = LectureCount.ToString();
+            nCntKV[StringTable.AttachmentCountKey()] = ObjectCount.ToString();
+            nCntKV[StringTable.FileCountKey()] = SubjectCount.ToString();
+            nCntKV[StringTable.ItemCountKey()] = LectureCount.ToString();
             nCntKV[StringTable.lwq()] = Name;
             nCntKV[StringTable.off()] = IsVisible.ToString();
             return nCntKV;

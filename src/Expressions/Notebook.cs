@@ -377,7 +377,7 @@ namespace Expressions
         public Dictionary<string, object> ToDictionary()
         {
             Dictionary<string, object> a = new Dictionary<string, object>();
-            a[StringTable.NameKey()] = this.GetName();
+            a[StringTable.lwq()] = this.GetName();
             a[StringTable.SelectedIndexKey()] = GetSelectedIndex();
             a[StringTable.TagsKey()] = GetTags();
             var c = new List<Dictionary<string, object>>();
@@ -416,7 +416,7 @@ namespace Expressions
                     // content from disk through Load.
                     foreach (Dictionary<string, object> b in JsonHelper.GetList<Dictionary<string, object>>(a, StringTable.CategoriesKey()))
                     {
-                        var d = new QuestionSet(b[StringTable.NameKey()].ToString(), this);
+                        var d = new QuestionSet(b[StringTable.TopicKey()].ToString(), this);
                         d.Load();
                         GetCategories().Add(d);
                     }

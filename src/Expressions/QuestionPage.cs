@@ -26,7 +26,7 @@ namespace Expressions
         public CourseModule DeckCollection() => courseModule;
 
         public QuestionPage(String pModalTitle, Image pModalIcon, ContentPackage pPackage, Func<bool, ContentFolder> pFetchFolder)
-            : base(pModalTitle, pModalIcon, StringTable.QuestionPageKey(), pPackage)
+            : base(pModalTitle, pModalIcon, StringTable.mig(), pPackage)
         {
             actionsByEvent[StringTable.ContentChangedEvent()] = new Dictionary<String, Action>();
             courseModule = new CourseModule(pPackage.DataDirectory());

@@ -80,13 +80,13 @@ namespace ContentEditor.Tests
 			topic.AddLecture("b", "f", StringTable.KindTest());
 			topic.AddLecture("c", "g", StringTable.KindTest());
 			topic.AddLecture("a", "f", StringTable.KindTest());
-			SaveReadable(session);
+			session.SaveState();
 			return session;
 		}
 
 		private static List<string> SavedNotebooks(string projectFile)
 		{
-			return ((JArray)Saved(projectFile)[StringTable.mie()][StringTable.mnp()]).Select(n => (string)n[StringTable.NameKey()]).ToList();
+			return ((JArray)Saved(projectFile)[StringTable.mie()][StringTable.mnp()]).Select(n => (string)n[StringTable.lwq()]).ToList();
 		}
 
 		/// <summary>
@@ -124,7 +124,7 @@ namespace ContentEditor.Tests
 			var first = NewProject("a");
 			var second = new ChecklistSession(ContentPackage.OpenOrCreate(Path.Combine(root, "b")));
 			second.TestChecklist.AddItem("other");
-			SaveReadable(second);
+			second.SaveState();
 			string output = Path.Combine(root, "out");
 			int code = Run(StringTable.nxt(), StringTable.nyg(), Options(StringTable.oyo(), output, StringTable.ouj(), first.Settings.ProjectFilePath, StringTable.ouj(), second.Settings.ProjectFilePath), out _);
 			Assert.Equal(0, code);
@@ -205,7 +205,7 @@ namespace ContentEditor.Tests
 			File.WriteAllText(source, "lecture text");
 			int code = Run(StringTable.nxt(), StringTable.ConvertLectureFilesAction(), Options(StringTable.FolderOption(), source), out _);
 			Assert.Equal(0, code);
-			string attributeFile = Directory.GetFiles(root).Single(f => f.EndsWith(StringTable.mky()));
+			string attributeFile = Directory.GetFiles(root).Single(f => f.EndsWith(StringTable.LinkFileExtension()));
 			var attribute = JObject.Parse(CryptoHelper.Decrypt(File.ReadAllText(attributeFile), QuizKeys.ComputeDefaultKey()));
 			string published = Directory.GetFiles(root).Single(f => f != source && f != attributeFile);
 			Assert.Equal("lecture text", CryptoHelper.caw(published, (string)attribute["Key"], null));

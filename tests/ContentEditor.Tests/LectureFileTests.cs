@@ -69,7 +69,7 @@ namespace ContentEditor.Tests
 		/// <summary>The attribute stored in the link file written next to the source.</summary>
 		static LectureFileAttribute ReadLink(string source)
 		{
-			string link = Path.Combine(Path.GetDirectoryName(source), Path.GetFileNameWithoutExtension(source)) + StringTable.mky();
+			string link = Path.Combine(Path.GetDirectoryName(source), Path.GetFileNameWithoutExtension(source)) + StringTable.LinkFileExtension();
 			return JsonConvert.DeserializeObject<LectureFileAttribute>(CryptoHelper.Decrypt(File.ReadAllText(link), QuizKeys.ComputeDefaultKey()));
 		}
 
@@ -148,10 +148,7 @@ namespace ContentEditor.Tests
 			string source = Write("Biology.txt", "Enzymes speed reactions in living cells.");
 			Assert.True(LectureFileConverter.ConvertLectureFile(source).can());
 			LectureFileAttribute written = ReadLink(source);
-			// The converter names its link file with one extension and the lecture recognises
-			// another; both come from the string table, so the file is given the second here.
 			string link = Path.Combine(root, "Biology" + StringTable.LinkFileExtension());
-			File.Copy(Path.Combine(root, "Biology" + StringTable.mky()), link);
 			LectureItem lecture = NewLecture();
 			lecture.SetTags("biology");
 

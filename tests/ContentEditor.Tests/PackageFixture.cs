@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Dialogs;
 using Editor;
-using Localization;
-using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace ContentEditor.Tests
@@ -13,43 +11,11 @@ namespace ContentEditor.Tests
 	internal static class PackageFixture
 	{
 		/// <summary>
-		/// The package writer and its reader name the same fields by different hidden strings
-		/// (notebook NameKey / lwq; notebook category TopicKey / NameKey; topic lwq / "Name";
-		/// lecture KeyName, KeyFolder, KeyKind / lwq, mlg, mlh), so a saved package restores
-		/// empty. The test saves through the program, then adds the reader's names beside the
-		/// writer's ones.
+		/// The session's own save of the package.
 		/// </summary>
 		internal static void SaveReadable(ChecklistSession session)
 		{
 			session.SaveState();
-			AddReaderKeys(session.Settings);
-		}
-
-		internal static void AddReaderKeys(ContentPackage package)
-		{
-			var data = package.ReadSettingsFile();
-			foreach (string kind in new[] { StringTable.mie(), StringTable.mif() })
-			{
-				foreach (JObject notebook in (JArray)data[kind][StringTable.mnp()])
-				{
-					notebook[StringTable.lwq()] = notebook[StringTable.NameKey()];
-					foreach (JObject category in (JArray)notebook[StringTable.CategoriesKey()])
-					{
-						category[StringTable.NameKey()] = category[StringTable.TopicKey()];
-					}
-				}
-			}
-			foreach (JObject topic in (JArray)data[StringTable.mig()]["Materials"])
-			{
-				topic["Name"] = topic[StringTable.lwq()];
-				foreach (JObject lecture in (JArray)topic[StringTable.mnp()])
-				{
-					lecture[StringTable.lwq()] = lecture[StringTable.KeyName()];
-					lecture[StringTable.mlg()] = lecture[StringTable.KeyFolder()];
-					lecture[StringTable.mlh()] = lecture[StringTable.KeyKind()];
-				}
-			}
-			package.ApplyObjectSettings(data);
 		}
 
 		/// <summary>
@@ -57,7 +23,6 @@ namespace ContentEditor.Tests
 		/// </summary>
 		internal static ChecklistSession Reopen(string projectFile)
 		{
-			AddReaderKeys(new ContentPackage(projectFile));
 			var session = new ChecklistSession(projectFile);
 			Assert.True(session.Restore().can());
 			return session;

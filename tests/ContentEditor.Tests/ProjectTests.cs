@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Threading.Tasks;
 using App.Search;
 using App.Validation;
 using Dialogs;
@@ -59,16 +62,30 @@ namespace ContentEditor.Tests
 			};
 		}
 
-		/// <summary>The page part of EditorView.Save: commit each page and save its settings.</summary>
+		/// <summary>EditorView.Save over the three pages. The view's constructor stops at the theme
+		/// colours (hidden strings), so the view gets the document and pages its constructor sets.</summary>
 		static void Save(ContentPackage package, PanelBase[] pages)
 		{
-			var saved = new Dictionary<string, Dictionary<string, object>>();
+			var view = (EditorView)FormatterServices.GetUninitializedObject(typeof(EditorView));
+			typeof(EditorView).GetField("document", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, package);
+			typeof(EditorView).GetField("pages", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, pages.ToDictionary(p => p.Key()));
+			var done = new TaskCompletionSource<App.Search.OperationResult>();
+			view.Save(r => done.SetResult(r));
+			Assert.True(done.Task.Wait(10000));
+			Assert.True(done.Task.Result.can(), done.Task.Result.cao());
+		}
+
+		/// <summary>EditorView.Refresh's loading part: each page loads its section of the reopened file.</summary>
+		static PanelBase[] Reopen(ContentPackage package)
+		{
+			ContentPackage reopened = new ContentPackage(package.ProjectFilePath);
+			Dictionary<string, Dictionary<string, object>> sections = reopened.ReadSettingsFile();
+			PanelBase[] pages = Pages(reopened);
 			foreach (PanelBase page in pages)
 			{
-				page.Commit();
-				saved[page.Key()] = page.GetSettings();
+				Assert.True(page.Load(reopened, sections[page.Key()]));
 			}
-			package.ApplyObjectSettings(saved);
+			return pages;
 		}
 
 		[Fact]
@@ -114,14 +131,9 @@ namespace ContentEditor.Tests
 			Assert.DoesNotContain("Physics", stored);
 			Assert.DoesNotContain(pages[0].Key(), stored);
 
-			ContentPackage reopened = new ContentPackage(package.ProjectFilePath);
-			Dictionary<string, Dictionary<string, object>> sections = reopened.ReadSettingsFile();
-			PanelBase[] reopenedPages = Pages(reopened);
-			foreach (PanelBase page in reopenedPages)
-			{
-				Assert.True(page.Load(reopened, sections[page.Key()]));
-			}
+			PanelBase[] reopenedPages = Reopen(package);
 
+			ContentPackage reopened = reopenedPages[0].Data;
 			Assert.Equal("Physics", reopened.DeploySettings.ContentName);
 			Assert.False(reopened.DeploySettings.EnableExamTime);
 			Content.TestCompletionChecklist checklist = ((SplitPanel)reopenedPages[0]).ViewModel().Checklist();
@@ -130,55 +142,53 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
-		public void SavingAPageWritesEachQuestionSetFileIntoTheDataFolder()
+		public void ASavedProjectReopensWithTheSameNotebooksSetsQuestionsAndLectures()
 		{
 			ContentPackage package = NewProject("course");
 			PanelBase[] pages = Pages(package);
-			Notebook notebook = AddNotebook(((SplitPanel)pages[0]).ViewModel(), "Algebra");
+			AddNotebook(((SplitPanel)pages[0]).ViewModel(), "Algebra");
+			((QuestionPage)pages[2]).DeckCollection().AddTopic("Week 1").AddLecture("lesson", "notes", StringTable.KindTest());
 
 			Save(package, pages);
+			PanelBase[] reopened = Reopen(package);
 
-			// The set file is what a reopened notebook reads its questions from.
-			var reread = new QuestionSet("Set1", notebook);
-			Assert.True(File.Exists(reread.MetadataPath()));
-			Assert.True(reread.Load());
-			QuizQuestion question = Assert.Single(reread.Questions());
+			Notebook notebook = Assert.Single(((SplitPanel)reopened[0]).ViewModel().Items);
+			Assert.Equal("Algebra", notebook.GetName());
+			QuestionSet set = Assert.Single(notebook.GetCategories());
+			Assert.Equal("Set1", set.Name());
+			QuizQuestion question = Assert.Single(set.Questions());
 			Assert.Equal("What is two plus two?", question.Question);
 			Assert.Equal(new[] { "3", "4", "5" }, question.Options);
 			Assert.Equal("2", question.Answer);
-			Assert.Same(reread, question.GetDocument());
+			LectureItem lecture = Assert.Single(((QuestionPage)reopened[2]).DeckCollection().FindTopic("Week 1").Lectures);
+			Assert.Equal(new[] { "notes", "lesson", StringTable.KindTest() }, new[] { lecture.GetFolder(), lecture.GetName(), lecture.GetKind() });
+			Assert.Equal(1L, new ContentPackage(package.ProjectFilePath).ReadSettingsFile()[StringTable.StatisticsKey()][StringTable.TeacherTestCountKey()]);
 		}
 
 		[Fact]
 		public void MergingAProjectLoadsItsSectionsAndHandsThemToThePages()
 		{
-			// Written under the section keys LoadContentSections reads; the pages save under their
-			// own keys, and the two sets of keys are the same only in the real string table.
 			ContentPackage source = NewProject("other");
-			var general = new Dictionary<string, object> { ["theme"] = "dark" };
-			source.ApplyObjectSettings(new Dictionary<string, Dictionary<string, object>>
-			{
-				[StringTable.mie()] = new UserLibrary(source.DataDirectory()).ToSettingsMap(),
-				[StringTable.mif()] = new SystemLibrary(source.DataDirectory()).ToSettingsMap(),
-				[StringTable.mig()] = new Expressions.CourseModule(source.DataDirectory()).Serialize(false),
-				[StringTable.mma()] = general,
-			});
+			PanelBase[] sourcePages = Pages(source);
+			AddNotebook(((SplitPanel)sourcePages[0]).ViewModel(), "Geometry");
+			((QuestionPage)sourcePages[2]).DeckCollection().AddTopic("Week 1");
+			Save(source, sourcePages);
 
 			Dictionary<string, object> sections = new ContentPackage(source.ProjectFilePath).LoadContentSections();
+			Assert.True(sections.ContainsKey(StringTable.HiddenFieldsKey()));
 
-			Assert.Equal(source.DataDirectory(), Assert.IsType<UserLibrary>(sections[StringTable.mie()]).Name);
-			Assert.Equal(source.DataDirectory(), Assert.IsType<SystemLibrary>(sections[StringTable.mif()]).Name);
-			Assert.Equal(source.DataDirectory(), Assert.IsType<Expressions.CourseModule>(sections[StringTable.mig()]).FolderPath);
-			Assert.Equal("dark", ((Dictionary<string, object>)sections[StringTable.mma()])["theme"]);
-
-			// LoadDocument hands each section to the page of the same kind.
+			// LoadDocument hands each section to the page under the same key.
 			ContentPackage current = NewProject("course");
 			PanelBase[] pages = Pages(current);
 			Notebook kept = AddNotebook(((SplitPanel)pages[0]).ViewModel(), "Algebra");
-			pages[0].ApplyObject(sections[StringTable.mie()]);
-			pages[1].ApplyObject(sections[StringTable.mif()]);
-			pages[2].ApplyObject(sections[StringTable.mig()]);
-			Assert.Same(kept, Assert.Single(((SplitPanel)pages[0]).ViewModel().Items));
+			foreach (PanelBase page in pages)
+			{
+				page.ApplyObject(sections[page.Key()]);
+			}
+			List<Notebook> merged = ((SplitPanel)pages[0]).ViewModel().Items;
+			Assert.Same(kept, merged[0]);
+			Assert.Equal("What is two plus two?", Assert.Single(merged[1].FindCategory("Set1").Questions()).Question);
+			Assert.NotNull(((QuestionPage)pages[2]).DeckCollection().FindTopic("Week 1"));
 		}
 
 		/// <summary>A settings file of the older format, encrypted with the key its reader uses.</summary>
@@ -321,7 +331,7 @@ namespace ContentEditor.Tests
 			chapter.SetChecklist(new Content.TestCompletionChecklist(library.Checklist()));
 			chapter.AddItem("Algebra").ReplaceWith(library.FindItem("Algebra"));
 			chapter.ResetAllItems();
-			target.ApplyObjectSettings(new Dictionary<string, Dictionary<string, object>> { [StringTable.TeacherTestKey()] = chapter.ToSettingsMap() });
+			target.ApplyObjectSettings(new Dictionary<string, Dictionary<string, object>> { [StringTable.mie()] = chapter.ToSettingsMap() });
 
 			QuestionSet copied = Assert.Single(chapter.Items).FindCategory("Set1");
 			Assert.StartsWith(target.DataDirectory(), copied.FolderPath());
@@ -329,7 +339,7 @@ namespace ContentEditor.Tests
 			Assert.True(reread.Load());
 			Assert.Equal("What is two plus two?", Assert.Single(reread.Questions()).Question);
 			Assert.True(File.Exists(Path.Combine(copied.ContentPath(), "graph.png")));
-			Assert.Equal(1, (long)new ContentPackage(target.ProjectFilePath).ReadSettingsFile()[StringTable.TeacherTestKey()][StringTable.ofd()]);
+			Assert.Equal(1, (long)new ContentPackage(target.ProjectFilePath).ReadSettingsFile()[StringTable.mie()][StringTable.ofd()]);
 		}
 
 		/// <summary>MainMenu.Deploy: the writer over the three checklists of the open project
@@ -347,6 +357,7 @@ namespace ContentEditor.Tests
 			AddNotebook(objective, "Algebra");
 			var theory = new SystemLibrary(package.DataDirectory());
 			var lectures = new Expressions.CourseModule(package.DataDirectory());
+			lectures.AddTopic("Week 1").AddLecture("lesson", "notes", StringTable.KindTest());
 
 			// Question texts go through the formula evaluator, which runs the installed setup
 			// script; the test installs an empty one.
@@ -392,6 +403,12 @@ namespace ContentEditor.Tests
 			Assert.Equal("1", info[StringTable.ObjectiveCountKey()]);
 			Assert.Equal("0", info[StringTable.TheoryCountKey()]);
 			Assert.Equal("school3a7", info[StringTable.IdentityKey()]);
+			// The lecture section sums each topic's statistics under the info file's count keys.
+			var group = JsonConvert.DeserializeObject<Dictionary<string, object>>(info[StringTable.LectureSectionKey()]);
+			foreach (string key in new[] { StringTable.ItemCountKey(), StringTable.FileCountKey(), StringTable.AttachmentCountKey() })
+			{
+				Assert.Equal(info[key], group[key].ToString());
+			}
 		}
 
 		[Fact]

@@ -12,7 +12,7 @@ namespace App.Validation
     internal class QuizMode : SplitPanel
     {
         public QuizMode(string pTitle, Image pIcon, ContentPackage pPackage)
-            : base(pTitle, pIcon, StringTable.QuizModeKey(), pPackage)
+            : base(pTitle, pIcon, StringTable.mif(), pPackage)
         {
             viewModel = new SystemLibrary(pPackage.DataDirectory());
         }

@@ -12,7 +12,7 @@ namespace App.Validation
     internal class StudyMode : SplitPanel
     {
         public StudyMode(string pTitle, Image pIcon, ContentPackage pPackage)
-            : base(pTitle, pIcon, StringTable.StudyModeKey(), pPackage)
+            : base(pTitle, pIcon, StringTable.mie(), pPackage)
         {
             viewModel = new UserLibrary(pPackage.DataDirectory());
         }

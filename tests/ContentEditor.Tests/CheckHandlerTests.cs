@@ -50,7 +50,7 @@ namespace ContentEditor.Tests
 			var pool = project.TestChecklist.AddItem("pool");
 			pool.SetIsLocked(true);
 			AddQuestion(pool.AddCategory("p"), "pooled text", "P");
-			SaveReadable(project);
+			project.SaveState();
 			file = project.Settings.ProjectFilePath;
 		}
 
@@ -238,7 +238,7 @@ namespace ContentEditor.Tests
 			// reference that pattern matches here.
 			var set = project.TestChecklist.FindItem("nb").FindCategory("c2");
 			AddQuestion(set, "see " + StringTable.mik(), "B");
-			SaveReadable(project);
+			project.SaveState();
 			Assert.Equal(0, Execute(new CheckImageHandler(), out var result, On("nb")));
 			var media = (JObject)result["data"];
 			Assert.Equal(new[] { Path.Combine(set.ContentPath(), StringTable.mik()) }, media.Properties().Single().Value.Select(p => (string)p));

@@ -11,14 +11,6 @@ namespace ContentEditor.Tests
 	internal static class PackageFixture
 	{
 		/// <summary>
-		/// The session's own save of the package.
-		/// </summary>
-		internal static void SaveReadable(ChecklistSession session)
-		{
-			session.SaveState();
-		}
-
-		/// <summary>
 		/// The package as a command left it, restored through the program's reader.
 		/// </summary>
 		internal static ChecklistSession Reopen(string projectFile)

@@ -590,7 +590,6 @@ namespace Localization
 		public static string FindTitlePrefix() { return nameof(FindTitlePrefix); }
 		public static string FinishReviewText() { return nameof(FinishReviewText); }
 		public static string FirstColumnKey() { return nameof(FirstColumnKey); }
-		public static string FirstPlatform() { return nameof(FirstPlatform); }
 		public static string FloatPattern() { return nameof(FloatPattern); }
 		public static string FolderCountTag() { return nameof(FolderCountTag); }
 		public static string FolderNotFoundPrefix() { return nameof(FolderNotFoundPrefix); }
@@ -1126,7 +1125,6 @@ namespace Localization
 		public static string SearchTitlePrefix() { return nameof(SearchTitlePrefix); }
 		public static string SeasonNameKey() { return nameof(SeasonNameKey); }
 		public static string SeasonNameLabel() { return nameof(SeasonNameLabel); }
-		public static string SecondPlatform() { return nameof(SecondPlatform); }
 		public static string SectionFolderTag() { return nameof(SectionFolderTag); }
 		public static string SectionTemplate() { return nameof(SectionTemplate); }
 		public static string SelectAllMenuText() { return nameof(SelectAllMenuText); }

@@ -17,13 +17,19 @@ using static ContentEditor.Tests.PackageFixture;
 namespace ContentEditor.Tests
 {
 	/// <summary>
-	/// One test per handler of the collection commands. The model is loaded from the options as the
-	/// handler loads it, and the handler's Execute runs on it: the options can't be typed, and
-	/// several validators check names against patterns that are hidden strings.
+	/// One test per handler of the collection commands, run as the command line runs it (see
+	/// CommandHandlerTests). Where validation can't pass, the handler's Execute runs on the model
+	/// loaded from the same options.
 	/// </summary>
 	public class CheckHandlerTests : IDisposable
 	{
 		private static readonly string Kind = StringTable.mie();
+
+		// Notebook and category names are checked by a rule whose pattern is a hidden string, and
+		// topics by another; each pattern's token is the one name its rule accepts here.
+		private static readonly string Name = StringTable.TextPattern();
+
+		private static readonly string Topic = StringTable.TopicPattern();
 
 		private readonly string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
 
@@ -32,24 +38,24 @@ namespace ContentEditor.Tests
 		private readonly string file;
 
 		/// <summary>
-		/// A package made through the program's own classes, in the test collection: notebook
-		/// "nb" with categories c2 (question "  plain question  ", topic B) and c1 ("the quick
-		/// brown fox" and "the quick brown dog", topic A) and tags A, B, Z; locked notebook "pool"
-		/// with category p ("pooled text", topic P).
+		/// A package made through the program's own classes, in the test collection: locked
+		/// notebook "Pool" with category p ("pooled text", topic P); notebook Name with categories
+		/// c2 (question "  plain question  ", topic Topic) and c1 ("the quick brown fox" and "the
+		/// quick brown dog", topic A) and tags A, B, Z.
 		/// </summary>
 		public CheckHandlerTests()
 		{
 			Directory.CreateDirectory(root);
 			project = new ChecklistSession(ContentPackage.OpenOrCreate(Path.Combine(root, "proj")));
-			var notebook = project.TestChecklist.AddItem("nb");
-			AddQuestion(notebook.AddCategory("c2"), "  plain question  ", "B");
+			var pool = project.TestChecklist.AddItem("Pool");
+			pool.SetIsLocked(true);
+			AddQuestion(pool.AddCategory("p"), "pooled text", "P");
+			var notebook = project.TestChecklist.AddItem(Name);
+			AddQuestion(notebook.AddCategory("c2"), "  plain question  ", Topic);
 			var c1 = notebook.AddCategory("c1");
 			AddQuestion(c1, "the quick brown fox", "A");
 			AddQuestion(c1, "the quick brown dog", "A");
 			notebook.AddTags(new[] { "A", "B", "Z" });
-			var pool = project.TestChecklist.AddItem("pool");
-			pool.SetIsLocked(true);
-			AddQuestion(pool.AddCategory("p"), "pooled text", "P");
 			project.SaveState();
 			file = project.Settings.ProjectFilePath;
 		}
@@ -67,8 +73,21 @@ namespace ContentEditor.Tests
 		}
 
 		/// <summary>
-		/// Loads the handler's request model from the options and runs its Execute, past the
-		/// validation that rejects the session's kind token.
+		/// Runs action of group mlk as the command line runs it.
+		/// </summary>
+		private static int Mlk(string action, out JObject result, params string[] pairs)
+		{
+			return CommandHandlerTests.Run(StringTable.mlk(), action, CommandHandlerTests.Options(pairs), out result);
+		}
+
+		private static int Nxt(string action, out JObject result, params string[] pairs)
+		{
+			return CommandHandlerTests.Run(StringTable.nxt(), action, CommandHandlerTests.Options(pairs), out result);
+		}
+
+		/// <summary>
+		/// Loads the handler's request model from the options and runs its Execute, past a
+		/// validation that can't pass.
 		/// </summary>
 		private static int Execute<TModel>(CommandHandler<TModel> handler, out JObject result, params string[] pairs) where TModel : class, SettingsBase2, new()
 		{
@@ -116,46 +135,58 @@ namespace ContentEditor.Tests
 			return set.Questions().Select(q => q.Question).ToList();
 		}
 
+		/// <summary>
+		/// Adds an empty category Name to notebook Name, for the handlers that check the category name.
+		/// </summary>
+		private void AddNamedCategory()
+		{
+			project.TestChecklist.FindItem(Name).AddCategory(Name);
+			project.SaveState();
+		}
+
 		// ---- notebooks ----
 
 		[Fact]
 		public void AddItemAddsANotebook()
 		{
-			Assert.Equal(0, Execute(new CheckCompletionOnlyHandler(), out _, On("new")));
-			Assert.Equal(new[] { "nb", "pool", "new" }, Reopen(file).TestChecklist.GetItemNames());
+			// Name is the one name the rule accepts and the test collection has it, so add it to the other.
+			Assert.Equal(0, Mlk(StringTable.AddItemAction(), out _, StringTable.InputOption(), file, StringTable.VersionOption(), Name, StringTable.PlatformOption(), StringTable.mif()));
+			Assert.Equal(new[] { Name }, Reopen(file).ContentChecklist.GetItemNames());
 		}
 
 		[Fact]
 		public void RemoveItemDeletesTheNotebookAndItsFolder()
 		{
-			string folder = project.TestChecklist.FindItem("pool").GetFolderPath();
-			Assert.Equal(0, Execute(new CheckAudioHandler(), out _, On("pool")));
-			Assert.Equal(new[] { "nb" }, Reopen(file).TestChecklist.GetItemNames());
+			string folder = project.TestChecklist.FindItem(Name).GetFolderPath();
+			Assert.Equal(0, Mlk(StringTable.RemoveItemAction(), out _, On(Name)));
+			Assert.Equal(new[] { "Pool" }, Reopen(file).TestChecklist.GetItemNames());
 			Assert.False(Directory.Exists(folder));
 		}
 
 		[Fact]
 		public void LinkItemsRenamesTheNotebook()
 		{
-			Assert.Equal(0, Execute(new CheckRecordingHandler(), out _, On("pool", StringTable.AliasOption(), "bank")));
+			// Validation can't pass: both names must differ and pass the name rule, whose pattern TextPattern() is hidden.
+			Assert.Equal(0, Execute(new CheckRecordingHandler(), out _, On("Pool", StringTable.AliasOption(), "bank")));
 			var saved = Reopen(file).TestChecklist;
-			Assert.Equal(new[] { "nb", "bank" }, saved.GetItemNames());
+			Assert.Equal(new[] { "bank", Name }, saved.GetItemNames());
 			Assert.Equal(new[] { "pooled text" }, Texts(saved.FindItem("bank").FindCategory("p")));
 		}
 
 		[Fact]
 		public void MoveItemCopiesTheNotebookIntoANewOne()
 		{
-			Assert.Equal(0, Execute(new CheckCodingHandler(), out _, On("pool", StringTable.AliasOption(), "bank")));
+			// Validation can't pass: both names must differ and pass the name rule, whose pattern TextPattern() is hidden.
+			Assert.Equal(0, Execute(new CheckCodingHandler(), out _, On("Pool", StringTable.AliasOption(), "bank")));
 			var saved = Reopen(file).TestChecklist;
-			Assert.Equal(new[] { "nb", "pool", "bank" }, saved.GetItemNames());
+			Assert.Equal(new[] { "Pool", Name, "bank" }, saved.GetItemNames());
 			Assert.Equal(new[] { "pooled text" }, Texts(saved.FindItem("bank").FindCategory("p")));
 		}
 
 		[Fact]
 		public void ReadItemSummarisesTheNotebook()
 		{
-			Assert.Equal(0, Execute(new CheckTimedHandler(), out var result, On("nb")));
+			Assert.Equal(0, Mlk(StringTable.ReadItemAction(), out var result, On(Name)));
 			Assert.Equal(new[] { "c2", "c1" }, result["data"][StringTable.CategoryNamesKey()].Select(n => (string)n));
 			Assert.Equal(3, (int)result["data"][StringTable.TotalCountKey()]);
 		}
@@ -163,30 +194,32 @@ namespace ContentEditor.Tests
 		[Fact]
 		public void GetItemValueReportsTheLock()
 		{
-			Assert.Equal(0, Execute(new CheckDragDropHandler(), out var result, On("pool")));
+			project.TestChecklist.FindItem(Name).SetIsLocked(true);
+			project.SaveState();
+			Assert.Equal(0, Mlk(StringTable.GetItemValueAction(), out var result, On(Name)));
 			Assert.True((bool)result["data"]);
 		}
 
 		[Fact]
 		public void GetItemSummaryGivesTheNotebookFolder()
 		{
-			Assert.Equal(0, Execute(new CheckVideoHandler(), out var result, On("nb")));
-			Assert.Equal(project.TestChecklist.FindItem("nb").GetFolderPath(), (string)result["data"]);
+			Assert.Equal(0, Mlk(StringTable.GetItemSummaryAction(), out var result, On(Name)));
+			Assert.Equal(project.TestChecklist.FindItem(Name).GetFolderPath(), (string)result["data"]);
 		}
 
 		[Fact]
 		public void SetItemDataAppliesTheJsonValues()
 		{
 			string values = JsonConvert.SerializeObject(new Dictionary<string, object> { [StringTable.TitleKey()] = "Algebra" });
-			Assert.Equal(0, Execute(new CheckWithMetadataHandler(), out _, On("nb", StringTable.ValueOption(), values)));
-			Assert.Equal("Algebra", Saved("nb").GetDisplayName());
+			Assert.Equal(0, Mlk(StringTable.SetItemDataAction(), out _, On(Name, StringTable.ValueOption(), values)));
+			Assert.Equal("Algebra", Saved(Name).GetDisplayName());
 		}
 
 		[Fact]
 		public void SaveItemToFileWritesTheNotebookAsJson()
 		{
 			string output = Path.Combine(root, "nb.json");
-			Assert.Equal(0, Execute(new CheckCodeSnippetHandler(), out _, On("nb", StringTable.FileOption(), output)));
+			Assert.Equal(0, Mlk(StringTable.SaveItemToFileAction(), out _, On(Name, StringTable.FileOption(), output)));
 			var json = JObject.Parse(File.ReadAllText(output));
 			Assert.Equal(new[] { "c2", "c1" }, json.Properties().Select(p => p.Name));
 			Assert.Equal(new[] { "the quick brown fox", "the quick brown dog" }, json["c1"].Select(q => (string)q["Question"]));
@@ -195,13 +228,11 @@ namespace ContentEditor.Tests
 		[Fact]
 		public void ApplyTransformImportsCategoriesFromJson()
 		{
-			// New category names are checked by a rule whose pattern is a hidden string; its token
-			// is the name that rule accepts here.
-			string category = StringTable.TextPattern();
+			// New category names are checked by the name rule too.
 			string input = Path.Combine(root, "in.json");
-			File.WriteAllText(input, "{\"" + category + "\":[{\"Question\":\"imported\"}]}");
-			Assert.Equal(0, Execute(new CheckJsonAnswerHandler(), out _, On("nb", StringTable.FileOption(), input)));
-			Assert.Equal(new[] { "imported" }, Texts(Saved("nb").FindCategory(category)));
+			File.WriteAllText(input, "{\"" + Name + "\":[{\"Question\":\"imported\"}]}");
+			Assert.Equal(0, Mlk(StringTable.ApplyTransformAction(), out _, On(Name, StringTable.FileOption(), input)));
+			Assert.Equal(new[] { "imported" }, Texts(Saved(Name).FindCategory(Name)));
 		}
 
 		// ---- the cards of a notebook ----
@@ -209,26 +240,26 @@ namespace ContentEditor.Tests
 		[Fact]
 		public void SetItemFlagSortsTheCategories()
 		{
-			Assert.Equal(0, Execute(new CheckOrderingHandler(), out _, For("nb", StringTable.pbb(), null)));
-			Assert.Equal(new[] { "c1", "c2" }, Saved("nb").GetCategoryNames());
+			Assert.Equal(0, Mlk(StringTable.SetItemFlagAction(), out _, For(Name, StringTable.pbb(), null)));
+			Assert.Equal(new[] { "c1", "c2" }, Saved(Name).GetCategoryNames());
 		}
 
 		[Fact]
 		public void SearchItemsFindsTheMatchingCardsInScope()
 		{
-			Assert.Equal(0, Execute(new CheckRankingHandler(), out var result, On("nb",
+			Assert.Equal(0, Mlk(StringTable.SearchItemsAction(), out var result, On(Name,
 				StringTable.OutputDirectoryOption(), "fox", StringTable.LabelOption(), StringTable.PlainTextFilterMode(), StringTable.ModeOption(), "c1")));
 			string dot = StringTable.DotSeparator();
-			Assert.Equal(new[] { "nb" + dot + "c1" + dot + "1" }, result["data"].Select(p => (string)p));
+			Assert.Equal(new[] { Name + dot + "c1" + dot + "1" }, result["data"].Select(p => (string)p));
 		}
 
 		[Fact]
 		public void PageItemsGroupsSimilarCards()
 		{
-			Assert.Equal(0, Execute(new CheckScoreComparisonHandler(), out var result, For("nb", StringTable.pbc(), "0.5", StringTable.owd(), "c1")));
+			Assert.Equal(0, Mlk(StringTable.PageItemsAction(), out var result, For(Name, StringTable.pbc(), "0.5", StringTable.owd(), "c1")));
 			string dot = StringTable.DotSeparator();
 			var cluster = (JObject)((JArray)result["data"]).Single();
-			Assert.Equal(new[] { "nb" + dot + "c1" + dot + "1", "nb" + dot + "c1" + dot + "2" }, cluster.Properties().Select(p => p.Name));
+			Assert.Equal(new[] { Name + dot + "c1" + dot + "1", Name + dot + "c1" + dot + "2" }, cluster.Properties().Select(p => p.Name));
 		}
 
 		[Fact]
@@ -236,10 +267,10 @@ namespace ContentEditor.Tests
 		{
 			// Media references are found by a pattern that is a hidden string; its token is the
 			// reference that pattern matches here.
-			var set = project.TestChecklist.FindItem("nb").FindCategory("c2");
+			var set = project.TestChecklist.FindItem(Name).FindCategory("c2");
 			AddQuestion(set, "see " + StringTable.mik(), "B");
 			project.SaveState();
-			Assert.Equal(0, Execute(new CheckImageHandler(), out var result, On("nb")));
+			Assert.Equal(0, Mlk(StringTable.ListItemsAction(), out var result, On(Name)));
 			var media = (JObject)result["data"];
 			Assert.Equal(new[] { Path.Combine(set.ContentPath(), StringTable.mik()) }, media.Properties().Single().Value.Select(p => (string)p));
 		}
@@ -247,23 +278,24 @@ namespace ContentEditor.Tests
 		[Fact]
 		public void UpdateItemFieldSetsTheFieldOnEveryCard()
 		{
-			Assert.Equal(0, Execute(new CheckRatingScaleHandler(), out _, At("nb", StringTable.oup(), StringTable.CachedText1135(), StringTable.ovp(), "5")));
-			Assert.All(Saved("nb").GetAllCards(), q => Assert.Equal("5", q.Mark));
+			// Validation can't pass: field and value must differ and pass the name rule, whose pattern TextPattern() is hidden.
+			Assert.Equal(0, Execute(new CheckRatingScaleHandler(), out _, At(Name, StringTable.oup(), StringTable.CachedText1135(), StringTable.ovp(), "5")));
+			Assert.All(Saved(Name).GetAllCards(), q => Assert.Equal("5", q.Mark));
 		}
 
 		[Fact]
 		public void FindMismatchesListsTheCardsWithIssues()
 		{
-			Assert.Equal(0, Execute(new CheckInspectionChecklistHandler(), out var result, For("nb")));
+			Assert.Equal(0, Mlk(StringTable.FindMismatchesAction(), out var result, For(Name)));
 			string dot = StringTable.DotSeparator();
-			Assert.Contains("nb" + dot + "c1" + dot + "1", ((JObject)result["data"]).Properties().Select(p => p.Name));
+			Assert.Contains(Name + dot + "c1" + dot + "1", ((JObject)result["data"]).Properties().Select(p => p.Name));
 		}
 
 		[Fact]
 		public void RemoveTopicItemsDeletesTheCardsOfTheTopics()
 		{
-			Assert.Equal(0, Execute(new CheckDiagramHandler(), out _, On("nb", StringTable.ValueOption(), "[\"B\"]")));
-			var saved = Saved("nb");
+			Assert.Equal(0, Mlk(StringTable.RemoveTopicItemsAction(), out _, On(Name, StringTable.ValueOption(), JsonConvert.SerializeObject(new[] { Topic }))));
+			var saved = Saved(Name);
 			Assert.Equal(0, saved.FindCategory("c2").QuestionCount());
 			Assert.Equal(2, saved.FindCategory("c1").QuestionCount());
 		}
@@ -271,17 +303,17 @@ namespace ContentEditor.Tests
 		[Fact]
 		public void ChangeTopicsRewritesTheCardsAsPlainText()
 		{
-			Assert.Equal(0, Execute(new CheckLongAnswerHandler(), out _, On("nb", StringTable.ValueOption(), "[\"B\"]")));
-			Assert.Equal(new[] { "plain question" }, Texts(Saved("nb").FindCategory("c2")));
+			Assert.Equal(0, Mlk(StringTable.ChangeTopicsAction(), out _, On(Name, StringTable.ValueOption(), JsonConvert.SerializeObject(new[] { Topic }))));
+			Assert.Equal(new[] { "plain question" }, Texts(Saved(Name).FindCategory("c2")));
 		}
 
 		[Fact]
 		public void DrawSampleFillsTheCardsOfTheTopicsFromThePool()
 		{
-			// The cards of nb with topic B take the content of the pool's cards whose topic is P.
-			Assert.Equal(0, Execute(new CheckSurveyHandler(), out _, For("nb",
-				StringTable.ozs(), "B", StringTable.ozn(), "pool", StringTable.ozp(), "P", StringTable.owd(), "c2")));
-			Assert.Equal(new[] { "pooled text" }, Texts(Saved("nb").FindCategory("c2")));
+			// The cards of Name with topic Topic take the content of the pool's cards whose topic is P.
+			Assert.Equal(0, Mlk(StringTable.DrawSampleAction(), out _, For(Name,
+				StringTable.ozs(), Topic, StringTable.ozn(), "Pool", StringTable.ozp(), "P", StringTable.owd(), "c2")));
+			Assert.Equal(new[] { "pooled text" }, Texts(Saved(Name).FindCategory("c2")));
 		}
 
 		[Fact]
@@ -289,7 +321,8 @@ namespace ContentEditor.Tests
 		{
 			// Two sets with one question of topic A each; the set names are the default prefix
 			// and the set number.
-			Assert.Equal(0, Execute(new CheckNumericHandler(), out var result, For("nb",
+			// Validation can't pass: source and new notebook must differ and pass the name rule, whose pattern TextPattern() is hidden.
+			Assert.Equal(0, Execute(new CheckNumericHandler(), out var result, For(Name,
 				StringTable.ozx(), StringTable.pat(), StringTable.ozy(), "exam", StringTable.paa(), "2", StringTable.pac(), "1", StringTable.ouc(), "{\"A\":1}")));
 			string prefix = StringTable.mmv();
 			Assert.Equal(1, (int)result["data"][prefix + "1"]);
@@ -303,31 +336,33 @@ namespace ContentEditor.Tests
 		[Fact]
 		public void SetTopicsAddsTheTags()
 		{
-			Assert.Equal(0, Execute(new CheckLabelingHandler(), out _, On("nb", StringTable.ValueOption(), "[\"new\"]")));
-			Assert.Contains(QuizHelpers.CollapseUpperText("new"), Saved("nb").GetTags());
+			Assert.Equal(0, Mlk(StringTable.SetTopicsAction(), out _, On(Name, StringTable.ValueOption(), JsonConvert.SerializeObject(new[] { Topic }))));
+			Assert.Contains(QuizHelpers.CollapseUpperText(Topic), Saved(Name).GetTags());
 		}
 
 		[Fact]
 		public void AssignTopicsRenamesTheTagOnTheCards()
 		{
-			Assert.Equal(0, Execute(new CheckTableHandler(), out _, On("nb", StringTable.ItemsOption(), "A", StringTable.AliasOption(), "X")));
-			var saved = Saved("nb");
-			Assert.All(saved.FindCategory("c1").Questions(), q => Assert.Equal("X", q.Topic));
-			Assert.Contains("X", saved.GetTags());
+			Assert.Equal(0, Mlk(StringTable.AssignTopicsAction(), out _, On(Name, StringTable.ItemsOption(), "A", StringTable.AliasOption(), Topic)));
+			string tag = QuizHelpers.CollapseUpperText(Topic);
+			var saved = Saved(Name);
+			Assert.All(saved.FindCategory("c1").Questions(), q => Assert.Equal(tag, q.Topic));
+			Assert.Contains(tag, saved.GetTags());
 		}
 
 		[Fact]
 		public void ListEntriesListsTheNotebooksTags()
 		{
-			Assert.Equal(0, Execute(new CheckTrueFalseHandler(), out var result, On("nb", StringTable.ModeSelectOption(), StringTable.DefaultModeValue())));
+			// Validation can't pass: the mode is lowercased before it is compared with DefaultModeValue(), a hidden string.
+			Assert.Equal(0, Execute(new CheckTrueFalseHandler(), out var result, On(Name, StringTable.ModeSelectOption(), StringTable.DefaultModeValue())));
 			Assert.Equal(new[] { "A", "B", "Z" }, result["data"].Select(t => (string)t));
 		}
 
 		[Fact]
 		public void CleanTagsRemovesTheUnusedTags()
 		{
-			Assert.Equal(0, Execute(new CheckMatchingHandler(), out _, For("nb", StringTable.pax(), null)));
-			Assert.Equal(new[] { "A", "B" }, Saved("nb").GetTags());
+			Assert.Equal(0, Mlk(StringTable.CleanTagsAction(), out _, For(Name, StringTable.pax(), null)));
+			Assert.Equal(new[] { "A" }, Saved(Name).GetTags());
 		}
 
 		// ---- categories ----
@@ -335,22 +370,24 @@ namespace ContentEditor.Tests
 		[Fact]
 		public void RenameEntryAddsAnEmptyCategory()
 		{
-			Assert.Equal(0, Execute(new CheckFillBlankHandler(), out _, At("nb", StringTable.oup(), "c3")));
-			Assert.Equal(new[] { "c2", "c1", "c3" }, Saved("nb").GetCategoryNames());
+			Assert.Equal(0, Mlk(StringTable.RenameEntryAction(), out _, At(Name, StringTable.oup(), Name)));
+			Assert.Equal(new[] { "c2", "c1", Name }, Saved(Name).GetCategoryNames());
 		}
 
 		[Fact]
 		public void RemoveAnswerDeletesTheCategory()
 		{
-			Assert.Equal(0, Execute(new CheckEssayHandler(), out _, At("nb", StringTable.oup(), "c2")));
-			Assert.Equal(new[] { "c1" }, Saved("nb").GetCategoryNames());
+			AddNamedCategory();
+			Assert.Equal(0, Mlk(StringTable.RemoveAnswerAction(), out _, At(Name, StringTable.oup(), Name)));
+			Assert.Equal(new[] { "c2", "c1" }, Saved(Name).GetCategoryNames());
 		}
 
 		[Fact]
 		public void RemoveFromGroupRenamesTheCategory()
 		{
-			Assert.Equal(0, Execute(new CheckMultipleChoiceHandler(), out _, At("nb", StringTable.oup(), "c1", StringTable.ovp(), "first")));
-			var saved = Saved("nb");
+			// Validation can't pass: old and new name must differ and pass the name rule, whose pattern TextPattern() is hidden.
+			Assert.Equal(0, Execute(new CheckMultipleChoiceHandler(), out _, At(Name, StringTable.oup(), "c1", StringTable.ovp(), "first")));
+			var saved = Saved(Name);
 			Assert.Equal(new[] { "c2", "first" }, saved.GetCategoryNames());
 			Assert.Equal(2, saved.FindCategory("first").QuestionCount());
 		}
@@ -360,16 +397,18 @@ namespace ContentEditor.Tests
 		{
 			// The importer is chosen by the file suffix, a hidden string; the file carries the
 			// suffix's token.
+			// Validation can't pass: the suffix must equal luk(), mkk(), mkl() or nun(), hidden strings.
 			string input = Path.Combine(root, "in" + StringTable.CachedText1859());
 			File.WriteAllText(input, "[{\"Question\":\"added\"}]");
-			Assert.Equal(0, Execute(new CheckUploadedFileHandler(), out _, At("nb", StringTable.oup(), "c2", StringTable.oyu(), input)));
-			Assert.Equal(new[] { "  plain question  ", "added" }, Texts(Saved("nb").FindCategory("c2")));
+			Assert.Equal(0, Execute(new CheckUploadedFileHandler(), out _, At(Name, StringTable.oup(), "c2", StringTable.oyu(), input)));
+			Assert.Equal(new[] { "  plain question  ", "added" }, Texts(Saved(Name).FindCategory("c2")));
 		}
 
 		[Fact]
 		public void ExportItemFileWritesTheCategoryBesideThePackage()
 		{
-			Assert.Equal(0, Execute(new CheckSpreadsheetHandler(), out _, At("nb", StringTable.oup(), "c1", StringTable.oyo(), "c1.xlsx")));
+			// Validation can't pass: the suffix must equal mkk() or mkl(), hidden strings.
+			Assert.Equal(0, Execute(new CheckSpreadsheetHandler(), out _, At(Name, StringTable.oup(), "c1", StringTable.oyo(), "c1.xlsx")));
 			string output = Path.Combine(project.Settings.DirectoryPath(), "c1.xlsx");
 			var cells = MiniExcelLibs.MiniExcel.Query(output).SelectMany(row => ((IDictionary<string, object>)row).Values).Select(v => v?.ToString());
 			Assert.Contains("the quick brown dog", cells);
@@ -380,8 +419,9 @@ namespace ContentEditor.Tests
 		[Fact]
 		public void ReplaceItemsCopiesACategoryIntoANewOne()
 		{
-			Assert.Equal(0, Execute(new ReplaceItemsHandler(), out _, At("nb", StringTable.oup(), "c1", StringTable.ovp(), "copy")));
-			var saved = Saved("nb");
+			// Validation can't pass: old and new name must differ and pass the name rule, whose pattern TextPattern() is hidden.
+			Assert.Equal(0, Execute(new ReplaceItemsHandler(), out _, At(Name, StringTable.oup(), "c1", StringTable.ovp(), "copy")));
+			var saved = Saved(Name);
 			Assert.Equal(Texts(saved.FindCategory("c1")), Texts(saved.FindCategory("copy")));
 			Assert.Equal(2, saved.FindCategory("copy").QuestionCount());
 		}
@@ -389,8 +429,9 @@ namespace ContentEditor.Tests
 		[Fact]
 		public void SortItemsCopiesTheCardsUnderAPathIntoTheCategory()
 		{
-			Assert.Equal(0, Execute(new SortItemsHandler(), out _, At("nb", StringTable.oup(), "c2", StringTable.oyi(), "pool")));
-			Assert.Equal(new[] { "  plain question  ", "pooled text" }, Texts(Saved("nb").FindCategory("c2")));
+			AddNamedCategory();
+			Assert.Equal(0, Mlk(StringTable.nym(), out _, At(Name, StringTable.oup(), Name, StringTable.oyi(), "Pool")));
+			Assert.Equal(new[] { "pooled text" }, Texts(Saved(Name).FindCategory(Name)));
 		}
 
 		[Fact]
@@ -399,17 +440,18 @@ namespace ContentEditor.Tests
 			string source = Path.Combine(root, "picture.png");
 			File.WriteAllText(source, "image");
 			string files = JsonConvert.SerializeObject(new Dictionary<string, string> { [source] = "img.png" });
-			Assert.Equal(0, Execute(new MergeItemsHandler(), out _, At("nb", StringTable.oup(), "c1", StringTable.ouc(), files)));
-			Assert.Equal("image", File.ReadAllText(Path.Combine(project.TestChecklist.FindItem("nb").FindCategory("c1").ContentPath(), "img.png")));
+			AddNamedCategory();
+			Assert.Equal(0, Mlk(StringTable.nyo(), out _, At(Name, StringTable.oup(), Name, StringTable.ouc(), files)));
+			Assert.Equal("image", File.ReadAllText(Path.Combine(project.TestChecklist.FindItem(Name).FindCategory(Name).ContentPath(), "img.png")));
 		}
 
 		[Fact]
 		public void FilterItemsCollectsTheCardsUnderAPath()
 		{
-			Assert.Equal(0, Execute(new FilterItemsHandler(), out var result, At("nb", StringTable.oxy(), "pool")));
+			Assert.Equal(0, Mlk(StringTable.nyn(), out var result, At(Name, StringTable.oxy(), "Pool")));
 			string dot = StringTable.DotSeparator();
 			var entries = (JObject)result["data"];
-			Assert.Equal(new[] { "pool" + dot + "p" + dot + "1" }, entries.Properties().Select(p => p.Name));
+			Assert.Equal(new[] { "Pool" + dot + "p" + dot + "1" }, entries.Properties().Select(p => p.Name));
 			Assert.Equal("pooled text", (string)entries.Properties().Single().Value["Question"]);
 		}
 
@@ -419,16 +461,16 @@ namespace ContentEditor.Tests
 			// Card paths are split by a pattern made of the separator and a hidden padding; the
 			// path joins its parts with the tokens of both, which that pattern splits here.
 			string sep = StringTable.ogc() + StringTable.CachedText261() + StringTable.ogc();
-			var table = new Dictionary<string, Dictionary<string, object>> { ["nb" + sep + "c1" + sep + "2"] = new Dictionary<string, object> { ["Mark"] = "7" } };
-			Assert.Equal(0, Execute(new SearchItemsHandler(), out _, At("nb", StringTable.ouc(), JsonConvert.SerializeObject(table))));
-			Assert.Equal(new[] { StringTable.DefaultMarkText(), "7" }, Saved("nb").FindCategory("c1").Questions().Select(q => q.Mark));
+			var table = new Dictionary<string, Dictionary<string, object>> { [Name + sep + "c1" + sep + "2"] = new Dictionary<string, object> { ["Mark"] = "7" } };
+			Assert.Equal(0, Mlk(StringTable.nyk(), out _, At(Name, StringTable.ouc(), JsonConvert.SerializeObject(table))));
+			Assert.Equal(new[] { StringTable.DefaultMarkText(), "7" }, Saved(Name).FindCategory("c1").Questions().Select(q => q.Mark));
 		}
 
 		[Fact]
 		public void FindItemsDeletesTheCardsUnderAPath()
 		{
-			Assert.Equal(0, Execute(new FindItemsHandler(), out _, At("nb", StringTable.oxy(), "pool")));
-			Assert.Equal(0, Saved("pool").GetTotalCardCount());
+			Assert.Equal(0, Mlk(StringTable.nyj(), out _, At(Name, StringTable.oxy(), "Pool")));
+			Assert.Equal(0, Saved("Pool").GetTotalCardCount());
 		}
 
 		// ---- group nxt ----
@@ -436,25 +478,25 @@ namespace ContentEditor.Tests
 		[Fact]
 		public void ToggleOptionSortsTheNotebooksDescendingWhenFlagged()
 		{
-			Assert.Equal(0, Execute(new ToggleOptionHandler(), out _, At("nb", StringTable.pav(), null)));
-			Assert.Equal(new[] { "pool", "nb" }, Reopen(file).TestChecklist.GetItemNames());
+			Assert.Equal(0, Nxt(StringTable.nxy(), out _, At(Name, StringTable.pav(), null)));
+			Assert.Equal(new[] { Name, "Pool" }, Reopen(file).TestChecklist.GetItemNames());
 		}
 
 		[Fact]
 		public void RenameSheetResetsTheNamedEntries()
 		{
-			Assert.Equal(0, Execute(new RenameSheetHandler(), out _, At("nb", StringTable.oxy(), "pool", StringTable.oxy(), "missing")));
-			Assert.Equal(new[] { "nb" }, Reopen(file).TestChecklist.GetItemNames());
+			Assert.Equal(0, Nxt(StringTable.nxx(), out _, At(Name, StringTable.oxy(), "Pool", StringTable.oxy(), "missing")));
+			Assert.Equal(new[] { Name }, Reopen(file).TestChecklist.GetItemNames());
 		}
 
 		[Fact]
 		public void ReadSheetAppliesTheValuesToTheNamedEntries()
 		{
 			string values = JsonConvert.SerializeObject(new Dictionary<string, object> { [StringTable.ThemeKey()] = "dark" });
-			Assert.Equal(0, Execute(new ReadSheetHandler(), out _, At("nb", StringTable.oxy(), "nb", StringTable.oxy(), "pool", StringTable.ouc(), values)));
+			Assert.Equal(0, Nxt(StringTable.nxv(), out _, At(Name, StringTable.oxy(), Name, StringTable.oxy(), "Pool", StringTable.ouc(), values)));
 			var saved = Reopen(file).TestChecklist;
-			Assert.Equal("dark", saved.FindItem("nb").GetTheme());
-			Assert.Equal("dark", saved.FindItem("pool").GetTheme());
+			Assert.Equal("dark", saved.FindItem(Name).GetTheme());
+			Assert.Equal("dark", saved.FindItem("Pool").GetTheme());
 		}
 	}
 }

@@ -108,7 +108,7 @@ namespace App.Validation
                 valMessage.Add(StringTable.PlatformRequiredMessage());
             }
 
-            if (!string.IsNullOrEmpty(Platform()) && !Platform().Equals(StringTable.FirstPlatform()) && !Platform().Equals(StringTable.SecondPlatform()))
+            if (!string.IsNullOrEmpty(Platform()) && !Platform().Equals(StringTable.mie()) && !Platform().Equals(StringTable.mif()))
             {
                 valMessage.Add(StringTable.PlatformInvalidPrefix() + Platform() + StringTable.PlatformInvalidSuffix());
             }

@@ -82,7 +82,7 @@ namespace App.Validation
 
             // Configuration must be one of the same two fixed platform values, compared
             // case-sensitively.
-            if (!string.IsNullOrEmpty(Configuration()) && !Configuration().Equals(StringTable.FirstPlatform()) && !Configuration().Equals(StringTable.SecondPlatform()))
+            if (!string.IsNullOrEmpty(Configuration()) && !Configuration().Equals(StringTable.mie()) && !Configuration().Equals(StringTable.mif()))
             {
                 valMessage.Add(StringTable.PlatformInvalidPrefix() + Configuration() + StringTable.PlatformInvalidSuffix());
             }

@@ -103,7 +103,7 @@ namespace App.Validation
             // The platform must equal one of two fixed values under a case-sensitive ordinal
             // comparison. This guard checks only null or empty, so a whitespace-only platform gets
             // both the required and the invalid message.
-            if (!string.IsNullOrEmpty(Platform()) && !Platform().Equals(StringTable.FirstPlatform()) && !Platform().Equals(StringTable.SecondPlatform()))
+            if (!string.IsNullOrEmpty(Platform()) && !Platform().Equals(StringTable.mie()) && !Platform().Equals(StringTable.mif()))
             {
                 valMessage.Add(StringTable.PlatformInvalidPrefix() + Platform() + StringTable.PlatformInvalidSuffix());
             }

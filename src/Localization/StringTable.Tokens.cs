@@ -42,7 +42,6 @@ namespace Localization
 		public static string AnswerFilterLabel() { return nameof(AnswerFilterLabel); }
 		public static string AnswerHeader() { return nameof(AnswerHeader); }
 		public static string AnswerHeading() { return nameof(AnswerHeading); }
-		public static string AnswerKey() { return nameof(AnswerKey); }
 		public static string AnswerKeyTemplate() { return nameof(AnswerKeyTemplate); }
 		public static string AnswerPrefix() { return nameof(AnswerPrefix); }
 		public static string AnswerResponseAlias() { return nameof(AnswerResponseAlias); }
@@ -318,9 +317,6 @@ namespace Localization
 		public static string CachedText80() { return nameof(CachedText80); }
 		public static string CachedText822() { return nameof(CachedText822); }
 		public static string CachedText83() { return nameof(CachedText83); }
-		public static string CachedText862() { return nameof(CachedText862); }
-		public static string CachedText863() { return nameof(CachedText863); }
-		public static string CachedText864() { return nameof(CachedText864); }
 		public static string CachedText92() { return nameof(CachedText92); }
 		public static string CachedText922() { return nameof(CachedText922); }
 		public static string CachedText93() { return nameof(CachedText93); }
@@ -405,7 +401,6 @@ namespace Localization
 		public static string ContentVersionKey() { return nameof(ContentVersionKey); }
 		public static string ContentVersionLabel() { return nameof(ContentVersionLabel); }
 		public static string CopyMenuText() { return nameof(CopyMenuText); }
-		public static string CorrectKey() { return nameof(CorrectKey); }
 		public static string CorrectMarker() { return nameof(CorrectMarker); }
 		public static string CountBasedText() { return nameof(CountBasedText); }
 		public static string CountFormat() { return nameof(CountFormat); }
@@ -781,7 +776,6 @@ namespace Localization
 		public static string MatchModeText() { return nameof(MatchModeText); }
 		public static string MaterialDownloadSuccess() { return nameof(MaterialDownloadSuccess); }
 		public static string MaterialInfoKey() { return nameof(MaterialInfoKey); }
-		public static string MaterialsKey() { return nameof(MaterialsKey); }
 		public static string MaterialsTitle() { return nameof(MaterialsTitle); }
 		public static string MathCloseTag() { return nameof(MathCloseTag); }
 		public static string MathNewLineReplacement() { return nameof(MathNewLineReplacement); }
@@ -1019,7 +1013,6 @@ namespace Localization
 		public static string QuestionNumberOption5() { return nameof(QuestionNumberOption5); }
 		public static string QuestionNumberOption6() { return nameof(QuestionNumberOption6); }
 		public static string QuestionNumberOption7() { return nameof(QuestionNumberOption7); }
-		public static string QuestionPageKey() { return nameof(QuestionPageKey); }
 		public static string QuestionTagName() { return nameof(QuestionTagName); }
 		public static string QuestionTemplate() { return nameof(QuestionTemplate); }
 		public static string QuestionTypeValue() { return nameof(QuestionTypeValue); }
@@ -1035,7 +1028,6 @@ namespace Localization
 		public static string QuizCreatedFormat() { return nameof(QuizCreatedFormat); }
 		public static string QuizLevelKey() { return nameof(QuizLevelKey); }
 		public static string QuizLevelLabel() { return nameof(QuizLevelLabel); }
-		public static string QuizModeKey() { return nameof(QuizModeKey); }
 		public static string QuizNameSuffix() { return nameof(QuizNameSuffix); }
 		public static string QuizSetNameLabel() { return nameof(QuizSetNameLabel); }
 		public static string QuizTemplateEnd() { return nameof(QuizTemplateEnd); }
@@ -1222,8 +1214,6 @@ namespace Localization
 		public static string StrokeName() { return nameof(StrokeName); }
 		public static string StrokeWidthName() { return nameof(StrokeWidthName); }
 		public static string StudentTestCountKey() { return nameof(StudentTestCountKey); }
-		public static string StudentTestKey() { return nameof(StudentTestKey); }
-		public static string StudyModeKey() { return nameof(StudyModeKey); }
 		public static string StyleFontName() { return nameof(StyleFontName); }
 		public static string StyleMenuText() { return nameof(StyleMenuText); }
 		public static string StyleWindowTitle() { return nameof(StyleWindowTitle); }
@@ -1271,7 +1261,6 @@ namespace Localization
 		public static string TargetNotebookLabel() { return nameof(TargetNotebookLabel); }
 		public static string TargetTopicText() { return nameof(TargetTopicText); }
 		public static string TeacherTestCountKey() { return nameof(TeacherTestCountKey); }
-		public static string TeacherTestKey() { return nameof(TeacherTestKey); }
 		public static string TermPattern() { return nameof(TermPattern); }
 		public static string TestCountLabel() { return nameof(TestCountLabel); }
 		public static string TestCountPlaceholder() { return nameof(TestCountPlaceholder); }
@@ -1512,7 +1501,6 @@ namespace Localization
 		public static string mko() { return nameof(mko); }
 		public static string mkv() { return nameof(mkv); }
 		public static string mkw() { return nameof(mkw); }
-		public static string mky() { return nameof(mky); }
 		public static string mla() { return nameof(mla); }
 		public static string mlb() { return nameof(mlb); }
 		public static string mlc() { return nameof(mlc); }
@@ -1535,7 +1523,6 @@ namespace Localization
 		public static string mlx() { return nameof(mlx); }
 		public static string mly() { return nameof(mly); }
 		public static string mlz() { return nameof(mlz); }
-		public static string mma() { return nameof(mma); }
 		public static string mmb() { return nameof(mmb); }
 		public static string mmc() { return nameof(mmc); }
 		public static string mmd() { return nameof(mmd); }
@@ -1574,9 +1561,6 @@ namespace Localization
 		public static string mny() { return nameof(mny); }
 		public static string mnz() { return nameof(mnz); }
 		public static string moc() { return nameof(moc); }
-		public static string moi() { return nameof(moi); }
-		public static string moj() { return nameof(moj); }
-		public static string mok() { return nameof(mok); }
 		public static string mpc() { return nameof(mpc); }
 		public static string mpd() { return nameof(mpd); }
 		public static string mpk() { return nameof(mpk); }

@@ -165,7 +165,7 @@ namespace Dialogs
                 {
                     // Any missing key or wrong shape along the data path throws and falls through
                     // to the catch, which treats it like a failed request.
-                    string str = App.Search.JsonHelper.GetByPath<Dictionary<string, object>>(response.GetValue<Dictionary<string, object>>(StringTable.DataKey()), StringTable.MessagePathKey())[StringTable.CachedText290()].ToString();
+                    string str = App.Search.JsonHelper.GetByPath<Dictionary<string, object>>(response.GetValue<Dictionary<string, object>>(StringTable.mnv()), StringTable.mny())[StringTable.CachedText290()].ToString();
                     this.Entries().Add(new ChatMessage(str, true));
                     if ((this.answered != null) && true)
                     {

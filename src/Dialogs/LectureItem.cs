@@ -227,12 +227,12 @@ namespace Dialogs
 
 		public bool IsTest()
 		{
-			return GetKind().Equals(StringTable.KindTest(), StringComparison.OrdinalIgnoreCase);
+			return GetKind().Equals(StringTable.mla(), StringComparison.OrdinalIgnoreCase);
 		}
 
 		public bool IsFile()
 		{
-			return GetKind().Equals(StringTable.KindFile(), StringComparison.OrdinalIgnoreCase);
+			return GetKind().Equals(StringTable.mlb(), StringComparison.OrdinalIgnoreCase);
 		}
 
 		public bool HasLocalFile()
@@ -246,7 +246,7 @@ namespace Dialogs
 
 		public bool IsFlashcard()
 		{
-			return GetKind().Equals(StringTable.KindFlashcard(), StringComparison.OrdinalIgnoreCase);
+			return GetKind().Equals(StringTable.mlc(), StringComparison.OrdinalIgnoreCase);
 		}
 
 		public void Remove()
@@ -709,7 +709,7 @@ namespace Dialogs
 
 		public static List<string> GetTypes()
 		{
-			return new List<string> { StringTable.KindFile(), StringTable.KindTest(), StringTable.KindFlashcard() };
+			return new List<string> { StringTable.mlb(), StringTable.mla(), StringTable.mlc() };
 		}
 
 		public int CompareTo(LectureItem other)

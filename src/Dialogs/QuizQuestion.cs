@@ -656,10 +656,10 @@ namespace Dialogs
             {
                 // Without answer checking, an empty Answer or Explanation fails only when the
                 // ResponseType asks for that field.
-                if (ResponseType.Equals(StringTable.AnswerResponseType()) && string.IsNullOrEmpty(Answer))
+                if (ResponseType.Equals(StringTable.mix()) && string.IsNullOrEmpty(Answer))
                     return false;
 
-                if (ResponseType.Equals(StringTable.ExplanationResponseType()) && string.IsNullOrEmpty(Explanation))
+                if (ResponseType.Equals(StringTable.miz()) && string.IsNullOrEmpty(Explanation))
                     return false;
             }
 
@@ -754,13 +754,13 @@ namespace Dialogs
                 }
                 else if (RT.Equals(StringTable.AnswerResponseAlias()))
                 {
-                    ResponseType = StringTable.AnswerResponseType();
+                    ResponseType = StringTable.mix();
                 }
                 else
                 {
                     // Any response type that is not the pass-through value or the answer alias is
                     // stored as the explanation type.
-                    ResponseType = StringTable.ExplanationResponseType();
+                    ResponseType = StringTable.miz();
                 }
             }
         }
@@ -1021,7 +1021,7 @@ namespace Dialogs
                 if (!IsMultipleChoice())
                 {
                     if (IsAnswerValid())
-                        ResponseType = StringTable.AnswerResponseType();
+                        ResponseType = StringTable.mix();
                 }
 
                 // On multiple-choice workspaces an answer that is not a valid option number is

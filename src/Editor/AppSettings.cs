@@ -132,17 +132,17 @@ namespace Editor
             {
                 currency = include_map[StringTable.CurrencyFieldKey()];
             }
-            if (include_map.ContainsKey(StringTable.CurrencyAltKey()))
+            if (include_map.ContainsKey(StringTable.EmailKey()))
             {
-                currency = include_map[StringTable.CurrencyAltKey()];
+                currency = include_map[StringTable.EmailKey()];
             }
             if (include_map.ContainsKey(StringTable.CountryFieldKey()))
             {
                 country = include_map[StringTable.CountryFieldKey()];
             }
-            if (include_map.ContainsKey(StringTable.CountryAltKey()))
+            if (include_map.ContainsKey(StringTable.NameKey()))
             {
-                country = include_map[StringTable.CountryAltKey()];
+                country = include_map[StringTable.NameKey()];
             }
             if (include_map.ContainsKey(StringTable.RateFieldKey()))
             {

@@ -45,7 +45,6 @@ namespace Localization
 		public static string AnswerKeyTemplate() { return nameof(AnswerKeyTemplate); }
 		public static string AnswerPrefix() { return nameof(AnswerPrefix); }
 		public static string AnswerResponseAlias() { return nameof(AnswerResponseAlias); }
-		public static string AnswerResponseType() { return nameof(AnswerResponseType); }
 		public static string AnswerReviewLabel() { return nameof(AnswerReviewLabel); }
 		public static string AnswerReviewSection() { return nameof(AnswerReviewSection); }
 		public static string AnswerReviewText() { return nameof(AnswerReviewText); }
@@ -406,7 +405,6 @@ namespace Localization
 		public static string CountFormat() { return nameof(CountFormat); }
 		public static string CountKey() { return nameof(CountKey); }
 		public static string CountTag() { return nameof(CountTag); }
-		public static string CountryAltKey() { return nameof(CountryAltKey); }
 		public static string CountryFieldKey() { return nameof(CountryFieldKey); }
 		public static string CourseQuotaKey() { return nameof(CourseQuotaKey); }
 		public static string CoursesLabel() { return nameof(CoursesLabel); }
@@ -417,7 +415,6 @@ namespace Localization
 		public static string CreditDirection() { return nameof(CreditDirection); }
 		public static string CsvExportText() { return nameof(CsvExportText); }
 		public static string CsvExtension() { return nameof(CsvExtension); }
-		public static string CurrencyAltKey() { return nameof(CurrencyAltKey); }
 		public static string CurrencyFieldKey() { return nameof(CurrencyFieldKey); }
 		public static string CurrentIndexKey() { return nameof(CurrentIndexKey); }
 		public static string CurrentIndexTag() { return nameof(CurrentIndexTag); }
@@ -532,7 +529,6 @@ namespace Localization
 		public static string ExplanationHeading() { return nameof(ExplanationHeading); }
 		public static string ExplanationLengthLabel() { return nameof(ExplanationLengthLabel); }
 		public static string ExplanationLimitLabel() { return nameof(ExplanationLimitLabel); }
-		public static string ExplanationResponseType() { return nameof(ExplanationResponseType); }
 		public static string ExportBackgroundPrefix() { return nameof(ExportBackgroundPrefix); }
 		public static string ExportBackgroundSuffix() { return nameof(ExportBackgroundSuffix); }
 		public static string ExportButton() { return nameof(ExportButton); }
@@ -697,10 +693,7 @@ namespace Localization
 		public static string KeywordTitlePrefix() { return nameof(KeywordTitlePrefix); }
 		public static string KeywordsLabel() { return nameof(KeywordsLabel); }
 		public static string KilobyteUnit() { return nameof(KilobyteUnit); }
-		public static string KindFile() { return nameof(KindFile); }
-		public static string KindFlashcard() { return nameof(KindFlashcard); }
 		public static string KindKey() { return nameof(KindKey); }
-		public static string KindTest() { return nameof(KindTest); }
 		public static string LabelOption() { return nameof(LabelOption); }
 		public static string LabelOptionLong() { return nameof(LabelOptionLong); }
 		public static string LabelRequiredMessage() { return nameof(LabelRequiredMessage); }
@@ -793,7 +786,6 @@ namespace Localization
 		public static string MenuStripName() { return nameof(MenuStripName); }
 		public static string MergeCategoriesTitle() { return nameof(MergeCategoriesTitle); }
 		public static string MergeDoneMessage() { return nameof(MergeDoneMessage); }
-		public static string MessagePathKey() { return nameof(MessagePathKey); }
 		public static string MinCountText() { return nameof(MinCountText); }
 		public static string MinimumLengthKey() { return nameof(MinimumLengthKey); }
 		public static string MinimumLengthLabel() { return nameof(MinimumLengthLabel); }

@@ -56,11 +56,9 @@ namespace VendorService
                 answer = Chat(messages);
             }
             Dictionary<string, object> reply = VendorServer.Reply(true, "Answered by the stand-in.");
-            // QuestionGenerator, SolutionGenerator, QuestionTagger, ExplanationReviewer and
-            // AnswerValidator read the answer under mnv and the path mny; ChatSession under DataKey
-            // and the path MessagePathKey.
+            // QuestionGenerator, SolutionGenerator, QuestionTagger, ExplanationReviewer,
+            // AnswerValidator and ChatSession read the answer under mnv and the path mny.
             reply[StringTable.mnv()] = Nest(StringTable.mny(), answer);
-            reply[StringTable.DataKey()] = Nest(StringTable.MessagePathKey(), answer);
             return reply;
         }
 

@@ -77,9 +77,9 @@ namespace ContentEditor.Tests
 			var session = new ChecklistSession(ContentPackage.OpenOrCreate(Path.Combine(root, name)));
 			session.TestChecklist.AddItem("nb");
 			var topic = session.MaterialChecklist.AddTopic("t");
-			topic.AddLecture("b", "f", StringTable.KindTest());
-			topic.AddLecture("c", "g", StringTable.KindTest());
-			topic.AddLecture("a", "f", StringTable.KindTest());
+			topic.AddLecture("b", "f", StringTable.mla());
+			topic.AddLecture("c", "g", StringTable.mla());
+			topic.AddLecture("a", "f", StringTable.mla());
 			session.SaveState();
 			return session;
 		}
@@ -229,7 +229,7 @@ namespace ContentEditor.Tests
 		{
 			int code = RunOn(NewProject(), StringTable.mig(), StringTable.nxq(), out var result, StringTable.ovs(), "t");
 			Assert.Equal(0, code);
-			Assert.Equal(3, (int)result["data"][StringTable.CachedText1880()][StringTable.KindTest()]);
+			Assert.Equal(3, (int)result["data"][StringTable.CachedText1880()][StringTable.mla()]);
 		}
 
 		[Fact]
@@ -259,7 +259,7 @@ namespace ContentEditor.Tests
 			// Lecture names are checked by a rule whose pattern is a hidden string; its token is the
 			// name that rule accepts here.
 			string name = StringTable.TopicPattern();
-			var data = new Dictionary<string, object> { [StringTable.lwq()] = name, [StringTable.mlg()] = name, [StringTable.mlh()] = StringTable.KindTest() };
+			var data = new Dictionary<string, object> { [StringTable.lwq()] = name, [StringTable.mlg()] = name, [StringTable.mlh()] = StringTable.mla() };
 			int code = RunOn(project, StringTable.mig(), StringTable.nxo(), out _, StringTable.ovs(), "t", StringTable.ouc(), JsonConvert.SerializeObject(data));
 			Assert.Equal(0, code);
 			Assert.Contains(name + Sep + name, SavedLectures(project.Settings.ProjectFilePath));

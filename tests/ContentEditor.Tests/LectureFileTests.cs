@@ -135,11 +135,12 @@ namespace ContentEditor.Tests
 			Assert.Equal(StringTable.mtc(), result.cao());
 		}
 
-		/// <summary>A lecture in a topic of a course kept in the project's data folder.</summary>
+		/// <summary>A lecture of the kind the materials tab's add-file dialog gives, in a topic of a
+		/// course kept in the project's data folder.</summary>
 		LectureItem NewLecture()
 		{
 			var course = new Expressions.CourseModule(Path.Combine(root, "data"));
-			return course.AddTopic("Week 1").AddLecture("lesson", "notes", StringTable.KindFile());
+			return course.AddTopic("Week 1").AddLecture("lesson", "notes", StringTable.mlb());
 		}
 
 		[Fact]

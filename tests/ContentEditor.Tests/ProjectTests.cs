@@ -147,7 +147,7 @@ namespace ContentEditor.Tests
 			ContentPackage package = NewProject("course");
 			PanelBase[] pages = Pages(package);
 			AddNotebook(((SplitPanel)pages[0]).ViewModel(), "Algebra");
-			((QuestionPage)pages[2]).DeckCollection().AddTopic("Week 1").AddLecture("lesson", "notes", StringTable.KindTest());
+			((QuestionPage)pages[2]).DeckCollection().AddTopic("Week 1").AddLecture("lesson", "notes", StringTable.mla());
 
 			Save(package, pages);
 			PanelBase[] reopened = Reopen(package);
@@ -161,7 +161,7 @@ namespace ContentEditor.Tests
 			Assert.Equal(new[] { "3", "4", "5" }, question.Options);
 			Assert.Equal("2", question.Answer);
 			LectureItem lecture = Assert.Single(((QuestionPage)reopened[2]).DeckCollection().FindTopic("Week 1").Lectures);
-			Assert.Equal(new[] { "notes", "lesson", StringTable.KindTest() }, new[] { lecture.GetFolder(), lecture.GetName(), lecture.GetKind() });
+			Assert.Equal(new[] { "notes", "lesson", StringTable.mla() }, new[] { lecture.GetFolder(), lecture.GetName(), lecture.GetKind() });
 			Assert.Equal(1L, new ContentPackage(package.ProjectFilePath).ReadSettingsFile()[StringTable.StatisticsKey()][StringTable.TeacherTestCountKey()]);
 		}
 
@@ -357,7 +357,7 @@ namespace ContentEditor.Tests
 			AddNotebook(objective, "Algebra");
 			var theory = new SystemLibrary(package.DataDirectory());
 			var lectures = new Expressions.CourseModule(package.DataDirectory());
-			lectures.AddTopic("Week 1").AddLecture("lesson", "notes", StringTable.KindTest());
+			lectures.AddTopic("Week 1").AddLecture("lesson", "notes", StringTable.mla());
 
 			// Question texts go through the formula evaluator, which runs the installed setup
 			// script; the test installs an empty one.

@@ -122,6 +122,23 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
+		public void OpenQuestionsOfTheAnswerTypeCountAsDoneOnlyWithAnAnswer()
+		{
+			QuestionSet set = new SystemLibrary(root).AddItem("Biology").AddCategory("Set1");
+			// The spreadsheet import's answer column gives an open question the answer type.
+			var setAnswer = new QuestionRowParser(set, false).CreateActionMap()[StringTable.mnh()];
+			foreach (string answer in new[] { "Photosynthesis", "" })
+			{
+				QuizQuestion question = set.AddQuestion();
+				question.Question = "Which process makes sugar from light?";
+				setAnswer(question, answer);
+			}
+
+			// The quick view's progress count.
+			Assert.Equal(1, set.CountAnswered());
+		}
+
+		[Fact]
 		public void InspectionFindsTheIncompleteQuestionsOnly()
 		{
 			Notebook notebook = Bank();

@@ -100,14 +100,18 @@ namespace ContentEditor.Tests
 		public void PasswordChangeWithTheCodeSetsTheNewPassword()
 		{
 			SignUp("editor@example.org", "old-secret");
-			// ShowPasswordForm sends the e-mail, ShowPasswordFormWithValues the code and password.
-			var values = new Dictionary<string, string> { { StringTable.EmailKey(), AppSettings.currency } };
+			AppSettings.country = AppSettings.currency = AppSettings.rateValue = "";
+			// Signed out: ShowPasswordForm sends the e-mail, ShowPasswordFormWithValues the code and password.
+			var values = new Dictionary<string, string> { { StringTable.EmailKey(), "editor@example.org" } };
 			ApiResponse sent = Call(done => new ApiClient().SendAccountRequest(values, done));
 			Assert.True(sent.IsSuccess(), sent.GetMessage());
 			var input = new Dictionary<string, string> { { StringTable.CodeKey(), CodeIn(sent) }, { StringTable.PasswordKey(), "new-secret" } };
 			input[StringTable.EmailKey()] = values[StringTable.EmailKey()];
 			ApiResponse changed = Call(done => new ApiClient().SendAccountRequest(input, done));
 			Assert.True(changed.IsSuccess(), changed.GetMessage());
+			// ShowPasswordFormWithValues then applies the first step's values.
+			AppSettings.ApplyOverrides(values);
+			Assert.Equal("editor@example.org", AppSettings.currency);
 
 			Assert.False(SignIn("editor@example.org", "old-secret").IsSuccess());
 			Assert.True(SignIn("editor@example.org", "new-secret").IsSuccess());
@@ -169,7 +173,7 @@ namespace ContentEditor.Tests
 
 			Assert.True(response.IsSuccess(), response.GetMessage());
 			// As ChatSession.OnResponse reads it.
-			string answer = JsonHelper.GetByPath<Dictionary<string, object>>(response.GetValue<Dictionary<string, object>>(StringTable.DataKey()), StringTable.MessagePathKey())[StringTable.CachedText290()].ToString();
+			string answer = JsonHelper.GetByPath<Dictionary<string, object>>(response.GetValue<Dictionary<string, object>>(StringTable.mnv()), StringTable.mny())[StringTable.CachedText290()].ToString();
 			Assert.Contains("What is refraction?", answer);
 		}
 

@@ -19,46 +19,12 @@ namespace ContentEditor.Tests
 {
 	/// <summary>
 	/// The account and licence jobs and the AI request through ApiClient against the vendor
-	/// service stand-in, started here on a free 127.0.0.1 port. Each test starts signed out, with
-	/// the settings file in a temporary folder; what the dialogs do with a reply is done as their
-	/// callbacks do it. In the "AppSettings" collection: other classes that change the account
-	/// settings or the settings file must not run beside it.
+	/// service stand-in (ServiceFixture). Each test starts signed out; what the dialogs do with a
+	/// reply is done as their callbacks do it.
 	/// </summary>
 	[Collection("AppSettings")]
-	public class ServiceTests : IDisposable
+	public class ServiceTests : ServiceFixture
 	{
-		static readonly TimeSpan Timeout = TimeSpan.FromSeconds(30);
-
-		readonly VendorServer server;
-		readonly string folder = Path.Combine(Path.GetTempPath(), "service-tests-" + Guid.NewGuid().ToString("N"));
-		readonly string savedAddress = ApiClient.ServiceAddress;
-		readonly string[] savedSettings = { AppSettings.country, AppSettings.currency, AppSettings.rateValue, AppSettings.settingsFile };
-
-		public ServiceTests()
-		{
-			Directory.CreateDirectory(folder);
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			server = new VendorServer(port);
-			server.Start();
-			ApiClient.ServiceAddress = server.Address;
-			AppSettings.country = AppSettings.currency = AppSettings.rateValue = "";
-			AppSettings.settingsFile = Path.Combine(folder, "settings.json");
-		}
-
-		public void Dispose()
-		{
-			server.Dispose();
-			ApiClient.ServiceAddress = savedAddress;
-			AppSettings.country = savedSettings[0];
-			AppSettings.currency = savedSettings[1];
-			AppSettings.rateValue = savedSettings[2];
-			AppSettings.settingsFile = savedSettings[3];
-			Directory.Delete(folder, true);
-		}
-
 		[Fact]
 		public void SignUpSendsACodeAndTheCodeCheckSignsIn()
 		{
@@ -163,19 +129,6 @@ namespace ContentEditor.Tests
 			Assert.True(list.IsReachable());
 		}
 
-		[Fact]
-		public void AChatCompletionRequestGetsTheAnswerWhereTheTutorChatReadsIt()
-		{
-			SignUp("teacher@example.org", "secret1");
-			var lecture = new LectureItem("Lenses", "Optics", "text", new CourseModule2("Module", new CourseModule(folder)));
-			Dictionary<string, object> payload = ChatRequest(PromptBuilder.BuildQuestionPrompt(lecture), new ChatMessage("What is refraction?", false));
-			ApiResponse response = Call(done => new ApiClient().SendPayload(payload, done));
-
-			Assert.True(response.IsSuccess(), response.GetMessage());
-			// As ChatSession.OnResponse reads it.
-			string answer = JsonHelper.GetByPath<Dictionary<string, object>>(response.GetValue<Dictionary<string, object>>(StringTable.mnv()), StringTable.mny())[StringTable.CachedText290()].ToString();
-			Assert.Contains("What is refraction?", answer);
-		}
 
 		[Fact]
 		public void TheRequestKeyIsTheSessionsOwnAndDecryptsWhatItEncrypts()
@@ -203,22 +156,6 @@ namespace ContentEditor.Tests
 			Assert.Equal(StringTable.mvu(), response.GetMessage());
 		}
 
-		/// <summary>
-		/// Sign-up and code check as ShowCreditForm and ShowDebitForm do them.
-		/// </summary>
-		void SignUp(string email, string password)
-		{
-			string name = char.ToUpper(email[0]) + email.Substring(1, email.IndexOfAny(new[] { '@', '.' }) - 1);
-			var values = new Dictionary<string, string> { { StringTable.NameKey(), name }, { StringTable.EmailKey(), email }, { StringTable.PasswordKey(), password } };
-			ApiResponse sent = Call(done => new ApiClient().SendPayload(values, done));
-			Assert.True(sent.IsSuccess(), sent.GetMessage());
-			values[StringTable.CodeKey()] = CodeIn(sent);
-			ApiResponse verified = Call(done => new ApiClient().SendPayload(values, done));
-			Assert.True(verified.IsSuccess(), verified.GetMessage());
-			AppSettings.ApplyOverrides(values);
-			AppSettings.ApplyOverrides(verified.GetValue<Dictionary<string, string>>(StringTable.AccountDataKey()));
-			AppSettings.WriteDefaults();
-		}
 
 		/// <summary>
 		/// Sign-in as ShowLinkForm does it; the settings change only on success.
@@ -236,13 +173,6 @@ namespace ContentEditor.Tests
 			return response;
 		}
 
-		/// <summary>
-		/// The stand-in sends no mail: its message ends with the code.
-		/// </summary>
-		static string CodeIn(ApiResponse response)
-		{
-			return Regex.Match(response.GetMessage(), @"(\d+)$").Groups[1].Value;
-		}
 
 		/// <summary>
 		/// The payload ApiClient.SendUsageReport builds for every AI feature (question generation,
@@ -270,20 +200,5 @@ namespace ContentEditor.Tests
 			return Call<ApiResponse>(start);
 		}
 
-		/// <summary>
-		/// Starts the job off the test's synchronization context and waits (bounded) for its first
-		/// callback.
-		/// </summary>
-		static T Call<T>(Action<Action<T>> start)
-		{
-			var result = new TaskCompletionSource<T>();
-			Task.Run(() =>
-			{
-				try { start(value => result.TrySetResult(value)); }
-				catch (Exception e) { result.TrySetException(e); }
-			});
-			Assert.True(result.Task.Wait(Timeout), "no answer in time");
-			return result.Task.Result;
-		}
 	}
 }

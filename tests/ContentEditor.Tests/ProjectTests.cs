@@ -115,6 +115,17 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
+		public void ADamagedProjectFileReadsAsNoSections()
+		{
+			ContentPackage package = NewProject("damaged");
+			Save(package, Pages(package));
+			string stored = File.ReadAllText(package.ProjectFilePath);
+			File.WriteAllText(package.ProjectFilePath, stored.Substring(0, stored.Length / 2));
+
+			Assert.Empty(new ContentPackage(package.ProjectFilePath).LoadContentSections());
+		}
+
+		[Fact]
 		public void SavedProjectIsEncryptedAndReadsBackIntoThePages()
 		{
 			ContentPackage package = NewProject("course");

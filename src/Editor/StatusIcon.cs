@@ -26,23 +26,17 @@ namespace Editor
         protected override void OnPaint(PaintEventArgs e)
         {
             e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
-            int diameter = (int)(Math.Min(Height, Width) * Radius * 2);
+            int radius = (int)(Math.Min(Height, Width) * Radius);
             using (SolidBrush brush = new SolidBrush(FillColor))
             {
-                if (diameter < 2)
+                if (radius < 1)
                 {
                     e.Graphics.FillRectangle(brush, ClientRectangle);
                 }
                 else
                 {
-                    using (GraphicsPath path = new GraphicsPath())
+                    using (GraphicsPath path = CustomGraphics.RoundRectangle(0, 0, Width - 1, Height - 1, radius, radius))
                     {
-                        Rectangle r = new Rectangle(0, 0, Width - 1, Height - 1);
-                        path.AddArc(r.Left, r.Top, diameter, diameter, 180, 90);
-                        path.AddArc(r.Right - diameter, r.Top, diameter, diameter, 270, 90);
-                        path.AddArc(r.Right - diameter, r.Bottom - diameter, diameter, diameter, 0, 90);
-                        path.AddArc(r.Left, r.Bottom - diameter, diameter, diameter, 90, 90);
-                        path.CloseFigure();
                         e.Graphics.FillPath(brush, path);
                     }
                 }

@@ -34,14 +34,14 @@ namespace App.Validation
 
         private void Filter(string value) => _filter = value;
 
-        public void Load(CommandContext context)
+        public virtual void Load(CommandContext context)
         {
             SourceFile(context.Options().GetLastValue(new string[]{StringTable.InputOption(), StringTable.InputOptionLong()}));
             Name(context.Options().GetLastValue(new string[]{StringTable.VersionOption(), StringTable.VersionOptionLong()}));
             Filter(context.Options().GetLastValue(new string[]{StringTable.PlatformOption(), StringTable.PlatformOptionLong()}));
         }
 
-        public OperationResult Validate()
+        public virtual OperationResult Validate()
         {
             var valMessage = new List<string>();
             if (string.IsNullOrWhiteSpace(SourceFile()))

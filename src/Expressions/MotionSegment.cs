@@ -19,7 +19,7 @@ class MotionSegment : Dialogs.TimelineSegment
     public SKMatrix TransformAt(SKMatrix matrix ,int index)
     {
         SKPoint point = ComputePoint(index);
-        return App.Search.TransformMath.Translate(matrix, point.X, point.Y);
+        return App.Search.TransformMath.PreTranslate(matrix, point.X, point.Y);
     }
     public SKPoint ComputePoint(int index)
     {

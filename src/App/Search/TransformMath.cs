@@ -24,11 +24,6 @@ namespace App.Search
             return matrix.PostConcat(SKMatrix.CreateScale(sx, sy));
         }
 
-        public static SKMatrix Translate(SKMatrix matrix, float dx, float dy)
-        {
-            return matrix.PreConcat(SKMatrix.CreateTranslation(dx, dy));
-        }
-
         /// <summary>
         /// Rotation by degrees around the given center.
         /// </summary>

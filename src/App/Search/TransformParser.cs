@@ -125,7 +125,7 @@ class TransformParser//能承载变换信息的类，可以进行变换运算
             {
                 if (item.Key.Equals(StringTable.TranslateKeyword()))
                 { //平移变换
-                    _matrix = TransformMath.Translate(_matrix, TranslateX, TranslateY);
+                    _matrix = TransformMath.PreTranslate(_matrix, TranslateX, TranslateY);
                 }
                 else
                 if (item.Key.Equals(StringTable.RotateKeyword()))

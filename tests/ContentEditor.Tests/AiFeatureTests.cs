@@ -168,21 +168,12 @@ namespace ContentEditor.Tests
 
 		/// <summary>
 		/// Sends the feature's messages in the payload ApiClient.SendUsageReport builds from them,
-		/// through the feature's own ApiClient, with a report id in a plain Guid format.
+		/// through the feature's own ApiClient.
 		/// </summary>
 		static ApiResponse Send(object feature, List<Dictionary<string, string>> entries, float amount)
 		{
-			var content = new Dictionary<string, object> { { StringTable.CachedText304(), entries } };
-			var payload = new Dictionary<string, object>
-			{
-				{ StringTable.mva(), content },
-				{ StringTable.CachedText306(), amount },
-				{ StringTable.mvb(), StringTable.mvc() },
-				{ StringTable.CachedText294(), AppSettings.precision == 1 ? StringTable.mve() : StringTable.mvd() },
-				{ StringTable.mvf(), Guid.NewGuid().ToString() },
-			};
 			ApiClient client = Get<ApiClient>(feature, "apiClient");
-			return Call<ApiResponse>(done => client.SendPayload(payload, done));
+			return Call<ApiResponse>(done => client.SendPayload(UsageReport(entries, amount), done));
 		}
 
 		/// <summary>

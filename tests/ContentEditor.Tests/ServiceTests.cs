@@ -175,24 +175,13 @@ namespace ContentEditor.Tests
 
 
 		/// <summary>
-		/// The payload ApiClient.SendUsageReport builds for every AI feature (question generation,
-		/// solving, tagging, explanation review, tests from lecture material, tutor chat), with the
-		/// temperature ChatSession uses. SendUsageReport itself stops at the report id, whose Guid
-		/// format (muz) is a hidden string.
+		/// The tutor chat's request: the prompt, the conversation and ChatSession's temperature.
 		/// </summary>
 		static Dictionary<string, object> ChatRequest(string prompt, params ChatMessage[] entries)
 		{
 			var messages = new List<Dictionary<string, string>> { new Dictionary<string, string> { { StringTable.CachedText289(), StringTable.CachedText301() }, { StringTable.CachedText290(), prompt } } };
 			messages.AddRange(entries.Select(entry => entry.ToDictionary()));
-			var content = new Dictionary<string, object> { { StringTable.CachedText304(), messages } };
-			return new Dictionary<string, object>
-			{
-				{ StringTable.mva(), content },
-				{ StringTable.CachedText306(), 0.2f },
-				{ StringTable.mvb(), StringTable.mvc() },
-				{ StringTable.CachedText294(), AppSettings.precision == 1 ? StringTable.mve() : StringTable.mvd() },
-				{ StringTable.mvf(), Guid.NewGuid().ToString() },
-			};
+			return UsageReport(messages, 0.2f);
 		}
 
 		static ApiResponse Call(Action<Action<ApiResponse>> start)

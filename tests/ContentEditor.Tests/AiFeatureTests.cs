@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Adapters;
 using App.Search;
@@ -15,7 +12,6 @@ using Editor;
 using Expressions;
 using Localization;
 using Newtonsoft.Json;
-using VendorService;
 using Xunit;
 
 namespace ContentEditor.Tests

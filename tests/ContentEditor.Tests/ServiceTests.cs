@@ -2,17 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
-using System.Text.RegularExpressions;
-using System.Threading.Tasks;
 using Adapters;
 using App.Search;
 using Dialogs;
 using Editor;
 using Expressions;
 using Localization;
-using VendorService;
 using Xunit;
 
 namespace ContentEditor.Tests

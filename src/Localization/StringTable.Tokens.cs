@@ -12,7 +12,6 @@ namespace Localization
 		public static string AIQuestionKey() { return nameof(AIQuestionKey); }
 		public static string AITableData_fileName() { return nameof(AITableData_fileName); }
 		public static string AITopicsKey() { return nameof(AITopicsKey); }
-		public static string AccentColorHtml() { return nameof(AccentColorHtml); }
 		public static string AccountDataKey() { return nameof(AccountDataKey); }
 		public static string AccountMenuText() { return nameof(AccountMenuText); }
 		public static string ActionEventKey() { return nameof(ActionEventKey); }
@@ -86,7 +85,6 @@ namespace Localization
 		public static string BlockOpenTag() { return nameof(BlockOpenTag); }
 		public static string BodyKey() { return nameof(BodyKey); }
 		public static string BoldSample() { return nameof(BoldSample); }
-		public static string BorderColorHtml() { return nameof(BorderColorHtml); }
 		public static string BrowserErrorMessage() { return nameof(BrowserErrorMessage); }
 		public static string BrowserErrorTitle() { return nameof(BrowserErrorTitle); }
 		public static string BusyText() { return nameof(BusyText); }
@@ -117,7 +115,6 @@ namespace Localization
 		public static string CachedText128() { return nameof(CachedText128); }
 		public static string CachedText129() { return nameof(CachedText129); }
 		public static string CachedText130() { return nameof(CachedText130); }
-		public static string CachedText132() { return nameof(CachedText132); }
 		public static string CachedText135() { return nameof(CachedText135); }
 		public static string CachedText1352() { return nameof(CachedText1352); }
 		public static string CachedText1353() { return nameof(CachedText1353); }
@@ -293,23 +290,16 @@ namespace Localization
 		public static string CachedText317() { return nameof(CachedText317); }
 		public static string CachedText318() { return nameof(CachedText318); }
 		public static string CachedText323() { return nameof(CachedText323); }
-		public static string CachedText335() { return nameof(CachedText335); }
-		public static string CachedText337() { return nameof(CachedText337); }
 		public static string CachedText338() { return nameof(CachedText338); }
 		public static string CachedText339() { return nameof(CachedText339); }
 		public static string CachedText340() { return nameof(CachedText340); }
-		public static string CachedText342() { return nameof(CachedText342); }
 		public static string CachedText348() { return nameof(CachedText348); }
-		public static string CachedText352() { return nameof(CachedText352); }
 		public static string CachedText353() { return nameof(CachedText353); }
-		public static string CachedText355() { return nameof(CachedText355); }
-		public static string CachedText357() { return nameof(CachedText357); }
 		public static string CachedText360() { return nameof(CachedText360); }
 		public static string CachedText361() { return nameof(CachedText361); }
 		public static string CachedText362() { return nameof(CachedText362); }
 		public static string CachedText367() { return nameof(CachedText367); }
 		public static string CachedText504() { return nameof(CachedText504); }
-		public static string CachedText54() { return nameof(CachedText54); }
 		public static string CachedText71() { return nameof(CachedText71); }
 		public static string CachedText72() { return nameof(CachedText72); }
 		public static string CachedText77() { return nameof(CachedText77); }
@@ -427,7 +417,6 @@ namespace Localization
 		public static string DailyLimitLabel() { return nameof(DailyLimitLabel); }
 		public static string DailyLimitSettingKey() { return nameof(DailyLimitSettingKey); }
 		public static string DailyLimitSettingText() { return nameof(DailyLimitSettingText); }
-		public static string DarkBackColorHtml() { return nameof(DarkBackColorHtml); }
 		public static string DataDirectoryFilterKey() { return nameof(DataDirectoryFilterKey); }
 		public static string DataHostName() { return nameof(DataHostName); }
 		public static string DataKey() { return nameof(DataKey); }
@@ -472,7 +461,6 @@ namespace Localization
 		public static string DisplayNameField() { return nameof(DisplayNameField); }
 		public static string DisplayNameKey() { return nameof(DisplayNameKey); }
 		public static string DisplayNameLabel() { return nameof(DisplayNameLabel); }
-		public static string DividerColorHtml() { return nameof(DividerColorHtml); }
 		public static string DotSeparator() { return nameof(DotSeparator); }
 		public static string Download() { return nameof(Download); }
 		public static string DownloadingMaterial() { return nameof(DownloadingMaterial); }
@@ -987,7 +975,6 @@ namespace Localization
 		public static string PreviewText() { return nameof(PreviewText); }
 		public static string PreviewTitlePrefix() { return nameof(PreviewTitlePrefix); }
 		public static string PreviewTitleSuffix() { return nameof(PreviewTitleSuffix); }
-		public static string PrimaryColorHtml() { return nameof(PrimaryColorHtml); }
 		public static string ProfileInfoTitle() { return nameof(ProfileInfoTitle); }
 		public static string ProfileTitle() { return nameof(ProfileTitle); }
 		public static string ProgressFormat() { return nameof(ProgressFormat); }
@@ -1202,7 +1189,6 @@ namespace Localization
 		public static string StatusLabelText() { return nameof(StatusLabelText); }
 		public static string StrikethroughOpenTag() { return nameof(StrikethroughOpenTag); }
 		public static string StrikethroughSample() { return nameof(StrikethroughSample); }
-		public static string StripAccentColor() { return nameof(StripAccentColor); }
 		public static string StrokeName() { return nameof(StrokeName); }
 		public static string StrokeWidthName() { return nameof(StrokeWidthName); }
 		public static string StudentTestCountKey() { return nameof(StudentTestCountKey); }
@@ -1367,9 +1353,6 @@ namespace Localization
 		public static string exponent() { return nameof(exponent); }
 		public static string kch() { return nameof(kch); }
 		public static string kec() { return nameof(kec); }
-		public static string kkp() { return nameof(kkp); }
-		public static string kng() { return nameof(kng); }
-		public static string kni() { return nameof(kni); }
 		public static string knj() { return nameof(knj); }
 		public static string knk() { return nameof(knk); }
 		public static string lqi() { return nameof(lqi); }
@@ -1388,7 +1371,6 @@ namespace Localization
 		public static string lvh() { return nameof(lvh); }
 		public static string lvl() { return nameof(lvl); }
 		public static string lvm() { return nameof(lvm); }
-		public static string lvn() { return nameof(lvn); }
 		public static string lvo() { return nameof(lvo); }
 		public static string lvu() { return nameof(lvu); }
 		public static string lwq() { return nameof(lwq); }
@@ -1766,21 +1748,6 @@ namespace Localization
 		public static string njf() { return nameof(njf); }
 		public static string njg() { return nameof(njg); }
 		public static string njh() { return nameof(njh); }
-		public static string nji() { return nameof(nji); }
-		public static string njj() { return nameof(njj); }
-		public static string njk() { return nameof(njk); }
-		public static string njl() { return nameof(njl); }
-		public static string njm() { return nameof(njm); }
-		public static string njn() { return nameof(njn); }
-		public static string njo() { return nameof(njo); }
-		public static string njp() { return nameof(njp); }
-		public static string njq() { return nameof(njq); }
-		public static string njr() { return nameof(njr); }
-		public static string njs() { return nameof(njs); }
-		public static string njt() { return nameof(njt); }
-		public static string nju() { return nameof(nju); }
-		public static string njv() { return nameof(njv); }
-		public static string njw() { return nameof(njw); }
 		public static string njx() { return nameof(njx); }
 		public static string njy() { return nameof(njy); }
 		public static string njz() { return nameof(njz); }

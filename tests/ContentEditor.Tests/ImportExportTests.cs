@@ -276,7 +276,7 @@ namespace ContentEditor.Tests
 			Assert.Equal(3, rows.Count);
 			Assert.Equal(new object[] { StringTable.QuestionHeader(), StringTable.OptionHeader(), StringTable.OptionHeader(), StringTable.OptionHeader(), StringTable.AnswerHeader(), StringTable.ExplanationHeader(), StringTable.MarkHeader(), StringTable.TopicHeader(), StringTable.LevelHeader() }, rows[0]);
 			Assert.Equal(new object[] { "2 + 2?", "3", "4", "5", "B", "because", "2", "ALGEBRA", 3d }, rows[1]);
-			Assert.Equal(new object[] { "1 + 1?", "2", "3", StringTable.CachedText54(), "A", "because", "2", "ALGEBRA", 3d }, rows[2]);
+			Assert.Equal(new object[] { "1 + 1?", "2", "3", null, "A", "because", "2", "ALGEBRA", 3d }, rows[2]);
 		}
 
 		[Fact]

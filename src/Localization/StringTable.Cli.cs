@@ -1,18 +1,10 @@
 namespace Localization
 {
-	// Option and action names of the command-line commands whose texts are not in this table's
+	// Action names of the command-line commands whose texts are not in this table's
 	// other files. Each returns its own name, so that a hidden string stands as a distinct, stable
 	// token.
 	internal partial class StringTable
 	{
-		public static string CompressedOption() { return nameof(CompressedOption); }
-		public static string IncludeSummaryOption() { return nameof(IncludeSummaryOption); }
-		public static string IncludeDetailsOption() { return nameof(IncludeDetailsOption); }
-		public static string ShowHeaderOption() { return nameof(ShowHeaderOption); }
-		public static string ShowTotalsOption() { return nameof(ShowTotalsOption); }
-		public static string UseCacheOption() { return nameof(UseCacheOption); }
-		public static string LimitsOption() { return nameof(LimitsOption); }
-		public static string QuotasOption() { return nameof(QuotasOption); }
 		public static string AddItemAction() { return nameof(AddItemAction); }
 		public static string RemoveItemAction() { return nameof(RemoveItemAction); }
 		public static string LinkItemsAction() { return nameof(LinkItemsAction); }

@@ -30,11 +30,9 @@ namespace Localization
 		public static string AiReviewLabel() { return nameof(AiReviewLabel); }
 		public static string AiStructureReviewLabel() { return nameof(AiStructureReviewLabel); }
 		public static string AliasInvalidMessage() { return nameof(AliasInvalidMessage); }
-		public static string AliasOption() { return nameof(AliasOption); }
 		public static string AliasRequiredMessage() { return nameof(AliasRequiredMessage); }
 		public static string AliasSameAsNameMessage() { return nameof(AliasSameAsNameMessage); }
 		public static string AltDateFormat() { return nameof(AltDateFormat); }
-		public static string AlternateModeValue() { return nameof(AlternateModeValue); }
 		public static string AmountFormat() { return nameof(AmountFormat); }
 		public static string AmountKey() { return nameof(AmountKey); }
 		public static string AnswerCountText() { return nameof(AnswerCountText); }
@@ -190,9 +188,7 @@ namespace Localization
 		public static string CachedText1833() { return nameof(CachedText1833); }
 		public static string CachedText1834() { return nameof(CachedText1834); }
 		public static string CachedText1835() { return nameof(CachedText1835); }
-		public static string CachedText1836() { return nameof(CachedText1836); }
 		public static string CachedText1837() { return nameof(CachedText1837); }
-		public static string CachedText1838() { return nameof(CachedText1838); }
 		public static string CachedText1839() { return nameof(CachedText1839); }
 		public static string CachedText184() { return nameof(CachedText184); }
 		public static string CachedText1840() { return nameof(CachedText1840); }
@@ -214,7 +210,6 @@ namespace Localization
 		public static string CachedText1855() { return nameof(CachedText1855); }
 		public static string CachedText1856() { return nameof(CachedText1856); }
 		public static string CachedText1857() { return nameof(CachedText1857); }
-		public static string CachedText1859() { return nameof(CachedText1859); }
 		public static string CachedText1860() { return nameof(CachedText1860); }
 		public static string CachedText1861() { return nameof(CachedText1861); }
 		public static string CachedText1862() { return nameof(CachedText1862); }
@@ -299,7 +294,6 @@ namespace Localization
 		public static string CachedText361() { return nameof(CachedText361); }
 		public static string CachedText362() { return nameof(CachedText362); }
 		public static string CachedText367() { return nameof(CachedText367); }
-		public static string CachedText504() { return nameof(CachedText504); }
 		public static string CachedText71() { return nameof(CachedText71); }
 		public static string CachedText72() { return nameof(CachedText72); }
 		public static string CachedText77() { return nameof(CachedText77); }
@@ -430,7 +424,6 @@ namespace Localization
 		public static string DefaultInputTensorName() { return nameof(DefaultInputTensorName); }
 		public static string DefaultLabel() { return nameof(DefaultLabel); }
 		public static string DefaultMarkText() { return nameof(DefaultMarkText); }
-		public static string DefaultModeValue() { return nameof(DefaultModeValue); }
 		public static string DefaultOptionCount() { return nameof(DefaultOptionCount); }
 		public static string DefaultOutputTensorName() { return nameof(DefaultOutputTensorName); }
 		public static string DefaultResponseCode() { return nameof(DefaultResponseCode); }
@@ -482,7 +475,6 @@ namespace Localization
 		public static string EnableExamModeLabel() { return nameof(EnableExamModeLabel); }
 		public static string EnableExamTimeKey() { return nameof(EnableExamTimeKey); }
 		public static string EnableExamTimeLabel() { return nameof(EnableExamTimeLabel); }
-		public static string EnableOption() { return nameof(EnableOption); }
 		public static string EnableShuffleOptionKey() { return nameof(EnableShuffleOptionKey); }
 		public static string EnableShuffleOptionLabel() { return nameof(EnableShuffleOptionLabel); }
 		public static string EnableShuffleQuestionKey() { return nameof(EnableShuffleQuestionKey); }
@@ -540,8 +532,6 @@ namespace Localization
 		public static string ExtensionText2() { return nameof(ExtensionText2); }
 		public static string ExtensionText8() { return nameof(ExtensionText8); }
 		public static string ExtensionText9() { return nameof(ExtensionText9); }
-		public static string ExtensionsOption() { return nameof(ExtensionsOption); }
-		public static string ExtensionsOptionLong() { return nameof(ExtensionsOptionLong); }
 		public static string ExtrasKey() { return nameof(ExtrasKey); }
 		public static string FieldHint() { return nameof(FieldHint); }
 		public static string FileCountKey() { return nameof(FileCountKey); }
@@ -550,7 +540,6 @@ namespace Localization
 		public static string FileMaterialFromRemoteServer() { return nameof(FileMaterialFromRemoteServer); }
 		public static string FileMaterialFromUrlAddr() { return nameof(FileMaterialFromUrlAddr); }
 		public static string FileNamePrefix() { return nameof(FileNamePrefix); }
-		public static string FileOption() { return nameof(FileOption); }
 		public static string FileReferenceDelimiter() { return nameof(FileReferenceDelimiter); }
 		public static string FileResponseCode() { return nameof(FileResponseCode); }
 		public static string FileResponseType() { return nameof(FileResponseType); }
@@ -573,8 +562,6 @@ namespace Localization
 		public static string FolderCountTag() { return nameof(FolderCountTag); }
 		public static string FolderNotFoundPrefix() { return nameof(FolderNotFoundPrefix); }
 		public static string FolderNotFoundSuffix() { return nameof(FolderNotFoundSuffix); }
-		public static string FolderOption() { return nameof(FolderOption); }
-		public static string FolderOptionLong() { return nameof(FolderOptionLong); }
 		public static string FolderRequiredMessage() { return nameof(FolderRequiredMessage); }
 		public static string FolderTagName() { return nameof(FolderTagName); }
 		public static string FormatPlaceholder() { return nameof(FormatPlaceholder); }
@@ -634,8 +621,6 @@ namespace Localization
 		public static string IndexTag() { return nameof(IndexTag); }
 		public static string IndexTemplate() { return nameof(IndexTemplate); }
 		public static string InputNotFoundMessage() { return nameof(InputNotFoundMessage); }
-		public static string InputOption() { return nameof(InputOption); }
-		public static string InputOptionLong() { return nameof(InputOptionLong); }
 		public static string InputRequiredMessage() { return nameof(InputRequiredMessage); }
 		public static string InputSizeKey() { return nameof(InputSizeKey); }
 		public static string InsertAfterText() { return nameof(InsertAfterText); }
@@ -658,7 +643,6 @@ namespace Localization
 		public static string IssueCountFormat() { return nameof(IssueCountFormat); }
 		public static string IssueCountText() { return nameof(IssueCountText); }
 		public static string ItemCountKey() { return nameof(ItemCountKey); }
-		public static string ItemsOption() { return nameof(ItemsOption); }
 		public static string ItemsRequiredMessage() { return nameof(ItemsRequiredMessage); }
 		public static string JsonCountsNote() { return nameof(JsonCountsNote); }
 		public static string JsonExtension() { return nameof(JsonExtension); }
@@ -682,8 +666,6 @@ namespace Localization
 		public static string KeywordsLabel() { return nameof(KeywordsLabel); }
 		public static string KilobyteUnit() { return nameof(KilobyteUnit); }
 		public static string KindKey() { return nameof(KindKey); }
-		public static string LabelOption() { return nameof(LabelOption); }
-		public static string LabelOptionLong() { return nameof(LabelOptionLong); }
 		public static string LabelRequiredMessage() { return nameof(LabelRequiredMessage); }
 		public static string LabelRequiredWhenEnabledMessage() { return nameof(LabelRequiredWhenEnabledMessage); }
 		public static string LastOrderTag() { return nameof(LastOrderTag); }
@@ -716,7 +698,6 @@ namespace Localization
 		public static string ListItemsClose() { return nameof(ListItemsClose); }
 		public static string ListItemsOpen() { return nameof(ListItemsOpen); }
 		public static string ListItemsSeparator() { return nameof(ListItemsSeparator); }
-		public static string ListOption() { return nameof(ListOption); }
 		public static string ListSeparator() { return nameof(ListSeparator); }
 		public static string LoadCompleted() { return nameof(LoadCompleted); }
 		public static string LoadFailed() { return nameof(LoadFailed); }
@@ -781,9 +762,6 @@ namespace Localization
 		public static string ModeInvalidPrefix() { return nameof(ModeInvalidPrefix); }
 		public static string ModeInvalidSuffix() { return nameof(ModeInvalidSuffix); }
 		public static string ModeLabel() { return nameof(ModeLabel); }
-		public static string ModeOption() { return nameof(ModeOption); }
-		public static string ModeSelectOption() { return nameof(ModeSelectOption); }
-		public static string ModeSelectOptionLong() { return nameof(ModeSelectOptionLong); }
 		public static string ModeTag() { return nameof(ModeTag); }
 		public static string ModuleCountKey() { return nameof(ModuleCountKey); }
 		public static string MoveBottomText() { return nameof(MoveBottomText); }
@@ -886,8 +864,6 @@ namespace Localization
 		public static string OptionsKey() { return nameof(OptionsKey); }
 		public static string OptionsPerQuestionLabel() { return nameof(OptionsPerQuestionLabel); }
 		public static string OrderTagName() { return nameof(OrderTagName); }
-		public static string OutputDirectoryOption() { return nameof(OutputDirectoryOption); }
-		public static string OutputDirectoryOptionLong() { return nameof(OutputDirectoryOptionLong); }
 		public static string OutputDirectoryRequiredMessage() { return nameof(OutputDirectoryRequiredMessage); }
 		public static string OwnerInvalidMessage() { return nameof(OwnerInvalidMessage); }
 		public static string OwnerRequiredMessage() { return nameof(OwnerRequiredMessage); }
@@ -951,8 +927,6 @@ namespace Localization
 		public static string PlannerTitle() { return nameof(PlannerTitle); }
 		public static string PlatformInvalidPrefix() { return nameof(PlatformInvalidPrefix); }
 		public static string PlatformInvalidSuffix() { return nameof(PlatformInvalidSuffix); }
-		public static string PlatformOption() { return nameof(PlatformOption); }
-		public static string PlatformOptionLong() { return nameof(PlatformOptionLong); }
 		public static string PlatformRequiredMessage() { return nameof(PlatformRequiredMessage); }
 		public static string PlatformUnknownSuffix() { return nameof(PlatformUnknownSuffix); }
 		public static string PluralSuffix() { return nameof(PluralSuffix); }
@@ -1137,10 +1111,8 @@ namespace Localization
 		public static string SettingsMenuText() { return nameof(SettingsMenuText); }
 		public static string SettingsText() { return nameof(SettingsText); }
 		public static string SettingsTitle() { return nameof(SettingsTitle); }
-		public static string SharedOptionLong() { return nameof(SharedOptionLong); }
 		public static string SheetName() { return nameof(SheetName); }
 		public static string ShortTitleName() { return nameof(ShortTitleName); }
-		public static string ShortTitlePattern() { return nameof(ShortTitlePattern); }
 		public static string ShowChecklist() { return nameof(ShowChecklist); }
 		public static string ShuffleOptionLabel() { return nameof(ShuffleOptionLabel); }
 		public static string ShuffleQuestionLabel() { return nameof(ShuffleQuestionLabel); }
@@ -1250,7 +1222,6 @@ namespace Localization
 		public static string TextFileExtension() { return nameof(TextFileExtension); }
 		public static string TextImportLabel() { return nameof(TextImportLabel); }
 		public static string TextImportText() { return nameof(TextImportText); }
-		public static string TextPattern() { return nameof(TextPattern); }
 		public static string TextResponseCode() { return nameof(TextResponseCode); }
 		public static string TextResponseType() { return nameof(TextResponseType); }
 		public static string TextRulePattern() { return nameof(TextRulePattern); }
@@ -1284,7 +1255,6 @@ namespace Localization
 		public static string TopicKey() { return nameof(TopicKey); }
 		public static string TopicLabel() { return nameof(TopicLabel); }
 		public static string TopicListSetSuccess() { return nameof(TopicListSetSuccess); }
-		public static string TopicPattern() { return nameof(TopicPattern); }
 		public static string TopicPrefix() { return nameof(TopicPrefix); }
 		public static string TopicQuotaKey() { return nameof(TopicQuotaKey); }
 		public static string TopicSelectionText() { return nameof(TopicSelectionText); }
@@ -1319,15 +1289,12 @@ namespace Localization
 		public static string ValueCommandFormat() { return nameof(ValueCommandFormat); }
 		public static string ValueFieldText() { return nameof(ValueFieldText); }
 		public static string ValueNotInSequenceText() { return nameof(ValueNotInSequenceText); }
-		public static string ValueOption() { return nameof(ValueOption); }
 		public static string VerificationMessage() { return nameof(VerificationMessage); }
 		public static string VerifyAccountTitle() { return nameof(VerifyAccountTitle); }
 		public static string VersionField() { return nameof(VersionField); }
 		public static string VersionInvalidMessage() { return nameof(VersionInvalidMessage); }
 		public static string VersionKey() { return nameof(VersionKey); }
 		public static string VersionLabel() { return nameof(VersionLabel); }
-		public static string VersionOption() { return nameof(VersionOption); }
-		public static string VersionOptionLong() { return nameof(VersionOptionLong); }
 		public static string VersionRequiredMessage() { return nameof(VersionRequiredMessage); }
 		public static string VersionRuleTitle() { return nameof(VersionRuleTitle); }
 		public static string VersionSettingText() { return nameof(VersionSettingText); }
@@ -1362,7 +1329,6 @@ namespace Localization
 		public static string ltr() { return nameof(ltr); }
 		public static string lua() { return nameof(lua); }
 		public static string lub() { return nameof(lub); }
-		public static string luk() { return nameof(luk); }
 		public static string lul() { return nameof(lul); }
 		public static string luo() { return nameof(luo); }
 		public static string luw() { return nameof(luw); }
@@ -1420,7 +1386,6 @@ namespace Localization
 		public static string mih() { return nameof(mih); }
 		public static string mii() { return nameof(mii); }
 		public static string mij() { return nameof(mij); }
-		public static string mik() { return nameof(mik); }
 		public static string mil() { return nameof(mil); }
 		public static string mim() { return nameof(mim); }
 		public static string min() { return nameof(min); }
@@ -1468,8 +1433,6 @@ namespace Localization
 		public static string mkg() { return nameof(mkg); }
 		public static string mkh() { return nameof(mkh); }
 		public static string mki() { return nameof(mki); }
-		public static string mkk() { return nameof(mkk); }
-		public static string mkl() { return nameof(mkl); }
 		public static string mkm() { return nameof(mkm); }
 		public static string mkn() { return nameof(mkn); }
 		public static string mko() { return nameof(mko); }
@@ -1596,7 +1559,6 @@ namespace Localization
 		public static string msy() { return nameof(msy); }
 		public static string msz() { return nameof(msz); }
 		public static string mta() { return nameof(mta); }
-		public static string mtb() { return nameof(mtb); }
 		public static string mtc() { return nameof(mtc); }
 		public static string mtd() { return nameof(mtd); }
 		public static string mth() { return nameof(mth); }
@@ -1865,10 +1827,7 @@ namespace Localization
 		public static string nrq() { return nameof(nrq); }
 		public static string nrr() { return nameof(nrr); }
 		public static string nst() { return nameof(nst); }
-		public static string ntq() { return nameof(ntq); }
-		public static string nts() { return nameof(nts); }
 		public static string nue() { return nameof(nue); }
-		public static string nun() { return nameof(nun); }
 		public static string nvo() { return nameof(nvo); }
 		public static string nvp() { return nameof(nvp); }
 		public static string nvq() { return nameof(nvq); }
@@ -1877,14 +1836,6 @@ namespace Localization
 		public static string nvt() { return nameof(nvt); }
 		public static string nvu() { return nameof(nvu); }
 		public static string nvv() { return nameof(nvv); }
-		public static string nvw() { return nameof(nvw); }
-		public static string nvx() { return nameof(nvx); }
-		public static string nvy() { return nameof(nvy); }
-		public static string nvz() { return nameof(nvz); }
-		public static string nwa() { return nameof(nwa); }
-		public static string nwb() { return nameof(nwb); }
-		public static string nwc() { return nameof(nwc); }
-		public static string nwd() { return nameof(nwd); }
 		public static string nwe() { return nameof(nwe); }
 		public static string nwf() { return nameof(nwf); }
 		public static string nwg() { return nameof(nwg); }
@@ -2267,89 +2218,37 @@ namespace Localization
 		public static string orh() { return nameof(orh); }
 		public static string otu() { return nameof(otu); }
 		public static string otv() { return nameof(otv); }
-		public static string otx() { return nameof(otx); }
-		public static string oty() { return nameof(oty); }
-		public static string otz() { return nameof(otz); }
-		public static string oua() { return nameof(oua); }
-		public static string oub() { return nameof(oub); }
-		public static string ouc() { return nameof(ouc); }
-		public static string oud() { return nameof(oud); }
-		public static string oue() { return nameof(oue); }
-		public static string ouf() { return nameof(ouf); }
 		public static string oug() { return nameof(oug); }
 		public static string ouh() { return nameof(ouh); }
 		public static string oui() { return nameof(oui); }
-		public static string ouj() { return nameof(ouj); }
-		public static string ouk() { return nameof(ouk); }
-		public static string oul() { return nameof(oul); }
-		public static string oum() { return nameof(oum); }
 		public static string oun() { return nameof(oun); }
 		public static string ouo() { return nameof(ouo); }
-		public static string oup() { return nameof(oup); }
-		public static string ouq() { return nameof(ouq); }
 		public static string ous() { return nameof(ous); }
 		public static string ouu() { return nameof(ouu); }
-		public static string ova() { return nameof(ova); }
-		public static string ovp() { return nameof(ovp); }
 		public static string ovq() { return nameof(ovq); }
 		public static string ovr() { return nameof(ovr); }
-		public static string ovs() { return nameof(ovs); }
-		public static string ovw() { return nameof(ovw); }
-		public static string owd() { return nameof(owd); }
 		public static string owj() { return nameof(owj); }
-		public static string owq() { return nameof(owq); }
-		public static string oxy() { return nameof(oxy); }
-		public static string oxz() { return nameof(oxz); }
-		public static string oya() { return nameof(oya); }
-		public static string oyb() { return nameof(oyb); }
-		public static string oyc() { return nameof(oyc); }
 		public static string oyd() { return nameof(oyd); }
 		public static string oye() { return nameof(oye); }
 		public static string oyf() { return nameof(oyf); }
 		public static string oyg() { return nameof(oyg); }
-		public static string oyi() { return nameof(oyi); }
 		public static string oyj() { return nameof(oyj); }
 		public static string oyk() { return nameof(oyk); }
 		public static string oyl() { return nameof(oyl); }
-		public static string oym() { return nameof(oym); }
 		public static string oyn() { return nameof(oyn); }
-		public static string oyo() { return nameof(oyo); }
-		public static string oyp() { return nameof(oyp); }
 		public static string oyq() { return nameof(oyq); }
 		public static string oyr() { return nameof(oyr); }
 		public static string oys() { return nameof(oys); }
 		public static string oyt() { return nameof(oyt); }
-		public static string oyu() { return nameof(oyu); }
-		public static string oyv() { return nameof(oyv); }
-		public static string oyw() { return nameof(oyw); }
 		public static string oyx() { return nameof(oyx); }
 		public static string oyy() { return nameof(oyy); }
 		public static string oyz() { return nameof(oyz); }
 		public static string oza() { return nameof(oza); }
 		public static string ozb() { return nameof(ozb); }
 		public static string ozc() { return nameof(ozc); }
-		public static string ozn() { return nameof(ozn); }
-		public static string ozo() { return nameof(ozo); }
-		public static string ozp() { return nameof(ozp); }
-		public static string ozq() { return nameof(ozq); }
-		public static string ozr() { return nameof(ozr); }
-		public static string ozs() { return nameof(ozs); }
-		public static string ozt() { return nameof(ozt); }
 		public static string ozu() { return nameof(ozu); }
 		public static string ozv() { return nameof(ozv); }
 		public static string ozw() { return nameof(ozw); }
-		public static string ozx() { return nameof(ozx); }
-		public static string ozy() { return nameof(ozy); }
-		public static string ozz() { return nameof(ozz); }
-		public static string paa() { return nameof(paa); }
-		public static string pab() { return nameof(pab); }
-		public static string pac() { return nameof(pac); }
-		public static string pad() { return nameof(pad); }
-		public static string pae() { return nameof(pae); }
-		public static string paf() { return nameof(paf); }
-		public static string pag() { return nameof(pag); }
-		public static string pah() { return nameof(pah); }
-		public static string pai() { return nameof(pai); }
 		public static string paj() { return nameof(paj); }
 		public static string pak() { return nameof(pak); }
 		public static string pal() { return nameof(pal); }
@@ -2362,14 +2261,7 @@ namespace Localization
 		public static string pas() { return nameof(pas); }
 		public static string pat() { return nameof(pat); }
 		public static string pau() { return nameof(pau); }
-		public static string pav() { return nameof(pav); }
-		public static string paw() { return nameof(paw); }
-		public static string pax() { return nameof(pax); }
-		public static string pay() { return nameof(pay); }
-		public static string paz() { return nameof(paz); }
 		public static string pba() { return nameof(pba); }
-		public static string pbb() { return nameof(pbb); }
-		public static string pbc() { return nameof(pbc); }
 		public static string pbd() { return nameof(pbd); }
 		public static string pby() { return nameof(pby); }
 		public static string pbz() { return nameof(pbz); }

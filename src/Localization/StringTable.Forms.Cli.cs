@@ -147,5 +147,10 @@ namespace Localization
 		// Search pattern of the lecture folder conversion (LectureFileConverter.ConvertLectureFolder, which
 		// then picks files by extension): every file.
 		public static string mtb() { return "*"; }
+
+		// Padding around the card path separator in ContentFolder.FindByPath and FindAllByPath (the
+		// paths that mlk's card commands take), a regex fragment: none, so a path joined with the
+		// separator alone, as QuestionSet and QuizQuestion join it, splits.
+		public static string ogc() { return ""; }
 	}
 }

@@ -2036,7 +2036,6 @@ namespace Localization
 		public static string ofz() { return nameof(ofz); }
 		public static string oga() { return nameof(oga); }
 		public static string ogb() { return nameof(ogb); }
-		public static string ogc() { return nameof(ogc); }
 		public static string ogz() { return nameof(ogz); }
 		public static string oha() { return nameof(oha); }
 		public static string ohb() { return nameof(ohb); }

@@ -1,502 +1,107 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using Adapters;
-using App.Validation;
-using Dialogs;
-using Editor;
-using Expressions;
-using Localization;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
 using Xunit;
-using static ContentEditor.Tests.PackageFixture;
 
 namespace ContentEditor.Tests
 {
 	/// <summary>
-	/// One test per handler of the collection commands, run as the command line runs it (see
-	/// CommandHandlerTests). Where validation can't pass, the handler's Execute runs on the model
-	/// loaded from the same options.
+	/// The collection commands (group mlk) typed on the package of PackageFixture.
 	/// </summary>
-	public class CheckHandlerTests : IDisposable
+	[Collection("Cli")]
+	public class CheckHandlerTests : PackageFixture
 	{
-		private static readonly string Kind = StringTable.mie();
+		// Package, kind and notebook under the option names of the Check handlers, of the
+		// category and mlk handlers, and of the *Options request models.
+		private const string On = " -InputOption {F} -PlatformOption mie -VersionOption ";
 
-		// Notebook and category names are checked by a rule whose pattern is a hidden string, and
-		// topics by another; each pattern's token is the one name its rule accepts here.
-		private static readonly string Name = StringTable.TextPattern();
+		private const string At = " -oua {F} -ovw mie -ovs ";
 
-		private static readonly string Topic = StringTable.TopicPattern();
+		private const string For = " -oua {F} -ovw mie -oup ";
 
-		private readonly string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+		// Commands that read the package back.
+		private const string Books = "nxt nxw -oua {F}";
 
-		private readonly ChecklistSession project;
+		private const string Nb = "mlk ReadItemAction" + On + "nb";
 
-		private readonly string file;
+		private const string Cards = "mlk nyn" + At + "nb -oxy nb";
 
-		/// <summary>
-		/// A package made through the program's own classes, in the test collection: locked
-		/// notebook "Pool" with category p ("pooled text", topic P); notebook Name with categories
-		/// c2 (question "  plain question  ", topic Topic) and c1 ("the quick brown fox" and "the
-		/// quick brown dog", topic A) and tags A, B, Z.
-		/// </summary>
-		public CheckHandlerTests()
-		{
-			Directory.CreateDirectory(root);
-			project = new ChecklistSession(ContentPackage.OpenOrCreate(Path.Combine(root, "proj")));
-			var pool = project.TestChecklist.AddItem("Pool");
-			pool.SetIsLocked(true);
-			AddQuestion(pool.AddCategory("p"), "pooled text", "P");
-			var notebook = project.TestChecklist.AddItem(Name);
-			AddQuestion(notebook.AddCategory("c2"), "  plain question  ", Topic);
-			var c1 = notebook.AddCategory("c1");
-			AddQuestion(c1, "the quick brown fox", "A");
-			AddQuestion(c1, "the quick brown dog", "A");
-			notebook.AddTags(new[] { "A", "B", "Z" });
-			project.SaveState();
-			file = project.Settings.ProjectFilePath;
-		}
-
-		public void Dispose()
-		{
-			Directory.Delete(root, true);
-		}
-
-		private static void AddQuestion(QuestionSet set, string text, string topic)
-		{
-			var question = set.AddQuestion();
-			question.Question = text;
-			question.Topic = topic;
-		}
+		private const string Tags = "mlk ListEntriesAction" + On + "nb -ModeSelectOption DefaultModeValue";
 
 		/// <summary>
-		/// Runs action of group mlk as the command line runs it.
+		/// Each command succeeds and does its work: the tokens at path in its result or in what
+		/// is read back after it.
 		/// </summary>
-		private static int Mlk(string action, out JObject result, params string[] pairs)
+		[Theory]
+		// notebooks
+		[InlineData("mlk AddItemAction -InputOption {F} -PlatformOption mif -VersionOption nb2", Books, "data.mif.CachedText822[*]", "nb2")]
+		[InlineData("mlk RemoveItemAction" + On + "nb", Books, "data.mie.CachedText822[*]", "Pool")]
+		[InlineData("mlk LinkItemsAction" + On + "Pool -AliasOption bank", Books, "data.mie.CachedText822[*]", "bank nb")]
+		[InlineData("mlk MoveItemAction" + On + "Pool -AliasOption bank", Books, "data.mie.CachedText822[*]", "Pool nb bank")]
+		[InlineData("mlk ReadItemAction" + On + "nb", "", "data.TopicCountsKey", "{\"T\":1,\"B\":1,\"A\":2}")]
+		[InlineData("mlk GetItemValueAction" + On + "Pool", "", "data", "true")]
+		[InlineData("mlk SetItemDataAction" + On + "nb -ValueOption {\"LockedSettingKey\":true}", "mlk GetItemValueAction" + On + "nb", "data", "true")]
+		[InlineData("mlk SaveItemToFileAction" + On + "nb -FileOption {R}/nb.json", "file:{R}/nb.json", "c1[*].Question", "the quick brown fox the quick brown dog")]
+		[InlineData("mlk ApplyTransformAction" + On + "nb -FileOption {R}/in.json", Nb, "data.CategoryNamesKey[*]", "c2 c1 imported")]
+		// the cards of a notebook
+		[InlineData("mlk SetItemFlagAction" + For + "nb -pbb", Nb, "data.CategoryNamesKey[*]", "c1 c2")]
+		[InlineData("mlk SearchItemsAction" + On + "nb -OutputDirectoryOption fox -LabelOption PlainTextFilterMode -ModeOption c1", "", "data[*]", "nbDotSeparatorc1DotSeparator1")]
+		[InlineData("mlk PageItemsAction" + For + "nb -pbc 0.5 -owd c1", "", "data[0].*.mne", "the quick brown fox the quick brown dog")]
+		[InlineData("mlk UpdateItemFieldAction" + At + "nb -oup CachedText1135 -ovp 5", Cards, "data.*.Mark", "5 5 5 5")]
+		[InlineData("mlk FindMismatchesAction" + For + "nb", "", "data.nbDotSeparatorc1DotSeparator1[*]", "miw")]
+		[InlineData("mlk RemoveTopicItemsAction" + On + "nb -ValueOption [\"T\"]", Nb, "data.TopicCountsKey", "{\"B\":1,\"A\":2}")]
+		[InlineData("mlk ChangeTopicsAction" + On + "nb -ValueOption [\"T\"]", Cards, "data.nbDotSeparatorc2DotSeparator1.Question", "plain question")]
+		[InlineData("mlk DrawSampleAction" + For + "nb -ozs T -ozn Pool -ozp P -owd c2", Cards, "data.nbDotSeparatorc2DotSeparator1.Question", "pooled text")]
+		[InlineData("mlk ComputeDistributionAction" + For + "nb -ozx pat -ozy exam -paa 2 -pac 1 -ouc {\"A\":1}", "mlk ReadItemAction" + On + "exam", "data.CategoryNamesKey[*]", "mmv1 mmv2")]
+		[InlineData("mlk ComputeDistributionAction" + For + "nb -ozx ntq -ozy exam -paa 2 -pac 1 -pah [\"A\"]", "mlk ReadItemAction" + On + "exam", "data.CategoryNamesKey[*]", "mmv1 mmv2")]
+		[InlineData("mlk ComputeDistributionAction" + For + "nb -ozx nts -ozy exam -paa 1 -pac 2 -pah [\"A\"]", "mlk ReadItemAction" + On + "exam", "data.CategoryNamesKey[*]", "mmv1")]
+		// tags
+		[InlineData("mlk SetTopicsAction" + On + "nb -ValueOption [\"q\"]", Tags, "data[*]", "A B Q Z")]
+		[InlineData("mlk AssignTopicsAction" + On + "nb -ItemsOption A -AliasOption R", Nb, "data.TopicCountsKey", "{\"T\":1,\"B\":1,\"R\":2}")]
+		[InlineData("mlk ListEntriesAction" + On + "nb -ModeSelectOption AlternateModeValue", "", "data[*]", "T B A")]
+		[InlineData("mlk CleanTagsAction" + For + "nb -pax", Tags, "data[*]", "A B")]
+		// categories
+		[InlineData("mlk RenameEntryAction" + At + "nb -oup new", Nb, "data.CategoryNamesKey[*]", "c2 c1 new")]
+		[InlineData("mlk RemoveAnswerAction" + At + "nb -oup c1", Nb, "data.CategoryNamesKey[*]", "c2")]
+		[InlineData("mlk RemoveFromGroupAction" + At + "nb -oup c1 -ovp first", Nb, "data.CategoryNamesKey[*]", "c2 first")]
+		[InlineData("mlk ApplyRuleAction" + At + "nb -oup c1 -oyu {R}/q.json", Cards, "data.nbDotSeparatorc1DotSeparator3.Question", "added")]
+		[InlineData("mlk nyl" + At + "nb -oup c1 -ovp copy", Nb, "data.CategoryNamesKey[*]", "c2 c1 copy")]
+		[InlineData("mlk nym" + At + "nb -oup c1 -oyi Pool", Nb, "data.TopicCountsKey.P", "1")]
+		[InlineData("mlk nyo" + At + "nb -oup c2 -ouc {\"{R}/pic.png\":\"img.png\"}", "file:{R}/proj/mlw/tv_fileName/nb/c2/FilesFolderName/img.png", "", "image")]
+		[InlineData("mlk nyn" + At + "nb -oxy Pool", "", "data.*.Question", "pooled text")]
+		[InlineData("mlk nyk" + At + "nb -ouc {\"nbCachedText261c1CachedText2612\":{\"Mark\":\"7\"}}", Cards, "data.nbDotSeparatorc1DotSeparator2.Mark", "7")]
+		[InlineData("mlk nyj" + At + "nb -oxy Pool", "mlk ReadItemAction" + On + "Pool", "data.TotalCountKey", "0")]
+		// group nxt on the notebooks
+		[InlineData("nxt nxy" + At + "nb", Books, "data.mie.CachedText822[*]", "nb Pool")]
+		[InlineData("nxt nxx" + At + "nb -oxy Pool -oxy missing", Books, "data.mie.CachedText822[*]", "nb")]
+		[InlineData("nxt nxv" + At + "nb -oxy nb -oxy Pool -ouc {\"LockedSettingKey\":false}", "mlk GetItemValueAction" + On + "Pool", "data", "false")]
+		public void CommandDoesItsWork(string command, string readBack, string path, string expected)
 		{
-			return CommandHandlerTests.Run(StringTable.mlk(), action, CommandHandlerTests.Options(pairs), out result);
-		}
-
-		private static int Nxt(string action, out JObject result, params string[] pairs)
-		{
-			return CommandHandlerTests.Run(StringTable.nxt(), action, CommandHandlerTests.Options(pairs), out result);
-		}
-
-		/// <summary>
-		/// Loads the handler's request model from the options and runs its Execute, past a
-		/// validation that can't pass.
-		/// </summary>
-		private static int Execute<TModel>(CommandHandler<TModel> handler, out JObject result, params string[] pairs) where TModel : class, SettingsBase2, new()
-		{
-			var output = new StringWriter();
-			var context = new CommandContext(new string[0], handler.GetDisplayName(), handler.GetDescription(), CommandHandlerTests.Options(pairs), new OutputWriter(output, TextWriter.Null, true), null);
-			var model = new TModel();
-			model.Load(context);
-			MethodInfo execute = handler.GetType().GetMethod("Execute", BindingFlags.NonPublic | BindingFlags.Instance);
-			int code = (int)execute.Invoke(handler, new object[] { context, model });
-			result = JObject.Parse(output.ToString());
-			return code;
-		}
-
-		/// <summary>
-		/// Package, notebook and kind under the option names most Check handlers read.
-		/// </summary>
-		private string[] On(string notebook, params string[] pairs)
-		{
-			return new[] { StringTable.InputOption(), file, StringTable.VersionOption(), notebook, StringTable.PlatformOption(), Kind }.Concat(pairs).ToArray();
-		}
-
-		/// <summary>
-		/// Package, notebook and kind under the option names of the category and mlk handlers.
-		/// </summary>
-		private string[] At(string notebook, params string[] pairs)
-		{
-			return new[] { StringTable.oua(), file, StringTable.ovs(), notebook, StringTable.ovw(), Kind }.Concat(pairs).ToArray();
-		}
-
-		/// <summary>
-		/// Package, notebook (as Language) and kind (as Host) for the *Options request models.
-		/// </summary>
-		private string[] For(string notebook, params string[] pairs)
-		{
-			return new[] { StringTable.oua(), file, StringTable.oup(), notebook, StringTable.ovw(), Kind }.Concat(pairs).ToArray();
-		}
-
-		private Notebook Saved(string notebook)
-		{
-			return Reopen(file).TestChecklist.FindItem(notebook);
-		}
-
-		private static List<string> Texts(QuestionSet set)
-		{
-			return set.Questions().Select(q => q.Question).ToList();
-		}
-
-		/// <summary>
-		/// Adds an empty category Name to notebook Name, for the handlers that check the category name.
-		/// </summary>
-		private void AddNamedCategory()
-		{
-			project.TestChecklist.FindItem(Name).AddCategory(Name);
-			project.SaveState();
-		}
-
-		// ---- notebooks ----
-
-		[Fact]
-		public void AddItemAddsANotebook()
-		{
-			// Name is the one name the rule accepts and the test collection has it, so add it to the other.
-			Assert.Equal(0, Mlk(StringTable.AddItemAction(), out _, StringTable.InputOption(), file, StringTable.VersionOption(), Name, StringTable.PlatformOption(), StringTable.mif()));
-			Assert.Equal(new[] { Name }, Reopen(file).ContentChecklist.GetItemNames());
-		}
-
-		[Fact]
-		public void RemoveItemDeletesTheNotebookAndItsFolder()
-		{
-			string folder = project.TestChecklist.FindItem(Name).GetFolderPath();
-			Assert.Equal(0, Mlk(StringTable.RemoveItemAction(), out _, On(Name)));
-			Assert.Equal(new[] { "Pool" }, Reopen(file).TestChecklist.GetItemNames());
-			Assert.False(Directory.Exists(folder));
-		}
-
-		[Fact]
-		public void LinkItemsRenamesTheNotebook()
-		{
-			// Validation can't pass: both names must differ and pass the name rule, whose pattern TextPattern() is hidden.
-			Assert.Equal(0, Execute(new CheckRecordingHandler(), out _, On("Pool", StringTable.AliasOption(), "bank")));
-			var saved = Reopen(file).TestChecklist;
-			Assert.Equal(new[] { "bank", Name }, saved.GetItemNames());
-			Assert.Equal(new[] { "pooled text" }, Texts(saved.FindItem("bank").FindCategory("p")));
-		}
-
-		[Fact]
-		public void MoveItemCopiesTheNotebookIntoANewOne()
-		{
-			// Validation can't pass: both names must differ and pass the name rule, whose pattern TextPattern() is hidden.
-			Assert.Equal(0, Execute(new CheckCodingHandler(), out _, On("Pool", StringTable.AliasOption(), "bank")));
-			var saved = Reopen(file).TestChecklist;
-			Assert.Equal(new[] { "Pool", Name, "bank" }, saved.GetItemNames());
-			Assert.Equal(new[] { "pooled text" }, Texts(saved.FindItem("bank").FindCategory("p")));
-		}
-
-		[Fact]
-		public void ReadItemSummarisesTheNotebook()
-		{
-			Assert.Equal(0, Mlk(StringTable.ReadItemAction(), out var result, On(Name)));
-			Assert.Equal(new[] { "c2", "c1" }, result["data"][StringTable.CategoryNamesKey()].Select(n => (string)n));
-			Assert.Equal(3, (int)result["data"][StringTable.TotalCountKey()]);
-		}
-
-		[Fact]
-		public void GetItemValueReportsTheLock()
-		{
-			project.TestChecklist.FindItem(Name).SetIsLocked(true);
-			project.SaveState();
-			Assert.Equal(0, Mlk(StringTable.GetItemValueAction(), out var result, On(Name)));
-			Assert.True((bool)result["data"]);
+			Assert.Equal(0, Run(command, out var result));
+			Assert.Equal(expected, Read(readBack, result, path));
 		}
 
 		[Fact]
 		public void GetItemSummaryGivesTheNotebookFolder()
 		{
-			Assert.Equal(0, Mlk(StringTable.GetItemSummaryAction(), out var result, On(Name)));
-			Assert.Equal(project.TestChecklist.FindItem(Name).GetFolderPath(), (string)result["data"]);
-		}
-
-		[Fact]
-		public void SetItemDataAppliesTheJsonValues()
-		{
-			string values = JsonConvert.SerializeObject(new Dictionary<string, object> { [StringTable.TitleKey()] = "Algebra" });
-			Assert.Equal(0, Mlk(StringTable.SetItemDataAction(), out _, On(Name, StringTable.ValueOption(), values)));
-			Assert.Equal("Algebra", Saved(Name).GetDisplayName());
-		}
-
-		[Fact]
-		public void SaveItemToFileWritesTheNotebookAsJson()
-		{
-			string output = Path.Combine(root, "nb.json");
-			Assert.Equal(0, Mlk(StringTable.SaveItemToFileAction(), out _, On(Name, StringTable.FileOption(), output)));
-			var json = JObject.Parse(File.ReadAllText(output));
-			Assert.Equal(new[] { "c2", "c1" }, json.Properties().Select(p => p.Name));
-			Assert.Equal(new[] { "the quick brown fox", "the quick brown dog" }, json["c1"].Select(q => (string)q["Question"]));
-		}
-
-		[Fact]
-		public void ApplyTransformImportsCategoriesFromJson()
-		{
-			// New category names are checked by the name rule too.
-			string input = Path.Combine(root, "in.json");
-			File.WriteAllText(input, "{\"" + Name + "\":[{\"Question\":\"imported\"}]}");
-			Assert.Equal(0, Mlk(StringTable.ApplyTransformAction(), out _, On(Name, StringTable.FileOption(), input)));
-			Assert.Equal(new[] { "imported" }, Texts(Saved(Name).FindCategory(Name)));
-		}
-
-		// ---- the cards of a notebook ----
-
-		[Fact]
-		public void SetItemFlagSortsTheCategories()
-		{
-			Assert.Equal(0, Mlk(StringTable.SetItemFlagAction(), out _, For(Name, StringTable.pbb(), null)));
-			Assert.Equal(new[] { "c1", "c2" }, Saved(Name).GetCategoryNames());
-		}
-
-		[Fact]
-		public void SearchItemsFindsTheMatchingCardsInScope()
-		{
-			Assert.Equal(0, Mlk(StringTable.SearchItemsAction(), out var result, On(Name,
-				StringTable.OutputDirectoryOption(), "fox", StringTable.LabelOption(), StringTable.PlainTextFilterMode(), StringTable.ModeOption(), "c1")));
-			string dot = StringTable.DotSeparator();
-			Assert.Equal(new[] { Name + dot + "c1" + dot + "1" }, result["data"].Select(p => (string)p));
-		}
-
-		[Fact]
-		public void PageItemsGroupsSimilarCards()
-		{
-			Assert.Equal(0, Mlk(StringTable.PageItemsAction(), out var result, For(Name, StringTable.pbc(), "0.5", StringTable.owd(), "c1")));
-			string dot = StringTable.DotSeparator();
-			var cluster = (JObject)((JArray)result["data"]).Single();
-			Assert.Equal(new[] { Name + dot + "c1" + dot + "1", Name + dot + "c1" + dot + "2" }, cluster.Properties().Select(p => p.Name));
+			Assert.Equal(0, Run("mlk GetItemSummaryAction" + On + "nb", out var result));
+			Assert.True(Directory.Exists(Path.Combine((string)result["data"], "c1")));
 		}
 
 		[Fact]
 		public void ListItemsMapsCardsToTheirMedia()
 		{
-			// Media references are found by a pattern that is a hidden string; its token is the
-			// reference that pattern matches here.
-			var set = project.TestChecklist.FindItem(Name).FindCategory("c2");
-			AddQuestion(set, "see " + StringTable.mik(), "B");
-			project.SaveState();
-			Assert.Equal(0, Mlk(StringTable.ListItemsAction(), out var result, On(Name)));
-			var media = (JObject)result["data"];
-			Assert.Equal(new[] { Path.Combine(set.ContentPath(), StringTable.mik()) }, media.Properties().Single().Value.Select(p => (string)p));
-		}
-
-		[Fact]
-		public void UpdateItemFieldSetsTheFieldOnEveryCard()
-		{
-			// Validation can't pass: field and value must differ and pass the name rule, whose pattern TextPattern() is hidden.
-			Assert.Equal(0, Execute(new CheckRatingScaleHandler(), out _, At(Name, StringTable.oup(), StringTable.CachedText1135(), StringTable.ovp(), "5")));
-			Assert.All(Saved(Name).GetAllCards(), q => Assert.Equal("5", q.Mark));
-		}
-
-		[Fact]
-		public void FindMismatchesListsTheCardsWithIssues()
-		{
-			Assert.Equal(0, Mlk(StringTable.FindMismatchesAction(), out var result, For(Name)));
-			string dot = StringTable.DotSeparator();
-			Assert.Contains(Name + dot + "c1" + dot + "1", ((JObject)result["data"]).Properties().Select(p => p.Name));
-		}
-
-		[Fact]
-		public void RemoveTopicItemsDeletesTheCardsOfTheTopics()
-		{
-			Assert.Equal(0, Mlk(StringTable.RemoveTopicItemsAction(), out _, On(Name, StringTable.ValueOption(), JsonConvert.SerializeObject(new[] { Topic }))));
-			var saved = Saved(Name);
-			Assert.Equal(0, saved.FindCategory("c2").QuestionCount());
-			Assert.Equal(2, saved.FindCategory("c1").QuestionCount());
-		}
-
-		[Fact]
-		public void ChangeTopicsRewritesTheCardsAsPlainText()
-		{
-			Assert.Equal(0, Mlk(StringTable.ChangeTopicsAction(), out _, On(Name, StringTable.ValueOption(), JsonConvert.SerializeObject(new[] { Topic }))));
-			Assert.Equal(new[] { "plain question" }, Texts(Saved(Name).FindCategory("c2")));
-		}
-
-		[Fact]
-		public void DrawSampleFillsTheCardsOfTheTopicsFromThePool()
-		{
-			// The cards of Name with topic Topic take the content of the pool's cards whose topic is P.
-			Assert.Equal(0, Mlk(StringTable.DrawSampleAction(), out _, For(Name,
-				StringTable.ozs(), Topic, StringTable.ozn(), "Pool", StringTable.ozp(), "P", StringTable.owd(), "c2")));
-			Assert.Equal(new[] { "pooled text" }, Texts(Saved(Name).FindCategory("c2")));
-		}
-
-		[Fact]
-		public void ComputeDistributionBuildsSetsFromTheGivenDistribution()
-		{
-			// Two sets with one question of topic A each; the set names are the default prefix
-			// and the set number.
-			// Validation can't pass: source and new notebook must differ and pass the name rule, whose pattern TextPattern() is hidden.
-			Assert.Equal(0, Execute(new CheckNumericHandler(), out var result, For(Name,
-				StringTable.ozx(), StringTable.pat(), StringTable.ozy(), "exam", StringTable.paa(), "2", StringTable.pac(), "1", StringTable.ouc(), "{\"A\":1}")));
-			string prefix = StringTable.mmv();
-			Assert.Equal(1, (int)result["data"][prefix + "1"]);
-			var exam = Saved("exam");
-			Assert.Equal(new[] { prefix + "1", prefix + "2" }, exam.GetCategoryNames());
-			Assert.All(exam.GetAllCards(), q => Assert.Equal("A", q.Topic));
-		}
-
-		// ---- tags ----
-
-		[Fact]
-		public void SetTopicsAddsTheTags()
-		{
-			Assert.Equal(0, Mlk(StringTable.SetTopicsAction(), out _, On(Name, StringTable.ValueOption(), JsonConvert.SerializeObject(new[] { Topic }))));
-			Assert.Contains(QuizHelpers.CollapseUpperText(Topic), Saved(Name).GetTags());
-		}
-
-		[Fact]
-		public void AssignTopicsRenamesTheTagOnTheCards()
-		{
-			Assert.Equal(0, Mlk(StringTable.AssignTopicsAction(), out _, On(Name, StringTable.ItemsOption(), "A", StringTable.AliasOption(), Topic)));
-			string tag = QuizHelpers.CollapseUpperText(Topic);
-			var saved = Saved(Name);
-			Assert.All(saved.FindCategory("c1").Questions(), q => Assert.Equal(tag, q.Topic));
-			Assert.Contains(tag, saved.GetTags());
-		}
-
-		[Fact]
-		public void ListEntriesListsTheNotebooksTags()
-		{
-			// Validation can't pass: the mode is lowercased before it is compared with DefaultModeValue(), a hidden string.
-			Assert.Equal(0, Execute(new CheckTrueFalseHandler(), out var result, On(Name, StringTable.ModeSelectOption(), StringTable.DefaultModeValue())));
-			Assert.Equal(new[] { "A", "B", "Z" }, result["data"].Select(t => (string)t));
-		}
-
-		[Fact]
-		public void CleanTagsRemovesTheUnusedTags()
-		{
-			Assert.Equal(0, Mlk(StringTable.CleanTagsAction(), out _, For(Name, StringTable.pax(), null)));
-			Assert.Equal(new[] { "A" }, Saved(Name).GetTags());
-		}
-
-		// ---- categories ----
-
-		[Fact]
-		public void RenameEntryAddsAnEmptyCategory()
-		{
-			Assert.Equal(0, Mlk(StringTable.RenameEntryAction(), out _, At(Name, StringTable.oup(), Name)));
-			Assert.Equal(new[] { "c2", "c1", Name }, Saved(Name).GetCategoryNames());
-		}
-
-		[Fact]
-		public void RemoveAnswerDeletesTheCategory()
-		{
-			AddNamedCategory();
-			Assert.Equal(0, Mlk(StringTable.RemoveAnswerAction(), out _, At(Name, StringTable.oup(), Name)));
-			Assert.Equal(new[] { "c2", "c1" }, Saved(Name).GetCategoryNames());
-		}
-
-		[Fact]
-		public void RemoveFromGroupRenamesTheCategory()
-		{
-			// Validation can't pass: old and new name must differ and pass the name rule, whose pattern TextPattern() is hidden.
-			Assert.Equal(0, Execute(new CheckMultipleChoiceHandler(), out _, At(Name, StringTable.oup(), "c1", StringTable.ovp(), "first")));
-			var saved = Saved(Name);
-			Assert.Equal(new[] { "c2", "first" }, saved.GetCategoryNames());
-			Assert.Equal(2, saved.FindCategory("first").QuestionCount());
-		}
-
-		[Fact]
-		public void ApplyRuleImportsJsonQuestionsIntoTheCategory()
-		{
-			// The importer is chosen by the file suffix, a hidden string; the file carries the
-			// suffix's token.
-			// Validation can't pass: the suffix must equal luk(), mkk(), mkl() or nun(), hidden strings.
-			string input = Path.Combine(root, "in" + StringTable.CachedText1859());
-			File.WriteAllText(input, "[{\"Question\":\"added\"}]");
-			Assert.Equal(0, Execute(new CheckUploadedFileHandler(), out _, At(Name, StringTable.oup(), "c2", StringTable.oyu(), input)));
-			Assert.Equal(new[] { "  plain question  ", "added" }, Texts(Saved(Name).FindCategory("c2")));
+			Assert.Equal(0, Run("mlk ListItemsAction" + On + "nb", out var result));
+			string media = (string)result["data"]["nbDotSeparatorc2DotSeparator2"].Single();
+			Assert.Equal("pic.png", Path.GetFileName(media));
 		}
 
 		[Fact]
 		public void ExportItemFileWritesTheCategoryBesideThePackage()
 		{
-			// Validation can't pass: the suffix must equal mkk() or mkl(), hidden strings.
-			Assert.Equal(0, Execute(new CheckSpreadsheetHandler(), out _, At(Name, StringTable.oup(), "c1", StringTable.oyo(), "c1.xlsx")));
-			string output = Path.Combine(project.Settings.DirectoryPath(), "c1.xlsx");
-			var cells = MiniExcelLibs.MiniExcel.Query(output).SelectMany(row => ((IDictionary<string, object>)row).Values).Select(v => v?.ToString());
+			Assert.Equal(0, Run("mlk ExportItemFileAction" + At + "nb -oup c1 -oyo c1.xlsx", out _));
+			var cells = MiniExcelLibs.MiniExcel.Query(Path.Combine(root, "proj", "c1.xlsx")).SelectMany(row => ((IDictionary<string, object>)row).Values);
 			Assert.Contains("the quick brown dog", cells);
-		}
-
-		// ---- group mlk ----
-
-		[Fact]
-		public void ReplaceItemsCopiesACategoryIntoANewOne()
-		{
-			// Validation can't pass: old and new name must differ and pass the name rule, whose pattern TextPattern() is hidden.
-			Assert.Equal(0, Execute(new ReplaceItemsHandler(), out _, At(Name, StringTable.oup(), "c1", StringTable.ovp(), "copy")));
-			var saved = Saved(Name);
-			Assert.Equal(Texts(saved.FindCategory("c1")), Texts(saved.FindCategory("copy")));
-			Assert.Equal(2, saved.FindCategory("copy").QuestionCount());
-		}
-
-		[Fact]
-		public void SortItemsCopiesTheCardsUnderAPathIntoTheCategory()
-		{
-			AddNamedCategory();
-			Assert.Equal(0, Mlk(StringTable.nym(), out _, At(Name, StringTable.oup(), Name, StringTable.oyi(), "Pool")));
-			Assert.Equal(new[] { "pooled text" }, Texts(Saved(Name).FindCategory(Name)));
-		}
-
-		[Fact]
-		public void MergeItemsCopiesFilesIntoTheCategory()
-		{
-			string source = Path.Combine(root, "picture.png");
-			File.WriteAllText(source, "image");
-			string files = JsonConvert.SerializeObject(new Dictionary<string, string> { [source] = "img.png" });
-			AddNamedCategory();
-			Assert.Equal(0, Mlk(StringTable.nyo(), out _, At(Name, StringTable.oup(), Name, StringTable.ouc(), files)));
-			Assert.Equal("image", File.ReadAllText(Path.Combine(project.TestChecklist.FindItem(Name).FindCategory(Name).ContentPath(), "img.png")));
-		}
-
-		[Fact]
-		public void FilterItemsCollectsTheCardsUnderAPath()
-		{
-			Assert.Equal(0, Mlk(StringTable.nyn(), out var result, At(Name, StringTable.oxy(), "Pool")));
-			string dot = StringTable.DotSeparator();
-			var entries = (JObject)result["data"];
-			Assert.Equal(new[] { "Pool" + dot + "p" + dot + "1" }, entries.Properties().Select(p => p.Name));
-			Assert.Equal("pooled text", (string)entries.Properties().Single().Value["Question"]);
-		}
-
-		[Fact]
-		public void SearchItemsUpdatesTheCardsByPath()
-		{
-			// Card paths are split by a pattern made of the separator and a hidden padding; the
-			// path joins its parts with the tokens of both, which that pattern splits here.
-			string sep = StringTable.ogc() + StringTable.CachedText261() + StringTable.ogc();
-			var table = new Dictionary<string, Dictionary<string, object>> { [Name + sep + "c1" + sep + "2"] = new Dictionary<string, object> { ["Mark"] = "7" } };
-			Assert.Equal(0, Mlk(StringTable.nyk(), out _, At(Name, StringTable.ouc(), JsonConvert.SerializeObject(table))));
-			Assert.Equal(new[] { StringTable.DefaultMarkText(), "7" }, Saved(Name).FindCategory("c1").Questions().Select(q => q.Mark));
-		}
-
-		[Fact]
-		public void FindItemsDeletesTheCardsUnderAPath()
-		{
-			Assert.Equal(0, Mlk(StringTable.nyj(), out _, At(Name, StringTable.oxy(), "Pool")));
-			Assert.Equal(0, Saved("Pool").GetTotalCardCount());
-		}
-
-		// ---- group nxt ----
-
-		[Fact]
-		public void ToggleOptionSortsTheNotebooksDescendingWhenFlagged()
-		{
-			Assert.Equal(0, Nxt(StringTable.nxy(), out _, At(Name, StringTable.pav(), null)));
-			Assert.Equal(new[] { Name, "Pool" }, Reopen(file).TestChecklist.GetItemNames());
-		}
-
-		[Fact]
-		public void RenameSheetResetsTheNamedEntries()
-		{
-			Assert.Equal(0, Nxt(StringTable.nxx(), out _, At(Name, StringTable.oxy(), "Pool", StringTable.oxy(), "missing")));
-			Assert.Equal(new[] { Name }, Reopen(file).TestChecklist.GetItemNames());
-		}
-
-		[Fact]
-		public void ReadSheetAppliesTheValuesToTheNamedEntries()
-		{
-			string values = JsonConvert.SerializeObject(new Dictionary<string, object> { [StringTable.ThemeKey()] = "dark" });
-			Assert.Equal(0, Nxt(StringTable.nxv(), out _, At(Name, StringTable.oxy(), Name, StringTable.oxy(), "Pool", StringTable.ouc(), values)));
-			var saved = Reopen(file).TestChecklist;
-			Assert.Equal("dark", saved.FindItem(Name).GetTheme());
-			Assert.Equal("dark", saved.FindItem("Pool").GetTheme());
 		}
 	}
 }

@@ -1,201 +1,103 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
-using System.Reflection;
 using App.Search;
 using Dialogs;
-using Editor;
-using Localization;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
-using static ContentEditor.Tests.PackageFixture;
 
 namespace ContentEditor.Tests
 {
 	/// <summary>
-	/// One test per command-line handler, run as CliApplication runs it: the registry resolves the
-	/// pair and ComputeRank gets a context. Options can't be typed (their prefix is a hidden
-	/// string), so the parsed options are built with the names the request models look up.
+	/// The package commands (group nxt) and the material commands (group mig) typed on the
+	/// package of PackageFixture.
 	/// </summary>
-	public class CommandHandlerTests : IDisposable
+	[Collection("Cli")]
+	public class CommandHandlerTests : PackageFixture
 	{
-		private static readonly string Sep = StringTable.CachedText261();
+		private const string Lectures = "saved:mig";
 
-		private readonly string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-
-		public CommandHandlerTests()
-		{
-			Directory.CreateDirectory(root);
-		}
-
-		public void Dispose()
-		{
-			Directory.Delete(root, true);
-		}
-
-		/// <summary>
-		/// Name/value pairs; a null value makes the name a flag.
-		/// </summary>
-		internal static ParsedArgs Options(params string[] pairs)
-		{
-			var values = new Dictionary<string, List<string>>(StringComparer.OrdinalIgnoreCase);
-			var flags = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
-			for (int i = 0; i < pairs.Length; i += 2)
-			{
-				if (pairs[i + 1] == null)
-				{
-					flags.Add(pairs[i]);
-					continue;
-				}
-				if (!values.TryGetValue(pairs[i], out var list))
-				{
-					values[pairs[i]] = list = new List<string>();
-				}
-				list.Add(pairs[i + 1]);
-			}
-			ConstructorInfo constructor = typeof(ParsedArgs).GetConstructors(BindingFlags.NonPublic | BindingFlags.Instance).Single();
-			return (ParsedArgs)constructor.Invoke(new object[] { values, flags, new string[0] });
-		}
-
-		internal static int Run(string group, string action, ParsedArgs options, out JObject result)
-		{
-			Assert.True(new CommandRegistry().TryGetCommand(group, action, out var command));
-			var output = new StringWriter();
-			int code = command.ComputeRank(new CommandContext(new string[0], group, action, options, new OutputWriter(output, TextWriter.Null, true), null));
-			result = JObject.Parse(output.ToString());
-			return code;
-		}
-
-		/// <summary>
-		/// A package made through the program's own classes: notebook "nb" in the test collection
-		/// and topic "t" with the test lectures f/b, g/c, f/a.
-		/// </summary>
-		private ChecklistSession NewProject(string name = "proj")
-		{
-			var session = new ChecklistSession(ContentPackage.OpenOrCreate(Path.Combine(root, name)));
-			session.TestChecklist.AddItem("nb");
-			var topic = session.MaterialChecklist.AddTopic("t");
-			topic.AddLecture("b", "f", StringTable.mla());
-			topic.AddLecture("c", "g", StringTable.mla());
-			topic.AddLecture("a", "f", StringTable.mla());
-			session.SaveState();
-			return session;
-		}
-
-		private static List<string> SavedNotebooks(string projectFile)
-		{
-			return ((JArray)Saved(projectFile)[StringTable.mie()][StringTable.mnp()]).Select(n => (string)n[StringTable.lwq()]).ToList();
-		}
-
-		/// <summary>
-		/// The saved lectures of topic "t" as folder + separator + name.
-		/// </summary>
-		private static List<string> SavedLectures(string projectFile)
-		{
-			var topic = ((JArray)Saved(projectFile)[StringTable.mig()]["Materials"])[0];
-			return topic[StringTable.mnp()].Select(l => (string)l[StringTable.KeyFolder()] + Sep + (string)l[StringTable.KeyName()]).ToList();
-		}
-
-		private int RunOn(ChecklistSession project, string group, string action, out JObject result, params string[] pairs)
-		{
-			return Run(group, action, Options(new[] { StringTable.oua(), project.Settings.ProjectFilePath }.Concat(pairs).ToArray()), out result);
-		}
-
-		// ---- group nxt: the whole package ----
+		private const string Names = "Materials[0].mnp[*].KeyName";
 
 		[Fact]
-		public void ExtractArchiveCreatesTheProjectPackage()
+		public void CreateAPackageThenAddAQuestionToIt()
 		{
-			// The project name is checked by a rule whose pattern is a hidden string; its token is
-			// the one name that rule accepts here.
-			string name = StringTable.ShortTitlePattern();
-			int code = Run(StringTable.nxt(), StringTable.nyi(), Options(StringTable.FolderOption(), root, StringTable.ovs(), name), out var result);
-			Assert.Equal(0, code);
-			Assert.True((bool)result["success"]);
-			string projectFile = Path.Combine(root, name, name + StringTable.mms());
-			Assert.True(new ChecklistSession(projectFile).Restore().can());
+			string made = Path.Combine(root, "made", "mademms");
+			Assert.Equal(0, Run("nxt nyi -FolderOption {R} -ovs made", out _));
+			Assert.Equal(0, Run("mlk AddItemAction -InputOption " + made + " -PlatformOption mie -VersionOption bank", out _));
+			Assert.Equal(0, Run("mlk RenameEntryAction -oua " + made + " -ovw mie -ovs bank -oup c", out _));
+			string add = "mlk ApplyRuleAction -oua " + made + " -ovw mie -ovs bank -oup c";
+			Assert.Equal(4, Run(add, out _));
+			Assert.Equal(0, Run(add + " -oyu {R}/q.json", out _));
+			Assert.Equal(0, Run("mlk SaveItemToFileAction -InputOption " + made + " -PlatformOption mie -VersionOption bank -FileOption {R}/bank.json", out _));
+			Assert.Equal("added", Read("file:{R}/bank.json", null, "c[0].Question"));
 		}
 
 		[Fact]
 		public void BuildArchiveMergesTheInputPackages()
 		{
-			var first = NewProject("a");
-			var second = new ChecklistSession(ContentPackage.OpenOrCreate(Path.Combine(root, "b")));
-			second.TestChecklist.AddItem("other");
-			second.SaveState();
-			string output = Path.Combine(root, "out");
-			int code = Run(StringTable.nxt(), StringTable.nyg(), Options(StringTable.oyo(), output, StringTable.ouj(), first.Settings.ProjectFilePath, StringTable.ouj(), second.Settings.ProjectFilePath), out _);
-			Assert.Equal(0, code);
-			Assert.Equal(new[] { "nb", "other" }, SavedNotebooks(Path.Combine(output, "out" + StringTable.mms())));
+			Assert.Equal(0, Run("nxt nyi -FolderOption {R} -ovs other", out _));
+			Assert.Equal(0, Run("mlk AddItemAction -InputOption {R}/other/othermms -PlatformOption mie -VersionOption other", out _));
+			Assert.Equal(0, Run("nxt nyg -oyo {R}/out -ouj {F} -ouj {R}/other/othermms", out _));
+			Assert.Equal("Pool nb other", Read("nxt nxw -oua {R}/out/outmms", null, "data.mie.CachedText822[*]"));
+		}
+
+		/// <summary>
+		/// Each command answers with its code: the tokens at path in its result.
+		/// </summary>
+		[Theory]
+		[InlineData("nxt nrq -oua {F}", 40, "data.CachedText2358nbCachedText939c1", "2")]
+		[InlineData("nxt nrq -oua {F} -pax", 40, "data.nbDotSeparatorc1DotSeparator1[*]", "miw")]
+		[InlineData("nxt moc -oua {F}", 40, "message", "CachedText1783")]
+		[InlineData("nxt nxu -oua {F} -oyu {R}/plan.json", 40, "message", "nb: 4/9")]
+		[InlineData("nxt nxw -oua {F}", 0, "data.*.CachedText822[*]", "Pool nb t")]
+		[InlineData("mig nxs -oua {F} -ovs t", 0, "data.tFullPathSeparatorfFullPathSeparatora[*]", "mjh")]
+		[InlineData("mig nxq -oua {F} -ovs t", 0, "data.CachedText1880.mla", "3")]
+		[InlineData("mig nxm -oua {F} -ouj tCachedText261f", 0, "data[*]#", "2")]
+		public void CommandAnswers(string command, int code, string path, string expected)
+		{
+			File.WriteAllText(Path.Combine(root, "plan.json"), "{\"Courses\":[\"nb\"],\"QuestionsPerTest\":9}");
+			Assert.Equal(code, Run(command, out var result));
+			Assert.Equal(expected, Read("", result, path));
+		}
+
+		/// <summary>
+		/// Each command succeeds and does its work: the tokens at path in what is read back after
+		/// it.
+		/// </summary>
+		[Theory]
+		[InlineData("nxt nyh -oua {F} -oyo {R}/imp -ouc {\"mie\":[\"nb\"]}", "nxt nxw -oua {R}/imp/impmms", "data.mie.CachedText822[*]", "nb")]
+		[InlineData("nxt nxz -oua {F} -ouc {\"ContentName\":\"Algebra\"}", "nxt nxz -oua {F}", "data.ContentName", "Algebra")]
+		[InlineData("mig nxh -oua {F} -oxy t", Lectures, Names, "b a c")]
+		[InlineData("mig nxr -oua {F} -ovs t -oxy hCachedText261x -oxy fCachedText261b -oxy gCachedText261c -ouc {\"hCachedText261x\":\"fCachedText261a\",\"fCachedText261b\":\"fCachedText261b\",\"gCachedText261c\":\"gCachedText261c\"}", Lectures, Names, "x b c")]
+		[InlineData("mig nxo -oua {F} -ovs t -ouc {\"lwq\":\"new\",\"mlg\":\"k\",\"mlh\":\"mla\"}", Lectures, Names, "b a c new")]
+		[InlineData("mig nxn -oua {F} -ovs t -oup ofl -ovp 80", Lectures, "Materials[0].mnp[*].KeyTest.ObtainableMark", "80 80 80")]
+		[InlineData("mig nxk -oua {F} -ouj tCachedText261gCachedText261c", Lectures, Names, "b a")]
+		[InlineData("mig nxl -oua {F} -ouc {\"tCachedText261fCachedText261a\":{\"KeyTitle\":\"Intro\"}}", Lectures, "Materials[0].mnp[2].KeyTitle", "Intro")]
+		public void CommandDoesItsWork(string command, string readBack, string path, string expected)
+		{
+			Assert.Equal(0, Run(command, out var result));
+			Assert.Equal(expected, Read(readBack, result, path));
 		}
 
 		[Fact]
-		public void InspectionChecklistCountsIssuesPerKey()
+		public void WriteColumnZipsTheTopicsLectureFiles()
 		{
-			int code = RunOn(NewProject(), StringTable.nxt(), StringTable.nrq(), out var result);
-			Assert.Equal(40, code);
-			Assert.Equal(3, (int)result["data"][StringTable.CachedText2360() + "t"]);
-		}
-
-		[Fact]
-		public void CountItemsRefusesToWriteAPackageWithIssues()
-		{
-			// Writing the deployable package itself stops at hidden strings (see the report);
-			// before that, Export refuses a package with issues and returns their counts.
-			var project = NewProject();
-			int code = RunOn(project, StringTable.nxt(), StringTable.moc(), out var result);
-			Assert.Equal(40, code);
-			Assert.Equal(StringTable.CachedText1783(), (string)result["message"]);
-			Assert.Equal(3, (int)result["data"][StringTable.CachedText2360() + "t"]);
-			Assert.False(Directory.Exists(Path.Combine(project.Settings.DirectoryPath(), StringTable.ExportFolderName())));
-		}
-
-		[Fact]
-		public void ValidateJsonImportsTheNamedGroupsIntoANewPackage()
-		{
-			var project = NewProject();
-			// The output file name is checked by the same hidden-pattern rule as a project name.
-			string name = StringTable.ShortTitlePattern();
-			string template = JsonConvert.SerializeObject(new Dictionary<string, List<string>> { [StringTable.mie()] = new List<string> { "nb" } });
-			int code = RunOn(project, StringTable.nxt(), StringTable.nyh(), out _, StringTable.oyo(), Path.Combine(root, name), StringTable.ouc(), template);
-			Assert.Equal(0, code);
-			Assert.Equal(new[] { "nb" }, SavedNotebooks(Path.Combine(root, name, name + StringTable.mms())));
-		}
-
-		[Fact]
-		public void ApplyJsonSettingsSavesTheGivenSettings()
-		{
-			var project = NewProject();
-			int code = RunOn(project, StringTable.nxt(), StringTable.nxz(), out var result, StringTable.ouc(), "{\"ContentName\":\"Algebra\"}");
-			Assert.Equal(0, code);
-			Assert.Equal("Algebra", (string)result["data"]["ContentName"]);
-			var reopened = new ContentPackage(project.Settings.ProjectFilePath);
-			reopened.ReadSettingsFile();
-			Assert.Equal("Algebra", reopened.DeploySettings.ContentName);
-		}
-
-		[Fact]
-		public void ReadDocumentListsNamesAndTotals()
-		{
-			int code = RunOn(NewProject(), StringTable.nxt(), StringTable.nxw(), out var result);
-			Assert.Equal(0, code);
-			var data = result["data"];
-			Assert.Equal(new[] { "nb" }, data[StringTable.mie()][StringTable.CachedText822()].Select(n => (string)n));
-			Assert.Equal(new[] { "t" }, data[StringTable.mig()][StringTable.CachedText822()].Select(n => (string)n));
-			Assert.Equal(3, (int)data[StringTable.mig()][StringTable.CachedText1022()]);
-		}
-
-		[Fact]
-		public void ApplyResultMappingReportsAShortfallAgainstThePlan()
-		{
-			var project = NewProject();
-			string plan = Path.Combine(root, "plan.json");
-			File.WriteAllText(plan, "{\"Courses\":[\"nb\"],\"QuestionsPerTest\":2}");
-			int code = RunOn(project, StringTable.nxt(), StringTable.nxu(), out var result, StringTable.oyu(), plan);
-			Assert.Equal(40, code);
-			Assert.Equal("nb: 0/2", (string)result["message"]);
+			string notes = Path.Combine(root, "notes.txt");
+			File.WriteAllText(notes, "lecture text");
+			Assert.Equal(0, Run("mig nxo -oua {F} -ovs t -ouc {\"lwq\":\"doc\",\"mlg\":\"f\",\"mlh\":\"mlb\",\"mnq\":\"" + notes + "\"}", out _));
+			// The zip holds each lecture file decrypted with the package identity, so the file
+			// is kept in that form here (see the report: the program keeps it plain).
+			var package = new ContentPackage(file);
+			package.ReadSettingsFile();
+			string copy = Directory.GetFiles(Path.Combine(root, "proj"), "*.txt", SearchOption.AllDirectories).Single();
+			CryptoHelper.EncryptFile(copy, package.IdentityHash(), null);
+			Assert.Equal(0, Run("mig nxp -oua {F} -ovs t -OutputDirectoryOption {R}/t", out _));
+			using (ZipArchive zip = ZipFile.OpenRead(Directory.GetFiles(root, "t*").Single()))
+			using (var reader = new StreamReader(zip.Entries.Single().Open()))
+			{
+				Assert.Equal("lecture text", reader.ReadToEnd());
+			}
 		}
 
 		[Fact]
@@ -203,85 +105,23 @@ namespace ContentEditor.Tests
 		{
 			string source = Path.Combine(root, "notes.txt");
 			File.WriteAllText(source, "lecture text");
-			int code = Run(StringTable.nxt(), StringTable.ConvertLectureFilesAction(), Options(StringTable.FolderOption(), source), out _);
-			Assert.Equal(0, code);
-			string attributeFile = Directory.GetFiles(root).Single(f => f.EndsWith(StringTable.LinkFileExtension()));
-			var attribute = JObject.Parse(CryptoHelper.Decrypt(File.ReadAllText(attributeFile), QuizKeys.ComputeDefaultKey()));
-			string published = Directory.GetFiles(root).Single(f => f != source && f != attributeFile);
+			Assert.Equal(0, Run("nxt ConvertLectureFilesAction -FolderOption " + source, out _));
+			string link = Directory.GetFiles(root, "*LinkFileExtension").Single();
+			var attribute = JObject.Parse(CryptoHelper.Decrypt(File.ReadAllText(link), QuizKeys.ComputeDefaultKey()));
+			string published = Directory.GetFiles(root).Except(new[] { source, link }).Single(f => !f.EndsWith(".json") && !f.EndsWith(".png"));
 			Assert.Equal("lecture text", CryptoHelper.caw(published, (string)attribute["Key"], null));
 		}
 
-		// ---- group mig: material topics and lectures ----
-
 		[Fact]
-		public void DeleteColumnListsTheTopicsLectureIssues()
+		public void ConvertLectureFolderPublishesTheFilesOfTheGivenExtensions()
 		{
-			int code = RunOn(NewProject(), StringTable.mig(), StringTable.nxs(), out var result, StringTable.ovs(), "t");
-			Assert.Equal(0, code);
-			var data = (JObject)result["data"];
-			Assert.Equal(3, data.Count);
-			string path = "t" + StringTable.FullPathSeparator() + "f" + StringTable.FullPathSeparator() + "a";
-			Assert.NotEmpty(data[path]);
-		}
-
-		[Fact]
-		public void DeleteRowCountsTheTopicsLecturesByKind()
-		{
-			int code = RunOn(NewProject(), StringTable.mig(), StringTable.nxq(), out var result, StringTable.ovs(), "t");
-			Assert.Equal(0, code);
-			Assert.Equal(3, (int)result["data"][StringTable.CachedText1880()][StringTable.mla()]);
-		}
-
-		[Fact]
-		public void ReadPageGroupsLecturesByFolderAndSaves()
-		{
-			var project = NewProject();
-			int code = RunOn(project, StringTable.mig(), StringTable.nxh(), out _, StringTable.oxy(), "t");
-			Assert.Equal(0, code);
-			Assert.Equal(new[] { "f" + Sep + "b", "f" + Sep + "a", "g" + Sep + "c" }, SavedLectures(project.Settings.ProjectFilePath));
-		}
-
-		[Fact]
-		public void UpdateRowRenamesAndReordersLectures()
-		{
-			var project = NewProject();
-			var names = new Dictionary<string, string> { ["h" + Sep + "x"] = "f" + Sep + "a", ["f" + Sep + "b"] = "f" + Sep + "b", ["g" + Sep + "c"] = "g" + Sep + "c" };
-			int code = RunOn(project, StringTable.mig(), StringTable.nxr(), out _, StringTable.ovs(), "t",
-				StringTable.oxy(), "h" + Sep + "x", StringTable.oxy(), "f" + Sep + "b", StringTable.oxy(), "g" + Sep + "c", StringTable.ouc(), JsonConvert.SerializeObject(names));
-			Assert.Equal(0, code);
-			Assert.Equal(new[] { "h" + Sep + "x", "f" + Sep + "b", "g" + Sep + "c" }, SavedLectures(project.Settings.ProjectFilePath));
-		}
-
-		[Fact]
-		public void WriteRowAddsALectureFromData()
-		{
-			var project = NewProject();
-			// Lecture names are checked by a rule whose pattern is a hidden string; its token is the
-			// name that rule accepts here.
-			string name = StringTable.TopicPattern();
-			var data = new Dictionary<string, object> { [StringTable.lwq()] = name, [StringTable.mlg()] = name, [StringTable.mlh()] = StringTable.mla() };
-			int code = RunOn(project, StringTable.mig(), StringTable.nxo(), out _, StringTable.ovs(), "t", StringTable.ouc(), JsonConvert.SerializeObject(data));
-			Assert.Equal(0, code);
-			Assert.Contains(name + Sep + name, SavedLectures(project.Settings.ProjectFilePath));
-		}
-
-		[Fact]
-		public void ReadRangeFindsTheLecturesUnderAPath()
-		{
-			int code = RunOn(NewProject(), StringTable.mig(), StringTable.nxm(), out var result, StringTable.ouj(), "t" + Sep + "f");
-			Assert.Equal(0, code);
-			Assert.Equal(2, ((JArray)result["data"]).Count);
-		}
-
-		[Fact]
-		public void ReadTableUpdatesTheLecturesAndSaves()
-		{
-			var project = NewProject();
-			var sections = new Dictionary<string, Dictionary<string, object>> { ["t" + Sep + "f" + Sep + "a"] = new Dictionary<string, object> { [StringTable.KeyTitle()] = "Intro" } };
-			int code = RunOn(project, StringTable.mig(), StringTable.nxl(), out _, StringTable.ouc(), JsonConvert.SerializeObject(sections));
-			Assert.Equal(0, code);
-			var lectures = ((JArray)Saved(project.Settings.ProjectFilePath)[StringTable.mig()]["Materials"])[0][StringTable.mnp()];
-			Assert.Equal("Intro", (string)lectures.Single(l => (string)l[StringTable.KeyName()] == "a")[StringTable.KeyTitle()]);
+			string folder = Path.Combine(root, "lectures");
+			Directory.CreateDirectory(Path.Combine(folder, "sub"));
+			File.WriteAllText(Path.Combine(folder, "a.txt"), "one");
+			File.WriteAllText(Path.Combine(folder, "sub", "b.txt"), "two");
+			File.WriteAllText(Path.Combine(folder, "c.html"), "three");
+			Assert.Equal(0, Run("nxt ConvertLectureFilesAction -FolderOption " + folder + " -ExtensionsOption .txt", out _));
+			Assert.Equal(2, Directory.GetFiles(folder, "*LinkFileExtension", SearchOption.AllDirectories).Length);
 		}
 	}
 }

@@ -1,28 +1,145 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using Dialogs;
 using Editor;
+using Localization;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace ContentEditor.Tests
 {
 	/// <summary>
-	/// Saving and reopening project packages in the command tests.
+	/// The command tests run one after another, as they share the console.
 	/// </summary>
-	internal static class PackageFixture
+	[CollectionDefinition("Cli")]
+	public class CliCollection
 	{
+	}
+
+	/// <summary>
+	/// A package made through the program's own classes, and the command line typed as a user
+	/// types it and run as the program's start runs it.
+	/// </summary>
+	public abstract class PackageFixture : IDisposable
+	{
+		protected readonly string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+
+		protected readonly string file;
+
 		/// <summary>
-		/// The package as a command left it, restored through the program's reader.
+		/// Package "proj": in the test collection locked notebook Pool (category p: "pooled text",
+		/// topic P) and notebook nb (c2: "  plain question  " of topic T and a card showing
+		/// pic.png, topic B; c1: "the quick brown fox" and "the quick brown dog", topic A; tags A,
+		/// B, Z); in the materials topic t with the lectures f/b, g/c, f/a. Beside it the input
+		/// files the commands take.
 		/// </summary>
-		internal static ChecklistSession Reopen(string projectFile)
+		protected PackageFixture()
 		{
-			var session = new ChecklistSession(projectFile);
-			Assert.True(session.Restore().can());
-			return session;
+			Directory.CreateDirectory(root);
+			var project = new ChecklistSession(ContentPackage.OpenOrCreate(Path.Combine(root, "proj")));
+			var pool = project.TestChecklist.AddItem("Pool");
+			pool.SetIsLocked(true);
+			AddQuestion(pool.AddCategory("p"), "pooled text", "P");
+			var notebook = project.TestChecklist.AddItem("nb");
+			var c2 = notebook.AddCategory("c2");
+			AddQuestion(c2, "  plain question  ", "T");
+			AddQuestion(c2, "see [${pic.png}]", "B");
+			var c1 = notebook.AddCategory("c1");
+			AddQuestion(c1, "the quick brown fox", "A");
+			AddQuestion(c1, "the quick brown dog", "A");
+			notebook.AddTags(new[] { "A", "B", "Z" });
+			var topic = project.MaterialChecklist.AddTopic("t");
+			topic.AddLecture("b", "f", StringTable.mla());
+			topic.AddLecture("c", "g", StringTable.mla());
+			topic.AddLecture("a", "f", StringTable.mla());
+			project.SaveState();
+			file = project.Settings.ProjectFilePath;
+			File.WriteAllText(Path.Combine(root, "pic.png"), "image");
+			File.WriteAllText(Path.Combine(root, "in.json"), "{\"imported\":[{\"Question\":\"imported\",\"Topic\":\"A\"}]}");
+			File.WriteAllText(Path.Combine(root, "q.json"), "[{\"Question\":\"added\",\"Topic\":\"A\"}]");
 		}
 
-		internal static Dictionary<string, Dictionary<string, object>> Saved(string projectFile)
+		public void Dispose()
 		{
-			return new ContentPackage(projectFile).ReadSettingsFile();
+			Directory.Delete(root, true);
+		}
+
+		private static void AddQuestion(QuestionSet set, string text, string topic)
+		{
+			var question = set.AddQuestion();
+			question.Question = text;
+			question.Topic = topic;
+		}
+
+		/// <summary>
+		/// Runs the typed arguments through CliApplication, which Launcher.Main hands them to,
+		/// and returns the exit code with what went to standard output and the error stream.
+		/// </summary>
+		internal static int RunTyped(string[] args, out string output, out string error)
+		{
+			var stdout = new StringWriter();
+			var stderr = new StringWriter();
+			TextWriter oldOut = Console.Out;
+			TextWriter oldError = Console.Error;
+			Console.SetOut(stdout);
+			Console.SetError(stderr);
+			try
+			{
+				return new CliApplication(args).Run();
+			}
+			finally
+			{
+				Console.SetOut(oldOut);
+				Console.SetError(oldError);
+				output = stdout.ToString();
+				error = stderr.ToString();
+			}
+		}
+
+		/// <summary>
+		/// Runs "-oty " + line, split at spaces, with {F} standing for the package file and {R}
+		/// for the folder around it; the result must have the four keys of every result.
+		/// </summary>
+		protected int Run(string line, out JObject result)
+		{
+			string[] args = ("-oty " + line).Split(' ').Select(a => a.Replace("{F}", file).Replace("{R}", root)).ToArray();
+			int code = RunTyped(args, out string output, out _);
+			result = JObject.Parse(output);
+			Assert.Equal(new[] { "success", "message", "data", "hint" }, result.Properties().Select(p => p.Name));
+			return code;
+		}
+
+		/// <summary>
+		/// The tokens at path, as text joined by spaces, in what source names: nothing for the
+		/// command's own result, "saved:" and a section for that section of the package as saved,
+		/// "file:" and a path for a JSON or text file, else a command read back after it (which
+		/// must succeed). A trailing "#" counts the tokens instead.
+		/// </summary>
+		protected string Read(string source, JObject result, string path)
+		{
+			JToken json = result;
+			if (source.StartsWith("saved:"))
+			{
+				json = JObject.FromObject(new ContentPackage(file).ReadSettingsFile()[source.Substring(6)]);
+			}
+			else if (source.StartsWith("file:"))
+			{
+				string text = File.ReadAllText(source.Substring(5).Replace("{R}", root));
+				json = path.Length == 0 ? new JValue(text) : JToken.Parse(text);
+			}
+			else if (source.Length > 0)
+			{
+				Assert.Equal(0, Run(source, out var readBack));
+				json = readBack;
+			}
+			if (path.EndsWith("#"))
+			{
+				return json.SelectTokens(path.TrimEnd('#')).Count().ToString();
+			}
+			return string.Join(" ", json.SelectTokens(path).Select(t => t.Type == JTokenType.String ? (string)t : t.ToString(Formatting.None)));
 		}
 	}
 }

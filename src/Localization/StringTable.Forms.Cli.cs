@@ -144,8 +144,8 @@ namespace Localization
 		public static string DefaultModeValue() { return "defaultmodevalue"; }
 		public static string AlternateModeValue() { return "alternatemodevalue"; }
 
-		// Search pattern of the lecture folder conversion (LectureFileConverter.ConvertLectureFolder, which
-		// then picks files by extension): every file.
+		// Search pattern of the lecture folder conversion (LectureFileConverter.ConvertLectureFolder,
+		// which then picks the files by extension): every file.
 		public static string mtb() { return "*"; }
 
 		// Padding around the card path separator in ContentFolder.FindByPath and FindAllByPath (the

@@ -152,5 +152,12 @@ namespace Localization
 		// paths that mlk's card commands take), a regex fragment: none, so a path joined with the
 		// separator alone, as QuestionSet and QuizQuestion join it, splits.
 		public static string ogc() { return ""; }
+
+		// Numbering styles of the sets ComputeDistribution makes (LexiconOptions checks mzs, lua or
+		// lub as typed; ChecklistSession and QuizHelpers.FormatNumber upper-case it and compare it
+		// with mhe, mhf, mhg): the validator's names in upper case.
+		public static string mhe() { return "MZS"; }
+		public static string mhf() { return "LUA"; }
+		public static string mhg() { return "LUB"; }
 	}
 }

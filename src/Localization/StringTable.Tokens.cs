@@ -1354,9 +1354,6 @@ namespace Localization
 		public static string mbr() { return nameof(mbr); }
 		public static string mhc() { return nameof(mhc); }
 		public static string mhd() { return nameof(mhd); }
-		public static string mhe() { return nameof(mhe); }
-		public static string mhf() { return nameof(mhf); }
-		public static string mhg() { return nameof(mhg); }
 		public static string mhh() { return nameof(mhh); }
 		public static string mhi() { return nameof(mhi); }
 		public static string mhj() { return nameof(mhj); }

@@ -8,7 +8,7 @@ namespace ContentEditor.Tests
 	/// <summary>
 	/// The collection commands (group mlk) typed on the package of PackageFixture.
 	/// </summary>
-	[Collection("Cli")]
+	[Collection("AppEnvironment")]
 	public class CheckHandlerTests : PackageFixture
 	{
 		// Package, kind and notebook under the option names of the Check handlers, of the
@@ -53,7 +53,7 @@ namespace ContentEditor.Tests
 		[InlineData("mlk ChangeTopicsAction" + On + "nb -ValueOption [\"T\"]", Cards, "data.nbDotSeparatorc2DotSeparator1.Question", "plain question")]
 		[InlineData("mlk DrawSampleAction" + For + "nb -ozs T -ozn Pool -ozp P -owd c2", Cards, "data.nbDotSeparatorc2DotSeparator1.Question", "pooled text")]
 		[InlineData("mlk ComputeDistributionAction" + For + "nb -ozx pat -ozy exam -paa 2 -pac 1 -ouc {\"A\":1}", "mlk ReadItemAction" + On + "exam", "data.CategoryNamesKey[*]", "mmv1 mmv2")]
-		[InlineData("mlk ComputeDistributionAction" + For + "nb -ozx ntq -ozy exam -paa 2 -pac 1 -pah [\"A\"]", "mlk ReadItemAction" + On + "exam", "data.CategoryNamesKey[*]", "mmv1 mmv2")]
+		[InlineData("mlk ComputeDistributionAction" + For + "nb -ozx ntq -ozy exam -paa 2 -pac 1 -pah [\"A\"] -pag lua", "mlk ReadItemAction" + On + "exam", "data.CategoryNamesKey[*]", "mmvA mmvB")]
 		[InlineData("mlk ComputeDistributionAction" + For + "nb -ozx nts -ozy exam -paa 1 -pac 2 -pah [\"A\"]", "mlk ReadItemAction" + On + "exam", "data.CategoryNamesKey[*]", "mmv1")]
 		// tags
 		[InlineData("mlk SetTopicsAction" + On + "nb -ValueOption [\"q\"]", Tags, "data[*]", "A B Q Z")]

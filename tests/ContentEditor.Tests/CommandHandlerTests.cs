@@ -12,7 +12,7 @@ namespace ContentEditor.Tests
 	/// The package commands (group nxt) and the material commands (group mig) typed on the
 	/// package of PackageFixture.
 	/// </summary>
-	[Collection("Cli")]
+	[Collection("AppEnvironment")]
 	public class CommandHandlerTests : PackageFixture
 	{
 		private const string Lectures = "saved:mig";

@@ -8,7 +8,7 @@ namespace ContentEditor.Tests
 	/// How a typed command line is split into mode switch, names and options, and the exit codes
 	/// of its outcomes.
 	/// </summary>
-	[Collection("Cli")]
+	[Collection("AppEnvironment")]
 	public class CommandLineTests : PackageFixture
 	{
 		[Theory]

@@ -8,7 +8,7 @@ namespace ContentEditor.Tests
 	/// <summary>
 	/// The request models' error paths: each rejects a missing or bad value with its own message.
 	/// </summary>
-	[Collection("Cli")]
+	[Collection("AppEnvironment")]
 	public class CommandRulesTests : PackageFixture
 	{
 		// Exit 4 with the errors as data, joined as the message, and the hint nwu.

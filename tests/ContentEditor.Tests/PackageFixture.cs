@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Dialogs;
 using Editor;
 using Localization;
@@ -12,10 +13,11 @@ using Xunit;
 namespace ContentEditor.Tests
 {
 	/// <summary>
-	/// The command tests run one after another, as they share the console.
+	/// Tests that use or change what is process-wide: the console and AppEnvironment's folders,
+	/// which every command line run sets up again. They run one after another.
 	/// </summary>
-	[CollectionDefinition("Cli")]
-	public class CliCollection
+	[CollectionDefinition("AppEnvironment")]
+	public class AppEnvironmentCollection
 	{
 	}
 
@@ -80,10 +82,8 @@ namespace ContentEditor.Tests
 		/// </summary>
 		internal static int RunTyped(string[] args, out string output, out string error)
 		{
-			var stdout = new StringWriter();
-			var stderr = new StringWriter();
-			TextWriter oldOut = Console.Out;
-			TextWriter oldError = Console.Error;
+			var stdout = new ThreadWriter(Console.Out);
+			var stderr = new ThreadWriter(Console.Error);
 			Console.SetOut(stdout);
 			Console.SetError(stderr);
 			try
@@ -92,10 +92,40 @@ namespace ContentEditor.Tests
 			}
 			finally
 			{
-				Console.SetOut(oldOut);
-				Console.SetError(oldError);
+				Console.SetOut(stdout.Other);
+				Console.SetError(stderr.Other);
 				output = stdout.ToString();
 				error = stderr.ToString();
+			}
+		}
+
+		/// <summary>
+		/// Keeps what this thread writes and hands on what other tests' threads write.
+		/// </summary>
+		private sealed class ThreadWriter : StringWriter
+		{
+			private readonly Thread owner = Thread.CurrentThread;
+
+			internal readonly TextWriter Other;
+
+			internal ThreadWriter(TextWriter other)
+			{
+				Other = other;
+			}
+
+			public override void Write(char value)
+			{
+				if (Thread.CurrentThread == owner) base.Write(value); else Other.Write(value);
+			}
+
+			public override void Write(string value)
+			{
+				if (Thread.CurrentThread == owner) base.Write(value); else Other.Write(value);
+			}
+
+			public override void Write(char[] buffer, int index, int count)
+			{
+				if (Thread.CurrentThread == owner) base.Write(buffer, index, count); else Other.Write(buffer, index, count);
 			}
 		}
 

@@ -20,6 +20,7 @@ namespace ContentEditor.Tests
 	/// The project file and its data folder: create, open, save and read back, merge, the legacy
 	/// settings import, export of chosen items, deploy, the backup export and the settings.
 	/// </summary>
+	[Collection("AppEnvironment")]
 	public class ProjectTests : IDisposable
 	{
 		readonly string root = Path.Combine(Path.GetTempPath(), "ce-project-" + Guid.NewGuid().ToString("N"));

@@ -13,6 +13,7 @@ using Xunit;
 
 namespace ContentEditor.Tests
 {
+	[Collection("AppEnvironment")]
 	public class RecogniserTests
 	{
 		// Protocol buffer writing, enough for a one-node ONNX model.

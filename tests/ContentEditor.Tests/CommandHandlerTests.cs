@@ -86,8 +86,9 @@ namespace ContentEditor.Tests
 			string notes = Path.Combine(root, "notes.txt");
 			File.WriteAllText(notes, "lecture text");
 			Assert.Equal(0, Run("mig nxo -oua {F} -ovs t -ouc {\"lwq\":\"doc\",\"mlg\":\"f\",\"mlh\":\"mlb\",\"mnq\":\"" + notes + "\"}", out _));
-			// The zip holds each lecture file decrypted with the package identity, so the file
-			// is kept in that form here (see the report: the program keeps it plain).
+			// ExportZip reads each lecture file decrypted with the package identity, while the
+			// lecture keeps the copy it made plain (there nxp stops); the copy is put in the form
+			// ExportZip reads.
 			var package = new ContentPackage(file);
 			package.ReadSettingsFile();
 			string copy = Directory.GetFiles(Path.Combine(root, "proj"), "*.txt", SearchOption.AllDirectories).Single();

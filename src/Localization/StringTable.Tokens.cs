@@ -63,8 +63,6 @@ namespace Localization
 		public static string ApplyLabel() { return nameof(ApplyLabel); }
 		public static string ApplySelectedAnswersText() { return nameof(ApplySelectedAnswersText); }
 		public static string ApplySelectedTitle() { return nameof(ApplySelectedTitle); }
-		public static string ArgumentsClose() { return nameof(ArgumentsClose); }
-		public static string ArgumentsOpen() { return nameof(ArgumentsOpen); }
 		public static string AscendingText() { return nameof(AscendingText); }
 		public static string AssignTopicsText() { return nameof(AssignTopicsText); }
 		public static string AttachmentCountKey() { return nameof(AttachmentCountKey); }
@@ -74,7 +72,6 @@ namespace Localization
 		public static string AuthorIdLabel() { return nameof(AuthorIdLabel); }
 		public static string AuthorKey() { return nameof(AuthorKey); }
 		public static string AverageKey() { return nameof(AverageKey); }
-		public static string BackgroundMarkup() { return nameof(BackgroundMarkup); }
 		public static string BackupExtension() { return nameof(BackupExtension); }
 		public static string BankFileExtension() { return nameof(BankFileExtension); }
 		public static string BankFileName() { return nameof(BankFileName); }
@@ -97,14 +94,12 @@ namespace Localization
 		public static string CachedText1022() { return nameof(CachedText1022); }
 		public static string CachedText1025() { return nameof(CachedText1025); }
 		public static string CachedText105() { return nameof(CachedText105); }
-		public static string CachedText112() { return nameof(CachedText112); }
 		public static string CachedText113() { return nameof(CachedText113); }
 		public static string CachedText1135() { return nameof(CachedText1135); }
 		public static string CachedText114() { return nameof(CachedText114); }
 		public static string CachedText115() { return nameof(CachedText115); }
 		public static string CachedText116() { return nameof(CachedText116); }
 		public static string CachedText117() { return nameof(CachedText117); }
-		public static string CachedText118() { return nameof(CachedText118); }
 		public static string CachedText119() { return nameof(CachedText119); }
 		public static string CachedText120() { return nameof(CachedText120); }
 		public static string CachedText121() { return nameof(CachedText121); }
@@ -293,7 +288,6 @@ namespace Localization
 		public static string CachedText338() { return nameof(CachedText338); }
 		public static string CachedText339() { return nameof(CachedText339); }
 		public static string CachedText340() { return nameof(CachedText340); }
-		public static string CachedText348() { return nameof(CachedText348); }
 		public static string CachedText353() { return nameof(CachedText353); }
 		public static string CachedText360() { return nameof(CachedText360); }
 		public static string CachedText361() { return nameof(CachedText361); }
@@ -319,7 +313,6 @@ namespace Localization
 		public static string Calendar_Search() { return nameof(Calendar_Search); }
 		public static string Calendar_To() { return nameof(Calendar_To); }
 		public static string CancelText() { return nameof(CancelText); }
-		public static string CanvasDocumentMarkup() { return nameof(CanvasDocumentMarkup); }
 		public static string CaptureImageText() { return nameof(CaptureImageText); }
 		public static string CaptureMenuText() { return nameof(CaptureMenuText); }
 		public static string CategoriesHint() { return nameof(CategoriesHint); }
@@ -517,10 +510,7 @@ namespace Localization
 		public static string ExplanationHeading() { return nameof(ExplanationHeading); }
 		public static string ExplanationLengthLabel() { return nameof(ExplanationLengthLabel); }
 		public static string ExplanationLimitLabel() { return nameof(ExplanationLimitLabel); }
-		public static string ExportBackgroundPrefix() { return nameof(ExportBackgroundPrefix); }
-		public static string ExportBackgroundSuffix() { return nameof(ExportBackgroundSuffix); }
 		public static string ExportButton() { return nameof(ExportButton); }
-		public static string ExportDocumentMarkup() { return nameof(ExportDocumentMarkup); }
 		public static string ExportFileName() { return nameof(ExportFileName); }
 		public static string ExportFilterMiddle() { return nameof(ExportFilterMiddle); }
 		public static string ExportFilterPrefix() { return nameof(ExportFilterPrefix); }
@@ -593,7 +583,6 @@ namespace Localization
 		public static string GeneratorMessageTitle() { return nameof(GeneratorMessageTitle); }
 		public static string GenericFieldName() { return nameof(GenericFieldName); }
 		public static string GlyphPathFormat() { return nameof(GlyphPathFormat); }
-		public static string GridMarkup() { return nameof(GridMarkup); }
 		public static string GroupElementMarkup() { return nameof(GroupElementMarkup); }
 		public static string HeadingCloseTag() { return nameof(HeadingCloseTag); }
 		public static string HeadingOpenTag() { return nameof(HeadingOpenTag); }
@@ -918,7 +907,6 @@ namespace Localization
 		public static string PasteMenuText() { return nameof(PasteMenuText); }
 		public static string PathElementFormat() { return nameof(PathElementFormat); }
 		public static string PathKey() { return nameof(PathKey); }
-		public static string PathMarkup() { return nameof(PathMarkup); }
 		public static string PathTag() { return nameof(PathTag); }
 		public static string PayeeKey() { return nameof(PayeeKey); }
 		public static string PayerKey() { return nameof(PayerKey); }
@@ -935,7 +923,6 @@ namespace Localization
 		public static string PercentNewLineReplacement() { return nameof(PercentNewLineReplacement); }
 		public static string PercentOpenTag() { return nameof(PercentOpenTag); }
 		public static string PercentageText() { return nameof(PercentageText); }
-		public static string PlaceholderFormat() { return nameof(PlaceholderFormat); }
 		public static string PlaceholderStart() { return nameof(PlaceholderStart); }
 		public static string PlaceholderText() { return nameof(PlaceholderText); }
 		public static string PlainMatchText() { return nameof(PlainMatchText); }
@@ -966,7 +953,6 @@ namespace Localization
 		public static string PrecisionOption2() { return nameof(PrecisionOption2); }
 		public static string PrefixText() { return nameof(PrefixText); }
 		public static string PreviewButton() { return nameof(PreviewButton); }
-		public static string PreviewDocumentMarkup() { return nameof(PreviewDocumentMarkup); }
 		public static string PreviewHint() { return nameof(PreviewHint); }
 		public static string PreviewHtmlFormat() { return nameof(PreviewHtmlFormat); }
 		public static string PreviewLabel() { return nameof(PreviewLabel); }
@@ -1206,7 +1192,6 @@ namespace Localization
 		public static string SuffixMarker() { return nameof(SuffixMarker); }
 		public static string SummarySectionKey() { return nameof(SummarySectionKey); }
 		public static string SummaryTitlePrefix() { return nameof(SummaryTitlePrefix); }
-		public static string SuperscriptMarker() { return nameof(SuperscriptMarker); }
 		public static string SuperscriptMenuText() { return nameof(SuperscriptMenuText); }
 		public static string SuperscriptOpen() { return nameof(SuperscriptOpen); }
 		public static string SyllabusKey() { return nameof(SyllabusKey); }
@@ -1646,11 +1631,7 @@ namespace Localization
 		public static string mvu() { return nameof(mvu); }
 		public static string mvv() { return nameof(mvv); }
 		public static string mvw() { return nameof(mvw); }
-		public static string mvx() { return nameof(mvx); }
-		public static string mvy() { return nameof(mvy); }
-		public static string mvz() { return nameof(mvz); }
 		public static string mwa() { return nameof(mwa); }
-		public static string mwb() { return nameof(mwb); }
 		public static string mwc() { return nameof(mwc); }
 		public static string mwd() { return nameof(mwd); }
 		public static string mwm() { return nameof(mwm); }
@@ -1732,11 +1713,7 @@ namespace Localization
 		public static string nip() { return nameof(nip); }
 		public static string niq() { return nameof(niq); }
 		public static string nir() { return nameof(nir); }
-		public static string nis() { return nameof(nis); }
-		public static string nit() { return nameof(nit); }
 		public static string niu() { return nameof(niu); }
-		public static string niv() { return nameof(niv); }
-		public static string niw() { return nameof(niw); }
 		public static string nix() { return nameof(nix); }
 		public static string niy() { return nameof(niy); }
 		public static string niz() { return nameof(niz); }

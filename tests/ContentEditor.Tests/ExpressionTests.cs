@@ -1,72 +1,69 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using App.Validation;
+using Dialogs;
+using Editor;
+using Localization;
 using Expressions;
 using Xunit;
 
 namespace ContentEditor.Tests
 {
 	/// <summary>
-	/// The expression engine. Its parser reads numbers and one-letter symbols written side by side;
-	/// signs, bounds, brackets and function names are hidden-string markers, so sums, powers and
-	/// functions are built with the engine's own operators and nodes, as the parser would hand them over.
+	/// The expression engine. Typed notation goes through MathConverter and the parser; function
+	/// names are hidden strings, so functions are built with the engine's own nodes.
 	/// </summary>
 	public class ExpressionTests
 	{
-		private static Expression X => new Expression("x");
+		private static Expression X => Typed("x");
+		private static Expression Typed(string text) => new Expression(MathConverter.Convert(text));
 		private static Expression Num(double value) => new Expression(value);
 		private static Expression Fn(Operation function) => new Expression(new ExpressionGroup(function));
 		private static List<Expression> Arg(Expression argument) => new List<Expression> { argument };
-
-		/// <summary>
-		/// A number with a power, as the parser's bound marker attaches it: 2^x parsed.
-		/// </summary>
-		private static Expression NumberToThe(double number, Expression power)
-		{
-			var factor = new ConstantNode(number);
-			factor.Superscript(power);
-			return new Expression(new ExpressionGroup(factor));
-		}
 
 		private static double At(Expression expression, double x)
 		{
 			return expression.EvaluateWith(new Dictionary<string, double> { { "x", x } });
 		}
 
-		private static readonly Dictionary<string, Func<Expression>> Cases = new Dictionary<string, Func<Expression>>
+		private static readonly Dictionary<string, Func<Expression>> Functions = new Dictionary<string, Func<Expression>>
 		{
-			{ "2-3*4", () => Num(2) - Num(3) * Num(4) },
-			{ "8/2/2", () => Num(8) / Num(2) / Num(2) },
-			{ "2*3^2", () => Num(2) * (Num(3) ^ Num(2)) },
-			{ "-x^2", () => Num(0) - (X ^ Num(2)) },
-			{ "1/x^2", () => Num(1) / (X ^ Num(2)) },
-			{ "6/(1+x)", () => Num(6) / (Num(1) + X) },
-			{ "2x3", () => new Expression("2x3") },
-			{ "x^3", () => X ^ Num(3) },
-			{ "1/x", () => Num(1) / X },
-			{ "2^(3x)", () => Num(2) ^ new Expression("3x") },
 			{ "x*sin(x)", () => X * Fn(new SinFunction(Arg(X))) },
-			{ "tan(2x)", () => Fn(new TanFunction(Arg(new Expression("2x")))) },
-			{ "tanh(2x)", () => Fn(new TanhFunction(Arg(new Expression("2x")))) },
-			{ "sqrt(x^2+1)", () => Fn(new SqrtFunction(Arg((X ^ Num(2)) + Num(1)))) },
-			{ "(x+1)/(x-1)", () => (X + Num(1)) / (X - Num(1)) },
-			{ "2x+3x+x*x", () => new Expression("2x") + new Expression("3x") + X * X },
-			{ "(x+1)^2", () => (X + Num(1)) ^ Num(2) },
-			{ "(x+1)^2-(x-1)^2", () => ((X + Num(1)) ^ Num(2)) - ((X - Num(1)) ^ Num(2)) },
-			{ "6x/3", () => new Expression("6x") / Num(3) },
-			{ "3*2^x-2^x", () => Num(3) * NumberToThe(2, X) - NumberToThe(2, X) },
-			{ "2^x+1", () => NumberToThe(2, X) + Num(1) },
-			{ "2^x-8", () => NumberToThe(2, X) - Num(8) },
-			{ "(2)^x-8", () => (Num(2) ^ X) - Num(8) },
-			{ "x^2+1", () => (X ^ Num(2)) + Num(1) },
-			{ "3", () => Num(3) },
-			{ "x*y", () => new Expression("x") * new Expression("y") },
+			{ "tan(2x)", () => Fn(new TanFunction(Arg(Typed("2x")))) },
+			{ "tanh(2x)", () => Fn(new TanhFunction(Arg(Typed("2x")))) },
+			{ "sqrt(x^2+1)", () => Fn(new SqrtFunction(Arg(Typed("x^2+1")))) },
 		};
+
+		private static Expression Case(string text)
+		{
+			return Functions.ContainsKey(text) ? Functions[text]() : Typed(text);
+		}
+
+		[Fact]
+		public void PlaceholderInAQuestionShowsItsValue()
+		{
+			// QuestionFormatter runs the installed setup script first; the test installs an empty one.
+			string saved = AppEnvironment.dataDirectory;
+			AppEnvironment.dataDirectory = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+			try
+			{
+				Directory.CreateDirectory(AppEnvironment.dataDirectory);
+				File.WriteAllText(Path.Combine(AppEnvironment.dataDirectory, StringTable.nis()), "");
+				string html = QuestionFormatter.FormatText("Find $$ (1+2)*3 - 4/8 $$ now", null, true);
+				Assert.Contains("Find 8.5 now", html);
+			}
+			finally
+			{
+				Directory.Delete(AppEnvironment.dataDirectory, true);
+				AppEnvironment.dataDirectory = saved;
+			}
+		}
 
 		[Fact]
 		public void SolvesForTheOneUnknown()
 		{
-			Assert.Equal(Math.Sqrt(2), ((X ^ Num(2)) - Num(2)).SolveFor(1), 9);
+			Assert.Equal(Math.Sqrt(2), Typed("x^2 - 2").SolveFor(1), 9);
 		}
 
 		[Theory]
@@ -79,7 +76,7 @@ namespace ContentEditor.Tests
 		[InlineData("2x3", 5, 30)]
 		public void EvaluatesByPrecedence(string name, double x, double expected)
 		{
-			Assert.Equal(expected, At(Cases[name](), x), 9);
+			Assert.Equal(expected, At(Case(name), x), 9);
 		}
 
 		[Theory]
@@ -94,7 +91,7 @@ namespace ContentEditor.Tests
 		[InlineData("(x+1)/(x-1)", 2, -2)]
 		public void DifferentiatesAndKeepsTheSlopeWhenSimplified(string name, double x, double expected)
 		{
-			Expression derivative = Cases[name]().SelectSymbol("x");
+			Expression derivative = Case(name).SelectSymbol("x");
 			Assert.Equal(expected, At(derivative, x), 6);
 			Assert.Equal(expected, At(derivative.Simplify(), x), 6);
 		}
@@ -108,7 +105,7 @@ namespace ContentEditor.Tests
 		[InlineData("2^x+1", 2)]
 		public void SimplifiesToLikeTermsWithTheSameValue(string name, int terms)
 		{
-			Expression expression = Cases[name]();
+			Expression expression = Case(name);
 			double before = At(expression, 1.7);
 			Expression simplified = expression.Copy().Simplify();
 			Assert.Equal(terms, simplified.Terms().Count);
@@ -123,7 +120,7 @@ namespace ContentEditor.Tests
 		[InlineData("x*y", 1, double.NaN)]
 		public void SolverGivesNaNWhenItCannotConverge(string name, double start, double expected)
 		{
-			Assert.Equal(expected, Cases[name]().SolveFor(start), 9);
+			Assert.Equal(expected, Case(name).SolveFor(start), 9);
 		}
 	}
 }

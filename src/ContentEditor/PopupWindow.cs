@@ -73,16 +73,16 @@ namespace ContentEditor
                 Padding = new Padding(0)
             };
 
-            var bold = Createlab(new Font(normalFont, FontStyle.Bold), StringTable.BoldSample(), _Click);
+            var bold = Createlab(new Font(normalFont, FontStyle.Bold), StringTable.nez(), _Click);
             var italic = Createlab(new Font(normalFont, FontStyle.Italic), StringTable.CachedText124(), _Click);
-            var underline = Createlab(new Font(normalFont, FontStyle.Underline), StringTable.UnderlineSample(), _Click);
+            var underline = Createlab(new Font(normalFont, FontStyle.Underline), StringTable.nfa(), _Click);
             // Code point 773 is the combining overline, so it draws a line over the preceding
             // sample character.
             var overline = Createlab(new Font(normalFont, FontStyle.Regular), StringTable.CachedText362() + char.ConvertFromUtf32(773), _Click);
-            var strinkethru = Createlab(new Font(normalFont, FontStyle.Strikeout), StringTable.StrikethroughSample(), _Click);
-            var red = Createlab(new Font(normalFont, FontStyle.Regular), StringTable.RedSample(), _Click);
+            var strinkethru = Createlab(new Font(normalFont, FontStyle.Strikeout), StringTable.muk(), _Click);
+            var red = Createlab(new Font(normalFont, FontStyle.Regular), StringTable.nfb(), _Click);
             red.ForeColor = Color.Red;
-            var yellow = Createlab(new Font(normalFont, FontStyle.Regular), StringTable.HighlightSample(), _Click);
+            var yellow = Createlab(new Font(normalFont, FontStyle.Regular), StringTable.nfc(), _Click);
             yellow.BackColor = Color.Yellow;
 
             optionsPanel.Controls.Add(bold);

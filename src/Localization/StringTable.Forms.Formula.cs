@@ -60,6 +60,15 @@ namespace Localization
 		public static string ExportBackgroundPrefix() { return "<rect " + FillName() + "=\""; }
 		public static string ExportBackgroundSuffix() { return "\"/>"; }
 
+		// The style picker's notation templates (StyledText.Wrap): the name followed by the slots its
+		// caller fills (the style codes and the text; a colour).
+		public static string nka() { return "nka {0} {1}"; }
+		public static string njy() { return "njy {0}"; }
+		public static string njz() { return "njz {0}"; }
+
+		// The file dialog of the text field's insert-a-file tool (EditorInputBinder): any file.
+		public static string InsertFileFilter() { return "InsertFileFilter|*.*"; }
+
 		// Files of the equation recogniser and the math editor (AppEnvironment.GetTemplatePath,
 		// ReadPrimaryTemplate, ReadBaseTemplate): an ONNX model, its JSON metadata, an HTML page.
 		public static string nit() { return "nit.onnx"; }

@@ -81,7 +81,6 @@ namespace Localization
 		public static string BlockCloseTag() { return nameof(BlockCloseTag); }
 		public static string BlockOpenTag() { return nameof(BlockOpenTag); }
 		public static string BodyKey() { return nameof(BodyKey); }
-		public static string BoldSample() { return nameof(BoldSample); }
 		public static string BrowserErrorMessage() { return nameof(BrowserErrorMessage); }
 		public static string BrowserErrorTitle() { return nameof(BrowserErrorTitle); }
 		public static string BusyText() { return nameof(BusyText); }
@@ -590,7 +589,6 @@ namespace Localization
 		public static string HeightAttribute() { return nameof(HeightAttribute); }
 		public static string HeightName() { return nameof(HeightName); }
 		public static string HiddenFieldsKey() { return nameof(HiddenFieldsKey); }
-		public static string HighlightSample() { return nameof(HighlightSample); }
 		public static string HorizontalAbsoluteCommand() { return nameof(HorizontalAbsoluteCommand); }
 		public static string HorizontalRelativeCommand() { return nameof(HorizontalRelativeCommand); }
 		public static string HtmlEnd() { return nameof(HtmlEnd); }
@@ -631,7 +629,6 @@ namespace Localization
 		public static string InsertBeforeText() { return nameof(InsertBeforeText); }
 		public static string InsertCaption() { return nameof(InsertCaption); }
 		public static string InsertFileDialogTitle() { return nameof(InsertFileDialogTitle); }
-		public static string InsertFileFilter() { return nameof(InsertFileFilter); }
 		public static string InsertFileText() { return nameof(InsertFileText); }
 		public static string InsertQuestionText() { return nameof(InsertQuestionText); }
 		public static string InsertSymbolText() { return nameof(InsertSymbolText); }
@@ -1003,7 +1000,6 @@ namespace Localization
 		public static string ReadyMark() { return nameof(ReadyMark); }
 		public static string ReadyText() { return nameof(ReadyText); }
 		public static string RecognizingEquationText() { return nameof(RecognizingEquationText); }
-		public static string RedSample() { return nameof(RedSample); }
 		public static string ReferenceFilesPathKey() { return nameof(ReferenceFilesPathKey); }
 		public static string ReferenceKey() { return nameof(ReferenceKey); }
 		public static string ReferenceQuestionPathKey() { return nameof(ReferenceQuestionPathKey); }
@@ -1174,7 +1170,6 @@ namespace Localization
 		public static string StatsTotalFormat() { return nameof(StatsTotalFormat); }
 		public static string StatusLabelText() { return nameof(StatusLabelText); }
 		public static string StrikethroughOpenTag() { return nameof(StrikethroughOpenTag); }
-		public static string StrikethroughSample() { return nameof(StrikethroughSample); }
 		public static string StrokeName() { return nameof(StrokeName); }
 		public static string StrokeWidthName() { return nameof(StrokeWidthName); }
 		public static string StudentTestCountKey() { return nameof(StudentTestCountKey); }
@@ -1293,7 +1288,6 @@ namespace Localization
 		public static string TypeNamePrefix() { return nameof(TypeNamePrefix); }
 		public static string TypeNameSuffix() { return nameof(TypeNameSuffix); }
 		public static string UnderlineOpenTag() { return nameof(UnderlineOpenTag); }
-		public static string UnderlineSample() { return nameof(UnderlineSample); }
 		public static string UndoCaption() { return nameof(UndoCaption); }
 		public static string UnknownAnswerMarker() { return nameof(UnknownAnswerMarker); }
 		public static string UnknownAnswerText() { return nameof(UnknownAnswerText); }
@@ -1726,9 +1720,6 @@ namespace Localization
 		public static string njg() { return nameof(njg); }
 		public static string njh() { return nameof(njh); }
 		public static string njx() { return nameof(njx); }
-		public static string njy() { return nameof(njy); }
-		public static string njz() { return nameof(njz); }
-		public static string nka() { return nameof(nka); }
 		public static string nkb() { return nameof(nkb); }
 		public static string nkc() { return nameof(nkc); }
 		public static string nkd() { return nameof(nkd); }

@@ -24,7 +24,6 @@ namespace Localization
 		public static string nju() { return "#FFFFFF"; }
 		public static string njv() { return "#FFFFFF"; }
 		public static string njw() { return "#FFFFFF"; }
-		public static string AccentColorHtml() { return "#FFFFFF"; }
 		public static string PrimaryColorHtml() { return "#FFFFFF"; }
 		public static string StripAccentColor() { return "#FFFFFF"; }
 		public static string kng() { return "#FFFFFF"; }
@@ -38,6 +37,10 @@ namespace Localization
 		public static string BorderColorHtml() { return "#808080"; }
 		public static string DividerColorHtml() { return "#808080"; }
 		public static string kkp() { return "#808080"; }
+
+		// The sketch canvases' accent (ColorSwatchPanel): the ink on white items in the light theme and
+		// the items' back colour under white ink in the dark one: grey.
+		public static string AccentColorHtml() { return "#808080"; }
 
 		// Fore, text and dark colours parsed with ColorTranslator.FromHtml (ThemeColors' link colour,
 		// EditorForm's dark back colour, ToggleSwitch's knob): dark.

@@ -5,17 +5,35 @@ using Dialogs;
 using Localization;
 using SkiaSharp;
 using Welnora.SVGraphics;
+using System.Windows.Forms;
 using Xunit;
 
 namespace ContentEditor.Tests
 {
 	/// <summary>
-	/// The sketch canvas's SVG model. The canvas's own document markup and its path command keys are
-	/// hidden strings, so the drawing is written here as SVG text with the attribute and tag names the
-	/// canvas sets (StringTable accessors), and drawn through SvgDocument as the canvas draws it.
+	/// The sketch canvas of the math editor, and the SVG model under it.
 	/// </summary>
 	public class SketchTests
 	{
+		/// <summary>A canvas moved by the mouse, as the math editor's panel holds it.</summary>
+		private class Mouse : SketchCanvas
+		{
+			public void Draw(params Point[] points)
+			{
+				OnMouseDown(At(points[0]));
+				for (int i = 1; i < points.Length; i++)
+				{
+					OnMouseMove(At(points[i]));
+				}
+				OnMouseUp(At(points[points.Length - 1]));
+			}
+
+			private static MouseEventArgs At(Point point)
+			{
+				return new MouseEventArgs(MouseButtons.Left, 1, point.X, point.Y, 0);
+			}
+		}
+
 		private static string Ink(string data, string extra = "")
 		{
 			return "<" + StringTable.PathTag() + " d='" + data + "' " + StringTable.StrokeName() + "='Black' "
@@ -35,39 +53,22 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
-		public void SketchIsDrawnBackFromItsSvg()
+		public void SketchDrawnWithTheMouseIsDrawnBackFramedByThePadding()
 		{
-			var document = new SvgDocument(Sketch(Ink("M5 10 L35 10")));
-			Bitmap drawn = SkiaInterop.SkBitmapToBitmap(document.RenderToBitmapSizedWithOverlays(80, 40, SVGContentAlignment.TopLeft,
-				new List<SvgElement>(), SKMatrix.Identity));
-			Assert.Equal(new Size(80, 40), drawn.Size);
-			Assert.True(IsInk(drawn.GetPixel(40, 20)));
-			Assert.Equal(Color.White.ToArgb(), drawn.GetPixel(40, 6).ToArgb());
-			Assert.Equal(Color.White.ToArgb(), drawn.GetPixel(4, 20).ToArgb());
-		}
+			var canvas = new Mouse { Width = 200, Height = 80 };
+			canvas.Draw(new Point(20, 20), new Point(60, 40), new Point(100, 60), new Point(120, 60));
+			Assert.True(canvas.HasDrawableStroke());
 
-		[Fact]
-		public void ExportFramesTheInkWithThePadding()
-		{
-			// The steps of SketchCanvas.ExportBitmapPadded, which the equation recogniser's image comes from.
-			var document = new SvgDocument(Sketch(Ink("M10 10 L30 20")));
-			SvgElement background = document.GetRootElement().Children[0];
-			SvgElement path = document.GetRootElement().Children[1];
-			int padding = 8;
-			SKRect bounds = path.GetBounds();
-			int width = (int)bounds.Width + padding * 2;
-			int height = (int)bounds.Height + padding * 2;
-			document.GetRootElement().SetAttribute(StringTable.WidthName(), width);
-			document.GetRootElement().SetAttribute(StringTable.HeightName(), height);
-			background.SetAttribute(StringTable.WidthName(), width);
-			background.SetAttribute(StringTable.HeightName(), height);
-			document.GetRootElement().Refresh();
-			path.SetPosition(padding, padding, SVGContentAlignment.TopLeft, true);
-			Bitmap exported = SkiaInterop.SkBitmapToBitmap(document.RenderToBitmapSized(width * 2, height * 2, SVGContentAlignment.MiddleCenter));
-			Assert.Equal(new Size(72, 52), exported.Size);
-			Assert.True(IsInk(exported.GetPixel(2 * padding + 2, 2 * padding + 1)));
-			Assert.True(IsInk(exported.GetPixel(72 - 2 * padding - 2, 52 - 2 * padding - 1)));
-			Assert.Equal(Color.White.ToArgb(), exported.GetPixel(2 * padding - 4, 2 * padding - 4).ToArgb());
+			// What the math editor hands the recogniser: the ink's bounds (100 x 40) and the padding.
+			Bitmap drawn = canvas.ExportBitmap(Color.Black, Color.White, 2, 8);
+			Assert.Equal(new Size(116, 56), drawn.Size);
+			Assert.True(IsInk(drawn.GetPixel(48, 28)));
+			Assert.True(IsInk(drawn.GetPixel(98, 48)));
+			Assert.Equal(Color.White.ToArgb(), drawn.GetPixel(98, 12).ToArgb());
+			Assert.Equal(Color.White.ToArgb(), drawn.GetPixel(2, 2).ToArgb());
+
+			canvas.Undo();
+			Assert.False(canvas.HasDrawableStroke());
 		}
 
 		[Theory]

@@ -43,6 +43,12 @@ namespace Localization
 		public static string SuperscriptMarker() { return "^"; }
 		public static string CachedText348() { return "_"; }
 
+		// The space that callers join and compare with (ImageDocumentService joins the recognised
+		// tokens with it; QuestionFormatter spaces text with it; ScriptEvaluator, QuizHelpers and
+		// QuizQuestion replace it in names and scripts; titles, prompts and error lists are joined
+		// with it): one character.
+		public static string CachedText71() { return " "; }
+
 		// Move and line commands of the sketch's path data (SketchCanvas, PathDataBuilder,
 		// SvgPathElement reads the first character; QuizHelpers.ToRomanNumeral writes 1000 and 50).
 		public static string CachedText112() { return "M"; }

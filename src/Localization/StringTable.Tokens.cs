@@ -293,7 +293,6 @@ namespace Localization
 		public static string CachedText362() { return nameof(CachedText362); }
 		public static string CachedText367() { return nameof(CachedText367); }
 		public static string CachedText504() { return nameof(CachedText504); }
-		public static string CachedText71() { return nameof(CachedText71); }
 		public static string CachedText72() { return nameof(CachedText72); }
 		public static string CachedText77() { return nameof(CachedText77); }
 		public static string CachedText80() { return nameof(CachedText80); }

@@ -14,6 +14,7 @@ namespace ContentEditor.Tests
 	/// The expression engine. Typed notation goes through MathConverter and the parser; function
 	/// names are hidden strings, so functions are built with the engine's own nodes.
 	/// </summary>
+	[Collection("AppEnvironment folders")]
 	public class ExpressionTests
 	{
 		private static Expression X => Typed("x");

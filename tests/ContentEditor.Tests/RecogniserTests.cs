@@ -13,6 +13,16 @@ using Xunit;
 
 namespace ContentEditor.Tests
 {
+	/// <summary>
+	/// Tests that point AppEnvironment's folders elsewhere run alone, since every command-line run
+	/// sets them again.
+	/// </summary>
+	[CollectionDefinition("AppEnvironment folders", DisableParallelization = true)]
+	public class AppEnvironmentFolders
+	{
+	}
+
+	[Collection("AppEnvironment folders")]
 	public class RecogniserTests
 	{
 		// Protocol buffer writing, enough for a one-node ONNX model.

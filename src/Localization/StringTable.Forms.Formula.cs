@@ -72,6 +72,9 @@ namespace Localization
 		public static string njy() { return "njy {0}"; }
 		public static string njz() { return "njz {0}"; }
 
+		// The style picker's preview page (PopupWindow): the name followed by the styled text.
+		public static string PreviewHtmlFormat() { return "PreviewHtmlFormat {0}"; }
+
 		// The file dialog of the text field's insert-a-file tool (EditorInputBinder): any file.
 		public static string InsertFileFilter() { return "InsertFileFilter|*.*"; }
 

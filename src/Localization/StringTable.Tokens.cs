@@ -950,7 +950,6 @@ namespace Localization
 		public static string PrefixText() { return nameof(PrefixText); }
 		public static string PreviewButton() { return nameof(PreviewButton); }
 		public static string PreviewHint() { return nameof(PreviewHint); }
-		public static string PreviewHtmlFormat() { return nameof(PreviewHtmlFormat); }
 		public static string PreviewLabel() { return nameof(PreviewLabel); }
 		public static string PreviewQuestionText() { return nameof(PreviewQuestionText); }
 		public static string PreviewStyle() { return nameof(PreviewStyle); }

@@ -61,8 +61,6 @@ namespace Localization
 		public static string ApplyLabel() { return nameof(ApplyLabel); }
 		public static string ApplySelectedAnswersText() { return nameof(ApplySelectedAnswersText); }
 		public static string ApplySelectedTitle() { return nameof(ApplySelectedTitle); }
-		public static string ArgumentsClose() { return nameof(ArgumentsClose); }
-		public static string ArgumentsOpen() { return nameof(ArgumentsOpen); }
 		public static string AscendingText() { return nameof(AscendingText); }
 		public static string AssignTopicsText() { return nameof(AssignTopicsText); }
 		public static string AttachmentCountKey() { return nameof(AttachmentCountKey); }
@@ -72,7 +70,6 @@ namespace Localization
 		public static string AuthorIdLabel() { return nameof(AuthorIdLabel); }
 		public static string AuthorKey() { return nameof(AuthorKey); }
 		public static string AverageKey() { return nameof(AverageKey); }
-		public static string BackgroundMarkup() { return nameof(BackgroundMarkup); }
 		public static string BackupExtension() { return nameof(BackupExtension); }
 		public static string BankFileExtension() { return nameof(BankFileExtension); }
 		public static string BankFileName() { return nameof(BankFileName); }
@@ -82,7 +79,6 @@ namespace Localization
 		public static string BlockCloseTag() { return nameof(BlockCloseTag); }
 		public static string BlockOpenTag() { return nameof(BlockOpenTag); }
 		public static string BodyKey() { return nameof(BodyKey); }
-		public static string BoldSample() { return nameof(BoldSample); }
 		public static string BrowserErrorMessage() { return nameof(BrowserErrorMessage); }
 		public static string BrowserErrorTitle() { return nameof(BrowserErrorTitle); }
 		public static string BusyText() { return nameof(BusyText); }
@@ -95,14 +91,12 @@ namespace Localization
 		public static string CachedText1022() { return nameof(CachedText1022); }
 		public static string CachedText1025() { return nameof(CachedText1025); }
 		public static string CachedText105() { return nameof(CachedText105); }
-		public static string CachedText112() { return nameof(CachedText112); }
 		public static string CachedText113() { return nameof(CachedText113); }
 		public static string CachedText1135() { return nameof(CachedText1135); }
 		public static string CachedText114() { return nameof(CachedText114); }
 		public static string CachedText115() { return nameof(CachedText115); }
 		public static string CachedText116() { return nameof(CachedText116); }
 		public static string CachedText117() { return nameof(CachedText117); }
-		public static string CachedText118() { return nameof(CachedText118); }
 		public static string CachedText119() { return nameof(CachedText119); }
 		public static string CachedText120() { return nameof(CachedText120); }
 		public static string CachedText121() { return nameof(CachedText121); }
@@ -288,13 +282,11 @@ namespace Localization
 		public static string CachedText338() { return nameof(CachedText338); }
 		public static string CachedText339() { return nameof(CachedText339); }
 		public static string CachedText340() { return nameof(CachedText340); }
-		public static string CachedText348() { return nameof(CachedText348); }
 		public static string CachedText353() { return nameof(CachedText353); }
 		public static string CachedText360() { return nameof(CachedText360); }
 		public static string CachedText361() { return nameof(CachedText361); }
 		public static string CachedText362() { return nameof(CachedText362); }
 		public static string CachedText367() { return nameof(CachedText367); }
-		public static string CachedText71() { return nameof(CachedText71); }
 		public static string CachedText72() { return nameof(CachedText72); }
 		public static string CachedText77() { return nameof(CachedText77); }
 		public static string CachedText80() { return nameof(CachedText80); }
@@ -313,7 +305,6 @@ namespace Localization
 		public static string Calendar_Search() { return nameof(Calendar_Search); }
 		public static string Calendar_To() { return nameof(Calendar_To); }
 		public static string CancelText() { return nameof(CancelText); }
-		public static string CanvasDocumentMarkup() { return nameof(CanvasDocumentMarkup); }
 		public static string CaptureImageText() { return nameof(CaptureImageText); }
 		public static string CaptureMenuText() { return nameof(CaptureMenuText); }
 		public static string CategoriesHint() { return nameof(CategoriesHint); }
@@ -509,10 +500,7 @@ namespace Localization
 		public static string ExplanationHeading() { return nameof(ExplanationHeading); }
 		public static string ExplanationLengthLabel() { return nameof(ExplanationLengthLabel); }
 		public static string ExplanationLimitLabel() { return nameof(ExplanationLimitLabel); }
-		public static string ExportBackgroundPrefix() { return nameof(ExportBackgroundPrefix); }
-		public static string ExportBackgroundSuffix() { return nameof(ExportBackgroundSuffix); }
 		public static string ExportButton() { return nameof(ExportButton); }
-		public static string ExportDocumentMarkup() { return nameof(ExportDocumentMarkup); }
 		public static string ExportFileName() { return nameof(ExportFileName); }
 		public static string ExportFilterMiddle() { return nameof(ExportFilterMiddle); }
 		public static string ExportFilterPrefix() { return nameof(ExportFilterPrefix); }
@@ -580,7 +568,6 @@ namespace Localization
 		public static string GeneratorMessageTitle() { return nameof(GeneratorMessageTitle); }
 		public static string GenericFieldName() { return nameof(GenericFieldName); }
 		public static string GlyphPathFormat() { return nameof(GlyphPathFormat); }
-		public static string GridMarkup() { return nameof(GridMarkup); }
 		public static string GroupElementMarkup() { return nameof(GroupElementMarkup); }
 		public static string HeadingCloseTag() { return nameof(HeadingCloseTag); }
 		public static string HeadingOpenTag() { return nameof(HeadingOpenTag); }
@@ -588,7 +575,6 @@ namespace Localization
 		public static string HeightAttribute() { return nameof(HeightAttribute); }
 		public static string HeightName() { return nameof(HeightName); }
 		public static string HiddenFieldsKey() { return nameof(HiddenFieldsKey); }
-		public static string HighlightSample() { return nameof(HighlightSample); }
 		public static string HorizontalAbsoluteCommand() { return nameof(HorizontalAbsoluteCommand); }
 		public static string HorizontalRelativeCommand() { return nameof(HorizontalRelativeCommand); }
 		public static string HtmlEnd() { return nameof(HtmlEnd); }
@@ -627,7 +613,6 @@ namespace Localization
 		public static string InsertBeforeText() { return nameof(InsertBeforeText); }
 		public static string InsertCaption() { return nameof(InsertCaption); }
 		public static string InsertFileDialogTitle() { return nameof(InsertFileDialogTitle); }
-		public static string InsertFileFilter() { return nameof(InsertFileFilter); }
 		public static string InsertFileText() { return nameof(InsertFileText); }
 		public static string InsertQuestionText() { return nameof(InsertQuestionText); }
 		public static string InsertSymbolText() { return nameof(InsertSymbolText); }
@@ -894,7 +879,6 @@ namespace Localization
 		public static string PasteMenuText() { return nameof(PasteMenuText); }
 		public static string PathElementFormat() { return nameof(PathElementFormat); }
 		public static string PathKey() { return nameof(PathKey); }
-		public static string PathMarkup() { return nameof(PathMarkup); }
 		public static string PathTag() { return nameof(PathTag); }
 		public static string PayeeKey() { return nameof(PayeeKey); }
 		public static string PayerKey() { return nameof(PayerKey); }
@@ -911,7 +895,6 @@ namespace Localization
 		public static string PercentNewLineReplacement() { return nameof(PercentNewLineReplacement); }
 		public static string PercentOpenTag() { return nameof(PercentOpenTag); }
 		public static string PercentageText() { return nameof(PercentageText); }
-		public static string PlaceholderFormat() { return nameof(PlaceholderFormat); }
 		public static string PlaceholderStart() { return nameof(PlaceholderStart); }
 		public static string PlaceholderText() { return nameof(PlaceholderText); }
 		public static string PlainMatchText() { return nameof(PlainMatchText); }
@@ -940,9 +923,7 @@ namespace Localization
 		public static string PrecisionOption2() { return nameof(PrecisionOption2); }
 		public static string PrefixText() { return nameof(PrefixText); }
 		public static string PreviewButton() { return nameof(PreviewButton); }
-		public static string PreviewDocumentMarkup() { return nameof(PreviewDocumentMarkup); }
 		public static string PreviewHint() { return nameof(PreviewHint); }
-		public static string PreviewHtmlFormat() { return nameof(PreviewHtmlFormat); }
 		public static string PreviewLabel() { return nameof(PreviewLabel); }
 		public static string PreviewQuestionText() { return nameof(PreviewQuestionText); }
 		public static string PreviewStyle() { return nameof(PreviewStyle); }
@@ -991,7 +972,6 @@ namespace Localization
 		public static string ReadyMark() { return nameof(ReadyMark); }
 		public static string ReadyText() { return nameof(ReadyText); }
 		public static string RecognizingEquationText() { return nameof(RecognizingEquationText); }
-		public static string RedSample() { return nameof(RedSample); }
 		public static string ReferenceFilesPathKey() { return nameof(ReferenceFilesPathKey); }
 		public static string ReferenceKey() { return nameof(ReferenceKey); }
 		public static string ReferenceQuestionPathKey() { return nameof(ReferenceQuestionPathKey); }
@@ -1160,7 +1140,6 @@ namespace Localization
 		public static string StatsTotalFormat() { return nameof(StatsTotalFormat); }
 		public static string StatusLabelText() { return nameof(StatusLabelText); }
 		public static string StrikethroughOpenTag() { return nameof(StrikethroughOpenTag); }
-		public static string StrikethroughSample() { return nameof(StrikethroughSample); }
 		public static string StrokeName() { return nameof(StrokeName); }
 		public static string StrokeWidthName() { return nameof(StrokeWidthName); }
 		public static string StudentTestCountKey() { return nameof(StudentTestCountKey); }
@@ -1178,7 +1157,6 @@ namespace Localization
 		public static string SuffixMarker() { return nameof(SuffixMarker); }
 		public static string SummarySectionKey() { return nameof(SummarySectionKey); }
 		public static string SummaryTitlePrefix() { return nameof(SummaryTitlePrefix); }
-		public static string SuperscriptMarker() { return nameof(SuperscriptMarker); }
 		public static string SuperscriptMenuText() { return nameof(SuperscriptMenuText); }
 		public static string SuperscriptOpen() { return nameof(SuperscriptOpen); }
 		public static string SyllabusKey() { return nameof(SyllabusKey); }
@@ -1278,7 +1256,6 @@ namespace Localization
 		public static string TypeNamePrefix() { return nameof(TypeNamePrefix); }
 		public static string TypeNameSuffix() { return nameof(TypeNameSuffix); }
 		public static string UnderlineOpenTag() { return nameof(UnderlineOpenTag); }
-		public static string UnderlineSample() { return nameof(UnderlineSample); }
 		public static string UndoCaption() { return nameof(UndoCaption); }
 		public static string UnknownAnswerMarker() { return nameof(UnknownAnswerMarker); }
 		public static string UnknownAnswerText() { return nameof(UnknownAnswerText); }
@@ -1605,11 +1582,7 @@ namespace Localization
 		public static string mvu() { return nameof(mvu); }
 		public static string mvv() { return nameof(mvv); }
 		public static string mvw() { return nameof(mvw); }
-		public static string mvx() { return nameof(mvx); }
-		public static string mvy() { return nameof(mvy); }
-		public static string mvz() { return nameof(mvz); }
 		public static string mwa() { return nameof(mwa); }
-		public static string mwb() { return nameof(mwb); }
 		public static string mwc() { return nameof(mwc); }
 		public static string mwd() { return nameof(mwd); }
 		public static string mwm() { return nameof(mwm); }
@@ -1691,11 +1664,7 @@ namespace Localization
 		public static string nip() { return nameof(nip); }
 		public static string niq() { return nameof(niq); }
 		public static string nir() { return nameof(nir); }
-		public static string nis() { return nameof(nis); }
-		public static string nit() { return nameof(nit); }
 		public static string niu() { return nameof(niu); }
-		public static string niv() { return nameof(niv); }
-		public static string niw() { return nameof(niw); }
 		public static string nix() { return nameof(nix); }
 		public static string niy() { return nameof(niy); }
 		public static string niz() { return nameof(niz); }
@@ -1708,9 +1677,6 @@ namespace Localization
 		public static string njg() { return nameof(njg); }
 		public static string njh() { return nameof(njh); }
 		public static string njx() { return nameof(njx); }
-		public static string njy() { return nameof(njy); }
-		public static string njz() { return nameof(njz); }
-		public static string nka() { return nameof(nka); }
 		public static string nkb() { return nameof(nkb); }
 		public static string nkc() { return nameof(nkc); }
 		public static string nkd() { return nameof(nkd); }

@@ -1,0 +1,1 @@
+// The setup script run before a formula placeholder is evaluated: it defines nothing.

@@ -429,7 +429,6 @@ namespace Localization
 		public static string DefaultGenerateCount() { return nameof(DefaultGenerateCount); }
 		public static string DefaultInputTensorName() { return nameof(DefaultInputTensorName); }
 		public static string DefaultLabel() { return nameof(DefaultLabel); }
-		public static string DefaultMarkText() { return nameof(DefaultMarkText); }
 		public static string DefaultModeValue() { return nameof(DefaultModeValue); }
 		public static string DefaultOptionCount() { return nameof(DefaultOptionCount); }
 		public static string DefaultOutputTensorName() { return nameof(DefaultOutputTensorName); }
@@ -1622,7 +1621,6 @@ namespace Localization
 		public static string muw() { return nameof(muw); }
 		public static string mux() { return nameof(mux); }
 		public static string muy() { return nameof(muy); }
-		public static string muz() { return nameof(muz); }
 		public static string mva() { return nameof(mva); }
 		public static string mvb() { return nameof(mvb); }
 		public static string mvc() { return nameof(mvc); }
@@ -1962,7 +1960,6 @@ namespace Localization
 		public static string oad() { return nameof(oad); }
 		public static string oae() { return nameof(oae); }
 		public static string oaf() { return nameof(oaf); }
-		public static string oag() { return nameof(oag); }
 		public static string oah() { return nameof(oah); }
 		public static string oai() { return nameof(oai); }
 		public static string oaj() { return nameof(oaj); }
@@ -2026,9 +2023,6 @@ namespace Localization
 		public static string ocq() { return nameof(ocq); }
 		public static string ocr() { return nameof(ocr); }
 		public static string ocs() { return nameof(ocs); }
-		public static string oct() { return nameof(oct); }
-		public static string ocu() { return nameof(ocu); }
-		public static string ocv() { return nameof(ocv); }
 		public static string ocw() { return nameof(ocw); }
 		public static string ocx() { return nameof(ocx); }
 		public static string ocy() { return nameof(ocy); }
@@ -2056,7 +2050,6 @@ namespace Localization
 		public static string odu() { return nameof(odu); }
 		public static string odv() { return nameof(odv); }
 		public static string odw() { return nameof(odw); }
-		public static string odx() { return nameof(odx); }
 		public static string ody() { return nameof(ody); }
 		public static string odz() { return nameof(odz); }
 		public static string ofc() { return nameof(ofc); }

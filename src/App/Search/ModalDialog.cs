@@ -454,6 +454,19 @@ namespace App.Search
             LayoutBar();
         }
 
+        /// <summary>
+        /// Hiding a modal dialog ends its ShowDialog (the account dialogs hide themselves while
+        /// their request runs); the owner is enabled again then, which Mono leaves undone.
+        /// </summary>
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (!Visible && Modal && Owner != null)
+            {
+                Owner.Enabled = true;
+            }
+        }
+
         private void StartDrag(object sender, MouseEventArgs e)
         {
             dragStart = e.Location;

@@ -13,10 +13,8 @@ namespace VendorService
     /// <summary>
     /// Tells the caller by the prompts the program builds (their leading string table entries) and
     /// reads what the prompt carries: the generator's subject, topic and earlier questions; the
-    /// solver's questions; the tagger's topics (and questions, where the prompt lists them); the
-    /// reviewer's questions, where listed; the lecture material; the tutor chat's last message.
-    /// A list that a hidden prompt template would carry is not in the request, so none is answered
-    /// for it.
+    /// solver's questions; the tagger's topics and questions; the reviewer's questions; the
+    /// lecture material; the tutor chat's last message.
     /// </summary>
     static class ChatReplies
     {
@@ -63,9 +61,10 @@ namespace VendorService
         }
 
         /// <summary>
-        /// One question a request, on the subject and topic of the system prompt, numbered after
-        /// the earlier questions the prompt lists; the form follows the prompt the generator chose
-        /// (choice with several answers, choice with one, open).
+        /// The number of questions the prompt asks for (its first slot), on the subject and topic
+        /// of the system prompt, numbered after the earlier questions the prompt lists; the form
+        /// follows the prompt the generator chose (choice with several answers, choice with one,
+        /// open).
         /// </summary>
         static string Generate(string system, string user)
         {
@@ -77,31 +76,37 @@ namespace VendorService
             {
                 earlier = FindList(user.Substring(listAt), array => array.All(item => item.Type == JTokenType.String)).Count;
             }
-            int n = earlier + 1;
-            var item = new Dictionary<string, object>();
-            item[StringTable.AIQuestionKey()] = "Question " + n + " on " + topic + " (" + subject + ")";
-            List<string> options = Enumerable.Range(1, 4).Select(i => topic + ": statement " + n + "." + i).ToList();
-            int correct = n % 4;
-            string key = options[correct];
-            if (user.StartsWith(StringTable.oct()))
+            string form = new[] { StringTable.oct(), StringTable.ocu(), StringTable.ocv() }.Select(Lead).FirstOrDefault(user.StartsWith) ?? "";
+            Match asked = Regex.Match(user.Substring(form.Length), @"^\s*(\d+)");
+            int count = asked.Success ? int.Parse(asked.Groups[1].Value) : 1;
+            var items = new List<Dictionary<string, object>>();
+            for (int n = earlier + 1; n <= earlier + count; n++)
             {
-                item[StringTable.AIOptionsKey()] = options;
-                item[StringTable.AIAnswerKey()] = (correct + 1).ToString();
+                var item = new Dictionary<string, object>();
+                item[StringTable.AIQuestionKey()] = "Question " + n + " on " + topic + " (" + subject + ")";
+                List<string> options = Enumerable.Range(1, 4).Select(i => topic + ": statement " + n + "." + i).ToList();
+                int correct = n % 4;
+                string key = options[correct];
+                if (form == Lead(StringTable.oct()))
+                {
+                    item[StringTable.AIOptionsKey()] = options;
+                    item[StringTable.AIAnswerKey()] = (correct + 1).ToString();
+                }
+                else if (form == Lead(StringTable.ocu()))
+                {
+                    // As the single-answer sample: no options; the program makes the answer the
+                    // first option and marks it.
+                    item[StringTable.AIAnswerKey()] = key;
+                }
+                else
+                {
+                    item[StringTable.AIAnswerKey()] = topic + ": answer " + n;
+                }
+                item[StringTable.AIExplanationKey()] = "The stand-in takes " + key + " as the key for " + topic + ".";
+                item[StringTable.AILevelKey()] = 1 + n % 3;
+                items.Add(item);
             }
-            else if (user.StartsWith(StringTable.ocu()))
-            {
-                // The program adds the answer as an option of its own.
-                item[StringTable.AIAnswerKey()] = key;
-                options.RemoveAt(correct);
-                item[StringTable.AIOptionsKey()] = options;
-            }
-            else
-            {
-                item[StringTable.AIAnswerKey()] = topic + ": answer " + n;
-            }
-            item[StringTable.AIExplanationKey()] = "The stand-in takes " + key + " as the key for " + topic + ".";
-            item[StringTable.AILevelKey()] = 1 + n % 3;
-            return JsonConvert.SerializeObject(new[] { item });
+            return JsonConvert.SerializeObject(items);
         }
 
         /// <summary>
@@ -138,7 +143,9 @@ namespace VendorService
         static string Tag(string system, string user)
         {
             List<string> topics = FindList(system, array => array.All(item => item.Type == JTokenType.String)).Select(t => t.ToString()).ToList();
-            JArray questions = FindList(user, array => array.Count > 0 && array.All(item => item.Type == JTokenType.String));
+            // The questions, each begun with the tagger's prefix (the schema example holds a list of
+            // strings too).
+            JArray questions = FindList(user, array => array.Count > 0 && array.All(item => item.Type == JTokenType.String && item.ToString().StartsWith(StringTable.odt())));
             var tags = new List<Dictionary<string, object>>();
             foreach (JToken question in questions)
             {
@@ -204,6 +211,15 @@ namespace VendorService
         {
             string text;
             return message.TryGetValue(StringTable.CachedText290(), out text) && text != null ? text : "";
+        }
+
+        /// <summary>
+        /// The text of a prompt template before its first slot, which the filled prompt starts with.
+        /// </summary>
+        static string Lead(string template)
+        {
+            int slot = template.IndexOf('{');
+            return slot < 0 ? template : template.Substring(0, slot);
         }
 
         static string Between(string text, string start, string end)

@@ -49,12 +49,10 @@ namespace Localization
 		public static string AnswerReviewText() { return nameof(AnswerReviewText); }
 		public static string AnswerReviewTitlePrefix() { return nameof(AnswerReviewTitlePrefix); }
 		public static string AnswerTagName() { return nameof(AnswerTagName); }
-		public static string AnsweredCountFormat() { return nameof(AnsweredCountFormat); }
 		public static string AnyFileFilter() { return nameof(AnyFileFilter); }
 		public static string AppendMessageScript() { return nameof(AppendMessageScript); }
 		public static string ApplyAIData() { return nameof(ApplyAIData); }
 		public static string ApplyAllAnswersText() { return nameof(ApplyAllAnswersText); }
-		public static string ApplyAllConfirmFormat() { return nameof(ApplyAllConfirmFormat); }
 		public static string ApplyAllTitle() { return nameof(ApplyAllTitle); }
 		public static string ApplyAnswerConfirm() { return nameof(ApplyAnswerConfirm); }
 		public static string ApplyAnswerText() { return nameof(ApplyAnswerText); }
@@ -352,7 +350,6 @@ namespace Localization
 		public static string ClassWrapperStart() { return nameof(ClassWrapperStart); }
 		public static string CleanupPattern() { return nameof(CleanupPattern); }
 		public static string CleanupReplacement() { return nameof(CleanupReplacement); }
-		public static string ClearAllConfirmFormat() { return nameof(ClearAllConfirmFormat); }
 		public static string ClearAllTitle() { return nameof(ClearAllTitle); }
 		public static string ClearAnswerConfirm() { return nameof(ClearAnswerConfirm); }
 		public static string ClearAnswerText() { return nameof(ClearAnswerText); }
@@ -554,7 +551,6 @@ namespace Localization
 		public static string FileResponseCode() { return nameof(FileResponseCode); }
 		public static string FileResponseType() { return nameof(FileResponseType); }
 		public static string FileSizeFormat() { return nameof(FileSizeFormat); }
-		public static string FileTooLargeFormat() { return nameof(FileTooLargeFormat); }
 		public static string FileType() { return nameof(FileType); }
 		public static string FilesFolderName() { return nameof(FilesFolderName); }
 		public static string FillName() { return nameof(FillName); }
@@ -588,7 +584,6 @@ namespace Localization
 		public static string GenerateText() { return nameof(GenerateText); }
 		public static string GeneratingStatusText() { return nameof(GeneratingStatusText); }
 		public static string GenerationErrorTitle() { return nameof(GenerationErrorTitle); }
-		public static string GenerationProgressFormat() { return nameof(GenerationProgressFormat); }
 		public static string GeneratorMessageTitle() { return nameof(GeneratorMessageTitle); }
 		public static string GenericFieldName() { return nameof(GenericFieldName); }
 		public static string GlyphPathFormat() { return nameof(GlyphPathFormat); }
@@ -927,7 +922,6 @@ namespace Localization
 		public static string PdfSaveTitle() { return nameof(PdfSaveTitle); }
 		public static string PdfSaved() { return nameof(PdfSaved); }
 		public static string PdfSettingsText() { return nameof(PdfSettingsText); }
-		public static string PendingCountFormat() { return nameof(PendingCountFormat); }
 		public static string PendingCountText() { return nameof(PendingCountText); }
 		public static string PercentCloseTag() { return nameof(PercentCloseTag); }
 		public static string PercentFormat() { return nameof(PercentFormat); }
@@ -978,7 +972,6 @@ namespace Localization
 		public static string ProfileTitle() { return nameof(ProfileTitle); }
 		public static string ProgressFormat() { return nameof(ProgressFormat); }
 		public static string PromptKey() { return nameof(PromptKey); }
-		public static string PromptLabelFormat() { return nameof(PromptLabelFormat); }
 		public static string QuestionHeader() { return nameof(QuestionHeader); }
 		public static string QuestionHeading() { return nameof(QuestionHeading); }
 		public static string QuestionKey() { return nameof(QuestionKey); }
@@ -1062,8 +1055,6 @@ namespace Localization
 		public static string RetryText() { return nameof(RetryText); }
 		public static string ReviewEditText() { return nameof(ReviewEditText); }
 		public static string ReviewErrorPrefix() { return nameof(ReviewErrorPrefix); }
-		public static string ReviewProgressFormat() { return nameof(ReviewProgressFormat); }
-		public static string ReviewStatusFormat() { return nameof(ReviewStatusFormat); }
 		public static string ReviewText() { return nameof(ReviewText); }
 		public static string ReviewTitle() { return nameof(ReviewTitle); }
 		public static string RevisionKey() { return nameof(RevisionKey); }
@@ -1162,7 +1153,6 @@ namespace Localization
 		public static string SortText() { return nameof(SortText); }
 		public static string SourceFileFilter() { return nameof(SourceFileFilter); }
 		public static string SourceKey() { return nameof(SourceKey); }
-		public static string SourceLabelFormat() { return nameof(SourceLabelFormat); }
 		public static string SourceNotebookKey() { return nameof(SourceNotebookKey); }
 		public static string SourceNotebookLabel() { return nameof(SourceNotebookLabel); }
 		public static string SpacePattern() { return nameof(SpacePattern); }
@@ -1960,7 +1950,6 @@ namespace Localization
 		public static string oad() { return nameof(oad); }
 		public static string oae() { return nameof(oae); }
 		public static string oaf() { return nameof(oaf); }
-		public static string oah() { return nameof(oah); }
 		public static string oai() { return nameof(oai); }
 		public static string oaj() { return nameof(oaj); }
 		public static string oak() { return nameof(oak); }
@@ -2369,8 +2358,6 @@ namespace Localization
 		public static string pca() { return nameof(pca); }
 		public static string pcb() { return nameof(pcb); }
 		public static string pcc() { return nameof(pcc); }
-		public static string pcd() { return nameof(pcd); }
-		public static string pce() { return nameof(pce); }
 		public static string pcs() { return nameof(pcs); }
 		public static string pgi() { return nameof(pgi); }
 		public static string pgj() { return nameof(pgj); }
@@ -2383,16 +2370,13 @@ namespace Localization
 		public static string rn_ApplyNow() { return nameof(rn_ApplyNow); }
 		public static string rn_applyAllDetail() { return nameof(rn_applyAllDetail); }
 		public static string rn_applyBothCaption() { return nameof(rn_applyBothCaption); }
-		public static string rn_applyBothValue() { return nameof(rn_applyBothValue); }
 		public static string rn_applyData() { return nameof(rn_applyData); }
 		public static string rn_applyDataAfter() { return nameof(rn_applyDataAfter); }
 		public static string rn_applyDataBefore() { return nameof(rn_applyDataBefore); }
 		public static string rn_applyDataDetail() { return nameof(rn_applyDataDetail); }
 		public static string rn_applyDataValue() { return nameof(rn_applyDataValue); }
-		public static string rn_applyValue() { return nameof(rn_applyValue); }
 		public static string rn_buildAILevel() { return nameof(rn_buildAILevel); }
 		public static string rn_clearAllDetail() { return nameof(rn_clearAllDetail); }
-		public static string rn_clearAllValue() { return nameof(rn_clearAllValue); }
 		public static string rn_clearData() { return nameof(rn_clearData); }
 		public static string rn_clearDataAfter() { return nameof(rn_clearDataAfter); }
 		public static string rn_clearDataValue() { return nameof(rn_clearDataValue); }
@@ -2406,7 +2390,6 @@ namespace Localization
 		public static string rn_rebulidVarlist() { return nameof(rn_rebulidVarlist); }
 		public static string scriptRunning() { return nameof(scriptRunning); }
 		public static string sqrt_left() { return nameof(sqrt_left); }
-		public static string tv_AILevel() { return nameof(tv_AILevel); }
 		public static string tv_NoVarInfo() { return nameof(tv_NoVarInfo); }
 		public static string tv_TableTitle() { return nameof(tv_TableTitle); }
 		public static string tv_TreeTitle() { return nameof(tv_TreeTitle); }
@@ -2417,9 +2400,6 @@ namespace Localization
 		public static string tv_useAITable() { return nameof(tv_useAITable); }
 		public static string tv_useTable() { return nameof(tv_useTable); }
 		public static string vc_MouseOn() { return nameof(vc_MouseOn); }
-		public static string vc_bodyVarInfo() { return nameof(vc_bodyVarInfo); }
-		public static string vc_notMatchTreeVar() { return nameof(vc_notMatchTreeVar); }
-		public static string vc_selectedCount() { return nameof(vc_selectedCount); }
 		public static string vc_totalAIVar() { return nameof(vc_totalAIVar); }
 	}
 }

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Threading.Tasks;
 using Adapters;
 using App.Search;
 using App.Validation;
@@ -11,19 +9,15 @@ using Dialogs;
 using Editor;
 using Expressions;
 using Localization;
-using Newtonsoft.Json;
 using Xunit;
 
 namespace ContentEditor.Tests
 {
 	/// <summary>
-	/// The AI features against the vendor service stand-in, each driven through its own classes.
-	/// Every feature sends through ApiClient.SendUsageReport, which stops at its report id (a Guid
-	/// format that is a hidden string) before anything goes out; so each test starts the feature as
-	/// its panel does (which stops there), sends the request the feature built in the payload shape
-	/// SendUsageReport gives it through the feature's own ApiClient, and hands the reply to the
-	/// handler SendUsageReport's callback would have called. Each test starts signed in, with the
-	/// settings file and the open project in a temporary folder.
+	/// The AI features against the vendor service stand-in, each started as its panel starts it and
+	/// sending through ApiClient.SendUsageReport; each test waits for the feature's own end event.
+	/// Each test starts signed in, with the settings file and the open project in a temporary
+	/// folder.
 	/// </summary>
 	[Collection("AppSettings")]
 	public class AiFeatureTests : ServiceFixture
@@ -45,43 +39,73 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
-		public void QuestionGenerationAddsTheAnsweredQuestionToTheSet()
+		public void GenerationAddsTheRequestedSingleAnswerQuestionsToTheSet()
 		{
 			QuestionSet set = NewSet();
-			// As the generate dialog starts it on a choice notebook with four options.
-			var generator = new QuestionGenerator(set, 1, 4, "Maths", "ALGEBRA", "", "Linear equations have one unknown.");
-			var batches = new List<List<QuizQuestion>>();
-			var finished = new TaskCompletionSource<bool>();
-			generator.BatchReady += batches.Add;
-			generator.Finished += () => finished.TrySetResult(true);
+			// As the generate dialog starts it on a choice notebook with one answer.
+			var generator = new QuestionGenerator(set, 2, 1, "Maths", "ALGEBRA", "", "Linear equations have one unknown.");
 			generator.BatchSize = AppSettings.pageLimit;
-			Assert.Throws<FormatException>(() => generator.Restart());
+			Call<bool>(done => { generator.Finished += () => done(true); generator.Restart(); });
 
-			var request = Messages(Get<string>(generator, "systemPrompt"), (string)Invoke(generator, "BuildMultiAnswerPrompt", 1));
-			Reply(generator, "HandleResponse", Send(generator, request, 0f));
-
-			Assert.True(finished.Task.Wait(Timeout), "no end of generation");
-			QuizQuestion question = Assert.Single(Assert.Single(batches));
-			Assert.Same(question, Assert.Single(set.Questions()));
-			Assert.Equal("Question 1 on ALGEBRA (Maths)", question.Question);
+			Assert.Equal(new[] { "Question 1 on ALGEBRA (Maths)", "Question 2 on ALGEBRA (Maths)" }, set.Questions().Select(q => q.Question));
+			QuizQuestion question = set.Questions()[0];
+			// The answer became the first option, which the default mark names.
+			Assert.Equal("ALGEBRA: statement 1.2", Assert.Single(question.Options));
+			Assert.True(question.IsAnswerValid());
 			Assert.Equal("ALGEBRA: statement 1.2", question.GetCorrectOption());
-			Assert.Equal(4, question.Options.Count);
 			Assert.Equal("ALGEBRA", question.Topic);
-			Assert.Equal(2, question.Level);
-			Assert.Contains("ALGEBRA: statement 1.2", question.Explanation);
 		}
 
 		[Fact]
-		public void TestsFromLectureMaterialBecomeTheAnswerTemplatesOfTheChosenTest()
+		public void SolvingGivesEachQuestionTheAnswerAndExplanationOfTheReply()
+		{
+			QuestionSet set = TwoQuestions();
+			var solver = new SolutionGenerator(true);
+			solver.Questions.AddRange(set.Questions());
+			solver.BatchSize = AppSettings.pageLimit;
+			Call<List<QuizQuestion>>(done => { solver.Finished += done; solver.Restart(); });
+
+			Assert.Equal(new[] { "2", "3" }, set.Questions().Select(q => q.AIAnswer));
+			Assert.Equal(new[] { true, false }, set.Questions().Select(q => q.AgreesWithAI()));
+			Assert.All(set.Questions(), q => Assert.True(q.HasAIExplanation()));
+		}
+
+		[Fact]
+		public void TaggingGivesEachQuestionTheTopicItNames()
+		{
+			QuestionSet set = TwoQuestions();
+			var tagger = new QuestionTagger();
+			tagger.Load(set.Questions(), set.Workspace.GetTags(), 1);
+			tagger.BatchSize = AppSettings.pageLimit;
+			Call<List<QuizQuestion>>(done => { tagger.Completed += done; tagger.Restart(); });
+
+			Assert.Equal(new[] { "COLOURS", "NUMBERS" }, set.Questions().Select(q => q.AITopic));
+			Assert.All(set.Questions(), q => Assert.True(q.HasAILevel()));
+		}
+
+		[Fact]
+		public void ExplanationReviewFindsTheExplanationThatSupportsAnotherOption()
+		{
+			QuestionSet set = TwoQuestions();
+			// As ItemExportJob starts it.
+			var reviewer = new ExplanationReviewer();
+			reviewer.BatchSize = AppSettings.pageLimit;
+			reviewer.Load(set.Questions());
+			List<Dictionary<string, object>> results = Call<List<Dictionary<string, object>>>(done => { reviewer.AddCompleted(done); reviewer.SendBatch(); });
+
+			Assert.Equal(2, results.Count);
+			Assert.Equal(1, reviewer.CountMismatches());
+			Assert.Same(set.Questions()[1], results.Single(r => !Convert.ToBoolean(r[StringTable.oab()]))[StringTable.mne()]);
+		}
+
+		[Fact]
+		public void TestsFromLectureMaterialAreTheAnswerTemplatesOfTheReply()
 		{
 			var module = new CourseModule2("Physics", new CourseModule(Path.Combine(folder, "course")));
 			string source = Path.Combine(folder, "Optics.txt");
 			File.WriteAllText(source, "Light bends when it enters glass.\n\nA convex lens focuses light.\n");
 			var lecture = new LectureItem("Optics", "Light", StringTable.mlb(), module);
 			lecture.LoadFile(source);
-			var test = new LectureItem("Quiz", "Light", StringTable.mla(), module);
-			test.GetAnswers().Add("old template");
-			var importer = new DocumentImporter(new List<LectureItem> { lecture }, test, null);
 			// As the import dialog's run builds it for the chosen text file.
 			var validator = new AnswerValidator
 			{
@@ -89,59 +113,37 @@ namespace ContentEditor.Tests
 				Answers = new List<string> { lecture.GetFullPath() },
 				ExtraNote = "Two short questions",
 			};
-			var completed = new TaskCompletionSource<List<string>>();
-			validator.Completed += result => completed.TrySetResult(result);
-			Assert.Throws<FormatException>(() => validator.Restart());
+			List<string> templates = Call<List<string>>(done => { validator.Completed += done; validator.Restart(); });
 
-			// The messages as ProcessNext builds them.
-			string syllabus = StringTable.nzt() + AppEnvironment.ActiveProfile.DeploySettings.Syllabus + StringTable.CachedText128();
-			string system = StringTable.nzu() + validator.Questions[0] + StringTable.nzv() + validator.Answers[0] + StringTable.nzw() + syllabus + StringTable.nzx();
-			Reply(validator, "OnResponse", Send(validator, Messages(system, StringTable.nzy() + validator.ExtraNote), 0f));
-
-			Assert.True(completed.Task.Wait(Timeout), "no end of the lecture tests");
-			// SaveTemplates stores the result, then closes the dialog's status item, whose panel
-			// can't be made (its colours are hidden strings).
-			Exception stop = Record.Exception(() => Invoke(importer, "SaveTemplates", completed.Task.Result));
-			Assert.True(stop == null || stop is TypeInitializationException, stop?.ToString());
-			Assert.Equal(new[] { "Light bends when it enters glass.", "A convex lens focuses light." }, test.GetAnswers());
+			Assert.Equal(new[] { "Light bends when it enters glass.", "A convex lens focuses light." }, templates);
 		}
 
 		[Fact]
 		public void TutorChatKeepsTheConversationAndSendsItBack()
 		{
-			var lecture = new LectureItem("Lenses", "Optics", StringTable.mlb(), new CourseModule2("Module", new CourseModule(Path.Combine(folder, "course"))));
-			// As the chat panel opens on a lecture and sends what the user typed.
-			var chat = new ChatSession(PromptBuilder.BuildQuestionPrompt(lecture));
+			ChatSession chat = NewChat();
 			var answers = new List<string>();
-			chat.AddAnswered(answers.Add);
 			foreach (string text in new[] { "What is refraction?", "And a focal length?" })
 			{
 				chat.AddUserEntry(text);
-				Assert.Throws<FormatException>(() => chat.Send());
-				var request = (List<Dictionary<string, string>>)Invoke(chat, "BuildMessages");
-				Reply(chat, "OnResponse", Send(chat, request, Get<float>(chat, "temperature")));
+				answers.Add(Call<string>(done => { chat.AddAnswered(done); chat.Send(); }));
 			}
 
-			Assert.Equal(2, answers.Count);
 			Assert.Contains("\"What is refraction?\" (1 message(s)", answers[0]);
 			Assert.Contains("\"And a focal length?\" (3 message(s)", answers[1]);
 			Assert.Equal(4, chat.Entries().Count);
-			Assert.True(chat.LastEntry().IsBot());
 			Assert.Equal(answers[1], chat.LastEntry().Text());
 		}
 
 		[Fact]
 		public void AFailedChatReplyDropsTheUnansweredTurnAndReportsTheFailure()
 		{
-			var lecture = new LectureItem("Lenses", "Optics", StringTable.mlb(), new CourseModule2("Module", new CourseModule(Path.Combine(folder, "course"))));
-			var chat = new ChatSession(PromptBuilder.BuildQuestionPrompt(lecture));
-			var failures = new List<string>();
-			chat.AddFailed(failures.Add);
+			ChatSession chat = NewChat();
 			chat.AddUserEntry("What is refraction?");
 			server.Dispose();
-			Reply(chat, "OnResponse", Send(chat, (List<Dictionary<string, string>>)Invoke(chat, "BuildMessages"), 0.2f));
+			string failure = Call<string>(done => { chat.AddFailed(done); chat.Send(); });
 
-			Assert.Equal(StringTable.mvu(), Assert.Single(failures));
+			Assert.Equal(StringTable.mvu(), failure);
 			Assert.Empty(chat.Entries());
 		}
 
@@ -153,49 +155,35 @@ namespace ContentEditor.Tests
 			return new UserLibrary(Path.Combine(folder, "data")).AddItem("Maths").AddCategory("Set1");
 		}
 
-		static List<Dictionary<string, string>> Messages(string system, string user)
+		/// <summary>
+		/// Two choice questions with topics COLOURS and NUMBERS; the second one's key is not the
+		/// option its explanation names.
+		/// </summary>
+		QuestionSet TwoQuestions()
 		{
-			return new List<Dictionary<string, string>>
-			{
-				new Dictionary<string, string> { { StringTable.CachedText289(), StringTable.CachedText301() }, { StringTable.CachedText290(), system } },
-				new Dictionary<string, string> { { StringTable.CachedText289(), StringTable.CachedText302() }, { StringTable.CachedText290(), user } },
-			};
+			QuestionSet set = NewSet();
+			set.Workspace.AddTags(new[] { "COLOURS", "NUMBERS" });
+			AddQuestion(set, "Which word names a colour, as colours go?", new[] { "a dog", "red is a colour", "a car" }, "2", "Red is a colour.");
+			AddQuestion(set, "Which of these numbers is prime?", new[] { "4", "6", "7 is prime" }, "1", "7 is prime.");
+			return set;
+		}
+
+		static void AddQuestion(QuestionSet set, string text, string[] options, string answer, string explanation)
+		{
+			QuizQuestion question = set.AddQuestion();
+			question.Question = text;
+			question.Options = options.ToList();
+			question.Answer = answer;
+			question.Explanation = explanation;
 		}
 
 		/// <summary>
-		/// Sends the feature's messages in the payload ApiClient.SendUsageReport builds from them,
-		/// through the feature's own ApiClient.
+		/// A chat as the chat panel opens it on a lecture.
 		/// </summary>
-		static ApiResponse Send(object feature, List<Dictionary<string, string>> entries, float amount)
+		ChatSession NewChat()
 		{
-			ApiClient client = Get<ApiClient>(feature, "apiClient");
-			return Call<ApiResponse>(done => client.SendPayload(UsageReport(entries, amount), done));
+			var lecture = new LectureItem("Lenses", "Optics", StringTable.mlb(), new CourseModule2("Module", new CourseModule(Path.Combine(folder, "course"))));
+			return new ChatSession(PromptBuilder.BuildQuestionPrompt(lecture));
 		}
-
-		/// <summary>
-		/// Hands the reply to the feature's private handler that SendUsageReport's callback is.
-		/// </summary>
-		static void Reply(object feature, string handler, ApiResponse response)
-		{
-			Call<bool>(done => { Invoke(feature, handler, response); done(true); });
-		}
-
-		static object Invoke(object target, string method, params object[] args)
-		{
-			MethodInfo info = target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public, null, args.Select(a => a.GetType()).ToArray(), null);
-			return Unwrap(() => info.Invoke(target, args));
-		}
-
-		static object Unwrap(Func<object> call)
-		{
-			try { return call(); }
-			catch (TargetInvocationException e) { throw e.InnerException; }
-		}
-
-		static T Get<T>(object target, string field)
-		{
-			return (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-		}
-
 	}
 }

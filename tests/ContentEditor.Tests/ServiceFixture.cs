@@ -79,24 +79,6 @@ namespace ContentEditor.Tests
 		}
 
 		/// <summary>
-		/// The payload ApiClient.SendUsageReport builds for every AI feature from its messages and
-		/// temperature. SendUsageReport itself stops at the report id, whose Guid format (muz) is a
-		/// hidden string, so this one has a report id in a plain Guid format.
-		/// </summary>
-		protected static Dictionary<string, object> UsageReport(List<Dictionary<string, string>> messages, float temperature)
-		{
-			var content = new Dictionary<string, object> { { StringTable.CachedText304(), messages } };
-			return new Dictionary<string, object>
-			{
-				{ StringTable.mva(), content },
-				{ StringTable.CachedText306(), temperature },
-				{ StringTable.mvb(), StringTable.mvc() },
-				{ StringTable.CachedText294(), AppSettings.precision == 1 ? StringTable.mve() : StringTable.mvd() },
-				{ StringTable.mvf(), Guid.NewGuid().ToString() },
-			};
-		}
-
-		/// <summary>
 		/// Starts the work off the test's synchronization context and waits (bounded) for its first
 		/// callback.
 		/// </summary>

@@ -82,13 +82,13 @@ namespace ContentEditor.Tests
 		public void LogOutDropsTheSecretSoTheServiceRefusesTheNextRequest()
 		{
 			SignUp("checker@example.org", "secret1");
-			Assert.True(Call(done => new ApiClient().SendPayload(ChatRequest("prompt", new ChatMessage("Hello", false)), done)).IsSuccess());
+			Assert.True(Call(done => new ApiClient().SendUsageReport(ChatRequest("prompt", new ChatMessage("Hello", false)), 0.2f, done)).IsSuccess());
 			bool notified = false;
 			new AccountActions(null, () => notified = true).ClearAndNotify();
 
 			Assert.True(notified);
 			Assert.Equal(StringTable.CachedText54(), AppSettings.rateValue);
-			ApiResponse response = Call(done => new ApiClient().SendPayload(ChatRequest("prompt", new ChatMessage("Hello", false)), done));
+			ApiResponse response = Call(done => new ApiClient().SendUsageReport(ChatRequest("prompt", new ChatMessage("Hello", false)), 0.2f, done));
 			Assert.False(response.IsSuccess());
 			Assert.True(response.IsReachable());
 		}
@@ -170,13 +170,13 @@ namespace ContentEditor.Tests
 
 
 		/// <summary>
-		/// The tutor chat's request: the prompt, the conversation and ChatSession's temperature.
+		/// The tutor chat's messages: the prompt and the conversation.
 		/// </summary>
-		static Dictionary<string, object> ChatRequest(string prompt, params ChatMessage[] entries)
+		static List<Dictionary<string, string>> ChatRequest(string prompt, params ChatMessage[] entries)
 		{
 			var messages = new List<Dictionary<string, string>> { new Dictionary<string, string> { { StringTable.CachedText289(), StringTable.CachedText301() }, { StringTable.CachedText290(), prompt } } };
 			messages.AddRange(entries.Select(entry => entry.ToDictionary()));
-			return UsageReport(messages, 0.2f);
+			return messages;
 		}
 
 		static ApiResponse Call(Action<Action<ApiResponse>> start)

@@ -20,7 +20,7 @@ namespace Localization
 		// Counts and messages of the AI panels filled by string.Format: the generation dialog's
 		// limits and progress (TextImportController), the solving panel's counts and confirmations
 		// (AnswerReviewView), the tagging panel's counts, levels and confirmations (ReviewPanel), the
-		// explanation review's status and failures (ItemExportJob, ExplanationReviewer): the name
+		// explanation review's status, failures and report rows (ItemExportJob, ExplanationReviewer): the name
 		// followed by the slots its caller fills.
 		public static string PromptLabelFormat() { return "PromptLabelFormat {0}"; }
 		public static string SourceLabelFormat() { return "SourceLabelFormat {0}"; }
@@ -42,6 +42,7 @@ namespace Localization
 		public static string pcd() { return "pcd {0} {1}"; }
 		public static string pce() { return "pce {0} {1}"; }
 		public static string oah() { return "oah {0} {1}"; }
+		public static string ReportRowFormat() { return "ReportRowFormat {0} {1} {2} {3} {4} {5} {6} {7} {8} {9} {10} {11}"; }
 
 		// A new question's mark and a generated single answer's option number, which
 		// QuizQuestion.IsAnswerValid parses as a 1-based option number after LoadFromAI fills the

@@ -1038,7 +1038,6 @@ namespace Localization
 		public static string ReportRangeFrom() { return nameof(ReportRangeFrom); }
 		public static string ReportRangeTitle() { return nameof(ReportRangeTitle); }
 		public static string ReportRangeTo() { return nameof(ReportRangeTo); }
-		public static string ReportRowFormat() { return nameof(ReportRowFormat); }
 		public static string ReportTableStart() { return nameof(ReportTableStart); }
 		public static string Report_Generate_U() { return nameof(Report_Generate_U); }
 		public static string RequiredCountText() { return nameof(RequiredCountText); }

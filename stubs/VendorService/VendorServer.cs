@@ -115,6 +115,7 @@ namespace VendorService
                     Send(context, 404, "no such endpoint");
                     return;
                 }
+                Console.WriteLine(segments[segments.Length - 1] + ": " + reply[StringTable.CachedText288()]);
                 Send(context, 200, CryptoHelper.EncryptText(JsonConvert.SerializeObject(reply), key));
             }
             catch (Exception e)

@@ -298,7 +298,6 @@ namespace Localization
 		public static string CachedText360() { return nameof(CachedText360); }
 		public static string CachedText361() { return nameof(CachedText361); }
 		public static string CachedText362() { return nameof(CachedText362); }
-		public static string CachedText367() { return nameof(CachedText367); }
 		public static string CachedText504() { return nameof(CachedText504); }
 		public static string CachedText71() { return nameof(CachedText71); }
 		public static string CachedText72() { return nameof(CachedText72); }
@@ -404,7 +403,6 @@ namespace Localization
 		public static string CreatedTimeKey() { return nameof(CreatedTimeKey); }
 		public static string CreditDirection() { return nameof(CreditDirection); }
 		public static string CsvExportText() { return nameof(CsvExportText); }
-		public static string CsvExtension() { return nameof(CsvExtension); }
 		public static string CurrencyFieldKey() { return nameof(CurrencyFieldKey); }
 		public static string CurrentIndexKey() { return nameof(CurrentIndexKey); }
 		public static string CurrentIndexTag() { return nameof(CurrentIndexTag); }
@@ -510,9 +508,7 @@ namespace Localization
 		public static string ExampleUsernameKey() { return nameof(ExampleUsernameKey); }
 		public static string ExampleUsernameLabel() { return nameof(ExampleUsernameLabel); }
 		public static string ExcelExportText() { return nameof(ExcelExportText); }
-		public static string ExcelExtension() { return nameof(ExcelExtension); }
 		public static string ExcelFileText() { return nameof(ExcelFileText); }
-		public static string ExcelFilterText() { return nameof(ExcelFilterText); }
 		public static string ExplanationHeader() { return nameof(ExplanationHeader); }
 		public static string ExplanationHeading() { return nameof(ExplanationHeading); }
 		public static string ExplanationLengthLabel() { return nameof(ExplanationLengthLabel); }
@@ -522,9 +518,7 @@ namespace Localization
 		public static string ExportButton() { return nameof(ExportButton); }
 		public static string ExportDocumentMarkup() { return nameof(ExportDocumentMarkup); }
 		public static string ExportFileName() { return nameof(ExportFileName); }
-		public static string ExportFilterMiddle() { return nameof(ExportFilterMiddle); }
 		public static string ExportFilterPrefix() { return nameof(ExportFilterPrefix); }
-		public static string ExportFilterSuffix() { return nameof(ExportFilterSuffix); }
 		public static string ExportFolderName() { return nameof(ExportFolderName); }
 		public static string ExportItemsText() { return nameof(ExportItemsText); }
 		public static string ExportNote() { return nameof(ExportNote); }
@@ -569,7 +563,6 @@ namespace Localization
 		public static string FindTitlePrefix() { return nameof(FindTitlePrefix); }
 		public static string FinishReviewText() { return nameof(FinishReviewText); }
 		public static string FirstColumnKey() { return nameof(FirstColumnKey); }
-		public static string FloatPattern() { return nameof(FloatPattern); }
 		public static string FolderCountTag() { return nameof(FolderCountTag); }
 		public static string FolderNotFoundPrefix() { return nameof(FolderNotFoundPrefix); }
 		public static string FolderNotFoundSuffix() { return nameof(FolderNotFoundSuffix); }
@@ -661,7 +654,6 @@ namespace Localization
 		public static string ItemsOption() { return nameof(ItemsOption); }
 		public static string ItemsRequiredMessage() { return nameof(ItemsRequiredMessage); }
 		public static string JsonCountsNote() { return nameof(JsonCountsNote); }
-		public static string JsonExtension() { return nameof(JsonExtension); }
 		public static string KeyAnswers() { return nameof(KeyAnswers); }
 		public static string KeyAttachments() { return nameof(KeyAttachments); }
 		public static string KeyDescription() { return nameof(KeyDescription); }
@@ -848,11 +840,8 @@ namespace Localization
 		public static string NotebookTemplate() { return nameof(NotebookTemplate); }
 		public static string NotebookTopicCountFormat() { return nameof(NotebookTopicCountFormat); }
 		public static string NoticeTitle() { return nameof(NoticeTitle); }
-		public static string NumberElementName() { return nameof(NumberElementName); }
 		public static string NumberFieldName() { return nameof(NumberFieldName); }
-		public static string NumberIdAttributeName() { return nameof(NumberIdAttributeName); }
 		public static string NumberLabel() { return nameof(NumberLabel); }
-		public static string NumberPattern() { return nameof(NumberPattern); }
 		public static string ObjectiveCountKey() { return nameof(ObjectiveCountKey); }
 		public static string ObjectiveModeText() { return nameof(ObjectiveModeText); }
 		public static string ObjectiveSectionKey() { return nameof(ObjectiveSectionKey); }
@@ -923,7 +912,6 @@ namespace Localization
 		public static string PayeeKey() { return nameof(PayeeKey); }
 		public static string PayerKey() { return nameof(PayerKey); }
 		public static string PdfFileName() { return nameof(PdfFileName); }
-		public static string PdfFilter() { return nameof(PdfFilter); }
 		public static string PdfNotSaved() { return nameof(PdfNotSaved); }
 		public static string PdfSaveTitle() { return nameof(PdfSaveTitle); }
 		public static string PdfSaved() { return nameof(PdfSaved); }
@@ -1250,7 +1238,6 @@ namespace Localization
 		public static string TextFileExtension() { return nameof(TextFileExtension); }
 		public static string TextImportLabel() { return nameof(TextImportLabel); }
 		public static string TextImportText() { return nameof(TextImportText); }
-		public static string TextPattern() { return nameof(TextPattern); }
 		public static string TextResponseCode() { return nameof(TextResponseCode); }
 		public static string TextResponseType() { return nameof(TextResponseType); }
 		public static string TextRulePattern() { return nameof(TextRulePattern); }
@@ -1284,7 +1271,6 @@ namespace Localization
 		public static string TopicKey() { return nameof(TopicKey); }
 		public static string TopicLabel() { return nameof(TopicLabel); }
 		public static string TopicListSetSuccess() { return nameof(TopicListSetSuccess); }
-		public static string TopicPattern() { return nameof(TopicPattern); }
 		public static string TopicPrefix() { return nameof(TopicPrefix); }
 		public static string TopicQuotaKey() { return nameof(TopicQuotaKey); }
 		public static string TopicSelectionText() { return nameof(TopicSelectionText); }
@@ -1340,7 +1326,6 @@ namespace Localization
 		public static string WidthAttribute() { return nameof(WidthAttribute); }
 		public static string WidthName() { return nameof(WidthName); }
 		public static string WordFileText() { return nameof(WordFileText); }
-		public static string WordFilterText() { return nameof(WordFilterText); }
 		public static string WordSeparator() { return nameof(WordSeparator); }
 		public static string WorkFolderName() { return nameof(WorkFolderName); }
 		public static string WorkspaceNameKey() { return nameof(WorkspaceNameKey); }
@@ -1362,8 +1347,6 @@ namespace Localization
 		public static string ltr() { return nameof(ltr); }
 		public static string lua() { return nameof(lua); }
 		public static string lub() { return nameof(lub); }
-		public static string luk() { return nameof(luk); }
-		public static string lul() { return nameof(lul); }
 		public static string luo() { return nameof(luo); }
 		public static string luw() { return nameof(luw); }
 		public static string luy() { return nameof(luy); }
@@ -1468,8 +1451,6 @@ namespace Localization
 		public static string mkg() { return nameof(mkg); }
 		public static string mkh() { return nameof(mkh); }
 		public static string mki() { return nameof(mki); }
-		public static string mkk() { return nameof(mkk); }
-		public static string mkl() { return nameof(mkl); }
 		public static string mkm() { return nameof(mkm); }
 		public static string mkn() { return nameof(mkn); }
 		public static string mko() { return nameof(mko); }
@@ -1518,7 +1499,6 @@ namespace Localization
 		public static string mmt() { return nameof(mmt); }
 		public static string mmu() { return nameof(mmu); }
 		public static string mmv() { return nameof(mmv); }
-		public static string mmw() { return nameof(mmw); }
 		public static string mnb() { return nameof(mnb); }
 		public static string mne() { return nameof(mne); }
 		public static string mnf() { return nameof(mnf); }
@@ -1565,9 +1545,7 @@ namespace Localization
 		public static string mrs() { return nameof(mrs); }
 		public static string mrt() { return nameof(mrt); }
 		public static string mru() { return nameof(mru); }
-		public static string mrv() { return nameof(mrv); }
 		public static string mrw() { return nameof(mrw); }
-		public static string mrx() { return nameof(mrx); }
 		public static string mry() { return nameof(mry); }
 		public static string mrz() { return nameof(mrz); }
 		public static string msa() { return nameof(msa); }
@@ -1578,12 +1556,6 @@ namespace Localization
 		public static string msf() { return nameof(msf); }
 		public static string msh() { return nameof(msh); }
 		public static string msi() { return nameof(msi); }
-		public static string msj() { return nameof(msj); }
-		public static string msk() { return nameof(msk); }
-		public static string msl() { return nameof(msl); }
-		public static string msm() { return nameof(msm); }
-		public static string msn() { return nameof(msn); }
-		public static string mso() { return nameof(mso); }
 		public static string msp() { return nameof(msp); }
 		public static string msq() { return nameof(msq); }
 		public static string msr() { return nameof(msr); }

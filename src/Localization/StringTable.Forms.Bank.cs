@@ -1,0 +1,59 @@
+namespace Localization
+{
+	// Accessors of the question bank, the materials tab and the per-question tools whose value the
+	// program's own code needs in a form that a name can't have: each holds the plainest value of
+	// that form which lets all its callers work, and no words but its own name.
+	internal partial class StringTable
+	{
+		// Start cell of the spreadsheet import (QuizImporter.ImportSpreadsheetAnswers): a cell name.
+		public static string mrv() { return "A1"; }
+
+		// Patterns of the question import (QuizImporter, QuestionRowParser): a header cell whose
+		// group 1 is an action map key; a field line "name: value" whose value is group 2 of the
+		// answer pattern and group 1 of the others.
+		public static string mrx() { return "^(\\w+)"; }
+		public static string msj() { return "^\\w+\\s*:"; }
+		public static string msk() { return "^(msk)\\s*:(.*)$"; }
+		public static string msl() { return "^msl\\s*:(.*)$"; }
+		public static string msm() { return "^msm\\s*:(.*)$"; }
+		public static string msn() { return "^msn\\s*:(.*)$"; }
+		public static string mso() { return "^mso\\s*:(.*)$"; }
+
+		// Field rules of ValidationRules (TextWithOptions, CreateTopicField, CreateFloatField,
+		// CreateIntegerField, CreateNumberField), met by category, node, topic and mark values.
+		public static string TextPattern() { return "^.+$"; }
+		public static string TopicPattern() { return "^.+$"; }
+		public static string FloatPattern() { return "^\\d+(\\.\\d+)?$"; }
+		public static string NumberPattern() { return "^\\d+$"; }
+
+		// Word numbering (DocumentReader, ParagraphContent): the WordprocessingML namespace, whose
+		// num element and numId attribute the reader looks up.
+		public static string lul() { return "http://schemas.openxmlformats.org/wordprocessingml/2006/main"; }
+		public static string NumberElementName() { return "num"; }
+		public static string NumberIdAttributeName() { return "numId"; }
+
+		// Separators that the answers are joined with (DocumentExporter, QuestionFormatter and
+		// the messages) and split by (QuestionRowParser): one character.
+		public static string CachedText367() { return ","; }
+		public static string mmw() { return ","; }
+
+		// Extensions of the files the program writes and reads: Word (DocumentReader, TemplateSaver,
+		// the import validators), Excel and CSV (DocumentExporter, TemplateSaver, MaterialTreeView,
+		// the import validators), JSON (QuestionTreePanel's exports).
+		public static string luk() { return ".docx"; }
+		public static string mkl() { return ".xlsx"; }
+		public static string mkk() { return ".csv"; }
+		public static string ExcelExtension() { return ".xlsx"; }
+		public static string CsvExtension() { return ".csv"; }
+		public static string JsonExtension() { return ".json"; }
+
+		// File-dialog filters (QuestionTreePanel's imports, DocumentExporter's exports): the name,
+		// then the extension the program reads or writes there; the export filter is built as
+		// prefix, extension, middle, extension, suffix.
+		public static string WordFilterText() { return "WordFilterText|*.docx"; }
+		public static string ExcelFilterText() { return "ExcelFilterText|*.xlsx;*.csv"; }
+		public static string PdfFilter() { return "PdfFilter|*.pdf"; }
+		public static string ExportFilterMiddle() { return "|*"; }
+		public static string ExportFilterSuffix() { return ""; }
+	}
+}

@@ -19,12 +19,11 @@ namespace Localization
 		public static string msn() { return "^msn\\s*:(.*)$"; }
 		public static string mso() { return "^mso\\s*:(.*)$"; }
 
-		// Field rules of ValidationRules (TextWithOptions, CreateTopicField, CreateFloatField,
-		// CreateIntegerField, CreateNumberField), met by category, node, topic and mark values.
-		public static string TextPattern() { return "^.+$"; }
-		public static string TopicPattern() { return "^.+$"; }
-		public static string FloatPattern() { return "^\\d+(\\.\\d+)?$"; }
-		public static string NumberPattern() { return "^\\d+$"; }
+		// Input patterns of ValidationRules' text and topic fields (TextWithOptions: category and
+		// node names of the imports and the command line; CreateTopicField: topics), matched after
+		// their length rule: any text.
+		public static string TextPattern() { return ".*"; }
+		public static string TopicPattern() { return ".*"; }
 
 		// Word numbering (DocumentReader, ParagraphContent): the WordprocessingML namespace, whose
 		// num element and numId attribute the reader looks up.
@@ -46,6 +45,11 @@ namespace Localization
 		public static string ExcelExtension() { return ".xlsx"; }
 		public static string CsvExtension() { return ".csv"; }
 		public static string JsonExtension() { return ".json"; }
+
+		// The floating panels' text colour, the line numbers' colour and the option counter's hover
+		// fill, parsed with ColorTranslator.FromHtml (ThemeColors.TooltipColor: FloatingPanelBase,
+		// ControlFactory, OptionEditor): dark, as the panels' text sits on a light back colour.
+		public static string njq() { return "#000000"; }
 
 		// File-dialog filters (QuestionTreePanel's imports, DocumentExporter's exports): the name,
 		// then the extension the program reads or writes there; the export filter is built as

@@ -18,7 +18,6 @@ namespace Localization
 		public static string njm() { return "#FFFFFF"; }
 		public static string njn() { return "#FFFFFF"; }
 		public static string njo() { return "#FFFFFF"; }
-		public static string njq() { return "#FFFFFF"; }
 		public static string njs() { return "#FFFFFF"; }
 		public static string njt() { return "#FFFFFF"; }
 		public static string nju() { return "#FFFFFF"; }

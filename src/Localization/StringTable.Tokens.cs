@@ -563,6 +563,7 @@ namespace Localization
 		public static string FindTitlePrefix() { return nameof(FindTitlePrefix); }
 		public static string FinishReviewText() { return nameof(FinishReviewText); }
 		public static string FirstColumnKey() { return nameof(FirstColumnKey); }
+		public static string FloatPattern() { return nameof(FloatPattern); }
 		public static string FolderCountTag() { return nameof(FolderCountTag); }
 		public static string FolderNotFoundPrefix() { return nameof(FolderNotFoundPrefix); }
 		public static string FolderNotFoundSuffix() { return nameof(FolderNotFoundSuffix); }
@@ -842,6 +843,7 @@ namespace Localization
 		public static string NoticeTitle() { return nameof(NoticeTitle); }
 		public static string NumberFieldName() { return nameof(NumberFieldName); }
 		public static string NumberLabel() { return nameof(NumberLabel); }
+		public static string NumberPattern() { return nameof(NumberPattern); }
 		public static string ObjectiveCountKey() { return nameof(ObjectiveCountKey); }
 		public static string ObjectiveModeText() { return nameof(ObjectiveModeText); }
 		public static string ObjectiveSectionKey() { return nameof(ObjectiveSectionKey); }

@@ -31,6 +31,14 @@ namespace Localization
 		public static string NumberElementName() { return "num"; }
 		public static string NumberIdAttributeName() { return "numId"; }
 
+		// The keywords page (KeywordPage, TermHighlighter, QuestionFormatter.FormatPadded): the
+		// pattern of a word it counts, the separator its keyword lists are joined with and split
+		// by, and string.Format templates, the name followed by their slots.
+		public static string TermPattern() { return "\\w+"; }
+		public static string WordSeparator() { return ","; }
+		public static string KeywordCountFormat() { return "KeywordCountFormat {0}"; }
+		public static string PaddedFormat() { return "PaddedFormat {0} {1}"; }
+
 		// Separators that the answers are joined with (DocumentExporter, QuestionFormatter and
 		// the messages) and split by (QuestionRowParser): one character.
 		public static string CachedText367() { return ","; }

@@ -668,7 +668,6 @@ namespace Localization
 		public static string KeyTitle() { return nameof(KeyTitle); }
 		public static string KeyVirtualTutorRole() { return nameof(KeyVirtualTutorRole); }
 		public static string KeywordBadgeText() { return nameof(KeywordBadgeText); }
-		public static string KeywordCountFormat() { return nameof(KeywordCountFormat); }
 		public static string KeywordPageKey() { return nameof(KeywordPageKey); }
 		public static string KeywordSeparatorPattern() { return nameof(KeywordSeparatorPattern); }
 		public static string KeywordTitlePrefix() { return nameof(KeywordTitlePrefix); }
@@ -882,7 +881,6 @@ namespace Localization
 		public static string OutputDirectoryRequiredMessage() { return nameof(OutputDirectoryRequiredMessage); }
 		public static string OwnerInvalidMessage() { return nameof(OwnerInvalidMessage); }
 		public static string OwnerRequiredMessage() { return nameof(OwnerRequiredMessage); }
-		public static string PaddedFormat() { return nameof(PaddedFormat); }
 		public static string PageCountFormat() { return nameof(PageCountFormat); }
 		public static string PageLimitChoice1() { return nameof(PageLimitChoice1); }
 		public static string PageLimitChoice2() { return nameof(PageLimitChoice2); }
@@ -1229,7 +1227,6 @@ namespace Localization
 		public static string TargetNotebookLabel() { return nameof(TargetNotebookLabel); }
 		public static string TargetTopicText() { return nameof(TargetTopicText); }
 		public static string TeacherTestCountKey() { return nameof(TeacherTestCountKey); }
-		public static string TermPattern() { return nameof(TermPattern); }
 		public static string TestCountLabel() { return nameof(TestCountLabel); }
 		public static string TestCountPlaceholder() { return nameof(TestCountPlaceholder); }
 		public static string TestDateLabelFormat() { return nameof(TestDateLabelFormat); }
@@ -1328,7 +1325,6 @@ namespace Localization
 		public static string WidthAttribute() { return nameof(WidthAttribute); }
 		public static string WidthName() { return nameof(WidthName); }
 		public static string WordFileText() { return nameof(WordFileText); }
-		public static string WordSeparator() { return nameof(WordSeparator); }
 		public static string WorkFolderName() { return nameof(WorkFolderName); }
 		public static string WorkspaceNameKey() { return nameof(WorkspaceNameKey); }
 		public static string WorkspaceNameLabel() { return nameof(WorkspaceNameLabel); }

@@ -39,6 +39,16 @@ namespace Localization
 		public static string KeywordCountFormat() { return "KeywordCountFormat {0}"; }
 		public static string PaddedFormat() { return "PaddedFormat {0} {1}"; }
 
+		// string.Format templates of the per-question panels and the file viewer: the counts of
+		// find and replace and the summary (FindReplacePanel, SummaryPanel), the topic counts
+		// (TopicStatsPanel), the checklist's issue count (ChecklistView), a PDF's page count
+		// (FileInfoPanel): the name and its slots.
+		public static string CountFormat() { return "CountFormat {0}"; }
+		public static string NotebookTopicCountFormat() { return "NotebookTopicCountFormat {0} {1}"; }
+		public static string SetTopicCountFormat() { return "SetTopicCountFormat {0} {1}"; }
+		public static string IssueCountFormat() { return "IssueCountFormat {0}"; }
+		public static string PageCountFormat() { return "PageCountFormat {0}"; }
+
 		// Separators that the answers are joined with (DocumentExporter, QuestionFormatter and
 		// the messages) and split by (QuestionRowParser): one character.
 		public static string CachedText367() { return ","; }

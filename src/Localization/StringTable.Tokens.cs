@@ -391,7 +391,6 @@ namespace Localization
 		public static string CopyMenuText() { return nameof(CopyMenuText); }
 		public static string CorrectMarker() { return nameof(CorrectMarker); }
 		public static string CountBasedText() { return nameof(CountBasedText); }
-		public static string CountFormat() { return nameof(CountFormat); }
 		public static string CountKey() { return nameof(CountKey); }
 		public static string CountTag() { return nameof(CountTag); }
 		public static string CountryFieldKey() { return nameof(CountryFieldKey); }
@@ -649,7 +648,6 @@ namespace Localization
 		public static string InvalidCategoryMessage() { return nameof(InvalidCategoryMessage); }
 		public static string InvalidFileChars() { return nameof(InvalidFileChars); }
 		public static string InvalidJsonMessage() { return nameof(InvalidJsonMessage); }
-		public static string IssueCountFormat() { return nameof(IssueCountFormat); }
 		public static string IssueCountText() { return nameof(IssueCountText); }
 		public static string ItemCountKey() { return nameof(ItemCountKey); }
 		public static string ItemsOption() { return nameof(ItemsOption); }
@@ -838,7 +836,6 @@ namespace Localization
 		public static string NotebookLabel() { return nameof(NotebookLabel); }
 		public static string NotebookNameTag() { return nameof(NotebookNameTag); }
 		public static string NotebookTemplate() { return nameof(NotebookTemplate); }
-		public static string NotebookTopicCountFormat() { return nameof(NotebookTopicCountFormat); }
 		public static string NoticeTitle() { return nameof(NoticeTitle); }
 		public static string NumberFieldName() { return nameof(NumberFieldName); }
 		public static string NumberLabel() { return nameof(NumberLabel); }
@@ -881,7 +878,6 @@ namespace Localization
 		public static string OutputDirectoryRequiredMessage() { return nameof(OutputDirectoryRequiredMessage); }
 		public static string OwnerInvalidMessage() { return nameof(OwnerInvalidMessage); }
 		public static string OwnerRequiredMessage() { return nameof(OwnerRequiredMessage); }
-		public static string PageCountFormat() { return nameof(PageCountFormat); }
 		public static string PageLimitChoice1() { return nameof(PageLimitChoice1); }
 		public static string PageLimitChoice2() { return nameof(PageLimitChoice2); }
 		public static string PageLimitChoice3() { return nameof(PageLimitChoice3); }
@@ -1119,7 +1115,6 @@ namespace Localization
 		public static string SetNameKey() { return nameof(SetNameKey); }
 		public static string SetNameLabel() { return nameof(SetNameLabel); }
 		public static string SetNameTag() { return nameof(SetNameTag); }
-		public static string SetTopicCountFormat() { return nameof(SetTopicCountFormat); }
 		public static string SettingsFileName() { return nameof(SettingsFileName); }
 		public static string SettingsFolderName() { return nameof(SettingsFolderName); }
 		public static string SettingsMenuText() { return nameof(SettingsMenuText); }

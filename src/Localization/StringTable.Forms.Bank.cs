@@ -42,12 +42,15 @@ namespace Localization
 		// string.Format templates of the per-question panels and the file viewer: the counts of
 		// find and replace and the summary (FindReplacePanel, SummaryPanel), the topic counts
 		// (TopicStatsPanel), the checklist's issue count (ChecklistView), a PDF's page count
-		// (FileInfoPanel): the name and its slots.
+		// and size (FileInfoPanel), the confirmation of a delete (QuestionTreePanel, SplitPanel):
+		// the name and its slots.
 		public static string CountFormat() { return "CountFormat {0}"; }
 		public static string NotebookTopicCountFormat() { return "NotebookTopicCountFormat {0} {1}"; }
 		public static string SetTopicCountFormat() { return "SetTopicCountFormat {0} {1}"; }
 		public static string IssueCountFormat() { return "IssueCountFormat {0}"; }
 		public static string PageCountFormat() { return "PageCountFormat {0}"; }
+		public static string FileSizeFormat() { return "FileSizeFormat {0} {1}"; }
+		public static string DeleteConfirmFormat() { return "DeleteConfirmFormat {0}"; }
 
 		// Separators that the answers are joined with (DocumentExporter, QuestionFormatter and
 		// the messages) and split by (QuestionRowParser): one character.
@@ -69,12 +72,15 @@ namespace Localization
 		// ControlFactory, OptionEditor): dark, as the panels' text sits on a light back colour.
 		public static string njq() { return "#000000"; }
 
-		// File-dialog filters (QuestionTreePanel's imports, DocumentExporter's exports): the name,
+		// File-dialog filters (QuestionTreePanel's imports, DocumentExporter's exports, the
+		// materials tab's file and download lectures, which take a file of any kind): the name,
 		// then the extension the program reads or writes there; the export filter is built as
 		// prefix, extension, middle, extension, suffix.
 		public static string WordFilterText() { return "WordFilterText|*.docx"; }
 		public static string ExcelFilterText() { return "ExcelFilterText|*.xlsx;*.csv"; }
 		public static string PdfFilter() { return "PdfFilter|*.pdf"; }
+		public static string org() { return "org|*.*"; }
+		public static string orh() { return "orh|*.*"; }
 		public static string ExportFilterMiddle() { return "|*"; }
 		public static string ExportFilterSuffix() { return ""; }
 	}

@@ -441,7 +441,6 @@ namespace Localization
 		public static string DefaultTheme() { return nameof(DefaultTheme); }
 		public static string Delete() { return nameof(Delete); }
 		public static string DeleteCheckedText() { return nameof(DeleteCheckedText); }
-		public static string DeleteConfirmFormat() { return nameof(DeleteConfirmFormat); }
 		public static string DeleteItemConfirmFormat() { return nameof(DeleteItemConfirmFormat); }
 		public static string DeleteItemTitle() { return nameof(DeleteItemTitle); }
 		public static string DeleteLabel() { return nameof(DeleteLabel); }
@@ -547,7 +546,6 @@ namespace Localization
 		public static string FileReferenceDelimiter() { return nameof(FileReferenceDelimiter); }
 		public static string FileResponseCode() { return nameof(FileResponseCode); }
 		public static string FileResponseType() { return nameof(FileResponseType); }
-		public static string FileSizeFormat() { return nameof(FileSizeFormat); }
 		public static string FileTooLargeFormat() { return nameof(FileTooLargeFormat); }
 		public static string FileType() { return nameof(FileType); }
 		public static string FilesFolderName() { return nameof(FilesFolderName); }
@@ -2228,8 +2226,6 @@ namespace Localization
 		public static string ord() { return nameof(ord); }
 		public static string ore() { return nameof(ore); }
 		public static string orf() { return nameof(orf); }
-		public static string org() { return nameof(org); }
-		public static string orh() { return nameof(orh); }
 		public static string otu() { return nameof(otu); }
 		public static string otv() { return nameof(otv); }
 		public static string otx() { return nameof(otx); }

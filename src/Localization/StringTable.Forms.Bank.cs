@@ -52,6 +52,12 @@ namespace Localization
 		public static string FileSizeFormat() { return "FileSizeFormat {0} {1}"; }
 		public static string DeleteConfirmFormat() { return "DeleteConfirmFormat {0}"; }
 
+		// string.Format templates of the clustering result (CardClusterer): a group's number, the
+		// count of flagged groups, and a question's entry with its twelve slots.
+		public static string oij() { return "oij {0}"; }
+		public static string oik() { return "oik {0}"; }
+		public static string oig() { return "oig {0} {1} {2} {3} {4} {5} {6} {7} {8} {9} {10} {11}"; }
+
 		// Separators that the answers are joined with (DocumentExporter, QuestionFormatter and
 		// the messages) and split by (QuestionRowParser): one character.
 		public static string CachedText367() { return ","; }

@@ -2067,11 +2067,8 @@ namespace Localization
 		public static string oid() { return nameof(oid); }
 		public static string oie() { return nameof(oie); }
 		public static string oif() { return nameof(oif); }
-		public static string oig() { return nameof(oig); }
 		public static string oih() { return nameof(oih); }
 		public static string oii() { return nameof(oii); }
-		public static string oij() { return nameof(oij); }
-		public static string oik() { return nameof(oik); }
 		public static string oil() { return nameof(oil); }
 		public static string oim() { return nameof(oim); }
 		public static string oin() { return nameof(oin); }

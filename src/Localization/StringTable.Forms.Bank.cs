@@ -58,6 +58,9 @@ namespace Localization
 		public static string oik() { return "oik {0}"; }
 		public static string oig() { return "oig {0} {1} {2} {3} {4} {5} {6} {7} {8} {9} {10} {11}"; }
 
+		// The image review's page label (ImageReviewer): the page's number and the page count.
+		public static string mbh() { return "mbh {0} {1}"; }
+
 		// Separators that the answers are joined with (DocumentExporter, QuestionFormatter and
 		// the messages) and split by (QuestionRowParser): one character.
 		public static string CachedText367() { return ","; }

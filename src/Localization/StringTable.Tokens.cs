@@ -1358,7 +1358,6 @@ namespace Localization
 		public static string math_add() { return nameof(math_add); }
 		public static string math_wrapleft_wrapright() { return nameof(math_wrapleft_wrapright); }
 		public static string math_wrapleftwithsymbol() { return nameof(math_wrapleftwithsymbol); }
-		public static string mbh() { return nameof(mbh); }
 		public static string mbr() { return nameof(mbr); }
 		public static string mhc() { return nameof(mhc); }
 		public static string mhd() { return nameof(mhd); }

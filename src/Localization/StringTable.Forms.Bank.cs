@@ -25,6 +25,10 @@ namespace Localization
 		public static string TextPattern() { return ".*"; }
 		public static string TopicPattern() { return ".*"; }
 
+		// A new notebook's sequence, read by its number field (SettingsDialog: CreateNumberField,
+		// 1 to 10000) and saved as an array of numbers (Notebook): one number.
+		public static string DefaultSequence() { return "1"; }
+
 		// Word numbering (DocumentReader, ParagraphContent): the WordprocessingML namespace, whose
 		// num element and numId attribute the reader looks up.
 		public static string lul() { return "http://schemas.openxmlformats.org/wordprocessingml/2006/main"; }

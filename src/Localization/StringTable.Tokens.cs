@@ -431,7 +431,6 @@ namespace Localization
 		public static string DefaultOptionCount() { return nameof(DefaultOptionCount); }
 		public static string DefaultOutputTensorName() { return nameof(DefaultOutputTensorName); }
 		public static string DefaultResponseCode() { return nameof(DefaultResponseCode); }
-		public static string DefaultSequence() { return nameof(DefaultSequence); }
 		public static string DefaultSetName() { return nameof(DefaultSetName); }
 		public static string DefaultShuffleOptionKey() { return nameof(DefaultShuffleOptionKey); }
 		public static string DefaultShuffleOptionLabel() { return nameof(DefaultShuffleOptionLabel); }

@@ -25,11 +25,10 @@ namespace ContentEditor.Tests
 	{
 		private static readonly string Kind = StringTable.mie();
 
-		// Notebook and category names are checked by a rule whose pattern is a hidden string, and
-		// topics by another; each pattern's token is the one name its rule accepts here.
-		private static readonly string Name = StringTable.TextPattern();
+		// Notebook and category names and topics pass their rules' patterns, which take any text.
+		private static readonly string Name = "Tests";
 
-		private static readonly string Topic = StringTable.TopicPattern();
+		private static readonly string Topic = "TESTS";
 
 		private readonly string root = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
 

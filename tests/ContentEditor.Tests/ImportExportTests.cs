@@ -145,6 +145,46 @@ namespace ContentEditor.Tests
 			Assert.Equal(StringTable.mrs(), result.cao());
 		}
 
+		/// <summary>A paragraph of the list numId, whose numbering part WriteNumberedDocx adds.</summary>
+		static Paragraph Numbered(int numId, string text)
+		{
+			return new Paragraph(new ParagraphProperties(new NumberingProperties(new NumberingLevelReference { Val = 0 }, new NumberingId { Val = numId })), new Run(new Text(text)));
+		}
+
+		string WriteNumberedDocx(params OpenXmlElement[] blocks)
+		{
+			string path = WriteDocx(blocks);
+			using (WordprocessingDocument document = WordprocessingDocument.Open(path, true))
+			{
+				// List 1 numbers the questions (decimal), list 2 letters their options, indented deeper.
+				NumberingDefinitionsPart numbering = document.MainDocumentPart.AddNewPart<NumberingDefinitionsPart>();
+				numbering.Numbering = new Numbering(
+					new AbstractNum(new Level(new NumberingFormat { Val = NumberFormatValues.Decimal }, new PreviousParagraphProperties(new Indentation { Left = "360" })) { LevelIndex = 0 }) { AbstractNumberId = 0 },
+					new AbstractNum(new Level(new NumberingFormat { Val = NumberFormatValues.UpperLetter }, new PreviousParagraphProperties(new Indentation { Left = "720" })) { LevelIndex = 0 }) { AbstractNumberId = 1 },
+					new NumberingInstance(new AbstractNumId { Val = 0 }) { NumberID = 1 },
+					new NumberingInstance(new AbstractNumId { Val = 1 }) { NumberID = 2 });
+			}
+			return path;
+		}
+
+		[Fact]
+		public void WordImportReadsNumberedQuestionsLetteredOptionsAndTheirAnswerAndTopicLines()
+		{
+			QuestionSet set = NewSet(true);
+			string path = WriteNumberedDocx(
+				Numbered(1, "2 + 2?"), Numbered(2, "3"), Numbered(2, "4"), Text("msk: B"), Text("msl: sums"),
+				Numbered(1, "3 + 3?"), Numbered(2, "6"), Numbered(2, "7"), Text("msk: A"));
+
+			OperationResult result = QuizImporter.ReadQuestionRows(set, path);
+
+			Assert.True(result.can());
+			Assert.Equal(new[] { "2 + 2?", "3 + 3?" }, set.Questions().Select(q => q.Question));
+			Assert.Equal(new[] { "3", "4" }, set.Questions()[0].Options);
+			Assert.True(set.Questions()[0].IsCorrectOption(2));
+			Assert.True(set.Questions()[1].IsCorrectOption(1));
+			Assert.Equal("SUMS", set.Questions()[0].Topic);
+		}
+
 		[Fact]
 		public void WordBlocksKeepTextIndentTablesAndMath()
 		{
@@ -212,26 +252,24 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
-		public void SpreadsheetColumnsFillQuestionOptionsExplanationAndLevel()
+		public void SpreadsheetImportReadsTheColumnsItsHeaderNamesAndRefusesAHeaderAlone()
 		{
 			QuestionSet set = NewSet(true);
-			QuizQuestion question = set.AddQuestion();
-			Dictionary<string, Action<QuizQuestion, string>> columns = new QuestionRowParser(set, false).CreateActionMap();
+			string header = string.Join(",", StringTable.mne(), StringTable.msq(), StringTable.msq(), StringTable.mnh(), StringTable.mng(), StringTable.mni());
+			string path = Path.Combine(root, "bank.csv");
+			File.WriteAllText(path, header + "\nCapital of France?,Lyon,Paris,B,It is Paris.,4\n2 + 2?,4,5,A,,1\n");
 
-			columns[StringTable.msq()](question, "Lyon");
-			columns[StringTable.msq()](question, "Paris");
-			columns[StringTable.mne()](question, "Capital of France?");
-			columns[StringTable.mng()](question, "It is Paris.");
-			columns[StringTable.mni()](question, "4");
-			columns[StringTable.mni()](question, "high");
+			OperationResult result = QuizImporter.ImportSpreadsheetAnswers(set, path);
 
-			// Each option column appends the next option, in column order.
-			Assert.Equal(2, question.Options.Count);
-			Assert.EndsWith("Lyon", question.Options[0]);
-			Assert.EndsWith("Paris", question.Options[1]);
-			Assert.EndsWith("Capital of France?", question.Question);
-			Assert.EndsWith("It is Paris.", question.Explanation);
-			Assert.Equal(4, question.Level);
+			Assert.True(result.can());
+			Assert.Equal(new[] { "Capital of France?", "2 + 2?" }, set.Questions().Select(q => q.Question));
+			QuizQuestion first = set.Questions()[0];
+			Assert.Equal(new[] { "Lyon", "Paris" }, first.Options);
+			Assert.True(first.IsCorrectOption(2));
+			Assert.Equal("It is Paris.", first.Explanation);
+			Assert.Equal(4, first.Level);
+			File.WriteAllText(path, header + "\n");
+			Assert.Equal(StringTable.mrw(), QuizImporter.ImportSpreadsheetAnswers(NewSet(true, "Other"), path).cao());
 		}
 
 		[Theory]
@@ -311,27 +349,25 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
-		public void JsonExportedQuestionsImportIntoAnotherSet()
+		public void JsonExportedSetsImportAsNewSetsOfAnotherNotebookButNotOverOneOfTheSameName()
 		{
-			QuestionSet source = NewSet(true);
+			QuestionSet source = NewSet(true).Workspace.AddCategory("Geometry");
 			Add(source, "2 + 2?", "2", "3", "4");
 			Add(source, "3 + 3?", "1", "6", "7");
 			// QuestionTreePanel.ExportQuestions writes each set's copies under its name.
-			string file = Path.Combine(root, "export.json");
+			string file = Path.Combine(root, "export" + StringTable.JsonExtension());
 			File.WriteAllText(file, JsonConvert.SerializeObject(new Dictionary<string, List<QuizQuestion>> { [source.Name()] = source.CloneQuestions() }));
-			var exported = JsonConvert.DeserializeObject<Dictionary<string, List<QuizQuestion>>>(File.ReadAllText(file));
-			string list = Path.Combine(root, "set.json");
-			File.WriteAllText(list, JsonConvert.SerializeObject(exported[source.Name()]));
-			QuestionSet target = NewSet(true, "Review");
+			Notebook target = NewSet(true, "Review").Workspace;
 
-			OperationResult result = QuizImporter.ImportJsonQuestions(target, list);
+			OperationResult result = QuizImporter.ImportJsonByTopic(target, file);
 
 			Assert.True(result.can());
-			Assert.Equal(new[] { "2 + 2?", "3 + 3?" }, target.Questions().Select(q => q.Question));
-			Assert.Equal(new[] { "3", "4" }, target.Questions()[0].Options);
-			Assert.True(target.Questions()[0].IsCorrectOption(2));
-			Assert.All(target.Questions(), q => Assert.Same(target, q.GetDocument()));
-			Assert.Equal(2, source.QuestionCount());
+			QuestionSet imported = target.FindCategory("Geometry");
+			Assert.Equal(new[] { "2 + 2?", "3 + 3?" }, imported.Questions().Select(q => q.Question));
+			Assert.True(imported.Questions()[0].IsCorrectOption(2));
+			Assert.All(imported.Questions(), q => Assert.Same(imported, q.GetDocument()));
+			Assert.Equal("Geometry" + StringTable.msf(), QuizImporter.ImportJsonByTopic(target, file).cao());
+			Assert.Equal(2, imported.QuestionCount());
 		}
 
 		[Theory]

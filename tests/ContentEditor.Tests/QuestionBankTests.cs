@@ -205,5 +205,18 @@ namespace ContentEditor.Tests
 			OperationResult national = plan.Validate(library, limits, quotas);
 			Assert.Equal(new[] { "Maths: 5/60", "Physics: 0/1" }, national.cao().Split(new[] { StringTable.CachedText148() }, StringSplitOptions.None));
 		}
+
+		[Fact]
+		public void KeywordsAreTheWordsOfAQuestionThatTheDictionaryLacks()
+		{
+			var found = new List<string>();
+			var highlighter = new TermHighlighter(new HashSet<string> { "what", "is" });
+
+			int count = highlighter.CountMatches("What is two plus two", found.Add);
+
+			Assert.Equal(3, count);
+			Assert.Equal(new[] { "two", "plus", "two" }, found);
+			Assert.Equal("What is " + QuestionFormatter.WrapHeading("two"), highlighter.Highlight("What is two"));
+		}
 	}
 }

@@ -65,6 +65,10 @@ namespace Localization
 		// The image review's page label (ImageReviewer): the page's number and the page count.
 		public static string mbh() { return "mbh {0} {1}"; }
 
+		// The separator that a lecture's tags and its file's keywords are split by before they are
+		// merged (LectureItem; LectureFileAttribute joins the keywords with a comma): a pattern.
+		public static string KeywordSeparatorPattern() { return ","; }
+
 		// Separators that the answers are joined with (DocumentExporter, QuestionFormatter and
 		// the messages) and split by (QuestionRowParser): one character.
 		public static string CachedText367() { return ","; }

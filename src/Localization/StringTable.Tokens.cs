@@ -664,7 +664,6 @@ namespace Localization
 		public static string KeyVirtualTutorRole() { return nameof(KeyVirtualTutorRole); }
 		public static string KeywordBadgeText() { return nameof(KeywordBadgeText); }
 		public static string KeywordPageKey() { return nameof(KeywordPageKey); }
-		public static string KeywordSeparatorPattern() { return nameof(KeywordSeparatorPattern); }
 		public static string KeywordTitlePrefix() { return nameof(KeywordTitlePrefix); }
 		public static string KeywordsLabel() { return nameof(KeywordsLabel); }
 		public static string KilobyteUnit() { return nameof(KilobyteUnit); }

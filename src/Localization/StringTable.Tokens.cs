@@ -284,7 +284,6 @@ namespace Localization
 		public static string CachedText360() { return nameof(CachedText360); }
 		public static string CachedText361() { return nameof(CachedText361); }
 		public static string CachedText362() { return nameof(CachedText362); }
-		public static string CachedText367() { return nameof(CachedText367); }
 		public static string CachedText72() { return nameof(CachedText72); }
 		public static string CachedText77() { return nameof(CachedText77); }
 		public static string CachedText80() { return nameof(CachedText80); }
@@ -374,7 +373,6 @@ namespace Localization
 		public static string CopyMenuText() { return nameof(CopyMenuText); }
 		public static string CorrectMarker() { return nameof(CorrectMarker); }
 		public static string CountBasedText() { return nameof(CountBasedText); }
-		public static string CountFormat() { return nameof(CountFormat); }
 		public static string CountKey() { return nameof(CountKey); }
 		public static string CountTag() { return nameof(CountTag); }
 		public static string CountryFieldKey() { return nameof(CountryFieldKey); }
@@ -386,7 +384,6 @@ namespace Localization
 		public static string CreatedTimeKey() { return nameof(CreatedTimeKey); }
 		public static string CreditDirection() { return nameof(CreditDirection); }
 		public static string CsvExportText() { return nameof(CsvExportText); }
-		public static string CsvExtension() { return nameof(CsvExtension); }
 		public static string CurrencyFieldKey() { return nameof(CurrencyFieldKey); }
 		public static string CurrentIndexKey() { return nameof(CurrentIndexKey); }
 		public static string CurrentIndexTag() { return nameof(CurrentIndexTag); }
@@ -414,7 +411,6 @@ namespace Localization
 		public static string DefaultOptionCount() { return nameof(DefaultOptionCount); }
 		public static string DefaultOutputTensorName() { return nameof(DefaultOutputTensorName); }
 		public static string DefaultResponseCode() { return nameof(DefaultResponseCode); }
-		public static string DefaultSequence() { return nameof(DefaultSequence); }
 		public static string DefaultSetName() { return nameof(DefaultSetName); }
 		public static string DefaultShuffleOptionKey() { return nameof(DefaultShuffleOptionKey); }
 		public static string DefaultShuffleOptionLabel() { return nameof(DefaultShuffleOptionLabel); }
@@ -424,7 +420,6 @@ namespace Localization
 		public static string DefaultTheme() { return nameof(DefaultTheme); }
 		public static string Delete() { return nameof(Delete); }
 		public static string DeleteCheckedText() { return nameof(DeleteCheckedText); }
-		public static string DeleteConfirmFormat() { return nameof(DeleteConfirmFormat); }
 		public static string DeleteItemConfirmFormat() { return nameof(DeleteItemConfirmFormat); }
 		public static string DeleteItemTitle() { return nameof(DeleteItemTitle); }
 		public static string DeleteLabel() { return nameof(DeleteLabel); }
@@ -489,18 +484,14 @@ namespace Localization
 		public static string ExampleUsernameKey() { return nameof(ExampleUsernameKey); }
 		public static string ExampleUsernameLabel() { return nameof(ExampleUsernameLabel); }
 		public static string ExcelExportText() { return nameof(ExcelExportText); }
-		public static string ExcelExtension() { return nameof(ExcelExtension); }
 		public static string ExcelFileText() { return nameof(ExcelFileText); }
-		public static string ExcelFilterText() { return nameof(ExcelFilterText); }
 		public static string ExplanationHeader() { return nameof(ExplanationHeader); }
 		public static string ExplanationHeading() { return nameof(ExplanationHeading); }
 		public static string ExplanationLengthLabel() { return nameof(ExplanationLengthLabel); }
 		public static string ExplanationLimitLabel() { return nameof(ExplanationLimitLabel); }
 		public static string ExportButton() { return nameof(ExportButton); }
 		public static string ExportFileName() { return nameof(ExportFileName); }
-		public static string ExportFilterMiddle() { return nameof(ExportFilterMiddle); }
 		public static string ExportFilterPrefix() { return nameof(ExportFilterPrefix); }
-		public static string ExportFilterSuffix() { return nameof(ExportFilterSuffix); }
 		public static string ExportFolderName() { return nameof(ExportFolderName); }
 		public static string ExportItemsText() { return nameof(ExportItemsText); }
 		public static string ExportNote() { return nameof(ExportNote); }
@@ -527,7 +518,6 @@ namespace Localization
 		public static string FileReferenceDelimiter() { return nameof(FileReferenceDelimiter); }
 		public static string FileResponseCode() { return nameof(FileResponseCode); }
 		public static string FileResponseType() { return nameof(FileResponseType); }
-		public static string FileSizeFormat() { return nameof(FileSizeFormat); }
 		public static string FileType() { return nameof(FileType); }
 		public static string FilesFolderName() { return nameof(FilesFolderName); }
 		public static string FillName() { return nameof(FillName); }
@@ -619,12 +609,10 @@ namespace Localization
 		public static string InvalidCategoryMessage() { return nameof(InvalidCategoryMessage); }
 		public static string InvalidFileChars() { return nameof(InvalidFileChars); }
 		public static string InvalidJsonMessage() { return nameof(InvalidJsonMessage); }
-		public static string IssueCountFormat() { return nameof(IssueCountFormat); }
 		public static string IssueCountText() { return nameof(IssueCountText); }
 		public static string ItemCountKey() { return nameof(ItemCountKey); }
 		public static string ItemsRequiredMessage() { return nameof(ItemsRequiredMessage); }
 		public static string JsonCountsNote() { return nameof(JsonCountsNote); }
-		public static string JsonExtension() { return nameof(JsonExtension); }
 		public static string KeyAnswers() { return nameof(KeyAnswers); }
 		public static string KeyAttachments() { return nameof(KeyAttachments); }
 		public static string KeyDescription() { return nameof(KeyDescription); }
@@ -638,9 +626,7 @@ namespace Localization
 		public static string KeyTitle() { return nameof(KeyTitle); }
 		public static string KeyVirtualTutorRole() { return nameof(KeyVirtualTutorRole); }
 		public static string KeywordBadgeText() { return nameof(KeywordBadgeText); }
-		public static string KeywordCountFormat() { return nameof(KeywordCountFormat); }
 		public static string KeywordPageKey() { return nameof(KeywordPageKey); }
-		public static string KeywordSeparatorPattern() { return nameof(KeywordSeparatorPattern); }
 		public static string KeywordTitlePrefix() { return nameof(KeywordTitlePrefix); }
 		public static string KeywordsLabel() { return nameof(KeywordsLabel); }
 		public static string KilobyteUnit() { return nameof(KilobyteUnit); }
@@ -803,11 +789,8 @@ namespace Localization
 		public static string NotebookLabel() { return nameof(NotebookLabel); }
 		public static string NotebookNameTag() { return nameof(NotebookNameTag); }
 		public static string NotebookTemplate() { return nameof(NotebookTemplate); }
-		public static string NotebookTopicCountFormat() { return nameof(NotebookTopicCountFormat); }
 		public static string NoticeTitle() { return nameof(NoticeTitle); }
-		public static string NumberElementName() { return nameof(NumberElementName); }
 		public static string NumberFieldName() { return nameof(NumberFieldName); }
-		public static string NumberIdAttributeName() { return nameof(NumberIdAttributeName); }
 		public static string NumberLabel() { return nameof(NumberLabel); }
 		public static string NumberPattern() { return nameof(NumberPattern); }
 		public static string ObjectiveCountKey() { return nameof(ObjectiveCountKey); }
@@ -846,8 +829,6 @@ namespace Localization
 		public static string OutputDirectoryRequiredMessage() { return nameof(OutputDirectoryRequiredMessage); }
 		public static string OwnerInvalidMessage() { return nameof(OwnerInvalidMessage); }
 		public static string OwnerRequiredMessage() { return nameof(OwnerRequiredMessage); }
-		public static string PaddedFormat() { return nameof(PaddedFormat); }
-		public static string PageCountFormat() { return nameof(PageCountFormat); }
 		public static string PageLimitChoice1() { return nameof(PageLimitChoice1); }
 		public static string PageLimitChoice2() { return nameof(PageLimitChoice2); }
 		public static string PageLimitChoice3() { return nameof(PageLimitChoice3); }
@@ -877,7 +858,6 @@ namespace Localization
 		public static string PayeeKey() { return nameof(PayeeKey); }
 		public static string PayerKey() { return nameof(PayerKey); }
 		public static string PdfFileName() { return nameof(PdfFileName); }
-		public static string PdfFilter() { return nameof(PdfFilter); }
 		public static string PdfNotSaved() { return nameof(PdfNotSaved); }
 		public static string PdfSaveTitle() { return nameof(PdfSaveTitle); }
 		public static string PdfSaved() { return nameof(PdfSaved); }
@@ -1074,7 +1054,6 @@ namespace Localization
 		public static string SetNameKey() { return nameof(SetNameKey); }
 		public static string SetNameLabel() { return nameof(SetNameLabel); }
 		public static string SetNameTag() { return nameof(SetNameTag); }
-		public static string SetTopicCountFormat() { return nameof(SetTopicCountFormat); }
 		public static string SettingsFileName() { return nameof(SettingsFileName); }
 		public static string SettingsFolderName() { return nameof(SettingsFolderName); }
 		public static string SettingsMenuText() { return nameof(SettingsMenuText); }
@@ -1177,7 +1156,6 @@ namespace Localization
 		public static string TargetNotebookLabel() { return nameof(TargetNotebookLabel); }
 		public static string TargetTopicText() { return nameof(TargetTopicText); }
 		public static string TeacherTestCountKey() { return nameof(TeacherTestCountKey); }
-		public static string TermPattern() { return nameof(TermPattern); }
 		public static string TestCountLabel() { return nameof(TestCountLabel); }
 		public static string TestCountPlaceholder() { return nameof(TestCountPlaceholder); }
 		public static string TestDateLabelFormat() { return nameof(TestDateLabelFormat); }
@@ -1272,8 +1250,6 @@ namespace Localization
 		public static string WidthAttribute() { return nameof(WidthAttribute); }
 		public static string WidthName() { return nameof(WidthName); }
 		public static string WordFileText() { return nameof(WordFileText); }
-		public static string WordFilterText() { return nameof(WordFilterText); }
-		public static string WordSeparator() { return nameof(WordSeparator); }
 		public static string WorkFolderName() { return nameof(WorkFolderName); }
 		public static string WorkspaceNameKey() { return nameof(WorkspaceNameKey); }
 		public static string WorkspaceNameLabel() { return nameof(WorkspaceNameLabel); }
@@ -1294,7 +1270,6 @@ namespace Localization
 		public static string ltr() { return nameof(ltr); }
 		public static string lua() { return nameof(lua); }
 		public static string lub() { return nameof(lub); }
-		public static string lul() { return nameof(lul); }
 		public static string luo() { return nameof(luo); }
 		public static string luw() { return nameof(luw); }
 		public static string luy() { return nameof(luy); }
@@ -1315,7 +1290,6 @@ namespace Localization
 		public static string math_add() { return nameof(math_add); }
 		public static string math_wrapleft_wrapright() { return nameof(math_wrapleft_wrapright); }
 		public static string math_wrapleftwithsymbol() { return nameof(math_wrapleftwithsymbol); }
-		public static string mbh() { return nameof(mbh); }
 		public static string mbr() { return nameof(mbr); }
 		public static string mhc() { return nameof(mhc); }
 		public static string mhd() { return nameof(mhd); }
@@ -1443,7 +1417,6 @@ namespace Localization
 		public static string mmt() { return nameof(mmt); }
 		public static string mmu() { return nameof(mmu); }
 		public static string mmv() { return nameof(mmv); }
-		public static string mmw() { return nameof(mmw); }
 		public static string mnb() { return nameof(mnb); }
 		public static string mne() { return nameof(mne); }
 		public static string mnf() { return nameof(mnf); }
@@ -1490,9 +1463,7 @@ namespace Localization
 		public static string mrs() { return nameof(mrs); }
 		public static string mrt() { return nameof(mrt); }
 		public static string mru() { return nameof(mru); }
-		public static string mrv() { return nameof(mrv); }
 		public static string mrw() { return nameof(mrw); }
-		public static string mrx() { return nameof(mrx); }
 		public static string mry() { return nameof(mry); }
 		public static string mrz() { return nameof(mrz); }
 		public static string msa() { return nameof(msa); }
@@ -1503,12 +1474,6 @@ namespace Localization
 		public static string msf() { return nameof(msf); }
 		public static string msh() { return nameof(msh); }
 		public static string msi() { return nameof(msi); }
-		public static string msj() { return nameof(msj); }
-		public static string msk() { return nameof(msk); }
-		public static string msl() { return nameof(msl); }
-		public static string msm() { return nameof(msm); }
-		public static string msn() { return nameof(msn); }
-		public static string mso() { return nameof(mso); }
 		public static string msp() { return nameof(msp); }
 		public static string msq() { return nameof(msq); }
 		public static string msr() { return nameof(msr); }
@@ -1998,11 +1963,8 @@ namespace Localization
 		public static string oid() { return nameof(oid); }
 		public static string oie() { return nameof(oie); }
 		public static string oif() { return nameof(oif); }
-		public static string oig() { return nameof(oig); }
 		public static string oih() { return nameof(oih); }
 		public static string oii() { return nameof(oii); }
-		public static string oij() { return nameof(oij); }
-		public static string oik() { return nameof(oik); }
 		public static string oil() { return nameof(oil); }
 		public static string oim() { return nameof(oim); }
 		public static string oin() { return nameof(oin); }
@@ -2157,8 +2119,6 @@ namespace Localization
 		public static string ord() { return nameof(ord); }
 		public static string ore() { return nameof(ore); }
 		public static string orf() { return nameof(orf); }
-		public static string org() { return nameof(org); }
-		public static string orh() { return nameof(orh); }
 		public static string otu() { return nameof(otu); }
 		public static string otv() { return nameof(otv); }
 		public static string oug() { return nameof(oug); }

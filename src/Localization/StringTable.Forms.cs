@@ -12,7 +12,6 @@ namespace Localization
 		public static string CachedText352() { return "#FFFFFF"; }
 		public static string CachedText355() { return "#FFFFFF"; }
 		public static string lvn() { return "#FFFFFF"; }
-		public static string nji() { return "#FFFFFF"; }
 		public static string njj() { return "#FFFFFF"; }
 		public static string njk() { return "#FFFFFF"; }
 		public static string njm() { return "#FFFFFF"; }

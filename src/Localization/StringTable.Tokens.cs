@@ -33,7 +33,6 @@ namespace Localization
 		public static string AliasOption() { return nameof(AliasOption); }
 		public static string AliasRequiredMessage() { return nameof(AliasRequiredMessage); }
 		public static string AliasSameAsNameMessage() { return nameof(AliasSameAsNameMessage); }
-		public static string AltDateFormat() { return nameof(AltDateFormat); }
 		public static string AlternateModeValue() { return nameof(AlternateModeValue); }
 		public static string AmountFormat() { return nameof(AmountFormat); }
 		public static string AmountKey() { return nameof(AmountKey); }
@@ -50,7 +49,6 @@ namespace Localization
 		public static string AnswerReviewTitlePrefix() { return nameof(AnswerReviewTitlePrefix); }
 		public static string AnswerTagName() { return nameof(AnswerTagName); }
 		public static string AnsweredCountFormat() { return nameof(AnsweredCountFormat); }
-		public static string AnyFileFilter() { return nameof(AnyFileFilter); }
 		public static string AppendMessageScript() { return nameof(AppendMessageScript); }
 		public static string ApplyAIData() { return nameof(ApplyAIData); }
 		public static string ApplyAllAnswersText() { return nameof(ApplyAllAnswersText); }
@@ -70,7 +68,6 @@ namespace Localization
 		public static string AttachmentCountKey() { return nameof(AttachmentCountKey); }
 		public static string AttemptCountLabel() { return nameof(AttemptCountLabel); }
 		public static string AttemptCountPlaceholder() { return nameof(AttemptCountPlaceholder); }
-		public static string AuthorIdKey() { return nameof(AuthorIdKey); }
 		public static string AuthorIdLabel() { return nameof(AuthorIdLabel); }
 		public static string AuthorKey() { return nameof(AuthorKey); }
 		public static string AverageKey() { return nameof(AverageKey); }
@@ -119,8 +116,6 @@ namespace Localization
 		public static string CachedText1352() { return nameof(CachedText1352); }
 		public static string CachedText1353() { return nameof(CachedText1353); }
 		public static string CachedText138() { return nameof(CachedText138); }
-		public static string CachedText141() { return nameof(CachedText141); }
-		public static string CachedText142() { return nameof(CachedText142); }
 		public static string CachedText143() { return nameof(CachedText143); }
 		public static string CachedText144() { return nameof(CachedText144); }
 		public static string CachedText148() { return nameof(CachedText148); }
@@ -308,7 +303,6 @@ namespace Localization
 		public static string CachedText83() { return nameof(CachedText83); }
 		public static string CachedText92() { return nameof(CachedText92); }
 		public static string CachedText922() { return nameof(CachedText922); }
-		public static string CachedText93() { return nameof(CachedText93); }
 		public static string CachedText939() { return nameof(CachedText939); }
 		public static string CachedText942() { return nameof(CachedText942); }
 		public static string CachedText96() { return nameof(CachedText96); }
@@ -369,7 +363,6 @@ namespace Localization
 		public static string CodeLabel() { return nameof(CodeLabel); }
 		public static string ColumnKeyPrefix() { return nameof(ColumnKeyPrefix); }
 		public static string ComboFontName() { return nameof(ComboFontName); }
-		public static string CompanyKey() { return nameof(CompanyKey); }
 		public static string CompanyLabel() { return nameof(CompanyLabel); }
 		public static string CompanyNameKey() { return nameof(CompanyNameKey); }
 		public static string CompanyNameLabel() { return nameof(CompanyNameLabel); }
@@ -379,15 +372,11 @@ namespace Localization
 		public static string ContactEmailLabel() { return nameof(ContactEmailLabel); }
 		public static string ContentChangedEvent() { return nameof(ContentChangedEvent); }
 		public static string ContentChangedKey() { return nameof(ContentChangedKey); }
-		public static string ContentFileFilter() { return nameof(ContentFileFilter); }
-		public static string ContentIdKey() { return nameof(ContentIdKey); }
 		public static string ContentIdLabel() { return nameof(ContentIdLabel); }
 		public static string ContentIdentityKey() { return nameof(ContentIdentityKey); }
-		public static string ContentNameKey() { return nameof(ContentNameKey); }
 		public static string ContentNameLabel() { return nameof(ContentNameLabel); }
 		public static string ContentSectionTitle() { return nameof(ContentSectionTitle); }
 		public static string ContentTypeLabel() { return nameof(ContentTypeLabel); }
-		public static string ContentVersionKey() { return nameof(ContentVersionKey); }
 		public static string ContentVersionLabel() { return nameof(ContentVersionLabel); }
 		public static string CopyMenuText() { return nameof(CopyMenuText); }
 		public static string CorrectMarker() { return nameof(CorrectMarker); }
@@ -420,12 +409,9 @@ namespace Localization
 		public static string DataDirectoryFilterKey() { return nameof(DataDirectoryFilterKey); }
 		public static string DataHostName() { return nameof(DataHostName); }
 		public static string DataKey() { return nameof(DataKey); }
-		public static string DateFormat() { return nameof(DateFormat); }
 		public static string DateKey() { return nameof(DateKey); }
-		public static string DayFormat() { return nameof(DayFormat); }
 		public static string DebitDirection() { return nameof(DebitDirection); }
 		public static string DecorationCloseTag() { return nameof(DecorationCloseTag); }
-		public static string DefaultCourseQuotas() { return nameof(DefaultCourseQuotas); }
 		public static string DefaultGenerateCount() { return nameof(DefaultGenerateCount); }
 		public static string DefaultInputTensorName() { return nameof(DefaultInputTensorName); }
 		public static string DefaultLabel() { return nameof(DefaultLabel); }
@@ -436,11 +422,8 @@ namespace Localization
 		public static string DefaultResponseCode() { return nameof(DefaultResponseCode); }
 		public static string DefaultSequence() { return nameof(DefaultSequence); }
 		public static string DefaultSetName() { return nameof(DefaultSetName); }
-		public static string DefaultShuffleOptionKey() { return nameof(DefaultShuffleOptionKey); }
 		public static string DefaultShuffleOptionLabel() { return nameof(DefaultShuffleOptionLabel); }
-		public static string DefaultShuffleQuestionKey() { return nameof(DefaultShuffleQuestionKey); }
 		public static string DefaultShuffleQuestionLabel() { return nameof(DefaultShuffleQuestionLabel); }
-		public static string DefaultTestTime() { return nameof(DefaultTestTime); }
 		public static string DefaultTheme() { return nameof(DefaultTheme); }
 		public static string Delete() { return nameof(Delete); }
 		public static string DeleteCheckedText() { return nameof(DeleteCheckedText); }
@@ -478,14 +461,10 @@ namespace Localization
 		public static string EmphasisOpenTag() { return nameof(EmphasisOpenTag); }
 		public static string EmptySvgTemplate() { return nameof(EmptySvgTemplate); }
 		public static string EnableChatBotLabel() { return nameof(EnableChatBotLabel); }
-		public static string EnableExamModeKey() { return nameof(EnableExamModeKey); }
 		public static string EnableExamModeLabel() { return nameof(EnableExamModeLabel); }
-		public static string EnableExamTimeKey() { return nameof(EnableExamTimeKey); }
 		public static string EnableExamTimeLabel() { return nameof(EnableExamTimeLabel); }
 		public static string EnableOption() { return nameof(EnableOption); }
-		public static string EnableShuffleOptionKey() { return nameof(EnableShuffleOptionKey); }
 		public static string EnableShuffleOptionLabel() { return nameof(EnableShuffleOptionLabel); }
-		public static string EnableShuffleQuestionKey() { return nameof(EnableShuffleQuestionKey); }
 		public static string EnableShuffleQuestionLabel() { return nameof(EnableShuffleQuestionLabel); }
 		public static string EnabledField() { return nameof(EnabledField); }
 		public static string EnabledKey() { return nameof(EnabledKey); }
@@ -500,14 +479,11 @@ namespace Localization
 		public static string EquationSeparator() { return nameof(EquationSeparator); }
 		public static string EquationSuffix() { return nameof(EquationSuffix); }
 		public static string ErrorLessOneTopic() { return nameof(ErrorLessOneTopic); }
-		public static string EstimateFormat() { return nameof(EstimateFormat); }
 		public static string EstimatePlaceholder() { return nameof(EstimatePlaceholder); }
 		public static string EstimatePrefix() { return nameof(EstimatePrefix); }
 		public static string ExamModeLabel() { return nameof(ExamModeLabel); }
 		public static string ExamSectionTitle() { return nameof(ExamSectionTitle); }
 		public static string ExamSettingsNote() { return nameof(ExamSettingsNote); }
-		public static string ExamTimeKey() { return nameof(ExamTimeKey); }
-		public static string ExampleUsernameKey() { return nameof(ExampleUsernameKey); }
 		public static string ExampleUsernameLabel() { return nameof(ExampleUsernameLabel); }
 		public static string ExcelExportText() { return nameof(ExcelExportText); }
 		public static string ExcelExtension() { return nameof(ExcelExtension); }
@@ -545,7 +521,6 @@ namespace Localization
 		public static string ExtrasKey() { return nameof(ExtrasKey); }
 		public static string FieldHint() { return nameof(FieldHint); }
 		public static string FileCountKey() { return nameof(FileCountKey); }
-		public static string FileFilter() { return nameof(FileFilter); }
 		public static string FileLoadingMaterialMessage() { return nameof(FileLoadingMaterialMessage); }
 		public static string FileMaterialFromRemoteServer() { return nameof(FileMaterialFromRemoteServer); }
 		public static string FileMaterialFromUrlAddr() { return nameof(FileMaterialFromUrlAddr); }
@@ -569,7 +544,6 @@ namespace Localization
 		public static string FindTitlePrefix() { return nameof(FindTitlePrefix); }
 		public static string FinishReviewText() { return nameof(FinishReviewText); }
 		public static string FirstColumnKey() { return nameof(FirstColumnKey); }
-		public static string FloatPattern() { return nameof(FloatPattern); }
 		public static string FolderCountTag() { return nameof(FolderCountTag); }
 		public static string FolderNotFoundPrefix() { return nameof(FolderNotFoundPrefix); }
 		public static string FolderNotFoundSuffix() { return nameof(FolderNotFoundSuffix); }
@@ -689,7 +663,6 @@ namespace Localization
 		public static string LastOrderTag() { return nameof(LastOrderTag); }
 		public static string LectureFolderName() { return nameof(LectureFolderName); }
 		public static string LectureSectionKey() { return nameof(LectureSectionKey); }
-		public static string LengthFieldPattern() { return nameof(LengthFieldPattern); }
 		public static string LevelHeader() { return nameof(LevelHeader); }
 		public static string LevelKey() { return nameof(LevelKey); }
 		public static string LevelLabel() { return nameof(LevelLabel); }
@@ -699,9 +672,7 @@ namespace Localization
 		public static string LevelPrefix() { return nameof(LevelPrefix); }
 		public static string LevelTagName() { return nameof(LevelTagName); }
 		public static string LibraryNoItem() { return nameof(LibraryNoItem); }
-		public static string LicensedServerKey() { return nameof(LicensedServerKey); }
 		public static string LicensedServerLabel() { return nameof(LicensedServerLabel); }
-		public static string LicensedServerPattern() { return nameof(LicensedServerPattern); }
 		public static string LimitKey() { return nameof(LimitKey); }
 		public static string LineBreak() { return nameof(LineBreak); }
 		public static string LineBreakHtml() { return nameof(LineBreakHtml); }
@@ -809,7 +780,6 @@ namespace Localization
 		public static string NavigationHandlerKey() { return nameof(NavigationHandlerKey); }
 		public static string NewPasswordTitle() { return nameof(NewPasswordTitle); }
 		public static string NewProjectTitle() { return nameof(NewProjectTitle); }
-		public static string NewTestDateTitleFormat() { return nameof(NewTestDateTitleFormat); }
 		public static string NoAIAnswerMessage() { return nameof(NoAIAnswerMessage); }
 		public static string NoAIAnswerText() { return nameof(NoAIAnswerText); }
 		public static string NoAnswerMark() { return nameof(NoAnswerMark); }
@@ -852,7 +822,6 @@ namespace Localization
 		public static string NumberFieldName() { return nameof(NumberFieldName); }
 		public static string NumberIdAttributeName() { return nameof(NumberIdAttributeName); }
 		public static string NumberLabel() { return nameof(NumberLabel); }
-		public static string NumberPattern() { return nameof(NumberPattern); }
 		public static string ObjectiveCountKey() { return nameof(ObjectiveCountKey); }
 		public static string ObjectiveModeText() { return nameof(ObjectiveModeText); }
 		public static string ObjectiveSectionKey() { return nameof(ObjectiveSectionKey); }
@@ -931,7 +900,6 @@ namespace Localization
 		public static string PendingCountFormat() { return nameof(PendingCountFormat); }
 		public static string PendingCountText() { return nameof(PendingCountText); }
 		public static string PercentCloseTag() { return nameof(PercentCloseTag); }
-		public static string PercentFormat() { return nameof(PercentFormat); }
 		public static string PercentNewLineReplacement() { return nameof(PercentNewLineReplacement); }
 		public static string PercentOpenTag() { return nameof(PercentOpenTag); }
 		public static string PercentageText() { return nameof(PercentageText); }
@@ -1036,7 +1004,6 @@ namespace Localization
 		public static string ReplaceText() { return nameof(ReplaceText); }
 		public static string ReportAnswerHeader() { return nameof(ReportAnswerHeader); }
 		public static string ReportCellSeparator() { return nameof(ReportCellSeparator); }
-		public static string ReportDateFormat() { return nameof(ReportDateFormat); }
 		public static string ReportDocumentHeader() { return nameof(ReportDocumentHeader); }
 		public static string ReportHeaderEnd() { return nameof(ReportHeaderEnd); }
 		public static string ReportHeaderStart() { return nameof(ReportHeaderStart); }
@@ -1051,7 +1018,6 @@ namespace Localization
 		public static string Report_Generate_U() { return nameof(Report_Generate_U); }
 		public static string RequiredCountText() { return nameof(RequiredCountText); }
 		public static string RequiredFieldName() { return nameof(RequiredFieldName); }
-		public static string RequiredFieldPattern() { return nameof(RequiredFieldPattern); }
 		public static string ResendBatchText() { return nameof(ResendBatchText); }
 		public static string ResetPasswordTitle() { return nameof(ResetPasswordTitle); }
 		public static string ResourcesFolderName() { return nameof(ResourcesFolderName); }
@@ -1067,7 +1033,6 @@ namespace Localization
 		public static string ReviewStatusFormat() { return nameof(ReviewStatusFormat); }
 		public static string ReviewText() { return nameof(ReviewText); }
 		public static string ReviewTitle() { return nameof(ReviewTitle); }
-		public static string RevisionKey() { return nameof(RevisionKey); }
 		public static string RevisionLabel() { return nameof(RevisionLabel); }
 		public static string RichTemplateVariant() { return nameof(RichTemplateVariant); }
 		public static string RotateKeyword() { return nameof(RotateKeyword); }
@@ -1086,7 +1051,6 @@ namespace Localization
 		public static string SavingText() { return nameof(SavingText); }
 		public static string ScaleKeyword() { return nameof(ScaleKeyword); }
 		public static string ScalePattern() { return nameof(ScalePattern); }
-		public static string ScheduleLineFormat() { return nameof(ScheduleLineFormat); }
 		public static string SchedulePlaceholder() { return nameof(SchedulePlaceholder); }
 		public static string ScheduleTitle() { return nameof(ScheduleTitle); }
 		public static string ScriptEnd() { return nameof(ScriptEnd); }
@@ -1094,7 +1058,6 @@ namespace Localization
 		public static string SearchTermText() { return nameof(SearchTermText); }
 		public static string SearchText() { return nameof(SearchText); }
 		public static string SearchTitlePrefix() { return nameof(SearchTitlePrefix); }
-		public static string SeasonNameKey() { return nameof(SeasonNameKey); }
 		public static string SeasonNameLabel() { return nameof(SeasonNameLabel); }
 		public static string SectionFolderTag() { return nameof(SectionFolderTag); }
 		public static string SectionTemplate() { return nameof(SectionTemplate); }
@@ -1209,7 +1172,6 @@ namespace Localization
 		public static string SuperscriptMarker() { return nameof(SuperscriptMarker); }
 		public static string SuperscriptMenuText() { return nameof(SuperscriptMenuText); }
 		public static string SuperscriptOpen() { return nameof(SuperscriptOpen); }
-		public static string SyllabusKey() { return nameof(SyllabusKey); }
 		public static string SyllabusLabel() { return nameof(SyllabusLabel); }
 		public static string SymbolGroupArabic() { return nameof(SymbolGroupArabic); }
 		public static string SymbolGroupArrows() { return nameof(SymbolGroupArrows); }
@@ -1242,7 +1204,6 @@ namespace Localization
 		public static string TermPattern() { return nameof(TermPattern); }
 		public static string TestCountLabel() { return nameof(TestCountLabel); }
 		public static string TestCountPlaceholder() { return nameof(TestCountPlaceholder); }
-		public static string TestDateLabelFormat() { return nameof(TestDateLabelFormat); }
 		public static string TestDatesLabel() { return nameof(TestDatesLabel); }
 		public static string TestModeLabel() { return nameof(TestModeLabel); }
 		public static string TestTypeLabel() { return nameof(TestTypeLabel); }
@@ -1253,7 +1214,6 @@ namespace Localization
 		public static string TextPattern() { return nameof(TextPattern); }
 		public static string TextResponseCode() { return nameof(TextResponseCode); }
 		public static string TextResponseType() { return nameof(TextResponseType); }
-		public static string TextRulePattern() { return nameof(TextRulePattern); }
 		public static string TextTagName() { return nameof(TextTagName); }
 		public static string TextsScriptStart() { return nameof(TextsScriptStart); }
 		public static string ThemeCaption() { return nameof(ThemeCaption); }
@@ -1268,9 +1228,7 @@ namespace Localization
 		public static string TheoryCountKey() { return nameof(TheoryCountKey); }
 		public static string TheoryModeText() { return nameof(TheoryModeText); }
 		public static string TheorySectionName() { return nameof(TheorySectionName); }
-		public static string TimeFormat() { return nameof(TimeFormat); }
 		public static string TimeLimitLabel() { return nameof(TimeLimitLabel); }
-		public static string TimeNow() { return nameof(TimeNow); }
 		public static string TitleKey() { return nameof(TitleKey); }
 		public static string TitleLabelName() { return nameof(TitleLabelName); }
 		public static string TitlePanelName() { return nameof(TitlePanelName); }
@@ -1462,15 +1420,10 @@ namespace Localization
 		public static string mjx() { return nameof(mjx); }
 		public static string mjy() { return nameof(mjy); }
 		public static string mkc() { return nameof(mkc); }
-		public static string mkd() { return nameof(mkd); }
-		public static string mke() { return nameof(mke); }
 		public static string mkf() { return nameof(mkf); }
-		public static string mkg() { return nameof(mkg); }
 		public static string mkh() { return nameof(mkh); }
-		public static string mki() { return nameof(mki); }
 		public static string mkk() { return nameof(mkk); }
 		public static string mkl() { return nameof(mkl); }
-		public static string mkm() { return nameof(mkm); }
 		public static string mkn() { return nameof(mkn); }
 		public static string mko() { return nameof(mko); }
 		public static string mkv() { return nameof(mkv); }
@@ -1479,7 +1432,6 @@ namespace Localization
 		public static string mlb() { return nameof(mlb); }
 		public static string mlc() { return nameof(mlc); }
 		public static string mld() { return nameof(mld); }
-		public static string mle() { return nameof(mle); }
 		public static string mlf() { return nameof(mlf); }
 		public static string mlg() { return nameof(mlg); }
 		public static string mlh() { return nameof(mlh); }
@@ -1514,7 +1466,6 @@ namespace Localization
 		public static string mmp() { return nameof(mmp); }
 		public static string mmq() { return nameof(mmq); }
 		public static string mmr() { return nameof(mmr); }
-		public static string mms() { return nameof(mms); }
 		public static string mmt() { return nameof(mmt); }
 		public static string mmu() { return nameof(mmu); }
 		public static string mmv() { return nameof(mmv); }
@@ -1596,9 +1547,7 @@ namespace Localization
 		public static string msy() { return nameof(msy); }
 		public static string msz() { return nameof(msz); }
 		public static string mta() { return nameof(mta); }
-		public static string mtb() { return nameof(mtb); }
 		public static string mtc() { return nameof(mtc); }
-		public static string mtd() { return nameof(mtd); }
 		public static string mth() { return nameof(mth); }
 		public static string mti() { return nameof(mti); }
 		public static string mtj() { return nameof(mtj); }
@@ -1782,7 +1731,6 @@ namespace Localization
 		public static string nlc() { return nameof(nlc); }
 		public static string nld() { return nameof(nld); }
 		public static string nle() { return nameof(nle); }
-		public static string nlf() { return nameof(nlf); }
 		public static string nlg() { return nameof(nlg); }
 		public static string nlh() { return nameof(nlh); }
 		public static string nli() { return nameof(nli); }
@@ -1810,15 +1758,12 @@ namespace Localization
 		public static string nnn() { return nameof(nnn); }
 		public static string nno() { return nameof(nno); }
 		public static string nnp() { return nameof(nnp); }
-		public static string nnq() { return nameof(nnq); }
 		public static string nnr() { return nameof(nnr); }
 		public static string nns() { return nameof(nns); }
 		public static string nnt() { return nameof(nnt); }
 		public static string nnu() { return nameof(nnu); }
 		public static string nnv() { return nameof(nnv); }
 		public static string nnw() { return nameof(nnw); }
-		public static string nnx() { return nameof(nnx); }
-		public static string nny() { return nameof(nny); }
 		public static string nnz() { return nameof(nnz); }
 		public static string noa() { return nameof(noa); }
 		public static string nob() { return nameof(nob); }
@@ -2186,7 +2131,6 @@ namespace Localization
 		public static string onn() { return nameof(onn); }
 		public static string ono() { return nameof(ono); }
 		public static string onp() { return nameof(onp); }
-		public static string onq() { return nameof(onq); }
 		public static string onr() { return nameof(onr); }
 		public static string ons() { return nameof(ons); }
 		public static string ont() { return nameof(ont); }

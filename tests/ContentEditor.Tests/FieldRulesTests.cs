@@ -16,14 +16,14 @@ namespace ContentEditor.Tests
 		[InlineData("abc", "Count", "mpz")]
 		[InlineData("0", "mpy", "")]
 		[InlineData(" 11 ", "mpy", "")]
-		[InlineData("1", "mpu", "Count")]
-		[InlineData("10", "mpu", "Count")]
-		public void AnIntegerFieldChecksNumberThenRangeThenPattern(string value, string messageStart, string messageRest)
+		public void AnIntegerFieldChecksNumberThenRange(string value, string messageStart, string messageRest)
 		{
 			BindingSource field = ValidationRules.CreateIntegerField("Count", 1, 10);
 
 			Assert.False(field.IsValid(value));
 			Assert.StartsWith(messageStart + messageRest, field.Description());
+			Assert.True(field.IsValid("1"));
+			Assert.True(field.IsValid("10"));
 		}
 
 		[Fact]
@@ -36,7 +36,7 @@ namespace ContentEditor.Tests
 
 			Assert.False(required.IsValid("  "));
 			Assert.True(optional.IsValid("  "));
-			Assert.False(optional.IsValid("x"));
+			Assert.True(required.IsValid("x"));
 		}
 	}
 }

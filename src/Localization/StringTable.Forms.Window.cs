@@ -41,22 +41,20 @@ namespace Localization
 		public static string FileFilter() { return "FileFilter|*"; }
 		public static string AnyFileFilter() { return "|AnyFileFilter|*"; }
 
-		// The folder search pattern of the lecture folder conversion (LectureFileConverter, whose
-		// types are chosen after): every file.
-		public static string mtb() { return "*"; }
-
 		// The path separator that QuizHelpers.CopyDirectoryFiltered appends and compares with a
 		// path's last character, and that NotationToHTMLClass appends to a folder; the same
 		// character MathConverter, MathTextConverter, Operation and FunctionCall put before a
 		// command: the backslash, which Mono takes in paths with MONO_IOMAP=all.
 		public static string CachedText93() { return "\\"; }
 
-		// Input patterns of the dialogs' fields (ValidationRules, ExamSettingsDialog), matched
+		// Input patterns of the dialogs' fields (ValidationRules, ExamSettingsDialog,
+		// ExportSettingsDialog), matched
 		// after their length or range rule: any text where the length rule is all, a whole number,
 		// a number with an optional fraction, a field that is not blank.
 		public static string LengthFieldPattern() { return ".*"; }
 		public static string TextRulePattern() { return ".*"; }
 		public static string LicensedServerPattern() { return ".*"; }
+		public static string NameRulePattern() { return ".*"; }
 		public static string NumberPattern() { return @"^\d+$"; }
 		public static string FloatPattern() { return @"^\d+(\.\d+)?$"; }
 		public static string RequiredFieldPattern() { return @"\S"; }
@@ -79,13 +77,15 @@ namespace Localization
 		public static string PercentFormat() { return "P"; }
 
 		// string.Format templates of the test planner (TestPlanner), the folder conversion's result
-		// (LectureFileConverter) and the checklist report's lines (MainMenu.InspectWithChecklist):
+		// (LectureFileConverter), the checklist report's lines (MainMenu.InspectWithChecklist) and
+		// the autosave and auto-export intervals, told apart by their label (ExportSettingsDialog):
 		// the name and its slots.
 		public static string TestDateLabelFormat() { return "TestDateLabelFormat {0}"; }
 		public static string ScheduleLineFormat() { return "ScheduleLineFormat {0} {1} {2} {3} {4} {5}"; }
 		public static string NewTestDateTitleFormat() { return "NewTestDateTitleFormat {0}"; }
 		public static string EstimateFormat() { return "EstimateFormat {0}"; }
 		public static string mtd() { return "mtd {0} {1}"; }
+		public static string IntervalFormat() { return "IntervalFormat {0}"; }
 		public static string onq() { return "onq {0} {1} {2}"; }
 
 		// Keys of the exam settings dialog's fields, whose values DeployProjectSettings.SetSettings
@@ -108,6 +108,20 @@ namespace Localization
 		public static string EnableShuffleOptionKey() { return "EnableShuffleOption"; }
 		public static string DefaultShuffleQuestionKey() { return "DefaultShuffleQuestion"; }
 		public static string DefaultShuffleOptionKey() { return "DefaultShuffleOption"; }
+
+		// The page limits offered by the application settings, read back with Convert.ToInt32 and
+		// preselected by the stored limit (ExportSettingsDialog; CachedText230 is also a question
+		// number offered by LectureTestPanel): whole numbers, in their order.
+		public static string PageLimitChoice1() { return "1"; }
+		public static string PageLimitChoice2() { return "2"; }
+		public static string PageLimitChoice3() { return "3"; }
+		public static string PageLimitChoice4() { return "4"; }
+		public static string PageLimitChoice5() { return "5"; }
+		public static string PageLimitChoice6() { return "6"; }
+		public static string PageLimitChoice7() { return "7"; }
+		public static string PageLimitChoice8() { return "8"; }
+		public static string PageLimitChoice9() { return "9"; }
+		public static string CachedText230() { return "10"; }
 
 		// The national test type's course quotas, a JSON object of counts (TestPlanner.ApplyTemplate):
 		// the empty object.

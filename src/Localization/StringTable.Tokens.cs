@@ -238,7 +238,6 @@ namespace Localization
 		public static string CachedText1885() { return nameof(CachedText1885); }
 		public static string CachedText20() { return nameof(CachedText20); }
 		public static string CachedText207() { return nameof(CachedText207); }
-		public static string CachedText230() { return nameof(CachedText230); }
 		public static string CachedText231() { return nameof(CachedText231); }
 		public static string CachedText233() { return nameof(CachedText233); }
 		public static string CachedText234() { return nameof(CachedText234); }
@@ -623,7 +622,6 @@ namespace Localization
 		public static string InsertText() { return nameof(InsertText); }
 		public static string IntegerFieldName() { return nameof(IntegerFieldName); }
 		public static string IntegerRuleName() { return nameof(IntegerRuleName); }
-		public static string IntervalFormat() { return nameof(IntervalFormat); }
 		public static string IntervalNoneLong() { return nameof(IntervalNoneLong); }
 		public static string IntervalNoneShort() { return nameof(IntervalNoneShort); }
 		public static string InvalidCategoryMessage() { return nameof(InvalidCategoryMessage); }
@@ -770,7 +768,6 @@ namespace Localization
 		public static string MultipleChoicePrefix() { return nameof(MultipleChoicePrefix); }
 		public static string NameKey() { return nameof(NameKey); }
 		public static string NameLabel() { return nameof(NameLabel); }
-		public static string NameRulePattern() { return nameof(NameRulePattern); }
 		public static string NameTagName() { return nameof(NameTagName); }
 		public static string NationalFormatText() { return nameof(NationalFormatText); }
 		public static string NationalTestCountLabel() { return nameof(NationalTestCountLabel); }
@@ -862,15 +859,6 @@ namespace Localization
 		public static string OwnerRequiredMessage() { return nameof(OwnerRequiredMessage); }
 		public static string PaddedFormat() { return nameof(PaddedFormat); }
 		public static string PageCountFormat() { return nameof(PageCountFormat); }
-		public static string PageLimitChoice1() { return nameof(PageLimitChoice1); }
-		public static string PageLimitChoice2() { return nameof(PageLimitChoice2); }
-		public static string PageLimitChoice3() { return nameof(PageLimitChoice3); }
-		public static string PageLimitChoice4() { return nameof(PageLimitChoice4); }
-		public static string PageLimitChoice5() { return nameof(PageLimitChoice5); }
-		public static string PageLimitChoice6() { return nameof(PageLimitChoice6); }
-		public static string PageLimitChoice7() { return nameof(PageLimitChoice7); }
-		public static string PageLimitChoice8() { return nameof(PageLimitChoice8); }
-		public static string PageLimitChoice9() { return nameof(PageLimitChoice9); }
 		public static string PageLimitKey() { return nameof(PageLimitKey); }
 		public static string PageLimitLabel() { return nameof(PageLimitLabel); }
 		public static string PageNumberFormat() { return nameof(PageNumberFormat); }
@@ -1547,6 +1535,7 @@ namespace Localization
 		public static string msy() { return nameof(msy); }
 		public static string msz() { return nameof(msz); }
 		public static string mta() { return nameof(mta); }
+		public static string mtb() { return nameof(mtb); }
 		public static string mtc() { return nameof(mtc); }
 		public static string mth() { return nameof(mth); }
 		public static string mti() { return nameof(mti); }

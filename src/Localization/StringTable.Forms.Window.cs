@@ -14,6 +14,10 @@ namespace Localization
 		// and matched at its end (PackageCommands, BuildArchiveHandler): a dot and the name.
 		public static string mms() { return ".mms"; }
 
+		// The deploy archive's extension, added to the export folder's path for
+		// ZipFile.CreateFromDirectory (QuizPackageWriter.WritePackage): a zip archive's.
+		public static string ZipExtension() { return ".zip"; }
+
 		// Extensions of the lecture file types (DialogHelpers.ExportFolderDialog, compared with
 		// Path.GetExtension in LectureFileConverter; MaterialTreeView's icons, NotationToHTMLClass,
 		// AlertInput, and appended to file names in EditorControl, ImageReviewer, QuizPackageWriter,
@@ -77,7 +81,7 @@ namespace Localization
 		public static string PercentFormat() { return "P"; }
 
 		// string.Format templates of the test planner (TestPlanner), the folder conversion's result
-		// (LectureFileConverter), the checklist report's lines (MainMenu.InspectWithChecklist) and
+		// (LectureFileConverter), the checklist report's and the deploy's issue lines (MainMenu) and
 		// the autosave and auto-export intervals, told apart by their label (ExportSettingsDialog):
 		// the name and its slots.
 		public static string TestDateLabelFormat() { return "TestDateLabelFormat {0}"; }
@@ -87,6 +91,7 @@ namespace Localization
 		public static string mtd() { return "mtd {0} {1}"; }
 		public static string IntervalFormat() { return "IntervalFormat {0}"; }
 		public static string onq() { return "onq {0} {1} {2}"; }
+		public static string onz() { return "onz {0} {1} {2}"; }
 
 		// Keys of the exam settings dialog's fields, whose values DeployProjectSettings.SetSettings
 		// applies to the property of that name (ExamSettingsDialog; also keys of the save's

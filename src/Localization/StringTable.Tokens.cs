@@ -1292,7 +1292,6 @@ namespace Localization
 		public static string WorkspaceNameKey() { return nameof(WorkspaceNameKey); }
 		public static string WorkspaceNameLabel() { return nameof(WorkspaceNameLabel); }
 		public static string YVariableText() { return nameof(YVariableText); }
-		public static string ZipExtension() { return nameof(ZipExtension); }
 		public static string bodyAIBuildLevel() { return nameof(bodyAIBuildLevel); }
 		public static string cube() { return nameof(cube); }
 		public static string dollar1() { return nameof(dollar1); }
@@ -2128,7 +2127,6 @@ namespace Localization
 		public static string onw() { return nameof(onw); }
 		public static string onx() { return nameof(onx); }
 		public static string ony() { return nameof(ony); }
-		public static string onz() { return nameof(onz); }
 		public static string ooa() { return nameof(ooa); }
 		public static string ooq() { return nameof(ooq); }
 		public static string oor() { return nameof(oor); }

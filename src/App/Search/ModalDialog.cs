@@ -454,6 +454,20 @@ namespace App.Search
             LayoutBar();
         }
 
+        /// <summary>
+        /// Callers end a dialog shown with ShowDialog by hiding it (SelectionDialog, among others).
+        /// Hiding ends the modal loop, and giving it its result ends it as a close does, so the
+        /// forms it disabled are enabled again.
+        /// </summary>
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (!Visible && Modal)
+            {
+                DialogResult = DialogResult.Cancel;
+            }
+        }
+
         private void StartDrag(object sender, MouseEventArgs e)
         {
             dragStart = e.Location;

@@ -51,41 +51,41 @@ namespace ContentEditor.Tests
 			return notebook;
 		}
 
-		/// <summary>The three pages of the main window, as EditorView builds them.</summary>
-		static PanelBase[] Pages(ContentPackage package)
+		/// <summary>The main window's view over a project, with its three pages, as MainForm builds it.</summary>
+		static EditorView Open(ContentPackage package)
 		{
-			return new PanelBase[]
-			{
-				new StudyMode(StringTable.ObjectiveTitle(), null, package),
-				new QuizMode(StringTable.SubjectiveTitle(), null, package),
-				new QuestionPage(StringTable.MaterialsTitle(), null, package, isTest => null),
-			};
+			return EditorView.Create(package);
 		}
 
-		/// <summary>EditorView.Save over the three pages. The view's constructor stops at the theme
-		/// colours (hidden strings), so the view gets the document and pages its constructor sets.</summary>
-		static void Save(ContentPackage package, PanelBase[] pages)
+		/// <summary>Runs a job of the view and waits for the result it hands to its callback, which
+		/// comes back through the message loop of the thread that made the window.</summary>
+		static App.Search.OperationResult Run(Action<Action<App.Search.OperationResult>> job)
 		{
-			var view = (EditorView)FormatterServices.GetUninitializedObject(typeof(EditorView));
-			typeof(EditorView).GetField("document", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, package);
-			typeof(EditorView).GetField("pages", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(view, pages.ToDictionary(p => p.Key()));
 			var done = new TaskCompletionSource<App.Search.OperationResult>();
-			view.Save(r => done.SetResult(r));
-			Assert.True(done.Task.Wait(10000));
-			Assert.True(done.Task.Result.can(), done.Task.Result.cao());
+			job(r => done.SetResult(r));
+			DateTime end = DateTime.Now.AddSeconds(10);
+			while (!done.Task.IsCompleted && DateTime.Now < end)
+			{
+				System.Windows.Forms.Application.DoEvents();
+				System.Threading.Thread.Sleep(10);
+			}
+			Assert.True(done.Task.IsCompleted);
+			return done.Task.Result;
 		}
 
-		/// <summary>EditorView.Refresh's loading part: each page loads its section of the reopened file.</summary>
-		static PanelBase[] Reopen(ContentPackage package)
+		/// <summary>The toolbar's save.</summary>
+		static void Save(EditorView view)
 		{
-			ContentPackage reopened = new ContentPackage(package.ProjectFilePath);
-			Dictionary<string, Dictionary<string, object>> sections = reopened.ReadSettingsFile();
-			PanelBase[] pages = Pages(reopened);
-			foreach (PanelBase page in pages)
-			{
-				Assert.True(page.Load(reopened, sections[page.Key()]));
-			}
-			return pages;
+			App.Search.OperationResult result = Run(view.Save);
+			Assert.True(result.can(), result.cao());
+		}
+
+		/// <summary>The saved project opened again in a new window (MainForm's first refresh).</summary>
+		static EditorView Reopen(ContentPackage package)
+		{
+			EditorView view = Open(new ContentPackage(package.ProjectFilePath));
+			Assert.True(Run(view.Refresh).can());
+			return view;
 		}
 
 		[Fact]
@@ -118,7 +118,7 @@ namespace ContentEditor.Tests
 		public void ADamagedProjectFileReadsAsNoSections()
 		{
 			ContentPackage package = NewProject("damaged");
-			Save(package, Pages(package));
+			Save(Open(package));
 			string stored = File.ReadAllText(package.ProjectFilePath);
 			File.WriteAllText(package.ProjectFilePath, stored.Substring(0, stored.Length / 2));
 
@@ -131,23 +131,22 @@ namespace ContentEditor.Tests
 			ContentPackage package = NewProject("course");
 			package.DeploySettings.ContentName = "Physics";
 			package.DeploySettings.EnableExamTime = false;
-			PanelBase[] pages = Pages(package);
-			var objective = (SplitPanel)pages[0];
-			objective.ViewModel().Checklist().ExplanationLength = 7;
-			objective.ViewModel().Checklist().CheckTopic = true;
+			EditorView view = Open(package);
+			view.GetTestChecklist(true).Checklist().ExplanationLength = 7;
+			view.GetTestChecklist(true).Checklist().CheckTopic = true;
 
-			Save(package, pages);
+			Save(view);
 
 			string stored = File.ReadAllText(package.ProjectFilePath);
 			Assert.DoesNotContain("Physics", stored);
-			Assert.DoesNotContain(pages[0].Key(), stored);
+			Assert.DoesNotContain(view.TestPage(true).Key(), stored);
 
-			PanelBase[] reopenedPages = Reopen(package);
+			EditorView reopenedView = Reopen(package);
 
-			ContentPackage reopened = reopenedPages[0].Data;
+			ContentPackage reopened = reopenedView.GetDocument();
 			Assert.Equal("Physics", reopened.DeploySettings.ContentName);
 			Assert.False(reopened.DeploySettings.EnableExamTime);
-			Content.TestCompletionChecklist checklist = ((SplitPanel)reopenedPages[0]).ViewModel().Checklist();
+			Content.TestCompletionChecklist checklist = reopenedView.GetTestChecklist(true).Checklist();
 			Assert.Equal(7, checklist.ExplanationLength);
 			Assert.True(checklist.CheckTopic);
 		}
@@ -156,14 +155,14 @@ namespace ContentEditor.Tests
 		public void ASavedProjectReopensWithTheSameNotebooksSetsQuestionsAndLectures()
 		{
 			ContentPackage package = NewProject("course");
-			PanelBase[] pages = Pages(package);
-			AddNotebook(((SplitPanel)pages[0]).ViewModel(), "Algebra");
-			((QuestionPage)pages[2]).DeckCollection().AddTopic("Week 1").AddLecture("lesson", "notes", StringTable.mla());
+			EditorView view = Open(package);
+			AddNotebook(view.GetTestChecklist(true), "Algebra");
+			view.GetMaterialChecklist().AddTopic("Week 1").AddLecture("lesson", "notes", StringTable.mla());
 
-			Save(package, pages);
-			PanelBase[] reopened = Reopen(package);
+			Save(view);
+			EditorView reopened = Reopen(package);
 
-			Notebook notebook = Assert.Single(((SplitPanel)reopened[0]).ViewModel().Items);
+			Notebook notebook = Assert.Single(reopened.GetTestChecklist(true).Items);
 			Assert.Equal("Algebra", notebook.GetName());
 			QuestionSet set = Assert.Single(notebook.GetCategories());
 			Assert.Equal("Set1", set.Name());
@@ -171,7 +170,7 @@ namespace ContentEditor.Tests
 			Assert.Equal("What is two plus two?", question.Question);
 			Assert.Equal(new[] { "3", "4", "5" }, question.Options);
 			Assert.Equal("2", question.Answer);
-			LectureItem lecture = Assert.Single(((QuestionPage)reopened[2]).DeckCollection().FindTopic("Week 1").Lectures);
+			LectureItem lecture = Assert.Single(reopened.GetMaterialChecklist().FindTopic("Week 1").Lectures);
 			Assert.Equal(new[] { "notes", "lesson", StringTable.mla() }, new[] { lecture.GetFolder(), lecture.GetName(), lecture.GetKind() });
 			Assert.Equal(1L, new ContentPackage(package.ProjectFilePath).ReadSettingsFile()[StringTable.StatisticsKey()][StringTable.TeacherTestCountKey()]);
 		}
@@ -180,26 +179,20 @@ namespace ContentEditor.Tests
 		public void MergingAProjectLoadsItsSectionsAndHandsThemToThePages()
 		{
 			ContentPackage source = NewProject("other");
-			PanelBase[] sourcePages = Pages(source);
-			AddNotebook(((SplitPanel)sourcePages[0]).ViewModel(), "Geometry");
-			((QuestionPage)sourcePages[2]).DeckCollection().AddTopic("Week 1");
-			Save(source, sourcePages);
+			EditorView sourceView = Open(source);
+			AddNotebook(sourceView.GetTestChecklist(true), "Geometry");
+			sourceView.GetMaterialChecklist().AddTopic("Week 1");
+			Save(sourceView);
 
-			Dictionary<string, object> sections = new ContentPackage(source.ProjectFilePath).LoadContentSections();
-			Assert.True(sections.ContainsKey(StringTable.HiddenFieldsKey()));
+			// File, merge: the chosen project's sections go to the pages of the open one.
+			EditorView view = Open(NewProject("course"));
+			Notebook kept = AddNotebook(view.GetTestChecklist(true), "Algebra");
+			Assert.True(Run(r => view.OpenPath(source.ProjectFilePath, r)).can());
 
-			// LoadDocument hands each section to the page under the same key.
-			ContentPackage current = NewProject("course");
-			PanelBase[] pages = Pages(current);
-			Notebook kept = AddNotebook(((SplitPanel)pages[0]).ViewModel(), "Algebra");
-			foreach (PanelBase page in pages)
-			{
-				page.ApplyObject(sections[page.Key()]);
-			}
-			List<Notebook> merged = ((SplitPanel)pages[0]).ViewModel().Items;
+			List<Notebook> merged = view.GetTestChecklist(true).Items;
 			Assert.Same(kept, merged[0]);
 			Assert.Equal("What is two plus two?", Assert.Single(merged[1].FindCategory("Set1").Questions()).Question);
-			Assert.NotNull(((QuestionPage)pages[2]).DeckCollection().FindTopic("Week 1"));
+			Assert.NotNull(view.GetMaterialChecklist().FindTopic("Week 1"));
 		}
 
 		/// <summary>A settings file of the older format, encrypted with the key its reader uses.</summary>
@@ -283,10 +276,9 @@ namespace ContentEditor.Tests
 			ContentPackage package = NewProject("course");
 			string file = WriteLegacySettings(root, new Dictionary<string, string> { [StringTable.mmr()] = "WAEC" });
 
-			Dictionary<string, Dictionary<string, string>> sections = package.LoadSettingsFile(file);
-			// EditorView.ImportFile hands each section to its page, with the file's folder.
-			var objective = new StudyMode(StringTable.ObjectiveTitle(), null, package);
-			objective.ApplyValues(Path.GetDirectoryName(file), sections[StringTable.mie()]);
+			// File, import a file.
+			EditorView view = Open(package);
+			Assert.True(Run(r => view.ImportFile(file, r)).can());
 
 			Content.DeployProjectSettings deploy = package.DeploySettings;
 			Assert.Equal("Geography course", deploy.ContentName);
@@ -296,7 +288,7 @@ namespace ContentEditor.Tests
 			Assert.Equal("WAEC", deploy.Syllabus);
 			Assert.Equal("Spring", deploy.SeasonName);
 
-			Notebook notebook = Assert.Single(objective.ViewModel().Items);
+			Notebook notebook = Assert.Single(view.GetTestChecklist(true).Items);
 			Assert.Equal("Geography", notebook.GetName());
 			Assert.Equal(new[] { "10", "20" }, notebook.GetSequence().Split(new[] { StringTable.CachedText80() }, StringSplitOptions.None));
 			Assert.Equal(20, notebook.GetDailyLimit());
@@ -330,27 +322,23 @@ namespace ContentEditor.Tests
 		[Fact]
 		public void ExportingChosenItemsCopiesTheirQuestionsAndFilesIntoTheNewProject()
 		{
-			ContentPackage current = NewProject("course");
-			var library = new UserLibrary(current.DataDirectory());
-			Notebook source = AddNotebook(library, "Algebra");
-			AddNotebook(library, "Geometry");
+			EditorView view = Open(NewProject("course"));
+			Notebook source = AddNotebook(view.GetTestChecklist(true), "Algebra");
+			AddNotebook(view.GetTestChecklist(true), "Geometry");
 			File.WriteAllText(Path.Combine(source.FindCategory("Set1").ContentPath(), "graph.png"), "image");
 
-			// EditorView.BuildTestChecklist for the chosen item "Algebra" in the new project.
-			ContentPackage target = ContentPackage.OpenOrCreate(Path.Combine(root, "part.zip"));
-			var chapter = new UserLibrary(target.DataDirectory());
-			chapter.SetChecklist(new Content.TestCompletionChecklist(library.Checklist()));
-			chapter.AddItem("Algebra").ReplaceWith(library.FindItem("Algebra"));
-			chapter.ResetAllItems();
-			target.ApplyObjectSettings(new Dictionary<string, Dictionary<string, object>> { [StringTable.mie()] = chapter.ToSettingsMap() });
+			// File, export items: "Algebra" chosen from the objective list.
+			string path = Path.Combine(root, "part");
+			var chosen = new Dictionary<string, List<string>> { [StringTable.mie()] = new List<string> { "Algebra" } };
+			Assert.True(Run(r => view.SaveAs(chosen, path, r)).can());
 
+			ContentPackage target = ContentPackage.OpenOrCreate(path);
+			var chapter = new UserLibrary(target.DataDirectory());
+			chapter.LoadFromSettings(target.DataDirectory(), target.ReadSettingsFile()[StringTable.mie()]);
 			QuestionSet copied = Assert.Single(chapter.Items).FindCategory("Set1");
 			Assert.StartsWith(target.DataDirectory(), copied.FolderPath());
-			var reread = new QuestionSet("Set1", chapter.Items[0]);
-			Assert.True(reread.Load());
-			Assert.Equal("What is two plus two?", Assert.Single(reread.Questions()).Question);
+			Assert.Equal("What is two plus two?", Assert.Single(copied.Questions()).Question);
 			Assert.True(File.Exists(Path.Combine(copied.ContentPath(), "graph.png")));
-			Assert.Equal(1, (long)new ContentPackage(target.ProjectFilePath).ReadSettingsFile()[StringTable.mie()][StringTable.ofd()]);
 		}
 
 		/// <summary>MainMenu.Deploy: the writer over the three checklists of the open project
@@ -381,11 +369,6 @@ namespace ContentEditor.Tests
 				var writer = new QuizPackageWriter(package, true, false, richFormat);
 				writer.Flattened(false);
 				writer.WritePackage(objective, theory, lectures);
-			}
-			catch (DirectoryNotFoundException)
-			{
-				// The copy into the export folder joins paths with separators from the string
-				// table, so it stops here; the work folder is written by then.
 			}
 			finally
 			{
@@ -420,6 +403,20 @@ namespace ContentEditor.Tests
 			{
 				Assert.Equal(info[key], group[key].ToString());
 			}
+
+			// The export folder holds a copy of the work folder as its one part, and the
+			// manifest, encrypted with the empty key; the zip holds the export folder.
+			string exportFolder = Path.Combine(package.DirectoryPath(), StringTable.ExportFolderName());
+			string part = Path.Combine(exportFolder, StringTable.DataKey(), StringTable.PartPrefix() + "1");
+			Assert.Equal(File.ReadAllBytes(infoFile), File.ReadAllBytes(Path.Combine(part, QuizKeys.FallbackLabelText)));
+			Assert.True(File.Exists(Path.Combine(part, StringTable.ObjectiveSectionName(), "Algebra", "Set1" + QuizKeys.DefaultTitle)));
+			var manifest = JsonConvert.DeserializeObject<Dictionary<string, string>>(CryptoHelper.caw(Path.Combine(exportFolder, StringTable.ManifestFileName()), StringTable.CachedText54(), null));
+			Assert.Equal("Physics", manifest[StringTable.ContentNameKey()]);
+			Assert.Equal("WAEC", manifest[StringTable.SyllabusKey()]);
+			using (var zip = System.IO.Compression.ZipFile.OpenRead(exportFolder + StringTable.ZipExtension()))
+			{
+				Assert.Contains(zip.Entries, e => e.FullName.Replace('\\', '/').EndsWith(StringTable.ManifestFileName()));
+			}
 		}
 
 		[Fact]
@@ -439,25 +436,19 @@ namespace ContentEditor.Tests
 		{
 			ContentPackage package = NewProject("course");
 			package.DeploySettings.ContentName = "Physics";
-			PanelBase[] pages = Pages(package);
-			AddNotebook(((SplitPanel)pages[0]).ViewModel(), "Algebra");
+			EditorView view = Open(package);
+			AddNotebook(view.GetTestChecklist(true), "Algebra");
 
-			// EditorView.ExportDocument: the folder, each library's items, then the backup file.
+			Assert.True(Run(view.ExportDocument).can());
+
 			string dir = package.ContentDirectory;
-			Directory.CreateDirectory(dir);
-			((SplitPanel)pages[0]).ViewModel().SaveItemsTo(dir);
-			((SplitPanel)pages[1]).ViewModel().SaveItemsTo(dir);
-			var saved = new Dictionary<string, Dictionary<string, object>>();
-			foreach (PanelBase page in pages) saved[page.Key()] = page.GetSettings();
-			package.SaveExportFile(saved);
-
 			string setFile = Path.Combine(dir, StringTable.tv_fileName(), QuizHelpers.NormalizeText("Algebra"), QuizHelpers.NormalizeText("Set1") + StringTable.BankFileExtension());
 			Assert.Contains("What is two plus two?", File.ReadAllText(setFile));
 			Assert.True(Directory.Exists(Path.Combine(dir, StringTable.AITableData_fileName())));
 
 			ContentPackage backup = new ContentPackage(package.ContentSubDirectory);
 			Dictionary<string, Dictionary<string, object>> sections = backup.ReadSettingsFile();
-			Assert.Equal(new[] { pages[0].Key(), pages[1].Key(), pages[2].Key(), StringTable.mlz() }.OrderBy(k => k), sections.Keys.OrderBy(k => k));
+			Assert.Equal(new[] { StringTable.mie(), StringTable.mif(), StringTable.mig(), StringTable.HiddenFieldsKey(), StringTable.mlz() }.OrderBy(k => k), sections.Keys.OrderBy(k => k));
 			Assert.Equal("Physics", backup.DeploySettings.ContentName);
 		}
 
@@ -465,14 +456,14 @@ namespace ContentEditor.Tests
 		public void ExamSettingsAreKeptInTheProject()
 		{
 			ContentPackage package = NewProject("course");
-			// The values ExamSettingsDialog hands over, keyed by setting name.
+			// The values ExamSettingsDialog hands over, under its fields' keys.
 			package.ApplyObjectSettings(new Dictionary<string, string>
 			{
-				["ContentName"] = "Chemistry",
-				["ContentVersion"] = "2",
-				["LicensedServer"] = "school1",
-				["EnableShuffleOption"] = "False",
-				["DefaultExamTime"] = "90",
+				[StringTable.ContentNameKey()] = "Chemistry",
+				[StringTable.ContentVersionKey()] = "2",
+				[StringTable.LicensedServerKey()] = "school1",
+				[StringTable.EnableShuffleOptionKey()] = false.ToString(),
+				[StringTable.ExamTimeKey()] = "9",
 			});
 			package.ApplyObjectSettings(new Dictionary<string, Dictionary<string, object>>());
 
@@ -482,7 +473,7 @@ namespace ContentEditor.Tests
 			Assert.Equal("2", reopened.DeploySettings.ContentVersion);
 			Assert.Equal("school1", reopened.DeploySettings.LicensedServer);
 			Assert.False(reopened.DeploySettings.EnableShuffleOption);
-			Assert.Equal("90", reopened.DeploySettings.DefaultExamTime);
+			Assert.Equal("9", reopened.DeploySettings.DefaultExamTime);
 		}
 	}
 

@@ -1,14 +1,21 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
 using App.Search;
 using Dialogs;
+using Editor;
 using Localization;
 using Xunit;
+using BindingSource = App.Search.BindingSource;
 
 namespace ContentEditor.Tests
 {
 	/// <summary>
 	/// The checks a dialog runs on its fields before it takes their values (ModalDialog.ValidateInputs
-	/// asks each field's BindingSource): the first rule that fails gives the message.
+	/// asks each field's BindingSource): the first rule that fails gives the message. The dialog test
+	/// runs a message loop, so it runs with the other tests that open windows.
 	/// </summary>
+	[Collection("AppSettings")]
 	public class FieldRulesTests
 	{
 		[Theory]
@@ -37,6 +44,45 @@ namespace ContentEditor.Tests
 			Assert.False(required.IsValid("  "));
 			Assert.True(optional.IsValid("  "));
 			Assert.True(required.IsValid("x"));
+		}
+
+		[Fact]
+		public void AChoiceConfirmedEnablesTheOtherWindowsAgain()
+		{
+			// As the test planner's course choice: a window is open, and the choice dialog, shown
+			// modally, ends by hiding itself when its choice is confirmed.
+			using (var planner = new Form())
+			{
+				planner.Show();
+				List<string> chosen = null;
+				var choice = new SelectionDialog(StringTable.SelectItemsTitle(), new List<string> { "Algebra" }, picked => chosen = picked);
+				var timer = new Timer { Interval = 100 };
+				timer.Tick += (o, e) =>
+				{
+					ModalDialog dialog = Application.OpenForms.OfType<ModalDialog>().FirstOrDefault();
+					if (dialog == null) return;
+					timer.Stop();
+					List<Control> controls = All(dialog).ToList();
+					controls.OfType<CheckBox>().Single(c => c.Text == "Algebra").Checked = true;
+					controls.OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.ConfirmText()).PerformClick();
+					if (dialog.Visible) dialog.Close();
+				};
+				timer.Start();
+				choice.ShowOptionsDialog();
+				timer.Dispose();
+
+				Assert.Equal(new[] { "Algebra" }, chosen);
+				Assert.True(planner.Enabled);
+			}
+		}
+
+		static IEnumerable<Control> All(Control parent)
+		{
+			foreach (Control child in parent.Controls)
+			{
+				yield return child;
+				foreach (Control inner in All(child)) yield return inner;
+			}
 		}
 	}
 }

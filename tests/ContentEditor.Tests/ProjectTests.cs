@@ -18,8 +18,11 @@ namespace ContentEditor.Tests
 {
 	/// <summary>
 	/// The project file and its data folder: create, open, save and read back, merge, the legacy
-	/// settings import, export of chosen items, deploy, the backup export and the settings.
+	/// settings import, export of chosen items, deploy, the backup export and the settings. The
+	/// active project and the setup folder are process-wide, so these run with the other tests that
+	/// change them.
 	/// </summary>
+	[Collection("AppSettings")]
 	public class ProjectTests : IDisposable
 	{
 		readonly string root = Path.Combine(Path.GetTempPath(), "ce-project-" + Guid.NewGuid().ToString("N"));
@@ -452,28 +455,66 @@ namespace ContentEditor.Tests
 			Assert.Equal("Physics", backup.DeploySettings.ContentName);
 		}
 
+		static IEnumerable<System.Windows.Forms.Control> AllControls(System.Windows.Forms.Control parent)
+		{
+			foreach (System.Windows.Forms.Control child in parent.Controls)
+			{
+				yield return child;
+				foreach (System.Windows.Forms.Control inner in AllControls(child)) yield return inner;
+			}
+		}
+
 		[Fact]
-		public void ExamSettingsAreKeptInTheProject()
+		public void ExamSettingsRefuseAnEmptyNameAndAreKeptInTheProject()
 		{
 			ContentPackage package = NewProject("course");
-			// The values ExamSettingsDialog hands over, under its fields' keys.
-			package.ApplyObjectSettings(new Dictionary<string, string>
+			ContentPackage active = AppEnvironment.ActiveProfile;
+			bool refused = false;
+			// Settings, exam settings: the dialog opens on the active project; Save is pressed with
+			// the empty name, then with the content fields typed.
+			var timer = new System.Windows.Forms.Timer { Interval = 100 };
+			timer.Tick += (o, e) =>
 			{
-				[StringTable.ContentNameKey()] = "Chemistry",
-				[StringTable.ContentVersionKey()] = "2",
-				[StringTable.LicensedServerKey()] = "school1",
-				[StringTable.EnableShuffleOptionKey()] = false.ToString(),
-				[StringTable.ExamTimeKey()] = "9",
-			});
-			package.ApplyObjectSettings(new Dictionary<string, Dictionary<string, object>>());
+				ModalDialog dialog = System.Windows.Forms.Application.OpenForms.OfType<ModalDialog>().FirstOrDefault();
+				if (dialog == null) return;
+				timer.Stop();
+				try
+				{
+					var save = AllControls(dialog).OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.SaveButtonText());
+					save.PerformClick();
+					refused = dialog.Visible;
+					string[] typed = { "Chemistry", "v2", "c1", "School", "au", "3", "Autumn", "WAEC" };
+					List<System.Windows.Forms.TextBox> boxes = AllControls(dialog).OfType<System.Windows.Forms.TextBox>().ToList();
+					for (int i = 0; i < typed.Length; i++) boxes[i].Text = typed[i];
+					save.PerformClick();
+				}
+				finally
+				{
+					if (dialog.Visible) dialog.Close();
+				}
+			};
+			try
+			{
+				AppEnvironment.ActiveProfile = package;
+				timer.Start();
+				new ExamSettingsDialog().ShowExamSettings();
+			}
+			finally
+			{
+				AppEnvironment.ActiveProfile = active;
+				timer.Dispose();
+			}
+			Assert.True(refused);
+			Save(Open(package));
 
 			var reopened = new ContentPackage(package.ProjectFilePath);
 			reopened.ReadSettingsFile();
-			Assert.Equal("Chemistry", reopened.DeploySettings.ContentName);
-			Assert.Equal("2", reopened.DeploySettings.ContentVersion);
-			Assert.Equal("school1", reopened.DeploySettings.LicensedServer);
-			Assert.False(reopened.DeploySettings.EnableShuffleOption);
-			Assert.Equal("9", reopened.DeploySettings.DefaultExamTime);
+			Content.DeployProjectSettings settings = reopened.DeploySettings;
+			Assert.Equal(new[] { "Chemistry", "v2", "c1", "School", "au", "3", "Autumn", "WAEC" },
+				new[] { settings.ContentName, settings.ContentVersion, settings.ContentID, settings.CompanyName, settings.AuthorID, settings.Revision, settings.SeasonName, settings.Syllabus });
+			// The exam time picker gives back the stored time it was set to.
+			Assert.Equal("0", settings.DefaultExamTime);
+			Assert.True(settings.EnableShuffleOption);
 		}
 	}
 

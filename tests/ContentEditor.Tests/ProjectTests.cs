@@ -455,7 +455,7 @@ namespace ContentEditor.Tests
 			Assert.Equal("Physics", backup.DeploySettings.ContentName);
 		}
 
-		static IEnumerable<System.Windows.Forms.Control> AllControls(System.Windows.Forms.Control parent)
+		internal static IEnumerable<System.Windows.Forms.Control> AllControls(System.Windows.Forms.Control parent)
 		{
 			foreach (System.Windows.Forms.Control child in parent.Controls)
 			{
@@ -565,37 +565,58 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
-		public void ApplicationSettingsAreWrittenAndReadBack()
+		public void ApplicationSettingsDialogWritesTheSettingsThatAreReadBack()
 		{
 			string file = AppSettings.settingsFile;
 			string company = AppSettings.companyName, email = AppSettings.contactEmail, currency = AppSettings.currency, country = AppSettings.country;
 			int retry = AppSettings.retryLimit, minimum = AppSettings.minimumLength, pages = AppSettings.pageLimit, precision = AppSettings.precision;
+			// Settings, application settings: the fields typed and chosen, then Save.
+			var timer = new System.Windows.Forms.Timer { Interval = 100 };
+			timer.Tick += (o, e) =>
+			{
+				ModalDialog dialog = System.Windows.Forms.Application.OpenForms.OfType<ModalDialog>().FirstOrDefault();
+				if (dialog == null) return;
+				timer.Stop();
+				try
+				{
+					List<System.Windows.Forms.Control> controls = ProjectTests.AllControls(dialog).ToList();
+					List<System.Windows.Forms.TextBox> boxes = controls.OfType<System.Windows.Forms.TextBox>().ToList();
+					boxes[0].Text = "Acme School";
+					boxes[1].Text = "office@example.org";
+					List<System.Windows.Forms.ComboBox> lists = controls.OfType<System.Windows.Forms.ComboBox>().ToList();
+					lists[0].SelectedIndex = 4;
+					lists[1].SelectedIndex = 2;
+					lists[2].SelectedIndex = 7;
+					lists[3].SelectedIndex = 0;
+					controls.OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.SaveButtonText()).PerformClick();
+				}
+				finally
+				{
+					if (dialog.Visible) dialog.Close();
+				}
+			};
 			try
 			{
 				AppSettings.settingsFile = Path.Combine(root, "settings.json");
-				AppSettings.companyName = "Acme School";
-				AppSettings.contactEmail = "office@example.org";
-				AppSettings.retryLimit = 30;
-				AppSettings.minimumLength = 5;
-				AppSettings.pageLimit = 8;
-				AppSettings.precision = 1;
-				AppSettings.WriteDefaults();
+				timer.Start();
+				new ExportSettingsDialog().ShowExportSettings();
 
 				AppSettings.companyName = "other";
 				AppSettings.retryLimit = 1;
 				AppSettings.pageLimit = 2;
-				AppSettings.precision = 2;
 				AppSettings.LoadSettings();
 
 				Assert.Equal("Acme School", AppSettings.companyName);
 				Assert.Equal("office@example.org", AppSettings.contactEmail);
-				Assert.Equal(30, AppSettings.retryLimit);
+				Assert.Equal(20, AppSettings.retryLimit);
 				Assert.Equal(5, AppSettings.minimumLength);
 				Assert.Equal(8, AppSettings.pageLimit);
 				Assert.Equal(1, AppSettings.precision);
 			}
 			finally
 			{
+				timer.Dispose();
+				SyncScheduler.GetSharedInstance().StopAll();
 				AppSettings.settingsFile = file;
 				AppSettings.companyName = company; AppSettings.contactEmail = email; AppSettings.currency = currency; AppSettings.country = country;
 				AppSettings.retryLimit = retry; AppSettings.minimumLength = minimum; AppSettings.pageLimit = pages; AppSettings.precision = precision;

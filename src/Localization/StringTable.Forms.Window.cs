@@ -52,9 +52,8 @@ namespace Localization
 		public static string CachedText93() { return "\\"; }
 
 		// Input patterns of the dialogs' fields (ValidationRules, ExamSettingsDialog,
-		// ExportSettingsDialog), matched
-		// after their length or range rule: any text where the length rule is all, a whole number,
-		// a number with an optional fraction, a field that is not blank.
+		// ExportSettingsDialog), matched after their length or range rule: any text where the length
+		// rule is all, a whole number, a number with an optional fraction, a field that is not blank.
 		public static string LengthFieldPattern() { return ".*"; }
 		public static string TextRulePattern() { return ".*"; }
 		public static string LicensedServerPattern() { return ".*"; }
@@ -68,9 +67,9 @@ namespace Localization
 		// "0" of DeployProjectSettings among them (ControlFactory.CreateDatePicker,
 		// ExamSettingsDialog), also the test planner's times (TestPlanner): the hour, with an
 		// empty literal so that it is not read as a one-letter standard format; the pickers'
-		// starting text in it; the planner's default test time, parsed with the long time pattern; the
-		// planner's day and dates, the report range (ControlFactory.CreateDateRangePickers) and the
-		// licence dates (Transaction): standard ones.
+		// starting text in it; the planner's default test time, parsed with the long time pattern;
+		// the planner's day, dates and shares, the report range
+		// (ControlFactory.CreateDateRangePickers) and the licence dates (Transaction): standard ones.
 		public static string TimeFormat() { return "H''"; }
 		public static string TimeNow() { return "0"; }
 		public static string DefaultTestTime() { return "00:00:00"; }

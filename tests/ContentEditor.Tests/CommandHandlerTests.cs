@@ -22,7 +22,7 @@ namespace ContentEditor.Tests
 		[Fact]
 		public void CreateAPackageThenAddAQuestionToIt()
 		{
-			string made = Path.Combine(root, "made", "mademms");
+			string made = Path.Combine(root, "made", "made.mms");
 			Assert.Equal(0, Run("nxt nyi -FolderOption {R} -ovs made", out _));
 			Assert.Equal(0, Run("mlk AddItemAction -InputOption " + made + " -PlatformOption mie -VersionOption bank", out _));
 			Assert.Equal(0, Run("mlk RenameEntryAction -oua " + made + " -ovw mie -ovs bank -oup c", out _));
@@ -37,9 +37,9 @@ namespace ContentEditor.Tests
 		public void BuildArchiveMergesTheInputPackages()
 		{
 			Assert.Equal(0, Run("nxt nyi -FolderOption {R} -ovs other", out _));
-			Assert.Equal(0, Run("mlk AddItemAction -InputOption {R}/other/othermms -PlatformOption mie -VersionOption other", out _));
-			Assert.Equal(0, Run("nxt nyg -oyo {R}/out -ouj {F} -ouj {R}/other/othermms", out _));
-			Assert.Equal("Pool nb other", Read("nxt nxw -oua {R}/out/outmms", null, "data.mie.CachedText822[*]"));
+			Assert.Equal(0, Run("mlk AddItemAction -InputOption {R}/other/other.mms -PlatformOption mie -VersionOption other", out _));
+			Assert.Equal(0, Run("nxt nyg -oyo {R}/out -ouj {F} -ouj {R}/other/other.mms", out _));
+			Assert.Equal("Pool nb other", Read("nxt nxw -oua {R}/out/out.mms", null, "data.mie.CachedText822[*]"));
 		}
 
 		/// <summary>
@@ -66,7 +66,7 @@ namespace ContentEditor.Tests
 		/// it.
 		/// </summary>
 		[Theory]
-		[InlineData("nxt nyh -oua {F} -oyo {R}/imp -ouc {\"mie\":[\"nb\"]}", "nxt nxw -oua {R}/imp/impmms", "data.mie.CachedText822[*]", "nb")]
+		[InlineData("nxt nyh -oua {F} -oyo {R}/imp -ouc {\"mie\":[\"nb\"]}", "nxt nxw -oua {R}/imp/imp.mms", "data.mie.CachedText822[*]", "nb")]
 		[InlineData("nxt nxz -oua {F} -ouc {\"ContentName\":\"Algebra\"}", "nxt nxz -oua {F}", "data.ContentName", "Algebra")]
 		[InlineData("mig nxh -oua {F} -oxy t", Lectures, Names, "b a c")]
 		[InlineData("mig nxr -oua {F} -ovs t -oxy hCachedText261x -oxy fCachedText261b -oxy gCachedText261c -ouc {\"hCachedText261x\":\"fCachedText261a\",\"fCachedText261b\":\"fCachedText261b\",\"gCachedText261c\":\"gCachedText261c\"}", Lectures, Names, "x b c")]

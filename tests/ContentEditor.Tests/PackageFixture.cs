@@ -10,6 +10,10 @@ using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
+// The tests share process-wide state (AppEnvironment's folders, AppSettings, the console), so they
+// run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace ContentEditor.Tests
 {
 	/// <summary>

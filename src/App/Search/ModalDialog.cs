@@ -455,15 +455,16 @@ namespace App.Search
         }
 
         /// <summary>
-        /// Hiding a modal dialog ends its ShowDialog (the account dialogs hide themselves while
-        /// their request runs); the owner is enabled again then, which Mono leaves undone.
+        /// Callers end a dialog shown with ShowDialog by hiding it (SelectionDialog, among others).
+        /// Hiding ends the modal loop, and giving it its result ends it as a close does, so the
+        /// forms it disabled are enabled again.
         /// </summary>
         protected override void OnVisibleChanged(EventArgs e)
         {
             base.OnVisibleChanged(e);
-            if (!Visible && Modal && Owner != null)
+            if (!Visible && Modal)
             {
-                Owner.Enabled = true;
+                DialogResult = DialogResult.Cancel;
             }
         }
 

@@ -270,7 +270,6 @@ namespace Localization
 		public static string CachedText316() { return nameof(CachedText316); }
 		public static string CachedText317() { return nameof(CachedText317); }
 		public static string CachedText318() { return nameof(CachedText318); }
-		public static string CachedText323() { return nameof(CachedText323); }
 		public static string CachedText338() { return nameof(CachedText338); }
 		public static string CachedText339() { return nameof(CachedText339); }
 		public static string CachedText340() { return nameof(CachedText340); }
@@ -1076,7 +1075,6 @@ namespace Localization
 		public static string SummarySectionKey() { return nameof(SummarySectionKey); }
 		public static string SummaryTitlePrefix() { return nameof(SummaryTitlePrefix); }
 		public static string SuperscriptMenuText() { return nameof(SuperscriptMenuText); }
-		public static string SuperscriptOpen() { return nameof(SuperscriptOpen); }
 		public static string SyllabusLabel() { return nameof(SyllabusLabel); }
 		public static string SymbolGroupArabic() { return nameof(SymbolGroupArabic); }
 		public static string SymbolGroupArrows() { return nameof(SymbolGroupArrows); }

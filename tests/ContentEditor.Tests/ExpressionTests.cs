@@ -53,6 +53,7 @@ namespace ContentEditor.Tests
 				File.WriteAllText(Path.Combine(AppEnvironment.dataDirectory, StringTable.nis()), "");
 				string html = QuestionFormatter.FormatText("Find $$ (1+2)*3 - 4/8 $$ now", null, true);
 				Assert.Contains("Find 8.5 now", html);
+				Assert.Contains("is 9 now", QuestionFormatter.FormatText("It is $$ 2^3 + 1 $$ now", null, true));
 			}
 			finally
 			{

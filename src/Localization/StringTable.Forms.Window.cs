@@ -22,15 +22,16 @@ namespace Localization
 		// Path.GetExtension in LectureFileConverter; MaterialTreeView's icons, NotationToHTMLClass,
 		// AlertInput, and appended to file names in EditorControl, ImageReviewer, QuizPackageWriter,
 		// ParagraphContent, MaterialTreeView) and of the encrypted copy (LectureFileConverter): a dot
-		// and the name.
+		// and the name in lower case (AlertInput and EditorControl compare lower-cased extensions);
+		// PNG's extension where EditorControl saves ImageFormat.Png under it.
 		public static string mkd() { return ".mkd"; }
 		public static string mke() { return ".mke"; }
 		public static string mkg() { return ".mkg"; }
 		public static string mki() { return ".mki"; }
 		public static string mkm() { return ".mkm"; }
 		public static string mle() { return ".mle"; }
-		public static string CachedText141() { return ".CachedText141"; }
-		public static string CachedText142() { return ".CachedText142"; }
+		public static string CachedText141() { return ".png"; }
+		public static string CachedText142() { return ".cachedtext142"; }
 
 		// File-dialog filters: the project file (StartForm.OpenContent; MainMenu's switch and merge
 		// with the extension mms as slot), the settings file to import (MainMenu.ImportFile, its

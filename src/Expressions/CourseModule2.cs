@@ -960,7 +960,7 @@ namespace Expressions
                         string fileNameInArchive = Path.GetFileName(lecture.GetBackupFileName());
                         using (Stream entryStream = innerZip.CreateEntry(fileNameInArchive, CompressionLevel.Optimal).Open())
                         {
-                            using (Stream source = lecture.OpenStream(true, npwd))
+                            using (Stream source = lecture.OpenStream(false, npwd))
                             {
                                 source.CopyTo(entryStream);
                             }

@@ -86,13 +86,6 @@ namespace ContentEditor.Tests
 			string notes = Path.Combine(root, "notes.txt");
 			File.WriteAllText(notes, "lecture text");
 			Assert.Equal(0, Run("mig nxo -oua {F} -ovs t -ouc {\"lwq\":\"doc\",\"mlg\":\"f\",\"mlh\":\"mlb\",\"mnq\":\"" + notes + "\"}", out _));
-			// ExportZip reads each lecture file decrypted with the package identity, while the
-			// lecture keeps the copy it made plain (there nxp stops); the copy is put in the form
-			// ExportZip reads.
-			var package = new ContentPackage(file);
-			package.ReadSettingsFile();
-			string copy = Directory.GetFiles(Path.Combine(root, "proj"), "*.txt", SearchOption.AllDirectories).Single();
-			CryptoHelper.EncryptFile(copy, package.IdentityHash(), null);
 			Assert.Equal(0, Run("mig nxp -oua {F} -ovs t -OutputDirectoryOption {R}/t", out _));
 			using (ZipArchive zip = ZipFile.OpenRead(Directory.GetFiles(root, "t*").Single()))
 			using (var reader = new StreamReader(zip.Entries.Single().Open()))

@@ -3,6 +3,8 @@ using System.IO.Compression;
 using System.Linq;
 using App.Search;
 using Dialogs;
+using Editor;
+using Localization;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -78,6 +80,23 @@ namespace ContentEditor.Tests
 		{
 			Assert.Equal(0, Run(command, out var result));
 			Assert.Equal(expected, Read(readBack, result, path));
+		}
+
+		[Fact]
+		public void DeployWithTotalsWritesTheDeployablePackage()
+		{
+			// The program looks for its setup script beside the running executable, here the test
+			// runner; the evaluator reads it once, so it is read first from the program's folder.
+			string saved = AppEnvironment.dataDirectory;
+			AppEnvironment.dataDirectory = Path.Combine(Path.GetDirectoryName(typeof(CliApplication).Assembly.Location), StringTable.nio(), StringTable.nip());
+			ScriptEvaluator.GetShared();
+			AppEnvironment.dataDirectory = saved;
+			Assert.Equal(0, Run("nxt moc -oua {F} -ShowTotalsOption", out _));
+			string export = Path.Combine(Path.GetDirectoryName(file), StringTable.ExportFolderName());
+			using (ZipArchive zip = ZipFile.OpenRead(export + StringTable.ZipExtension()))
+			{
+				Assert.Contains(zip.Entries, e => e.Name == StringTable.ManifestFileName());
+			}
 		}
 
 		[Fact]

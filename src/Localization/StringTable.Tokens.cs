@@ -2109,7 +2109,6 @@ namespace Localization
 		public static string pgv() { return nameof(pgv); }
 		public static string pgw() { return nameof(pgw); }
 		public static string pgx() { return nameof(pgx); }
-		public static string pgy() { return nameof(pgy); }
 		public static string pgz() { return nameof(pgz); }
 		public static string rn_ApplyNow() { return nameof(rn_ApplyNow); }
 		public static string rn_applyAllDetail() { return nameof(rn_applyAllDetail); }

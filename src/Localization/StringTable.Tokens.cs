@@ -38,7 +38,6 @@ namespace Localization
 		public static string AnswerFilterLabel() { return nameof(AnswerFilterLabel); }
 		public static string AnswerHeader() { return nameof(AnswerHeader); }
 		public static string AnswerHeading() { return nameof(AnswerHeading); }
-		public static string AnswerKeyTemplate() { return nameof(AnswerKeyTemplate); }
 		public static string AnswerPrefix() { return nameof(AnswerPrefix); }
 		public static string AnswerResponseAlias() { return nameof(AnswerResponseAlias); }
 		public static string AnswerReviewLabel() { return nameof(AnswerReviewLabel); }
@@ -287,10 +286,8 @@ namespace Localization
 		public static string CachedText922() { return nameof(CachedText922); }
 		public static string CachedText939() { return nameof(CachedText939); }
 		public static string CachedText942() { return nameof(CachedText942); }
-		public static string CachedText96() { return nameof(CachedText96); }
 		public static string CachedText962() { return nameof(CachedText962); }
 		public static string CachedText963() { return nameof(CachedText963); }
-		public static string CachedText97() { return nameof(CachedText97); }
 		public static string Calendar_Fry() { return nameof(Calendar_Fry); }
 		public static string Calendar_Search() { return nameof(Calendar_Search); }
 		public static string Calendar_To() { return nameof(Calendar_To); }
@@ -562,7 +559,6 @@ namespace Localization
 		public static string IndexFileName() { return nameof(IndexFileName); }
 		public static string IndexKey() { return nameof(IndexKey); }
 		public static string IndexTag() { return nameof(IndexTag); }
-		public static string IndexTemplate() { return nameof(IndexTemplate); }
 		public static string InputNotFoundMessage() { return nameof(InputNotFoundMessage); }
 		public static string InputRequiredMessage() { return nameof(InputRequiredMessage); }
 		public static string InputSizeKey() { return nameof(InputSizeKey); }
@@ -743,7 +739,6 @@ namespace Localization
 		public static string NoTopicsMessage() { return nameof(NoTopicsMessage); }
 		public static string NodeCountTag() { return nameof(NodeCountTag); }
 		public static string NodeTagName() { return nameof(NodeTagName); }
-		public static string NodeTemplate() { return nameof(NodeTemplate); }
 		public static string NodeTotalTagName() { return nameof(NodeTotalTagName); }
 		public static string NodesKey() { return nameof(NodesKey); }
 		public static string NodesTag() { return nameof(NodesTag); }
@@ -755,7 +750,6 @@ namespace Localization
 		public static string NotebookKey() { return nameof(NotebookKey); }
 		public static string NotebookLabel() { return nameof(NotebookLabel); }
 		public static string NotebookNameTag() { return nameof(NotebookNameTag); }
-		public static string NotebookTemplate() { return nameof(NotebookTemplate); }
 		public static string NoticeTitle() { return nameof(NoticeTitle); }
 		public static string NumberFieldName() { return nameof(NumberFieldName); }
 		public static string NumberLabel() { return nameof(NumberLabel); }
@@ -876,7 +870,6 @@ namespace Localization
 		public static string QuestionNumberOption6() { return nameof(QuestionNumberOption6); }
 		public static string QuestionNumberOption7() { return nameof(QuestionNumberOption7); }
 		public static string QuestionTagName() { return nameof(QuestionTagName); }
-		public static string QuestionTemplate() { return nameof(QuestionTemplate); }
 		public static string QuestionTypeValue() { return nameof(QuestionTypeValue); }
 		public static string QuestionUpdated() { return nameof(QuestionUpdated); }
 		public static string QuestionsKey() { return nameof(QuestionsKey); }
@@ -892,7 +885,6 @@ namespace Localization
 		public static string QuizLevelLabel() { return nameof(QuizLevelLabel); }
 		public static string QuizNameSuffix() { return nameof(QuizNameSuffix); }
 		public static string QuizSetNameLabel() { return nameof(QuizSetNameLabel); }
-		public static string QuizTemplateEnd() { return nameof(QuizTemplateEnd); }
 		public static string QuizTemplateStart() { return nameof(QuizTemplateStart); }
 		public static string QuizTitle() { return nameof(QuizTitle); }
 		public static string Quote() { return nameof(Quote); }
@@ -971,7 +963,6 @@ namespace Localization
 		public static string SearchTitlePrefix() { return nameof(SearchTitlePrefix); }
 		public static string SeasonNameLabel() { return nameof(SeasonNameLabel); }
 		public static string SectionFolderTag() { return nameof(SectionFolderTag); }
-		public static string SectionTemplate() { return nameof(SectionTemplate); }
 		public static string SelectAllMenuText() { return nameof(SelectAllMenuText); }
 		public static string SelectAllText() { return nameof(SelectAllText); }
 		public static string SelectCategoriesTitle() { return nameof(SelectCategoriesTitle); }
@@ -1163,7 +1154,6 @@ namespace Localization
 		public static string TotalTestCountKey() { return nameof(TotalTestCountKey); }
 		public static string TranslateKeyword() { return nameof(TranslateKeyword); }
 		public static string TranslatePattern() { return nameof(TranslatePattern); }
-		public static string TreeTemplateEnd() { return nameof(TreeTemplateEnd); }
 		public static string TypeKey() { return nameof(TypeKey); }
 		public static string TypeNamePrefix() { return nameof(TypeNamePrefix); }
 		public static string TypeNameSuffix() { return nameof(TypeNameSuffix); }

@@ -83,7 +83,7 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
-		public void DeployWithTotalsWritesTheDeployablePackage()
+		public void DeployWithTotalsWritesTheQuestionsIntoTheDeployablePackage()
 		{
 			// The program looks for its setup script beside the running executable, here the test
 			// runner; the evaluator reads it once, so it is read first from the program's folder.
@@ -96,6 +96,7 @@ namespace ContentEditor.Tests
 			using (ZipArchive zip = ZipFile.OpenRead(export + StringTable.ZipExtension()))
 			{
 				Assert.Contains(zip.Entries, e => e.Name == StringTable.ManifestFileName());
+				Assert.Contains(zip.Entries, e => new StreamReader(e.Open()).ReadToEnd().Contains("the quick brown fox"));
 			}
 		}
 

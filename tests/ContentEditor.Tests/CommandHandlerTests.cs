@@ -3,6 +3,8 @@ using System.IO.Compression;
 using System.Linq;
 using App.Search;
 using Dialogs;
+using Editor;
+using Localization;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -81,18 +83,29 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
+		public void DeployWithTotalsWritesTheQuestionsIntoTheDeployablePackage()
+		{
+			// The program looks for its setup script beside the running executable, here the test
+			// runner; the evaluator reads it once, so it is read first from the program's folder.
+			string saved = AppEnvironment.dataDirectory;
+			AppEnvironment.dataDirectory = Path.Combine(Path.GetDirectoryName(typeof(CliApplication).Assembly.Location), StringTable.nio(), StringTable.nip());
+			ScriptEvaluator.GetShared();
+			AppEnvironment.dataDirectory = saved;
+			Assert.Equal(0, Run("nxt moc -oua {F} -ShowTotalsOption", out _));
+			string export = Path.Combine(Path.GetDirectoryName(file), StringTable.ExportFolderName());
+			using (ZipArchive zip = ZipFile.OpenRead(export + StringTable.ZipExtension()))
+			{
+				Assert.Contains(zip.Entries, e => e.Name == StringTable.ManifestFileName());
+				Assert.Contains(zip.Entries, e => new StreamReader(e.Open()).ReadToEnd().Contains("the quick brown fox"));
+			}
+		}
+
+		[Fact]
 		public void WriteColumnZipsTheTopicsLectureFiles()
 		{
 			string notes = Path.Combine(root, "notes.txt");
 			File.WriteAllText(notes, "lecture text");
 			Assert.Equal(0, Run("mig nxo -oua {F} -ovs t -ouc {\"lwq\":\"doc\",\"mlg\":\"f\",\"mlh\":\"mlb\",\"mnq\":\"" + notes + "\"}", out _));
-			// ExportZip reads each lecture file decrypted with the package identity, while the
-			// lecture keeps the copy it made plain (there nxp stops); the copy is put in the form
-			// ExportZip reads.
-			var package = new ContentPackage(file);
-			package.ReadSettingsFile();
-			string copy = Directory.GetFiles(Path.Combine(root, "proj"), "*.txt", SearchOption.AllDirectories).Single();
-			CryptoHelper.EncryptFile(copy, package.IdentityHash(), null);
 			Assert.Equal(0, Run("mig nxp -oua {F} -ovs t -OutputDirectoryOption {R}/t", out _));
 			using (ZipArchive zip = ZipFile.OpenRead(Directory.GetFiles(root, "t*").Single()))
 			using (var reader = new StreamReader(zip.Entries.Single().Open()))

@@ -129,8 +129,11 @@ namespace ContentEditor.Tests
 			OperationResult result = QuizImporter.ReadQuestionRows(set, path);
 
 			Assert.True(result.can());
-			string saved = Assert.Single(Directory.GetFiles(set.ContentPath()));
-			Assert.EndsWith(StringTable.CachedText141(), saved);
+			// The tree's image review (QuestionTreePanel.ShowRelatedPictures) keeps a notebook's
+			// content files of the extensions it can show.
+			string saved = Assert.Single(set.ContentFiles());
+			Assert.Contains(Path.GetExtension(saved), CustomGraphics.IMAGE_EXTENSION_LIST);
+			using (var shown = System.Drawing.Image.FromFile(saved)) Assert.Equal(System.Drawing.Imaging.ImageFormat.Png, shown.RawFormat);
 			Assert.Equal(before, File.ReadAllBytes(path));
 			using (File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
 		}

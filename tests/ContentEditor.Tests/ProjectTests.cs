@@ -464,14 +464,10 @@ namespace ContentEditor.Tests
 			}
 		}
 
-		[Fact]
-		public void ExamSettingsRefuseAnEmptyNameAndAreKeptInTheProject()
+		/// <summary>Acts on the first modal dialog once it is open, as a user would, then closes it if
+		/// it is still open.</summary>
+		internal static System.Windows.Forms.Timer WhenDialogOpens(Action<ModalDialog> act)
 		{
-			ContentPackage package = NewProject("course");
-			ContentPackage active = AppEnvironment.ActiveProfile;
-			bool refused = false;
-			// Settings, exam settings: the dialog opens on the active project; Save is pressed with
-			// the empty name, then with the content fields typed.
 			var timer = new System.Windows.Forms.Timer { Interval = 100 };
 			timer.Tick += (o, e) =>
 			{
@@ -480,6 +476,31 @@ namespace ContentEditor.Tests
 				timer.Stop();
 				try
 				{
+					act(dialog);
+				}
+				finally
+				{
+					if (dialog.Visible) dialog.Close();
+				}
+			};
+			timer.Start();
+			return timer;
+		}
+
+		[Fact]
+		public void ExamSettingsRefuseAnEmptyNameAndAreKeptInTheProject()
+		{
+			ContentPackage package = NewProject("course");
+			ContentPackage active = AppEnvironment.ActiveProfile;
+			bool refused = false;
+			// Settings, exam settings: the dialog opens on the active project; Save is pressed with
+			// the empty name, then with the content fields typed.
+			System.Windows.Forms.Timer timer = null;
+			try
+			{
+				AppEnvironment.ActiveProfile = package;
+				timer = WhenDialogOpens(dialog =>
+				{
 					var save = AllControls(dialog).OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.SaveButtonText());
 					save.PerformClick();
 					refused = dialog.Visible;
@@ -487,22 +508,13 @@ namespace ContentEditor.Tests
 					List<System.Windows.Forms.TextBox> boxes = AllControls(dialog).OfType<System.Windows.Forms.TextBox>().ToList();
 					for (int i = 0; i < typed.Length; i++) boxes[i].Text = typed[i];
 					save.PerformClick();
-				}
-				finally
-				{
-					if (dialog.Visible) dialog.Close();
-				}
-			};
-			try
-			{
-				AppEnvironment.ActiveProfile = package;
-				timer.Start();
+				});
 				new ExamSettingsDialog().ShowExamSettings();
 			}
 			finally
 			{
 				AppEnvironment.ActiveProfile = active;
-				timer.Dispose();
+				timer?.Dispose();
 			}
 			Assert.True(refused);
 			Save(Open(package));
@@ -571,13 +583,11 @@ namespace ContentEditor.Tests
 			string company = AppSettings.companyName, email = AppSettings.contactEmail, currency = AppSettings.currency, country = AppSettings.country;
 			int retry = AppSettings.retryLimit, minimum = AppSettings.minimumLength, pages = AppSettings.pageLimit, precision = AppSettings.precision;
 			// Settings, application settings: the fields typed and chosen, then Save.
-			var timer = new System.Windows.Forms.Timer { Interval = 100 };
-			timer.Tick += (o, e) =>
+			System.Windows.Forms.Timer timer = null;
+			try
 			{
-				ModalDialog dialog = System.Windows.Forms.Application.OpenForms.OfType<ModalDialog>().FirstOrDefault();
-				if (dialog == null) return;
-				timer.Stop();
-				try
+				AppSettings.settingsFile = Path.Combine(root, "settings.json");
+				timer = ProjectTests.WhenDialogOpens(dialog =>
 				{
 					List<System.Windows.Forms.Control> controls = ProjectTests.AllControls(dialog).ToList();
 					List<System.Windows.Forms.TextBox> boxes = controls.OfType<System.Windows.Forms.TextBox>().ToList();
@@ -589,16 +599,7 @@ namespace ContentEditor.Tests
 					lists[2].SelectedIndex = 7;
 					lists[3].SelectedIndex = 0;
 					controls.OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.SaveButtonText()).PerformClick();
-				}
-				finally
-				{
-					if (dialog.Visible) dialog.Close();
-				}
-			};
-			try
-			{
-				AppSettings.settingsFile = Path.Combine(root, "settings.json");
-				timer.Start();
+				});
 				new ExportSettingsDialog().ShowExportSettings();
 
 				AppSettings.companyName = "other";
@@ -615,7 +616,7 @@ namespace ContentEditor.Tests
 			}
 			finally
 			{
-				timer.Dispose();
+				timer?.Dispose();
 				SyncScheduler.GetSharedInstance().StopAll();
 				AppSettings.settingsFile = file;
 				AppSettings.companyName = company; AppSettings.contactEmail = email; AppSettings.currency = currency; AppSettings.country = country;

@@ -5,14 +5,9 @@ using System.Linq;
 using App.Search;
 using App.Validation;
 using Dialogs;
-using DocumentFormat.OpenXml.Packaging;
-using DocumentFormat.OpenXml.Wordprocessing;
 using Expressions;
 using Localization;
 using Xunit;
-using A = DocumentFormat.OpenXml.Drawing;
-using DW = DocumentFormat.OpenXml.Drawing.Wordprocessing;
-using PIC = DocumentFormat.OpenXml.Drawing.Pictures;
 
 namespace ContentEditor.Tests
 {
@@ -222,38 +217,6 @@ namespace ContentEditor.Tests
 			Assert.Equal(3, count);
 			Assert.Equal(new[] { "two", "plus", "two" }, found);
 			Assert.Equal("What is " + QuestionFormatter.WrapHeading("two"), highlighter.Highlight("What is two"));
-		}
-		[Fact]
-		public void PicturesThatWordImportSavesAreListedForImageReview()
-		{
-			QuestionSet set = library.AddItem("Maths").AddCategory("Graphs");
-			string path = Path.Combine(root, "graph.docx");
-			using (WordprocessingDocument document = WordprocessingDocument.Create(path, DocumentFormat.OpenXml.WordprocessingDocumentType.Document))
-			{
-				MainDocumentPart part = document.AddMainDocumentPart();
-				ImagePart image = part.AddImagePart(ImagePartType.Png);
-				using (var bitmap = new System.Drawing.Bitmap(2, 2))
-				using (var stream = new MemoryStream())
-				{
-					bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
-					stream.Position = 0;
-					image.FeedData(stream);
-				}
-				var picture = new PIC.Picture(
-					new PIC.NonVisualPictureProperties(new PIC.NonVisualDrawingProperties { Id = 0U, Name = "graph.png" }, new PIC.NonVisualPictureDrawingProperties()),
-					new PIC.BlipFill(new A.Blip { Embed = part.GetIdOfPart(image) }, new A.Stretch(new A.FillRectangle())), new PIC.ShapeProperties());
-				var inline = new DW.Inline(new DW.Extent { Cx = 19050, Cy = 19050 }, new DW.DocProperties { Id = 1U, Name = "graph" },
-					new A.Graphic(new A.GraphicData(picture) { Uri = "http://schemas.openxmlformats.org/drawingml/2006/picture" }));
-				part.Document = new Document(new Body(new Paragraph(new Run(new Text("Which graph is linear?"))), new Paragraph(new Run(new Drawing(inline)))));
-			}
-
-			Assert.True(QuizImporter.ReadQuestionRows(set, path).can());
-
-			// The tree's image review (QuestionTreePanel.ShowRelatedPictures) keeps a notebook's
-			// content files of the extensions it can show.
-			string saved = Assert.Single(set.ContentFiles());
-			Assert.Contains(Path.GetExtension(saved), CustomGraphics.IMAGE_EXTENSION_LIST);
-			using (var shown = System.Drawing.Image.FromFile(saved)) Assert.Equal(System.Drawing.Imaging.ImageFormat.Png, shown.RawFormat);
 		}
 	}
 }

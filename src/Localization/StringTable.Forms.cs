@@ -8,12 +8,11 @@ namespace Localization
 	// names that the code looks up, markup and scripts, and values that callers compare or parse.
 	internal partial class StringTable
 	{
-		// Back colours parsed with ColorTranslator.FromHtml (ThemeColors, ControlFactory,
-		// ColorSwatchPanel, EditorForm, QuestionStrip, SketchCanvas, ToggleSwitch): light.
-		public static string CachedText335() { return "#FFFFFF"; }
+		// Back colours parsed with ColorTranslator.FromHtml (ThemeColors, ColorSwatchPanel,
+		// EditorForm, QuestionStrip, ToggleSwitch; lvn is also compared with a font name in
+		// FormattedRun): light.
 		public static string CachedText337() { return "#FFFFFF"; }
 		public static string CachedText352() { return "#FFFFFF"; }
-		public static string CachedText355() { return "#FFFFFF"; }
 		public static string lvn() { return "#FFFFFF"; }
 		public static string njj() { return "#FFFFFF"; }
 		public static string njk() { return "#FFFFFF"; }
@@ -25,7 +24,6 @@ namespace Localization
 		public static string nju() { return "#FFFFFF"; }
 		public static string njv() { return "#FFFFFF"; }
 		public static string njw() { return "#FFFFFF"; }
-		public static string PrimaryColorHtml() { return "#FFFFFF"; }
 		public static string StripAccentColor() { return "#FFFFFF"; }
 		public static string kng() { return "#FFFFFF"; }
 
@@ -49,10 +47,15 @@ namespace Localization
 		public static string DarkBackColorHtml() { return "#000000"; }
 		public static string kni() { return "#000000"; }
 
-		// The bars' back colour, parsed with ColorTranslator.FromHtml (ThemeColors.TertiaryBackColor:
-		// toolbar, status bar, tab strip, start screen tiles), which the white accent text and the
-		// white selected tab are drawn on: grey.
+		// Colours parsed with ColorTranslator.FromHtml that are back colours under white text and also
+		// lines, text or icon tints on white: the bars' (ThemeColors.TertiaryBackColor: toolbar,
+		// status bar, tab strip, start screen tiles), the accent (ThemeColors.AccentBackColor: start
+		// screen, lines and text of ControlFactory, menu icon tints), the menu buttons' and the sketch
+		// grid's (CachedText335), the buttons' of ControlFactory.CreateButton: grey.
 		public static string nji() { return "#808080"; }
+		public static string CachedText355() { return "#808080"; }
+		public static string CachedText335() { return "#808080"; }
+		public static string PrimaryColorHtml() { return "#808080"; }
 
 		// The floating panels' text colour, the line numbers' colour and the option counter's hover
 		// fill, parsed with ColorTranslator.FromHtml (ThemeColors.TooltipColor: FloatingPanelBase,
@@ -258,8 +261,13 @@ namespace Localization
 
 		// Media references in question and lecture text (QuizKeys.MissingImageExemptPattern, used by
 		// QuizQuestion, LectureItem, QuestionSet and QuestionIssues): the file name inside the
-		// "[${name.ext}]" that ParagraphContent.ToHtml writes, each match taken as the file name.
-		public static string mik() { return @"(?<=\[\$\{)[^}]+(?=\}\])"; }
+		// "[${name.ext}]" that ParagraphContent.ToHtml writes, or between the FileReferenceDelimiter
+		// marks that EditorControl.TryInsertFile writes, each match taken as the file name.
+		public static string mik()
+		{
+			string mark = System.Text.RegularExpressions.Regex.Escape(FileReferenceDelimiter());
+			return @"(?<=\[\$\{)[^}]+(?=\}\])|(?<=" + mark + @")(?:(?!" + mark + @")\S)+(?=" + mark + ")";
+		}
 
 		// The placeholder pattern (ScriptEvaluator; QuestionFormatter.FormatText matches the
 		// placeholders and then its own keys with it): group 1 is the expression between two
@@ -475,9 +483,8 @@ namespace Localization
 		public static string mkk() { return ".csv"; }
 		public static string mkl() { return ".xlsx"; }
 
-		// Extensions of the files the program writes and reads: Word (DocumentReader, TemplateSaver,
-		// the import validators), Excel and CSV (DocumentExporter, TemplateSaver, MaterialTreeView,
-		// the import validators), JSON (QuestionTreePanel's exports).
+		// Extensions of the bank's exports: Excel and CSV (DocumentExporter, which picks the writer
+		// by the ending) and JSON (QuestionTreePanel's exports, which add it to the file name).
 		public static string ExcelExtension() { return ".xlsx"; }
 		public static string CsvExtension() { return ".csv"; }
 		public static string JsonExtension() { return ".json"; }

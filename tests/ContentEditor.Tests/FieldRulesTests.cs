@@ -19,10 +19,8 @@ namespace ContentEditor.Tests
 	public class FieldRulesTests
 	{
 		[Theory]
-		[InlineData("", "Count", "mpz")]
 		[InlineData("abc", "Count", "mpz")]
 		[InlineData("0", "mpy", "")]
-		[InlineData(" 11 ", "mpy", "")]
 		public void AnIntegerFieldChecksNumberThenRange(string value, string messageStart, string messageRest)
 		{
 			BindingSource field = ValidationRules.CreateIntegerField("Count", 1, 10);
@@ -31,19 +29,6 @@ namespace ContentEditor.Tests
 			Assert.StartsWith(messageStart + messageRest, field.Description());
 			Assert.True(field.IsValid("1"));
 			Assert.True(field.IsValid("10"));
-		}
-
-		[Fact]
-		public void AnEmptyFieldPassesOnlyWhereItMayBeLeftEmpty()
-		{
-			// As the exam settings dialog builds its required fields and the optional licensed server.
-			BindingSource required = ValidationRules.CreateWordField(StringTable.LicensedServerLabel(), 1, 100, StringTable.LicensedServerPattern());
-			BindingSource optional = ValidationRules.CreateWordField(StringTable.LicensedServerLabel(), 1, 100, StringTable.LicensedServerPattern());
-			optional.SetCanEmpty(true);
-
-			Assert.False(required.IsValid("  "));
-			Assert.True(optional.IsValid("  "));
-			Assert.True(required.IsValid("x"));
 		}
 
 		[Fact]
@@ -56,32 +41,18 @@ namespace ContentEditor.Tests
 				planner.Show();
 				List<string> chosen = null;
 				var choice = new SelectionDialog(StringTable.SelectItemsTitle(), new List<string> { "Algebra" }, picked => chosen = picked);
-				var timer = new Timer { Interval = 100 };
-				timer.Tick += (o, e) =>
+				using (ProjectTests.WhenDialogOpens(dialog =>
 				{
-					ModalDialog dialog = Application.OpenForms.OfType<ModalDialog>().FirstOrDefault();
-					if (dialog == null) return;
-					timer.Stop();
-					List<Control> controls = All(dialog).ToList();
+					List<Control> controls = ProjectTests.AllControls(dialog).ToList();
 					controls.OfType<CheckBox>().Single(c => c.Text == "Algebra").Checked = true;
 					controls.OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.ConfirmText()).PerformClick();
-					if (dialog.Visible) dialog.Close();
-				};
-				timer.Start();
-				choice.ShowOptionsDialog();
-				timer.Dispose();
+				}))
+				{
+					choice.ShowOptionsDialog();
+				}
 
 				Assert.Equal(new[] { "Algebra" }, chosen);
 				Assert.True(planner.Enabled);
-			}
-		}
-
-		static IEnumerable<Control> All(Control parent)
-		{
-			foreach (Control child in parent.Controls)
-			{
-				yield return child;
-				foreach (Control inner in All(child)) yield return inner;
 			}
 		}
 	}

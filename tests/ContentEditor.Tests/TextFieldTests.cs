@@ -42,6 +42,8 @@ namespace ContentEditor.Tests
 			Assert.True(new EditorInputBinder(box, null, (path, name) => { stored = name; return true; }).TryInsertFile("notes.TXT"));
 			Assert.EndsWith(".txt", stored);
 			Assert.EndsWith(StringTable.FileReferenceDelimiter() + stored + StringTable.FileReferenceDelimiter(), box.Text);
+			// The question's media references (image review, the missing-media check) find it.
+			Assert.Equal(new[] { stored }, Dialogs.QuizKeys.MissingImageExemptPattern.Matches(box.Text).Cast<System.Text.RegularExpressions.Match>().Select(m => m.Value));
 		}
 	}
 }

@@ -13,6 +13,7 @@ namespace Localization
 		// FormattedRun): light.
 		public static string CachedText337() { return "#FFFFFF"; }
 		public static string CachedText352() { return "#FFFFFF"; }
+		public static string CachedText355() { return "#FFFFFF"; }
 		public static string lvn() { return "#FFFFFF"; }
 		public static string njj() { return "#FFFFFF"; }
 		public static string njk() { return "#FFFFFF"; }
@@ -48,12 +49,10 @@ namespace Localization
 		public static string kni() { return "#000000"; }
 
 		// Colours parsed with ColorTranslator.FromHtml that are back colours under white text and also
-		// lines, text or icon tints on white: the bars' (ThemeColors.TertiaryBackColor: toolbar,
-		// status bar, tab strip, start screen tiles), the accent (ThemeColors.AccentBackColor: start
-		// screen, lines and text of ControlFactory, menu icon tints), the menu buttons' and the sketch
-		// grid's (CachedText335), the buttons' of ControlFactory.CreateButton: grey.
+		// lines on white: the bars' (ThemeColors.TertiaryBackColor: toolbar, status bar, tab strip,
+		// start screen tiles, under the white accent text), the menu buttons' and the sketch grid's
+		// (CachedText335), the buttons' of ControlFactory.CreateButton: grey.
 		public static string nji() { return "#808080"; }
-		public static string CachedText355() { return "#808080"; }
 		public static string CachedText335() { return "#808080"; }
 		public static string PrimaryColorHtml() { return "#808080"; }
 

@@ -416,6 +416,10 @@ namespace Localization
 		public static string ReportDateFormat() { return "d"; }
 		public static string PercentFormat() { return "P"; }
 
+		// Number format of the licence counts (LicenseController: the buy dialog's quantity preview,
+		// the licence list's count): a standard one.
+		public static string mul() { return "D"; }
+
 		// File-dialog filters (QuestionTreePanel's imports, DocumentExporter's exports, the
 		// materials tab's file and download lectures, which take a file of any kind): the name,
 		// then the extension the program reads or writes there; the export filter is built as

@@ -1422,7 +1422,6 @@ namespace Localization
 		public static string mtu() { return nameof(mtu); }
 		public static string mtv() { return nameof(mtv); }
 		public static string muk() { return nameof(muk); }
-		public static string mul() { return nameof(mul); }
 		public static string mum() { return nameof(mum); }
 		public static string mun() { return nameof(mun); }
 		public static string muo() { return nameof(muo); }

@@ -965,8 +965,8 @@ namespace Editor
 
         /// <summary>
         /// blockuntilclose picks ShowDialog, which waits for the dialog to close, or Show, which
-        /// returns at once. The dialog has no close glyph and cannot be moved, so the action button
-        /// is the only built-in way to close it.
+        /// returns at once. The dialog cannot be moved; its close glyph closes it, also when no
+        /// action button is given.
         /// </summary>
         public static void ShowWebDialog(
             Action<WebView2, bool> act,
@@ -1000,7 +1000,6 @@ namespace Editor
             //Title
             box.SetTitle(title);
             
-            box.SetClosable(false);
             box.MOVABLE = false;
             if (form != null)
             {                

@@ -351,6 +351,10 @@ namespace Localization
 		public static string oik() { return "oik {0}"; }
 		public static string oig() { return "oig {0} {1} {2} {3} {4} {5} {6} {7} {8} {9} {10} {11}"; }
 
+		// The result of the Word and the spreadsheet question import (QuizImporter): the name
+		// followed by the count of questions read and the plural word.
+		public static string mrt() { return "mrt {0} {1}"; }
+
 		// The image review's page label (ImageReviewer): the page's number and the page count.
 		public static string mbh() { return "mbh {0} {1}"; }
 

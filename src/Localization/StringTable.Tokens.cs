@@ -1387,7 +1387,6 @@ namespace Localization
 		public static string mrk() { return nameof(mrk); }
 		public static string mrr() { return nameof(mrr); }
 		public static string mrs() { return nameof(mrs); }
-		public static string mrt() { return nameof(mrt); }
 		public static string mru() { return nameof(mru); }
 		public static string mrw() { return nameof(mrw); }
 		public static string mry() { return nameof(mry); }

@@ -580,6 +580,11 @@ namespace Localization
 		// 1 to 10000) and saved as an array of numbers (Notebook): one number.
 		public static string DefaultSequence() { return "1"; }
 
+		// The question generator's starting counts of questions and options, read by integer fields
+		// of 1 to 20 and 1 to 7 (the generation dialog in Oy.cs): the first number.
+		public static string DefaultGenerateCount() { return "1"; }
+		public static string DefaultOptionCount() { return "1"; }
+
 		// The page limits offered by the application settings, read back with Convert.ToInt32 and
 		// preselected by the stored limit (ExportSettingsDialog; CachedText230 is also a question
 		// number offered by LectureTestPanel): whole numbers, in their order.

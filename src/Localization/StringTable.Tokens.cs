@@ -386,10 +386,8 @@ namespace Localization
 		public static string DateKey() { return nameof(DateKey); }
 		public static string DebitDirection() { return nameof(DebitDirection); }
 		public static string DecorationCloseTag() { return nameof(DecorationCloseTag); }
-		public static string DefaultGenerateCount() { return nameof(DefaultGenerateCount); }
 		public static string DefaultInputTensorName() { return nameof(DefaultInputTensorName); }
 		public static string DefaultLabel() { return nameof(DefaultLabel); }
-		public static string DefaultOptionCount() { return nameof(DefaultOptionCount); }
 		public static string DefaultOutputTensorName() { return nameof(DefaultOutputTensorName); }
 		public static string DefaultResponseCode() { return nameof(DefaultResponseCode); }
 		public static string DefaultSetName() { return nameof(DefaultSetName); }

@@ -85,12 +85,7 @@ namespace ContentEditor.Tests
 		[Fact]
 		public void DeployWithTotalsWritesTheQuestionsIntoTheDeployablePackage()
 		{
-			// The program looks for its setup script beside the running executable, here the test
-			// runner; the evaluator reads it once, so it is read first from the program's folder.
-			string saved = AppEnvironment.dataDirectory;
-			AppEnvironment.dataDirectory = Path.Combine(Path.GetDirectoryName(typeof(CliApplication).Assembly.Location), StringTable.nio(), StringTable.nip());
-			ScriptEvaluator.GetShared();
-			AppEnvironment.dataDirectory = saved;
+			ReadShippedSetupScript();
 			Assert.Equal(0, Run("nxt moc -oua {F} -ShowTotalsOption", out _));
 			string export = Path.Combine(Path.GetDirectoryName(file), StringTable.ExportFolderName());
 			using (ZipArchive zip = ZipFile.OpenRead(export + StringTable.ZipExtension()))

@@ -44,22 +44,11 @@ namespace ContentEditor.Tests
 		[Fact]
 		public void PlaceholderInAQuestionShowsItsValue()
 		{
-			// QuestionFormatter runs the installed setup script first; the test installs an empty one.
-			string saved = AppEnvironment.dataDirectory;
-			AppEnvironment.dataDirectory = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-			try
-			{
-				Directory.CreateDirectory(AppEnvironment.dataDirectory);
-				File.WriteAllText(Path.Combine(AppEnvironment.dataDirectory, StringTable.nis()), "");
-				string html = QuestionFormatter.FormatText("Find $$ (1+2)*3 - 4/8 $$ now", null, true);
-				Assert.Contains("Find 8.5 now", html);
-				Assert.Contains("is 9 now", QuestionFormatter.FormatText("It is $$ 2^3 + 1 $$ now", null, true));
-			}
-			finally
-			{
-				Directory.Delete(AppEnvironment.dataDirectory, true);
-				AppEnvironment.dataDirectory = saved;
-			}
+			// QuestionFormatter runs the installed setup script first.
+			PackageFixture.ReadShippedSetupScript();
+			string html = QuestionFormatter.FormatText("Find $$ (1+2)*3 - 4/8 $$ now", null, true);
+			Assert.Contains("Find 8.5 now", html);
+			Assert.Contains("is 9 now", QuestionFormatter.FormatText("It is $$ 2^3 + 1 $$ now", null, true));
 		}
 
 		[Fact]

@@ -73,6 +73,18 @@ namespace ContentEditor.Tests
 			Directory.Delete(root, true);
 		}
 
+		/// <summary>
+		/// The program looks for its setup script beside the running executable, here the test
+		/// runner; the formula evaluator reads it once, so it is read first from the program's folder.
+		/// </summary>
+		internal static void ReadShippedSetupScript()
+		{
+			string saved = AppEnvironment.dataDirectory;
+			AppEnvironment.dataDirectory = Path.Combine(Path.GetDirectoryName(typeof(CliApplication).Assembly.Location), StringTable.nio(), StringTable.nip());
+			ScriptEvaluator.GetShared();
+			AppEnvironment.dataDirectory = saved;
+		}
+
 		private static void AddQuestion(QuestionSet set, string text, string topic)
 		{
 			var question = set.AddQuestion();

@@ -361,22 +361,11 @@ namespace ContentEditor.Tests
 			var lectures = new Expressions.CourseModule(package.DataDirectory());
 			lectures.AddTopic("Week 1").AddLecture("lesson", "notes", StringTable.mla());
 
-			// Question texts go through the formula evaluator, which runs the installed setup
-			// script; the test installs an empty one.
-			string savedData = AppEnvironment.dataDirectory;
-			try
-			{
-				AppEnvironment.dataDirectory = Path.Combine(root, "setup");
-				Directory.CreateDirectory(AppEnvironment.dataDirectory);
-				File.WriteAllText(Path.Combine(AppEnvironment.dataDirectory, StringTable.nis()), "");
-				var writer = new QuizPackageWriter(package, true, false, richFormat);
-				writer.Flattened(false);
-				writer.WritePackage(objective, theory, lectures);
-			}
-			finally
-			{
-				AppEnvironment.dataDirectory = savedData;
-			}
+			// Question texts go through the formula evaluator, which runs the installed setup script.
+			PackageFixture.ReadShippedSetupScript();
+			var writer = new QuizPackageWriter(package, true, false, richFormat);
+			writer.Flattened(false);
+			writer.WritePackage(objective, theory, lectures);
 			return package;
 		}
 

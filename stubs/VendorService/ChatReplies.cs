@@ -76,7 +76,8 @@ namespace VendorService
             {
                 earlier = FindList(user.Substring(listAt), array => array.All(item => item.Type == JTokenType.String)).Count;
             }
-            string form = new[] { StringTable.oct(), StringTable.ocu(), StringTable.ocv() }.Select(Lead).FirstOrDefault(user.StartsWith) ?? "";
+            string several = Lead(StringTable.oct()), single = Lead(StringTable.ocu());
+            string form = new[] { several, single, Lead(StringTable.ocv()) }.FirstOrDefault(user.StartsWith) ?? "";
             Match asked = Regex.Match(user.Substring(form.Length), @"^\s*(\d+)");
             int count = asked.Success ? int.Parse(asked.Groups[1].Value) : 1;
             var items = new List<Dictionary<string, object>>();
@@ -87,12 +88,12 @@ namespace VendorService
                 List<string> options = Enumerable.Range(1, 4).Select(i => topic + ": statement " + n + "." + i).ToList();
                 int correct = n % 4;
                 string key = options[correct];
-                if (form == Lead(StringTable.oct()))
+                if (form == several)
                 {
                     item[StringTable.AIOptionsKey()] = options;
                     item[StringTable.AIAnswerKey()] = (correct + 1).ToString();
                 }
-                else if (form == Lead(StringTable.ocu()))
+                else if (form == single)
                 {
                     // As the single-answer sample: no options; the program makes the answer the
                     // first option and marks it.

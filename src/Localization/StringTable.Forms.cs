@@ -327,6 +327,83 @@ namespace Localization
 		public static string oah() { return "oah {0} {1}"; }
 		public static string ReportRowFormat() { return "ReportRowFormat {0} {1} {2} {3} {4} {5} {6} {7} {8} {9} {10} {11}"; }
 
+		// Messages of the command line's operations filled by string.Format (ChecklistSession's
+		// results, ThresholdOptions' range check, CourseModule2.AssignSubjects, which the materials
+		// tab's rename shows too): the name and a slot for each value its callers pass.
+		public static string CachedText1352() { return "CachedText1352 {0} {1}"; }
+		public static string CachedText1353() { return "CachedText1353 {0}"; }
+		public static string CachedText1816() { return "CachedText1816 {0}"; }
+		public static string CachedText1817() { return "CachedText1817 {0}"; }
+		public static string CachedText1818() { return "CachedText1818 {0}"; }
+		public static string CachedText1823() { return "CachedText1823 {0} {1} {2}"; }
+		public static string CachedText1824() { return "CachedText1824 {0}"; }
+		public static string CachedText1829() { return "CachedText1829 {0} {1}"; }
+		public static string CachedText1830() { return "CachedText1830 {0} {1}"; }
+		public static string CachedText1831() { return "CachedText1831 {0}"; }
+		public static string CachedText1832() { return "CachedText1832 {0}"; }
+		public static string CachedText1833() { return "CachedText1833 {0}"; }
+		public static string CachedText1837() { return "CachedText1837 {0} {1} {2}"; }
+		public static string CachedText1845() { return "CachedText1845 {0}"; }
+		public static string CachedText1847() { return "CachedText1847 {0}"; }
+		public static string CachedText1849() { return "CachedText1849 {0}"; }
+		public static string CachedText1862() { return "CachedText1862 {0} {1} {2}"; }
+		public static string CachedText1865() { return "CachedText1865 {0} {1} {2}"; }
+		public static string CachedText1867() { return "CachedText1867 {0}"; }
+		public static string CachedText1869() { return "CachedText1869 {0}"; }
+		public static string CachedText1872() { return "CachedText1872 {0} {1} {2}"; }
+		public static string CachedText1874() { return "CachedText1874 {0}"; }
+		public static string CachedText1876() { return "CachedText1876 {0}"; }
+		public static string CachedText1877() { return "CachedText1877 {0}"; }
+		public static string CachedText1879() { return "CachedText1879 {0}"; }
+		public static string pbd() { return "pbd {0}"; }
+		public static string ofo() { return "ofo {0} {1}"; }
+		public static string ofs() { return "ofs {0} {1}"; }
+
+		// Messages of a question's and a lecture's checks (QuestionIssues, listed by the checklist
+		// and the command line), of the test sampler's step cap (QuizHelpers.SampleGroups) and of a
+		// field's length and range checks (LengthValidator, RangeValidator), filled by string.Format:
+		// the name and a slot for each value its callers pass.
+		public static string mit() { return "mit {0}"; }
+		public static string miu() { return "miu {0} {1}"; }
+		public static string miv() { return "miv {0} {1}"; }
+		public static string mjc() { return "mjc {0} {1}"; }
+		public static string mjf() { return "mjf {0}"; }
+		public static string mjk() { return "mjk {0}"; }
+		public static string mjl() { return "mjl {0}"; }
+		public static string mjm() { return "mjm {0}"; }
+		public static string mjn() { return "mjn {0}"; }
+		public static string mhd() { return "mhd {0} {1} {2}"; }
+		public static string mpw() { return "mpw {0} {1} {2}"; }
+		public static string mpx() { return "mpx {0} {1} {2}"; }
+		public static string mpy() { return "mpy {0} {1} {2}"; }
+
+		// The window's confirmations, notifications, progress and tables filled by string.Format
+		// (QuestionStrip, QuestionPage, OptionsPanel, QuickView, MaterialQuickView, Oy's notices,
+		// TopicAssigner, TopicStatistics, QuestionTreePanel's search, TopicContainerPanel,
+		// DialogHelpers' count prompts and search, MaterialTreeView's copy and statistics): the name
+		// and a slot for each value its callers pass.
+		public static string CurrentPositionFormat() { return "CurrentPositionFormat {0}"; }
+		public static string DeleteItemConfirmFormat() { return "DeleteItemConfirmFormat {0}"; }
+		public static string olx() { return "olx {0}"; }
+		public static string ProgressFormat() { return "ProgressFormat {0} {1}"; }
+		public static string oml() { return "oml {0} {1}"; }
+		public static string PlainTextDoneFormat() { return "PlainTextDoneFormat {0} {1}"; }
+		public static string QuestionsRemovedFormat() { return "QuestionsRemovedFormat {0}"; }
+		public static string QuizCreatedFormat() { return "QuizCreatedFormat {0} {1}"; }
+		public static string nba() { return "nba {0} {1}"; }
+		public static string nbb() { return "nbb {0}"; }
+		public static string StatsRowFormat() { return "StatsRowFormat {0} {1} {2}"; }
+		public static string StatsTotalFormat() { return "StatsTotalFormat {0}"; }
+		public static string SearchRowFormat() { return "SearchRowFormat {0} {1} {2} {3} {4} {5} {6} {7}"; }
+		public static string pgj() { return "pgj {0} {1}"; }
+		public static string nkz() { return "nkz {0} {1}"; }
+		public static string nlc() { return "nlc {0} {1}"; }
+		public static string okj() { return "okj {0} {1} {2} {3}"; }
+		public static string oqk() { return "oqk {0}"; }
+		public static string oqm() { return "oqm {0}"; }
+		public static string oqo() { return "oqo {0}"; }
+		public static string orc() { return "orc {0} {1} {2} {3}"; }
+
 		// string.Format templates of the keywords page's count and of QuestionFormatter.FormatPadded:
 		// the name followed by their slots.
 		public static string KeywordCountFormat() { return "KeywordCountFormat {0}"; }

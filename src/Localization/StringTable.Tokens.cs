@@ -102,8 +102,6 @@ namespace Localization
 		public static string CachedText129() { return nameof(CachedText129); }
 		public static string CachedText130() { return nameof(CachedText130); }
 		public static string CachedText135() { return nameof(CachedText135); }
-		public static string CachedText1352() { return nameof(CachedText1352); }
-		public static string CachedText1353() { return nameof(CachedText1353); }
 		public static string CachedText138() { return nameof(CachedText138); }
 		public static string CachedText143() { return nameof(CachedText143); }
 		public static string CachedText144() { return nameof(CachedText144); }
@@ -154,27 +152,16 @@ namespace Localization
 		public static string CachedText1813() { return nameof(CachedText1813); }
 		public static string CachedText1814() { return nameof(CachedText1814); }
 		public static string CachedText1815() { return nameof(CachedText1815); }
-		public static string CachedText1816() { return nameof(CachedText1816); }
-		public static string CachedText1817() { return nameof(CachedText1817); }
-		public static string CachedText1818() { return nameof(CachedText1818); }
 		public static string CachedText1819() { return nameof(CachedText1819); }
 		public static string CachedText1820() { return nameof(CachedText1820); }
 		public static string CachedText1821() { return nameof(CachedText1821); }
 		public static string CachedText1822() { return nameof(CachedText1822); }
-		public static string CachedText1823() { return nameof(CachedText1823); }
-		public static string CachedText1824() { return nameof(CachedText1824); }
 		public static string CachedText1825() { return nameof(CachedText1825); }
 		public static string CachedText1826() { return nameof(CachedText1826); }
 		public static string CachedText1827() { return nameof(CachedText1827); }
 		public static string CachedText1828() { return nameof(CachedText1828); }
-		public static string CachedText1829() { return nameof(CachedText1829); }
-		public static string CachedText1830() { return nameof(CachedText1830); }
-		public static string CachedText1831() { return nameof(CachedText1831); }
-		public static string CachedText1832() { return nameof(CachedText1832); }
-		public static string CachedText1833() { return nameof(CachedText1833); }
 		public static string CachedText1834() { return nameof(CachedText1834); }
 		public static string CachedText1835() { return nameof(CachedText1835); }
-		public static string CachedText1837() { return nameof(CachedText1837); }
 		public static string CachedText1839() { return nameof(CachedText1839); }
 		public static string CachedText184() { return nameof(CachedText184); }
 		public static string CachedText1840() { return nameof(CachedText1840); }
@@ -182,11 +169,8 @@ namespace Localization
 		public static string CachedText1842() { return nameof(CachedText1842); }
 		public static string CachedText1843() { return nameof(CachedText1843); }
 		public static string CachedText1844() { return nameof(CachedText1844); }
-		public static string CachedText1845() { return nameof(CachedText1845); }
 		public static string CachedText1846() { return nameof(CachedText1846); }
-		public static string CachedText1847() { return nameof(CachedText1847); }
 		public static string CachedText1848() { return nameof(CachedText1848); }
-		public static string CachedText1849() { return nameof(CachedText1849); }
 		public static string CachedText185() { return nameof(CachedText185); }
 		public static string CachedText1850() { return nameof(CachedText1850); }
 		public static string CachedText1851() { return nameof(CachedText1851); }
@@ -198,24 +182,15 @@ namespace Localization
 		public static string CachedText1857() { return nameof(CachedText1857); }
 		public static string CachedText1860() { return nameof(CachedText1860); }
 		public static string CachedText1861() { return nameof(CachedText1861); }
-		public static string CachedText1862() { return nameof(CachedText1862); }
 		public static string CachedText1863() { return nameof(CachedText1863); }
 		public static string CachedText1864() { return nameof(CachedText1864); }
-		public static string CachedText1865() { return nameof(CachedText1865); }
 		public static string CachedText1866() { return nameof(CachedText1866); }
-		public static string CachedText1867() { return nameof(CachedText1867); }
 		public static string CachedText1868() { return nameof(CachedText1868); }
-		public static string CachedText1869() { return nameof(CachedText1869); }
 		public static string CachedText1870() { return nameof(CachedText1870); }
 		public static string CachedText1871() { return nameof(CachedText1871); }
-		public static string CachedText1872() { return nameof(CachedText1872); }
 		public static string CachedText1873() { return nameof(CachedText1873); }
-		public static string CachedText1874() { return nameof(CachedText1874); }
 		public static string CachedText1875() { return nameof(CachedText1875); }
-		public static string CachedText1876() { return nameof(CachedText1876); }
-		public static string CachedText1877() { return nameof(CachedText1877); }
 		public static string CachedText1878() { return nameof(CachedText1878); }
-		public static string CachedText1879() { return nameof(CachedText1879); }
 		public static string CachedText1880() { return nameof(CachedText1880); }
 		public static string CachedText1881() { return nameof(CachedText1881); }
 		public static string CachedText1882() { return nameof(CachedText1882); }
@@ -372,7 +347,6 @@ namespace Localization
 		public static string CurrentIndexKey() { return nameof(CurrentIndexKey); }
 		public static string CurrentIndexTag() { return nameof(CurrentIndexTag); }
 		public static string CurrentPageKey() { return nameof(CurrentPageKey); }
-		public static string CurrentPositionFormat() { return nameof(CurrentPositionFormat); }
 		public static string CustomWordsKey() { return nameof(CustomWordsKey); }
 		public static string CutMenuText() { return nameof(CutMenuText); }
 		public static string DailyLimitField() { return nameof(DailyLimitField); }
@@ -396,7 +370,6 @@ namespace Localization
 		public static string DefaultTheme() { return nameof(DefaultTheme); }
 		public static string Delete() { return nameof(Delete); }
 		public static string DeleteCheckedText() { return nameof(DeleteCheckedText); }
-		public static string DeleteItemConfirmFormat() { return nameof(DeleteItemConfirmFormat); }
 		public static string DeleteItemTitle() { return nameof(DeleteItemTitle); }
 		public static string DeleteLabel() { return nameof(DeleteLabel); }
 		public static string DeleteQuestionText() { return nameof(DeleteQuestionText); }
@@ -819,7 +792,6 @@ namespace Localization
 		public static string PlaceholderText() { return nameof(PlaceholderText); }
 		public static string PlainMatchText() { return nameof(PlainMatchText); }
 		public static string PlainTemplateVariant() { return nameof(PlainTemplateVariant); }
-		public static string PlainTextDoneFormat() { return nameof(PlainTextDoneFormat); }
 		public static string PlainTextFilterMode() { return nameof(PlainTextFilterMode); }
 		public static string PlainTextFormat() { return nameof(PlainTextFormat); }
 		public static string PlainTextMode() { return nameof(PlainTextMode); }
@@ -852,7 +824,6 @@ namespace Localization
 		public static string PreviewTitleSuffix() { return nameof(PreviewTitleSuffix); }
 		public static string ProfileInfoTitle() { return nameof(ProfileInfoTitle); }
 		public static string ProfileTitle() { return nameof(ProfileTitle); }
-		public static string ProgressFormat() { return nameof(ProgressFormat); }
 		public static string PromptKey() { return nameof(PromptKey); }
 		public static string QuestionHeader() { return nameof(QuestionHeader); }
 		public static string QuestionHeading() { return nameof(QuestionHeading); }
@@ -874,10 +845,8 @@ namespace Localization
 		public static string QuestionsPerSetLabel() { return nameof(QuestionsPerSetLabel); }
 		public static string QuestionsPerTestLabel() { return nameof(QuestionsPerTestLabel); }
 		public static string QuestionsPerTestPlaceholder() { return nameof(QuestionsPerTestPlaceholder); }
-		public static string QuestionsRemovedFormat() { return nameof(QuestionsRemovedFormat); }
 		public static string QuickViewDefaultText() { return nameof(QuickViewDefaultText); }
 		public static string QuickViewHandlerKey() { return nameof(QuickViewHandlerKey); }
-		public static string QuizCreatedFormat() { return nameof(QuizCreatedFormat); }
 		public static string QuizLevelKey() { return nameof(QuizLevelKey); }
 		public static string QuizLevelLabel() { return nameof(QuizLevelLabel); }
 		public static string QuizNameSuffix() { return nameof(QuizNameSuffix); }
@@ -954,7 +923,6 @@ namespace Localization
 		public static string SchedulePlaceholder() { return nameof(SchedulePlaceholder); }
 		public static string ScheduleTitle() { return nameof(ScheduleTitle); }
 		public static string ScriptEnd() { return nameof(ScriptEnd); }
-		public static string SearchRowFormat() { return nameof(SearchRowFormat); }
 		public static string SearchTermText() { return nameof(SearchTermText); }
 		public static string SearchText() { return nameof(SearchText); }
 		public static string SearchTitlePrefix() { return nameof(SearchTitlePrefix); }
@@ -1040,10 +1008,8 @@ namespace Localization
 		public static string StatsHtmlEnd() { return nameof(StatsHtmlEnd); }
 		public static string StatsHtmlMiddle() { return nameof(StatsHtmlMiddle); }
 		public static string StatsHtmlStart() { return nameof(StatsHtmlStart); }
-		public static string StatsRowFormat() { return nameof(StatsRowFormat); }
 		public static string StatsTableStyle() { return nameof(StatsTableStyle); }
 		public static string StatsTitleSuffix() { return nameof(StatsTitleSuffix); }
-		public static string StatsTotalFormat() { return nameof(StatsTotalFormat); }
 		public static string StatusLabelText() { return nameof(StatusLabelText); }
 		public static string StrikethroughOpenTag() { return nameof(StrikethroughOpenTag); }
 		public static string StrokeName() { return nameof(StrokeName); }
@@ -1223,7 +1189,6 @@ namespace Localization
 		public static string math_wrapleftwithsymbol() { return nameof(math_wrapleftwithsymbol); }
 		public static string mbr() { return nameof(mbr); }
 		public static string mhc() { return nameof(mhc); }
-		public static string mhd() { return nameof(mhd); }
 		public static string mhh() { return nameof(mhh); }
 		public static string mhi() { return nameof(mhi); }
 		public static string mhj() { return nameof(mhj); }
@@ -1261,27 +1226,18 @@ namespace Localization
 		public static string miq() { return nameof(miq); }
 		public static string mir() { return nameof(mir); }
 		public static string mis() { return nameof(mis); }
-		public static string mit() { return nameof(mit); }
-		public static string miu() { return nameof(miu); }
-		public static string miv() { return nameof(miv); }
 		public static string miw() { return nameof(miw); }
 		public static string mix() { return nameof(mix); }
 		public static string miy() { return nameof(miy); }
 		public static string miz() { return nameof(miz); }
 		public static string mja() { return nameof(mja); }
 		public static string mjb() { return nameof(mjb); }
-		public static string mjc() { return nameof(mjc); }
 		public static string mjd() { return nameof(mjd); }
 		public static string mje() { return nameof(mje); }
-		public static string mjf() { return nameof(mjf); }
 		public static string mjg() { return nameof(mjg); }
 		public static string mjh() { return nameof(mjh); }
 		public static string mji() { return nameof(mji); }
 		public static string mjj() { return nameof(mjj); }
-		public static string mjk() { return nameof(mjk); }
-		public static string mjl() { return nameof(mjl); }
-		public static string mjm() { return nameof(mjm); }
-		public static string mjn() { return nameof(mjn); }
 		public static string mjo() { return nameof(mjo); }
 		public static string mjp() { return nameof(mjp); }
 		public static string mjq() { return nameof(mjq); }
@@ -1368,9 +1324,6 @@ namespace Localization
 		public static string mpt() { return nameof(mpt); }
 		public static string mpu() { return nameof(mpu); }
 		public static string mpv() { return nameof(mpv); }
-		public static string mpw() { return nameof(mpw); }
-		public static string mpx() { return nameof(mpx); }
-		public static string mpy() { return nameof(mpy); }
 		public static string mpz() { return nameof(mpz); }
 		public static string mqa() { return nameof(mqa); }
 		public static string mqb() { return nameof(mqb); }
@@ -1473,8 +1426,6 @@ namespace Localization
 		public static string nax() { return nameof(nax); }
 		public static string nay() { return nameof(nay); }
 		public static string naz() { return nameof(naz); }
-		public static string nba() { return nameof(nba); }
-		public static string nbb() { return nameof(nbb); }
 		public static string nbi() { return nameof(nbi); }
 		public static string nbj() { return nameof(nbj); }
 		public static string nbk() { return nameof(nbk); }
@@ -1574,10 +1525,8 @@ namespace Localization
 		public static string nkw() { return nameof(nkw); }
 		public static string nkx() { return nameof(nkx); }
 		public static string nky() { return nameof(nky); }
-		public static string nkz() { return nameof(nkz); }
 		public static string nla() { return nameof(nla); }
 		public static string nlb() { return nameof(nlb); }
-		public static string nlc() { return nameof(nlc); }
 		public static string nld() { return nameof(nld); }
 		public static string nle() { return nameof(nle); }
 		public static string nlg() { return nameof(nlg); }
@@ -1848,11 +1797,9 @@ namespace Localization
 		public static string ofl() { return nameof(ofl); }
 		public static string ofm() { return nameof(ofm); }
 		public static string ofn() { return nameof(ofn); }
-		public static string ofo() { return nameof(ofo); }
 		public static string ofp() { return nameof(ofp); }
 		public static string ofq() { return nameof(ofq); }
 		public static string ofr() { return nameof(ofr); }
-		public static string ofs() { return nameof(ofs); }
 		public static string oft() { return nameof(oft); }
 		public static string ofu() { return nameof(ofu); }
 		public static string ofv() { return nameof(ofv); }
@@ -1897,7 +1844,6 @@ namespace Localization
 		public static string okg() { return nameof(okg); }
 		public static string okh() { return nameof(okh); }
 		public static string oki() { return nameof(oki); }
-		public static string okj() { return nameof(okj); }
 		public static string okk() { return nameof(okk); }
 		public static string okl() { return nameof(okl); }
 		public static string okm() { return nameof(okm); }
@@ -1937,10 +1883,8 @@ namespace Localization
 		public static string olu() { return nameof(olu); }
 		public static string olv() { return nameof(olv); }
 		public static string olw() { return nameof(olw); }
-		public static string olx() { return nameof(olx); }
 		public static string oly() { return nameof(oly); }
 		public static string omk() { return nameof(omk); }
-		public static string oml() { return nameof(oml); }
 		public static string omy() { return nameof(omy); }
 		public static string omz() { return nameof(omz); }
 		public static string ona() { return nameof(ona); }
@@ -2012,11 +1956,8 @@ namespace Localization
 		public static string oqh() { return nameof(oqh); }
 		public static string oqi() { return nameof(oqi); }
 		public static string oqj() { return nameof(oqj); }
-		public static string oqk() { return nameof(oqk); }
 		public static string oql() { return nameof(oql); }
-		public static string oqm() { return nameof(oqm); }
 		public static string oqn() { return nameof(oqn); }
-		public static string oqo() { return nameof(oqo); }
 		public static string oqp() { return nameof(oqp); }
 		public static string oqq() { return nameof(oqq); }
 		public static string oqr() { return nameof(oqr); }
@@ -2030,7 +1971,6 @@ namespace Localization
 		public static string oqz() { return nameof(oqz); }
 		public static string ora() { return nameof(ora); }
 		public static string orb() { return nameof(orb); }
-		public static string orc() { return nameof(orc); }
 		public static string ord() { return nameof(ord); }
 		public static string ore() { return nameof(ore); }
 		public static string orf() { return nameof(orf); }
@@ -2080,7 +2020,6 @@ namespace Localization
 		public static string pat() { return nameof(pat); }
 		public static string pau() { return nameof(pau); }
 		public static string pba() { return nameof(pba); }
-		public static string pbd() { return nameof(pbd); }
 		public static string pby() { return nameof(pby); }
 		public static string pbz() { return nameof(pbz); }
 		public static string pca() { return nameof(pca); }
@@ -2088,7 +2027,6 @@ namespace Localization
 		public static string pcc() { return nameof(pcc); }
 		public static string pcs() { return nameof(pcs); }
 		public static string pgi() { return nameof(pgi); }
-		public static string pgj() { return nameof(pgj); }
 		public static string pgk() { return nameof(pgk); }
 		public static string pgv() { return nameof(pgv); }
 		public static string pgw() { return nameof(pgw); }

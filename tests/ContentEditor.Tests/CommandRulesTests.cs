@@ -22,7 +22,7 @@ namespace ContentEditor.Tests
 		[InlineData("nxt ConvertLectureFilesAction -FolderOption {R} -ExtensionsOption .exe", "Quote")]
 		[InlineData("mlk AddItemAction -InputOption {F} -PlatformOption xyz -VersionOption nb2", "PlatformInvalidPrefix")]
 		[InlineData("mlk MoveItemAction -InputOption {F} -PlatformOption mie -VersionOption Ab -AliasOption aB", "AliasSameAsNameMessage")]
-		[InlineData("mlk PageItemsAction -oua {F} -ovw mie -oup nb -pbc 1.5", "pbd")]
+		[InlineData("mlk PageItemsAction -oua {F} -ovw mie -oup nb -pbc 1.5", "pbd 1.5")]
 		[InlineData("mlk SetItemDataAction -InputOption {F} -PlatformOption mie -VersionOption nb -EnableOption", "LabelRequiredWhenEnabledMessage")]
 		[InlineData("mlk ListEntriesAction -InputOption {F} -PlatformOption mie -VersionOption nb -ModeSelectOption Other", "ModeInvalidPrefix")]
 		[InlineData("mlk RemoveAnswerAction -oua {F} -ovw MIE -ovs nb -oup c1", "oyf")]

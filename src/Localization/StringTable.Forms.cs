@@ -404,6 +404,18 @@ namespace Localization
 		public static string oqo() { return "oqo {0}"; }
 		public static string orc() { return "orc {0} {1} {2} {3}"; }
 
+		// Other templates filled by string.Format (PackageCommands' merge report, QuestionDraft's
+		// prompt text, Notebook.ImportCards, CarouselPanel's page number, NotationToHTMLClass's
+		// code points, RegexValidator's minimum and maximum): the name and a slot for each value.
+		public static string nxc() { return "nxc {0} {1} {2}"; }
+		public static string nxd() { return "nxd {0} {1} {2}"; }
+		public static string odz() { return "odz {0} {1}"; }
+		public static string ImportSummaryFormat() { return "ImportSummaryFormat {0} {1} {2}"; }
+		public static string PageNumberFormat() { return "PageNumberFormat {0} {1}"; }
+		public static string ngv() { return "ngv {0}"; }
+		public static string mqa() { return "mqa {0} {1}"; }
+		public static string mqb() { return "mqb {0} {1}"; }
+
 		// string.Format templates of the keywords page's count and of QuestionFormatter.FormatPadded:
 		// the name followed by their slots.
 		public static string KeywordCountFormat() { return "KeywordCountFormat {0}"; }

@@ -522,7 +522,6 @@ namespace Localization
 		public static string ImportResultPrefix() { return nameof(ImportResultPrefix); }
 		public static string ImportResultSuffix() { return nameof(ImportResultSuffix); }
 		public static string ImportSucceeded() { return nameof(ImportSucceeded); }
-		public static string ImportSummaryFormat() { return nameof(ImportSummaryFormat); }
 		public static string ImportText() { return nameof(ImportText); }
 		public static string ImportWordTitle() { return nameof(ImportWordTitle); }
 		public static string ImportingText() { return nameof(ImportingText); }
@@ -761,7 +760,6 @@ namespace Localization
 		public static string OwnerRequiredMessage() { return nameof(OwnerRequiredMessage); }
 		public static string PageLimitKey() { return nameof(PageLimitKey); }
 		public static string PageLimitLabel() { return nameof(PageLimitLabel); }
-		public static string PageNumberFormat() { return nameof(PageNumberFormat); }
 		public static string PageSettings_U() { return nameof(PageSettings_U); }
 		public static string PageSettings_V() { return nameof(PageSettings_V); }
 		public static string PanelName() { return nameof(PanelName); }
@@ -1325,8 +1323,6 @@ namespace Localization
 		public static string mpu() { return nameof(mpu); }
 		public static string mpv() { return nameof(mpv); }
 		public static string mpz() { return nameof(mpz); }
-		public static string mqa() { return nameof(mqa); }
-		public static string mqb() { return nameof(mqb); }
 		public static string mqc() { return nameof(mqc); }
 		public static string mqd() { return nameof(mqd); }
 		public static string mqp() { return nameof(mqp); }
@@ -1449,7 +1445,6 @@ namespace Localization
 		public static string ngs() { return nameof(ngs); }
 		public static string ngt() { return nameof(ngt); }
 		public static string ngu() { return nameof(ngu); }
-		public static string ngv() { return nameof(ngv); }
 		public static string ngw() { return nameof(ngw); }
 		public static string ngx() { return nameof(ngx); }
 		public static string ngy() { return nameof(ngy); }
@@ -1641,8 +1636,6 @@ namespace Localization
 		public static string nwz() { return nameof(nwz); }
 		public static string nxa() { return nameof(nxa); }
 		public static string nxb() { return nameof(nxb); }
-		public static string nxc() { return nameof(nxc); }
-		public static string nxd() { return nameof(nxd); }
 		public static string nxe() { return nameof(nxe); }
 		public static string nxf() { return nameof(nxf); }
 		public static string nxg() { return nameof(nxg); }
@@ -1784,7 +1777,6 @@ namespace Localization
 		public static string odv() { return nameof(odv); }
 		public static string odw() { return nameof(odw); }
 		public static string ody() { return nameof(ody); }
-		public static string odz() { return nameof(odz); }
 		public static string ofc() { return nameof(ofc); }
 		public static string ofd() { return nameof(ofd); }
 		public static string ofe() { return nameof(ofe); }

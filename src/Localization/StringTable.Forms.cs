@@ -135,6 +135,14 @@ namespace Localization
 		// separator alone, as QuestionSet and QuizQuestion join it, splits.
 		public static string ogc() { return ""; }
 
+		// The brackets of a JSON list: DependencyListValidator and FilterOptions parse a file that
+		// starts and ends with them as one; the AI reply handlers (QuestionGenerator,
+		// SolutionGenerator, QuestionTagger, ExplanationReviewer, AnswerValidator) parse a reply
+		// that starts with the opening one as it is; TableBlock and EditorControl wrap a table's
+		// rows in them: one character each.
+		public static string CachedText234() { return "["; }
+		public static string CachedText235() { return "]"; }
+
 		// Mode switches compared with each raw argument (CliApplication.Run and FilterArguments,
 		// CliHelper.IsCliMode); otz is also a kind option of the request models: the option prefix
 		// CachedText132 then the name.

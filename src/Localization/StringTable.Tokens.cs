@@ -226,8 +226,6 @@ namespace Localization
 		public static string CachedText207() { return nameof(CachedText207); }
 		public static string CachedText231() { return nameof(CachedText231); }
 		public static string CachedText233() { return nameof(CachedText233); }
-		public static string CachedText234() { return nameof(CachedText234); }
-		public static string CachedText235() { return nameof(CachedText235); }
 		public static string CachedText2358() { return nameof(CachedText2358); }
 		public static string CachedText2359() { return nameof(CachedText2359); }
 		public static string CachedText2360() { return nameof(CachedText2360); }

@@ -57,6 +57,7 @@ namespace ContentEditor.Tests
 		[InlineData("mlk ComputeDistributionAction" + For + "nb -ozx nts -ozy exam -paa 1 -pac 2 -pah [\"A\"]", "mlk ReadItemAction" + On + "exam", "data.CategoryNamesKey[*]", "mmv1")]
 		// tags
 		[InlineData("mlk SetTopicsAction" + On + "nb -ValueOption [\"q\"]", Tags, "data[*]", "A B Q Z")]
+		[InlineData("mlk SetTopicsAction" + On + "nb -FileOption {R}/names.json", Tags, "data[*]", "A B R S Z")]
 		[InlineData("mlk AssignTopicsAction" + On + "nb -ItemsOption A -AliasOption R", Nb, "data.TopicCountsKey", "{\"T\":1,\"B\":1,\"R\":2}")]
 		[InlineData("mlk ListEntriesAction" + On + "nb -ModeSelectOption AlternateModeValue", "", "data[*]", "T B A")]
 		[InlineData("mlk CleanTagsAction" + For + "nb -pax", Tags, "data[*]", "A B")]

@@ -66,6 +66,7 @@ namespace ContentEditor.Tests
 			File.WriteAllText(Path.Combine(root, "pic.png"), "image");
 			File.WriteAllText(Path.Combine(root, "in.json"), "{\"imported\":[{\"Question\":\"imported\",\"Topic\":\"A\"}]}");
 			File.WriteAllText(Path.Combine(root, "q.json"), "[{\"Question\":\"added\",\"Topic\":\"A\"}]");
+			File.WriteAllText(Path.Combine(root, "names.json"), "[\"R\",\"S\"]");
 		}
 
 		public void Dispose()

@@ -468,9 +468,20 @@ namespace Localization
 		// and matched at its end (PackageCommands, BuildArchiveHandler): a dot and the name.
 		public static string mms() { return ".mms"; }
 
-		// The deploy archive's extension, added to the export folder's path for
-		// ZipFile.CreateFromDirectory (QuizPackageWriter.WritePackage): a zip archive's.
+		// The archives' extension, added to the export folder's path for ZipFile.CreateFromDirectory
+		// (QuizPackageWriter.WritePackage) and to the path of a topic's lecture files that
+		// ChecklistSession.SaveGroupFile writes as a ZipArchive (mig nxp): a zip archive's.
 		public static string ZipExtension() { return ".zip"; }
+		public static string CachedText922() { return ".zip"; }
+
+		// The extension of the entries of a topic's lecture files archive (LectureItem
+		// .GetBackupFileName, for CourseModule2.ExportZip): a dot and the name in lower case.
+		public static string BackupExtension() { return ".backupextension"; }
+
+		// The materials tab's new text item (MaterialTreeView.ImportItemFile writes its file with it;
+		// the text icon): one of LectureFileAttribute's TEXT_EXTENSION, plain text, which the
+		// file viewer shows as text.
+		public static string mkh() { return ".txt"; }
 
 		// Extensions of the lecture file types (DialogHelpers.ExportFolderDialog, compared with
 		// Path.GetExtension in LectureFileConverter; MaterialTreeView's icons, NotationToHTMLClass,

@@ -64,7 +64,6 @@ namespace Localization
 		public static string AuthorIdLabel() { return nameof(AuthorIdLabel); }
 		public static string AuthorKey() { return nameof(AuthorKey); }
 		public static string AverageKey() { return nameof(AverageKey); }
-		public static string BackupExtension() { return nameof(BackupExtension); }
 		public static string BankFileExtension() { return nameof(BankFileExtension); }
 		public static string BankFileName() { return nameof(BankFileName); }
 		public static string BaseWordsLabel() { return nameof(BaseWordsLabel); }
@@ -280,7 +279,6 @@ namespace Localization
 		public static string CachedText822() { return nameof(CachedText822); }
 		public static string CachedText83() { return nameof(CachedText83); }
 		public static string CachedText92() { return nameof(CachedText92); }
-		public static string CachedText922() { return nameof(CachedText922); }
 		public static string CachedText939() { return nameof(CachedText939); }
 		public static string CachedText942() { return nameof(CachedText942); }
 		public static string CachedText962() { return nameof(CachedText962); }
@@ -1293,7 +1291,6 @@ namespace Localization
 		public static string mjy() { return nameof(mjy); }
 		public static string mkc() { return nameof(mkc); }
 		public static string mkf() { return nameof(mkf); }
-		public static string mkh() { return nameof(mkh); }
 		public static string mkn() { return nameof(mkn); }
 		public static string mko() { return nameof(mko); }
 		public static string mkv() { return nameof(mkv); }

@@ -118,6 +118,11 @@ namespace Localization
 		// placeholder (Substring(2, Length - 4)).
 		public static string mwb() { return "$$"; }
 
+		// The one-character delimiter of a raw script inside a placeholder, which
+		// ScriptEvaluator.ResolveExpression cuts off each end (Substring(1, Length - 2)) and then
+		// runs the rest as a script: a character that a formula neither starts nor ends with.
+		public static string mwc() { return "`"; }
+
 		// The separator that the keywords page's lists are joined with and split by (KeywordPage).
 		public static string WordSeparator() { return ","; }
 

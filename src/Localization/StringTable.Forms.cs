@@ -297,8 +297,10 @@ namespace Localization
 		public static string msn() { return "^msn\\s*:(.*)$"; }
 		public static string mso() { return "^mso\\s*:(.*)$"; }
 
-		// The pattern of a word that the keywords page counts (KeywordPage, TermHighlighter): a word.
-		public static string TermPattern() { return "\\w+"; }
+		// The pattern of a word that the keywords page counts and the preview highlights (KeywordPage,
+		// HtmlPreviewPanel through TermHighlighter): a run of letters, so that it leaves the
+		// placeholder keys of QuestionFormatter.FormatText (PlaceholderFormat) whole.
+		public static string TermPattern() { return "\\p{L}+"; }
 
 		// Search pattern of the lecture folder conversion (LectureFileConverter.ConvertLectureFolder,
 		// which then picks the files by extension): every file.
@@ -371,9 +373,10 @@ namespace Localization
 		// The image review's page label (ImageReviewer): the page's number and the page count.
 		public static string mbh() { return "mbh {0} {1}"; }
 
-		// The key format of QuestionFormatter.FormatText: the name followed by its slot, inside the
-		// delimiters, so that the placeholder pattern finds the key again.
-		public static string PlaceholderFormat() { return "$$PlaceholderFormat{0}$$"; }
+		// The key format of QuestionFormatter.FormatText: its slot inside the delimiters, so that the
+		// placeholder pattern finds the key again; no letters, which the preview's highlighter
+		// (TermPattern) would wrap.
+		public static string PlaceholderFormat() { return "$${0}$$"; }
 
 		// The style picker's notation templates (StyledText.Wrap): the name followed by the slots its
 		// caller fills (the style codes and the text; a colour).

@@ -54,6 +54,16 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
+		public void PreviewWithItsHighlightedWordsShowsAPlaceholdersValue()
+		{
+			PackageFixture.ReadShippedSetupScript();
+			// HtmlPreviewPanel formats the question with the highlighter of the words the dictionary lacks.
+			var highlighter = new TermHighlighter(new HashSet<string> { "is" });
+			string html = QuestionFormatter.FormatText("It is $$ 2^3 + 1 $$ now", highlighter.Highlight, true);
+			Assert.Contains(QuestionFormatter.WrapHeading("It") + " is 9 " + QuestionFormatter.WrapHeading("now"), html);
+		}
+
+		[Fact]
 		public void SolvesForTheOneUnknown()
 		{
 			Assert.Equal(Math.Sqrt(2), Typed("x^2 - 2").SolveFor(1), 9);

@@ -604,8 +604,9 @@ namespace Localization
 		public static string DefaultMarkText() { return "1"; }
 
 		// A new notebook's sequence, read by its number field (SettingsDialog: CreateNumberField,
-		// 1 to 10000) and saved as an array of numbers (Notebook): one number.
-		public static string DefaultSequence() { return "1"; }
+		// 1 to 10000), which must hold the daily limit as one of its comma-separated entries, and
+		// saved as an array of numbers (Notebook): one number, Notebook's default daily limit.
+		public static string DefaultSequence() { return "50"; }
 
 		// The question generator's starting counts of questions and options, read by integer fields
 		// of 1 to 20 and 1 to 7 (the generation dialog in Oy.cs): the first number.

@@ -207,6 +207,23 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
+		public void NotebookSettingsSaveAsTheyOpen()
+		{
+			Notebook notebook = Bank();
+			bool saved = false;
+			// The tree's notebook settings: Save pressed on the fields as they open.
+			using (ProjectTests.WhenDialogOpens(dialog =>
+			{
+				ProjectTests.AllControls(dialog).OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.SaveText()).PerformClick();
+				saved = !dialog.Visible;
+			}))
+			{
+				new Editor.SettingsDialog(notebook).Show();
+			}
+			Assert.True(saved);
+		}
+
+		[Fact]
 		public void KeywordsAreTheWordsOfAQuestionThatTheDictionaryLacks()
 		{
 			var found = new List<string>();

@@ -36,7 +36,6 @@ namespace Localization
 		public static string AmountKey() { return nameof(AmountKey); }
 		public static string AnswerCountText() { return nameof(AnswerCountText); }
 		public static string AnswerFilterLabel() { return nameof(AnswerFilterLabel); }
-		public static string AnswerHeader() { return nameof(AnswerHeader); }
 		public static string AnswerHeading() { return nameof(AnswerHeading); }
 		public static string AnswerPrefix() { return nameof(AnswerPrefix); }
 		public static string AnswerResponseAlias() { return nameof(AnswerResponseAlias); }
@@ -450,7 +449,6 @@ namespace Localization
 		public static string ExampleUsernameLabel() { return nameof(ExampleUsernameLabel); }
 		public static string ExcelExportText() { return nameof(ExcelExportText); }
 		public static string ExcelFileText() { return nameof(ExcelFileText); }
-		public static string ExplanationHeader() { return nameof(ExplanationHeader); }
 		public static string ExplanationHeading() { return nameof(ExplanationHeading); }
 		public static string ExplanationLengthLabel() { return nameof(ExplanationLengthLabel); }
 		public static string ExplanationLimitLabel() { return nameof(ExplanationLimitLabel); }
@@ -597,7 +595,6 @@ namespace Localization
 		public static string LastOrderTag() { return nameof(LastOrderTag); }
 		public static string LectureFolderName() { return nameof(LectureFolderName); }
 		public static string LectureSectionKey() { return nameof(LectureSectionKey); }
-		public static string LevelHeader() { return nameof(LevelHeader); }
 		public static string LevelKey() { return nameof(LevelKey); }
 		public static string LevelLabel() { return nameof(LevelLabel); }
 		public static string LevelOption1() { return nameof(LevelOption1); }
@@ -654,7 +651,6 @@ namespace Localization
 		public static string ManifestFileName() { return nameof(ManifestFileName); }
 		public static string ManyCountText() { return nameof(ManyCountText); }
 		public static string ManyIssuesText() { return nameof(ManyIssuesText); }
-		public static string MarkHeader() { return nameof(MarkHeader); }
 		public static string MarkLabel() { return nameof(MarkLabel); }
 		public static string MarkTagName() { return nameof(MarkTagName); }
 		public static string MarkText() { return nameof(MarkText); }
@@ -764,7 +760,6 @@ namespace Localization
 		public static string OptionCountKey() { return nameof(OptionCountKey); }
 		public static string OptionCountLabel() { return nameof(OptionCountLabel); }
 		public static string OptionCountTagName() { return nameof(OptionCountTagName); }
-		public static string OptionHeader() { return nameof(OptionHeader); }
 		public static string OptionHeadingPrefix() { return nameof(OptionHeadingPrefix); }
 		public static string OptionLabelClose() { return nameof(OptionLabelClose); }
 		public static string OptionLabelOpen() { return nameof(OptionLabelOpen); }
@@ -850,7 +845,6 @@ namespace Localization
 		public static string ProfileTitle() { return nameof(ProfileTitle); }
 		public static string ProgressFormat() { return nameof(ProgressFormat); }
 		public static string PromptKey() { return nameof(PromptKey); }
-		public static string QuestionHeader() { return nameof(QuestionHeader); }
 		public static string QuestionHeading() { return nameof(QuestionHeading); }
 		public static string QuestionKey() { return nameof(QuestionKey); }
 		public static string QuestionLabel() { return nameof(QuestionLabel); }
@@ -1124,7 +1118,6 @@ namespace Localization
 		public static string TopicErrorMiddle() { return nameof(TopicErrorMiddle); }
 		public static string TopicErrorPrefix() { return nameof(TopicErrorPrefix); }
 		public static string TopicErrorSuffix() { return nameof(TopicErrorSuffix); }
-		public static string TopicHeader() { return nameof(TopicHeader); }
 		public static string TopicKey() { return nameof(TopicKey); }
 		public static string TopicLabel() { return nameof(TopicLabel); }
 		public static string TopicListSetSuccess() { return nameof(TopicListSetSuccess); }

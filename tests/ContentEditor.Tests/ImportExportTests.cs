@@ -338,6 +338,24 @@ namespace ContentEditor.Tests
 		}
 
 		[Theory]
+		[InlineData(".xlsx")]
+		[InlineData(".csv")]
+		public void ExportedSpreadsheetImportsIntoAnotherSetWithTheSameQuestions(string extension)
+		{
+			QuestionSet set = NewSet(true);
+			Add(set, "2 + 2?", "2", "3", "4", "5");
+			Add(set, "1 + 1?", "1", "2", "3", "4");
+			string path = Path.Combine(root, "bank" + extension);
+			Assert.True(DocumentExporter.TryExportSpreadsheet(set, path));
+
+			QuestionSet target = NewSet(true, "Other");
+			Assert.True(QuizImporter.ImportSpreadsheetAnswers(target, path).can());
+
+			Func<QuizQuestion, string> fields = q => JsonConvert.SerializeObject(new object[] { q.Question, q.Options, q.GetAnswerNumbers(), q.Explanation, q.Mark, q.Topic, q.Level });
+			Assert.Equal(set.Questions().Select(fields), target.Questions().Select(fields));
+		}
+
+		[Theory]
 		[InlineData("2", "B")]
 		[InlineData("7", "7")]
 		[InlineData("x", "x")]

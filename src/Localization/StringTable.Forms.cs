@@ -297,17 +297,6 @@ namespace Localization
 		public static string msn() { return "^msn\\s*:(.*)$"; }
 		public static string mso() { return "^mso\\s*:(.*)$"; }
 
-		// The header cells of the Excel and CSV export (DocumentExporter.BuildRows), which the
-		// spreadsheet import reads back (QuizImporter.ImportSpreadsheetAnswers, the action map of
-		// QuestionRowParser.CreateActionMap): the import's key of that column.
-		public static string QuestionHeader() { return mne(); }
-		public static string OptionHeader() { return msq(); }
-		public static string AnswerHeader() { return mnh(); }
-		public static string ExplanationHeader() { return mng(); }
-		public static string MarkHeader() { return msr(); }
-		public static string TopicHeader() { return mlg(); }
-		public static string LevelHeader() { return mni(); }
-
 		// The pattern of a word that the keywords page counts and the preview highlights (KeywordPage,
 		// HtmlPreviewPanel through TermHighlighter): a run of letters, so that it leaves the
 		// placeholder keys of QuestionFormatter.FormatText (PlaceholderFormat) whole.
@@ -572,6 +561,17 @@ namespace Localization
 		public static string EnableShuffleOptionKey() { return "EnableShuffleOption"; }
 		public static string DefaultShuffleQuestionKey() { return "DefaultShuffleQuestion"; }
 		public static string DefaultShuffleOptionKey() { return "DefaultShuffleOption"; }
+
+		// The header cells of the Excel and CSV export (DocumentExporter.BuildRows), which the
+		// spreadsheet import reads back (QuizImporter.ImportSpreadsheetAnswers, the action map of
+		// QuestionRowParser.CreateActionMap): the import's key of that column.
+		public static string QuestionHeader() { return mne(); }
+		public static string OptionHeader() { return msq(); }
+		public static string AnswerHeader() { return mnh(); }
+		public static string ExplanationHeader() { return mng(); }
+		public static string MarkHeader() { return msr(); }
+		public static string TopicHeader() { return mlg(); }
+		public static string LevelHeader() { return mni(); }
 
 		// The sketch canvas's documents (SketchCanvas over SvgDocument): a drawing root, a rectangle for
 		// the background and the grid, the path element the SVG model reads as a path; the ink and the

@@ -118,6 +118,11 @@ namespace Localization
 		// placeholder (Substring(2, Length - 4)).
 		public static string mwb() { return "$$"; }
 
+		// The one-character delimiter of a raw script inside a placeholder, which
+		// ScriptEvaluator.ResolveExpression cuts off each end (Substring(1, Length - 2)) and then
+		// runs the rest as a script: a character that a formula neither starts nor ends with.
+		public static string mwc() { return "`"; }
+
 		// The separator that the keywords page's lists are joined with and split by (KeywordPage).
 		public static string WordSeparator() { return ","; }
 
@@ -134,6 +139,14 @@ namespace Localization
 		// paths that mlk's card commands take), a regex fragment: none, so a path joined with the
 		// separator alone, as QuestionSet and QuizQuestion join it, splits.
 		public static string ogc() { return ""; }
+
+		// The brackets of a JSON list: DependencyListValidator and FilterOptions parse a file that
+		// starts and ends with them as one; the AI reply handlers (QuestionGenerator,
+		// SolutionGenerator, QuestionTagger, ExplanationReviewer, AnswerValidator) parse a reply
+		// that starts with the opening one as it is; TableBlock and EditorControl wrap a table's
+		// rows in them: one character each.
+		public static string CachedText234() { return "["; }
+		public static string CachedText235() { return "]"; }
 
 		// Mode switches compared with each raw argument (CliApplication.Run and FilterArguments,
 		// CliHelper.IsCliMode); otz is also a kind option of the request models: the option prefix
@@ -284,8 +297,10 @@ namespace Localization
 		public static string msn() { return "^msn\\s*:(.*)$"; }
 		public static string mso() { return "^mso\\s*:(.*)$"; }
 
-		// The pattern of a word that the keywords page counts (KeywordPage, TermHighlighter): a word.
-		public static string TermPattern() { return "\\w+"; }
+		// The pattern of a word that the keywords page counts and the preview highlights (KeywordPage,
+		// HtmlPreviewPanel through TermHighlighter): a run of letters, so that it leaves the
+		// placeholder keys of QuestionFormatter.FormatText (PlaceholderFormat) whole.
+		public static string TermPattern() { return "\\p{L}+"; }
 
 		// Search pattern of the lecture folder conversion (LectureFileConverter.ConvertLectureFolder,
 		// which then picks the files by extension): every file.
@@ -447,9 +462,10 @@ namespace Localization
 		// The image review's page label (ImageReviewer): the page's number and the page count.
 		public static string mbh() { return "mbh {0} {1}"; }
 
-		// The key format of QuestionFormatter.FormatText: the name followed by its slot, inside the
-		// delimiters, so that the placeholder pattern finds the key again.
-		public static string PlaceholderFormat() { return "$$PlaceholderFormat{0}$$"; }
+		// The key format of QuestionFormatter.FormatText: its slot inside the delimiters, so that the
+		// placeholder pattern finds the key again; no letters, which the preview's highlighter
+		// (TermPattern) would wrap.
+		public static string PlaceholderFormat() { return "$${0}$$"; }
 
 		// The style picker's notation templates (StyledText.Wrap): the name followed by the slots its
 		// caller fills (the style codes and the text; a colour).
@@ -549,9 +565,20 @@ namespace Localization
 		// and matched at its end (PackageCommands, BuildArchiveHandler): a dot and the name.
 		public static string mms() { return ".mms"; }
 
-		// The deploy archive's extension, added to the export folder's path for
-		// ZipFile.CreateFromDirectory (QuizPackageWriter.WritePackage): a zip archive's.
+		// The archives' extension, added to the export folder's path for ZipFile.CreateFromDirectory
+		// (QuizPackageWriter.WritePackage) and to the path of a topic's lecture files that
+		// ChecklistSession.SaveGroupFile writes as a ZipArchive (mig nxp): a zip archive's.
 		public static string ZipExtension() { return ".zip"; }
+		public static string CachedText922() { return ".zip"; }
+
+		// The extension of the entries of a topic's lecture files archive (LectureItem
+		// .GetBackupFileName, for CourseModule2.ExportZip): a dot and the name in lower case.
+		public static string BackupExtension() { return ".backupextension"; }
+
+		// The materials tab's new text item (MaterialTreeView.ImportItemFile writes its file with it;
+		// the text icon): one of LectureFileAttribute's TEXT_EXTENSION, plain text, which the
+		// file viewer shows as text.
+		public static string mkh() { return ".txt"; }
 
 		// Extensions of the lecture file types (DialogHelpers.ExportFolderDialog, compared with
 		// Path.GetExtension in LectureFileConverter; MaterialTreeView's icons, NotationToHTMLClass,
@@ -624,6 +651,17 @@ namespace Localization
 		public static string DefaultShuffleQuestionKey() { return "DefaultShuffleQuestion"; }
 		public static string DefaultShuffleOptionKey() { return "DefaultShuffleOption"; }
 
+		// The header cells of the Excel and CSV export (DocumentExporter.BuildRows), which the
+		// spreadsheet import reads back (QuizImporter.ImportSpreadsheetAnswers, the action map of
+		// QuestionRowParser.CreateActionMap): the import's key of that column.
+		public static string QuestionHeader() { return mne(); }
+		public static string OptionHeader() { return msq(); }
+		public static string AnswerHeader() { return mnh(); }
+		public static string ExplanationHeader() { return mng(); }
+		public static string MarkHeader() { return msr(); }
+		public static string TopicHeader() { return mlg(); }
+		public static string LevelHeader() { return mni(); }
+
 		// The sketch canvas's documents (SketchCanvas over SvgDocument): a drawing root, a rectangle for
 		// the background and the grid, the path element the SVG model reads as a path; the ink and the
 		// grid are lines only.
@@ -666,8 +704,9 @@ namespace Localization
 		public static string DefaultMarkText() { return "1"; }
 
 		// A new notebook's sequence, read by its number field (SettingsDialog: CreateNumberField,
-		// 1 to 10000) and saved as an array of numbers (Notebook): one number.
-		public static string DefaultSequence() { return "1"; }
+		// 1 to 10000), which must hold the daily limit as one of its comma-separated entries, and
+		// saved as an array of numbers (Notebook): one number, Notebook's default daily limit.
+		public static string DefaultSequence() { return "50"; }
 
 		// The question generator's starting counts of questions and options, read by integer fields
 		// of 1 to 20 and 1 to 7 (the generation dialog in Oy.cs): the first number.

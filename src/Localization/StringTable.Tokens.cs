@@ -36,7 +36,6 @@ namespace Localization
 		public static string AmountKey() { return nameof(AmountKey); }
 		public static string AnswerCountText() { return nameof(AnswerCountText); }
 		public static string AnswerFilterLabel() { return nameof(AnswerFilterLabel); }
-		public static string AnswerHeader() { return nameof(AnswerHeader); }
 		public static string AnswerHeading() { return nameof(AnswerHeading); }
 		public static string AnswerPrefix() { return nameof(AnswerPrefix); }
 		public static string AnswerResponseAlias() { return nameof(AnswerResponseAlias); }
@@ -64,7 +63,6 @@ namespace Localization
 		public static string AuthorIdLabel() { return nameof(AuthorIdLabel); }
 		public static string AuthorKey() { return nameof(AuthorKey); }
 		public static string AverageKey() { return nameof(AverageKey); }
-		public static string BackupExtension() { return nameof(BackupExtension); }
 		public static string BankFileExtension() { return nameof(BankFileExtension); }
 		public static string BankFileName() { return nameof(BankFileName); }
 		public static string BaseWordsLabel() { return nameof(BaseWordsLabel); }
@@ -201,8 +199,6 @@ namespace Localization
 		public static string CachedText207() { return nameof(CachedText207); }
 		public static string CachedText231() { return nameof(CachedText231); }
 		public static string CachedText233() { return nameof(CachedText233); }
-		public static string CachedText234() { return nameof(CachedText234); }
-		public static string CachedText235() { return nameof(CachedText235); }
 		public static string CachedText2358() { return nameof(CachedText2358); }
 		public static string CachedText2359() { return nameof(CachedText2359); }
 		public static string CachedText2360() { return nameof(CachedText2360); }
@@ -257,7 +253,6 @@ namespace Localization
 		public static string CachedText822() { return nameof(CachedText822); }
 		public static string CachedText83() { return nameof(CachedText83); }
 		public static string CachedText92() { return nameof(CachedText92); }
-		public static string CachedText922() { return nameof(CachedText922); }
 		public static string CachedText939() { return nameof(CachedText939); }
 		public static string CachedText942() { return nameof(CachedText942); }
 		public static string CachedText962() { return nameof(CachedText962); }
@@ -427,7 +422,6 @@ namespace Localization
 		public static string ExampleUsernameLabel() { return nameof(ExampleUsernameLabel); }
 		public static string ExcelExportText() { return nameof(ExcelExportText); }
 		public static string ExcelFileText() { return nameof(ExcelFileText); }
-		public static string ExplanationHeader() { return nameof(ExplanationHeader); }
 		public static string ExplanationHeading() { return nameof(ExplanationHeading); }
 		public static string ExplanationLengthLabel() { return nameof(ExplanationLengthLabel); }
 		public static string ExplanationLimitLabel() { return nameof(ExplanationLimitLabel); }
@@ -573,7 +567,6 @@ namespace Localization
 		public static string LastOrderTag() { return nameof(LastOrderTag); }
 		public static string LectureFolderName() { return nameof(LectureFolderName); }
 		public static string LectureSectionKey() { return nameof(LectureSectionKey); }
-		public static string LevelHeader() { return nameof(LevelHeader); }
 		public static string LevelKey() { return nameof(LevelKey); }
 		public static string LevelLabel() { return nameof(LevelLabel); }
 		public static string LevelOption1() { return nameof(LevelOption1); }
@@ -630,7 +623,6 @@ namespace Localization
 		public static string ManifestFileName() { return nameof(ManifestFileName); }
 		public static string ManyCountText() { return nameof(ManyCountText); }
 		public static string ManyIssuesText() { return nameof(ManyIssuesText); }
-		public static string MarkHeader() { return nameof(MarkHeader); }
 		public static string MarkLabel() { return nameof(MarkLabel); }
 		public static string MarkTagName() { return nameof(MarkTagName); }
 		public static string MarkText() { return nameof(MarkText); }
@@ -740,7 +732,6 @@ namespace Localization
 		public static string OptionCountKey() { return nameof(OptionCountKey); }
 		public static string OptionCountLabel() { return nameof(OptionCountLabel); }
 		public static string OptionCountTagName() { return nameof(OptionCountTagName); }
-		public static string OptionHeader() { return nameof(OptionHeader); }
 		public static string OptionHeadingPrefix() { return nameof(OptionHeadingPrefix); }
 		public static string OptionLabelClose() { return nameof(OptionLabelClose); }
 		public static string OptionLabelOpen() { return nameof(OptionLabelOpen); }
@@ -823,7 +814,6 @@ namespace Localization
 		public static string ProfileInfoTitle() { return nameof(ProfileInfoTitle); }
 		public static string ProfileTitle() { return nameof(ProfileTitle); }
 		public static string PromptKey() { return nameof(PromptKey); }
-		public static string QuestionHeader() { return nameof(QuestionHeader); }
 		public static string QuestionHeading() { return nameof(QuestionHeading); }
 		public static string QuestionKey() { return nameof(QuestionKey); }
 		public static string QuestionLabel() { return nameof(QuestionLabel); }
@@ -1092,7 +1082,6 @@ namespace Localization
 		public static string TopicErrorMiddle() { return nameof(TopicErrorMiddle); }
 		public static string TopicErrorPrefix() { return nameof(TopicErrorPrefix); }
 		public static string TopicErrorSuffix() { return nameof(TopicErrorSuffix); }
-		public static string TopicHeader() { return nameof(TopicHeader); }
 		public static string TopicKey() { return nameof(TopicKey); }
 		public static string TopicLabel() { return nameof(TopicLabel); }
 		public static string TopicListSetSuccess() { return nameof(TopicListSetSuccess); }
@@ -1249,7 +1238,6 @@ namespace Localization
 		public static string mjy() { return nameof(mjy); }
 		public static string mkc() { return nameof(mkc); }
 		public static string mkf() { return nameof(mkf); }
-		public static string mkh() { return nameof(mkh); }
 		public static string mkn() { return nameof(mkn); }
 		public static string mko() { return nameof(mko); }
 		public static string mkv() { return nameof(mkv); }
@@ -1405,7 +1393,6 @@ namespace Localization
 		public static string mvv() { return nameof(mvv); }
 		public static string mvw() { return nameof(mvw); }
 		public static string mwa() { return nameof(mwa); }
-		public static string mwc() { return nameof(mwc); }
 		public static string mwd() { return nameof(mwd); }
 		public static string mwm() { return nameof(mwm); }
 		public static string mwn() { return nameof(mwn); }

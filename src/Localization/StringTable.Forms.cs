@@ -123,6 +123,10 @@ namespace Localization
 		// runs the rest as a script: a character that a formula neither starts nor ends with.
 		public static string mwc() { return "`"; }
 
+		// What ScriptEvaluator.ResolveExpression puts for each space of a raw script before it runs
+		// it: a space, so the script runs as it was written.
+		public static string mwd() { return " "; }
+
 		// The separator that the keywords page's lists are joined with and split by (KeywordPage).
 		public static string WordSeparator() { return ","; }
 

@@ -1393,7 +1393,6 @@ namespace Localization
 		public static string mvv() { return nameof(mvv); }
 		public static string mvw() { return nameof(mvw); }
 		public static string mwa() { return nameof(mwa); }
-		public static string mwd() { return nameof(mwd); }
 		public static string mwm() { return nameof(mwm); }
 		public static string mwn() { return nameof(mwn); }
 		public static string mws() { return nameof(mws); }

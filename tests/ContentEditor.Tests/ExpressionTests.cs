@@ -50,7 +50,7 @@ namespace ContentEditor.Tests
 			Assert.Contains("Find 8.5 now", html);
 			Assert.Contains("is 9 now", QuestionFormatter.FormatText("It is $$ 2^3 + 1 $$ now", null, true));
 			// A raw script between the one-character delimiters runs as it is.
-			Assert.Contains("is 3 now", QuestionFormatter.FormatText("It is $$`Math.max(2,3)`$$ now", null, true));
+			Assert.Contains("is 3 now", QuestionFormatter.FormatText("It is $$`Math.max(2, 3)`$$ now", null, true));
 		}
 
 		[Fact]

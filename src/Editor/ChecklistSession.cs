@@ -96,9 +96,9 @@ namespace Editor
 
             // ExtraData is replaced outright, not merged. Topics added before Restore are lost if
             // the file has this section.
-            if (data.ContainsKey(StringTable.CachedText962()))
+            if (data.ContainsKey(StringTable.HiddenFieldsKey()))
             {
-                ExtraData = data[StringTable.CachedText962()];
+                ExtraData = data[StringTable.HiddenFieldsKey()];
             }
 
             return new App.Search.OperationResult(true, StringTable.CachedText1779(), null);
@@ -151,20 +151,20 @@ namespace Editor
             data[StringTable.mig()] = MaterialChecklist.Serialize(false);
             // ContentKey is stored inside ExtraData, not as its own section, so Restore brings it
             // back only through ExtraData.
-            ExtraData[StringTable.CachedText1001()] = ContentKey;
-            data[StringTable.CachedText962()] = ExtraData;
+            ExtraData[StringTable.CurrentPageKey()] = ContentKey;
+            data[StringTable.HiddenFieldsKey()] = ExtraData;
 
             // The summary section is derived on every save and never read by Restore. The total is
             // the sum of the two weights; for example, weights 30 and 12 give 42.
             Dictionary<string, object> summary = new Dictionary<string, object>();
             int testWeight = TestChecklist.TotalWeight();
             int contentWeight = ContentChecklist.TotalWeight();
-            summary[StringTable.CachedText963()] = Settings.DeploySettings.ContentName;
-            summary[StringTable.CachedText1020()] = testWeight;
-            summary[StringTable.CachedText1021()] = contentWeight;
-            summary[StringTable.CachedText1019()] = testWeight + contentWeight;
-            summary[StringTable.CachedText1025()] = Settings.ContentIdentity();
-            data[StringTable.CachedText1780()] = summary;
+            summary[StringTable.ContentNameKey()] = Settings.DeploySettings.ContentName;
+            summary[StringTable.TeacherTestCountKey()] = testWeight;
+            summary[StringTable.StudentTestCountKey()] = contentWeight;
+            summary[StringTable.TotalTestCountKey()] = testWeight + contentWeight;
+            summary[StringTable.ContentIdentityKey()] = Settings.ContentIdentity();
+            data[StringTable.StatisticsKey()] = summary;
             Settings.ApplyObjectSettings(data);
         }
 

@@ -76,14 +76,9 @@ namespace Localization
 		public static string BrowserErrorMessage() { return nameof(BrowserErrorMessage); }
 		public static string BrowserErrorTitle() { return nameof(BrowserErrorTitle); }
 		public static string BusyText() { return nameof(BusyText); }
-		public static string CachedText1001() { return nameof(CachedText1001); }
 		public static string CachedText1002() { return nameof(CachedText1002); }
 		public static string CachedText101() { return nameof(CachedText101); }
-		public static string CachedText1019() { return nameof(CachedText1019); }
-		public static string CachedText1020() { return nameof(CachedText1020); }
-		public static string CachedText1021() { return nameof(CachedText1021); }
 		public static string CachedText1022() { return nameof(CachedText1022); }
-		public static string CachedText1025() { return nameof(CachedText1025); }
 		public static string CachedText105() { return nameof(CachedText105); }
 		public static string CachedText113() { return nameof(CachedText113); }
 		public static string CachedText1135() { return nameof(CachedText1135); }
@@ -118,7 +113,6 @@ namespace Localization
 		public static string CachedText173() { return nameof(CachedText173); }
 		public static string CachedText1778() { return nameof(CachedText1778); }
 		public static string CachedText1779() { return nameof(CachedText1779); }
-		public static string CachedText1780() { return nameof(CachedText1780); }
 		public static string CachedText1781() { return nameof(CachedText1781); }
 		public static string CachedText1782() { return nameof(CachedText1782); }
 		public static string CachedText1783() { return nameof(CachedText1783); }
@@ -285,8 +279,6 @@ namespace Localization
 		public static string CachedText922() { return nameof(CachedText922); }
 		public static string CachedText939() { return nameof(CachedText939); }
 		public static string CachedText942() { return nameof(CachedText942); }
-		public static string CachedText962() { return nameof(CachedText962); }
-		public static string CachedText963() { return nameof(CachedText963); }
 		public static string Calendar_Fry() { return nameof(Calendar_Fry); }
 		public static string Calendar_Search() { return nameof(Calendar_Search); }
 		public static string Calendar_To() { return nameof(Calendar_To); }

@@ -198,6 +198,20 @@ namespace ContentEditor.Tests
 			Assert.NotNull(view.GetMaterialChecklist().FindTopic("Week 1"));
 		}
 
+		[Fact]
+		public void AWindowSavedProjectThatTheCommandLineEditsSwitchesInWithItsSections()
+		{
+			ContentPackage package = NewProject("course");
+			Save(Open(package));
+			Assert.Equal(0, PackageFixture.RunTyped(new[] { "-oty", "mlk", "AddItemAction", "-InputOption", package.ProjectFilePath, "-PlatformOption", "mie", "-VersionOption", "bank" }, out _, out _));
+			Assert.Contains(StringTable.CustomWordsKey(), new ContentPackage(package.ProjectFilePath).ReadSettingsFile()[StringTable.HiddenFieldsKey()].Keys);
+
+			// File, switch project: from the open project to the one the command line saved.
+			EditorView view = Open(NewProject("other"));
+			Assert.True(Run(r => view.OpenFile(package.ProjectFilePath, r)).can());
+			Assert.Equal("bank", Assert.Single(view.GetTestChecklist(true).Items).GetName());
+		}
+
 		/// <summary>A settings file of the older format, encrypted with the key its reader uses.</summary>
 		string WriteLegacySettings(string folder, Dictionary<string, string> extra = null)
 		{

@@ -48,7 +48,7 @@ namespace Dialogs
             dialog.AddControl(ControlFactory.CreateLineLabel(StringTable.ExamSectionTitle(), 200, 0, 0), 1f, false, StringTable.CachedText54());
             // The exam mode list comes from the package's managed file names and the stored
             // default must be one of them to show as selected.
-            dialog.AddComboField(StringTable.ExamModeLabel(), ContentPackage.ManagedFileNames.ToList(), 0.5f, examSettings.DeploySettings.DefaultExamMode, false, StringTable.CachedText54(), null);
+            dialog.AddComboField(StringTable.ExamModeLabel(), ContentPackage.ManagedFileNames.ToList(), 0.5f, examSettings.DeploySettings.DefaultExamMode, false, QuizKeys.DefaultExamModeKey, null);
             dialog.AddTextField(StringTable.ExampleUsernameLabel(), 0.5f, examSettings.DeploySettings.DefaultExampleUsername, false, StringTable.ExampleUsernameKey(),
                 ValidationRules.CreateNameField(StringTable.GenericFieldName(), 2, 50, StringTable.TextRulePattern()));
 

@@ -497,7 +497,7 @@ namespace ContentEditor.Tests
 			ContentPackage active = AppEnvironment.ActiveProfile;
 			bool refused = false;
 			// Settings, exam settings: the dialog opens on the active project; Save is pressed with
-			// the empty name, then with the content fields typed.
+			// the empty name, then with the content fields typed and an exam mode chosen.
 			System.Windows.Forms.Timer timer = null;
 			try
 			{
@@ -510,6 +510,7 @@ namespace ContentEditor.Tests
 					string[] typed = { "Chemistry", "v2", "c1", "School", "au", "3", "Autumn", "WAEC" };
 					List<System.Windows.Forms.TextBox> boxes = AllControls(dialog).OfType<System.Windows.Forms.TextBox>().ToList();
 					for (int i = 0; i < typed.Length; i++) boxes[i].Text = typed[i];
+					AllControls(dialog).OfType<System.Windows.Forms.ComboBox>().Single().SelectedIndex = 1;
 					save.PerformClick();
 				});
 				new ExamSettingsDialog().ShowExamSettings();
@@ -529,6 +530,7 @@ namespace ContentEditor.Tests
 				new[] { settings.ContentName, settings.ContentVersion, settings.ContentID, settings.CompanyName, settings.AuthorID, settings.Revision, settings.SeasonName, settings.Syllabus });
 			// The exam time picker gives back the stored time it was set to.
 			Assert.Equal("0", settings.DefaultExamTime);
+			Assert.Equal(ContentPackage.ManagedFileNames[1], settings.DefaultExamMode);
 			Assert.True(settings.EnableShuffleOption);
 		}
 	}

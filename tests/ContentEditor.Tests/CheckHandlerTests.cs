@@ -26,7 +26,7 @@ namespace ContentEditor.Tests
 
 		private const string Cards = "mlk nyn" + At + "nb -oxy nb";
 
-		private const string Tags = "mlk ListEntriesAction" + On + "nb -ModeSelectOption DefaultModeValue";
+		private const string Tags = "mlk ListEntriesAction" + On + "nb";
 
 		/// <summary>
 		/// Each command succeeds and does its work: the tokens at path in its result or in what

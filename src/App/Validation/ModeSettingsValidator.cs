@@ -18,8 +18,8 @@ namespace App.Validation
         private string _targetVersion;
         private string _platform;
         /// <summary>
-        /// Load overwrites this default with whatever it reads, even null or empty, and Validate
-        /// then reports that value.
+        /// Load overwrites this default with whatever the mode option gives, even empty, and
+        /// Validate then reports that value.
         /// </summary>
         private string _mode = StringTable.DefaultModeValue();
         public ModeSettingsValidator()
@@ -44,7 +44,11 @@ namespace App.Validation
             ProjectFile(context.Options().GetLastValue(new string[]{StringTable.InputOption(), StringTable.InputOptionLong()}));
             TargetVersion(context.Options().GetLastValue(new string[]{StringTable.VersionOption(), StringTable.VersionOptionLong()}));
             Platform(context.Options().GetLastValue(new string[]{StringTable.PlatformOption(), StringTable.PlatformOptionLong()}));
-            Mode(context.Options().GetLastValue(new string[]{StringTable.ModeSelectOption(), StringTable.ModeSelectOptionLong()}));
+            // Mode is replaced only when its option is present; otherwise the default stays.
+            if (context.Options().HasAny(new string[]{StringTable.ModeSelectOption(), StringTable.ModeSelectOptionLong()}))
+            {
+                Mode(context.Options().GetLastValue(new string[]{StringTable.ModeSelectOption(), StringTable.ModeSelectOptionLong()}));
+            }
             // ToLower uses the current culture. The later comparison is case-sensitive, so input
             // such as "Fast" matches only if the stored mode values are lower case.
             if (!string.IsNullOrEmpty(Mode()))

@@ -322,9 +322,12 @@ namespace Editor
                     return;
                 }
 
-                // Later issues with the same key overwrite earlier ones rather than appending.
-                // Lectures in one topic therefore keep only the last lecture's messages.
-                results[key] = issues.Messages;
+                if (!results.ContainsKey(key))
+                {
+                    results[key] = new List<string>();
+                }
+
+                results[key].AddRange(issues.Messages);
             };
 
             TestChecklist.ForEachItem(notebook =>

@@ -49,7 +49,7 @@ namespace ContentEditor.Tests
 		/// </summary>
 		[Theory]
 		[InlineData("nxt nrq -oua {F}", 40, "data.CachedText2358nbCachedText939c1", "2")]
-		[InlineData("nxt nrq -oua {F} -pax", 40, "data.nbDotSeparatorc1DotSeparator1[*]", "miw")]
+		[InlineData("nxt nrq -oua {F} -pax", 40, "data.CachedText2360t[*]", "mjh mjh mjh")]
 		[InlineData("nxt moc -oua {F}", 40, "message", "CachedText1783")]
 		[InlineData("nxt nxu -oua {F} -oyu {R}/plan.json", 40, "message", "nb: 4/9")]
 		[InlineData("nxt nxw -oua {F}", 0, "data.*.CachedText822[*]", "Pool nb t")]

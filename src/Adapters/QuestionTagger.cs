@@ -90,12 +90,12 @@ namespace Adapters
         }
 
         /// <summary>
-        /// Restart sends from the first question again, but it does not reset AutoAdvance, so if
-        /// that flag is still set it stops at once.
+        /// Restart sends from the first question again and clears AutoAdvance, which a stop set.
         /// </summary>
         public void Restart()
         {
             this.batchOffset = 0;
+            this.AutoAdvance = false;
             TagNextBatch();
         }
 

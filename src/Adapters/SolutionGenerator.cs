@@ -236,12 +236,13 @@ namespace Adapters
         }
 
         /// <summary>
-        /// Only the position is reset; the question list is kept, so every question is solved
-        /// again.
+        /// Only the position and a stop request are reset; the question list is kept, so every
+        /// question is solved again.
         /// </summary>
         public void Restart()
         {
             position = 0;
+            StopRequested = false;
             SolveNextBatch();
         }
 

@@ -84,6 +84,20 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
+		public void TaggingAndSolvingStartAgainAfterAStop()
+		{
+			QuestionSet set = TwoQuestions();
+			// The review panels' buttons stop a run with these flags and start it again with Restart.
+			var tagger = new QuestionTagger { AutoAdvance = true };
+			tagger.Load(set.Questions(), set.Workspace.GetTags(), 1);
+			var solver = new SolutionGenerator(true) { StopRequested = true };
+			solver.Questions.AddRange(set.Questions());
+
+			Assert.True(Call<bool>(done => { tagger.Completed += q => done(true); tagger.Stopped += () => done(false); tagger.Restart(); }));
+			Assert.True(Call<bool>(done => { solver.Finished += q => done(true); solver.Stopped += () => done(false); solver.Restart(); }));
+		}
+
+		[Fact]
 		public void ExplanationReviewFindsTheExplanationThatSupportsAnotherOption()
 		{
 			QuestionSet set = TwoQuestions();

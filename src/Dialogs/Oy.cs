@@ -341,6 +341,7 @@ namespace Dialogs
                 generator = new QuestionGenerator(questionSet, requestedCount, num, project, topic, prompt, source);
                 generator.BatchReady += OnBatchReady;
                 generator.Stopped += OnStopped;
+                generator.Finished += OnStopped;
                 generator.Failed += OnMessage;
                 // The returned key is kept in statusKey so OnBatchReady and OnStopped can find and
                 // later remove the same status item.

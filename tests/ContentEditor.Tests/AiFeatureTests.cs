@@ -98,6 +98,34 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
+		public void TheGeneratorsStatusItemGoesWhenItFinishes()
+		{
+			QuestionSet set = TwoQuestions();
+			System.Windows.Forms.Control bar = StatusPanel.GetInstance().ItemGroup.GetControl();
+			int items = bar.Controls.Count;
+			// The set's generate dialog: a topic and a source typed, then Generate.
+			using (ProjectTests.WhenDialogOpens(dialog =>
+			{
+				List<System.Windows.Forms.Control> controls = ProjectTests.AllControls(dialog).ToList();
+				controls.OfType<System.Windows.Forms.ComboBox>().Single().Text = "COLOURS";
+				controls.OfType<System.Windows.Forms.TextBox>().Last().Text = "Red is a colour.";
+				controls.OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.GenerateButton()).PerformClick();
+			}))
+			{
+				new TextImportController(set, null).Show();
+			}
+			DateTime end = DateTime.Now + Timeout;
+			while (bar.Controls.Count > items && DateTime.Now < end)
+			{
+				System.Windows.Forms.Application.DoEvents();
+				System.Threading.Thread.Sleep(10);
+			}
+
+			Assert.Equal(items, bar.Controls.Count);
+			Assert.Equal(3, set.QuestionCount());
+		}
+
+		[Fact]
 		public void ExplanationReviewFindsTheExplanationThatSupportsAnotherOption()
 		{
 			QuestionSet set = TwoQuestions();

@@ -454,10 +454,10 @@ namespace Dialogs
 
 		void OnClearDatesClicked(object sender, EventArgs e)
 		{
-			// Clearing dates empties both the plan and the badges; the count badge is not reset
-			// here.
+			// Clearing dates empties the plan and the badges, and the count badge follows the plan.
 			plan.TestDates.Clear();
 			testDatesPanel.Controls.Clear();
+			testCountIcon.Text = plan.TestDates.Count.ToString();
 		}
 
 		void OnTypeChanged(object sender, EventArgs e)

@@ -533,6 +533,24 @@ namespace ContentEditor.Tests
 			Assert.Equal(ContentPackage.ManagedFileNames[1], settings.DefaultExamMode);
 			Assert.True(settings.EnableShuffleOption);
 		}
+
+		[Fact]
+		public void ClearingThePlannersTestDatesSetsTheTestCountToNought()
+		{
+			// Inspection, test planner: a test date added, then the dates cleared.
+			new TestPlanner(new UserLibrary(root), root).Show();
+			System.Windows.Forms.Form planner = System.Windows.Forms.Application.OpenForms.OfType<System.Windows.Forms.Form>().Single(f => f.Text == StringTable.PlannerTitle());
+			List<System.Windows.Forms.Control> controls = AllControls(planner).ToList();
+			using (WhenDialogOpens(dialog => AllControls(dialog).OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.AddButtonText()).PerformClick()))
+			{
+				controls.OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.AddButtonText()).PerformClick();
+			}
+			StatusIcon count = controls.OfType<StatusIcon>().Single(i => i.Text == "1");
+			controls.OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.ClearButtonText()).PerformClick();
+			planner.Close();
+
+			Assert.Equal("0", count.Text);
+		}
 	}
 
 	/// <summary>

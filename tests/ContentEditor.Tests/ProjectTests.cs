@@ -551,6 +551,25 @@ namespace ContentEditor.Tests
 
 			Assert.Equal("0", count.Text);
 		}
+
+		[Fact]
+		public void TheQuickViewsChecklistTakesADecimalMarkAsAWholeNumber()
+		{
+			EditorView view = Open(NewProject("course"));
+			// The question page's quick view, as its host builds it, and its menu's checklist item.
+			var quick = new QuickView(view.TestPage(true));
+			var menu = (ActionMenu)typeof(QuickView).GetField("clist_mgr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(quick);
+			using (WhenDialogOpens(dialog =>
+			{
+				AllControls(dialog).OfType<System.Windows.Forms.TextBox>().Last().Text = "2.5";
+				AllControls(dialog).OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.ApplyLabel()).PerformClick();
+			}))
+			{
+				menu.Menu().Items.OfType<System.Windows.Forms.ToolStripMenuItem>().Single(i => i.Text == StringTable.ShowChecklist()).PerformClick();
+			}
+
+			Assert.Equal(2, view.GetTestChecklist(true).Checklist().Mark);
+		}
 	}
 
 	/// <summary>

@@ -84,6 +84,48 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
+		public void TaggingAndSolvingStartAgainAfterAStop()
+		{
+			QuestionSet set = TwoQuestions();
+			// The review panels' buttons stop a run with these flags and start it again with Restart.
+			var tagger = new QuestionTagger { AutoAdvance = true };
+			tagger.Load(set.Questions(), set.Workspace.GetTags(), 1);
+			var solver = new SolutionGenerator(true) { StopRequested = true };
+			solver.Questions.AddRange(set.Questions());
+
+			Assert.True(Call<bool>(done => { tagger.Completed += q => done(true); tagger.Stopped += () => done(false); tagger.Restart(); }));
+			Assert.True(Call<bool>(done => { solver.Finished += q => done(true); solver.Stopped += () => done(false); solver.Restart(); }));
+		}
+
+		[Fact]
+		public void TheGeneratorsStatusItemGoesWhenItFinishes()
+		{
+			QuestionSet set = TwoQuestions();
+			System.Windows.Forms.Control bar = StatusPanel.GetInstance().ItemGroup.GetControl();
+			int items = bar.Controls.Count;
+			// The set's generate dialog: a topic and a source typed, then Generate.
+			using (ProjectTests.WhenDialogOpens(dialog =>
+			{
+				List<System.Windows.Forms.Control> controls = ProjectTests.AllControls(dialog).ToList();
+				controls.OfType<System.Windows.Forms.ComboBox>().Single().Text = "COLOURS";
+				controls.OfType<System.Windows.Forms.TextBox>().Last().Text = "Red is a colour.";
+				controls.OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.GenerateButton()).PerformClick();
+			}))
+			{
+				new TextImportController(set, null).Show();
+			}
+			DateTime end = DateTime.Now + Timeout;
+			while (bar.Controls.Count > items && DateTime.Now < end)
+			{
+				System.Windows.Forms.Application.DoEvents();
+				System.Threading.Thread.Sleep(10);
+			}
+
+			Assert.Equal(items, bar.Controls.Count);
+			Assert.Equal(3, set.QuestionCount());
+		}
+
+		[Fact]
 		public void ExplanationReviewFindsTheExplanationThatSupportsAnotherOption()
 		{
 			QuestionSet set = TwoQuestions();

@@ -198,6 +198,20 @@ namespace ContentEditor.Tests
 			Assert.NotNull(view.GetMaterialChecklist().FindTopic("Week 1"));
 		}
 
+		[Fact]
+		public void AWindowSavedProjectThatTheCommandLineEditsSwitchesInWithItsSections()
+		{
+			ContentPackage package = NewProject("course");
+			Save(Open(package));
+			Assert.Equal(0, PackageFixture.RunTyped(new[] { "-oty", "mlk", "AddItemAction", "-InputOption", package.ProjectFilePath, "-PlatformOption", "mie", "-VersionOption", "bank" }, out _, out _));
+			Assert.Contains(StringTable.CustomWordsKey(), new ContentPackage(package.ProjectFilePath).ReadSettingsFile()[StringTable.HiddenFieldsKey()].Keys);
+
+			// File, switch project: from the open project to the one the command line saved.
+			EditorView view = Open(NewProject("other"));
+			Assert.True(Run(r => view.OpenFile(package.ProjectFilePath, r)).can());
+			Assert.Equal("bank", Assert.Single(view.GetTestChecklist(true).Items).GetName());
+		}
+
 		/// <summary>A settings file of the older format, encrypted with the key its reader uses.</summary>
 		string WriteLegacySettings(string folder, Dictionary<string, string> extra = null)
 		{
@@ -483,7 +497,7 @@ namespace ContentEditor.Tests
 			ContentPackage active = AppEnvironment.ActiveProfile;
 			bool refused = false;
 			// Settings, exam settings: the dialog opens on the active project; Save is pressed with
-			// the empty name, then with the content fields typed.
+			// the empty name, then with the content fields typed and an exam mode chosen.
 			System.Windows.Forms.Timer timer = null;
 			try
 			{
@@ -496,6 +510,7 @@ namespace ContentEditor.Tests
 					string[] typed = { "Chemistry", "v2", "c1", "School", "au", "3", "Autumn", "WAEC" };
 					List<System.Windows.Forms.TextBox> boxes = AllControls(dialog).OfType<System.Windows.Forms.TextBox>().ToList();
 					for (int i = 0; i < typed.Length; i++) boxes[i].Text = typed[i];
+					AllControls(dialog).OfType<System.Windows.Forms.ComboBox>().Single().SelectedIndex = 1;
 					save.PerformClick();
 				});
 				new ExamSettingsDialog().ShowExamSettings();
@@ -515,7 +530,45 @@ namespace ContentEditor.Tests
 				new[] { settings.ContentName, settings.ContentVersion, settings.ContentID, settings.CompanyName, settings.AuthorID, settings.Revision, settings.SeasonName, settings.Syllabus });
 			// The exam time picker gives back the stored time it was set to.
 			Assert.Equal("0", settings.DefaultExamTime);
+			Assert.Equal(ContentPackage.ManagedFileNames[1], settings.DefaultExamMode);
 			Assert.True(settings.EnableShuffleOption);
+		}
+
+		[Fact]
+		public void ClearingThePlannersTestDatesSetsTheTestCountToNought()
+		{
+			// Inspection, test planner: a test date added, then the dates cleared.
+			new TestPlanner(new UserLibrary(root), root).Show();
+			System.Windows.Forms.Form planner = System.Windows.Forms.Application.OpenForms.OfType<System.Windows.Forms.Form>().Single(f => f.Text == StringTable.PlannerTitle());
+			List<System.Windows.Forms.Control> controls = AllControls(planner).ToList();
+			using (WhenDialogOpens(dialog => AllControls(dialog).OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.AddButtonText()).PerformClick()))
+			{
+				controls.OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.AddButtonText()).PerformClick();
+			}
+			StatusIcon count = controls.OfType<StatusIcon>().Single(i => i.Text == "1");
+			controls.OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.ClearButtonText()).PerformClick();
+			planner.Close();
+
+			Assert.Equal("0", count.Text);
+		}
+
+		[Fact]
+		public void TheQuickViewsChecklistTakesADecimalMarkAsAWholeNumber()
+		{
+			EditorView view = Open(NewProject("course"));
+			// The question page's quick view, as its host builds it, and its menu's checklist item.
+			var quick = new QuickView(view.TestPage(true));
+			var menu = (ActionMenu)typeof(QuickView).GetField("clist_mgr", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(quick);
+			using (WhenDialogOpens(dialog =>
+			{
+				AllControls(dialog).OfType<System.Windows.Forms.TextBox>().Last().Text = "2.5";
+				AllControls(dialog).OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.ApplyLabel()).PerformClick();
+			}))
+			{
+				menu.Menu().Items.OfType<System.Windows.Forms.ToolStripMenuItem>().Single(i => i.Text == StringTable.ShowChecklist()).PerformClick();
+			}
+
+			Assert.Equal(2, view.GetTestChecklist(true).Checklist().Mark);
 		}
 	}
 

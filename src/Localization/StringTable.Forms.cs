@@ -459,9 +459,15 @@ namespace Localization
 		public static string oik() { return "oik {0}"; }
 		public static string oig() { return "oig {0} {1} {2} {3} {4} {5} {6} {7} {8} {9} {10} {11}"; }
 
-		// The result of the Word and the spreadsheet question import (QuizImporter): the name
-		// followed by the count of questions read and the plural word.
+		// The results of QuizImporter's imports: the Word and the spreadsheet import (the count of
+		// questions read and the plural word), the JSON questions, the JSON notebook and the lecture
+		// import, and the checklist's failure (InspectionChecklistHandler): the name and a slot for
+		// each value.
 		public static string mrt() { return "mrt {0} {1}"; }
+		public static string msb() { return "msb {0} {1} {2}"; }
+		public static string msh() { return "msh {0} {1} {2}"; }
+		public static string msi() { return "msi {0} {1}"; }
+		public static string nyf() { return "nyf {0}"; }
 
 		// The image review's page label (ImageReviewer): the page's number and the page count.
 		public static string mbh() { return "mbh {0} {1}"; }

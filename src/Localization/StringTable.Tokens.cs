@@ -1319,13 +1319,10 @@ namespace Localization
 		public static string mry() { return nameof(mry); }
 		public static string mrz() { return nameof(mrz); }
 		public static string msa() { return nameof(msa); }
-		public static string msb() { return nameof(msb); }
 		public static string msc() { return nameof(msc); }
 		public static string msd() { return nameof(msd); }
 		public static string mse() { return nameof(mse); }
 		public static string msf() { return nameof(msf); }
-		public static string msh() { return nameof(msh); }
-		public static string msi() { return nameof(msi); }
 		public static string msp() { return nameof(msp); }
 		public static string msq() { return nameof(msq); }
 		public static string msr() { return nameof(msr); }
@@ -1641,7 +1638,6 @@ namespace Localization
 		public static string nyc() { return nameof(nyc); }
 		public static string nyd() { return nameof(nyd); }
 		public static string nye() { return nameof(nye); }
-		public static string nyf() { return nameof(nyf); }
 		public static string nyg() { return nameof(nyg); }
 		public static string nyh() { return nameof(nyh); }
 		public static string nyi() { return nameof(nyi); }

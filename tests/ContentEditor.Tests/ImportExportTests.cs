@@ -304,6 +304,21 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
+		public void SavedImportTemplatesImportUnchangedAsOneQuestionEach()
+		{
+			// As the Template menu writes them: the resource under the chosen name and its extension.
+			string word = Path.Combine(root, "template" + StringTable.luk());
+			string excel = Path.Combine(root, "template" + StringTable.mkl());
+			File.WriteAllBytes(word, ContentEditor.Properties.Resources.word_content_template);
+			File.WriteAllBytes(excel, ContentEditor.Properties.Resources.excel_content_template);
+			QuestionSet set = NewSet(true);
+
+			Assert.True(QuizImporter.ReadQuestionRows(set, word).can());
+			Assert.True(QuizImporter.ImportSpreadsheetAnswers(set, excel).can());
+			Assert.Equal(2, set.QuestionCount());
+		}
+
+		[Fact]
 		public void ExcelExportWritesAHeaderRowAndOneRowPerQuestion()
 		{
 			QuestionSet set = NewSet(true);

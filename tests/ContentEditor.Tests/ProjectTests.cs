@@ -476,6 +476,44 @@ namespace ContentEditor.Tests
 			return timer;
 		}
 
+		/// <summary>Types the path into the file dialog once it is open and presses its accept button.</summary>
+		internal static System.Windows.Forms.Timer WhenFileDialogOpens(string path)
+		{
+			var timer = new System.Windows.Forms.Timer { Interval = 100 };
+			timer.Tick += (o, e) =>
+			{
+				System.Windows.Forms.Form dialog = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.GetType().DeclaringType == typeof(System.Windows.Forms.CommonDialog));
+				if (dialog == null) return;
+				timer.Stop();
+				AllControls(dialog).OfType<System.Windows.Forms.ComboBox>().First(c => c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown).Text = path;
+				((System.Windows.Forms.Button)dialog.AcceptButton).PerformClick();
+			};
+			timer.Start();
+			return timer;
+		}
+
+		[Fact]
+		public void SubjectiveTabsTextExportWritesTheNotebooksQuestionTextsEncrypted()
+		{
+			PackageFixture.ReadShippedSetupScript();
+			EditorView view = Open(NewProject("course"));
+			AddNotebook(view.GetTestChecklist(false), "Essays");
+			SplitPanel page = view.TestPage(false);
+			page.EnsureControl();
+			page.Refresh();
+			QuestionTreePanel tree = page.GetSummary();
+			string file = Path.Combine(root, "texts");
+
+			// The notebook's menu, text export, and the name typed into the save dialog.
+			using (WhenFileDialogOpens(file))
+			{
+				tree.ExportQuestionTexts((PathTreeNode)tree.questionTree.Nodes[0]);
+			}
+
+			string json = CryptoHelper.caw(file + StringTable.JsonExtension(), StringTable.CachedText54(), null);
+			Assert.Contains("What is two plus two?", JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, string>>>(json)["Set1"].Values.Single());
+		}
+
 		[Fact]
 		public void ExamSettingsRefuseAnEmptyNameAndAreKeptInTheProject()
 		{

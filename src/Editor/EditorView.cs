@@ -175,7 +175,10 @@ namespace Editor
             // stale size.
             panel.Resize(contentPanel.Width, contentPanel.Height);
 
-            // Only one page control lives in the content panel at a time.
+            // Only one page control lives in the content panel at a time. The focus leaves the
+            // page taken away first: Mono keeps sending keys to a text box of a removed page, even
+            // after a text box of the page shown is clicked.
+            contentPanel.Focus();
             contentPanel.Controls.Clear();
             contentPanel.Controls.Add(c);
 

@@ -18,9 +18,9 @@ namespace ContentEditor.Tests
 {
 	/// <summary>
 	/// The project file and its data folder: create, open, save and read back, merge, the legacy
-	/// settings import, export of chosen items, deploy, the backup export and the settings. The
-	/// active project and the setup folder are process-wide, so these run with the other tests that
-	/// change them.
+	/// settings import, export of chosen items, deploy, the backup export and the settings; and the
+	/// main window's question editors on a project. The active project and the setup folder are
+	/// process-wide, so these run with the other tests that change them.
 	/// </summary>
 	[Collection("AppEnvironment")]
 	public class ProjectTests : IDisposable
@@ -89,6 +89,28 @@ namespace ContentEditor.Tests
 			EditorView view = Open(new ContentPackage(package.ProjectFilePath));
 			Assert.True(Run(view.Refresh).can());
 			return view;
+		}
+
+		/// <summary>The saved project opened in a shown window, laid out and refreshed as MainForm
+		/// does when it loads.</summary>
+		static System.Windows.Forms.Form ShowWindow(ContentPackage package)
+		{
+			EditorView view = Open(new ContentPackage(package.ProjectFilePath));
+			var window = new System.Windows.Forms.Form { Width = 1200, Height = 800 };
+			window.Controls.Add(view.GetHostPanel());
+			window.Show();
+			view.SelectTab(0);
+			view.Resize(0, 0, window.ClientSize.Width, window.ClientSize.Height);
+			Assert.True(Run(view.Refresh).can());
+			// The window resized once, which lays out the question editor that was laid out hidden.
+			view.Resize(0, 0, window.ClientSize.Width, window.ClientSize.Height - 1);
+			return window;
+		}
+
+		/// <summary>The text box of a page that shows the given text.</summary>
+		static System.Windows.Forms.RichTextBox Box(PanelBase page, string text)
+		{
+			return AllControls(page.RootControl).OfType<System.Windows.Forms.RichTextBox>().Single(b => b.Text == text);
 		}
 
 		[Fact]
@@ -517,6 +539,28 @@ namespace ContentEditor.Tests
 			Assert.Equal("0", settings.DefaultExamTime);
 			Assert.True(settings.EnableShuffleOption);
 		}
+
+		[Fact]
+		public void AQuizTabBoxClickedAfterAFirstTabBoxTakesTheKeys()
+		{
+			ContentPackage package = NewProject("course");
+			EditorView view = Open(package);
+			AddNotebook(view.GetTestChecklist(true), "Algebra");
+			AddNotebook(view.GetTestChecklist(false), "Essays").FindCategory("Set1").Questions()[0].Question = "Explain gravity.";
+			Save(view);
+
+			using (System.Windows.Forms.Form window = ShowWindow(package))
+			{
+				// A click selects the box it lands on: one in the first tab, then one in the quiz tab.
+				Box(EditorView.Current().TestPage(true), "What is two plus two?").Select();
+				EditorView.Current().SelectTab(1);
+				System.Windows.Forms.RichTextBox quiz = Box(EditorView.Current().TestPage(false), "Explain gravity.");
+				quiz.Select();
+
+				Assert.True(quiz.Focused);
+			}
+		}
+
 	}
 
 	/// <summary>

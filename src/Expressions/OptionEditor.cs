@@ -60,7 +60,9 @@ namespace Expressions {
 			control = new FlowLayoutPanel {
 				AutoSize = true,
 				AutoSizeMode = AutoSizeMode.GrowAndShrink,
-				FlowDirection = FlowDirection.LeftToRight
+				FlowDirection = FlowDirection.LeftToRight,
+				// One line: ResizeLayout gives the text box the rest of it, from where it stands.
+				WrapContents = false
 			};
 			btn = ControlFactory.CreateAnchoredArrowButton(0, 0);
 			btn.Margin = padd;

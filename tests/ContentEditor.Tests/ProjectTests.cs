@@ -561,6 +561,24 @@ namespace ContentEditor.Tests
 			}
 		}
 
+		[Fact]
+		public void TheQuestionEditorShowsAnEditorForEachOption()
+		{
+			ContentPackage package = NewProject("course");
+			EditorView view = Open(package);
+			AddNotebook(view.GetTestChecklist(true), "Algebra").FindCategory("Set1").Questions()[0].Options.Add("6");
+			Save(view);
+
+			using (System.Windows.Forms.Form window = ShowWindow(package))
+			{
+				List<System.Windows.Forms.Control> rows = new[] { "3", "4", "5", "6" }.Select(o => Box(EditorView.Current().TestPage(true), o).Parent).ToList();
+
+				// One under the other in the option list, each whole within it.
+				Assert.Single(rows.Select(r => r.Left).Distinct());
+				Assert.All(rows, r => Assert.True(r.Bottom <= r.Parent.Height));
+			}
+		}
+
 	}
 
 	/// <summary>

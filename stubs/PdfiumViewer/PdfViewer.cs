@@ -6,16 +6,18 @@ namespace PdfiumViewer
 {
     public class PdfViewer : UserControl
     {
-        private readonly TextBox pages;
+        private readonly RichTextBox pages;
         private PdfDocument document;
 
         public PdfViewer()
         {
-            pages = new TextBox
+            // A rich text box keeps the height it is docked to; Mono's TextBox takes back its
+            // one-line height when its handle is made, as the viewer is first shown.
+            pages = new RichTextBox
             {
                 Multiline = true,
                 ReadOnly = true,
-                ScrollBars = ScrollBars.Vertical,
+                ScrollBars = RichTextBoxScrollBars.Vertical,
                 Dock = DockStyle.Fill
             };
             Controls.Add(pages);

@@ -66,6 +66,16 @@ namespace ContentEditor.Tests
 			return path;
 		}
 
+		/// <summary>A PDF file with one line of text on each page.</summary>
+		internal static string WritePdf(string path, params string[] pages)
+		{
+			var builder = new PdfDocumentBuilder();
+			PdfDocumentBuilder.AddedFont font = builder.AddStandard14Font(Standard14Font.Helvetica);
+			foreach (string text in pages) builder.AddPage(PageSize.A4).AddText(text, 12, new PdfPoint(40, 700), font);
+			File.WriteAllBytes(path, builder.Build());
+			return path;
+		}
+
 		/// <summary>The attribute stored in the link file written next to the source.</summary>
 		static LectureFileAttribute ReadLink(string source)
 		{
@@ -191,12 +201,7 @@ namespace ContentEditor.Tests
 		[Fact]
 		public void PdfMetadataHasThePageCountAndKeywordsFromItsText()
 		{
-			var builder = new PdfDocumentBuilder();
-			PdfDocumentBuilder.AddedFont font = builder.AddStandard14Font(Standard14Font.Helvetica);
-			builder.AddPage(PageSize.A4).AddText("Newton described universal gravitation", 12, new PdfPoint(40, 700), font);
-			builder.AddPage(PageSize.A4).AddText("Kepler studied planetary orbits", 12, new PdfPoint(40, 700), font);
-			string path = Path.Combine(root, "physics.pdf");
-			File.WriteAllBytes(path, builder.Build());
+			string path = WritePdf(Path.Combine(root, "physics.pdf"), "Newton described universal gravitation", "Kepler studied planetary orbits");
 
 			var attribute = new LectureFileAttribute(path);
 

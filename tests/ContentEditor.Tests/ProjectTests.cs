@@ -19,8 +19,8 @@ namespace ContentEditor.Tests
 	/// <summary>
 	/// The project file and its data folder: create, open, save and read back, merge, the legacy
 	/// settings import, export of chosen items, deploy, the backup export and the settings; and the
-	/// main window's question editors on a project. The active project and the setup folder are
-	/// process-wide, so these run with the other tests that change them.
+	/// main window's question editors and file viewer on a project. The active project and the setup
+	/// folder are process-wide, so these run with the other tests that change them.
 	/// </summary>
 	[Collection("AppEnvironment")]
 	public class ProjectTests : IDisposable
@@ -579,6 +579,24 @@ namespace ContentEditor.Tests
 			}
 		}
 
+		[Fact]
+		public void APdfLectureFillsTheFileViewerAtItsFirstShowing()
+		{
+			ContentPackage package = NewProject("course");
+			EditorView view = Open(package);
+			string pdf = LectureFileTests.WritePdf(Path.Combine(root, "physics.pdf"), "Newton described universal gravitation");
+			view.GetMaterialChecklist().AddTopic("Week 1").AddLecture("physics", "notes", StringTable.mlb()).LoadFile(pdf);
+			Save(view);
+
+			using (System.Windows.Forms.Form window = ShowWindow(package))
+			{
+				EditorView.Current().SelectTab(2);
+				PdfiumViewer.PdfViewer viewer = AllControls(window).OfType<PdfiumViewer.PdfViewer>().Single();
+
+				Assert.Contains("universal gravitation", viewer.Controls[0].Text);
+				Assert.Equal(viewer.ClientSize, viewer.Controls[0].Size);
+			}
+		}
 	}
 
 	/// <summary>

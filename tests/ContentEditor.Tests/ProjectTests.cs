@@ -493,36 +493,39 @@ namespace ContentEditor.Tests
 		/// it is still open.</summary>
 		internal static System.Windows.Forms.Timer WhenDialogOpens(Action<ModalDialog> act)
 		{
-			var timer = new System.Windows.Forms.Timer { Interval = 100 };
-			timer.Tick += (o, e) =>
+			return WhenFormOpens(f => f is ModalDialog, f =>
 			{
-				ModalDialog dialog = System.Windows.Forms.Application.OpenForms.OfType<ModalDialog>().FirstOrDefault();
-				if (dialog == null) return;
-				timer.Stop();
 				try
 				{
-					act(dialog);
+					act((ModalDialog)f);
 				}
 				finally
 				{
-					if (dialog.Visible) dialog.Close();
+					if (f.Visible) f.Close();
 				}
-			};
-			timer.Start();
-			return timer;
+			});
 		}
 
 		/// <summary>Types the path into the file dialog once it is open and presses its accept button.</summary>
 		internal static System.Windows.Forms.Timer WhenFileDialogOpens(string path)
 		{
+			return WhenFormOpens(f => f.GetType().DeclaringType == typeof(System.Windows.Forms.CommonDialog), dialog =>
+			{
+				AllControls(dialog).OfType<System.Windows.Forms.ComboBox>().First(c => c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown).Text = path;
+				((System.Windows.Forms.Button)dialog.AcceptButton).PerformClick();
+			});
+		}
+
+		/// <summary>Acts on the first open form that matches, once it is open.</summary>
+		static System.Windows.Forms.Timer WhenFormOpens(Func<System.Windows.Forms.Form, bool> match, Action<System.Windows.Forms.Form> act)
+		{
 			var timer = new System.Windows.Forms.Timer { Interval = 100 };
 			timer.Tick += (o, e) =>
 			{
-				System.Windows.Forms.Form dialog = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(f => f.GetType().DeclaringType == typeof(System.Windows.Forms.CommonDialog));
+				System.Windows.Forms.Form dialog = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().FirstOrDefault(match);
 				if (dialog == null) return;
 				timer.Stop();
-				AllControls(dialog).OfType<System.Windows.Forms.ComboBox>().First(c => c.DropDownStyle == System.Windows.Forms.ComboBoxStyle.DropDown).Text = path;
-				((System.Windows.Forms.Button)dialog.AcceptButton).PerformClick();
+				act(dialog);
 			};
 			timer.Start();
 			return timer;

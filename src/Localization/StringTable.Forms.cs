@@ -13,12 +13,10 @@ namespace Localization
 		// FormattedRun): light.
 		public static string CachedText337() { return "#FFFFFF"; }
 		public static string CachedText352() { return "#FFFFFF"; }
-		public static string CachedText355() { return "#FFFFFF"; }
 		public static string lvn() { return "#FFFFFF"; }
 		public static string njj() { return "#FFFFFF"; }
 		public static string njk() { return "#FFFFFF"; }
 		public static string njm() { return "#FFFFFF"; }
-		public static string njn() { return "#FFFFFF"; }
 		public static string njo() { return "#FFFFFF"; }
 		public static string njs() { return "#FFFFFF"; }
 		public static string njt() { return "#FFFFFF"; }
@@ -43,10 +41,19 @@ namespace Localization
 		public static string AccentColorHtml() { return "#808080"; }
 
 		// Fore, text and dark colours parsed with ColorTranslator.FromHtml (ThemeColors' link colour,
-		// EditorForm's dark back colour, ToggleSwitch's knob): dark.
+		// EditorForm's dark back colour, ToggleSwitch's knob), and ThemeColors' accent and active
+		// colours, which show on white and under white: dark. The accent (CachedText355) is the text
+		// of the toolbar's and status bar's items on the grey bars, the line of LineLabel and of the
+		// list items, the menu icons' tint and the start screen's back colour under its title and
+		// logo; the tabs' text and the marked option chip's fill are derived from it. The active
+		// colour (njn) fills the round buttons, ChecklistItem, ModalDialog's bar buttons and a
+		// switched-on ToggleSwitch under its white thumb, and is the option chips' ring and number
+		// and the floating panels' border.
 		public static string CachedText342() { return "#000000"; }
 		public static string DarkBackColorHtml() { return "#000000"; }
 		public static string kni() { return "#000000"; }
+		public static string CachedText355() { return "#000000"; }
+		public static string njn() { return "#000000"; }
 
 		// Colours parsed with ColorTranslator.FromHtml that are back colours under white text and also
 		// lines on white: the bars' (ThemeColors.TertiaryBackColor: toolbar, status bar, tab strip,

@@ -106,14 +106,15 @@ namespace App.Controls
             // The control is resized to the measured content on every paint.
             control.Width = width;
             control.Height = height;
-            g.Dispose();
         }
 
         public override void Redraw()
         {
             control.Invalidate();
-            Graphics g = control.CreateGraphics();
-            renderRect(g);
+            using (Graphics g = control.CreateGraphics())
+            {
+                renderRect(g);
+            }
         }
     }
 }

@@ -95,9 +95,13 @@ namespace App.Quiz
         {
             PageItem question = this.context.__n5b09f1760f9afd982528ff0e().ezu().fdj();
 
-            if (!this.wordLists.ContainsKey(question))
-                return;
-            List<String> tmp = this.wordLists[question];
+            List<String> tmp;
+            lock (this.cacheLock)
+            {
+                if (!this.wordLists.ContainsKey(question))
+                    return;
+                tmp = this.wordLists[question];
+            }
 
             // No New Characters
             HashSet<string> char_set = new HashSet<string>(tmp.Select(_ => _.ToLower()));
@@ -145,6 +149,8 @@ namespace App.Quiz
             this.ShowPageStatus(question);
 
             AsyncRunner.ckz(() => {
+                lock (this.cacheLock)
+                {
                 // A full recount happens when the deck key changed, the page count differs from
                 // the number of cached pages, or the current page has no entry. Otherwise only the
                 // current page is recounted and the total is adjusted by the difference: a total
@@ -165,6 +171,7 @@ namespace App.Quiz
                     return this.BuildHtml(question);
 
                 return TextUtil.gkx(Labels.ngf(), 24);
+                }
             }, (html) => {
                 this.webView.CoreWebView2.NavigateToString(TextUtil.gkx(html, Labels.kch()));
                 this.countLabel.Text = String.Format(Labels.ngg(), this.totalWords);
@@ -242,6 +249,8 @@ namespace App.Quiz
         {
             PageItem question = context.__n5b09f1760f9afd982528ff0e().ezu().fcw()[index];
             int total_count = 0;
+            lock (this.cacheLock)
+            {
             if (this.wordCounts.ContainsKey(question))
             {
                 total_count = this.wordCounts[question];
@@ -251,6 +260,7 @@ namespace App.Quiz
                 // Pages not yet counted are counted here without caching, so thumbnails can be
                 // drawn before a refresh.
                 total_count = this.CountWords(question, false);
+            }
             }
             // Zero matches returns default metadata; counts above 999 show a fixed label instead
             // of the number.
@@ -304,7 +314,8 @@ namespace App.Quiz
                 filter = AppSettings.fli().fla();
             // Cached counts depend on the active word list, so switching lists invalidates them
             // all.
-            this.wordCounts.Clear();
+            lock (this.cacheLock)
+                this.wordCounts.Clear();
             this.context.__n16de91ec16b843f75f48de99();
         }
 
@@ -319,6 +330,8 @@ namespace App.Quiz
                 return false;
             }
             AppSettings.fli().fla(_.Split(new String[] { Labels.mch(), Labels.kfx() }, StringSplitOptions.RemoveEmptyEntries));
+            lock (this.cacheLock)
+                this.wordCounts.Clear();
             context.__n16de91ec16b843f75f48de99();
             return true;
         }
@@ -332,7 +345,8 @@ namespace App.Quiz
             }
             AppSettings.fli().fkz(_.Split(new String[] { Labels.mch(), Labels.kfx() }, StringSplitOptions.RemoveEmptyEntries));
             // Counts depend on the primary list, so the cache must be rebuilt after saving it.
-            this.wordCounts.Clear();
+            lock (this.cacheLock)
+                this.wordCounts.Clear();
             context.__n16de91ec16b843f75f48de99();
             return true;
         }
@@ -358,6 +372,7 @@ namespace App.Quiz
 
         readonly Dictionary<PageItem, int> wordCounts;
         readonly Dictionary<PageItem, List<String>> wordLists;
+        readonly object cacheLock = new object();
 
         #endregion
     }

@@ -24,7 +24,6 @@ namespace App.Rendering
       if (!this.GetArguments()[0].GetVariables().Contains(variable))
         return (Expression) new Constant(0.0);
       Operation operation = new Operation();
-      operation.SetSign(Labels.MinusSign());
       operation.GetOperands().Add((Expression) new Constant(1.0));
       TermExpression denominator = new TermExpression(new Term(string.Format(Labels.ArcTangentArgumentFormat(), (object) this.GetArguments()[0])));
       denominator.SetDivisor(true);

@@ -185,7 +185,9 @@ namespace App.Rendering {
       // The HTML is URL-encoded, so it can be concatenated straight into the script call without
       // quotes breaking it.
       data = WebUtility.UrlEncode(data);
-      webView.CoreWebView2.ExecuteScriptAsync(a.Labels.AppendMessageScript() + data + a.Labels.ScriptEnd());
+      if (webView != null && webView.CoreWebView2 != null) {
+        webView.CoreWebView2.ExecuteScriptAsync(a.Labels.AppendMessageScript() + data + a.Labels.ScriptEnd());
+      }
     }
 
     private void ClearChat() {

@@ -23,6 +23,7 @@ namespace App.Rendering {
 		/// CurrentSection.
 		/// </summary>
 		Dictionary<PageItem, SectionInspection> ChecklistItems;
+		readonly object ItemsLock = new object();
 		Toolbar OptionsHolder;
 		Button SettingsFilter;
 		InspectionChecklist VirtualChecklist;
@@ -97,6 +98,7 @@ namespace App.Rendering {
 			WebContainer.CoreWebView2.NavigateToString(TextUtil.WrapHtml(TextUtil.CenteredMessage(Labels.Inspecting(), 24), Labels.Empty()));
 			SetStatus(CurrentItem);
 			BackgroundWork.Run<string>(() => {
+				lock (ItemsLock) {
 				VirtualChecklist.CompletionChecklist = CurrentDeck.Document.Editor.GetConfiguration();
 				// A full rescan is needed when the deck changed, its item count differs or the
 				// selected item was never scanned; otherwise only the selected item is redone.
@@ -116,6 +118,7 @@ namespace App.Rendering {
 					return TextUtil.ToHtmlList(ChecklistItems[CurrentItem].GetMissingItems());
 				}
 				return TextUtil.CenteredMessage(Labels.NoIssues(), 24);
+				}
 			}, (string Html) => {
 				WebContainer.CoreWebView2.NavigateToString(TextUtil.WrapHtml(Html, Labels.Empty()));
 				// Runs after the background work returns; the label and flags are updated together
@@ -159,6 +162,7 @@ namespace App.Rendering {
 			PageDeck CurrentDeck = ParentForm.GetFormManager().CurrentDeck();
 			PageItem CurrentItem = CurrentDeck.GetItems()[Index];
 			SectionInspection SectionItems;
+			lock (ItemsLock) {
 			if (ChecklistItems.ContainsKey(CurrentItem)) {
 				SectionItems = ChecklistItems[CurrentItem];
 			} else {
@@ -173,6 +177,7 @@ namespace App.Rendering {
 			// Counts over 999 are shown as a fixed label to fit the row.
 			string Missing = SectionItems.GetMissingItems().Count > 999 ? Labels.ManyIssues() : SectionItems.GetMissingItems().Count.ToString();
 			return new ItemMetadata(true, false, Missing);
+			}
 		}
 		void OnDestroy() {
 			WebContainer.Dispose();

@@ -25,6 +25,7 @@ namespace App.Rendering {
     /// whenever the pattern or the text changes.
     /// </summary>
     private Dictionary<d.PageItem, int> matchCounts;
+    private readonly object countLock = new object();
     private b.TextField findBox;
     private b.TextField replaceBox;
     private b.ComboField modeSelector;
@@ -107,8 +108,10 @@ namespace App.Rendering {
     }
 
     private void RegexClear() {
-      matchCounts.Clear();
-      totalMatches = 0;
+      lock (countLock) {
+        matchCounts.Clear();
+        totalMatches = 0;
+      }
     }
 
     private void RegexInit() {
@@ -158,15 +161,19 @@ namespace App.Rendering {
     private string ComputeMatches(d.PageDeck deck, d.PageItem item) {
       // Same incremental scheme as the summary pane, but keyed on the deck name. A deck change, a
       // size change, or an uncached item forces a full recount.
-      if (!lastSessionId.Equals(deck.GetName()) || matchCounts.Count != deck.Count() || !matchCounts.ContainsKey(item)) {
-        totalMatches = CountAll();
-      } else {
-        totalMatches -= matchCounts[item];
-        CountMatches(item, true);
-        totalMatches += matchCounts[item];
+      int itemCount;
+      lock (countLock) {
+        if (!lastSessionId.Equals(deck.GetName()) || matchCounts.Count != deck.Count() || !matchCounts.ContainsKey(item)) {
+          totalMatches = CountAll();
+        } else {
+          totalMatches -= matchCounts[item];
+          CountMatches(item, true);
+          totalMatches += matchCounts[item];
+        }
+        lastSessionId = deck.GetName();
+        itemCount = matchCounts[item];
       }
-      lastSessionId = deck.GetName();
-      if (matchCounts[item] > 0) {
+      if (itemCount > 0) {
         return RenderItem(item);
       }
       return d.TextUtil.Message(a.Labels.NoMatches(), 24);
@@ -271,12 +278,14 @@ namespace App.Rendering {
     public override d.ItemMetadata GetItemInfo(int index) {
       d.PageItem item = dataStore.GetWorkspace().GetDeck().GetItems()[index];
       int count = 0;
-      if (matchCounts.ContainsKey(item)) {
-        count = matchCounts[item];
-      } else {
-        // An uncached item is counted without being stored, just like GetItemInfo in the summary
-        // pane.
-        count = CountMatches(item, false);
+      lock (countLock) {
+        if (matchCounts.ContainsKey(item)) {
+          count = matchCounts[item];
+        } else {
+          // An uncached item is counted without being stored, just like GetItemInfo in the summary
+          // pane.
+          count = CountMatches(item, false);
+        }
       }
       if (count == 0) {
         return new d.ItemMetadata();
@@ -329,6 +338,7 @@ namespace App.Rendering {
 
     private void OnFindTextChanged(object sender, EventArgs e) {
       RegexInit();
+      RegexClear();
     }
 
     private void OnFindClicked(object sender, EventArgs e) {
@@ -339,6 +349,7 @@ namespace App.Rendering {
 
     private void OnModeChanged(object sender, EventArgs e) {
       RegexInit();
+      RegexClear();
     }
 
     private void OnReplaceClicked(object sender, EventArgs e) {

@@ -56,7 +56,8 @@ namespace App.Rendering
       operation.GetOperands().Add((Expression) inner);
       if (this.HasSubscript())
       {
-        TermExpression logBase = new TermExpression(this.GetSubscript());
+        Logarithm logBase = new Logarithm(new List<Term>() { this.GetSubscript().Clone() });
+        logBase.SetDivisor(true);
         operation.GetOperands().Add((Expression) logBase);
       }
       return (Expression) new TermExpression(new Term(operation));

@@ -112,7 +112,9 @@ namespace App.Rendering {
     private int CountAll() {
       int count = 0;
       EntrySet entries = dataStore.GetSession().GetEntrySet();
-      summaryCache.Clear();
+      lock (summaryCache) {
+        summaryCache.Clear();
+      }
       foreach (d.IEntry entry in entries.Entries) {
         count += GetStats(entry, true).GetFindings().Count;
       }
@@ -128,7 +130,9 @@ namespace App.Rendering {
       }
       d.EntryStats stats = new d.EntryStats(entry, catalog);
       if (store) {
-        summaryCache[entry] = stats;
+        lock (summaryCache) {
+          summaryCache[entry] = stats;
+        }
       }
       return stats;
     }
@@ -136,9 +140,11 @@ namespace App.Rendering {
     public override d.ItemMetadata GetItemInfo(int index) {
       d.IEntry entry = dataStore.GetSession().GetEntrySet().Entries[index];
       d.EntryStats stats;
-      if (summaryCache.ContainsKey(entry)) {
-        stats = summaryCache[entry];
-      } else {
+      bool cached;
+      lock (summaryCache) {
+        cached = summaryCache.TryGetValue(entry, out stats);
+      }
+      if (!cached) {
         // An entry that has not been cached is computed without being stored, so the cache size
         // check in ComputeSummary is not changed.
         stats = GetStats(entry, false);

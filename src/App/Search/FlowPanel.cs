@@ -266,8 +266,8 @@ namespace App.Search {
         /// </summary>
         public Control BuildControl(bool preVisible = true)
         {
-            // Each build makes new panels, so any control returned by an earlier build is orphaned
-            // and listVisible is not reset with it.
+            // Each build makes new panels, so any control returned by an earlier build is orphaned;
+            // an expanded list is refilled in the new panel below.
             this.InitPanels();
             Control item = this.header.GetControl();
             this.container.Controls.Add(item);
@@ -277,6 +277,11 @@ namespace App.Search {
             this.preLabel.Visible = preVisible;
             this.preLabel.Invalidate();
             this.container.Controls.Add(this.listContainer);
+            if (this.listVisible)
+            {
+                this.listVisible = false;
+                this.Expand();
+            }
             return this.container;
         }
 
@@ -304,8 +309,8 @@ namespace App.Search {
         {
             // Setting ActiveItem deactivates the previously selected item, which keeps one
             // selection across all groups.
-            selected = true;
             this.manager.ActiveItem = item;
+            selected = true;
         }
 
         /// <summary>
@@ -649,7 +654,7 @@ namespace App.Search {
                 if (this.item != null && !this.item.Equals(value))
                 {
                     // unselect the old selected item
-                    this.item.OnDeactivated();
+                    this.item.IsActive = false;
                 }
                 this.item = value;
             }
@@ -709,8 +714,8 @@ namespace App.Search {
         /// </summary>
         public void Refresh()
         {
-            // Every group is rebuilt on each refresh, so expanded groups keep their listVisible
-            // flag while getting new, empty list panels.
+            // Every group is rebuilt on each refresh, and expanded groups refill their new list
+            // panels.
             this.container.Controls.Clear();
             int count = 0;
             foreach (MessageGroup item in this.items)

@@ -361,7 +361,7 @@ namespace App.Search
             // (10, 10, 110, 60) into target (0, 0, 200, 100) with Fit gives scale 2 and
             // translation (-20, -20), so (10, 10) maps to (0, 0). The alignment offset within the
             // target is not included.
-            return TransformMath.PreTranslate(
+            return TransformMath.PostTranslate(
                 SKMatrix.CreateScale(scaleX, scaleY, 0f, 0f),
                 target.Left - source.Left * scaleX, target.Top - source.Top * scaleY);
         }

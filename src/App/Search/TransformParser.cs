@@ -1,6 +1,7 @@
 using System;
 using SkiaSharp;
 using System.Linq;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using Microsoft.ML.OnnxRuntime.Tensors;
@@ -60,7 +61,7 @@ class TransformParser//能承载变换信息的类，可以进行变换运算
         if (transform.Contains(StringTable.MatrixKeyword()))
         {
             Regex regex_matrix = new Regex(StringTable.MatrixPattern(), RegexOptions.IgnoreCase);
-            var mai = regex_matrix.Match(transform).Groups[1].Value.Split(new char[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries).Select(d=>Convert.ToSingle(d)).ToArray();
+            var mai = regex_matrix.Match(transform).Groups[1].Value.Split(new char[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries).Select(d=>Convert.ToSingle(d, CultureInfo.InvariantCulture)).ToArray();
             // The six values a b c d e f are placed in row-major order as [a c e; b d f; 0 0 1].
             Matrix = new SKMatrix(new float[] { mai[0],mai[2],mai[4],mai[1], mai[3],mai[5], 0, 0, 1 });
             return;
@@ -69,45 +70,45 @@ class TransformParser//能承载变换信息的类，可以进行变换运算
         {
             Regex regex_translate = new Regex(StringTable.TranslatePattern());
             Match match = regex_translate.Match(transform);
-            TranslateX = Convert.ToSingle(match.Groups[1].Value);
-            TranslateY = Convert.ToSingle(match.Groups[2].Value);
+            TranslateX = Convert.ToSingle(match.Groups[1].Value, CultureInfo.InvariantCulture);
+            TranslateY = Convert.ToSingle(match.Groups[2].Value, CultureInfo.InvariantCulture);
         }
         if (transform.Contains(StringTable.RotateKeyword()))
         {
             Regex regex_rotate = new Regex(StringTable.RotatePattern());
             string[] v = regex_rotate.Match(transform).Groups[1].Value.ToString().Split(new char[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
-            RotateAngle = Convert.ToSingle(v[0]);
+            RotateAngle = Convert.ToSingle(v[0], CultureInfo.InvariantCulture);
             // Two values leave the center at zero; a third value is read as the center Y once a
             // second is present.
             if (v.Length > 1)
             {
-                RotateCenterX = Convert.ToSingle(v[1]);
-                RotateCenterY = Convert.ToSingle(v[2]);
+                RotateCenterX = Convert.ToSingle(v[1], CultureInfo.InvariantCulture);
+                RotateCenterY = Convert.ToSingle(v[2], CultureInfo.InvariantCulture);
             }
         }
         if (transform.Contains(StringTable.ScaleKeyword()))
         {
             Regex regex_scale = new Regex(StringTable.ScalePattern());
             string[] v = regex_scale.Match(transform).Groups[1].Value.ToString().Split(new char[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
-            ScaleX = Convert.ToSingle(v[0]);
+            ScaleX = Convert.ToSingle(v[0], CultureInfo.InvariantCulture);
             // A single scale value applies to both axes, e.g. scale(2) gives 2 by 2.
             ScaleY = ScaleX;
             if (v.Length > 1)
             {
-                ScaleY = Convert.ToSingle(v[1]);
+                ScaleY = Convert.ToSingle(v[1], CultureInfo.InvariantCulture);
             }
         }
         if (transform.Contains(StringTable.SkewXKeyword()))
         {
             Regex regex_x = new Regex(StringTable.SkewXPattern());
             string[] v = regex_x.Match(transform).Groups[1].Value.ToString().Split(new char[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
-            SkewX = Convert.ToSingle(v[0]);
+            SkewX = Convert.ToSingle(v[0], CultureInfo.InvariantCulture);
         }
         if (transform.Contains(StringTable.SkewYKeyword()))
         {
             Regex regex_y = new Regex(StringTable.SkewYPattern());
             string[] v = regex_y.Match(transform).Groups[1].Value.ToString().Split(new char[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);
-            SkewY = Convert.ToSingle(v[0]);
+            SkewY = Convert.ToSingle(v[0], CultureInfo.InvariantCulture);
         }
         Matrix = ComputeMatrix();
     }

@@ -48,10 +48,12 @@ namespace App.Validation
         /// </summary>
         public static void OpenAiChat( IMainView view, LectureItem lecture )
         {
-            // A visible chat section is reused and reinitialised, so at most one chat panel exists
-            // per view.
-            if ( view.IsSectionVisible( StringTable.AiChatSectionKey() ) )
+            // A visible chat section is reused and reinitialised when it has a question picker
+            // exactly when the lecture needs one; otherwise the new panel replaces it when it opens,
+            // so at most one chat panel exists per view.
+            if ( view.IsSectionVisible( StringTable.AiChatSectionKey() ) && ( ( view.FindSection( StringTable.AiChatSectionKey() ) as AiChatPanel ).sectionBox == null ) == lecture.IsFile() )
             {
+                ( view.FindSection( StringTable.AiChatSectionKey() ) as AiChatPanel ).SetCurrentEntry( lecture );
                 ( view.FindSection( StringTable.AiChatSectionKey() ) as AiChatPanel ).InitializeContent();
                 return;
             }

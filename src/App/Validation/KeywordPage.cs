@@ -90,11 +90,15 @@ namespace App.Validation
         private void AddMatchedWords()
         {
             var question = workspace.GetActivePanel().CurrentItemData().CurrentQuestion();
-            if (!matchedWords.ContainsKey(question))
+            HashSet<string> words;
+            lock (matchCounts)
             {
-                return;
+                if (!matchedWords.ContainsKey(question))
+                {
+                    return;
+                }
+                words = new HashSet<string>(matchedWords[question].Select(word => word.ToLower()));
             }
-            var words = new HashSet<string>(matchedWords[question].Select(word => word.ToLower()));
             if (words.Count == 0)
             {
                 ControlFactory.ShowMessageDialog(StringTable.NoMatchedWordsText(), StringTable.AddKeywordsText(), StringTable.CachedText54(), null, null);
@@ -133,27 +137,30 @@ namespace App.Validation
             UpdateTitle(question);
             TaskRunner.Run<string>(() =>
             {
-                // Counts for every question are rebuilt when the set changed, the question count
-                // differs or this question has no cached count. Otherwise only the current
-                // question is recounted and its delta is applied to the total.
-                if (!lastDocumentName.Equals(questionSet.Name()) || matchCounts.Count != questionSet.QuestionCount() || !matchCounts.ContainsKey(question))
+                lock (matchCounts)
                 {
-                    totalCount = CountAll();
+                    // Counts for every question are rebuilt when the set changed, the question count
+                    // differs or this question has no cached count. Otherwise only the current
+                    // question is recounted and its delta is applied to the total.
+                    if (!lastDocumentName.Equals(questionSet.Name()) || matchCounts.Count != questionSet.QuestionCount() || !matchCounts.ContainsKey(question))
+                    {
+                        totalCount = CountAll();
+                    }
+                    else
+                    {
+                        // Example: a total of 40, with this question's count changing from 5 to 8,
+                        // gives 40 - 5 + 8 = 43.
+                        totalCount -= matchCounts[question];
+                        CountQuestionMatches(question, true);
+                        totalCount += matchCounts[question];
+                    }
+                    lastDocumentName = questionSet.Name();
+                    if (matchCounts[question] > 0)
+                    {
+                        return HighlightQuestion(question);
+                    }
+                    return QuestionFormatter.FormatPadded(StringTable.NoKeywordsText(), 24);
                 }
-                else
-                {
-                    // Example: a total of 40, with this question's count changing from 5 to 8,
-                    // gives 40 - 5 + 8 = 43.
-                    totalCount -= matchCounts[question];
-                    CountQuestionMatches(question, true);
-                    totalCount += matchCounts[question];
-                }
-                lastDocumentName = questionSet.Name();
-                if (matchCounts[question] > 0)
-                {
-                    return HighlightQuestion(question);
-                }
-                return QuestionFormatter.FormatPadded(StringTable.NoKeywordsText(), 24);
             }, html =>
             {
                 webView.CoreWebView2.NavigateToString(QuestionFormatter.WrapWithClass(html, StringTable.CachedText54()));
@@ -223,13 +230,16 @@ namespace App.Validation
         {
             QuizQuestion question = workspace.GetActivePanel().CurrentItemData().Questions()[pIndex];
             int count = 0;
-            if (matchCounts.ContainsKey(question))
+            lock (matchCounts)
             {
-                count = matchCounts[question];
-            }
-            else
-            {
-                count = CountQuestionMatches(question, false);
+                if (matchCounts.ContainsKey(question))
+                {
+                    count = matchCounts[question];
+                }
+                else
+                {
+                    count = CountQuestionMatches(question, false);
+                }
             }
             if (count == 0)
             {
@@ -298,7 +308,10 @@ namespace App.Validation
             {
                 wordMatcher = WordDictionary.GetInstance().GetBaseWords();
             }
-            matchCounts.Clear();
+            lock (matchCounts)
+            {
+                matchCounts.Clear();
+            }
             workspace.SaveChanges();
         }
 
@@ -312,6 +325,10 @@ namespace App.Validation
                 return false;
             }
             WordDictionary.GetInstance().RemoveWords(pText.Split(new string[] { StringTable.WordSeparator(), StringTable.CachedText148() }, StringSplitOptions.RemoveEmptyEntries));
+            lock (matchCounts)
+            {
+                matchCounts.Clear();
+            }
             workspace.SaveChanges();
             return true;
         }
@@ -324,9 +341,12 @@ namespace App.Validation
                 return false;
             }
             WordDictionary.GetInstance().AddWords(pText.Split(new string[] { StringTable.WordSeparator(), StringTable.CachedText148() }, StringSplitOptions.RemoveEmptyEntries));
-            // Adding words changes the match counts, so the cache is cleared. RemoveWords does not
-            // clear it.
-            matchCounts.Clear();
+            // Adding words changes the match counts, so the cache is cleared. RemoveWords also
+            // clears it.
+            lock (matchCounts)
+            {
+                matchCounts.Clear();
+            }
             workspace.SaveChanges();
             return true;
         }

@@ -180,7 +180,10 @@ namespace App.Validation
             CourseModule2 module = view.GetNavigator().CurrentTopic();
             // The cache is cleared first so lectures removed from the module do not survive the
             // recount.
-            issues.Clear();
+            lock ( issues )
+            {
+                issues.Clear();
+            }
             foreach ( LectureItem lecture in module.Lectures )
             {
                 total += collectIssues( lecture, true ).Messages.Count;
@@ -200,7 +203,10 @@ namespace App.Validation
             QuestionIssues result = new QuestionIssues( lecture, folder );
             if ( store )
             {
-                issues[lecture] = result;
+                lock ( issues )
+                {
+                    issues[lecture] = result;
+                }
             }
             return result;
         }
@@ -209,11 +215,12 @@ namespace App.Validation
         {
             LectureItem lecture = view.GetNavigator().CurrentTopic().Lectures[index];
             QuestionIssues found;
-            if ( issues.ContainsKey( lecture ) )
+            bool cached;
+            lock ( issues )
             {
-                found = issues[lecture];
+                cached = issues.TryGetValue( lecture, out found );
             }
-            else
+            if ( !cached )
             {
                 // Lectures that are not cached are evaluated without being stored, so drawing a
                 // badge does not change the cache that InitializeContent compares against.

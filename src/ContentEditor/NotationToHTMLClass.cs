@@ -269,10 +269,14 @@ namespace ContentEditor
             for (int i = 0; i < strinp.Length; ++i)
             {
                 char ch = strinp[i];
-                // ConvertToUtf32 on a single lone surrogate character throws, so characters
-                // outside the Basic Multilingual Plane fail here.
-                int intUnicode = char.ConvertToUtf32(ch.ToString(),
-                                                     0);
+                // A surrogate pair is read as one code point, and the index then skips the
+                // second half of the pair; a lone surrogate is taken as its own value.
+                int intUnicode = ch;
+                if (char.IsSurrogatePair(strinp, i))
+                {
+                    intUnicode = char.ConvertToUtf32(strinp, i);
+                    ++i;
+                }
                 if (intUnicode == 32)
                 {
                     // Put Space
@@ -755,7 +759,7 @@ namespace ContentEditor
 
                 // This skips a row opener immediately followed by the closer by moving the search
                 // one character forward.
-                if (curCol == rowend - 1)
+                if (curCol + lenNjo == rowend)
                 {
                     ++searchTable;
                     continue;
@@ -763,8 +767,7 @@ namespace ContentEditor
 
                 // Checking delimiters and finding columns in a row
                 int len = rowend - (curCol + lenNjo);
-                // A row with zero-length content does not advance searchTable. Whether the loop
-                // moves on depends on the next IndexOf finding a later opener.
+                // A row with zero-length content is skipped by the check above.
                 if (len >= 1)
                 {
                     string[] cols = str.Substring(curCol + lenNjo, len).Split(arrTag[3][0]);

@@ -219,7 +219,13 @@ namespace ContentEditor
         /// </summary>
         private void _Click(int start, int end)
         {
+            var oldLabels = new Control[symbolPanel.Controls.Count];
+            symbolPanel.Controls.CopyTo(oldLabels, 0);
             symbolPanel.Controls.Clear();
+            foreach (var oldLabel in oldLabels)
+            {
+                oldLabel.Dispose();
+            }
             for (int i = start; i <= end; i++)
             {
                 var symbolLabel = Createlab(normalFont, char.ConvertFromUtf32(i), OnEditDone);

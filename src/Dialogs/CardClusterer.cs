@@ -5,6 +5,7 @@ using NiceViews;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -49,7 +50,7 @@ namespace Dialogs
             window.SetResizable(false);
             window.AddButton(StringTable.mrk(), null, delegate
             {
-                double cr = Convert.ToDouble(cb_type.Text);
+                double cr = Convert.ToDouble(cb_type.Text, CultureInfo.InvariantCulture);
                 window.CloseDialog();
                 // Not awaited. The dialog closes at once, and the results window opens when the
                 // search ends.

@@ -19,6 +19,7 @@ namespace Dialogs
         private float temperature = 0.2f;
         private Action<string> failed;
         private Action<string> answered;
+        private ChatMessage pendingEntry;
 
         public ChatSession(string prompt)
         {
@@ -80,7 +81,8 @@ namespace Dialogs
             List<Dictionary<string, string>> messages = this.BuildMessages();
             // The request runs through ApiClient and the result comes back in OnResponse, so the
             // entry count may change between Send and the callback.
-            this.apiClient.SendUsageReport(messages, this.temperature, new Action<ApiResponse>(this.OnResponse));
+            ChatMessage sent = this.LastEntry();
+            this.apiClient.SendUsageReport(messages, this.temperature, new Action<ApiResponse>(r => { this.pendingEntry = sent; this.OnResponse(r); }));
         }
 
         [System.Runtime.CompilerServices.SpecialName]
@@ -151,9 +153,12 @@ namespace Dialogs
         private void OnResponse(ApiResponse response) {
             if (!response.IsSuccess())
             {
-                // Drops the last entry, assumed to be the user entry just sent, so a failed turn
-                // is not resent; with an empty list this throws.
-                this.Entries().RemoveAt(this.Entries().Count - 1);
+                // Drops the entry that was last when sent, assumed to be the user entry, so a failed
+                // turn is not resent; nothing is removed if it is no longer in the history.
+                if (this.pendingEntry != null)
+                {
+                    this.Entries().Remove(this.pendingEntry);
+                }
                 if ((this.failed != null) && true)
                 {
                     this.failed(response.GetMessage());
@@ -176,7 +181,10 @@ namespace Dialogs
                 {
                     // The bot entry is added only after the text is read, so this still removes
                     // the user entry and never a bot reply.
-                    this.Entries().RemoveAt(this.Entries().Count - 1);
+                    if (this.pendingEntry != null)
+                    {
+                        this.Entries().Remove(this.pendingEntry);
+                    }
                     if ((this.failed != null) && true)
                     {
                         this.failed(StringTable.ChatErrorText());

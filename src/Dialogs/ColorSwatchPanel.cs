@@ -106,8 +106,9 @@ namespace Dialogs
 		//delete item
 		public bool RemoveItemAt(int index)
 		{
-			// Negative indexes are not checked here, and selectedItem is left unchanged.
+			// Negative indexes are not checked here; removing the selected item clears the selection.
 			if (index >= items.Count) return false;
+			if (items[index] == selectedItem) selectedItem = null;
 
 			//delete from list
 			items.RemoveAt(index);

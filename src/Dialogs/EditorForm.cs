@@ -260,8 +260,8 @@ namespace Dialogs
 			}
 			isBusy = true;
 			// Encoding runs off the UI thread; after the await the code continues on the UI
-			// thread, so the preview and flags are updated there.
-			await Task.Run(delegate
+			// thread, so the text, preview and flags are updated there.
+			var content = await Task.Run<string>(delegate
 			{
 				//إسقاط من الرسم إلى صورة
 				//drawing to image
@@ -271,11 +271,14 @@ namespace Dialogs
 					var bitmap = item.ExportBitmap(System.Drawing.Color.Black, System.Drawing.Color.White, item.StrokeWidth, 2);
 
 					//setup the image to be written
-					var content = encoder.Encode(bitmap);
-					//write
-					itemTexts[i] = content;
-				} else itemTexts[i] = Localization.StringTable.CachedText54();
+					return encoder.Encode(bitmap);
+				} else return Localization.StringTable.CachedText54();
 			});
+			// Items removed since the request shift the index, so it is looked up again; a removed
+			// item is not written.
+			i = swatchPanel.Items().IndexOf(item);
+			//write
+			if (i >= 0) itemTexts[i] = content;
 
 			// isBusy stays set until the preview is sent, so a queued request cannot start in the
 			// middle of the update.

@@ -184,7 +184,8 @@ namespace Dialogs
                 return BitmapToNormalizedArray(source, isPaperish);
 
             source = ResizeAndPad(source, w1, h1, isPaperish ? Color.White : Color.Black);
-            return BitmapToNormalizedArray(source, isPaperish);
+            using (source)
+                return BitmapToNormalizedArray(source, isPaperish);
         }
 
         public static Bitmap ResizeAndPad(Bitmap gray, int targetWidth, int targetHeight, Color backgroundColor)
@@ -220,6 +221,9 @@ namespace Dialogs
                 g.DrawImage(gray, x, y, w1, h1);
             }
 
+            if (minration < 1)
+                gray.Dispose();
+
             return bitmap;
         }
 
@@ -248,6 +252,8 @@ namespace Dialogs
                 int y = (targetHeight - h1) / 2;
                 g.DrawImage(gray, x, y, w1, h1);
             }
+
+            gray.Dispose();
 
             return bitmap;
         }

@@ -199,6 +199,7 @@ namespace Dialogs
 			}
 			// The title always follows the loaded file name, without its extension.
 			Title = Path.GetFileNameWithoutExtension(GetFile().Filename);
+			textLoaded = false;
 		}
 
 		public void ReplaceFile(string path)

@@ -52,9 +52,8 @@ namespace Dialogs {
                         // Compares each option only with the ones after it, so every duplicate
                         // pair is reported once. Example: options A, B, A report the pair (1, 3).
                         for (int j = index; j < cont.Options.Count; j++) {
-                            string tOpt = cont.Options[j].Trim();
-                            // Throws if a later option is null, because Trim is called before the
-                            // emptiness check.
+                            string tOpt = (cont.Options[j] ?? string.Empty).Trim();
+                            // A null later option is treated as an empty one.
                             if (tOpt.Length == 0) continue; // ignore the empty options
                             if (cOpt.Equals(tOpt)) {
                                 Messages.Add(string.Format(StringTable.miu(), index, j + 1)); } } } }
@@ -70,7 +69,7 @@ namespace Dialogs {
                     Messages.Add(StringTable.mja()); } }
             if (checker.CompletionChecklist.ExplanationLength > 0) {
                 // check the empty explanation
-                if (string.IsNullOrEmpty(cont.Explanation.Trim())) {
+                if (string.IsNullOrWhiteSpace(cont.Explanation)) {
                     Messages.Add(StringTable.mjb()); 
                 } else if(cont.Explanation.Trim().Length < checker.CompletionChecklist.ExplanationLength) {
                     Messages.Add(string.Format(StringTable.mjc(), cont.Explanation.Trim().Length, checker.CompletionChecklist.ExplanationLength));
@@ -84,7 +83,7 @@ namespace Dialogs {
             if (checker.CompletionChecklist.Mark > 0) {
                 // Compares the text forms, so differently formatted but equal marks are counted as
                 // a mismatch.
-                if (!cont.Mark.ToString().Equals(checker.CompletionChecklist.Mark.ToString())) {
+                if (!checker.CompletionChecklist.Mark.ToString().Equals(cont.Mark)) {
                     Messages.Add(string.Format(StringTable.mjf(), checker.CompletionChecklist.Mark)); } } }
 
         /// <summary>
@@ -220,7 +219,8 @@ namespace Dialogs {
                 QuizQuestion cur = questions[i];
                 string fiText = fir.GetCorrectOption().Replace(StringTable.CachedText71(), StringTable.CachedText54()).ToLower();
                 string texText = cur.GetCorrectOption().Replace(StringTable.CachedText71(), StringTable.CachedText54()).ToLower();
-                if (!fiText.Equals(texText)) breaks.Add(i); }
+                if (!fiText.Equals(texText)) breaks.Add(i);
+                fir = cur; }
             // Index 0 is added only when there is at least one break, so HasBreaks stays false for
             // uniform groups.
             if (breaks.Count > 0) breaks.Insert(0, 0); }

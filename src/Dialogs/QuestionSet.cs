@@ -632,7 +632,7 @@ namespace Dialogs
                 else
                 {
                     // 覆蓋原始的小考題目
-                    this.Questions()[i].FillMissingFrom(v);
+                    v.CopyTo(this.Questions()[i]);
                 }
             }
 

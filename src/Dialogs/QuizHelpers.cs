@@ -203,9 +203,9 @@ namespace Dialogs {
             for (var i = 0; i < setCnt; i++) {
                 var _sel = new System.Collections.Generic.List<QuizQuestion>();
                 foreach (string topic in allTopic) {
-                    if (resMap.ContainsKey(topic)) {
-                        // An empty pool gives an empty list from SampleGroups, so this index
-                        // throws for a topic that was requested but has no questions.
+                    if (resMap.ContainsKey(topic) && i < resMap[topic].Count) {
+                        // An empty pool gives an empty list from SampleGroups, so a topic that
+                        // was requested but has no questions adds nothing to the set.
                         _sel.AddRange(resMap[topic][i]); } }
                 sel.Add(_sel); }
             return sel; }

@@ -379,8 +379,8 @@ namespace Dialogs
 
         public void CopyTo(QuizQuestion QuestionToCopyTo)
         {
-            // Every public property is copied by reference, Options included, so the copy shares
-            // its option list with the source until one of them is reassigned.
+            // Every public property is copied; the Options list is copied into a new list, so the
+            // copy does not share its option list with the source.
             var sourceProps = this.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
 
             foreach (var prop in sourceProps)
@@ -388,7 +388,11 @@ namespace Dialogs
                 if (prop == null)
                     continue;
 
-                prop.SetValue(QuestionToCopyTo, prop.GetValue(this), null);
+                object value = prop.GetValue(this);
+                if (value is List<string> list)
+                    value = new List<string>(list);
+
+                prop.SetValue(QuestionToCopyTo, value, null);
             }
         }
 

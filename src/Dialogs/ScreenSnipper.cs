@@ -247,20 +247,30 @@ namespace Dialogs
                 return;
             }//截图太短，放弃
             // The bitmap is built on a worker thread so the UI thread keeps handling mouse moves;
-            // it reads screenImage and dimBrush there while the UI thread may read them too.
+            // it works on its own copies of screenImage and the dim brush.
+            Bitmap source = new Bitmap(this.screenImage);
+            Color dimColor = this.dimBrush.Color;
             Bitmap dimmed = await Task.Run(() =>
             {
-                Bitmap bitmap = new Bitmap(this.screenImage.Width, this.screenImage.Height);
+                Bitmap bitmap = new Bitmap(source.Width, source.Height);
+                using (source)
+                using (SolidBrush brush = new SolidBrush(dimColor))
                 using (Graphics graphics = Graphics.FromImage(bitmap))
                 {
                     graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
                     graphics.SmoothingMode = SmoothingMode.HighQuality;
-                    graphics.DrawImage(this.screenImage, new Point(0, 0));
+                    graphics.DrawImage(source, new Point(0, 0));
                     graphics.SetClip(selection, CombineMode.Exclude);
-                    graphics.FillRectangle(this.dimBrush, new RectangleF(0f, 0f, this.screenImage.Width, this.screenImage.Height));
+                    graphics.FillRectangle(brush, new RectangleF(0f, 0f, source.Width, source.Height));
                 }
                 return bitmap;
             });//调整为高质量尺寸，防止图像放大损坏
+            if (this.isClosed)
+            {
+                dimmed.Dispose();
+                this.isProcessing = false;
+                return;
+            }
             this.displayImage = dimmed;
             if (this.pictureBox.Image != null)
             {
@@ -366,6 +376,7 @@ namespace Dialogs
         private void OnPressed(float x, float y)
         {
             this.startPoint = new PointF(x, y);
+            this.endPoint = this.startPoint;
         }
 
         private void OnDoubleTapped(float x, float y)

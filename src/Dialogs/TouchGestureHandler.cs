@@ -60,6 +60,7 @@ namespace Dialogs
         System.Timers.Timer mLongpressingTimer;
         PointF mLongPressPoint;
         bool mLongPressingPrepared;
+        System.Threading.SynchronizationContext mTapContext;
 
         public long MaxTapDuration = 250;  // ms
 
@@ -159,8 +160,8 @@ namespace Dialogs
         public TouchGestureHandler()
         {
             mLongpressingTimer = new System.Timers.Timer();
-            // Elapsed runs on a thread-pool thread, so the Tapped event raised from it is not on
-            // the UI thread.
+            // Elapsed runs on a thread-pool thread, so it hands the tap check back to the context
+            // that armed the timer.
             mLongpressingTimer.Elapsed += MLongpressingTimer_Elapsed;
         }
 
@@ -173,7 +174,11 @@ namespace Dialogs
         {
             mLongpressingTimer.Stop();
 
-            OnLongressCheck();
+            System.Threading.SynchronizationContext context = mTapContext;
+            if (context != null)
+                context.Post(_ => OnLongressCheck(), null);
+            else
+                OnLongressCheck();
         }
 
 
@@ -354,6 +359,7 @@ namespace Dialogs
                 if (mLongPressingPrepared == false)
                 {
                     mLongPressingPrepared = true;
+                    mTapContext = System.Threading.SynchronizationContext.Current;
 
                     mLongpressingTimer.Interval = DoubleTapWindow;
                     mLongpressingTimer.Start();

@@ -22,9 +22,9 @@ class ViewBox
             ',',
             ' '
         }, StringSplitOptions.RemoveEmptyEntries);
-        MinX = Convert.ToSingle(array[0]);
-        MinY = Convert.ToSingle(array[1]);
-        Width = Convert.ToSingle(array[2]);
-        Height = Convert.ToSingle(array[3]);
+        MinX = Convert.ToSingle(array[0], System.Globalization.CultureInfo.InvariantCulture);
+        MinY = Convert.ToSingle(array[1], System.Globalization.CultureInfo.InvariantCulture);
+        Width = Convert.ToSingle(array[2], System.Globalization.CultureInfo.InvariantCulture);
+        Height = Convert.ToSingle(array[3], System.Globalization.CultureInfo.InvariantCulture);
     }
 }

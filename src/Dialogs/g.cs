@@ -468,9 +468,8 @@ namespace Dialogs
             };
             AddOptionText = (a, contents, index) =>
             {
-                // When index equals the option count, one new empty slot is appended before the
-                // text is added.
-                if (index >= a.Options.Count)
+                // Empty slots are appended until the index exists, before the text is added.
+                while (index >= a.Options.Count)
                 {
                     a.Options.Add(CachedText54());
                 }

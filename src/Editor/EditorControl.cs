@@ -23,6 +23,7 @@ namespace Editor
             this.editor = editor;
             onChanged = changed;
             this.storeFile = storeFile;
+            editor.KeyDown += new KeyEventHandler(OnKeyDown);
             editor.KeyUp += new KeyEventHandler(OnKeyUp);
             editor.AllowDrop = true;
             editor.DragEnter += new DragEventHandler(OnDragEnter);
@@ -30,6 +31,15 @@ namespace Editor
             BuildContextMenu();
         }
 
+        private void OnKeyDown(object sender, KeyEventArgs e)
+        {
+            // Images and file lists are pasted on key release, so the built-in paste is held back here.
+            if (e.Control && e.KeyCode == Keys.V && (Clipboard.ContainsImage() || Clipboard.ContainsFileDropList()))
+            {
+                e.Handled = true;
+                e.SuppressKeyPress = true;
+            }
+        }
         private void OnKeyUp(object sender, KeyEventArgs e)
         {
             if (e.Control)

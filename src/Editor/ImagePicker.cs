@@ -111,6 +111,7 @@ namespace Editor
             // Horizontal placement happens only in this handler, so it runs whenever the panel
             // width changes.
             container.Resize += OnContainerResize;
+            OnContainerResize(container, System.EventArgs.Empty);
         }
 
         private void SelectImage()
@@ -125,10 +126,11 @@ namespace Editor
             {
                 // The replaced image is disposed here, because the PictureBox does not dispose
                 // images assigned to it.
+                var loaded = CustomGraphics.ImageFromFile(dlg.FileName);
                 if (pictureBox.Image != null)
                     pictureBox.Image.Dispose();
                 fileName = dlg.FileName;
-                pictureBox.Image = CustomGraphics.ImageFromFile(dlg.FileName);
+                pictureBox.Image = loaded;
             }
         }
 

@@ -132,7 +132,7 @@ namespace Editor {
       return panel;
     }
     private void OnPageSelected(object sender, System.EventArgs e) {
-      if (pageComboBox.SelectedIndex < 0) {
+      if (pageComboBox.SelectedIndex < 0 || pageComboBox.SelectedIndex == currentIndex) {
         return;
       }
       ShowImage(pageComboBox.SelectedIndex);
@@ -186,9 +186,9 @@ namespace Editor {
         processedPictureBox.Image = result;
         previousButton.Enabled = index > 0;
         nextButton.Enabled = index < imagePaths.Count - 1;
+        currentIndex = index;
         // Keeps the combo in step when the page is changed with the arrow buttons.
         pageComboBox.SelectedIndex = index;
-        currentIndex = index;
         originalImage = image;
         processedImage = result;
         buttonPanel.Enabled = true;

@@ -195,6 +195,8 @@ namespace Editor
 		private void loadMaterial()
 		{
 			LectureItem cur = mainDisplay.GetNavigator().GetSelectedLecture();
+			if(cur == null)
+				return;
 			if(cur.IsFile())
 			{
 				this.updateMaterial();
@@ -362,7 +364,7 @@ namespace Editor
 		private void download()
 		{
 			LectureItem keyValue = mainDisplay.GetNavigator().GetSelectedLecture();
-			if (!keyValue.HasLocalFile())
+			if (keyValue == null || !keyValue.HasLocalFile())
 			{
 				ControlFactory.ShowMessageDialog(StringTable.OnlyLectureFileDownload(), StringTable.AddDownloadMaterial(), StringTable.CachedText54(), null, null);
 				return;

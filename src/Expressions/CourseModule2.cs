@@ -372,13 +372,22 @@ namespace Expressions
             }
             else
             {
+                string OldName = Name;
                 Name = FolderName;
                 string NewFolderPath = GetItemDirectory();
                 // Different names can normalize to the same directory name. In that case only Name
                 // changes and no move is attempted.
                 if (!OldFolderPath.Equals(NewFolderPath))
                 {
-                    Directory.Move(OldFolderPath, NewFolderPath);
+                    try
+                    {
+                        Directory.Move(OldFolderPath, NewFolderPath);
+                    }
+                    catch
+                    {
+                        Name = OldName;
+                        throw;
+                    }
                 }
             }
         }
@@ -1292,6 +1301,7 @@ namespace Expressions
                 return new OperationResult(false, StringTable.ofn());
             }
             List<LectureItem> cInfos = new List<LectureItem>();
+            List<string[]> segs = new List<string[]>();
             // Duplicate paths are removed before the count check. For example, with 3 lectures and
             // paths [x,y,y], the distinct count is 2 and the call fails.
             Paths = Paths.Distinct().ToList();
@@ -1322,13 +1332,22 @@ namespace Expressions
                 {
                     return new OperationResult(false, StringTable.ngl() + p + StringTable.ofr());
                 }
-                // Names and folders are applied one lecture at a time. If a later path fails,
-                // earlier lectures keep their new names while the list order stays unchanged.
-                cInfo.SetName(str2[str2.Length - 1]);
+                // Names and folders are applied only after every path has passed its checks.
+                segs.Add(str2);
+                cInfos.Add(cInfo);
+            }
+            int distinctCount = cInfos.Distinct().Count();
+            if (distinctCount != LectureCount)
+            {
+                return new OperationResult(false, string.Format(StringTable.ofo(), this.LectureCount, distinctCount));
+            }
+            for (int i = 0; i < cInfos.Count; i++)
+            {
+                string[] str2 = segs[i];
+                cInfos[i].SetName(str2[str2.Length - 1]);
                 string[] str3 = new string[str2.Length - 1];
                 Array.Copy(str2, str3, str3.Length);
-                cInfo.SetFolder(string.Join(StringTable.CachedText261(), str3));
-                cInfos.Add(cInfo);
+                cInfos[i].SetFolder(string.Join(StringTable.CachedText261(), str3));
             }
             // The list is replaced only after every path is checked, and it takes the order of
             // Paths.

@@ -450,8 +450,9 @@ namespace Expressions
                 return false;
             }
             double val = Evaluate();
-            // Throws OverflowException for values outside Int32 range instead of returning false.
-            return Convert.ToInt32(val) == val;
+            // Whole numbers outside Int32 range, infinite and NaN values are not integers here,
+            // since EvaluateInt has to convert an integer to Int32.
+            return val >= int.MinValue && val <= int.MaxValue && Math.Floor(val) == val;
         }
         public bool IsPositiveInteger()
         {

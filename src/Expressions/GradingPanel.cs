@@ -177,10 +177,12 @@ namespace Expressions {
             if (mapper.ContainsKey(mappedType)) {
                 this.typeChooser.SetHint(mapper[mappedType]);
             }
-            // On load the answer box is shown for one type only, which is narrower than the rule
-            // used when the type is changed.
+            // On load the answer box and table button follow the same rule used when the type is
+            // changed.
             this.answerField.Visible 
-                = q.ResponseType.Equals(StringTable.mix());
+                = q.ResponseType.Equals(StringTable.mix())
+                || q.ResponseType.Equals(StringTable.okw());
+            this.seeRealTable.Visible = q.ResponseType.Equals(StringTable.okw());
         }
 
         private void OnSeeRealTable(object sender, EventArgs e) {

@@ -130,15 +130,17 @@ namespace Expressions
         private Adapters.ComboField AddComboBox(string label, string[] items, App.Search.BindingSource rules, System.Action<string> onSelected, string defaultText = "")
         {
             Adapters.ComboField comboField = App.Search.ComboFactory.CreateComboField(label, itemWidth, 80, 4);
-            // SelectionChangeCommitted fires only on a user pick from the list, so typed text and
-            // programmatic Text changes do not reach onSelected.
-            comboField.GetComboBox().SelectionChangeCommitted += (sender, args) =>
+            // SelectionChangeCommitted fires on a user pick from the list and TextUpdate on user
+            // typing, so programmatic Text changes do not reach onSelected.
+            System.EventHandler commit = (sender, args) =>
             {
                 if (comboField.IsValid())
                 {
                     onSelected?.Invoke(comboField.GetValue());
                 }
             };
+            comboField.GetComboBox().SelectionChangeCommitted += commit;
+            comboField.GetComboBox().TextUpdate += commit;
             comboField.SetRules(rules);
             comboField.GetComboBox().Items.AddRange(items);
             comboField.Margin = new Padding(GridSpacing);

@@ -294,8 +294,13 @@ namespace Expressions
 
         private void DuplicateQuestion()
         {
-            // GetMenuQuestion can return null. This handler calls it without checking first.
-            GetMenuQuestion().Duplicate(true, true);
+            // GetMenuQuestion can return null, in which case nothing is duplicated.
+            var question = GetMenuQuestion();
+            if (question == null)
+            {
+                return;
+            }
+            question.Duplicate(true, true);
             workspace.SaveChanges();
         }
 

@@ -945,7 +945,15 @@ namespace Expressions
                 }
                 // In plain mode the term is escaped, so "a+b" matches literally; in regex mode the
                 // user's text is used as a pattern. Matching ignores case in both modes.
-                Regex regex = new Regex(modeBox.SelectedIndex == 0 ? Regex.Escape(text) : text, RegexOptions.IgnoreCase);
+                Regex regex;
+                try
+                {
+                    regex = new Regex(modeBox.SelectedIndex == 0 ? Regex.Escape(text) : text, RegexOptions.IgnoreCase);
+                }
+                catch (ArgumentException)
+                {
+                    return;
+                }
                 int index = 0;
                 string cellStyle = StringTable.TableCellStyle();
                 string html = StringTable.TableHeaderStart() + cellStyle + StringTable.TableHeaderCell1() + cellStyle + StringTable.TableHeaderCell2() + cellStyle + StringTable.TableHeaderCell3() + cellStyle + StringTable.TableHeaderEnd();
@@ -1408,14 +1416,13 @@ namespace Expressions
                     }
                     else if (setting.Equals(StringTable.DailyLimitSettingText()))
                     {
-                        // Convert.ToInt32 rounds a decimal string by banker's rounding only for
-                        // numeric types; with a string such as "2.5" it throws. The field rule
-                        // here still accepts decimals.
-                        notebook.SetDailyLimit(Convert.ToInt32(value));
+                        // The field rule here accepts decimals, so the value is read as a number
+                        // first and Convert.ToInt32 then rounds it by banker's rounding.
+                        notebook.SetDailyLimit(Convert.ToInt32(Convert.ToDouble(value)));
                     }
                     else if (setting.Equals(StringTable.VersionSettingText()))
                     {
-                        notebook.SetVersion(Convert.ToInt32(value));
+                        notebook.SetVersion(Convert.ToInt32(Convert.ToDouble(value)));
                     }
                     else if (setting.Equals(StringTable.EnabledSettingText()))
                     {

@@ -168,12 +168,16 @@ namespace App.Validation
 
         private void resetCounts()
         {
-            matchCounts.Clear();
-            matchCount = 0;
+            lock ( matchCounts )
+            {
+                matchCounts.Clear();
+                matchCount = 0;
+            }
         }
 
         private void buildPattern()
         {
+            resetCounts();
             string text = findField.GetValue();
             int mode = modeField.GetComboBox().SelectedIndex;
             // An input that is empty or only whitespace turns matching off. Every count is then 0
@@ -232,23 +236,28 @@ namespace App.Validation
 
             TaskRunner.Run<string>( () =>
             {
-                // A full recount happens when the set changed, the cache size differs from the
-                // question count, or the current question is missing. Otherwise only the current
-                // question's share is swapped: with a total of 7 and a current count of 2 that
-                // becomes 4, the total is 9.
-                if ( !lastSetName.Equals( set.Name() ) || matchCounts.Count != set.QuestionCount() || !matchCounts.ContainsKey( current ) )
+                int currentCount;
+                lock ( matchCounts )
                 {
-                    matchCount = countAll();
+                    // A full recount happens when the set changed, the cache size differs from the
+                    // question count, or the current question is missing. Otherwise only the current
+                    // question's share is swapped: with a total of 7 and a current count of 2 that
+                    // becomes 4, the total is 9.
+                    if ( !lastSetName.Equals( set.Name() ) || matchCounts.Count != set.QuestionCount() || !matchCounts.ContainsKey( current ) )
+                    {
+                        matchCount = countAll();
+                    }
+                    else
+                    {
+                        matchCount = matchCount - matchCounts[current];
+                        countMatches( current, true );
+                        matchCount = matchCount + matchCounts[current];
+                    }
+                    lastSetName = set.Name();
+                    // Both branches store the current question, so this key is always present.
+                    currentCount = matchCounts[current];
                 }
-                else
-                {
-                    matchCount = matchCount - matchCounts[current];
-                    countMatches( current, true );
-                    matchCount = matchCount + matchCounts[current];
-                }
-                lastSetName = set.Name();
-                // Both branches store the current question, so this key is always present.
-                if ( matchCounts[current] > 0 )
+                if ( currentCount > 0 )
                 {
                     return highlight( current );
                 }
@@ -371,13 +380,16 @@ namespace App.Validation
         {
             QuizQuestion question = view.GetActivePanel().CurrentItemData().Questions()[index];
             int count = 0;
-            if ( matchCounts.ContainsKey( question ) )
+            lock ( matchCounts )
             {
-                count = matchCounts[question];
-            }
-            else
-            {
-                count = countMatches( question, false );
+                if ( matchCounts.ContainsKey( question ) )
+                {
+                    count = matchCounts[question];
+                }
+                else
+                {
+                    count = countMatches( question, false );
+                }
             }
             if ( count == 0 )
             {

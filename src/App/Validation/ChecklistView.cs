@@ -162,16 +162,19 @@ namespace App.Validation
             QuestionSet questionSet = this.host.GetActivePanel().CurrentItemData();
             QuizQuestion question = questionSet.Questions()[index];
             QuestionIssues issues;
-            if (this.checklistCache.ContainsKey(question))
+            lock (this.checklistCache)
             {
-                issues = this.checklistCache[question];
-            }
-            else
-            {
-                // The completion checklist is reloaded from workspace settings before an uncached
-                // check, so a badge reflects current settings.
-                this.checklist.CompletionChecklist = questionSet.Workspace.Workspace.Checklist();
-                issues = this.CheckQuestion(question, false);
+                if (this.checklistCache.ContainsKey(question))
+                {
+                    issues = this.checklistCache[question];
+                }
+                else
+                {
+                    // The completion checklist is reloaded from workspace settings before an uncached
+                    // check, so a badge reflects current settings.
+                    this.checklist.CompletionChecklist = questionSet.Workspace.Workspace.Checklist();
+                    issues = this.CheckQuestion(question, false);
+                }
             }
 
             if (issues.Messages.Count == 0)
@@ -264,26 +267,31 @@ namespace App.Validation
             /// </summary>
             internal string BuildChecklistHtml()
             {
-                this.owner.checklist.CompletionChecklist = this.currentState.Workspace.Workspace.Checklist();
-                if (!this.owner.lastAnswerKey.Equals(this.currentState.Name()) ||
-                    this.owner.checklistCache.Count != this.currentState.QuestionCount() ||
-                    !this.owner.checklistCache.ContainsKey(this.currentItem))
+                QuestionIssues issues;
+                lock (this.owner.checklistCache)
                 {
-                    this.owner.issueCount = this.owner.CountAllIssues();
-                }
-                else
-                {
-                    this.owner.issueCount = this.owner.issueCount - this.owner.checklistCache[this.currentItem].Messages.Count;
-                    this.owner.CheckQuestion(this.currentItem, true);
-                    this.owner.issueCount = this.owner.issueCount + this.owner.checklistCache[this.currentItem].Messages.Count;
-                }
+                    this.owner.checklist.CompletionChecklist = this.currentState.Workspace.Workspace.Checklist();
+                    if (!this.owner.lastAnswerKey.Equals(this.currentState.Name()) ||
+                        this.owner.checklistCache.Count != this.currentState.QuestionCount() ||
+                        !this.owner.checklistCache.ContainsKey(this.currentItem))
+                    {
+                        this.owner.issueCount = this.owner.CountAllIssues();
+                    }
+                    else
+                    {
+                        this.owner.issueCount = this.owner.issueCount - this.owner.checklistCache[this.currentItem].Messages.Count;
+                        this.owner.CheckQuestion(this.currentItem, true);
+                        this.owner.issueCount = this.owner.issueCount + this.owner.checklistCache[this.currentItem].Messages.Count;
+                    }
 
-                this.owner.lastAnswerKey = this.currentState.Name();
-                // The cache always holds the current question here, since both branches above add
-                // it.
-                if (this.owner.checklistCache[this.currentItem].Messages.Count > 0)
+                    this.owner.lastAnswerKey = this.currentState.Name();
+                    // The cache always holds the current question here, since both branches above add
+                    // it.
+                    issues = this.owner.checklistCache[this.currentItem];
+                }
+                if (issues.Messages.Count > 0)
                 {
-                    return QuestionFormatter.FormatListItems(this.owner.checklistCache[this.currentItem].Messages);
+                    return QuestionFormatter.FormatListItems(issues.Messages);
                 }
 
                 return QuestionFormatter.FormatPadded(StringTable.NoIssuesMessage(), 24);

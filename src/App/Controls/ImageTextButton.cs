@@ -75,8 +75,10 @@ namespace App.Controls
                 return;
             }
             control.Invalidate();
-            Graphics g = control.CreateGraphics();
-            renderRect(g);
+            using (Graphics g = control.CreateGraphics())
+            {
+                renderRect(g);
+            }
         }
 
         private void renderRect(Graphics g)
@@ -128,7 +130,6 @@ namespace App.Controls
             control.Width = width;
             control.Height = height;
             brush.Dispose();
-            g.Dispose();
         }
     }
 }

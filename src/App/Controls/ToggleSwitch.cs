@@ -180,7 +180,6 @@ namespace App.Controls
 
             path.Dispose();
             brush.Dispose();
-            g.Dispose();
         }
 
         private void renderSwitch(Graphics g, Rectangle switchRect)
@@ -231,8 +230,10 @@ namespace App.Controls
                 return;
             }
             control.Invalidate();
-            Graphics g = control.CreateGraphics();
-            renderRect(g);
+            using (Graphics g = control.CreateGraphics())
+            {
+                renderRect(g);
+            }
         }
     }
 }

@@ -691,6 +691,38 @@ namespace ContentEditor.Tests
 				Assert.Equal(viewer.ClientSize, viewer.Controls[0].Size);
 			}
 		}
+
+		[Fact]
+		public void TheTutorChatOpenedAgainShowsTheLectureThenSelected()
+		{
+			ContentPackage package = NewProject("course");
+			EditorView view = Open(package);
+			AddNotebook(view.GetTestChecklist(true), "Algebra");
+			CourseModule2 topic = view.GetMaterialChecklist().AddTopic("Week 1");
+			topic.AddLecture("first", "quiz", StringTable.mla()).InitTest("Algebra", "Set1");
+			topic.AddLecture("second", "quiz", StringTable.mla()).InitTest("Algebra", "Set1");
+			Save(view);
+
+			using (System.Windows.Forms.Form window = ShowWindow(package))
+			{
+				EditorView.Current().SelectTab(2);
+				QuestionPage page = EditorView.Current().MaterialPage();
+				// The lecture page's chat button, pressed on the first lecture and then on the second.
+				foreach (int index in new[] { 0, 1 })
+				{
+					page.GetNavigator().CurrentTopic().SelectedIndex = index;
+					AllControls(window).OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.opg()).PerformClick();
+					DateTime end = DateTime.Now.AddSeconds(10);
+					while (!page.IsSectionVisible(StringTable.AiChatSectionKey()) && DateTime.Now < end)
+					{
+						System.Windows.Forms.Application.DoEvents();
+						System.Threading.Thread.Sleep(10);
+					}
+				}
+
+				Assert.EndsWith(page.GetNavigator().CurrentTopic().Lectures[1].GetRelativePath(), page.FindSection(StringTable.AiChatSectionKey()).GetControl().Text);
+			}
+		}
 	}
 
 	/// <summary>

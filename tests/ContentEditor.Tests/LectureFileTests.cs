@@ -196,6 +196,12 @@ namespace ContentEditor.Tests
 			Assert.NotEqual("Chapter.HTML", lecture.GetFile().Filename);
 			Assert.Equal(File.ReadAllText(source), File.ReadAllText(lecture.GetFilePath()));
 			Assert.Equal(new FileInfo(source).Length, lecture.GetFile().FileSize);
+
+			// Replacing the shown text file, then saving, keeps the new file's text.
+			Assert.Equal(File.ReadAllText(source), lecture.GetTextContent());
+			lecture.ReplaceFile(Write("Light.html", "<p>Light bends in water.</p>"));
+			lecture.ToStorageDictionary();
+			Assert.Equal("<p>Light bends in water.</p>", File.ReadAllText(lecture.GetFilePath()));
 		}
 
 		[Fact]

@@ -40,8 +40,14 @@ namespace ContentEditor.Tests
 		{
 			Assert.Equal(0, Run("nxt nyi -FolderOption {R} -ovs other", out _));
 			Assert.Equal(0, Run("mlk AddItemAction -InputOption {R}/other/other.mms -PlatformOption mie -VersionOption other", out _));
+			// The later package's nb/c1 question overwrites the first one's.
+			Assert.Equal(0, Run("mlk AddItemAction -InputOption {R}/other/other.mms -PlatformOption mie -VersionOption nb", out _));
+			Assert.Equal(0, Run("mlk RenameEntryAction -oua {R}/other/other.mms -ovw mie -ovs nb -oup c1", out _));
+			Assert.Equal(0, Run("mlk ApplyRuleAction -oua {R}/other/other.mms -ovw mie -ovs nb -oup c1 -oyu {R}/q.json", out _));
 			Assert.Equal(0, Run("nxt nyg -oyo {R}/out -ouj {F} -ouj {R}/other/other.mms", out _));
 			Assert.Equal("Pool nb other", Read("nxt nxw -oua {R}/out/out.mms", null, "data.mie.CachedText822[*]"));
+			Assert.Equal(0, Run("mlk SaveItemToFileAction -InputOption {R}/out/out.mms -PlatformOption mie -VersionOption nb -FileOption {R}/nb.json", out _));
+			Assert.Equal("added the quick brown dog", Read("file:{R}/nb.json", null, "c1[*].Question"));
 		}
 
 		/// <summary>

@@ -159,13 +159,16 @@ namespace ContentEditor.Tests
 			string path = WriteDocx(blocks);
 			using (WordprocessingDocument document = WordprocessingDocument.Open(path, true))
 			{
-				// List 1 numbers the questions (decimal), list 2 letters their options, indented deeper.
+				// List 1 numbers the questions (decimal), list 2 letters their options, indented deeper;
+				// list 3 letters options at the questions' indent.
 				NumberingDefinitionsPart numbering = document.MainDocumentPart.AddNewPart<NumberingDefinitionsPart>();
 				numbering.Numbering = new Numbering(
 					new AbstractNum(new Level(new NumberingFormat { Val = NumberFormatValues.Decimal }, new PreviousParagraphProperties(new Indentation { Left = "360" })) { LevelIndex = 0 }) { AbstractNumberId = 0 },
 					new AbstractNum(new Level(new NumberingFormat { Val = NumberFormatValues.UpperLetter }, new PreviousParagraphProperties(new Indentation { Left = "720" })) { LevelIndex = 0 }) { AbstractNumberId = 1 },
+					new AbstractNum(new Level(new NumberingFormat { Val = NumberFormatValues.UpperLetter }, new PreviousParagraphProperties(new Indentation { Left = "360" })) { LevelIndex = 0 }) { AbstractNumberId = 2 },
 					new NumberingInstance(new AbstractNumId { Val = 0 }) { NumberID = 1 },
-					new NumberingInstance(new AbstractNumId { Val = 1 }) { NumberID = 2 });
+					new NumberingInstance(new AbstractNumId { Val = 1 }) { NumberID = 2 },
+					new NumberingInstance(new AbstractNumId { Val = 2 }) { NumberID = 3 });
 			}
 			return path;
 		}
@@ -186,6 +189,13 @@ namespace ContentEditor.Tests
 			Assert.True(set.Questions()[0].IsCorrectOption(2));
 			Assert.True(set.Questions()[1].IsCorrectOption(1));
 			Assert.Equal("SUMS", set.Questions()[0].Topic);
+
+			// Options lettered at the questions' indent run on from question to question: the
+			// second question's are C and D, its third and fourth options.
+			QuestionSet other = NewSet(true, "Sums");
+			path = WriteNumberedDocx(Numbered(1, "2 + 2?"), Numbered(3, "3"), Numbered(3, "4"), Numbered(1, "3 + 3?"), Numbered(3, "6"), Numbered(3, "7"));
+			Assert.True(QuizImporter.ReadQuestionRows(other, path).can());
+			Assert.Equal(new[] { "", "", "6", "7" }, other.Questions()[1].Options);
 		}
 
 		[Fact]

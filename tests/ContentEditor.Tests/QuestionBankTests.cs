@@ -72,6 +72,9 @@ namespace ContentEditor.Tests
 			Assert.All(created.SelectMany(s => s.Questions()), q => Assert.StartsWith("Question ", q.Question));
 			Assert.Equal(new[] { "ALGEBRA", "GEOMETRY" }, quiz.GetTags().OrderBy(t => t));
 			Assert.Equal(5, notebook.GetTotalCardCount());
+			// An option edited in the quiz stays out of the bank's question.
+			created[0].Questions()[0].Options[0] = "always";
+			Assert.All(notebook.GetCategories()[0].Questions(), q => Assert.Equal("yes", q.Options[0]));
 		}
 
 		[Fact]

@@ -635,6 +635,28 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
+		public void TheTreesDailyLimitSettingTakesADecimalAsAWholeNumber()
+		{
+			EditorView view = Open(NewProject("course"));
+			Notebook notebook = AddNotebook(view.GetTestChecklist(true), "Algebra");
+			SplitPanel page = view.TestPage(true);
+			page.EnsureControl();
+			// The tree's menu, settings, daily limit: for the one notebook, 2.5 typed and confirmed.
+			var menu = (ActionMenu)typeof(QuestionTreePanel).GetField("sortMenu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page.GetSummary());
+			var settings = menu.Menu().Items.OfType<System.Windows.Forms.ToolStripMenuItem>().Single(i => i.Text == StringTable.SettingsMenuText());
+			using (WhenDialogOpens(dialog =>
+			{
+				AllControls(dialog).OfType<System.Windows.Forms.TextBox>().Single().Text = "2.5";
+				AllControls(dialog).OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.ConfirmText()).PerformClick();
+			}))
+			{
+				settings.DropDownItems.OfType<System.Windows.Forms.ToolStripMenuItem>().Single(i => i.Text == StringTable.DailyLimitSettingText()).PerformClick();
+			}
+
+			Assert.Equal(2, notebook.GetDailyLimit());
+		}
+
+		[Fact]
 		public void AQuizTabBoxClickedAfterAFirstTabBoxTakesTheKeys()
 		{
 			ContentPackage package = NewProject("course");

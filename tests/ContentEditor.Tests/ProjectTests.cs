@@ -201,6 +201,21 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
+		public void RenamingLecturesByPathsRefusesTwoPathsForOneLectureAndKeepsTheOther()
+		{
+			CourseModule2 topic = new CourseModule(Path.Combine(root, "course")).AddTopic("Week 1");
+			LectureItem first = topic.AddLecture("one", "notes", StringTable.mla());
+			LectureItem second = topic.AddLecture("two", "notes", StringTable.mla());
+			// The materials tab's rename by paths: both new paths name the first lecture.
+			string separator = StringTable.CachedText261();
+			var paths = new List<string> { "unit" + separator + "a", "unit" + separator + "b" };
+			var names = new Dictionary<string, string> { [paths[0]] = first.GetRelativePath(), [paths[1]] = first.GetRelativePath() };
+
+			Assert.False(topic.AssignSubjects(paths, names).can());
+			Assert.Equal(new[] { first, second }, topic.Lectures);
+		}
+
+		[Fact]
 		public void MergingAProjectLoadsItsSectionsAndHandsThemToThePages()
 		{
 			ContentPackage source = NewProject("other");

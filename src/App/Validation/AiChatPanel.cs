@@ -282,7 +282,10 @@ namespace App.Validation
             // The HTML is URL-encoded before it is spliced into the script string, so quotes and
             // newlines in it cannot end the script literal early.
             html = WebUtility.UrlEncode( html );
-            webView.CoreWebView2.ExecuteScriptAsync( string.Concat( StringTable.AppendMessageScript(), html, StringTable.ScriptEnd() ) );
+            if ( webView != null && webView.CoreWebView2 != null )
+            {
+                webView.CoreWebView2.ExecuteScriptAsync( string.Concat( StringTable.AppendMessageScript(), html, StringTable.ScriptEnd() ) );
+            }
         }
 
         private void clearMessages()

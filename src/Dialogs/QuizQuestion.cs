@@ -673,7 +673,7 @@ namespace Dialogs
             {
                 // The explanation is measured after trimming, so padding with spaces does not meet
                 // the minimum length.
-                if (string.IsNullOrEmpty(Explanation.Trim()) || Explanation.Trim().Length < checkList.ExplanationLength)
+                if (string.IsNullOrWhiteSpace(Explanation) || Explanation.Trim().Length < checkList.ExplanationLength)
                     return false;
             }
 
@@ -692,7 +692,7 @@ namespace Dialogs
             {
                 // The mark is compared as text, so a leading zero or a decimal form does not match
                 // the checklist number.
-                if (!Mark.ToString().Equals(checkList.Mark.ToString()))
+                if (!checkList.Mark.ToString().Equals(Mark))
                     return false;
             }
 

@@ -201,6 +201,21 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
+		public void RenamingLecturesByPathsRefusesTwoPathsForOneLectureAndKeepsTheOther()
+		{
+			CourseModule2 topic = new CourseModule(Path.Combine(root, "course")).AddTopic("Week 1");
+			LectureItem first = topic.AddLecture("one", "notes", StringTable.mla());
+			LectureItem second = topic.AddLecture("two", "notes", StringTable.mla());
+			// The materials tab's rename by paths: both new paths name the first lecture.
+			string separator = StringTable.CachedText261();
+			var paths = new List<string> { "unit" + separator + "a", "unit" + separator + "b" };
+			var names = new Dictionary<string, string> { [paths[0]] = first.GetRelativePath(), [paths[1]] = first.GetRelativePath() };
+
+			Assert.False(topic.AssignSubjects(paths, names).can());
+			Assert.Equal(new[] { first, second }, topic.Lectures);
+		}
+
+		[Fact]
 		public void MergingAProjectLoadsItsSectionsAndHandsThemToThePages()
 		{
 			ContentPackage source = NewProject("other");
@@ -635,6 +650,28 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
+		public void TheTreesDailyLimitSettingTakesADecimalAsAWholeNumber()
+		{
+			EditorView view = Open(NewProject("course"));
+			Notebook notebook = AddNotebook(view.GetTestChecklist(true), "Algebra");
+			SplitPanel page = view.TestPage(true);
+			page.EnsureControl();
+			// The tree's menu, settings, daily limit: for the one notebook, 2.5 typed and confirmed.
+			var menu = (ActionMenu)typeof(QuestionTreePanel).GetField("sortMenu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(page.GetSummary());
+			var settings = menu.Menu().Items.OfType<System.Windows.Forms.ToolStripMenuItem>().Single(i => i.Text == StringTable.SettingsMenuText());
+			using (WhenDialogOpens(dialog =>
+			{
+				AllControls(dialog).OfType<System.Windows.Forms.TextBox>().Single().Text = "2.5";
+				AllControls(dialog).OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.ConfirmText()).PerformClick();
+			}))
+			{
+				settings.DropDownItems.OfType<System.Windows.Forms.ToolStripMenuItem>().Single(i => i.Text == StringTable.DailyLimitSettingText()).PerformClick();
+			}
+
+			Assert.Equal(2, notebook.GetDailyLimit());
+		}
+
+		[Fact]
 		public void AQuizTabBoxClickedAfterAFirstTabBoxTakesTheKeys()
 		{
 			ContentPackage package = NewProject("course");
@@ -689,6 +726,38 @@ namespace ContentEditor.Tests
 
 				Assert.Contains("universal gravitation", viewer.Controls[0].Text);
 				Assert.Equal(viewer.ClientSize, viewer.Controls[0].Size);
+			}
+		}
+
+		[Fact]
+		public void TheTutorChatOpenedAgainShowsTheLectureThenSelected()
+		{
+			ContentPackage package = NewProject("course");
+			EditorView view = Open(package);
+			AddNotebook(view.GetTestChecklist(true), "Algebra");
+			CourseModule2 topic = view.GetMaterialChecklist().AddTopic("Week 1");
+			topic.AddLecture("first", "quiz", StringTable.mla()).InitTest("Algebra", "Set1");
+			topic.AddLecture("second", "quiz", StringTable.mla()).InitTest("Algebra", "Set1");
+			Save(view);
+
+			using (System.Windows.Forms.Form window = ShowWindow(package))
+			{
+				EditorView.Current().SelectTab(2);
+				QuestionPage page = EditorView.Current().MaterialPage();
+				// The lecture page's chat button, pressed on the first lecture and then on the second.
+				foreach (int index in new[] { 0, 1 })
+				{
+					page.GetNavigator().CurrentTopic().SelectedIndex = index;
+					AllControls(window).OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.opg()).PerformClick();
+					DateTime end = DateTime.Now.AddSeconds(10);
+					while (!page.IsSectionVisible(StringTable.AiChatSectionKey()) && DateTime.Now < end)
+					{
+						System.Windows.Forms.Application.DoEvents();
+						System.Threading.Thread.Sleep(10);
+					}
+				}
+
+				Assert.EndsWith(page.GetNavigator().CurrentTopic().Lectures[1].GetRelativePath(), page.FindSection(StringTable.AiChatSectionKey()).GetControl().Text);
 			}
 		}
 	}

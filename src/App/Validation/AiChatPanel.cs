@@ -48,10 +48,12 @@ namespace App.Validation
         /// </summary>
         public static void OpenAiChat( IMainView view, LectureItem lecture )
         {
-            // A visible chat section is reused and reinitialised, so at most one chat panel exists
-            // per view.
-            if ( view.IsSectionVisible( StringTable.AiChatSectionKey() ) )
+            // A visible chat section is reused and reinitialised when it has a question picker
+            // exactly when the lecture needs one; otherwise the new panel replaces it when it opens,
+            // so at most one chat panel exists per view.
+            if ( view.IsSectionVisible( StringTable.AiChatSectionKey() ) && ( ( view.FindSection( StringTable.AiChatSectionKey() ) as AiChatPanel ).sectionBox == null ) == lecture.IsFile() )
             {
+                ( view.FindSection( StringTable.AiChatSectionKey() ) as AiChatPanel ).SetCurrentEntry( lecture );
                 ( view.FindSection( StringTable.AiChatSectionKey() ) as AiChatPanel ).InitializeContent();
                 return;
             }
@@ -280,7 +282,10 @@ namespace App.Validation
             // The HTML is URL-encoded before it is spliced into the script string, so quotes and
             // newlines in it cannot end the script literal early.
             html = WebUtility.UrlEncode( html );
-            webView.CoreWebView2.ExecuteScriptAsync( string.Concat( StringTable.AppendMessageScript(), html, StringTable.ScriptEnd() ) );
+            if ( webView != null && webView.CoreWebView2 != null )
+            {
+                webView.CoreWebView2.ExecuteScriptAsync( string.Concat( StringTable.AppendMessageScript(), html, StringTable.ScriptEnd() ) );
+            }
         }
 
         private void clearMessages()

@@ -30,12 +30,12 @@ namespace Adapters
             // Entries are collected only when the restored package holds content.
             if (session.IsEmpty)
             {
-                return context.Output.kba(new Editor.CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new Editor.CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // The Strict flag from the request is passed through to the collection step.
             App.Search.OperationResult result = session.CollectEntries(typedRequestModel.OutputMode, typedRequestModel.Entries, typedRequestModel.Strict);
-            return context.Output.kba(new Editor.CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new Editor.CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

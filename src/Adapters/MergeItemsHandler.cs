@@ -30,13 +30,13 @@ namespace Adapters
             // Files are added only when the restored package holds content.
             if (session.IsEmpty)
             {
-                return context.Output.kba(new Editor.CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new Editor.CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // The replacements are applied together with the output mode, target path and culture
             // name from the request.
             App.Search.OperationResult result = session.AddFiles(typedRequestModel.OutputMode, typedRequestModel.TargetPath, typedRequestModel.CultureName, typedRequestModel.Replacements);
-            return context.Output.kba(new Editor.CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new Editor.CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

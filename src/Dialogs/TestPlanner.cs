@@ -348,9 +348,9 @@ namespace Dialogs
 
 			// Validation errors are shown but do not stop the save; the plan is written and
 			// uploaded either way.
-			if (!result.can())
+			if (!result.Success())
 			{
-				ControlFactory.ShowHtmlDialog(result.cao().Replace(StringTable.CachedText148(), StringTable.LineBreakHtml()), StringTable.ValidationTitle(), NiceViews.ModalSize.MEDIUM, NiceViews.ModalSize.LARGE, StringTable.CachedText54(), null, null);
+				ControlFactory.ShowHtmlDialog(result.Message().Replace(StringTable.CachedText148(), StringTable.LineBreakHtml()), StringTable.ValidationTitle(), NiceViews.ModalSize.MEDIUM, NiceViews.ModalSize.LARGE, StringTable.CachedText54(), null, null);
 			}
 
 			//LƯU FILE

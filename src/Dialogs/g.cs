@@ -782,7 +782,7 @@ namespace Dialogs
                 if (attachSet.Contains(extName))
                 {
                     OperationResult result = ConvertLectureFile(file);
-                    if (!result.can())
+                    if (!result.Success())
                     {
                         // Conversion stops at the first failure. Files converted before it keep
                         // their encrypted copies and metadata files.

@@ -24,13 +24,13 @@ namespace Editor
             session.Restore();
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // 未要求写入内容时，直接返回当前设置
             if (!typedRequestModel.GetIsContentRequired())
             {
-                return context.Output.kba(
+                return context.Output.WriteResult(
                     new CommandResult(true, Localization.StringTable.nya(), session.Settings.CurrentSettings(), Localization.StringTable.nww()),
                     0, 40);
             }
@@ -45,7 +45,7 @@ namespace Editor
             catch (Exception ex)
             {
                 CommandResult errorResult = new CommandResult(false, Localization.StringTable.nyb() + ex.Message, null, Localization.StringTable.nyc());
-                return context.Output.kba(errorResult, 0, 40);
+                return context.Output.WriteResult(errorResult, 0, 40);
             }
             // 应用设置
             session.Settings.ApplyObjectSettings(settings);
@@ -53,7 +53,7 @@ namespace Editor
             // 保存状态
             session.SaveState();
             // The response carries the settings as they stand after the save.
-            return context.Output.kba(
+            return context.Output.WriteResult(
                 new CommandResult(true, Localization.StringTable.nyd(), session.Settings.CurrentSettings(), Localization.StringTable.nww()),
                 0, 40);
         }

@@ -21,12 +21,12 @@ namespace Editor
             // The checklist is evaluated only when the restored package holds content.
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // Flat scores and nested scores are passed together under one mapping name.
             App.Search.OperationResult result = session.EvaluateChecklist(typedRequestModel.MappingName, typedRequestModel.Scores, typedRequestModel.NestedScores);
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

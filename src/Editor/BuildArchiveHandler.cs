@@ -34,13 +34,13 @@ namespace Editor
                 string normalizedPath = inputPath.Trim().ToLower();
                 if (!File.Exists(inputPath))
                 {
-                    return context.Output.kba(new CommandResult(false, Localization.StringTable.nwx() + inputPath, null, Localization.StringTable.nwy())
+                    return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nwx() + inputPath, null, Localization.StringTable.nwy())
                         , 0, 40);
                 }
 
                 if (seenPaths.Contains(normalizedPath))
                 {
-                    return context.Output.kba(new CommandResult(false, Localization.StringTable.nwz(), null, Localization.StringTable.nxa()), 0, 40);
+                    return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nwz(), null, Localization.StringTable.nxa()), 0, 40);
                 }
                 seenPaths.Add(normalizedPath);
 
@@ -70,7 +70,7 @@ namespace Editor
             }
             else
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxb(), null, Localization.StringTable.nwu()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxb(), null, Localization.StringTable.nwu()), 0, 40);
             }
 
 
@@ -88,7 +88,7 @@ namespace Editor
             // 保存文档
             targetSession.SaveState();
 
-            return context.Output.kba(new CommandResult(true, Localization.StringTable.nxe(), null, Localization.StringTable.nww()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(true, Localization.StringTable.nxe(), null, Localization.StringTable.nww()), 0, 40);
         }
     }
 }

@@ -20,12 +20,12 @@ namespace Editor
             session.Restore();
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // The alias names the new entry the item is moved into.
             App.Search.OperationResult result = session.MoveItem(typedRequestModel.Filter(), typedRequestModel.Name(), typedRequestModel.Alias());
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

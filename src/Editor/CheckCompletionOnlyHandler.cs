@@ -21,7 +21,7 @@ namespace Editor
             // An empty package is accepted here, since adding is how it gets content. The filter
             // names the collection the item is added to.
             App.Search.OperationResult result = session.AddItem(typedRequestModel.Filter(), typedRequestModel.Name());
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

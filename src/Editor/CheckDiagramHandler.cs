@@ -20,12 +20,12 @@ namespace Editor
             session.Restore();
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // Cards with one of the listed topics are removed.
             App.Search.OperationResult result = session.RemoveTopicItems(typedRequestModel.Platform(), typedRequestModel.Version(), typedRequestModel.Entries());
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

@@ -20,7 +20,7 @@ namespace Editor
             session.Restore();
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // The flag switches the missing-image check on, as in the package-wide inspection.
@@ -29,7 +29,7 @@ namespace Editor
                 CheckMissingImage = typedRequestModel.IsEnabled
             };
             App.Search.OperationResult result = session.FindMismatches(typedRequestModel.Host, typedRequestModel.Language, checklist);
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

@@ -20,13 +20,13 @@ namespace Editor
             session.Restore();
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // The first flag clears all tags and the second removes the unused ones; listed entries are
             // removed as well.
             App.Search.OperationResult result = session.CleanTags(typedRequestModel.Host, typedRequestModel.Language, typedRequestModel.Entries, typedRequestModel.IsEnabled, typedRequestModel.IsVerbose);
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

@@ -20,14 +20,14 @@ namespace Editor
             session.Restore();
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // SourceLanguage names the new notebook; the two counts are the number of sets and of
             // questions, TargetLanguage and Category the set prefix and code, Words the topics and
             // Replacements the given distribution.
             App.Search.OperationResult result = session.ComputeDistribution(typedRequestModel.Host, typedRequestModel.Language, typedRequestModel.Mode, typedRequestModel.SourceLanguage, typedRequestModel.MinCount, typedRequestModel.MaxCount, typedRequestModel.TargetLanguage, typedRequestModel.Category, typedRequestModel.Words, typedRequestModel.Replacements);
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

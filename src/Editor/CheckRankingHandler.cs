@@ -20,12 +20,12 @@ namespace Editor
             session.Restore();
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // OutputDirectory holds the query, Label the search mode and Mode the scope.
             App.Search.OperationResult result = session.SearchItems(typedRequestModel.Platform(), typedRequestModel.TargetVersion(), typedRequestModel.OutputDirectory(), typedRequestModel.Label(), typedRequestModel.Mode());
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

@@ -20,13 +20,13 @@ namespace Editor
             session.Restore();
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // Keys are the topics to draw, UserName the target notebook, Password the slot topic, the
             // flag shuffles the slots and Label is the scope.
             App.Search.OperationResult result = session.DrawSample(typedRequestModel.Host, typedRequestModel.Language, typedRequestModel.Keys, typedRequestModel.UserName, typedRequestModel.Password, typedRequestModel.IsEnabled, typedRequestModel.Label);
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

@@ -20,12 +20,12 @@ namespace Editor
             session.Restore();
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // The alternate mode lists all tags of the notebook, the default mode only its own.
             App.Search.OperationResult result = session.ListEntries(typedRequestModel.Platform(), typedRequestModel.TargetVersion(), typedRequestModel.Mode().Equals(Localization.StringTable.AlternateModeValue()));
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

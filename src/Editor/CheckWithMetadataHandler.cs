@@ -20,7 +20,7 @@ namespace Editor
             session.Restore();
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // The label holds the values as a JSON object; without it no value is set.
@@ -28,7 +28,7 @@ namespace Editor
                 ? new System.Collections.Generic.Dictionary<string, object>()
                 : Newtonsoft.Json.JsonConvert.DeserializeObject<System.Collections.Generic.Dictionary<string, object>>(typedRequestModel.Label());
             App.Search.OperationResult result = session.SetItemData(typedRequestModel.ConfigPath(), typedRequestModel.TargetVersion(), values);
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

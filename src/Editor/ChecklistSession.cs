@@ -1354,7 +1354,7 @@ namespace Editor
                 }
 
                 App.Search.OperationResult result = QuizImporter.ImportJsonByTopic(folder.FindItem(name), path);
-                if (result.can())
+                if (result.Success())
                 {
                     SaveState();
                 }
@@ -1651,7 +1651,7 @@ namespace Editor
                     result = QuizImporter.ImportSpreadsheetAnswers(set, path);
                 }
 
-                if (result.can())
+                if (result.Success())
                 {
                     SaveState();
                 }
@@ -2019,7 +2019,7 @@ namespace Editor
             }
 
             App.Search.OperationResult result = MaterialChecklist.FindTopic(topic).AddLectureFromData(data);
-            if (!result.can())
+            if (!result.Success())
             {
                 return result;
             }

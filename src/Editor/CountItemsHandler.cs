@@ -19,8 +19,8 @@ namespace Editor
             // This handler has no empty-content check. The session's result is split into the
             // parts of the command result.
             App.Search.OperationResult result = session.Export(typedRequestModel.IncludeSummary, typedRequestModel.IncludeDetails, typedRequestModel.ShowHeader, typedRequestModel.ShowTotals, typedRequestModel.UseCache);
-            CommandResult response = new CommandResult(result.can(), result.cao(), result.cap(), Localization.StringTable.CachedText54());
-            return context.Output.kba(response, 0, 40);
+            CommandResult response = new CommandResult(result.Success(), result.Message(), result.Data(), Localization.StringTable.CachedText54());
+            return context.Output.WriteResult(response, 0, 40);
         }
     }
 }

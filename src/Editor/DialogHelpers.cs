@@ -467,7 +467,7 @@ namespace Editor
                     // The status entry is cleared before the result is shown, whether or not the
                     // conversion succeeded.
                     StatusPanel.GetInstance().RemoveItem(zy);
-                    ControlFactory.ShowMessageDialog(b.cao(), StringTable.nov());
+                    ControlFactory.ShowMessageDialog(b.Message(), StringTable.nov());
                 });
             }
         }
@@ -513,7 +513,7 @@ namespace Editor
                     }, (App.Search.OperationResult b) =>
                     {
                         StatusPanel.GetInstance().RemoveItem(zy);
-                        ControlFactory.ShowMessageDialog(b.cao(), StringTable.okd());
+                        ControlFactory.ShowMessageDialog(b.Message(), StringTable.okd());
                     });
                 });
                 rs.SetMessageSuffix(StringTable.nlp());
@@ -654,7 +654,7 @@ namespace Editor
             // Validation runs inside the task, and subjects are assigned only if the topic list
             // passes.
             App.Search.OperationResult dd = ValidationRules.ValidateTopicList(list);
-                    if (!dd.can())
+                    if (!dd.Success())
                     {
                         return dd;
                     }
@@ -664,9 +664,9 @@ namespace Editor
                 TaskRunner.Run(function, delegate (App.Search.OperationResult r)
             {
                     // Failures show their message; the callback runs only on success.
-                    if (!r.can())
+                    if (!r.Success())
                     {
-                        ControlFactory.ShowMessageDialog(r.cao(), text);
+                        ControlFactory.ShowMessageDialog(r.Message(), text);
                         return;
                     }
 

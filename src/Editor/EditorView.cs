@@ -360,7 +360,7 @@ namespace Editor
 
                 // Files without hidden fields are reported as failures even when some pages
                 // loaded.
-                resHandler?.Invoke(new App.Search.OperationResult(false, rs.cao(), rs.cap()));
+                resHandler?.Invoke(new App.Search.OperationResult(false, rs.Message(), rs.Data()));
             });
         }
 
@@ -667,7 +667,7 @@ namespace Editor
                 StatusPanel.GetInstance().RemoveItem(progressToken);
 
                 // Pages are refreshed only on success; a failed import leaves them as they were.
-                if (rs.can())
+                if (rs.Success())
                     foreach (var key in pages.Keys)
                     {
                         PanelBase panel = pages[key];

@@ -24,7 +24,7 @@ namespace Editor
             // rule.
             if (!nameRule.IsValid(projectName))
             {
-                return context.Output.kba(new CommandResult(false, nameRule.Description(), null, Localization.StringTable.nwu()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, nameRule.Description(), null, Localization.StringTable.nwu()), 0, 40);
             }
 
             // The package is opened or created, then its checklists are reset and saved, so any
@@ -33,7 +33,7 @@ namespace Editor
             session.ResetChecklists();
             session.SaveState();
             CommandResult response = new CommandResult(true, Localization.StringTable.nwv(), null, Localization.StringTable.nww());
-            return context.Output.kba(response, 0, 40);
+            return context.Output.WriteResult(response, 0, 40);
         }
     }
 }

@@ -30,12 +30,12 @@ namespace Editor
             if (session.IsEmpty)
             {
                 // Entries are deleted only when the package holds content.
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // The output mode and entry list come from the validated request model.
             App.Search.OperationResult result = session.DeleteEntries(typedRequestModel.OutputMode, typedRequestModel.Entries);
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
 
     }

@@ -41,7 +41,7 @@ namespace Editor
                 {
                     result = new CommandResult(false, string.Format(Localization.StringTable.nyf(), counts.Count), counts, Localization.StringTable.CachedText54());
                 }
-                return context.Output.kba(result, 0, 40);
+                return context.Output.WriteResult(result, 0, 40);
             }
 
             else
@@ -58,7 +58,7 @@ namespace Editor
                     // as data.
                     result = new CommandResult(false, string.Format(Localization.StringTable.nyf(), matches.Count), matches, Localization.StringTable.CachedText54());
                 }
-                return context.Output.kba(result, 0, 40);
+                return context.Output.WriteResult(result, 0, 40);
             }
         }
     }

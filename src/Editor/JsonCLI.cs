@@ -40,7 +40,7 @@ namespace Editor
 				// without ever building the registry.
 				if (commandArgs.Length < 2)
 				{
-					return output.kba(new CommandResult(false, StringTable.nvo(), null, StringTable.nvp()), 0, 2);
+					return output.WriteResult(new CommandResult(false, StringTable.nvo(), null, StringTable.nvp()), 0, 2);
 				}
 				string sourceName = commandArgs[0];
 				string targetName = commandArgs[1];
@@ -53,18 +53,18 @@ namespace Editor
 				{
 					// An unknown pair exits with 3 and puts both names in the result data, so JSON
 					// callers can see what was asked for.
-					return output.kba(new CommandResult(false, StringTable.nvq() + sourceName + StringTable.CachedText71() + targetName, new k<string, string>(sourceName, targetName), StringTable.nvr()), 0, 3);
+					return output.WriteResult(new CommandResult(false, StringTable.nvq() + sourceName + StringTable.CachedText71() + targetName, new k<string, string>(sourceName, targetName), StringTable.nvr()), 0, 3);
 				}
 				// With a force option present the resolved category goes to the error stream,
 				// leaving standard output for the result alone.
-				context.Output.kba(context.IsForced, StringTable.nvs() + command.GetCategory());
+				context.Output.WriteNoticeIf(context.IsForced, StringTable.nvs() + command.GetCategory());
 				return command.ComputeRank(context);
 			}
 			catch (CliException ex)
 			{
 				// CLI errors carry their own exit code and hint; nothing else is added here, even
 				// in text mode.
-				return output.kba(new CommandResult(false, ex.Message, null, ex.Hint()), 0, ex.ExitCode());
+				return output.WriteResult(new CommandResult(false, ex.Message, null, ex.Hint()), 0, ex.ExitCode());
 			}
 			catch (Exception ex)
 			{
@@ -75,7 +75,7 @@ namespace Editor
 					output.WriteErrorDetail(ex.ToString());
 				}
 				// Any other failure exits with 1.
-				return output.kba(new CommandResult(false, StringTable.nvt() + ex.Message, null, StringTable.nvu()), 0, 1);
+				return output.WriteResult(new CommandResult(false, StringTable.nvt() + ex.Message, null, StringTable.nvu()), 0, 1);
 			}
 		}
 

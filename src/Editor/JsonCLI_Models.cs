@@ -244,7 +244,7 @@ namespace Editor
 		/// Returns the exit code for the caller; a null result counts as a failure and returns
 		/// failureCode.
 		/// </summary>
-		public int kba(CommandResult result, int successCode = 0, int failureCode = 40)
+		public int WriteResult(CommandResult result, int successCode = 0, int failureCode = 40)
 		{
 			if (result == null)
 			{
@@ -299,7 +299,7 @@ namespace Editor
 			errorOutput.Flush();
 		}
 
-		public void kba(bool condition, string text)
+		public void WriteNoticeIf(bool condition, string text)
 		{
 			if (condition)
 			{
@@ -409,9 +409,9 @@ namespace Editor
 		/// </summary>
 		public CommandResult(App.Search.OperationResult result, string hint = "")
 		{
-			SetSuccess(result.can());
-			SetMessage(result.cao());
-			SetData(result.cap());
+			SetSuccess(result.Success());
+			SetMessage(result.Message());
+			SetData(result.Data());
 			SetHint(hint ?? string.Empty);
 		}
 	}

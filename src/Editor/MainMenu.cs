@@ -115,7 +115,7 @@ namespace Editor
                 EditorView.Current().OpenPath(path, result =>
                 {
                     SyncScheduler.GetSharedInstance().ApplySchedule();
-                    NotificationHelper.ShowNotification(StringTable.nnj(), result.cao());
+                    NotificationHelper.ShowNotification(StringTable.nnj(), result.Message());
                 });
             }
         }
@@ -133,9 +133,9 @@ namespace Editor
                 {
                     // The active profile and window title change only on success; syncing resumes
                     // in both cases.
-                    if (!result.can())
+                    if (!result.Success())
                     {
-                        NotificationHelper.ShowNotification(StringTable.nnj(), result.cao());
+                        NotificationHelper.ShowNotification(StringTable.nnj(), result.Message());
                     }
                     else
                     {
@@ -240,7 +240,7 @@ namespace Editor
                 EditorView.Current().SaveAs(selection, path, delegate (App.Search.OperationResult result)
                 {
                     SyncScheduler.GetSharedInstance().ApplySchedule();
-                    NotificationHelper.ShowNotification(StringTable.nnj(), result.cao());
+                    NotificationHelper.ShowNotification(StringTable.nnj(), result.Message());
                 });
             }
         }
@@ -257,7 +257,7 @@ namespace Editor
                 EditorView.Current().ImportFile(path, result =>
                 {
                     SyncScheduler.GetSharedInstance().ApplySchedule();
-                    NotificationHelper.ShowNotification(StringTable.nnj(), result.cao());
+                    NotificationHelper.ShowNotification(StringTable.nnj(), result.Message());
                 });
             }
         }
@@ -391,12 +391,12 @@ namespace Editor
                 SyncScheduler.GetSharedInstance().ApplySchedule();
                 string title = StringTable.onn();
                 StatusPanel.GetInstance().RemoveItem(statusItem);
-                if (result.can())
+                if (result.Success())
                 {
                     NotificationHelper.ShowNotification(title, StringTable.nrr());
                     return;
                 }
-                ControlFactory.ShowMessageDialog(result.cao(), title, StringTable.CachedText54());
+                ControlFactory.ShowMessageDialog(result.Message(), title, StringTable.CachedText54());
             });
         }
 

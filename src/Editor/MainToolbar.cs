@@ -117,7 +117,7 @@ namespace Editor
                 // another save can start.
                 panel.RemoveItem(panelKey);
                 _saveButton.SetEnabled(true);
-                NotificationHelper.ShowNotification(StringTable.SaveResultTitle(), result.cao(), null);
+                NotificationHelper.ShowNotification(StringTable.SaveResultTitle(), result.Message(), null);
             });
         }
     }

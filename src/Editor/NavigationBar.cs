@@ -350,13 +350,13 @@ namespace Editor
 						StatusPanel.GetInstance().RemoveItem(progressItem);
 						mainDisplay.RefreshView();
 
-						if (!r.can())
+						if (!r.Success())
 						{
-							ControlFactory.ShowMessageDialog(r.cao(), errorTitle, StringTable.CachedText54(), null, null);
+							ControlFactory.ShowMessageDialog(r.Message(), errorTitle, StringTable.CachedText54(), null, null);
 							return;
 						}
 
-						NotificationHelper.ShowNotification(errorTitle, r.cao(), null);
+						NotificationHelper.ShowNotification(errorTitle, r.Message(), null);
 					});
 			}
 		}	

@@ -20,10 +20,10 @@ namespace Editor
             session.Restore();
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
             // The collected contents are passed straight into the result.
-            return context.Output.kba(new CommandResult(session.CollectContents(), Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(session.CollectContents(), Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

@@ -21,12 +21,12 @@ namespace Editor
             // Groups are created only after the package is known to hold content.
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // Format comes from the same request model as the input file list.
             App.Search.OperationResult result = session.CreateGroups(typedRequestModel.InputFiles(), typedRequestModel.Format());
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

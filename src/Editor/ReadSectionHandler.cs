@@ -36,11 +36,11 @@ namespace Editor
             // An empty package stops the command before any group is deleted.
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
             // The shared text constant is passed both to DeleteGroups and as the result hint.
             App.Search.OperationResult result = session.DeleteGroups(typedRequestModel.InputFiles(), Localization.StringTable.CachedText54());
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

@@ -22,12 +22,12 @@ namespace Editor
             // different request model.
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // Names and values are taken from the request as separate collections.
             App.Search.OperationResult result = session.ApplyMetadata(typedRequestModel.GetEnvironmentName(), typedRequestModel.GetNames(), typedRequestModel.GetValues());
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

@@ -21,11 +21,11 @@ namespace Editor
             // Without content the command ends with status 40 and UpdateLectures is never called.
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
             // The session's result is wrapped directly into the command result.
             App.Search.OperationResult result = session.UpdateLectures(typedRequestModel.Sections());
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

@@ -21,12 +21,12 @@ namespace Editor
             // Items are changed only when the restored package holds content.
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // The names list selects the items to change within the environment.
             App.Search.OperationResult result = session.ApplyToItems(typedRequestModel.GetEnvironmentName(), typedRequestModel.GetNames());
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
 
     }

@@ -30,13 +30,13 @@ namespace Editor
             // Entries are swapped only when the restored package holds content.
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // The source key and target key name the entries to swap; the output mode and target
             // path control where the result goes.
             App.Search.OperationResult result = session.SwapEntries(typedRequestModel.OutputMode, typedRequestModel.TargetPath, typedRequestModel.SourceKey, typedRequestModel.TargetKey);
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

@@ -31,13 +31,13 @@ namespace Editor
             // The group settings are applied only when the restored package holds content.
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // Culture and table from the request are passed as the environment name and the
             // settings.
             App.Search.OperationResult result = session.ApplyGroupSettings(typedRequestModel.Culture, typedRequestModel.Table);
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

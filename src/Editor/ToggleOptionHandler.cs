@@ -20,13 +20,13 @@ namespace Editor
             session.Restore();
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // The enabled flag from the request is inverted before it is passed on, so a request
             // value of true disables.
             App.Search.OperationResult result = session.SetEnabled(typedRequestModel.GetEnvironmentName(), !typedRequestModel.GetIsEnabled(), typedRequestModel.GetIsVerbose());
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
 
     }

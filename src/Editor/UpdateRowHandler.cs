@@ -21,12 +21,12 @@ namespace Editor
             // An empty package stops the command before any metadata is written.
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // Names and values are passed as separate collections and are matched by the session.
             App.Search.OperationResult result = session.ApplyMetadata(typedRequestModel.GetEnvironmentName(), typedRequestModel.GetNames(), typedRequestModel.GetValues());
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

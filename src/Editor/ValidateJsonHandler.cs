@@ -27,7 +27,7 @@ namespace Editor
             // or any file is read.
             if (!nameRule.IsValid(outputFileName))
             {
-                return context.Output.kba(new CommandResult(false, nameRule.Description(), null, Localization.StringTable.nwu()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, nameRule.Description(), null, Localization.StringTable.nwu()), 0, 40);
             }
 
             Dictionary<string, List<string>> template = new Dictionary<string, List<string>>();
@@ -40,15 +40,15 @@ namespace Editor
             catch (Exception ex)
             {
                 CommandResult errorResult = new CommandResult(false, string.Concat(Localization.StringTable.nyb(), ex.Message), null, Localization.StringTable.nyc());
-                return context.Output.kba(errorResult, 0, 40);
+                return context.Output.WriteResult(errorResult, 0, 40);
             }
 
             ChecklistSession session = new ChecklistSession(new Dialogs.ContentPackage(inputPath));
             session.Restore();
             App.Search.OperationResult result = session.Import(template, outputPath);
             // Only the status and message from the import are returned; no data is attached.
-            CommandResult response = new CommandResult(result.can(), result.cao(), null, Localization.StringTable.CachedText54());
-            return context.Output.kba(response, 0, 40);
+            CommandResult response = new CommandResult(result.Success(), result.Message(), null, Localization.StringTable.CachedText54());
+            return context.Output.WriteResult(response, 0, 40);
         }
     }
 }

@@ -21,12 +21,12 @@ namespace Editor
             // Matches are deleted only when the restored package holds content.
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // Catalog name, lecture type and test mode together select what is deleted.
             App.Search.OperationResult result = session.DeleteMatches(typedRequestModel.CatalogName, typedRequestModel.LectureType, typedRequestModel.TestMode, Localization.StringTable.CachedText54());
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

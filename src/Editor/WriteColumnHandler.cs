@@ -35,13 +35,13 @@ namespace Editor
             // Nothing is saved when the package has no content; the command ends with status 40.
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // The group file goes to the output directory given in the request, under the
             // environment name.
             App.Search.OperationResult result = session.SaveGroupFile(typedRequestModel.GetEnvironmentName(), typedRequestModel.GetOutputDirectory());
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

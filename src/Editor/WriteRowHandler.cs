@@ -35,12 +35,12 @@ namespace Editor
             // The settings are applied only after the restored package is known to hold content.
             if (session.IsEmpty)
             {
-                return context.Output.kba(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
+                return context.Output.WriteResult(new CommandResult(false, Localization.StringTable.nxi(), null, Localization.StringTable.nxj()), 0, 40);
             }
 
             // The environment name and the settings both come from the validated request model.
             App.Search.OperationResult result = session.ApplyGroupSettings(typedRequestModel.GetEnvironmentName(), typedRequestModel.GetSettings());
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

@@ -31,7 +31,7 @@ namespace Editor
                 result = Dialogs.LectureFileConverter.ConvertLectureFolder(path, extensions);
             }
 
-            return context.Output.kba(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
+            return context.Output.WriteResult(new CommandResult(result, Localization.StringTable.CachedText54()), 0, 40);
         }
     }
 }

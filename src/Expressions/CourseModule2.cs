@@ -1394,7 +1394,7 @@ namespace Expressions
             // Path validation runs on the relative path derived from the constructor arguments.
             OperationResult btm = ValidationRules.ValidateTopics(cFileInfo.GetRelativePath());
 
-            if (!btm.can())
+            if (!btm.Success())
             {
                 return btm;
             }

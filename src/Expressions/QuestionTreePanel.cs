@@ -413,7 +413,7 @@ namespace Expressions
             // being duplicated. A notification is shown whether the import succeeded or not.
             Action<OperationResult> onImported = result =>
             {
-                if (result.can())
+                if (result.Success())
                 {
                     if (parent.IsReadOnly())
                     {
@@ -424,7 +424,7 @@ namespace Expressions
                     }
                     parent.SaveChanges();
                 }
-                NotificationHelper.ShowNotification(StringTable.ImportResultPrefix() + fileType + StringTable.ImportResultSuffix(), result.cao(), null);
+                NotificationHelper.ShowNotification(StringTable.ImportResultPrefix() + fileType + StringTable.ImportResultSuffix(), result.Message(), null);
             };
 
             if (fileType.Equals(StringTable.WordFileText()))

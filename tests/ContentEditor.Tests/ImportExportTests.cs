@@ -128,7 +128,7 @@ namespace ContentEditor.Tests
 
 			OperationResult result = QuizImporter.ReadQuestionRows(set, path);
 
-			Assert.True(result.can());
+			Assert.True(result.Success());
 			// The tree's image review (QuestionTreePanel.ShowRelatedPictures) keeps a notebook's
 			// content files of the extensions it can show.
 			string saved = Assert.Single(set.ContentFiles());
@@ -144,8 +144,8 @@ namespace ContentEditor.Tests
 			QuestionSet set = NewSet(true);
 			OperationResult result = QuizImporter.ReadQuestionRows(set, WriteDocx());
 
-			Assert.False(result.can());
-			Assert.Equal(StringTable.mrs(), result.cao());
+			Assert.False(result.Success());
+			Assert.Equal(StringTable.mrs(), result.Message());
 		}
 
 		/// <summary>A paragraph of the list numId, whose numbering part WriteNumberedDocx adds.</summary>
@@ -183,7 +183,7 @@ namespace ContentEditor.Tests
 
 			OperationResult result = QuizImporter.ReadQuestionRows(set, path);
 
-			Assert.True(result.can());
+			Assert.True(result.Success());
 			Assert.Equal(new[] { "2 + 2?", "3 + 3?" }, set.Questions().Select(q => q.Question));
 			Assert.Equal(new[] { "3", "4" }, set.Questions()[0].Options);
 			Assert.True(set.Questions()[0].IsCorrectOption(2));
@@ -194,7 +194,7 @@ namespace ContentEditor.Tests
 			// second question's are C and D, its third and fourth options.
 			QuestionSet other = NewSet(true, "Sums");
 			path = WriteNumberedDocx(Numbered(1, "2 + 2?"), Numbered(3, "3"), Numbered(3, "4"), Numbered(1, "3 + 3?"), Numbered(3, "6"), Numbered(3, "7"));
-			Assert.True(QuizImporter.ReadQuestionRows(other, path).can());
+			Assert.True(QuizImporter.ReadQuestionRows(other, path).Success());
 			Assert.Equal(new[] { "", "", "6", "7" }, other.Questions()[1].Options);
 		}
 
@@ -274,7 +274,7 @@ namespace ContentEditor.Tests
 
 			OperationResult result = QuizImporter.ImportSpreadsheetAnswers(set, path);
 
-			Assert.True(result.can());
+			Assert.True(result.Success());
 			Assert.Equal(new[] { "Capital of France?", "2 + 2?" }, set.Questions().Select(q => q.Question));
 			QuizQuestion first = set.Questions()[0];
 			Assert.Equal(new[] { "Lyon", "Paris" }, first.Options);
@@ -282,7 +282,7 @@ namespace ContentEditor.Tests
 			Assert.Equal("It is Paris.", first.Explanation);
 			Assert.Equal(4, first.Level);
 			File.WriteAllText(path, header + "\n");
-			Assert.Equal(StringTable.mrw(), QuizImporter.ImportSpreadsheetAnswers(NewSet(true, "Other"), path).cao());
+			Assert.Equal(StringTable.mrw(), QuizImporter.ImportSpreadsheetAnswers(NewSet(true, "Other"), path).Message());
 		}
 
 		[Theory]
@@ -323,8 +323,8 @@ namespace ContentEditor.Tests
 			File.WriteAllBytes(excel, ContentEditor.Properties.Resources.excel_content_template);
 			QuestionSet set = NewSet(true);
 
-			Assert.True(QuizImporter.ReadQuestionRows(set, word).can());
-			Assert.True(QuizImporter.ImportSpreadsheetAnswers(set, excel).can());
+			Assert.True(QuizImporter.ReadQuestionRows(set, word).Success());
+			Assert.True(QuizImporter.ImportSpreadsheetAnswers(set, excel).Success());
 			Assert.Equal(2, set.QuestionCount());
 		}
 
@@ -374,7 +374,7 @@ namespace ContentEditor.Tests
 			Assert.True(DocumentExporter.TryExportSpreadsheet(set, path));
 
 			QuestionSet target = NewSet(true, "Other");
-			Assert.True(QuizImporter.ImportSpreadsheetAnswers(target, path).can());
+			Assert.True(QuizImporter.ImportSpreadsheetAnswers(target, path).Success());
 
 			Func<QuizQuestion, string> fields = q => JsonConvert.SerializeObject(new object[] { q.Question, q.Options, q.GetAnswerNumbers(), q.Explanation, q.Mark, q.Topic, q.Level });
 			Assert.Equal(set.Questions().Select(fields), target.Questions().Select(fields));
@@ -407,12 +407,12 @@ namespace ContentEditor.Tests
 
 			OperationResult result = QuizImporter.ImportJsonByTopic(target, file);
 
-			Assert.True(result.can());
+			Assert.True(result.Success());
 			QuestionSet imported = target.FindCategory("Geometry");
 			Assert.Equal(new[] { "2 + 2?", "3 + 3?" }, imported.Questions().Select(q => q.Question));
 			Assert.True(imported.Questions()[0].IsCorrectOption(2));
 			Assert.All(imported.Questions(), q => Assert.Same(imported, q.GetDocument()));
-			Assert.Equal("Geometry" + StringTable.msf(), QuizImporter.ImportJsonByTopic(target, file).cao());
+			Assert.Equal("Geometry" + StringTable.msf(), QuizImporter.ImportJsonByTopic(target, file).Message());
 			Assert.Equal(2, imported.QuestionCount());
 		}
 
@@ -425,7 +425,7 @@ namespace ContentEditor.Tests
 			string file = Path.Combine(root, "set.json");
 			File.WriteAllText(file, json);
 
-			Assert.False(QuizImporter.ImportJsonQuestions(target, file).can());
+			Assert.False(QuizImporter.ImportJsonQuestions(target, file).Success());
 			Assert.Equal(0, target.QuestionCount());
 		}
 	}

@@ -90,7 +90,7 @@ namespace ContentEditor.Tests
 
 			OperationResult result = LectureFileConverter.ConvertLectureFile(source);
 
-			Assert.True(result.can());
+			Assert.True(result.Success());
 			LectureFileAttribute link = ReadLink(source);
 			Assert.Equal(32, link.Key.Length);
 			Assert.Matches("^[0-9A-F]{10}\\.txt$", link.Filename);
@@ -103,7 +103,7 @@ namespace ContentEditor.Tests
 
 			// The same content always gives the same name and key.
 			string copy = Write("Copy.txt", File.ReadAllText(source));
-			Assert.True(LectureFileConverter.ConvertLectureFile(copy).can());
+			Assert.True(LectureFileConverter.ConvertLectureFile(copy).Success());
 			Assert.Equal(link.Key, ReadLink(copy).Key);
 			Assert.Equal(Path.GetFileNameWithoutExtension(link.Filename), Path.GetFileNameWithoutExtension(ReadLink(copy).Filename));
 		}
@@ -112,7 +112,7 @@ namespace ContentEditor.Tests
 		public void EncryptedFileDoesNotOpenWithAnotherKey()
 		{
 			string source = Write("notes.txt", "Cells divide by mitosis.");
-			Assert.True(LectureFileConverter.ConvertLectureFile(source).can());
+			Assert.True(LectureFileConverter.ConvertLectureFile(source).Success());
 			LectureFileAttribute link = ReadLink(source);
 			string encrypted = Path.Combine(root, Path.GetFileNameWithoutExtension(link.Filename) + StringTable.mle());
 
@@ -129,7 +129,7 @@ namespace ContentEditor.Tests
 
 			OperationResult result = LectureFileConverter.ConvertLectureFile(source);
 
-			Assert.False(result.can());
+			Assert.False(result.Success());
 			Assert.Equal(new[] { source }, Directory.GetFiles(root));
 		}
 
@@ -141,8 +141,8 @@ namespace ContentEditor.Tests
 
 			OperationResult result = LectureFileConverter.ConvertLectureFolder(folder, new List<string> { ".txt" });
 
-			Assert.False(result.can());
-			Assert.Equal(StringTable.mtc(), result.cao());
+			Assert.False(result.Success());
+			Assert.Equal(StringTable.mtc(), result.Message());
 		}
 
 		/// <summary>A lecture of the kind the materials tab's add-file dialog gives, in a topic of a
@@ -157,7 +157,7 @@ namespace ContentEditor.Tests
 		public void LectureReadsTheEncryptedFileThroughItsLinkFile()
 		{
 			string source = Write("Biology.txt", "Enzymes speed reactions in living cells.");
-			Assert.True(LectureFileConverter.ConvertLectureFile(source).can());
+			Assert.True(LectureFileConverter.ConvertLectureFile(source).Success());
 			LectureFileAttribute written = ReadLink(source);
 			string link = Path.Combine(root, "Biology" + StringTable.LinkFileExtension());
 			LectureItem lecture = NewLecture();

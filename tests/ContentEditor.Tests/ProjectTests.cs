@@ -80,14 +80,14 @@ namespace ContentEditor.Tests
 		static void Save(EditorView view)
 		{
 			App.Search.OperationResult result = Run(view.Save);
-			Assert.True(result.can(), result.cao());
+			Assert.True(result.Success(), result.Message());
 		}
 
 		/// <summary>The saved project opened again in a new window (MainForm's first refresh).</summary>
 		static EditorView Reopen(ContentPackage package)
 		{
 			EditorView view = Open(new ContentPackage(package.ProjectFilePath));
-			Assert.True(Run(view.Refresh).can());
+			Assert.True(Run(view.Refresh).Success());
 			return view;
 		}
 
@@ -101,7 +101,7 @@ namespace ContentEditor.Tests
 			window.Show();
 			view.SelectTab(0);
 			view.Resize(0, 0, window.ClientSize.Width, window.ClientSize.Height);
-			Assert.True(Run(view.Refresh).can());
+			Assert.True(Run(view.Refresh).Success());
 			// The window resized once, which lays out the question editor that was laid out hidden.
 			view.Resize(0, 0, window.ClientSize.Width, window.ClientSize.Height - 1);
 			return window;
@@ -211,7 +211,7 @@ namespace ContentEditor.Tests
 			var paths = new List<string> { "unit" + separator + "a", "unit" + separator + "b" };
 			var names = new Dictionary<string, string> { [paths[0]] = first.GetRelativePath(), [paths[1]] = first.GetRelativePath() };
 
-			Assert.False(topic.AssignSubjects(paths, names).can());
+			Assert.False(topic.AssignSubjects(paths, names).Success());
 			Assert.Equal(new[] { first, second }, topic.Lectures);
 		}
 
@@ -227,7 +227,7 @@ namespace ContentEditor.Tests
 			// File, merge: the chosen project's sections go to the pages of the open one.
 			EditorView view = Open(NewProject("course"));
 			Notebook kept = AddNotebook(view.GetTestChecklist(true), "Algebra");
-			Assert.True(Run(r => view.OpenPath(source.ProjectFilePath, r)).can());
+			Assert.True(Run(r => view.OpenPath(source.ProjectFilePath, r)).Success());
 
 			List<Notebook> merged = view.GetTestChecklist(true).Items;
 			Assert.Same(kept, merged[0]);
@@ -245,7 +245,7 @@ namespace ContentEditor.Tests
 
 			// File, switch project: from the open project to the one the command line saved.
 			EditorView view = Open(NewProject("other"));
-			Assert.True(Run(r => view.OpenFile(package.ProjectFilePath, r)).can());
+			Assert.True(Run(r => view.OpenFile(package.ProjectFilePath, r)).Success());
 			Assert.Equal("bank", Assert.Single(view.GetTestChecklist(true).Items).GetName());
 		}
 
@@ -332,7 +332,7 @@ namespace ContentEditor.Tests
 
 			// File, import a file.
 			EditorView view = Open(package);
-			Assert.True(Run(r => view.ImportFile(file, r)).can());
+			Assert.True(Run(r => view.ImportFile(file, r)).Success());
 
 			Content.DeployProjectSettings deploy = package.DeploySettings;
 			Assert.Equal("Geography course", deploy.ContentName);
@@ -384,7 +384,7 @@ namespace ContentEditor.Tests
 			// File, export items: "Algebra" chosen from the objective list.
 			string path = Path.Combine(root, "part");
 			var chosen = new Dictionary<string, List<string>> { [StringTable.mie()] = new List<string> { "Algebra" } };
-			Assert.True(Run(r => view.SaveAs(chosen, path, r)).can());
+			Assert.True(Run(r => view.SaveAs(chosen, path, r)).Success());
 
 			ContentPackage target = ContentPackage.OpenOrCreate(path);
 			var chapter = new UserLibrary(target.DataDirectory());
@@ -482,7 +482,7 @@ namespace ContentEditor.Tests
 			EditorView view = Open(package);
 			AddNotebook(view.GetTestChecklist(true), "Algebra");
 
-			Assert.True(Run(view.ExportDocument).can());
+			Assert.True(Run(view.ExportDocument).Success());
 
 			string dir = package.ContentDirectory;
 			string setFile = Path.Combine(dir, StringTable.tv_fileName(), QuizHelpers.NormalizeText("Algebra"), QuizHelpers.NormalizeText("Set1") + StringTable.BankFileExtension());

@@ -199,14 +199,14 @@ namespace ContentEditor.Tests
 
 			// TestPlanner for the standard type passes no limits, so each name needs QuestionsPerTest.
 			OperationResult standard = plan.Validate(library, new Dictionary<string, int>(), new Dictionary<string, Dictionary<string, int>>());
-			Assert.False(standard.can());
-			Assert.Equal("Physics: 0/4", standard.cao());
+			Assert.False(standard.Success());
+			Assert.Equal("Physics: 0/4", standard.Message());
 
 			// The national type sets a course limit, and a topic quota wins over it.
 			var limits = new Dictionary<string, int> { [StringTable.CourseQuotaKey()] = 60 };
 			var quotas = new Dictionary<string, Dictionary<string, int>> { [StringTable.TopicQuotaKey()] = new Dictionary<string, int> { ["Physics"] = 1 } };
 			OperationResult national = plan.Validate(library, limits, quotas);
-			Assert.Equal(new[] { "Maths: 5/60", "Physics: 0/1" }, national.cao().Split(new[] { StringTable.CachedText148() }, StringSplitOptions.None));
+			Assert.Equal(new[] { "Maths: 5/60", "Physics: 0/1" }, national.Message().Split(new[] { StringTable.CachedText148() }, StringSplitOptions.None));
 		}
 
 		[Fact]

@@ -18,17 +18,17 @@ namespace App.Search
             this.data = data;
         }
 
-        public bool can()
+        public bool Success()
         {
             return success;
         }
 
-        public string cao()
+        public string Message()
         {
             return message;
         }
 
-        public object cap()
+        public object Data()
         {
             return data;
         }

@@ -44,7 +44,7 @@ namespace App.Validation
             try
             {
                 // 步骤1: 记录命令开始执行的日志
-                context.Output.kba(context.IsForced, string.Concat(Localization.StringTable.pby(), GetCategory()));
+                context.Output.WriteNoticeIf(context.IsForced, string.Concat(Localization.StringTable.pby(), GetCategory()));
 
                 // 步骤2: 解析命令请求参数
                 T0 requestModel = System.Activator.CreateInstance<T0>();
@@ -59,11 +59,11 @@ namespace App.Validation
                 if (!validationResult.IsSuccess)
                 {
                     // 验证失败，返回错误响应
-                    return context.Output.kba(new Editor.CommandResult(false, validationResult.Message, validationResult.Errors, Localization.StringTable.nwu()), 0, 4);
+                    return context.Output.WriteResult(new Editor.CommandResult(false, validationResult.Message, validationResult.Errors, Localization.StringTable.nwu()), 0, 4);
                 }
 
                 // 步骤4: 记录通过验证
-                context.Output.kba(context.IsForced, Localization.StringTable.pbz());
+                context.Output.WriteNoticeIf(context.IsForced, Localization.StringTable.pbz());
 
                 // 步骤5: 执行业务逻辑
                 return Execute(context, requestModel);
@@ -71,16 +71,16 @@ namespace App.Validation
             catch (Editor.CliException coreEx)
             {
                 // 捕获命令异常，返回指定的错误响应和状态码
-                return context.Output.kba(new Editor.CommandResult(false, coreEx.Message, null, coreEx.Hint()), 0, coreEx.ExitCode());
+                return context.Output.WriteResult(new Editor.CommandResult(false, coreEx.Message, null, coreEx.Hint()), 0, coreEx.ExitCode());
             }
             catch (System.Exception ex)
             {
                 // 记录未捕获异常
-                context.Output.kba(context.IsForced, ex.ToString());
+                context.Output.WriteNoticeIf(context.IsForced, ex.ToString());
 
                 // Any other exception is logged in full first, then reported with status 40 and
                 // only its message. CliException keeps its own exit code and hint instead.
-                return context.Output.kba(new Editor.CommandResult(false, string.Concat(Localization.StringTable.pca(), ex.Message), null, Localization.StringTable.pcb()), 0, 40);
+                return context.Output.WriteResult(new Editor.CommandResult(false, string.Concat(Localization.StringTable.pca(), ex.Message), null, Localization.StringTable.pcb()), 0, 40);
             }
         }
 

@@ -118,7 +118,7 @@ namespace Dialogs {
 			if ( body == null) {
                 body = StringTable.CachedText54();
             }
-            WebRequester.cnd ( StringTable.mvr(), url, body, CreateHeaders ( ), ( text ) => {
+            WebRequester.Send ( StringTable.mvr(), url, body, CreateHeaders ( ), ( text ) => {
                 HandleResponse ( text, callback );
             }, ( text ) => {
                 HandleFailure ( text, callback );
@@ -161,7 +161,7 @@ namespace Dialogs {
         public string CreateRequestKey () {
             // The same derivation is used for the request and the reply. It depends only on
             // sessionCode, so the key stays stable for the life of the instance.
-            return HashHelper.cgw ( CryptoHelper.Hash ( HashHelper.cgt ( sessionCode + sessionCode ) ) ).Substring ( 0, 32 );
+            return HashHelper.Sha512 ( CryptoHelper.Hash ( HashHelper.Sha256 ( sessionCode + sessionCode ) ) ).Substring ( 0, 32 );
         }
     }
 }

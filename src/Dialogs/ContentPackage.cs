@@ -170,7 +170,7 @@ namespace Dialogs
             Dictionary<string, Dictionary<string, string>> settings = new Dictionary<string, Dictionary<string, string>>();
             if (new FileInfo(file).Length == 0) return settings;
 
-            var jsonData = CryptoHelper.caw(file, StringTable.CachedText54(), null);
+            var jsonData = CryptoHelper.ReadEncryptedFile(file, StringTable.CachedText54(), null);
             var allSettings = JsonConvert.DeserializeObject<Dictionary<string, string>>(jsonData);
             var courseEditorSettings = JsonConvert.DeserializeObject<Dictionary<string, string>>(allSettings[StringTable.mie()]);
             var testEditorSettings = JsonConvert.DeserializeObject<Dictionary<string, string>>(allSettings[StringTable.mif()]);
@@ -240,7 +240,7 @@ namespace Dialogs
         public string ShortHash()
         {
             string key = ContentIdentity();
-            return CryptoHelper.cat(key).Substring(0, 8);
+            return CryptoHelper.Sha1(key).Substring(0, 8);
         }
     }
 }

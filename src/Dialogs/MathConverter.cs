@@ -67,7 +67,7 @@ namespace Dialogs
         /// Plain notation to script notation: functions lose their prefix and numbers are written
         /// out in decimals.
         /// </summary>
-        public static string eax(string plain)
+        public static string ToScript(string plain)
         {
             return ToDisplay(plain.Replace(StringTable.CachedText93(), StringTable.CachedText54()));
         }

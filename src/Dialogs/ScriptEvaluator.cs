@@ -51,7 +51,7 @@ namespace Dialogs {
                     result = Evaluate ( input ).Replace ( StringTable.CachedText242(), StringTable.CachedText231() );
                 } else {
                     var expression = new Expression(MathConverter.Convert(input));
-                    string plain = MathConverter.eax(expression.ToPlainText());
+                    string plain = MathConverter.ToScript(expression.ToPlainText());
                     result = Evaluate ( plain ).Replace(StringTable.CachedText242(), StringTable.CachedText231());
                 }
             } catch {
@@ -81,7 +81,7 @@ namespace Dialogs {
             // Requires the pattern to have a capture group 1. Otherwise, the empty value is
             // converted.
             var expression = new Expression(MathConverter.Convert(match.Groups[1].Value));
-            string plain = MathConverter.eax(expression.ToPlainText());
+            string plain = MathConverter.ToScript(expression.ToPlainText());
             return Evaluate ( plain ).Replace ( StringTable.CachedText242(), StringTable.CachedText231());
         }
 

@@ -92,7 +92,7 @@ namespace VendorService
                 }
                 // The same derivation as ApiClient.CreateRequestKey, from the code in the header.
                 string code = header.Substring(prefix.Length);
-                string key = HashHelper.cgw(CryptoHelper.Hash(HashHelper.cgt(code + code))).Substring(0, 32);
+                string key = HashHelper.Sha512(CryptoHelper.Hash(HashHelper.Sha256(code + code))).Substring(0, 32);
                 string body;
                 using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8))
                 {

@@ -124,7 +124,7 @@ namespace ContentEditor.Tests
 			string link = Directory.GetFiles(root, "*LinkFileExtension").Single();
 			var attribute = JObject.Parse(CryptoHelper.Decrypt(File.ReadAllText(link), QuizKeys.ComputeDefaultKey()));
 			string published = Directory.GetFiles(root).Except(new[] { source, link }).Single(f => !f.EndsWith(".json") && !f.EndsWith(".png"));
-			Assert.Equal("lecture text", CryptoHelper.caw(published, (string)attribute["Key"], null));
+			Assert.Equal("lecture text", CryptoHelper.ReadEncryptedFile(published, (string)attribute["Key"], null));
 		}
 
 		[Fact]

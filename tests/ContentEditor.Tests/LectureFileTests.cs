@@ -99,7 +99,7 @@ namespace ContentEditor.Tests
 			Assert.Contains("photosynthesis", link.Keywords);
 			string encrypted = Path.Combine(root, Path.GetFileNameWithoutExtension(link.Filename) + StringTable.mle());
 			Assert.NotEqual(File.ReadAllBytes(source), File.ReadAllBytes(encrypted));
-			Assert.Equal(File.ReadAllText(source), CryptoHelper.caw(encrypted, link.Key, null));
+			Assert.Equal(File.ReadAllText(source), CryptoHelper.ReadEncryptedFile(encrypted, link.Key, null));
 
 			// The same content always gives the same name and key.
 			string copy = Write("Copy.txt", File.ReadAllText(source));
@@ -117,7 +117,7 @@ namespace ContentEditor.Tests
 			string encrypted = Path.Combine(root, Path.GetFileNameWithoutExtension(link.Filename) + StringTable.mle());
 
 			string text = null;
-			try { text = CryptoHelper.caw(encrypted, link.Key.Substring(1) + "0", null); }
+			try { text = CryptoHelper.ReadEncryptedFile(encrypted, link.Key.Substring(1) + "0", null); }
 			catch (System.Security.Cryptography.CryptographicException) { }
 			Assert.NotEqual(File.ReadAllText(source), text);
 		}

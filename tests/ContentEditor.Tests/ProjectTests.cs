@@ -365,7 +365,7 @@ namespace ContentEditor.Tests
 			Assert.Empty(package.LoadSettingsFile(empty));
 
 			string file = WriteLegacySettings(root);
-			string text = CryptoHelper.caw(file, StringTable.CachedText54(), null);
+			string text = CryptoHelper.ReadEncryptedFile(file, StringTable.CachedText54(), null);
 			var settings = JsonConvert.DeserializeObject<Dictionary<string, string>>(text);
 			settings.Remove(StringTable.mmp());
 			File.WriteAllText(file, JsonConvert.SerializeObject(settings));
@@ -427,13 +427,13 @@ namespace ContentEditor.Tests
 
 			string workFolder = Path.Combine(package.DirectoryPath(), StringTable.WorkFolderName());
 			string set = Path.Combine(workFolder, StringTable.ObjectiveSectionName(), "Algebra", "Set1" + QuizKeys.DefaultTitle);
-			Assert.Contains(StringTable.RichTemplateVariant(), CryptoHelper.caw(set, package.ShortHash(), null));
+			Assert.Contains(StringTable.RichTemplateVariant(), CryptoHelper.ReadEncryptedFile(set, package.ShortHash(), null));
 			Assert.True(Directory.Exists(Path.Combine(workFolder, StringTable.ObjectiveSectionName(), "Algebra", StringTable.ResourcesFolderName(), "Set1")));
 			Assert.False(Directory.Exists(Path.Combine(workFolder, StringTable.TheorySectionName())));
 
 			string infoFile = Path.Combine(workFolder, QuizKeys.FallbackLabelText);
 			Assert.DoesNotContain("Physics", File.ReadAllText(infoFile));
-			var info = JsonConvert.DeserializeObject<Dictionary<string, string>>(CryptoHelper.caw(infoFile, package.ShortHash(), null));
+			var info = JsonConvert.DeserializeObject<Dictionary<string, string>>(CryptoHelper.ReadEncryptedFile(infoFile, package.ShortHash(), null));
 			Assert.Equal("Physics", info["contentname"]);
 			Assert.Equal("server1", info["licensedserver"]);
 			Assert.Equal("1", info[StringTable.TotalQuestionsKey()]);
@@ -453,7 +453,7 @@ namespace ContentEditor.Tests
 			string part = Path.Combine(exportFolder, StringTable.DataKey(), StringTable.PartPrefix() + "1");
 			Assert.Equal(File.ReadAllBytes(infoFile), File.ReadAllBytes(Path.Combine(part, QuizKeys.FallbackLabelText)));
 			Assert.True(File.Exists(Path.Combine(part, StringTable.ObjectiveSectionName(), "Algebra", "Set1" + QuizKeys.DefaultTitle)));
-			var manifest = JsonConvert.DeserializeObject<Dictionary<string, string>>(CryptoHelper.caw(Path.Combine(exportFolder, StringTable.ManifestFileName()), StringTable.CachedText54(), null));
+			var manifest = JsonConvert.DeserializeObject<Dictionary<string, string>>(CryptoHelper.ReadEncryptedFile(Path.Combine(exportFolder, StringTable.ManifestFileName()), StringTable.CachedText54(), null));
 			Assert.Equal("Physics", manifest[StringTable.ContentNameKey()]);
 			Assert.Equal("WAEC", manifest[StringTable.SyllabusKey()]);
 			using (var zip = System.IO.Compression.ZipFile.OpenRead(exportFolder + StringTable.ZipExtension()))
@@ -468,7 +468,7 @@ namespace ContentEditor.Tests
 			ContentPackage package = Deploy(false);
 
 			string set = Path.Combine(package.DirectoryPath(), StringTable.WorkFolderName(), StringTable.ObjectiveSectionName(), "Algebra", "Set1" + QuizKeys.DefaultTitle);
-			string text = CryptoHelper.caw(set, package.ShortHash(), null);
+			string text = CryptoHelper.ReadEncryptedFile(set, package.ShortHash(), null);
 			Assert.Contains(StringTable.PlainTemplateVariant(), text);
 			Assert.DoesNotContain(StringTable.RichTemplateVariant(), text);
 			Assert.DoesNotContain(StringTable.PlainTemplateVariant(), File.ReadAllText(set));
@@ -564,7 +564,7 @@ namespace ContentEditor.Tests
 				tree.ExportQuestionTexts((PathTreeNode)tree.questionTree.Nodes[0]);
 			}
 
-			string json = CryptoHelper.caw(file + StringTable.JsonExtension(), StringTable.CachedText54(), null);
+			string json = CryptoHelper.ReadEncryptedFile(file + StringTable.JsonExtension(), StringTable.CachedText54(), null);
 			Assert.Contains("What is two plus two?", JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, string>>>(json)["Set1"].Values.Single());
 		}
 

@@ -60,7 +60,7 @@ namespace App.Search
         /// <summary>
         /// Reads a file written by EncryptFile or EncryptFileTo back as text.
         /// </summary>
-        public static string caw(string path, string key, Action<int> progress)
+        public static string ReadEncryptedFile(string path, string key, Action<int> progress)
         {
             using (var input = new FileStream(path, FileMode.Open, FileAccess.Read))
             using (var output = new MemoryStream())
@@ -110,7 +110,7 @@ namespace App.Search
         /// <summary>
         /// SHA-1 of the UTF-8 text as 40 lower-case hex digits.
         /// </summary>
-        public static string cat(string text)
+        public static string Sha1(string text)
         {
             using (var sha1 = SHA1.Create())
             {

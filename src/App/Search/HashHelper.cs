@@ -11,7 +11,7 @@ namespace App.Search
         /// <summary>
         /// SHA-256, 64 hex digits.
         /// </summary>
-        public static string cgt(string text)
+        public static string Sha256(string text)
         {
             using (var sha256 = SHA256.Create())
             {
@@ -22,7 +22,7 @@ namespace App.Search
         /// <summary>
         /// SHA-512, 128 hex digits.
         /// </summary>
-        public static string cgw(string text)
+        public static string Sha512(string text)
         {
             using (var sha512 = SHA512.Create())
             {

@@ -8,42 +8,42 @@ namespace App.Search ;
 /// </summary>
 class PathDataBuilder //path缓冲器
 {
-    private string cxt = StringTable.CachedText54();
+    private string pathData = StringTable.CachedText54();
     public PathDataBuilder (SkiaSharp.SKPoint a)
     {
         // Replaces the initial text, so every builder starts from the constructor's point.
-        cxt = string.Format(StringTable.StartPointFormat(),(a.X),(a.Y));
+        pathData = string.Format(StringTable.StartPointFormat(),(a.X),(a.Y));
     }
     public void AppendClosePath()
     {
-        cxt += StringTable.ClosePathCommand();
+        pathData += StringTable.ClosePathCommand();
     }
     public void AppendMove (SkiaSharp.SKPoint _sKPoint, bool _isLow = true)
     {
         // The flag picks between two command strings, relative when true by default, matching the
         // horizontal helper's naming.
         string command = _isLow ? StringTable.CachedText118() : StringTable.CachedText130();
-        cxt += string.Format(StringTable.PointCommandFormat(),command, (_sKPoint.X), (_sKPoint.Y));
+        pathData += string.Format(StringTable.PointCommandFormat(),command, (_sKPoint.X), (_sKPoint.Y));
     }
 
     public void AppendHorizontal (float l, bool _isLow = true)
     {
         string command = _isLow ? StringTable.HorizontalRelativeCommand() : StringTable.HorizontalAbsoluteCommand();
-        cxt += string.Format(StringTable.ValueCommandFormat(),command, l);
+        pathData += string.Format(StringTable.ValueCommandFormat(),command, l);
     }
     public void AppendVertical (float l, bool _isLow = true)
     {
         string command = _isLow ? StringTable.CachedText122() : StringTable.VerticalAbsoluteCommand();
-        cxt += string.Format(StringTable.ValueCommandFormat(),command, l);
+        pathData += string.Format(StringTable.ValueCommandFormat(),command, l);
     }
     public void AppendLine (SkiaSharp.SKPoint _sKPoint, bool _isLow = true)
     {
         string command = _isLow ? StringTable.CachedText112() : StringTable.CachedText129();
-        cxt += string.Format(StringTable.PointCommandFormat(),command, (_sKPoint.X), (_sKPoint.Y));
+        pathData += string.Format(StringTable.PointCommandFormat(),command, (_sKPoint.X), (_sKPoint.Y));
     }
     public override string ToString ()
     {
-        return cxt;
+        return pathData;
     }
 
     /// <summary>

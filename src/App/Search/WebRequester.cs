@@ -19,7 +19,7 @@ namespace App.Search
         /// or the reply has an error status. Both run on the caller's synchronization context
         /// (the UI thread when called from the window), or on a worker thread when it has none.
         /// </summary>
-        public static void cnd(string method, string url, string body, Dictionary<string, string> headers, Action<string> success, Action<string> failure)
+        public static void Send(string method, string url, string body, Dictionary<string, string> headers, Action<string> success, Action<string> failure)
         {
             SynchronizationContext context = SynchronizationContext.Current;
             Task.Run(() =>

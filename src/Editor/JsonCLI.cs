@@ -53,7 +53,7 @@ namespace Editor
 				{
 					// An unknown pair exits with 3 and puts both names in the result data, so JSON
 					// callers can see what was asked for.
-					return output.WriteResult(new CommandResult(false, StringTable.nvq() + sourceName + StringTable.CachedText71() + targetName, new k<string, string>(sourceName, targetName), StringTable.nvr()), 0, 3);
+					return output.WriteResult(new CommandResult(false, StringTable.nvq() + sourceName + StringTable.CachedText71() + targetName, new ValuePair<string, string>(sourceName, targetName), StringTable.nvr()), 0, 3);
 				}
 				// With a force option present the resolved category goes to the error stream,
 				// leaving standard output for the result alone.
@@ -98,7 +98,7 @@ namespace Editor
 			{
 				new ExtractArchiveHandler(), new BuildArchiveHandler(), new InspectionChecklistHandler(), new CountItemsHandler(), new ValidateJsonHandler(),
 				new ApplyJsonSettingsHandler(), new ReadDocumentHandler(), new ToggleOptionHandler(), new RenameSheetHandler(), new ReadSheetHandler(),
-				new acy(), new CheckOrderingHandler(), new CheckCompletionOnlyHandler(), new CheckAudioHandler(), new CheckRecordingHandler(),
+				new ConvertLectureFilesHandler(), new CheckOrderingHandler(), new CheckCompletionOnlyHandler(), new CheckAudioHandler(), new CheckRecordingHandler(),
 				new CheckLabelingHandler(), new CheckCodingHandler(), new CheckJsonAnswerHandler(), new CheckTimedHandler(), new CheckWithMetadataHandler(),
 				new CheckScoreComparisonHandler(), new CheckDragDropHandler(), new CheckImageHandler(), new CheckVideoHandler(), new CheckNumericHandler(),
 				new CheckRatingScaleHandler(), new CheckRankingHandler(), new CheckSurveyHandler(), new CheckSpreadsheetHandler(), new CheckTableHandler(),

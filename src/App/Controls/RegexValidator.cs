@@ -9,7 +9,7 @@ namespace App.Controls
     /// The regex is built on the first Validate call and then cached. Changing the pattern options
     /// later does not rebuild it.
     /// </summary>
-    class RegexValidator : fg
+    class RegexValidator : FieldValidator
     {
         private string R;
         private Regex _RE;
@@ -48,7 +48,7 @@ namespace App.Controls
         }
     }
 
-    class LengthValidator : fg
+    class LengthValidator : FieldValidator
     {
         private int _min;
         private int _max;
@@ -89,7 +89,7 @@ namespace App.Controls
         }
     }
 
-    class RangeValidator : fg
+    class RangeValidator : FieldValidator
     {
         private double _min;
         private double _max;
@@ -130,7 +130,7 @@ namespace App.Controls
         }
     }
 
-    class MinimumValidator : fg
+    class MinimumValidator : FieldValidator
     {
         private double _min;
 
@@ -169,7 +169,7 @@ namespace App.Controls
         }
     }
 
-    class MaximumValidator : fg
+    class MaximumValidator : FieldValidator
     {
         private double _max;
 
@@ -208,7 +208,7 @@ namespace App.Controls
         }
     }
 
-    class ListValidator : fg
+    class ListValidator : FieldValidator
     {
         private string[] validStrings;
         private bool shouldnt;

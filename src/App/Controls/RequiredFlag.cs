@@ -5,7 +5,7 @@ namespace App.Controls
     /// <summary>
     /// Rejects an empty value (after trimming when TrimString is set).
     /// </summary>
-    class RequiredFlag : fg
+    class RequiredFlag : FieldValidator
     {
         public RequiredFlag(string params1 = "")
             : base(params1)

@@ -12,7 +12,7 @@ namespace App.Search
     /// </summary>
     class BindingSource
     {
-        private readonly List<fg> rules = new List<fg>();
+        private readonly List<FieldValidator> rules = new List<FieldValidator>();
         private readonly bool ignoreCase;
         private readonly bool trimString;
         private string name;
@@ -37,13 +37,13 @@ namespace App.Search
         public void SetName(string value)
         {
             name = value;
-            foreach (fg rule in rules)
+            foreach (FieldValidator rule in rules)
             {
                 rule.FieldName = value;
             }
         }
 
-        public void AddRule(fg rule)
+        public void AddRule(FieldValidator rule)
         {
             rule.FieldName = name;
             rule.IgnoreCase = ignoreCase;
@@ -60,7 +60,7 @@ namespace App.Search
                 message = "";
                 return true;
             }
-            foreach (fg rule in rules)
+            foreach (FieldValidator rule in rules)
             {
                 if (!rule.Validate(value))
                 {

@@ -4,7 +4,7 @@ namespace Editor
     /// Publishes lecture files as the Tools menu does: one file, or every file of a folder whose
     /// extension is listed.
     /// </summary>
-    internal class acy : App.Validation.CommandHandler<App.Validation.ExtensionListValidator>
+    internal class ConvertLectureFilesHandler : App.Validation.CommandHandler<App.Validation.ExtensionListValidator>
     {
         public override string GetDisplayName()
         {

@@ -4,14 +4,14 @@ namespace App.Controls
     /// Base of the field validators. A BindingSource gives each rule the field name and the trim
     /// and case options of its field; Validate leaves the message for the last value in errMsg.
     /// </summary>
-    abstract class fg
+    abstract class FieldValidator
     {
         public string FieldName = "";
         public bool TrimString = true;
         public bool IgnoreCase = false;
         public string errMsg = "";
 
-        protected fg(string msg)
+        protected FieldValidator(string msg)
         {
             errMsg = msg;
         }

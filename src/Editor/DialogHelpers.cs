@@ -18,74 +18,74 @@ namespace Editor
 {
     internal class DialogHelpers
     {
-        public static void PickProjectNode(Course a, Action<string> e)
+        public static void PickProjectNode(Course course, Action<string> onAdded)
         {
             // Builds a name dialog whose validation list is the course's existing names, and only
             // adds the entered name to the course once the user confirms.
-            string g = StringTable.mrj();
-            string m = StringTable.mal();
-            ShowNameInputDialog(g, m, a.GetItemNames(), StringTable.CachedText54(), delegate (string n)
+            string itemLabel = StringTable.mrj();
+            string actionLabel = StringTable.mal();
+            ShowNameInputDialog(itemLabel, actionLabel, course.GetItemNames(), StringTable.CachedText54(), delegate (string name)
             {
-            a.AddNamedItem(n);
-                e?.Invoke(n);
+            course.AddNamedItem(name);
+                onAdded?.Invoke(name);
             });
         }
-        public static void PickColumnSet(Notebook a, Action<string> e)
+        public static void PickColumnSet(Notebook notebook, Action<string> onAdded)
         {
-            string g = StringTable.mse();
-            string m = StringTable.mal();
-            ShowNameInputDialog(g, m, a.GetCategoryNames(), StringTable.CachedText54(), delegate (string n)
+            string itemLabel = StringTable.mse();
+            string actionLabel = StringTable.mal();
+            ShowNameInputDialog(itemLabel, actionLabel, notebook.GetCategoryNames(), StringTable.CachedText54(), delegate (string name)
             {
-            a.AddCategory(n);
-                e?.Invoke(n);
+            notebook.AddCategory(name);
+                onAdded?.Invoke(name);
             });
         }
-        public static void PickStringList(List<string> a, Action<string> e)
+        public static void PickStringList(List<string> takenNames, Action<string> onPicked)
         {
-            string g = StringTable.mrf();
-            string m = StringTable.mal();
-            ShowNameInputDialog(g, m, a, StringTable.CachedText54(), delegate (string n)
+            string itemLabel = StringTable.mrf();
+            string actionLabel = StringTable.mal();
+            ShowNameInputDialog(itemLabel, actionLabel, takenNames, StringTable.CachedText54(), delegate (string name)
             {
-                e?.Invoke(n);
+                onPicked?.Invoke(name);
             }, doSpace: true);
         }
-        public static void RunNodePathTask(QuestionSet a, string e, List<string> g, QuizQuestion m, Action<string> n)
+        public static void RunNodePathTask(QuestionSet questionSet, string parentPath, List<string> takenNames, QuizQuestion question, Action<string> onAdded)
         {
-            string x = StringTable.mnj();
-            string u = StringTable.mal();
-            ShowNameInputDialog(x, u, g, StringTable.CachedText54(), delegate (string p)
+            string itemLabel = StringTable.mnj();
+            string actionLabel = StringTable.mal();
+            ShowNameInputDialog(itemLabel, actionLabel, takenNames, StringTable.CachedText54(), delegate (string name)
             {
-                // The stored path is the parent path e joined with the typed name by QuizKeys, not
+                // The stored path is the parent path joined with the typed name by QuizKeys, not
                 // the bare name.
-                string z = QuizKeys.JoinWithSeparator(e, p);
+                string path = QuizKeys.JoinWithSeparator(parentPath, name);
                 // Without an existing question, a new one is added to the set here, so each
-                // confirmation with m null adds exactly one question.
-                if (m == null)
+                // confirmation with question null adds exactly one question.
+                if (question == null)
                 {
-                    m = a.AddQuestion();
+                    question = questionSet.AddQuestion();
                 }
-                m.NodePath = z;
-                n?.Invoke(p);
+                question.NodePath = path;
+                onAdded?.Invoke(name);
             });
         }
-        public static void OpenSourceFileDialog(CourseModule2 a, string e, List<string> g, Action<string> m, string n)
+        public static void OpenSourceFileDialog(CourseModule2 module, string folderPath, List<string> takenNames, Action<string> onAdded, string filter)
         {
-            OpenFileDialog p = new OpenFileDialog();
-            p.Title = StringTable.nks();
-            p.Filter = n;
-            if (p.ShowDialog() == DialogResult.OK)
+            OpenFileDialog dialog = new OpenFileDialog();
+            dialog.Title = StringTable.nks();
+            dialog.Filter = filter;
+            if (dialog.ShowDialog() == DialogResult.OK)
             {
-                RunSourceFileTask(p.FileName, a, e, g, m);
+                RunSourceFileTask(dialog.FileName, module, folderPath, takenNames, onAdded);
             }
         }
-        public static void RunSourceFileTask(string a, CourseModule2 e, string g, List<string> m, Action<string> n)
+        public static void RunSourceFileTask(string filePath, CourseModule2 module, string folderPath, List<string> takenNames, Action<string> onAdded)
         {
-            string x = StringTable.nkt();
-            string u = StringTable.mal();
-            ShowNameInputDialog(x, u, m, StringTable.CachedText54(), delegate (string p)
+            string itemLabel = StringTable.nkt();
+            string actionLabel = StringTable.mal();
+            ShowNameInputDialog(itemLabel, actionLabel, takenNames, StringTable.CachedText54(), delegate (string name)
             {
-                LectureItem _ = e.AddLecture(p, g, StringTable.mlb());
-                string z = StatusPanel.GetInstance().AddItem(StringTable.oko(), Resources.file, Lib.ItemAlignment.Center, null);
+                LectureItem lecture = module.AddLecture(name, folderPath, StringTable.mlb());
+                string statusId = StatusPanel.GetInstance().AddItem(StringTable.oko(), Resources.file, Lib.ItemAlignment.Center, null);
                 // The file loads on a background task. The second delegate receives its bool
                 // result, so any exception from LoadFile becomes false instead of escaping the
                 // task.
@@ -93,7 +93,7 @@ namespace Editor
                 {
                     try
                     {
-                    _.LoadFile(a);
+                    lecture.LoadFile(filePath);
 
                         return true;
                     }
@@ -105,7 +105,7 @@ namespace Editor
                 {
                     // The status entry is removed before the outcome is checked, so it disappears
                     // on both success and failure.
-                    StatusPanel.GetInstance().RemoveItem(z);
+                    StatusPanel.GetInstance().RemoveItem(statusId);
 
                     if (!ok)
                     {
@@ -113,325 +113,325 @@ namespace Editor
                         return;
                     }
                     // The callback runs only after a successful load.
-                    n?.Invoke(p);
+                    onAdded?.Invoke(name);
                 });
             }, doSpace: true);
         }
-        public static void RunSourceListTask(CourseModule2 a, string e, List<string> g, Action<string> m)
+        public static void RunSourceListTask(CourseModule2 module, string folderPath, List<string> takenNames, Action<string> onAdded)
         {
-            string n = StringTable.nkt();
-            string p = StringTable.mal();
-            ShowNameInputDialog(n, p, g, StringTable.CachedText54(), delegate (string x)
+            string itemLabel = StringTable.nkt();
+            string actionLabel = StringTable.mal();
+            ShowNameInputDialog(itemLabel, actionLabel, takenNames, StringTable.CachedText54(), delegate (string name)
             {
-                LectureItem _ = a.AddLecture(x, e, StringTable.mlc());
+                LectureItem lecture = module.AddLecture(name, folderPath, StringTable.mlc());
             // A new list-type item starts with one answer already in its answer list.
-            _.GetAnswers().Add(StringTable.CachedText54());
-                m?.Invoke(x);
+            lecture.GetAnswers().Add(StringTable.CachedText54());
+                onAdded?.Invoke(name);
             }, doSpace: true);
         }
-        public static void ShowTableEditor(ContentFolder a, CourseModule2 e, string g, List<string> m, Action<string> n)
+        public static void ShowTableEditor(ContentFolder folders, CourseModule2 module, string folderPath, List<string> takenNames, Action<string> onAdded)
         {
-            string p = StringTable.nku();
-            string u = StringTable.mal();
+            string itemLabel = StringTable.nku();
+            string actionLabel = StringTable.mal();
             // Without any folder there is nothing to pick a test source from, so this shows a
             // message and opens no dialog.
-            if (a.ItemCount() == 0)
+            if (folders.ItemCount() == 0)
             {
-                ControlFactory.ShowMessageDialog(StringTable.nkv(), u + StringTable.CachedText71() + p);
+                ControlFactory.ShowMessageDialog(StringTable.nkv(), actionLabel + StringTable.CachedText71() + itemLabel);
                 return;
             }
-            ModalDialog y = ControlFactory.CreateModal(NiceViews.ModalSize.SMALL, NiceViews.ModalSize.MEDIUM);
-            BindingSource z = ValidationRules.CreateTopicField(p, m.ToArray());
+            ModalDialog modal = ControlFactory.CreateModal(NiceViews.ModalSize.SMALL, NiceViews.ModalSize.MEDIUM);
+            BindingSource validator = ValidationRules.CreateTopicField(itemLabel, takenNames.ToArray());
             // Preselects the folder named like the module. It falls back to the first folder, and
             // Items[0] exists because the empty case returned above.
-            Notebook w = a.FindItem(e.Name);
-            if (w == null)
+            Notebook notebook = folders.FindItem(module.Name);
+            if (notebook == null)
             {
-                w = a.Items[0];
+                notebook = folders.Items[0];
             }
-            TextInput n3 = y.AddTextField(StringTable.lrs(), 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), z);
-            ComboField i = y.AddComboField(StringTable.nkw(), a.GetItemNames(), 1f, w.GetName(), false, StringTable.CachedText54(), null);
-            ComboField j = y.AddComboField(StringTable.nkx(), w.GetCategoryNames(), 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), null);
+            TextInput nameInput = modal.AddTextField(StringTable.lrs(), 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), validator);
+            ComboField notebookField = modal.AddComboField(StringTable.nkw(), folders.GetItemNames(), 1f, notebook.GetName(), false, StringTable.CachedText54(), null);
+            ComboField categoryField = modal.AddComboField(StringTable.nkx(), notebook.GetCategoryNames(), 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), null);
             // Changing the folder refills the category choices from that folder, so a category
             // always belongs to the selected folder.
-            i.GetComboBox().SelectedIndexChanged += delegate (object r, EventArgs s)
+            notebookField.GetComboBox().SelectedIndexChanged += delegate (object sender, EventArgs e)
             {
-            string text = i.GetComboBox().Text;
-                j.GetComboBox().Items.Clear();
-                j.GetComboBox().Items.AddRange(a.FindItem(text).GetCategoryNames().ToArray());
+            string notebookName = notebookField.GetComboBox().Text;
+                categoryField.GetComboBox().Items.Clear();
+                categoryField.GetComboBox().Items.AddRange(folders.FindItem(notebookName).GetCategoryNames().ToArray());
             };
-            y.SetTitle(u + StringTable.CachedText71() + p);
-            y.SetCancelText(StringTable.CachedText207());
-            y.AddButton(u, null, delegate
+            modal.SetTitle(actionLabel + StringTable.CachedText71() + itemLabel);
+            modal.SetCancelText(StringTable.CachedText207());
+            modal.AddButton(actionLabel, null, delegate
             {
-            if (!y.ValidateInputs())
+            if (!modal.ValidateInputs())
                 {
                     return;
                 }
-            string r = n3.GetValue().Trim();
-                string s = i.GetValue();
-                string text = j.GetValue();
+            string name = nameInput.GetValue().Trim();
+                string notebookName = notebookField.GetValue();
+                string categoryName = categoryField.GetValue();
                 // A test item is made only when both a folder and a category are chosen; otherwise
                 // the dialog stays open.
-                if (s.Length != 0 && !(text.Length == 0))
+                if (notebookName.Length != 0 && !(categoryName.Length == 0))
                 {
-                LectureItem _ = e.AddLecture(r, g, StringTable.mla());
-                    _.InitTest(s, text);
+                LectureItem lecture = module.AddLecture(name, folderPath, StringTable.mla());
+                    lecture.InitTest(notebookName, categoryName);
                 // The test is marked objective exactly when the folder is locked.
-                _.GetTest().IsObjective = a.IsLocked();
-                    n?.Invoke(r);
-                    y.CloseDialog();
+                lecture.GetTest().IsObjective = folders.IsLocked();
+                    onAdded?.Invoke(name);
+                    modal.CloseDialog();
                 }
             }, StringTable.CachedText54(), StringTable.CachedText54());
-            y.ShowDialog();
+            modal.ShowDialog();
         }
-        public static void RenameEntityWithCallback(IAppGateway a, Action<string> e, Action g = null)
+        public static void RenameEntityWithCallback(IAppGateway entity, Action<string> onRenamed, Action beforeRename = null)
         {
-            string m = StringTable.mrj();
-            string n = StringTable.nky();
-            Course x = a.GetCourse();
+            string itemLabel = StringTable.mrj();
+            string actionLabel = StringTable.nky();
+            Course course = entity.GetCourse();
             // The current name is removed from the taken-names list so the user can confirm the
             // unchanged name without it counting as a duplicate.
-            List<string> list = x.GetItemNames();
-            list.Remove(a.GetName());
-            ShowNameInputDialog(m, n, list, a.GetName(), delegate (string u)
+            List<string> list = course.GetItemNames();
+            list.Remove(entity.GetName());
+            ShowNameInputDialog(itemLabel, actionLabel, list, entity.GetName(), delegate (string name)
             {
-                // The optional g callback runs before the rename is applied, so it still sees the
+                // The optional beforeRename callback runs before the rename is applied, so it still sees the
                 // old name.
-                g?.Invoke();
-                a.Rename(u);
-                e?.Invoke(u);
+                beforeRename?.Invoke();
+                entity.Rename(name);
+                onRenamed?.Invoke(name);
             });
         }
-        public static void RenameNodeInContainer(QuestionSet a, Action<string> e)
+        public static void RenameNodeInContainer(QuestionSet questionSet, Action<string> onRenamed)
         {
-            string g = StringTable.mse();
-            string m = StringTable.nky();
-            Notebook n = a.Workspace;
-            List<string> list = n.GetCategoryNames();
+            string itemLabel = StringTable.mse();
+            string actionLabel = StringTable.nky();
+            Notebook notebook = questionSet.Workspace;
+            List<string> list = notebook.GetCategoryNames();
             // The category's own name is excluded from the taken names so keeping it is allowed.
-            list.Remove(a.Name());
-            ShowNameInputDialog(g, m, list, a.Name(), delegate (string p)
+            list.Remove(questionSet.Name());
+            ShowNameInputDialog(itemLabel, actionLabel, list, questionSet.Name(), delegate (string name)
             {
-                a.Rename(p);
-                e?.Invoke(p);
+                questionSet.Rename(name);
+                onRenamed?.Invoke(name);
             });
         }
-        public static void MoveNodeTask(QuestionSet a, string e, string g, List<string> m, Action<string> n)
+        public static void MoveNodeTask(QuestionSet questionSet, string parentPath, string oldName, List<string> takenNames, Action<string> onRenamed)
         {
-            string p = StringTable.mnj();
-            string u = StringTable.nky();
+            string itemLabel = StringTable.mnj();
+            string actionLabel = StringTable.nky();
             // This removes the old name from the caller's list itself, not from a copy.
-            m.Remove(g);
-            ShowNameInputDialog(p, u, m, StringTable.CachedText54(), delegate (string x)
+            takenNames.Remove(oldName);
+            ShowNameInputDialog(itemLabel, actionLabel, takenNames, StringTable.CachedText54(), delegate (string name)
             {
                 // Questions are found by the old full path and then have that prefix replaced with
                 // the new one. Any question under the old node moves with it.
-                string z = QuizKeys.JoinWithSeparator(e, g);
-                List<QuizQuestion> list = a.FindQuestions(z);
-                string z2 = QuizKeys.JoinWithSeparator(e, x);
-                foreach (QuizQuestion y in list)
+                string oldPath = QuizKeys.JoinWithSeparator(parentPath, oldName);
+                List<QuizQuestion> list = questionSet.FindQuestions(oldPath);
+                string newPath = QuizKeys.JoinWithSeparator(parentPath, name);
+                foreach (QuizQuestion question in list)
                 {
-                    y.ReplaceInPath(z, z2);
+                    question.ReplaceInPath(oldPath, newPath);
                 }
 
-                n?.Invoke(x);
+                onRenamed?.Invoke(name);
             });
         }
-        public static void MoveSourceItemTask(CourseModule2 a, string e, string g, List<string> m, Action<string> n)
+        public static void MoveSourceItemTask(CourseModule2 module, string parentPath, string oldName, List<string> takenNames, Action<string> onRenamed)
         {
-            string p = StringTable.mrf();
-            string u = StringTable.nky();
-            m.Remove(g);
-            ShowNameInputDialog(p, u, m, g, delegate (string x)
+            string itemLabel = StringTable.mrf();
+            string actionLabel = StringTable.nky();
+            takenNames.Remove(oldName);
+            ShowNameInputDialog(itemLabel, actionLabel, takenNames, oldName, delegate (string name)
             {
-                // z is the new full path and z2 the old one; the lectures under the old folder are
+                // newPath is the new full path and oldPath the old one; the lectures under the old folder are
                 // rewritten to the new folder.
-                string z = QuizKeys.JoinWithSeparator(e, x);
-                string z2 = QuizKeys.JoinWithSeparator(e, g);
-                foreach (LectureItem item in a.FindLectures(z2, StringTable.CachedText54()))
+                string newPath = QuizKeys.JoinWithSeparator(parentPath, name);
+                string oldPath = QuizKeys.JoinWithSeparator(parentPath, oldName);
+                foreach (LectureItem item in module.FindLectures(oldPath, StringTable.CachedText54()))
                 {
-                    item.ReplaceFolder(z2, z);
+                    item.ReplaceFolder(oldPath, newPath);
                 }
 
-                n?.Invoke(x);
+                onRenamed?.Invoke(name);
             }, doSpace: true);
         }
-        public static void RenameItemTask(LectureItem a, List<string> e, Action<string> g)
+        public static void RenameItemTask(LectureItem lecture, List<string> takenNames, Action<string> onRenamed)
         {
-            string m = a.GetName();
-            string n = StringTable.nkt();
-            string p = StringTable.nky();
+            string currentName = lecture.GetName();
+            string itemLabel = StringTable.nkt();
+            string actionLabel = StringTable.nky();
             // The item's current name is taken out of the caller's list so re-entering it
             // validates.
-            e.Remove(m);
-            ShowNameInputDialog(n, p, e, a.GetName(), delegate (string u)
+            takenNames.Remove(currentName);
+            ShowNameInputDialog(itemLabel, actionLabel, takenNames, lecture.GetName(), delegate (string name)
             {
-                a.SetName(u);
-                g?.Invoke(u);
+                lecture.SetName(name);
+                onRenamed?.Invoke(name);
             }, doSpace: true);
         }
-        public static void CopyEntityTask(IAppGateway a, Action<string> e)
+        public static void CopyEntityTask(IAppGateway entity, Action<string> onCopied)
         {
-            string g = StringTable.mrj();
-            string m = StringTable.CachedText184();
-            Course p = a.GetCourse();
-            List<string> list = p.GetItemNames();
+            string itemLabel = StringTable.mrj();
+            string actionLabel = StringTable.CachedText184();
+            Course course = entity.GetCourse();
+            List<string> list = course.GetItemNames();
             // The proposed copy name is the current name, a separator and the copy label. The
             // taken-names list still holds the original, so the copy cannot reuse it.
-            ShowNameInputDialog(g, m, list, a.GetName() + StringTable.CachedText71() + m, delegate (string u)
+            ShowNameInputDialog(itemLabel, actionLabel, list, entity.GetName() + StringTable.CachedText71() + actionLabel, delegate (string name)
             {
-                IAppGateway _ = p.AddNamedItem(u);
-                a.CopyFrom(_);
-                e?.Invoke(u);
+                IAppGateway copy = course.AddNamedItem(name);
+                entity.CopyFrom(copy);
+                onCopied?.Invoke(name);
             });
         }
-        public static void RenameNodeDialog(QuestionSet a, Action<string> e)
+        public static void RenameNodeDialog(QuestionSet questionSet, Action<string> onCopied)
         {
-            string g = StringTable.mse();
-            string m = StringTable.CachedText184();
-            Notebook _ = a.Workspace;
-            List<string> list = _.GetCategoryNames();
+            string itemLabel = StringTable.mse();
+            string actionLabel = StringTable.CachedText184();
+            Notebook notebook = questionSet.Workspace;
+            List<string> list = notebook.GetCategoryNames();
             // The copy goes into a new category in the same workspace, then the questions are
             // copied into it. The source category is left as it is.
-            ShowNameInputDialog(g, m, list, a.Name() + StringTable.CachedText71() + m, delegate (string n)
+            ShowNameInputDialog(itemLabel, actionLabel, list, questionSet.Name() + StringTable.CachedText71() + actionLabel, delegate (string name)
             {
-                QuestionSet _2 = _.AddCategory(n);
-                a.CopyQuestionsTo(_2);
-                e?.Invoke(n);
+                QuestionSet copy = notebook.AddCategory(name);
+                questionSet.CopyQuestionsTo(copy);
+                onCopied?.Invoke(name);
             });
         }
-        public static void ShowCountMessage(string a, int e, BindingSource g, Action<string> m)
+        public static void ShowCountMessage(string fieldLabel, int count, BindingSource validator, Action<string> onConfirm)
         {
             // The suffix becomes CachedText101 only when the count is above one; a count of one or
             // less gets CachedText54.
-            string n = ((e > 1) ? StringTable.CachedText101() : StringTable.CachedText54());
-            ModalDialog z = ControlFactory.CreateModal(NiceViews.ModalSize.SMALL, NiceViews.ModalSize.SMALL);
-            z.AddLabel(string.Format(StringTable.nkz(), e, n), multiLine: false, ContentAlignment.TopLeft, 0f);
-            TextInput nn = z.AddTextField(a, 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), g);
-            z.SetTitle(StringTable.nla() + a + StringTable.nlb() + n);
-            z.SetCancelText(StringTable.CachedText207());
-            z.AddButton(StringTable.mrk(), null, delegate
+            string suffix = ((count > 1) ? StringTable.CachedText101() : StringTable.CachedText54());
+            ModalDialog modal = ControlFactory.CreateModal(NiceViews.ModalSize.SMALL, NiceViews.ModalSize.SMALL);
+            modal.AddLabel(string.Format(StringTable.nkz(), count, suffix), multiLine: false, ContentAlignment.TopLeft, 0f);
+            TextInput valueInput = modal.AddTextField(fieldLabel, 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), validator);
+            modal.SetTitle(StringTable.nla() + fieldLabel + StringTable.nlb() + suffix);
+            modal.SetCancelText(StringTable.CachedText207());
+            modal.AddButton(StringTable.mrk(), null, delegate
             {
-            if (!z.ValidateInputs())
+            if (!modal.ValidateInputs())
                 {
                     return;
                 }
                 // The dialog is closed before the input is read and passed on.
-                z.CloseDialog();
-            string text = nn.GetValue();
-                m?.Invoke(text);
+                modal.CloseDialog();
+            string text = valueInput.GetValue();
+                onConfirm?.Invoke(text);
             }, StringTable.CachedText54(), StringTable.CachedText54());
-            z.ShowDialog();
+            modal.ShowDialog();
         }
-        public static void ShowCountMessageAlt(string a, int e, BindingSource g, Action<string> m)
+        public static void ShowCountMessageAlt(string fieldLabel, int count, BindingSource validator, Action<string> onConfirm)
         {
             // Same dialog as ShowCountMessage, but it uses the nlc heading and nld label strings.
-            string n = ((e > 1) ? StringTable.CachedText101() : StringTable.CachedText54());
-            ModalDialog z = ControlFactory.CreateModal(NiceViews.ModalSize.SMALL, NiceViews.ModalSize.SMALL);
-            z.AddLabel(string.Format(StringTable.nlc(), e, n), multiLine: false, ContentAlignment.TopLeft, 0f);
-            TextInput nn = z.AddTextField(a, 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), g);
-            z.SetTitle(StringTable.nla() + a + StringTable.nld() + n);
-            z.SetCancelText(StringTable.CachedText207());
-            z.AddButton(StringTable.mrk(), null, delegate
+            string suffix = ((count > 1) ? StringTable.CachedText101() : StringTable.CachedText54());
+            ModalDialog modal = ControlFactory.CreateModal(NiceViews.ModalSize.SMALL, NiceViews.ModalSize.SMALL);
+            modal.AddLabel(string.Format(StringTable.nlc(), count, suffix), multiLine: false, ContentAlignment.TopLeft, 0f);
+            TextInput valueInput = modal.AddTextField(fieldLabel, 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), validator);
+            modal.SetTitle(StringTable.nla() + fieldLabel + StringTable.nld() + suffix);
+            modal.SetCancelText(StringTable.CachedText207());
+            modal.AddButton(StringTable.mrk(), null, delegate
             {
-            if (!z.ValidateInputs())
+            if (!modal.ValidateInputs())
                 {
                     return;
                 }
-                z.CloseDialog();
-            string text = nn.GetValue();
-                m?.Invoke(text);
+                modal.CloseDialog();
+            string text = valueInput.GetValue();
+                onConfirm?.Invoke(text);
             }, StringTable.CachedText54(), StringTable.CachedText54());
-            z.ShowDialog();
+            modal.ShowDialog();
         }
-        public static void ShowListCountMessage(string a, int e, List<string> g, BindingSource m, Action<string> n)
+        public static void ShowListCountMessage(string fieldLabel, int count, List<string> choices, BindingSource validator, Action<string> onConfirm)
         {
-            string p = ((e > 1) ? StringTable.CachedText101() : StringTable.CachedText54());
-            ModalDialog y = ControlFactory.CreateModal(NiceViews.ModalSize.SMALL, NiceViews.ModalSize.SMALL);
-            y.AddLabel(string.Format(StringTable.nlc(), e, p), multiLine: false, ContentAlignment.TopLeft, 0f);
-            // The first entry is used as the initial choice, so the list g must not be empty.
-            ComboField x = y.AddComboField(a, g, 1f, g[0], false, StringTable.CachedText54(), m);
-            y.SetTitle(StringTable.nla() + a + StringTable.nld() + p);
-            y.SetCancelText(StringTable.CachedText207());
-            y.AddButton(StringTable.mrk(), null, delegate
+            string suffix = ((count > 1) ? StringTable.CachedText101() : StringTable.CachedText54());
+            ModalDialog modal = ControlFactory.CreateModal(NiceViews.ModalSize.SMALL, NiceViews.ModalSize.SMALL);
+            modal.AddLabel(string.Format(StringTable.nlc(), count, suffix), multiLine: false, ContentAlignment.TopLeft, 0f);
+            // The first entry is used as the initial choice, so the list choices must not be empty.
+            ComboField choiceField = modal.AddComboField(fieldLabel, choices, 1f, choices[0], false, StringTable.CachedText54(), validator);
+            modal.SetTitle(StringTable.nla() + fieldLabel + StringTable.nld() + suffix);
+            modal.SetCancelText(StringTable.CachedText207());
+            modal.AddButton(StringTable.mrk(), null, delegate
             {
-            if (!y.ValidateInputs())
+            if (!modal.ValidateInputs())
                 {
                     return;
                 }
-                y.CloseDialog();
-            string text = x.GetValue();
-                n?.Invoke(text);
+                modal.CloseDialog();
+            string text = choiceField.GetValue();
+                onConfirm?.Invoke(text);
             }, StringTable.CachedText54(), StringTable.CachedText54());
-            y.ShowDialog();
+            modal.ShowDialog();
         }
-        public static void ShowNumberPrompt(string a, int e, Action<string> g)
+        public static void ShowNumberPrompt(string fieldLabel, int count, Action<string> onConfirm)
         {
-            string m = ((e > 1) ? StringTable.CachedText101() : StringTable.CachedText54());
-            ModalDialog y = ControlFactory.CreateModal(NiceViews.ModalSize.SMALL, NiceViews.ModalSize.SMALL);
-            y.AddLabel(string.Format(StringTable.nlc(), e, m), multiLine: false, ContentAlignment.TopLeft, 0f);
+            string suffix = ((count > 1) ? StringTable.CachedText101() : StringTable.CachedText54());
+            ModalDialog modal = ControlFactory.CreateModal(NiceViews.ModalSize.SMALL, NiceViews.ModalSize.SMALL);
+            modal.AddLabel(string.Format(StringTable.nlc(), count, suffix), multiLine: false, ContentAlignment.TopLeft, 0f);
             DateTimePicker dateTimePicker = ControlFactory.CreateDatePicker(0, 0, 0);
-            y.AddControl(a, dateTimePicker, 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), null);
-            y.SetTitle(StringTable.nla() + a + StringTable.nld() + m);
-            y.SetCancelText(StringTable.CachedText207());
-            y.AddButton(StringTable.mrk(), null, delegate
+            modal.AddControl(fieldLabel, dateTimePicker, 1f, StringTable.CachedText54(), false, StringTable.CachedText54(), null);
+            modal.SetTitle(StringTable.nla() + fieldLabel + StringTable.nld() + suffix);
+            modal.SetCancelText(StringTable.CachedText207());
+            modal.AddButton(StringTable.mrk(), null, delegate
             {
-            if (!y.ValidateInputs())
+            if (!modal.ValidateInputs())
                 {
                     return;
                 }
-                y.CloseDialog();
+                modal.CloseDialog();
             // Only the time of day counts; the date is dropped. For example, 01:02:03 becomes
             // "3723".
-            string n2 = ((int)dateTimePicker.Value.TimeOfDay.TotalSeconds).ToString();
-                g?.Invoke(n2);
+            string seconds = ((int)dateTimePicker.Value.TimeOfDay.TotalSeconds).ToString();
+                onConfirm?.Invoke(seconds);
             }, StringTable.CachedText54(), StringTable.CachedText54());
-            y.ShowDialog();
+            modal.ShowDialog();
         }
-        public static void EditListValues(CourseModule a, Action<List<string>> e)
+        public static void EditListValues(CourseModule module, Action<List<string>> onSelected)
         {
             // The standard labels come first and the module's tags are appended after them.
             // Duplicates between the two are not removed.
-            List<string> m = QuizKeys.StandardLabels();
-            m.AddRange(a.Tags);
-            SelectionDialog rs = new SelectionDialog(StringTable.nle(), m, delegate (List<string> b)
+            List<string> labels = QuizKeys.StandardLabels();
+            labels.AddRange(module.Tags);
+            SelectionDialog dialog = new SelectionDialog(StringTable.nle(), labels, delegate (List<string> selected)
             {
-                e?.Invoke(b);
+                onSelected?.Invoke(selected);
             });
-            rs.SetRowSpacing(1f);
-            rs.ShowOptionsDialog(ModalSize.LARGE, ModalSize.LARGE);
+            dialog.SetRowSpacing(1f);
+            dialog.ShowOptionsDialog(ModalSize.LARGE, ModalSize.LARGE);
         }
-        private static void ShowNameInputDialog(string a, string e, List<string> g, string m, Action<string> n, bool doSpace = false)
+        private static void ShowNameInputDialog(string itemLabel, string actionLabel, List<string> takenNames, string initialName, Action<string> onConfirm, bool doSpace = false)
         {
-            ModalDialog y = ControlFactory.CreateModal(NiceViews.ModalSize.SMALL, NiceViews.ModalSize.SMALL);
-            BindingSource z = null;
+            ModalDialog modal = ControlFactory.CreateModal(NiceViews.ModalSize.SMALL, NiceViews.ModalSize.SMALL);
+            BindingSource validator = null;
             // doSpace picks the topic-field validator; otherwise the text validator is used with
             // the taken names.
             if (doSpace)
             {
-                z = ValidationRules.CreateTopicField(a, g.ToArray());
+                validator = ValidationRules.CreateTopicField(itemLabel, takenNames.ToArray());
             }
             else
             {
-                z = ValidationRules.TextWithOptions(a, g.ToArray(), 0);
+                validator = ValidationRules.TextWithOptions(itemLabel, takenNames.ToArray(), 0);
             }
-            TextInput v = y.AddTextField(StringTable.lrs(), 1f, m, false, StringTable.CachedText54(), z);
-            y.SetTitle(e + StringTable.CachedText71() + a);
-            y.SetCancelText(StringTable.CachedText207());
-            y.AddButton(e, null, delegate
+            TextInput nameInput = modal.AddTextField(StringTable.lrs(), 1f, initialName, false, StringTable.CachedText54(), validator);
+            modal.SetTitle(actionLabel + StringTable.CachedText71() + itemLabel);
+            modal.SetCancelText(StringTable.CachedText207());
+            modal.AddButton(actionLabel, null, delegate
             {
-            if (!y.ValidateInputs())
+            if (!modal.ValidateInputs())
                 {
                     return;
                 }
             // The name is trimmed before validation results are used. The callback runs before the
             // dialog closes, so it can still act while the dialog is showing.
-            string obj = v.GetValue().Trim();
-                n?.Invoke(obj);
-                y.CloseDialog();
+            string name = nameInput.GetValue().Trim();
+                onConfirm?.Invoke(name);
+                modal.CloseDialog();
             }, StringTable.CachedText54(), StringTable.CachedText54());
-            y.ShowDialog();
+            modal.ShowDialog();
         }
         public static void OpenFileAndImport()
         {
@@ -448,7 +448,7 @@ namespace Editor
             void import()
             {
                 string path = openFileDialog.FileName;
-                string zy = StatusPanel.GetInstance().AddItem(StringTable.nlg(), Resources.file, Lib.ItemAlignment.Center, null);
+                string statusId = StatusPanel.GetInstance().AddItem(StringTable.nlg(), Resources.file, Lib.ItemAlignment.Center, null);
                 // Conversion runs on a background task. Exceptions are turned into a failed
                 // OperationResult whose text includes the exception message, so the user always
                 // gets a message.
@@ -462,12 +462,12 @@ namespace Editor
                     {
                         return new App.Search.OperationResult(success: false, StringTable.okc() + ex.Message);
                     }
-                }, (App.Search.OperationResult b) =>
+                }, (App.Search.OperationResult result) =>
                 {
                     // The status entry is cleared before the result is shown, whether or not the
                     // conversion succeeded.
-                    StatusPanel.GetInstance().RemoveItem(zy);
-                    ControlFactory.ShowMessageDialog(b.Message(), StringTable.nov());
+                    StatusPanel.GetInstance().RemoveItem(statusId);
+                    ControlFactory.ShowMessageDialog(result.Message(), StringTable.nov());
                 });
             }
         }
@@ -487,17 +487,17 @@ namespace Editor
                 keyValues[StringTable.nln()] = StringTable.mkm();
                 // The dialog lists display keys. Each selected key maps back to its value, which
                 // is what the converter receives.
-                SelectionDialog rs = new SelectionDialog(StringTable.nlo(), keyValues.Keys.ToList(), delegate (List<string> a)
+                SelectionDialog dialog = new SelectionDialog(StringTable.nlo(), keyValues.Keys.ToList(), delegate (List<string> selectedKeys)
                 {
                     List<string> list = new List<string>();
-                    foreach (string item in a)
+                    foreach (string item in selectedKeys)
                     {
                         // Selections come from this dictionary's own keys, so the lookup cannot
                         // miss.
                         list.Add(keyValues[item]);
                     }
 
-            string zy = StatusPanel.GetInstance().AddItem(StringTable.nlg(), Resources.file, Lib.ItemAlignment.Center, null);
+            string statusId = StatusPanel.GetInstance().AddItem(StringTable.nlg(), Resources.file, Lib.ItemAlignment.Center, null);
                     TaskRunner.Run<App.Search.OperationResult>(() =>
                     {
                         try
@@ -510,22 +510,22 @@ namespace Editor
                         {
                             return new App.Search.OperationResult(success: false, StringTable.okc() + ex.Message);
                         }
-                    }, (App.Search.OperationResult b) =>
+                    }, (App.Search.OperationResult result) =>
                     {
-                        StatusPanel.GetInstance().RemoveItem(zy);
-                        ControlFactory.ShowMessageDialog(b.Message(), StringTable.okd());
+                        StatusPanel.GetInstance().RemoveItem(statusId);
+                        ControlFactory.ShowMessageDialog(result.Message(), StringTable.okd());
                     });
                 });
-                rs.SetMessageSuffix(StringTable.nlp());
-                rs.SetAllowSelectAll(true);
-                rs.ShowOptionsDialog(ModalSize.MEDIUM, ModalSize.LARGE);
+                dialog.SetMessageSuffix(StringTable.nlp());
+                dialog.SetAllowSelectAll(true);
+                dialog.ShowOptionsDialog(ModalSize.MEDIUM, ModalSize.LARGE);
             }
         }
-        public static void SearchItems(List<LectureItem> a)
+        public static void SearchItems(List<LectureItem> lectures)
         {
             // With no lectures there is nothing to search, so a message is shown instead of the
             // dialog.
-            if (a.Count == 0)
+            if (lectures.Count == 0)
             {
                 ControlFactory.ShowMessageDialog(StringTable.nlq(), StringTable.nlr());
                 return;
@@ -548,20 +548,20 @@ namespace Editor
                 else
                 {
                     List<int> list = new List<int>();
-                    int num = 0;
-                    foreach (LectureItem item in a)
+                    int index = 0;
+                    foreach (LectureItem item in lectures)
                     {
-                        string text2 = item.GetFullPath().ToLower();
+                        string lowerPath = item.GetFullPath().ToLower();
                         // The match works both ways: a path inside the query also matches. For
                         // example, path "a/b" matches the query "a/b/c".
-                        if (text2.Contains(text) || text.Contains(text2))
+                        if (lowerPath.Contains(text) || text.Contains(lowerPath))
                         {
-                            // Indices into a are kept so the results keep the list's original
+                            // Indices into lectures are kept so the results keep the list's original
                             // order.
-                            list.Add(num);
+                            list.Add(index);
                         }
 
-                        num++;
+                        index++;
                     }
 
                     if (list.Count == 0)
@@ -571,28 +571,28 @@ namespace Editor
                     }
 
                     string str2 = StringTable.okf();
-                    string text3 = StringTable.okg() + str2 + StringTable.okh() + str2 + StringTable.oki();
-                    int num2 = 0;
+                    string html = StringTable.okg() + str2 + StringTable.okh() + str2 + StringTable.oki();
+                    int number = 0;
                     foreach (int n in list)
                     {
-                        // Results are numbered from 1 in match order, not by their index in a.
-                        num2++;
-                        string text4 = a[n].GetFullPath();
-                        text3 += string.Format(StringTable.okj(), str2, num2, str2, text4);
+                        // Results are numbered from 1 in match order, not by their index in lectures.
+                        number++;
+                        string path = lectures[n].GetFullPath();
+                        html += string.Format(StringTable.okj(), str2, number, str2, path);
                     }
 
-                    text3 = StringTable.okk() + text3 + StringTable.okl();
-                    webBrowser.DocumentText = text3;
+                    html = StringTable.okk() + html + StringTable.okl();
+                    webBrowser.DocumentText = html;
                 }
             };
             // Shown without blocking the main form, unlike the other dialogs here.
             modal.Show(MainForm.GetInstance());
         }
-        public static void EditTwoTextsDialog(CourseModule2 a, Action e)
+        public static void EditTwoTextsDialog(CourseModule2 module, Action onAssigned)
         {
             // The return value is discarded.
-            a.GetCourse();
-            string text = StringTable.nlu();
+            module.GetCourse();
+            string title = StringTable.nlu();
             ModalDialog modal = ControlFactory.CreateModal(NiceViews.ModalSize.MEDIUM, NiceViews.ModalSize.LARGE);
             TextBox textBox = ControlFactory.CreateTextBox(100, 50, 0, 0);
             modal.AddLabel(StringTable.nlv(), multiLine: false, ContentAlignment.TopLeft, 0f);
@@ -612,11 +612,11 @@ namespace Editor
                 {
                     return;
                 }
-            string text2 = textBox.Text.Trim();
-                string text3 = textBox2.Text.Trim();
+            string topicsJson = textBox.Text.Trim();
+                string namesJson = textBox2.Text.Trim();
                 // Both fields are required. If either is blank after trimming, confirming does
                 // nothing and the dialog stays open.
-                if (string.IsNullOrEmpty(text2) || string.IsNullOrEmpty(text3))
+                if (string.IsNullOrEmpty(topicsJson) || string.IsNullOrEmpty(namesJson))
                 {
                     return;
                 }
@@ -628,21 +628,21 @@ namespace Editor
                     // The first field must be a JSON array of strings and the second a JSON object
                     // of string to string. Each parse failure shows its own notice and keeps the
                     // dialog open.
-                    list = JsonConvert.DeserializeObject<List<string>>(text2);
+                    list = JsonConvert.DeserializeObject<List<string>>(topicsJson);
                 }
                 catch
                 {
-                    NotificationHelper.ShowNotification(text, StringTable.okm());
+                    NotificationHelper.ShowNotification(title, StringTable.okm());
                     return;
                 }
 
                 try
                 {
-                    dictionary = JsonConvert.DeserializeObject<Dictionary<string, string>>(text3);
+                    dictionary = JsonConvert.DeserializeObject<Dictionary<string, string>>(namesJson);
                 }
                 catch
                 {
-                    NotificationHelper.ShowNotification(text, StringTable.okn());
+                    NotificationHelper.ShowNotification(title, StringTable.okn());
                     return;
                 }
 
@@ -653,27 +653,27 @@ namespace Editor
             {
             // Validation runs inside the task, and subjects are assigned only if the topic list
             // passes.
-            App.Search.OperationResult dd = ValidationRules.ValidateTopicList(list);
-                    if (!dd.Success())
+            App.Search.OperationResult check = ValidationRules.ValidateTopicList(list);
+                    if (!check.Success())
                     {
-                        return dd;
+                        return check;
                     }
 
-                    return a.AssignSubjects(list, dictionary);
+                    return module.AssignSubjects(list, dictionary);
                 };
-                TaskRunner.Run(function, delegate (App.Search.OperationResult r)
+                TaskRunner.Run(function, delegate (App.Search.OperationResult result)
             {
                     // Failures show their message; the callback runs only on success.
-                    if (!r.Success())
+                    if (!result.Success())
                     {
-                        ControlFactory.ShowMessageDialog(r.Message(), text);
+                        ControlFactory.ShowMessageDialog(result.Message(), title);
                         return;
                     }
 
-                    e?.Invoke();
+                    onAssigned?.Invoke();
                 });
             }, StringTable.CachedText54(), StringTable.CachedText54());
-            modal.SetTitle(text);
+            modal.SetTitle(title);
             modal.ShowDialog();
         }
     }

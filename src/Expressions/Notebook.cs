@@ -38,31 +38,31 @@ namespace Expressions
         private int version = 1;
 
         public string GetName() { return name; }
-        public void SetName(string a) { name = a; }
+        public void SetName(string value) { name = value; }
 
         public bool GetIsLocked() { return isLocked; }
         public bool IsLocked() { return GetIsLocked(); }
-        public void SetIsLocked(bool a) { isLocked = a; }
+        public void SetIsLocked(bool value) { isLocked = value; }
         public string GetSequence() { return sequence; }
-        public void SetSequence(string a) { sequence = a; }
+        public void SetSequence(string value) { sequence = value; }
         public int GetDailyLimit() { return dailyLimit; }
-        public void SetDailyLimit(int a) { dailyLimit = a; }
+        public void SetDailyLimit(int value) { dailyLimit = value; }
         public int GetCurrentIndex() { return currentIndex; }
-        public void SetCurrentIndex(int a) { currentIndex = a; }
+        public void SetCurrentIndex(int value) { currentIndex = value; }
         public string GetDisplayName()
         {
             if (string.IsNullOrEmpty(displayName)) { displayName = GetName(); }
             return displayName;
 
         }
-        public void SetDisplayName(string a) { displayName = a; }
+        public void SetDisplayName(string value) { displayName = value; }
         public string GetTheme() { return theme; }
-        public void SetTheme(string a) { theme = a; }
+        public void SetTheme(string value) { theme = value; }
         public bool GetIsEnabled() { return isEnabled; }
-        public void SetIsEnabled(bool a) { isEnabled = a; }
+        public void SetIsEnabled(bool value) { isEnabled = value; }
 
         public List<QuestionSet> GetCategories() { return categories; }
-        public void SetCategories(List<QuestionSet> a) { categories = a; }
+        public void SetCategories(List<QuestionSet> value) { categories = value; }
         public int GetCategoryCount() { return GetCategories().Count; }
 
         /// <summary>
@@ -74,43 +74,43 @@ namespace Expressions
         /// Clamps the stored value before the new one is checked. Values past the end become the
         /// last index. Negative values are stored as given and are fixed on the next read.
         /// </summary>
-        public void SetSelectedIndex(int a) { GetSelectedIndex();
-            if (a >= GetCategories().Count) { selectedIndex = GetCategories().Count - 1; return; }
-            selectedIndex = a;
+        public void SetSelectedIndex(int value) { GetSelectedIndex();
+            if (value >= GetCategories().Count) { selectedIndex = GetCategories().Count - 1; return; }
+            selectedIndex = value;
         }
         public List<string> GetTags() { return tags; }
-        public void SetTags(List<string> a) { tags = a; }
+        public void SetTags(List<string> value) { tags = value; }
 
         public int GetVersion()
         {
             return version;
         }
 
-        public void SetVersion(int a)
+        public void SetVersion(int value)
         {
-            version = a;
+            version = value;
         }
 
         /// <summary>
         /// The folder is created at construction, so even temporary notebooks such as those built
         /// by FilterCategories touch the disk.
         /// </summary>
-        public Notebook(string a, ContentFolder e)
+        public Notebook(string name, ContentFolder workspace)
         {
-            SetName(a);
-            Workspace = e;
+            SetName(name);
+            Workspace = workspace;
             CreateFolder();
         }
 
-        public bool ContainsCategory(QuestionSet a)
+        public bool ContainsCategory(QuestionSet category)
         {
-            return GetCategories().Contains(a);
+            return GetCategories().Contains(category);
         }
-        public bool HasCategoryNamed(string a, StringComparison e = StringComparison.OrdinalIgnoreCase)
+        public bool HasCategoryNamed(string name, StringComparison comparison = StringComparison.OrdinalIgnoreCase)
         {
-            foreach (QuestionSet b in GetCategories())
+            foreach (QuestionSet category in GetCategories())
             {
-                if (b.Name().Equals(a, e)) return true;
+                if (category.Name().Equals(name, comparison)) return true;
             }
             return false;
         }
@@ -119,12 +119,12 @@ namespace Expressions
         /// Returns null when the name already exists, ignoring case. Callers that chain on the
         /// result need the name to be new.
         /// </summary>
-        public QuestionSet AddCategory(string a)
+        public QuestionSet AddCategory(string name)
         {
-            if (HasCategoryNamed(a)) { return null; }
-            QuestionSet b = new QuestionSet(a, this);
-            GetCategories().Add(b);
-            return b;
+            if (HasCategoryNamed(name)) { return null; }
+            QuestionSet category = new QuestionSet(name, this);
+            GetCategories().Add(category);
+            return category;
         }
         public string GetFolderName()
         {
@@ -138,31 +138,31 @@ namespace Expressions
 
         public List<string> GetCategoryNames()
         {
-            List<string> c = new List<string>();
-            foreach (QuestionSet b in GetCategories())
+            List<string> names = new List<string>();
+            foreach (QuestionSet category in GetCategories())
             {
-                c.Add(b.Name());
+                names.Add(category.Name());
             }
-            return c;
+            return names;
         }
         /// <summary>
         /// Returns each category's question count, in category order.
         /// </summary>
         public List<int> GetCategoryIds()
         {
-            List<int> c = new List<int>();
-            foreach (QuestionSet b in GetCategories())
+            List<int> counts = new List<int>();
+            foreach (QuestionSet category in GetCategories())
             {
-                c.Add(b.QuestionCount());
+                counts.Add(category.QuestionCount());
             }
-            return c;
+            return counts;
         }
 
-        public QuestionSet FindCategory(string a)
+        public QuestionSet FindCategory(string name)
         {
-            foreach (var b in GetCategories())
+            foreach (var category in GetCategories())
             {
-                if (b.Name().Equals(a, StringComparison.OrdinalIgnoreCase)) { return b; }
+                if (category.Name().Equals(name, StringComparison.OrdinalIgnoreCase)) { return category; }
             }
             return null;
         }
@@ -171,48 +171,48 @@ namespace Expressions
         /// The folder is named from the normalized name, so the folder path has to be read before
         /// the name changes.
         /// </summary>
-        public void Rename(string a)
+        public void Rename(string newName)
         {
-            string b = GetFolderPath();
+            string oldPath = GetFolderPath();
             // A case-only rename keeps the folder as it is, because case-insensitive file systems
             // would treat the move as a move onto itself.
-            if (GetName().Equals(a, StringComparison.OrdinalIgnoreCase))
+            if (GetName().Equals(newName, StringComparison.OrdinalIgnoreCase))
             {
-                SetName(a);
+                SetName(newName);
                 return;
             }
-            SetName(a);
-            string c = GetFolderPath();
+            SetName(newName);
+            string newPath = GetFolderPath();
             // Only moves the folder when normalization actually gives a different path.
-            if (!b.Equals(c)) { Directory.Move(b, c); }
+            if (!oldPath.Equals(newPath)) { Directory.Move(oldPath, newPath); }
         }
         public void CreateFolder()
         {
-            string a = GetFolderPath();
-            if (!Directory.Exists(a)) { Directory.CreateDirectory(a); }
+            string path = GetFolderPath();
+            if (!Directory.Exists(path)) { Directory.CreateDirectory(path); }
         }
 
-        public void CopyFrom(IAppGateway a)
+        public void CopyFrom(IAppGateway target)
         {
-            MergeFrom(a as Notebook);
+            MergeFrom(target as Notebook);
         }
         /// <summary>
-        /// Copies this notebook into a, not the other way round. Every category name here has to be
-        /// new in a, because AddCategory returns null on a duplicate.
+        /// Copies this notebook into target, not the other way round. Every category name here has to be
+        /// new in target, because AddCategory returns null on a duplicate.
         /// </summary>
-        public void MergeFrom(Notebook a)
+        public void MergeFrom(Notebook target)
         {
-            foreach (QuestionSet b in GetCategories())
+            foreach (QuestionSet category in GetCategories())
             {
-                var c = a.AddCategory(b.Name());
-                b.CopyQuestionsTo(c);
+                var copy = target.AddCategory(category.Name());
+                category.CopyQuestionsTo(copy);
             }
-            a.SetSequence(this.GetSequence());
-            a.SetDailyLimit(this.GetDailyLimit());
-            a.SetCurrentIndex(this.GetCurrentIndex());
-            a.SetTheme(this.GetTheme());
-            a.SetIsEnabled(this.GetIsEnabled());
-            a.NormalizeTags();
+            target.SetSequence(this.GetSequence());
+            target.SetDailyLimit(this.GetDailyLimit());
+            target.SetCurrentIndex(this.GetCurrentIndex());
+            target.SetTheme(this.GetTheme());
+            target.SetIsEnabled(this.GetIsEnabled());
+            target.NormalizeTags();
         }
 
         public bool IsOutsideWorkspace()
@@ -233,15 +233,15 @@ namespace Expressions
         }
         public QuestionSet GetSelectedCategory()
         {
-            var a = GetSelectedIndex();
-            if (a < 0) { return null; }
-            return GetCategories()[a];
+            var index = GetSelectedIndex();
+            if (index < 0) { return null; }
+            return GetCategories()[index];
         }
         public QuizQuestion GetSelectedCard()
         {
-            var a = GetSelectedCategory();
-            if (a == null) { return null; }
-            return a.CurrentQuestion();
+            var category = GetSelectedCategory();
+            if (category == null) { return null; }
+            return category.CurrentQuestion();
         }
 
 
@@ -253,13 +253,13 @@ namespace Expressions
         {
             Workspace.RemoveItem(this);
             Workspace.ClampCurrentIndex();
-            var a = GetFolderPath();
-            if (Directory.Exists(a)) { Directory.Delete(a, true); }
+            var path = GetFolderPath();
+            if (Directory.Exists(path)) { Directory.Delete(path, true); }
         }
 
-        public void RemoveCategory(QuestionSet a)
+        public void RemoveCategory(QuestionSet category)
         {
-            GetCategories().Remove(a);
+            GetCategories().Remove(category);
             ClampSelectedIndex();
         }
 
@@ -284,90 +284,90 @@ namespace Expressions
             return new List<string>() { GetName() };
         }
 
-        public void SelectCategory(QuestionSet a)
+        public void SelectCategory(QuestionSet category)
         {
-            SetSelectedIndex(GetCategories().IndexOf(a));
+            SetSelectedIndex(GetCategories().IndexOf(category));
         }
 
         /// <summary>
         /// Moves by a relative offset. A step past either end is ignored by MoveCategoryTo rather
         /// than wrapped.
         /// </summary>
-        public void MoveCategory(QuestionSet a, int e)
+        public void MoveCategory(QuestionSet category, int offset)
         {
-            int f = GetCategories().IndexOf(a);
-            if (f < 0) { return; }
-            int g = f + e;
-            MoveCategoryTo(a, g);
+            int index = GetCategories().IndexOf(category);
+            if (index < 0) { return; }
+            int target = index + offset;
+            MoveCategoryTo(category, target);
         }
 
         /// <summary>
-        /// Moves a category to position e. Nothing happens with fewer than two categories, an
+        /// Moves a category to position target. Nothing happens with fewer than two categories, an
         /// unknown category, an out-of-range target, or a target equal to the current position.
         /// </summary>
-        public void MoveCategoryTo(QuestionSet a, int e)
+        public void MoveCategoryTo(QuestionSet category, int target)
         {
-            int f = GetCategoryCount();
-            if (f <= 1) { return; }
-            int g = GetCategories().IndexOf(a);
-            if (g < 0) { return; }
+            int count = GetCategoryCount();
+            if (count <= 1) { return; }
+            int index = GetCategories().IndexOf(category);
+            if (index < 0) { return; }
             // The selected category is captured before the move so the selection can follow it to
             // its new index afterwards.
-            QuestionSet h = GetSelectedCategory();
-            if (e < 0 || e >= f || e == g) { return; }
+            QuestionSet selected = GetSelectedCategory();
+            if (target < 0 || target >= count || target == index) { return; }
 
-            // Removing before inserting means e is read as an index into the list without the
-            // moved item. Because e < Count was checked, the insert is always in range.
-            GetCategories().RemoveAt(g);
-            GetCategories().Insert(e, a);
-            if (h != null) { selectedIndex = GetCategories().IndexOf(h); }
+            // Removing before inserting means target is read as an index into the list without the
+            // moved item. Because target < Count was checked, the insert is always in range.
+            GetCategories().RemoveAt(index);
+            GetCategories().Insert(target, category);
+            if (selected != null) { selectedIndex = GetCategories().IndexOf(selected); }
 
         }
         /// <summary>
         /// Count - 1 is the last valid target once the item has been removed and put back.
         /// </summary>
-        public void MoveCategoryToEnd(QuestionSet a)
+        public void MoveCategoryToEnd(QuestionSet category)
         {
-            MoveCategoryTo(a, GetCategoryCount() - 1);
+            MoveCategoryTo(category, GetCategoryCount() - 1);
         }
 
         /// <summary>
         /// Passing true sorts names ascending and false sorts them descending. Selection is
         /// restored by object, not by position.
         /// </summary>
-        public void SortCategories(bool a)
+        public void SortCategories(bool ascending)
         {
-            QuestionSet b = GetSelectedCategory();
+            QuestionSet selected = GetSelectedCategory();
 
             GetCategories().Sort((c, d) =>
             {
                 // CompareTo is culture-sensitive, unlike the ordinal-ignore-case matching used for
                 // lookups.
-                if (a) { return c.Name().CompareTo(d.Name()); }
+                if (ascending) { return c.Name().CompareTo(d.Name()); }
                 return d.Name().CompareTo(c.Name());
             });
 
-            if (b != null)
+            if (selected != null)
             {
-                selectedIndex = GetCategories().IndexOf(b);
+                selectedIndex = GetCategories().IndexOf(selected);
             }
         }
 
         public int GetTotalCardCount()
         {
-            int a = 0;
-            foreach (QuestionSet b in GetCategories())
+            int total = 0;
+            foreach (QuestionSet category in GetCategories())
             {
-                a += b.QuestionCount();
+                total += category.QuestionCount();
             }
-            return a;
+            return total;
         }
 
         public void ResetProgress()
         {
-            foreach (QuestionSet b in GetCategories())
+            foreach (QuestionSet category in GetCategories())
             {
-                b.Save();
+                category.Save();
             }
         }
         /// <summary>
@@ -376,66 +376,66 @@ namespace Expressions
         /// </summary>
         public Dictionary<string, object> ToDictionary()
         {
-            Dictionary<string, object> a = new Dictionary<string, object>();
-            a[StringTable.lwq()] = this.GetName();
-            a[StringTable.SelectedIndexKey()] = GetSelectedIndex();
-            a[StringTable.TagsKey()] = GetTags();
-            var c = new List<Dictionary<string, object>>();
-            foreach (QuestionSet b in GetCategories())
+            Dictionary<string, object> data = new Dictionary<string, object>();
+            data[StringTable.lwq()] = this.GetName();
+            data[StringTable.SelectedIndexKey()] = GetSelectedIndex();
+            data[StringTable.TagsKey()] = GetTags();
+            var summaries = new List<Dictionary<string, object>>();
+            foreach (QuestionSet category in GetCategories())
             {
-                c.Add(b.ToSummary());
+                summaries.Add(category.ToSummary());
             }
-            a[StringTable.CategoriesKey()] = c;
-            a[StringTable.CategoryCountKey()] = GetCategoryCount();
-            a[StringTable.TotalCountKey()] = GetTotalCardCount();
-            a[StringTable.LockedKey()] = GetIsLocked();
-            a[StringTable.SequenceKey()] = GetSequence();
+            data[StringTable.CategoriesKey()] = summaries;
+            data[StringTable.CategoryCountKey()] = GetCategoryCount();
+            data[StringTable.TotalCountKey()] = GetTotalCardCount();
+            data[StringTable.LockedKey()] = GetIsLocked();
+            data[StringTable.SequenceKey()] = GetSequence();
 
-            a[StringTable.DailyLimitKey()] = GetDailyLimit();
+            data[StringTable.DailyLimitKey()] = GetDailyLimit();
             // Saves the safe index, so a stale current index is written out as 0.
-            a[StringTable.CurrentIndexKey()] = GetSafeCurrentIndex();
-            a[StringTable.DisplayNameKey()] = GetDisplayName();
-            a[StringTable.ThemeKey()] = GetTheme();
-            a[StringTable.EnabledKey()] = GetIsEnabled();
-            a[StringTable.VersionKey()] = GetVersion();
+            data[StringTable.CurrentIndexKey()] = GetSafeCurrentIndex();
+            data[StringTable.DisplayNameKey()] = GetDisplayName();
+            data[StringTable.ThemeKey()] = GetTheme();
+            data[StringTable.EnabledKey()] = GetIsEnabled();
+            data[StringTable.VersionKey()] = GetVersion();
 
-            return a;
+            return data;
         }
 
         /// <summary>
         /// Loads settings in place and reports any missing key or bad conversion as false.
         /// Categories added before a failure stay in the list.
         /// </summary>
-        public bool TryLoad(Dictionary<string, object> a)
+        public bool TryLoad(Dictionary<string, object> data)
         {
             try
             {
-                if (Convert.ToInt32(a[StringTable.CategoryCountKey()]) > 0)
+                if (Convert.ToInt32(data[StringTable.CategoryCountKey()]) > 0)
                 {
                     // Only the names are read from the summaries. Each category loads its own
                     // content from disk through Load.
-                    foreach (Dictionary<string, object> b in JsonHelper.GetList<Dictionary<string, object>>(a, StringTable.CategoriesKey()))
+                    foreach (Dictionary<string, object> summary in JsonHelper.GetList<Dictionary<string, object>>(data, StringTable.CategoriesKey()))
                     {
-                        var d = new QuestionSet(b[StringTable.TopicKey()].ToString(), this);
-                        d.Load();
-                        GetCategories().Add(d);
+                        var category = new QuestionSet(summary[StringTable.TopicKey()].ToString(), this);
+                        category.Load();
+                        GetCategories().Add(category);
                     }
                 }
                 // The selected index is set after the categories are added, because
                 // SetSelectedIndex clamps against the current count.
-                SetSelectedIndex(Convert.ToInt32(a[StringTable.SelectedIndexKey()]));
+                SetSelectedIndex(Convert.ToInt32(data[StringTable.SelectedIndexKey()]));
                 // Tags are de-duplicated and sorted on load, so the stored order does not matter.
-                SetTags(JsonHelper.GetList<string>(a, StringTable.TagsKey()).Distinct().ToList());
+                SetTags(JsonHelper.GetList<string>(data, StringTable.TagsKey()).Distinct().ToList());
                 GetTags().Sort();
-                SetIsLocked(Convert.ToBoolean(a[StringTable.LockedKey()]));
-                SetSequence(a[StringTable.SequenceKey()].ToString());
-                SetDailyLimit(Convert.ToInt32(a[StringTable.DailyLimitKey()]));
-                SetCurrentIndex(Convert.ToInt32(a[StringTable.CurrentIndexKey()]));
-                SetDisplayName(a[StringTable.DisplayNameKey()].ToString());
-                SetTheme(a[StringTable.ThemeKey()].ToString());
-                SetIsEnabled(Convert.ToBoolean(a[StringTable.EnabledKey()]));
+                SetIsLocked(Convert.ToBoolean(data[StringTable.LockedKey()]));
+                SetSequence(data[StringTable.SequenceKey()].ToString());
+                SetDailyLimit(Convert.ToInt32(data[StringTable.DailyLimitKey()]));
+                SetCurrentIndex(Convert.ToInt32(data[StringTable.CurrentIndexKey()]));
+                SetDisplayName(data[StringTable.DisplayNameKey()].ToString());
+                SetTheme(data[StringTable.ThemeKey()].ToString());
+                SetIsEnabled(Convert.ToBoolean(data[StringTable.EnabledKey()]));
                 // Older data without a version key keeps the current version, which starts at 1.
-                if (a.ContainsKey(StringTable.VersionKey())) { SetVersion(Convert.ToInt32(a[StringTable.VersionKey()])); }
+                if (data.ContainsKey(StringTable.VersionKey())) { SetVersion(Convert.ToInt32(data[StringTable.VersionKey()])); }
 
                 return true;
             }
@@ -452,12 +452,12 @@ namespace Expressions
         /// Tags are stored in collapsed form and sorted. A tag that already exists after collapsing
         /// is not added again.
         /// </summary>
-        public void AddTags(string[] a)
+        public void AddTags(string[] newTags)
         {
-            foreach (string b in a)
+            foreach (string tag in newTags)
             {
-                string c = QuizHelpers.CollapseUpperText(b);
-                if (!GetTags().Contains(c)) { GetTags().Add(c); }
+                string collapsed = QuizHelpers.CollapseUpperText(tag);
+                if (!GetTags().Contains(collapsed)) { GetTags().Add(collapsed); }
             }
             GetTags().Sort();
         }
@@ -465,26 +465,26 @@ namespace Expressions
         /// <summary>
         /// Merges tags collected from every category, with duplicates removed after each category.
         /// </summary>
-        public List<string> GetAllTags(bool a = false)
+        public List<string> GetAllTags(bool checkExistFile = false)
         {
-            List<string> b = new List<string>();
-            foreach (QuestionSet d in GetCategories())
+            List<string> tags = new List<string>();
+            foreach (QuestionSet category in GetCategories())
             {
-                b.AddRange(d.CollectAttachments(a));
-                b = b.Distinct().ToList();
+                tags.AddRange(category.CollectAttachments(checkExistFile));
+                tags = tags.Distinct().ToList();
             }
-            return b;
+            return tags;
         }
 
         public List<string> GetAllCardTags()
         {
-            List<string> a = new List<string>();
-            foreach (QuestionSet b in GetCategories())
+            List<string> tags = new List<string>();
+            foreach (QuestionSet category in GetCategories())
             {
-                a.AddRange(b.GetTopics());
-                a = a.Distinct().ToList();
+                tags.AddRange(category.GetTopics());
+                tags = tags.Distinct().ToList();
             }
-            return a;
+            return tags;
         }
 
         /// <summary>
@@ -492,42 +492,42 @@ namespace Expressions
         /// </summary>
         public List<string> GetUnusedTags()
         {
-            List<string> a = new List<string>();
-            if (GetTags().Count == 0) { return a; }
-            List<string> b = GetAllTags();
-            foreach (string c in GetTags())
+            List<string> unused = new List<string>();
+            if (GetTags().Count == 0) { return unused; }
+            List<string> usedTags = GetAllTags();
+            foreach (string tag in GetTags())
             {
-                if (!b.Contains(c, StringComparer.OrdinalIgnoreCase)) { a.Add(c); }
+                if (!usedTags.Contains(tag, StringComparer.OrdinalIgnoreCase)) { unused.Add(tag); }
             }
-            return a;
+            return unused;
         }
 
         /// <summary>
         /// Renames a tag on every card and in the tag list. The new name is collapsed first, while
         /// the old name is matched as given.
         /// </summary>
-        public void RenameTag(string a, string e)
+        public void RenameTag(string oldTag, string newTag)
         {
-            e = QuizHelpers.CollapseUpperText(e);
-            ForEachCard(d =>
+            newTag = QuizHelpers.CollapseUpperText(newTag);
+            ForEachCard(card =>
             {
-                d.ReplaceTopic(a, e);
+                card.ReplaceTopic(oldTag, newTag);
             });
-            GetTags().Remove(a);
-            if (!GetTags().Contains(e)) { GetTags().Add(e); }
+            GetTags().Remove(oldTag);
+            if (!GetTags().Contains(newTag)) { GetTags().Add(newTag); }
             GetTags().Sort();
         }
-        public void RenameTags(List<string> a, string e)
+        public void RenameTags(List<string> oldTags, string newTag)
         {
-            e = QuizHelpers.CollapseUpperText(e);
-            foreach (string b in a)
+            newTag = QuizHelpers.CollapseUpperText(newTag);
+            foreach (string oldTag in oldTags)
             {
-                ForEachCard(d =>
+                ForEachCard(card =>
                 {
-                    d.ReplaceTopic(b, e);
+                    card.ReplaceTopic(oldTag, newTag);
                 });
-                GetTags().Remove(b);
-                if (!GetTags().Contains(e)) { GetTags().Add(e); }
+                GetTags().Remove(oldTag);
+                if (!GetTags().Contains(newTag)) { GetTags().Add(newTag); }
 
             }
             GetTags().Sort();
@@ -539,124 +539,124 @@ namespace Expressions
         /// </summary>
         public void NormalizeTags()
         {
-            List<string> a = GetAllTags();
-            GetTags().AddRange(a);
+            List<string> usedTags = GetAllTags();
+            GetTags().AddRange(usedTags);
             SetTags(GetTags().Distinct().ToList());
             GetTags().Sort();
         }
 
         public List<QuizQuestion> GetAllCards()
         {
-            List<QuizQuestion> a = new List<QuizQuestion>();
-            foreach (QuestionSet b in GetCategories())
+            List<QuizQuestion> cards = new List<QuizQuestion>();
+            foreach (QuestionSet category in GetCategories())
             {
-                a.AddRange(b.Questions());
+                cards.AddRange(category.Questions());
             }
-            return a;
+            return cards;
         }
 
-        public void ForEachCategory(Action<QuestionSet> a)
+        public void ForEachCategory(Action<QuestionSet> action)
         {
-            foreach (QuestionSet b in GetCategories())
+            foreach (QuestionSet category in GetCategories())
             {
-                if (a != null) { a(b); }
+                if (action != null) { action(category); }
             }
         }
 
-        public void ForEachCard(Action<QuizQuestion> a)
+        public void ForEachCard(Action<QuizQuestion> action)
         {
-            foreach (QuestionSet b in GetCategories())
+            foreach (QuestionSet category in GetCategories())
             {
-                b.ForEachQuestion(a);
+                category.ForEachQuestion(action);
             }
         }
 
 
         /// <summary>
-        /// Pulls categories from a into this notebook, matched by safe name. Matching categories
+        /// Pulls categories from source into this notebook, matched by safe name. Matching categories
         /// are synced and unknown ones are added. Categories found only here are kept.
         /// </summary>
-        public void ReplaceWith(Notebook a)
+        public void ReplaceWith(Notebook source)
         {
-            Dictionary<string, QuestionSet> c = new Dictionary<string, QuestionSet>();
-            ForEachCategory(d =>
+            Dictionary<string, QuestionSet> byName = new Dictionary<string, QuestionSet>();
+            ForEachCategory(category =>
             {
-                c[d.SafeName()] = d;
+                byName[category.SafeName()] = category;
             });
-            foreach (QuestionSet b in a.GetCategories())
+            foreach (QuestionSet sourceCategory in source.GetCategories())
             {
-                QuestionSet d = null;
-                if (c.ContainsKey(b.SafeName())) { d = c[b.SafeName()]; }
-                else { d = AddCategory(b.Name()); }
-                d.SyncFrom(b);
+                QuestionSet category = null;
+                if (byName.ContainsKey(sourceCategory.SafeName())) { category = byName[sourceCategory.SafeName()]; }
+                else { category = AddCategory(sourceCategory.Name()); }
+                category.SyncFrom(sourceCategory);
             }
-            // Reads the field directly, so an empty display name in a is copied as empty instead
-            // of falling back to a's name.
-            SetDisplayName(a.displayName);
-            SetIsLocked(a.GetIsLocked());
-            SetSequence(a.GetSequence());
-            SetDailyLimit(a.GetDailyLimit());
-            SetCurrentIndex(a.GetCurrentIndex());
-            SetTheme(a.GetTheme());
-            SetIsEnabled(a.GetIsEnabled());
-            SetVersion(a.GetVersion());
+            // Reads the field directly, so an empty display name in source is copied as empty instead
+            // of falling back to source's name.
+            SetDisplayName(source.displayName);
+            SetIsLocked(source.GetIsLocked());
+            SetSequence(source.GetSequence());
+            SetDailyLimit(source.GetDailyLimit());
+            SetCurrentIndex(source.GetCurrentIndex());
+            SetTheme(source.GetTheme());
+            SetIsEnabled(source.GetIsEnabled());
+            SetVersion(source.GetVersion());
             NormalizeTags();
         }
 
         /// <summary>
-        /// Imports from a folder a using the string settings in e. The category list key depends on
+        /// Imports from the folder folderPath using the string settings in settings. The category list key depends on
         /// whether the workspace is locked.
         /// </summary>
-        public void LoadFromData(string a, Dictionary<string, string> e)
+        public void LoadFromData(string folderPath, Dictionary<string, string> settings)
         {
-            Dictionary<string, QuestionSet> d = new Dictionary<string, QuestionSet>();
-            ForEachCategory(c =>
+            Dictionary<string, QuestionSet> byName = new Dictionary<string, QuestionSet>();
+            ForEachCategory(category =>
             {
-                d[c.SafeName()] = c;
+                byName[category.SafeName()] = category;
             });
-            List<string> f = Newtonsoft.Json.JsonConvert.DeserializeObject<List<string>>(e[StringTable.TagListKey()]);
-            GetTags().AddRange(f);
+            List<string> tagList = Newtonsoft.Json.JsonConvert.DeserializeObject<List<string>>(settings[StringTable.TagListKey()]);
+            GetTags().AddRange(tagList);
             SetTags(GetTags().Distinct().ToList());
             GetTags().Sort();
-            string g = Workspace.IsLocked() ? StringTable.LockedCategoriesKey() : StringTable.CategoryListKey();
-            List<string> h = Newtonsoft.Json.JsonConvert.DeserializeObject<List<string>>(e[g]);
-            bool j = false;
-            foreach (string b in h)
+            string listKey = Workspace.IsLocked() ? StringTable.LockedCategoriesKey() : StringTable.CategoryListKey();
+            List<string> entries = Newtonsoft.Json.JsonConvert.DeserializeObject<List<string>>(settings[listKey]);
+            bool hadError = false;
+            foreach (string entry in entries)
             {
                 try
                 {
-                    Dictionary<string, string> k = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(b);
-                    string l = k[StringTable.NameKey()];
-                    string m = QuizHelpers.NormalizeText(l);
+                    Dictionary<string, string> fields = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(entry);
+                    string name = fields[StringTable.NameKey()];
+                    string safeName = QuizHelpers.NormalizeText(name);
                     // Categories already present under the same normalized name are skipped, so
                     // importing twice adds nothing new.
-                    if (d.ContainsKey(m)) { continue; }
-                    QuestionSet n = AddCategory(l);
-                    n.ImportFromFolder(a, k);
+                    if (byName.ContainsKey(safeName)) { continue; }
+                    QuestionSet category = AddCategory(name);
+                    category.ImportFromFolder(folderPath, fields);
                 }
                 catch
                 {
 
                     // A bad entry is skipped without stopping the import. It does block restoring
                     // the saved selection, since the indexes may no longer line up.
-                    j = true;
+                    hadError = true;
                 }
             }
-            if (!j)
+            if (!hadError)
             {
-                if (e.ContainsKey(StringTable.SelectedCategoryKey())) { SetSelectedIndex(Convert.ToInt32(e[StringTable.SelectedCategoryKey()])); }
+                if (settings.ContainsKey(StringTable.SelectedCategoryKey())) { SetSelectedIndex(Convert.ToInt32(settings[StringTable.SelectedCategoryKey()])); }
             }
-            SetIsLocked(Convert.ToBoolean(e[StringTable.LockedFlagKey()]));
+            SetIsLocked(Convert.ToBoolean(settings[StringTable.LockedFlagKey()]));
             // The sequence is stored as a number array and rejoined with the separator that
             // GetSequenceIndex splits on.
-            SetSequence(string.Join(StringTable.CachedText80(), Newtonsoft.Json.JsonConvert.DeserializeObject<int[]>(e[StringTable.SequenceKey()])));
-            SetDailyLimit(Convert.ToInt32(e[StringTable.LimitKey()]));
-            SetDisplayName(e[StringTable.TitleKey()]);
-            SetCurrentIndex(Convert.ToInt32(e[StringTable.IndexKey()]));
-            SetTheme(e[StringTable.ThemeKey()]);
+            SetSequence(string.Join(StringTable.CachedText80(), Newtonsoft.Json.JsonConvert.DeserializeObject<int[]>(settings[StringTable.SequenceKey()])));
+            SetDailyLimit(Convert.ToInt32(settings[StringTable.LimitKey()]));
+            SetDisplayName(settings[StringTable.TitleKey()]);
+            SetCurrentIndex(Convert.ToInt32(settings[StringTable.IndexKey()]));
+            SetTheme(settings[StringTable.ThemeKey()]);
             // An empty array gives an empty string, so the default sequence is used instead.
             if (GetSequence().Length == 0) { SetSequence(StringTable.DefaultSequence()); }
-            if (e.ContainsKey(StringTable.EnabledKey())) { SetIsEnabled(Convert.ToBoolean(e[StringTable.EnabledKey()])); }
+            if (settings.ContainsKey(StringTable.EnabledKey())) { SetIsEnabled(Convert.ToBoolean(settings[StringTable.EnabledKey()])); }
             NormalizeTags();
         }
 
@@ -683,56 +683,56 @@ namespace Expressions
             return CustomGraphics.ImageFromFile(GetIconPath());
         }
 
-        public void SaveIcon(string a)
+        public void SaveIcon(string imagePath)
         {
-            CustomGraphics.ImageFromFile(a).Save(GetIconPath());
+            CustomGraphics.ImageFromFile(imagePath).Save(GetIconPath());
         }
 
         /// <summary>
-        /// Counts cards per topic, optionally only for topics listed in e. With a &gt; 0, the
-        /// counts become a share of a questions, handed out from the largest topic down.
+        /// Counts cards per topic, optionally only for the topics listed. With total &gt; 0, the
+        /// counts become a share of total questions, handed out from the largest topic down.
         /// </summary>
-        public Dictionary<string, int> GetTopicAllocation(int a = 0, List<string> e = null)
+        public Dictionary<string, int> GetTopicAllocation(int total = 0, List<string> topics = null)
         {
-            Dictionary<string, int> b = new Dictionary<string, int>();
-            int f = 0;
-            ForEachCard(d =>
+            Dictionary<string, int> counts = new Dictionary<string, int>();
+            int cardCount = 0;
+            ForEachCard(card =>
             {
-                string g = d.Topic;
-                if (e != null && !e.Contains(g)) { return; }
-                if (!b.ContainsKey(g)) { b[g] = 0; }
-                b[g]++;
-                f++;
+                string topic = card.Topic;
+                if (topics != null && !topics.Contains(topic)) { return; }
+                if (!counts.ContainsKey(topic)) { counts[topic] = 0; }
+                counts[topic]++;
+                cardCount++;
             });
-            // With a = 0 or less the raw per-topic counts are returned unchanged, which is what
+            // With total = 0 or less the raw per-topic counts are returned unchanged, which is what
             // ToSummary relies on.
-            if (a > 0)
+            if (total > 0)
             {
-                int h = 0;
-                var j = new Dictionary<string, int>();
-                var k = b.Keys.Count;
-                List<string> orderedKeys = b.Keys.ToList();
-                // Sorts largest first so the biggest topics are served before the running total h
-                // reaches a. Topics reached after that get no entry at all rather than a zero.
-                orderedKeys.Sort((x, y) => b[y].CompareTo(b[x]));
-                foreach (var l in orderedKeys)
+                int allotted = 0;
+                var shares = new Dictionary<string, int>();
+                var topicCount = counts.Keys.Count;
+                List<string> orderedKeys = counts.Keys.ToList();
+                // Sorts largest first so the biggest topics are served before the running total allotted
+                // reaches total. Topics reached after that get no entry at all rather than a zero.
+                orderedKeys.Sort((x, y) => counts[y].CompareTo(counts[x]));
+                foreach (var topic in orderedKeys)
                 {
                     // Each topic gets a share proportional to its size, rounded up. For counts 6,
-                    // 3 and 1 (f = 10) and a = 5: the first topic gets ceil(3.0) = 3, the second
+                    // 3 and 1 (cardCount = 10) and total = 5: the first topic gets ceil(3.0) = 3, the second
                     // ceil(1.5) = 2, total 5, so the loop stops and the third topic is left out.
-                    int m = (int)Math.Ceiling(b[l] * a * 1.0 / f);
+                    int share = (int)Math.Ceiling(counts[topic] * total * 1.0 / cardCount);
                     // When there are more topics than questions to hand out, a share above 2 is
                     // cut to 1, so the questions spread over more topics.
-                    if (k > a && m > 2) { m = 1; }//这里一个m就是一个知识点抽取的数量
-                    // Clamps to what is left, so the shares never add up to more than a.
-                    m = Math.Min((a - h), m);
-                    j[l] = m;
-                    h += m;
-                    if (h >= a) { break; }
+                    if (topicCount > total && share > 2) { share = 1; }//这里一个share就是一个知识点抽取的数量
+                    // Clamps to what is left, so the shares never add up to more than total.
+                    share = Math.Min((total - allotted), share);
+                    shares[topic] = share;
+                    allotted += share;
+                    if (allotted >= total) { break; }
                 }
-                b = j;
+                counts = shares;
             }
-            return b;
+            return counts;
         }
 
 
@@ -742,15 +742,15 @@ namespace Expressions
         /// </summary>
         public Dictionary<string, double> GetTopicWeights()
         {
-            Dictionary<string, double> a = new Dictionary<string, double>();
-            double b = GetTotalCardCount();
-            ForEachCard(c =>
+            Dictionary<string, double> weights = new Dictionary<string, double>();
+            double total = GetTotalCardCount();
+            ForEachCard(card =>
             {
-                string d = c.Topic;
-                if (!a.ContainsKey(d)) { a[d] = 0.0; }
-                a[d] += 1.0 / b;
+                string topic = card.Topic;
+                if (!weights.ContainsKey(topic)) { weights[topic] = 0.0; }
+                weights[topic] += 1.0 / total;
             });
-            return a;
+            return weights;
         }
 
         /// <summary>
@@ -759,43 +759,43 @@ namespace Expressions
         /// </summary>
         public List<QuizQuestion> GetShuffledCards()
         {
-            List<List<QuizQuestion>> a = new List<List<QuizQuestion>>();
+            List<List<QuizQuestion>> groups = new List<List<QuizQuestion>>();
             int index = -1;
-            foreach (QuestionSet b in GetCategories())
+            foreach (QuestionSet category in GetCategories())
             {
                 // Resets per category so a group never spans two categories, even when the last
                 // order value of one equals the first of the next.
                 index = -1;
                 // Renumbers first so that GetOrder values reflect the current question order
                 // before grouping.
-                b.RenumberQuestions();
-                foreach (QuizQuestion card in b.Questions())
+                category.RenumberQuestions();
+                foreach (QuizQuestion card in category.Questions())
                 {
-                    int e = card.GetOrder();
+                    int order = card.GetOrder();
                     // Starts a new group each time the order value changes. Only neighbouring
                     // questions with equal values share a group; equal values that are not
                     // neighbours form separate groups.
-                    if (index != e) { a.Add(new List<QuizQuestion>()); }
-                    a[a.Count - 1].Add(card);
-                    index = e;
+                    if (index != order) { groups.Add(new List<QuizQuestion>()); }
+                    groups[groups.Count - 1].Add(card);
+                    index = order;
                 }
             }
-            a = a.ShuffleByFY().ToList();
-            List<QuizQuestion> f = new List<QuizQuestion>();
-            foreach (List<QuizQuestion> g in a)
+            groups = groups.ShuffleByFY().ToList();
+            List<QuizQuestion> cards = new List<QuizQuestion>();
+            foreach (List<QuizQuestion> group in groups)
             {
-                f.AddRange(g);
+                cards.AddRange(group);
             }
-            return f;
+            return cards;
         }
 
-        public void ExportTo(string a)
+        public void ExportTo(string folderPath)
         {
-            string b = Path.Combine(a, GetFolderName());
-            if (!Directory.Exists(b)) { Directory.CreateDirectory(b); }
-            foreach (QuestionSet c in GetCategories())
+            string path = Path.Combine(folderPath, GetFolderName());
+            if (!Directory.Exists(path)) { Directory.CreateDirectory(path); }
+            foreach (QuestionSet category in GetCategories())
             {
-                c.SaveInFolder(b);
+                category.SaveInFolder(path);
             }
         }
 
@@ -806,9 +806,9 @@ namespace Expressions
         /// </summary>
         public int GetSequenceIndex()
         {
-            string[] a = GetSequence().Split(new string[] { StringTable.CachedText80() }, StringSplitOptions.RemoveEmptyEntries);
-            if (a.Length <= 1 || !a.Contains(GetDailyLimit() + "")) { return 0; }
-            return a.IndexOfThis(GetDailyLimit() + "");
+            string[] entries = GetSequence().Split(new string[] { StringTable.CachedText80() }, StringSplitOptions.RemoveEmptyEntries);
+            if (entries.Length <= 1 || !entries.Contains(GetDailyLimit() + "")) { return 0; }
+            return entries.IndexOfThis(GetDailyLimit() + "");
         }
 
         public bool IsOwnedByWorkspace()
@@ -816,48 +816,48 @@ namespace Expressions
             return Workspace.IsLocked();
         }
 
-        public List<List<QuizQuestion>> GetCardGroups(List<string> a = null)
+        public List<List<QuizQuestion>> GetCardGroups(List<string> filter = null)
         {
-            List<List<QuizQuestion>> b = new List<List<QuizQuestion>>();
-            foreach (QuestionSet c in GetCategories())
+            List<List<QuizQuestion>> groups = new List<List<QuizQuestion>>();
+            foreach (QuestionSet category in GetCategories())
             {
-                b.AddRange(c.GroupQuestions(a));
+                groups.AddRange(category.GroupQuestions(filter));
             }
-            return b;
+            return groups;
         }
-        public Dictionary<string, List<List<QuizQuestion>>> GetCardGroupsByTopic(List<string> a = null)
+        public Dictionary<string, List<List<QuizQuestion>>> GetCardGroupsByTopic(List<string> filter = null)
         {
-            Dictionary<string, List<List<QuizQuestion>>> b = new Dictionary<string, List<List<QuizQuestion>>>();
-            foreach (QuestionSet c in GetCategories())
+            Dictionary<string, List<List<QuizQuestion>>> groups = new Dictionary<string, List<List<QuizQuestion>>>();
+            foreach (QuestionSet category in GetCategories())
             {
-                var d = c.GroupByTopicPages(a);
-                foreach (var e in d.Keys)
+                var pages = category.GroupByTopicPages(filter);
+                foreach (var topic in pages.Keys)
                 {
-                    if (b.ContainsKey(e)) { b[e].AddRange(d[e]); } else { b[e] = new List<List<QuizQuestion>>(d[e]); }
+                    if (groups.ContainsKey(topic)) { groups[topic].AddRange(pages[topic]); } else { groups[topic] = new List<List<QuizQuestion>>(pages[topic]); }
                 }
             }
-            return b;
+            return groups;
         }
 
         /// <summary>
-        /// Makes one new category per group, named e plus the group number counted from 1 and
-        /// formatted with f. Each name has to be new, or AddCategory returns null.
+        /// Makes one new category per group, named namePrefix plus the group number counted from 1 and
+        /// formatted with numberFormat. Each name has to be new, or AddCategory returns null.
         /// </summary>
-        public List<QuestionSet> AddCategoriesFromGroups(List<List<QuizQuestion>> a, string e, string f)
+        public List<QuestionSet> AddCategoriesFromGroups(List<List<QuizQuestion>> groups, string namePrefix, string numberFormat)
         {
-            var g = a.Count;
-            List<QuestionSet> h = new List<QuestionSet>();
-            for (int j = 0; j < g; j++)
+            var count = groups.Count;
+            List<QuestionSet> categories = new List<QuestionSet>();
+            for (int j = 0; j < count; j++)
             {
-                string k = e + QuizHelpers.FormatNumber(j + 1, f);
-                QuestionSet l = AddCategory(k);
-                l.AddQuestions(a[j]);
-                h.Add(l);
+                string name = namePrefix + QuizHelpers.FormatNumber(j + 1, numberFormat);
+                QuestionSet category = AddCategory(name);
+                category.AddQuestions(groups[j]);
+                categories.Add(category);
             }
             // Replaces the tag list with the tags in use, which drops declared tags that are
             // unused.
             SetTags(GetAllTags());
-            return h;
+            return categories;
         }
 
         public Dictionary<string, object> ToSettings()
@@ -870,73 +870,73 @@ namespace Expressions
         /// Applies only the keys that are present, so partial settings leave the other values
         /// unchanged.
         /// </summary>
-        public void ApplySettings(Dictionary<string, object> a)
+        public void ApplySettings(Dictionary<string, object> settings)
         {
-            if (a.ContainsKey(StringTable.TitleKey())) { SetDisplayName(a[StringTable.TitleKey()].ToString()); }
-            if (a.ContainsKey(StringTable.ThemeKey())) { SetTheme(a[StringTable.ThemeKey()].ToString()); }
-            if (a.ContainsKey(StringTable.SequenceSettingKey())) { SetSequence(a[StringTable.SequenceSettingKey()].ToString()); }
-            if (a.ContainsKey(StringTable.DailyLimitSettingKey())) { SetDailyLimit(Convert.ToInt32(a[StringTable.DailyLimitSettingKey()])); }
-            if (a.ContainsKey(StringTable.CurrentIndexKey())) { SetCurrentIndex(Convert.ToInt32(a[StringTable.CurrentIndexKey()])); }
-            if (a.ContainsKey(StringTable.LockedSettingKey())) { SetIsLocked(Convert.ToBoolean(a[StringTable.LockedSettingKey()])); }
-            if (a.ContainsKey(StringTable.EnabledSettingKey())) { SetIsEnabled(Convert.ToBoolean(a[StringTable.EnabledSettingKey()])); }
-            if (a.ContainsKey(StringTable.VersionKey())) { SetVersion(Convert.ToInt32(a[StringTable.VersionKey()])); }
+            if (settings.ContainsKey(StringTable.TitleKey())) { SetDisplayName(settings[StringTable.TitleKey()].ToString()); }
+            if (settings.ContainsKey(StringTable.ThemeKey())) { SetTheme(settings[StringTable.ThemeKey()].ToString()); }
+            if (settings.ContainsKey(StringTable.SequenceSettingKey())) { SetSequence(settings[StringTable.SequenceSettingKey()].ToString()); }
+            if (settings.ContainsKey(StringTable.DailyLimitSettingKey())) { SetDailyLimit(Convert.ToInt32(settings[StringTable.DailyLimitSettingKey()])); }
+            if (settings.ContainsKey(StringTable.CurrentIndexKey())) { SetCurrentIndex(Convert.ToInt32(settings[StringTable.CurrentIndexKey()])); }
+            if (settings.ContainsKey(StringTable.LockedSettingKey())) { SetIsLocked(Convert.ToBoolean(settings[StringTable.LockedSettingKey()])); }
+            if (settings.ContainsKey(StringTable.EnabledSettingKey())) { SetIsEnabled(Convert.ToBoolean(settings[StringTable.EnabledSettingKey()])); }
+            if (settings.ContainsKey(StringTable.VersionKey())) { SetVersion(Convert.ToInt32(settings[StringTable.VersionKey()])); }
         }
-        public List<QuizQuestion> GetCardsMatching(string a, string e)
+        public List<QuizQuestion> GetCardsMatching(string keyword, string filterMode)
         {
-            List<QuizQuestion> f = new List<QuizQuestion>();
-            foreach (var b in GetCategories())
+            List<QuizQuestion> cards = new List<QuizQuestion>();
+            foreach (var category in GetCategories())
             {
-                f.AddRange(b.SearchQuestions(a, e));
+                cards.AddRange(category.SearchQuestions(keyword, filterMode));
             }
-            return f;
+            return cards;
         }
 
-        public Notebook ResolveScope(string a)
+        public Notebook ResolveScope(string categoryName)
         {
-            if (string.IsNullOrEmpty(a)) { return this; }
-            return FilterCategories(new string[] { a });
+            if (string.IsNullOrEmpty(categoryName)) { return this; }
+            return FilterCategories(new string[] { categoryName });
         }
         /// <summary>
         /// The filtered notebook shares the same category objects, so edits through it change this
         /// notebook. Names are matched exactly, including case.
         /// </summary>
-        public Notebook FilterCategories(string[] a)
+        public Notebook FilterCategories(string[] names)
         {
-            Notebook b = new Notebook(GetName(), Workspace);
-            foreach (var c in GetCategories())
+            Notebook filtered = new Notebook(GetName(), Workspace);
+            foreach (var category in GetCategories())
             {
-                if (a.Contains(c.Name())) { b.GetCategories().Add(c); }
+                if (names.Contains(category.Name())) { filtered.GetCategories().Add(category); }
             }
-            return b;
+            return filtered;
         }
 
         public List<QuizQuestion> GetAllCardsFlattened()
         {
-            List<QuizQuestion> a = new List<QuizQuestion>();
-            foreach (QuestionSet b in GetCategories())
+            List<QuizQuestion> cards = new List<QuizQuestion>();
+            foreach (QuestionSet category in GetCategories())
             {
-                a.AddRange(b.QuestionsWithMedia());
+                cards.AddRange(category.QuestionsWithMedia());
             }
-            return a;
+            return cards;
         }
 
         /// <summary>
         /// Cards whose topic is removed get the same default value that ClearTags uses.
         /// </summary>
-        public void RemoveTags(List<string> a)
+        public void RemoveTags(List<string> tags)
         {
-            if (a.Count == 0) { return; }
-            ForEachCard(c =>
+            if (tags.Count == 0) { return; }
+            ForEachCard(card =>
             {
-                if (a.Contains(c.Topic)) { c.Topic = StringTable.CachedText54(); }
+                if (tags.Contains(card.Topic)) { card.Topic = StringTable.CachedText54(); }
             });
-            GetTags().RemoveAll(b => a.Contains(b));
+            GetTags().RemoveAll(tag => tags.Contains(tag));
         }
         public void ClearTags()
         {
-            ForEachCard(d =>
+            ForEachCard(card =>
             {
-                d.Topic = StringTable.CachedText54();
+                card.Topic = StringTable.CachedText54();
             });
             GetTags().Clear();
         }
@@ -946,36 +946,36 @@ namespace Expressions
         /// Splits a path at the separator along with its surrounding padding. The first part names
         /// the category and the rest is joined back into a question path.
         /// </summary>
-        public QuizQuestion FindCard(string a)
+        public QuizQuestion FindCard(string path)
         {
             Regex separator = new Regex(StringTable.SeparatorPadding() + Regex.Escape(StringTable.CachedText261()) + StringTable.SeparatorPadding());
-            string[] strSplit = separator.Split(a);
+            string[] strSplit = separator.Split(path);
             return FindCardByPath(strSplit);
         }
-        public QuizQuestion FindCardByPath(string[] a)
+        public QuizQuestion FindCardByPath(string[] parts)
         {
             // A path needs a category and at least one more part.
-            if (a.Length < 2) { return null; }
-            string b = a[0];
-            if (!HasCategoryNamed(b)) { return null; }
-            return FindCategory(b).FindQuestion(string.Join(StringTable.CachedText261(), a.Skip(1)));
+            if (parts.Length < 2) { return null; }
+            string categoryName = parts[0];
+            if (!HasCategoryNamed(categoryName)) { return null; }
+            return FindCategory(categoryName).FindQuestion(string.Join(StringTable.CachedText261(), parts.Skip(1)));
         }
-        public List<QuizQuestion> FindCards(string a)
+        public List<QuizQuestion> FindCards(string path)
         {
             Regex separator = new Regex(StringTable.SeparatorPadding() + Regex.Escape(StringTable.CachedText261()) + StringTable.SeparatorPadding());
-            string[] strSplit = separator.Split(a);
+            string[] strSplit = separator.Split(path);
             return FindCardsByPath(strSplit);
         }
-        public List<QuizQuestion> FindCardsByPath(string[] a)
+        public List<QuizQuestion> FindCardsByPath(string[] parts)
         {
-            if (a.Length < 1) { return new List<QuizQuestion>(); }
-            string b = a[0].Trim();
-            if (!HasCategoryNamed(b)) { return new List<QuizQuestion>(); }
-            QuestionSet c = FindCategory(b);
+            if (parts.Length < 1) { return new List<QuizQuestion>(); }
+            string categoryName = parts[0].Trim();
+            if (!HasCategoryNamed(categoryName)) { return new List<QuizQuestion>(); }
+            QuestionSet category = FindCategory(categoryName);
             // A path that names only a category returns all of its questions, as a copy of the
             // list.
-            if (a.Length == 1) { return new List<QuizQuestion>(c.Questions()); }
-            return c.FindQuestions(string.Join(StringTable.CachedText261(), a.Skip(1)));
+            if (parts.Length == 1) { return new List<QuizQuestion>(category.Questions()); }
+            return category.FindQuestions(string.Join(StringTable.CachedText261(), parts.Skip(1)));
         }
 
 
@@ -1007,12 +1007,12 @@ namespace Expressions
 
         public Dictionary<string, object> ToJsonDictionary()
         {
-            var b = new Dictionary<string, object>();
-            GetCategories().ForEach(a =>
+            var data = new Dictionary<string, object>();
+            GetCategories().ForEach(category =>
             {
-                b[a.Name()] = a.CloneQuestions();
+                data[category.Name()] = category.CloneQuestions();
             });
-            return b;
+            return data;
         }
 
 
@@ -1021,30 +1021,30 @@ namespace Expressions
         /// Imports a JSON map from category name to questions. It stops at the first name that
         /// fails validation, and categories added before that stay in place.
         /// </summary>
-        public OperationResult ImportCards(string a, string e)
+        public OperationResult ImportCards(string json, string folder)
         {
             try
             {
-                var b = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, List<QuizQuestion>>>(a);
-                if (b.Count == 0) { return new OperationResult(false, StringTable.NoCategoriesMessage(), null); }
-                BindingSource c = ValidationRules.TextWithOptions(StringTable.CategoryLabel(), GetCategoryNames().ToArray(), 0);
-                int d = 0;
-                foreach (string g in b.Keys)
+                var byCategory = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, List<QuizQuestion>>>(json);
+                if (byCategory.Count == 0) { return new OperationResult(false, StringTable.NoCategoriesMessage(), null); }
+                BindingSource validator = ValidationRules.TextWithOptions(StringTable.CategoryLabel(), GetCategoryNames().ToArray(), 0);
+                int questionCount = 0;
+                foreach (string categoryName in byCategory.Keys)
                 {
-                    if (!c.IsValid(g))
+                    if (!validator.IsValid(categoryName))
                     {
-                        return new OperationResult(false, g + StringTable.InvalidCategoryMessage(), null);
+                        return new OperationResult(false, categoryName + StringTable.InvalidCategoryMessage(), null);
                     }
                     // AddCategory returns null for an existing name, so a duplicate that passes
                     // validation ends in the catch and is reported as a failed import.
-                    AddCategory(g).AddQuestionsFrom(b[g], e);
-                    d += b[g].Count;
+                    AddCategory(categoryName).AddQuestionsFrom(byCategory[categoryName], folder);
+                    questionCount += byCategory[categoryName].Count;
                 }
-                return new OperationResult(true, string.Format(StringTable.ImportSummaryFormat(), b.Count, d, GetName()), null);
+                return new OperationResult(true, string.Format(StringTable.ImportSummaryFormat(), byCategory.Count, questionCount, GetName()), null);
             }
-            catch (Exception f)
+            catch (Exception ex)
             {
-                return new OperationResult(false, StringTable.ImportFailedPrefix() + f.Message, null);
+                return new OperationResult(false, StringTable.ImportFailedPrefix() + ex.Message, null);
             }
         }
 
@@ -1052,18 +1052,18 @@ namespace Expressions
         /// Reports problems per question, keyed by full path. Questions with no messages are left
         /// out.
         /// </summary>
-        public Dictionary<string, List<string>> GetChecklistResults(InspectionChecklist a)
+        public Dictionary<string, List<string>> GetChecklistResults(InspectionChecklist checklist)
         {
-            Dictionary<string, List<string>> b = new Dictionary<string, List<string>>();
-            foreach (QuizQuestion c in GetAllCards())
+            Dictionary<string, List<string>> results = new Dictionary<string, List<string>>();
+            foreach (QuizQuestion card in GetAllCards())
             {
-                QuestionIssues d = new QuestionIssues(c, a);
-                if (d.HasMessages())
+                QuestionIssues issues = new QuestionIssues(card, checklist);
+                if (issues.HasMessages())
                 {
-                    b[c.GetFullPath()] = d.Messages;
+                    results[card.GetFullPath()] = issues.Messages;
                 }
             }
-            return b;
+            return results;
         }
     }
 

@@ -23,9 +23,9 @@ namespace Dialogs
             return Topic;
         }
 
-        public void Name(string a)
+        public void Name(string value)
         {
-            Topic = a;
+            Topic = value;
         }
 
         public List<QuizQuestion> Questions()
@@ -33,9 +33,9 @@ namespace Dialogs
             return questions;
         }
 
-        public void ImportFiles(List<QuizQuestion> a)
+        public void ImportFiles(List<QuizQuestion> value)
         {
-            questions = a;
+            questions = value;
         }
 
         public int QuestionCount()
@@ -54,15 +54,15 @@ namespace Dialogs
         /// Only the upper bound is clamped here, so negative values are stored as given. ClampIndex
         /// raises them to 0 on the next read. With 3 questions, 7 becomes 2.
         /// </summary>
-        public void CurrentIndex(int a)
+        public void CurrentIndex(int value)
         {
-            if (a >= Questions().Count)
+            if (value >= Questions().Count)
             {
                 SelectedQuestionIndex = Questions().Count - 1;
             }
             else
             {
-                SelectedQuestionIndex = a;
+                SelectedQuestionIndex = value;
             }
         }
         private string Topic = StringTable.CachedText54();
@@ -70,10 +70,10 @@ namespace Dialogs
         /// <summary>
         /// The folders are created at construction, so later file operations can assume they exist.
         /// </summary>
-        public QuestionSet(string a, Notebook e)
+        public QuestionSet(string name, Notebook workspace)
         {
-            Name(a);
-            Workspace = e;
+            Name(name);
+            Workspace = workspace;
             EnsureDirectories();
         }
 
@@ -101,10 +101,10 @@ namespace Dialogs
         /// Files go flat into the content folder under their own names. A same-named file is
         /// overwritten, and copy errors propagate.
         /// </summary>
-        public void ImportFiles(List<string> a)
+        public void ImportFiles(List<string> files)
         {
             var resDir = ContentPath();
-            foreach (var file in a)
+            foreach (var file in files)
             {
                 var fi = new FileInfo(file);
                 var resFile = Path.Combine(resDir, Path.GetFileName(file));
@@ -213,19 +213,19 @@ namespace Dialogs
         }
 
         // 設定大題的名稱
-        public void Rename(string a)
+        public void Rename(string newName)
         {
             // 先取得目前題庫的根目錄路徑
             var oldRoot = FolderPath();
             // 大題名稱沒有改變
-            if (Name().Equals(a, System.StringComparison.OrdinalIgnoreCase))
+            if (Name().Equals(newName, System.StringComparison.OrdinalIgnoreCase))
             {
-                Name(a);
+                Name(newName);
                 return;
             }
 
             // 變更大題的名稱(索引值)
-            Name(a);
+            Name(newName);
 
             // 取得新的根目錄
             var newRoot = FolderPath();
@@ -255,18 +255,18 @@ namespace Dialogs
             }
         }
 
-        // 把自己大題裡的小考題目附加到傳入的大題(a)裡
-        public void CopyQuestionsTo(QuestionSet a)
+        // 把自己大題裡的小考題目附加到傳入的大題(target)裡
+        public void CopyQuestionsTo(QuestionSet target)
         {
-            // 把所有的題目由(this)抄一份到大題(a)
+            // 把所有的題目由(this)抄一份到大題(target)
             foreach (var q in Questions())
             {
                 // 新增小考題目
-                var newq = a.AddQuestion();
+                var newq = target.AddQuestion();
                 q.CopyTo(newq);
             }
             // 再複製一份資源檔
-            a.ImportFiles(ContentFiles());
+            target.ImportFiles(ContentFiles());
 
         }
 
@@ -342,9 +342,9 @@ namespace Dialogs
         }
 
         // 移除大題裡符合路徑的所有小考題目
-        public void ResetMatching(string a)
+        public void ResetMatching(string path)
         {
-            var qs = FindQuestions(a);
+            var qs = FindQuestions(path);
             foreach (var q in qs)
             {
                 q.Remove2();
@@ -389,11 +389,11 @@ namespace Dialogs
         }
 
         /// <summary>
-        /// Rebuilds the list in the order of the given paths. Questions whose key is absent from a
+        /// Rebuilds the list in the order of the given paths. Questions whose key is absent from paths
         /// are dropped, unknown paths are skipped, and a path listed twice inserts the same
         /// question twice.
         /// </summary>
-        public void AddQuestions(List<string> a)
+        public void AddQuestions(List<string> paths)
         {
             // 原本選擇的題目
             var oldSelectQ = CurrentQuestion();
@@ -402,7 +402,7 @@ namespace Dialogs
             // new一個新的Question清單
             var qlist = new System.Collections.Generic.List<QuizQuestion>();
             // 節點順序排序Question
-            foreach (var np in a)
+            foreach (var np in paths)
             {
                 if (dict.ContainsKey(np))
                 {
@@ -601,29 +601,28 @@ namespace Dialogs
         }
 
         // 把此大題的小考題逐一傳出
-        public void ForEachQuestion(System.Action<QuizQuestion> d)
+        public void ForEachQuestion(System.Action<QuizQuestion> action)
         {
             foreach (var q in Questions())
             {
                 // A null action just makes this a no-op loop.
-                if (d != null)
+                if (action != null)
                 {
-                    d(q);
+                    action(q);
                 }
             }
         }
 
-        // 把(a)的小考題目內容複製到自己同Index的小考(overwrite)題目裡～
+        // 把(source)的小考題目內容複製到自己同Index的小考(overwrite)題目裡～
         //                                                                           也包含資源檔～
-        public void SyncFrom(QuestionSet a)
+        public void SyncFrom(QuestionSet source)
         {
-            var qcds = a.Questions().Count;
+            var qcds = source.Questions().Count;
             var qcdt = this.QuestionCount();
-            List<string> res;
             for (var i = 0; i < qcds; i++)
             {
                 // v是要複製回來的暫時小題
-                var v = a.Questions()[i];
+                var v = source.Questions()[i];
                 if (i >= qcdt)
                 {
                     var newP = AddQuestion();
@@ -636,29 +635,27 @@ namespace Dialogs
                 }
             }
 
-            res = a.ContentFiles();
-            ImportFiles(res);
+            ImportFiles(source.ContentFiles());
         }
 
-        // 把(a)的小考題目附加到自己的大題裡～
+        // 把(source)的小考題目附加到自己的大題裡～
         //                                                                           也包含資源檔～
-        public void MergeFrom(QuestionSet a)
+        public void MergeFrom(QuestionSet source)
         {
 
 
             // Merging a set into itself is refused, because the loop would append to the list it
             // reads from.
-            if (this == a)
+            if (this == source)
             {
                 return;
             }
 
-            var qcds = a.Questions().Count;
-            List<string> res;
+            var qcds = source.Questions().Count;
             for (var i = 0; i < qcds; i++)
             {
                 // v是要複製回來的暫時小題
-                var v = a.Questions()[i];
+                var v = source.Questions()[i];
                 // The first copy reuses a lone blank question rather than leaving it in front of
                 // the merged ones.
                 var newP = GetFirstOrAddQuestion();
@@ -667,8 +664,7 @@ namespace Dialogs
             }
 
             // 複製所有資源檔
-            res = a.ContentFiles();
-            ImportFiles(res);
+            ImportFiles(source.ContentFiles());
         }
 
         /// <summary>

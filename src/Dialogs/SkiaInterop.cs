@@ -23,20 +23,20 @@ namespace Dialogs
 			}
 		}
 
-		public static SKPoint ToSKPoint(this PointF n) => new SKPoint(n.X, n.Y);
-		public static SKPointI ToSKPointI(this Point n) => new SKPointI(n.X, n.Y);
-		public static PointF ToPointF(this SKPoint n) => new PointF(n.X, n.Y);
-		public static Point ToPoint(this SKPointI n) => new Point(n.X, n.Y);
+		public static SKPoint ToSKPoint(this PointF point) => new SKPoint(point.X, point.Y);
+		public static SKPointI ToSKPointI(this Point point) => new SKPointI(point.X, point.Y);
+		public static PointF ToPointF(this SKPoint point) => new PointF(point.X, point.Y);
+		public static Point ToPoint(this SKPointI point) => new Point(point.X, point.Y);
 
-		public static SKRect ToSKRect(this RectangleF n) => new SKRect(n.Left, n.Top, n.Right, n.Bottom);
-		public static SKRectI ToSKRectI(this Rectangle n) => new SKRectI(n.Left, n.Top, n.Right, n.Bottom);
-		public static RectangleF ToRectangleF(this SKRect n) => RectangleF.FromLTRB(n.Left, n.Top, n.Right, n.Bottom);
-		public static Rectangle ToRectangle(this SKRectI n) => Rectangle.FromLTRB(n.Left, n.Top, n.Right, n.Bottom);
+		public static SKRect ToSKRect(this RectangleF rect) => new SKRect(rect.Left, rect.Top, rect.Right, rect.Bottom);
+		public static SKRectI ToSKRectI(this Rectangle rect) => new SKRectI(rect.Left, rect.Top, rect.Right, rect.Bottom);
+		public static RectangleF ToRectangleF(this SKRect rect) => RectangleF.FromLTRB(rect.Left, rect.Top, rect.Right, rect.Bottom);
+		public static Rectangle ToRectangle(this SKRectI rect) => Rectangle.FromLTRB(rect.Left, rect.Top, rect.Right, rect.Bottom);
 
-		public static SKSize ToSKSize(this SizeF n) => new SKSize(n.Width, n.Height);
-		public static SKSizeI ToSKSizeI(this Size n) => new SKSizeI(n.Width, n.Height);
-		public static SizeF ToSizeF(this SKSize n) => new SizeF(n.Width, n.Height);
-		public static Size ToSize(this SKSizeI n) => new Size(n.Width, n.Height);
+		public static SKSize ToSKSize(this SizeF size) => new SKSize(size.Width, size.Height);
+		public static SKSizeI ToSKSizeI(this Size size) => new SKSizeI(size.Width, size.Height);
+		public static SizeF ToSizeF(this SKSize size) => new SizeF(size.Width, size.Height);
+		public static Size ToSize(this SKSizeI size) => new Size(size.Width, size.Height);
 
 		//extra
 		public static Bitmap PictureToBitmap(this SKPicture picture, SKSizeI dimensions)

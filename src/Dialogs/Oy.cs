@@ -18,160 +18,160 @@ namespace Dialogs
     class QuestionBatchActions
     {
         // convert the questions of the chosen topics to plain text (all of them when there is at most one topic)
-        public static void PromptTopicSelection(IWorkspaceView pm, Notebook tree, List<QuizQuestion> set)
+        public static void PromptTopicSelection(IWorkspaceView view, Notebook notebook, List<QuizQuestion> questions)
         {
             // With zero or one topic there is nothing to choose, so the whole set is converted
             // without asking.
-            if(tree.GetTags().Count <= 1)
+            if(notebook.GetTags().Count <= 1)
             {
-                ConvertToPlainText(pm, set);
+                ConvertToPlainText(view, questions);
                 return;
             }
-            SelectionDialog dr = new SelectionDialog(StringTable.SelectTopicsTitle(), tree.GetTags(), t => {
-                List<QuizQuestion> ds = new List<QuizQuestion>();
-                foreach (QuizQuestion item in set)
+            SelectionDialog dialog = new SelectionDialog(StringTable.SelectTopicsTitle(), notebook.GetTags(), selectedTopics => {
+                List<QuizQuestion> matches = new List<QuizQuestion>();
+                foreach (QuizQuestion item in questions)
                 {
-                    // Only questions whose topic is among the chosen names are kept; t holds the
+                    // Only questions whose topic is among the chosen names are kept; selectedTopics holds the
                     // dialog selection and has at least one entry because of SetMinCount(1).
-                    if (t.Contains(item.Topic))
-                        ds.Add(item);
+                    if (selectedTopics.Contains(item.Topic))
+                        matches.Add(item);
                 }
-                ConvertToPlainText(pm, ds);
+                ConvertToPlainText(view, matches);
             }, null);
-            dr.SetMessageSuffix(StringTable.TopicLabel());
-            dr.SetAllowSelectAll(true);
-            dr.SetMinCount(1);
-            dr.SetRowSpacing(0.3333f);
-            dr.ShowOptionsDialog(ModalSize.LARGE, ModalSize.LARGE);
+            dialog.SetMessageSuffix(StringTable.TopicLabel());
+            dialog.SetAllowSelectAll(true);
+            dialog.SetMinCount(1);
+            dialog.SetRowSpacing(0.3333f);
+            dialog.ShowOptionsDialog(ModalSize.LARGE, ModalSize.LARGE);
         }
         // convert the questions to plain text
-        private static void ConvertToPlainText(IWorkspaceView pm, List<QuizQuestion> set)
+        private static void ConvertToPlainText(IWorkspaceView view, List<QuizQuestion> questions)
         {
-            List<string> ds = new List<string>();
-            foreach (QuizQuestion item in set)
+            List<string> texts = new List<string>();
+            foreach (QuizQuestion item in questions)
             {
                 // All rendered texts are collected first and written back in a second pass, so
-                // every question is rendered from its unchanged state; ds[i] lines up with set[i]
+                // every question is rendered from its unchanged state; texts[i] lines up with questions[i]
                 // by index.
-                ds.Add(item.RenderPlainText(StringTable.CachedText148()).Trim());
+                texts.Add(item.RenderPlainText(StringTable.CachedText148()).Trim());
             }
-            for (int i = 0; i < set.Count; i++)
+            for (int i = 0; i < questions.Count; i++)
             {
-                set[i].Question = ds[i];
+                questions[i].Question = texts[i];
             }
-            int count = set.Count;
+            int count = questions.Count;
             // The noun is chosen by count, singular for one question and plural otherwise; zero
             // questions also take the singular form.
-            string q = count > 1 ? StringTable.CachedText101() : StringTable.CachedText54();
-            NotificationHelper.ShowNotification(StringTable.PlainTextTitle(), string.Format(StringTable.PlainTextDoneFormat(), count, q), null);
-            pm.SaveChanges();
+            string noun = count > 1 ? StringTable.CachedText101() : StringTable.CachedText54();
+            NotificationHelper.ShowNotification(StringTable.PlainTextTitle(), string.Format(StringTable.PlainTextDoneFormat(), count, noun), null);
+            view.SaveChanges();
         }
         // remove the questions of the chosen topics
-        public static void PromptQuestionSelection(IWorkspaceView pm, Notebook tree, List<QuizQuestion> set)
+        public static void PromptQuestionSelection(IWorkspaceView view, Notebook notebook, List<QuizQuestion> questions)
         {
-            string k = StringTable.RemoveQuestionsTitle();
-            if(tree.GetTags().Count == 0)
+            string title = StringTable.RemoveQuestionsTitle();
+            if(notebook.GetTags().Count == 0)
             {
-                ControlFactory.ShowMessageDialog(StringTable.NoTopicsMessage(), k, StringTable.CachedText54(), null, null);
+                ControlFactory.ShowMessageDialog(StringTable.NoTopicsMessage(), title, StringTable.CachedText54(), null, null);
                 return;
             }
-            SelectionDialog dr = new SelectionDialog(StringTable.SelectTopicsTitle(), tree.GetTags(), t => {
-                List<QuizQuestion> ds = new List<QuizQuestion>();
-                foreach (QuizQuestion item in set)
+            SelectionDialog dialog = new SelectionDialog(StringTable.SelectTopicsTitle(), notebook.GetTags(), selectedTopics => {
+                List<QuizQuestion> matches = new List<QuizQuestion>();
+                foreach (QuizQuestion item in questions)
                 {
-                    if (t.Contains(item.Topic))
-                        ds.Add(item);
+                    if (selectedTopics.Contains(item.Topic))
+                        matches.Add(item);
                 }
                 // Matches are collected first and removed in a second pass, so removal never
                 // changes the set while it is being iterated.
-                foreach (QuizQuestion d in ds)
+                foreach (QuizQuestion question in matches)
                 {
                     // Multiple-choice questions are removed through their own method, the others
                     // through the summary view.
-                    if (d.IsMultipleChoice())
-                        d.Remove2();
+                    if (question.IsMultipleChoice())
+                        question.Remove2();
                     else
-                        pm.GetSummary().RemoveNode(d);
+                        view.GetSummary().RemoveNode(question);
                 }
-                pm.SaveChanges();
+                view.SaveChanges();
                 // The toast reports how many questions matched the chosen topics.
-                NotificationHelper.ShowNotification(k, string.Format(StringTable.QuestionsRemovedFormat(), ds.Count), null);
+                NotificationHelper.ShowNotification(title, string.Format(StringTable.QuestionsRemovedFormat(), matches.Count), null);
             }, null);
-            dr.SetMessageSuffix(StringTable.TopicLabel());
-            dr.SetAllowSelectAll(true);
-            dr.SetMinCount(1);
-            dr.SetRowSpacing(0.3333f);
-            dr.ShowOptionsDialog(ModalSize.LARGE, ModalSize.LARGE);
+            dialog.SetMessageSuffix(StringTable.TopicLabel());
+            dialog.SetAllowSelectAll(true);
+            dialog.SetMinCount(1);
+            dialog.SetRowSpacing(0.3333f);
+            dialog.ShowOptionsDialog(ModalSize.LARGE, ModalSize.LARGE);
         }
 
         // merge chosen categories of the notebook into the question set
-        public static void PromptTargetTopic(IWorkspaceView pm, Notebook tree, QuestionSet lessonTree)
+        public static void PromptTargetTopic(IWorkspaceView view, Notebook notebook, QuestionSet questionSet)
         {
-            string k = StringTable.MergeCategoriesTitle();
+            string title = StringTable.MergeCategoriesTitle();
             // A single category leaves nothing to merge from.
-            if (tree.GetCategoryCount() <= 1)
+            if (notebook.GetCategoryCount() <= 1)
             {
-                ControlFactory.ShowMessageDialog(StringTable.SingleCategoryMessage(), k, StringTable.CachedText54(), null, null);
+                ControlFactory.ShowMessageDialog(StringTable.SingleCategoryMessage(), title, StringTable.CachedText54(), null, null);
                 return;
             }
-            if (!tree.IsOwnedByWorkspace())
+            if (!notebook.IsOwnedByWorkspace())
             {
-                ControlFactory.ShowMessageDialog(StringTable.NotEditableMessage(), k, StringTable.CachedText54(), null, null);
+                ControlFactory.ShowMessageDialog(StringTable.NotEditableMessage(), title, StringTable.CachedText54(), null, null);
                 return;
             }
-            List<string> ds = tree.GetCategoryNames();
+            List<string> names = notebook.GetCategoryNames();
             // The target set cannot be picked as a source for merging into itself.
-            ds.Remove(lessonTree.Name());
-            SelectionDialog dr = new SelectionDialog(StringTable.SelectCategoriesTitle(), ds, t => {
-                foreach (string item in t)
+            names.Remove(questionSet.Name());
+            SelectionDialog dialog = new SelectionDialog(StringTable.SelectCategoriesTitle(), names, selectedNames => {
+                foreach (string item in selectedNames)
                 {
-                    QuestionSet b = tree.FindCategory(item);
-                    lessonTree.MergeFrom(b);
+                    QuestionSet category = notebook.FindCategory(item);
+                    questionSet.MergeFrom(category);
                 }
-                pm.SaveChanges();
-                NotificationHelper.ShowNotification(k, StringTable.MergeDoneMessage(), null);
+                view.SaveChanges();
+                NotificationHelper.ShowNotification(title, StringTable.MergeDoneMessage(), null);
             }, null);
-            dr.SetMessageSuffix(StringTable.CategoryLabel());
-            dr.SetMinCount(1);
-            dr.SetRowSpacing(0.333f);
-            dr.SetAllowSelectAll(true);
-            dr.ShowOptionsDialog(ModalSize.MEDIUM, ModalSize.LARGE);
+            dialog.SetMessageSuffix(StringTable.CategoryLabel());
+            dialog.SetMinCount(1);
+            dialog.SetRowSpacing(0.333f);
+            dialog.SetAllowSelectAll(true);
+            dialog.ShowOptionsDialog(ModalSize.MEDIUM, ModalSize.LARGE);
         }
         // merge chosen categories of another notebook in the same folder into the question set
-        public static void PromptSubtopicChoice(IWorkspaceView pm, QuestionSet lessonTree)
+        public static void PromptSubtopicChoice(IWorkspaceView view, QuestionSet questionSet)
         {
-            ContentFolder theory = lessonTree.Workspace.Workspace;
-            Notebook chapter = lessonTree.Workspace;
-            string k = StringTable.MoveCategoriesTitle();
-            if (theory.ItemCount() <= 1)
+            ContentFolder folder = questionSet.Workspace.Workspace;
+            Notebook notebook = questionSet.Workspace;
+            string title = StringTable.MoveCategoriesTitle();
+            if (folder.ItemCount() <= 1)
             {
-                ControlFactory.ShowMessageDialog(StringTable.SingleNotebookMessage(), k, StringTable.CachedText54(), null, null);
+                ControlFactory.ShowMessageDialog(StringTable.SingleNotebookMessage(), title, StringTable.CachedText54(), null, null);
                 return;
             }
-            if (!chapter.IsOwnedByWorkspace())
+            if (!notebook.IsOwnedByWorkspace())
             {
-                ControlFactory.ShowMessageDialog(StringTable.NotEditableMessage(), k, StringTable.CachedText54(), null, null);
+                ControlFactory.ShowMessageDialog(StringTable.NotEditableMessage(), title, StringTable.CachedText54(), null, null);
                 return;
             }
-            List<string> ds = theory.GetItemNames();
+            List<string> names = folder.GetItemNames();
             // The current notebook is removed from the choices, so the source always comes from a
             // different notebook.
-            ds.Remove(chapter.GetName());
-            SelectionDialog dr = new SelectionDialog(StringTable.SelectNotebookTitle(), ds, t => {
+            names.Remove(notebook.GetName());
+            SelectionDialog dialog = new SelectionDialog(StringTable.SelectNotebookTitle(), names, selectedNames => {
                 // SetRequiredCount(1) guarantees exactly one chosen notebook, which makes First()
                 // valid here.
-                Notebook newChapter = theory.FindItem(t.First());
-                SelectionDialog picker = new SelectionDialog(StringTable.SelectSourceCategoriesTitle(), newChapter.GetCategoryNames(), chosen => {
+                Notebook sourceNotebook = folder.FindItem(selectedNames.First());
+                SelectionDialog picker = new SelectionDialog(StringTable.SelectSourceCategoriesTitle(), sourceNotebook.GetCategoryNames(), chosen => {
                     foreach (string item in chosen)
                     {
-                        QuestionSet b = newChapter.FindCategory(item);
-                        lessonTree.MergeFrom(b);
+                        QuestionSet category = sourceNotebook.FindCategory(item);
+                        questionSet.MergeFrom(category);
                     }
                     // Tags are normalized after merging because the merged questions may carry
                     // topics from the other notebook.
-                    chapter.NormalizeTags();
-                    pm.SaveChanges();
-                    NotificationHelper.ShowNotification(k, StringTable.MergeDoneMessage(), null);
+                    notebook.NormalizeTags();
+                    view.SaveChanges();
+                    NotificationHelper.ShowNotification(title, StringTable.MergeDoneMessage(), null);
                 }, null);
                 picker.SetMessageSuffix(StringTable.CategoryLabel());
                 picker.SetMinCount(1);
@@ -179,63 +179,63 @@ namespace Dialogs
                 picker.SetAllowSelectAll(true);
                 picker.ShowOptionsDialog(ModalSize.MEDIUM, ModalSize.LARGE);
             }, null);
-            dr.SetMessageSuffix(StringTable.NotebookLabel());
-            dr.SetRequiredCount(1);
-            dr.SetRowSpacing(0.333f);
-            dr.ShowOptionsDialog(ModalSize.MEDIUM, ModalSize.LARGE);
+            dialog.SetMessageSuffix(StringTable.NotebookLabel());
+            dialog.SetRequiredCount(1);
+            dialog.SetRowSpacing(0.333f);
+            dialog.ShowOptionsDialog(ModalSize.MEDIUM, ModalSize.LARGE);
         }
     }
     class ExportController
     {
         private ContentFolder folder;
-        public ExportController(ContentFolder g)
+        public ExportController(ContentFolder contentFolder)
         {
-            folder = g;
+            folder = contentFolder;
         }
         public void ShowExportDialog()
         {
             // UI
-            ModalDialog dr = ControlFactory.CreateModal(ModalSize.MEDIUM, ModalSize.LARGE);
+            ModalDialog modal = ControlFactory.CreateModal(ModalSize.MEDIUM, ModalSize.LARGE);
             List<string> names = folder.GetItemNames();
             // names[0] assumes the folder holds at least one notebook; an empty folder throws
             // here.
             string first = names[0];
             List<string> categories = folder.FindItem(first).GetCategoryNames();
-            ComboField se = dr.AddComboField(StringTable.SourceNotebookLabel(), names, 0.5f, first, false, StringTable.SourceNotebookKey(), null);
-            dr.AddTextField(StringTable.TargetNotebookLabel(), 0.5f, StringTable.CachedText54(), false, StringTable.TargetNotebookKey(), ValidationRules.TextWithOptions(StringTable.NotebookLabel(), names.ToArray(), 0));
-            dr.AddTextField(StringTable.SetCountLabel(), 0.5f, StringTable.CachedText54(), false, StringTable.SetCountKey(), ValidationRules.CreateIntegerField(StringTable.NumberLabel(), 1, 50));
-            dr.AddTextField(StringTable.SetNameLabel(), 0.5f, StringTable.DefaultSetName(), false, StringTable.SetNameKey(), ValidationRules.TextWithOptions(StringTable.CategoryLabel(), null, 0));
-            dr.AddComboField(StringTable.LevelLabel(), new List<string>() { StringTable.LevelOption1(), StringTable.LevelOption3(), StringTable.LevelOption2() }, 0.5f, StringTable.LevelOption1(), false, StringTable.LevelKey(), null);
-            dr.AddTextField(StringTable.QuestionsPerSetLabel(), 0.5f, StringTable.CachedText54(), false, StringTable.QuestionsPerSetKey(), ValidationRules.CreateIntegerField(StringTable.NumberLabel(), 1, 1000));
-            TextInput wf = dr.AddTextField(StringTable.CategoriesLabel(), 1f, StringTable.CachedText54(), false, StringTable.CategoriesKey(), ValidationRules.CreateListedField(StringTable.CategoryRuleName(), categories.ToArray(), 0, StringTable.CategoriesHint()));
+            ComboField sourceField = modal.AddComboField(StringTable.SourceNotebookLabel(), names, 0.5f, first, false, StringTable.SourceNotebookKey(), null);
+            modal.AddTextField(StringTable.TargetNotebookLabel(), 0.5f, StringTable.CachedText54(), false, StringTable.TargetNotebookKey(), ValidationRules.TextWithOptions(StringTable.NotebookLabel(), names.ToArray(), 0));
+            modal.AddTextField(StringTable.SetCountLabel(), 0.5f, StringTable.CachedText54(), false, StringTable.SetCountKey(), ValidationRules.CreateIntegerField(StringTable.NumberLabel(), 1, 50));
+            modal.AddTextField(StringTable.SetNameLabel(), 0.5f, StringTable.DefaultSetName(), false, StringTable.SetNameKey(), ValidationRules.TextWithOptions(StringTable.CategoryLabel(), null, 0));
+            modal.AddComboField(StringTable.LevelLabel(), new List<string>() { StringTable.LevelOption1(), StringTable.LevelOption3(), StringTable.LevelOption2() }, 0.5f, StringTable.LevelOption1(), false, StringTable.LevelKey(), null);
+            modal.AddTextField(StringTable.QuestionsPerSetLabel(), 0.5f, StringTable.CachedText54(), false, StringTable.QuestionsPerSetKey(), ValidationRules.CreateIntegerField(StringTable.NumberLabel(), 1, 1000));
+            TextInput categoriesField = modal.AddTextField(StringTable.CategoriesLabel(), 1f, StringTable.CachedText54(), false, StringTable.CategoriesKey(), ValidationRules.CreateListedField(StringTable.CategoryRuleName(), categories.ToArray(), 0, StringTable.CategoriesHint()));
             // When the source notebook changes, the categories validator is rebuilt so entered
             // names are checked against that notebook's categories.
-            se.GetComboBox().SelectedIndexChanged += (_, __) => {
-                wf.SetRules(ValidationRules.CreateListedField(StringTable.CategoryRuleName(), folder.FindItem(se.GetValue()).GetCategoryNames().ToArray(), 0, StringTable.CategoriesHint()));
+            sourceField.GetComboBox().SelectedIndexChanged += (_, __) => {
+                categoriesField.SetRules(ValidationRules.CreateListedField(StringTable.CategoryRuleName(), folder.FindItem(sourceField.GetValue()).GetCategoryNames().ToArray(), 0, StringTable.CategoriesHint()));
             };
-            dr.SetTitle(StringTable.ExportNote());
-            dr.SetCancelText(StringTable.CachedText207());
-            dr.AddButton(StringTable.ExportButton(), null, (_, __) => {
-                if (!dr.ValidateInputs())
+            modal.SetTitle(StringTable.ExportNote());
+            modal.SetCancelText(StringTable.CachedText207());
+            modal.AddButton(StringTable.ExportButton(), null, (_, __) => {
+                if (!modal.ValidateInputs())
                     return;
-                dr.GetValues();
-                dr.CloseDialog();
+                modal.GetValues();
+                modal.CloseDialog();
             }, StringTable.CachedText54(), StringTable.CachedText54());
-            dr.ShowDialog();
+            modal.ShowDialog();
         }
-        public void RunExport(Dictionary<string, string> d, Action<App.Search.OperationResult> a)
+        public void RunExport(Dictionary<string, string> values, Action<App.Search.OperationResult> callback)
         {
-            string idf = d[StringTable.SourceNotebookKey()];
-            string topic = d[StringTable.TargetNotebookKey()];
-            int setCount = Convert.ToInt32(d[StringTable.SetCountKey()]);
-            string type = d[StringTable.SetNameKey()];
-            string paraType = d[StringTable.LevelKey()];
-            int paraSentCount = Convert.ToInt32(d[StringTable.QuestionsPerSetKey()]);
-            List<string> l = new List<string>();
+            string sourceName = values[StringTable.SourceNotebookKey()];
+            string topic = values[StringTable.TargetNotebookKey()];
+            int setCount = Convert.ToInt32(values[StringTable.SetCountKey()]);
+            string type = values[StringTable.SetNameKey()];
+            string paraType = values[StringTable.LevelKey()];
+            int paraSentCount = Convert.ToInt32(values[StringTable.QuestionsPerSetKey()]);
+            List<string> categories = new List<string>();
             // An empty categories field leaves the list empty instead of producing one empty name
             // from Split.
-            if (d[StringTable.CategoriesKey()].Length > 0)
-                l = d[StringTable.CategoriesKey()].Split(',').ToList();
+            if (values[StringTable.CategoriesKey()].Length > 0)
+                categories = values[StringTable.CategoriesKey()].Split(',').ToList();
             folder.AddItem(topic);
         }
     }
@@ -258,13 +258,13 @@ namespace Dialogs
         private const int MaxFileSize = 20000000;
         #endregion
         #region Constructors and Destructors
-        public TextImportController(QuestionSet a, Action b)
+        public TextImportController(QuestionSet targetSet, Action onQuestionsAdded)
         {
-            questionSet = a;
+            questionSet = targetSet;
             // lastCount starts from the current question count so only questions added after
             // construction trigger onChanged.
-            lastCount = a.QuestionCount();
-            onChanged = b;
+            lastCount = targetSet.QuestionCount();
+            onChanged = onQuestionsAdded;
         }
         #endregion
         #region Methods
@@ -299,9 +299,9 @@ namespace Dialogs
             sourceBox.ScrollBars = ScrollBars.Vertical;
             sourceBox.MaxLength = MaxSourceLength;
 
-            RoundButton kl = ControlFactory.CreateRoundButton(StringTable.ImportFileButton(), 120, 32, 0, 0, null, ContentEditor.Properties.Resources.Import_file);
+            RoundButton importButton = ControlFactory.CreateRoundButton(StringTable.ImportFileButton(), 120, 32, 0, 0, null, ContentEditor.Properties.Resources.Import_file);
 
-            dialog.AddControl(kl, 0.0f, false, StringTable.CachedText54());
+            dialog.AddControl(importButton, 0.0f, false, StringTable.CachedText54());
             dialog.AddControl(sourceBox, 1.0f, true, StringTable.SourceKey());
 
             Label lblStatus = dialog.AddLabel(StringTable.CharacterCountLabel(), false, ContentAlignment.TopLeft, 0f, 0.5f, false, StringTable.CachedText54(), null);
@@ -310,7 +310,7 @@ namespace Dialogs
                 lblStatus.Text = StringTable.CharacterCountPrefix() + sourceBox.Text.Length.ToString();
             };
 
-            kl.Click += (_, __) => {
+            importButton.Click += (_, __) => {
                 BrowseFile();
             };
 
@@ -325,12 +325,12 @@ namespace Dialogs
                 // "ALGEBRA" end up as the same tag.
                 string topic = dictionary[StringTable.TopicKey()].Trim().ToUpper();
                 requestedCount = Convert.ToInt32(dictionary[StringTable.GenerateCountKey()]);
-                int num = 0;
+                int optionCount = 0;
                 // The option-count field exists only when the folder is locked, so it is read only
                 // then; otherwise 0 is passed to the generator.
                 if (questionSet.Workspace.Workspace.IsLocked())
                 {
-                    num = Convert.ToInt32(dictionary[StringTable.OptionCountKey()]);
+                    optionCount = Convert.ToInt32(dictionary[StringTable.OptionCountKey()]);
                 }
                 questionSet.Workspace.AddTags(new string[]
                 {
@@ -338,7 +338,7 @@ namespace Dialogs
                 });
                 string prompt = dictionary[StringTable.PromptKey()].Trim();
                 string source = dictionary[StringTable.SourceKey()].Trim();
-                generator = new QuestionGenerator(questionSet, requestedCount, num, project, topic, prompt, source);
+                generator = new QuestionGenerator(questionSet, requestedCount, optionCount, project, topic, prompt, source);
                 generator.BatchReady += OnBatchReady;
                 generator.Stopped += OnStopped;
                 generator.Finished += OnStopped;
@@ -365,11 +365,11 @@ namespace Dialogs
                 // which writes into sourceBox.
                 TaskRunner.Run(() => {
                     // Max file to process < 20mb
-                    FileInfo f = new FileInfo(path);
+                    FileInfo fileInfo = new FileInfo(path);
                     // The returned string goes to SetSourceText like any file content, so an
                     // oversized file fills the source box with the size message instead of raising
                     // an error.
-                    if (f.Length >= 20000000)
+                    if (fileInfo.Length >= MaxFileSize)
                         return string.Format(StringTable.FileTooLargeFormat(), 20);
                     else if (path.EndsWith(StringTable.TextFileExtension()))
                         return File.ReadAllText(path);
@@ -389,11 +389,11 @@ namespace Dialogs
             }
         }
 
-        private void OnBatchReady(List<QuizQuestion> a)
+        private void OnBatchReady(List<QuizQuestion> batch)
         {
             // generatedCount is never reset, so a second generation run from the same controller
             // keeps adding to the earlier total shown against requestedCount.
-            generatedCount += a.Count;
+            generatedCount += batch.Count;
             BarItem item = StatusPanel.GetInstance().FindItem(statusKey);
             if (item != null)
             {
@@ -422,9 +422,9 @@ namespace Dialogs
 
         }
 
-        private void OnMessage(string a)
+        private void OnMessage(string message)
         {
-            NotificationHelper.ShowNotification(StringTable.GeneratorMessageTitle(), a, null);
+            NotificationHelper.ShowNotification(StringTable.GeneratorMessageTitle(), message, null);
         }
         #endregion
 
@@ -436,24 +436,24 @@ namespace Dialogs
         }
         #endregion
 
-        private void SetSourceText(String a)
+        private void SetSourceText(String text)
         {
             // Imported text can exceed the box limit because MaxLength only restricts typing, so
             // it is cut to MaxSourceLength characters before assignment; a 250000-character PDF
             // keeps its first 200000.
-            if (a.Length > MaxSourceLength)
-                a = a.Substring(0, MaxSourceLength);
-            sourceBox.Text = a;
+            if (text.Length > MaxSourceLength)
+                text = text.Substring(0, MaxSourceLength);
+            sourceBox.Text = text;
         }
     }
 
     class QuizGenerator
     {
         #region Constructors And Destructors
-        public QuizGenerator(IWorkspaceView a, Notebook b)
+        public QuizGenerator(IWorkspaceView workspaceView, Notebook sourceNotebook)
         {
-            view = a;
-            notebook = b;
+            view = workspaceView;
+            notebook = sourceNotebook;
         }
         #endregion
 
@@ -476,21 +476,21 @@ namespace Dialogs
         #region Methods
         private void ShowSettings(Action onApplied)
         {
-            ContentFolder cr = notebook.Workspace;
-            ModalDialog fsn = ControlFactory.CreateModal(ModalSize.MEDIUM, ModalSize.MEDIUM);
-            fsn.AddTextField(StringTable.TargetNotebookLabel(), 0.5f, notebook.GetName() + StringTable.QuizNameSuffix(), false, StringTable.NotebookKey(), ValidationRules.TextWithOptions(StringTable.NotebookLabel(), cr.GetItemNames().ToArray(), 0));
-            fsn.AddTextField(StringTable.SetCountLabel(), 0.5f, StringTable.CachedText54(), false, StringTable.SetCountKey(), ValidationRules.CreateIntegerField(StringTable.NumberLabel(), 1, 50));
+            ContentFolder folder = notebook.Workspace;
+            ModalDialog modal = ControlFactory.CreateModal(ModalSize.MEDIUM, ModalSize.MEDIUM);
+            modal.AddTextField(StringTable.TargetNotebookLabel(), 0.5f, notebook.GetName() + StringTable.QuizNameSuffix(), false, StringTable.NotebookKey(), ValidationRules.TextWithOptions(StringTable.NotebookLabel(), folder.GetItemNames().ToArray(), 0));
+            modal.AddTextField(StringTable.SetCountLabel(), 0.5f, StringTable.CachedText54(), false, StringTable.SetCountKey(), ValidationRules.CreateIntegerField(StringTable.NumberLabel(), 1, 50));
             // The upper bound on questions per set is the notebook's total question count, so a
             // set can never ask for more questions than exist.
-            fsn.AddTextField(StringTable.QuestionsPerSetLabel(), 0.5f, StringTable.CachedText54(), false, StringTable.QuestionsPerSetKey(), ValidationRules.CreateIntegerField(StringTable.NumberLabel(), 1, notebook.GetTotalCardCount()));
-            fsn.AddTextField(StringTable.QuizSetNameLabel(), 0.5f, StringTable.DefaultSetName(), false, StringTable.SetNameKey(), ValidationRules.TextWithOptions(StringTable.CategoryLabel(), null, 0));
-            fsn.AddComboField(StringTable.QuizLevelLabel(), levelOptions.ToList(), 0.5f, StringTable.LevelOption1(), false, StringTable.QuizLevelKey(), null);
-            fsn.SetTitle(title);
-            fsn.SetCancelText(StringTable.CachedText207());
-            fsn.AddButton(StringTable.CreateButton(), null, (_, __) => {
-                if (!fsn.ValidateInputs())
+            modal.AddTextField(StringTable.QuestionsPerSetLabel(), 0.5f, StringTable.CachedText54(), false, StringTable.QuestionsPerSetKey(), ValidationRules.CreateIntegerField(StringTable.NumberLabel(), 1, notebook.GetTotalCardCount()));
+            modal.AddTextField(StringTable.QuizSetNameLabel(), 0.5f, StringTable.DefaultSetName(), false, StringTable.SetNameKey(), ValidationRules.TextWithOptions(StringTable.CategoryLabel(), null, 0));
+            modal.AddComboField(StringTable.QuizLevelLabel(), levelOptions.ToList(), 0.5f, StringTable.LevelOption1(), false, StringTable.QuizLevelKey(), null);
+            modal.SetTitle(title);
+            modal.SetCancelText(StringTable.CachedText207());
+            modal.AddButton(StringTable.CreateButton(), null, (_, __) => {
+                if (!modal.ValidateInputs())
                     return;
-                Dictionary<string, string> dictionary = fsn.GetValues();
+                Dictionary<string, string> dictionary = modal.GetValues();
                 targetName = dictionary[StringTable.NotebookKey()];
                 setCount = Convert.ToInt32(dictionary[StringTable.SetCountKey()]);
                 questionsPerSet = Convert.ToInt32(dictionary[StringTable.QuestionsPerSetKey()]);
@@ -498,51 +498,51 @@ namespace Dialogs
                 // every created category.
                 setPrefix = dictionary[StringTable.SetNameKey()] + StringTable.CachedText71();
                 setLevel = dictionary[StringTable.QuizLevelKey()];
-                fsn.CloseDialog();
+                modal.CloseDialog();
                 onApplied?.Invoke();
             }, StringTable.CachedText54(), StringTable.CachedText54());
-            fsn.ShowDialog();
+            modal.ShowDialog();
         }
 
-        private void SelectTopicCounts(Action<Dictionary<string, int>> a)
+        private void SelectTopicCounts(Action<Dictionary<string, int>> onCounts)
         {
             // Untagged topics are excluded here (false), matching the topic lists used by
             // StartCountBased and GenerateFromCounts.
-            SelectionDialog r = new SelectionDialog(StringTable.SelectTopicsForCountTitle(), notebook.GetAllTags(false), e => {
+            SelectionDialog dialog = new SelectionDialog(StringTable.SelectTopicsForCountTitle(), notebook.GetAllTags(false), topics => {
 
-                ModalDialog e1 = ControlFactory.CreateModal(ModalSize.MEDIUM, ModalSize.MEDIUM);
-                App.Search.BindingSource d = ValidationRules.CreateIntegerField(StringTable.NumberLabel(), 1, 1000);
-                foreach (string item in e)
+                ModalDialog modal = ControlFactory.CreateModal(ModalSize.MEDIUM, ModalSize.MEDIUM);
+                App.Search.BindingSource validator = ValidationRules.CreateIntegerField(StringTable.NumberLabel(), 1, 1000);
+                foreach (string item in topics)
                 {
                     // Each chosen topic becomes a required field keyed by its own name, so
                     // GetValues returns topic-to-count pairs; one validator instance, limited to 1
                     // to 1000, is shared by all the fields.
-                    e1.AddTextField(item, 1.0f, StringTable.CachedText54(), true, item, d);
+                    modal.AddTextField(item, 1.0f, StringTable.CachedText54(), true, item, validator);
                 }
-                e1.SetTitle(StringTable.TopicCountNote());
-                e1.SetCancelText(StringTable.CachedText207());
-                e1.SetResizable(false);
-                e1.AddButton(StringTable.OkButton(), null, (_, __) => {
-                    if (!e1.ValidateInputs())
+                modal.SetTitle(StringTable.TopicCountNote());
+                modal.SetCancelText(StringTable.CachedText207());
+                modal.SetResizable(false);
+                modal.AddButton(StringTable.OkButton(), null, (_, __) => {
+                    if (!modal.ValidateInputs())
                         return;
-                    Dictionary<string, string> dictionary = e1.GetValues();
+                    Dictionary<string, string> dictionary = modal.GetValues();
                     
-                    Dictionary<string, int> tree = new Dictionary<string, int>();
+                    Dictionary<string, int> counts = new Dictionary<string, int>();
                     foreach (string item in dictionary.Keys)
                     {
-                        tree[item] = Convert.ToInt32(dictionary[item]);
+                        counts[item] = Convert.ToInt32(dictionary[item]);
                     }
-                    e1.CloseDialog();
+                    modal.CloseDialog();
                     // The collected counts are passed on only after the dialog closes; cancelling
-                    // never calls a.
-                    a?.Invoke(tree);
+                    // never calls onCounts.
+                    onCounts?.Invoke(counts);
                 }, StringTable.CachedText54(), StringTable.CachedText54());
-                e1.ShowDialog();
+                modal.ShowDialog();
             }, null);
-            r.SetRowSpacing(1.0f);
-            r.SetMinCount(1);
-            r.SetMessageSuffix(StringTable.TopicLabel());
-            r.ShowOptionsDialog(ModalSize.MEDIUM, ModalSize.LARGE);
+            dialog.SetRowSpacing(1.0f);
+            dialog.SetMinCount(1);
+            dialog.SetMessageSuffix(StringTable.TopicLabel());
+            dialog.ShowOptionsDialog(ModalSize.MEDIUM, ModalSize.LARGE);
         }
         
         public void GenerateQuiz()
@@ -555,36 +555,36 @@ namespace Dialogs
             // Sampling runs only once the settings are applied, because questionsPerSet, setCount,
             // targetName, setPrefix and setLevel are all filled in by ShowSettings.
             ShowSettings(() => {
-                List<List<QuizQuestion>> buf = QuizHelpers.SampleGroups(notebook.GetCardGroups(null), questionsPerSet, setCount);
+                List<List<QuizQuestion>> groups = QuizHelpers.SampleGroups(notebook.GetCardGroups(null), questionsPerSet, setCount);
                 Notebook lesson = notebook.Workspace.AddItem(targetName);
-                List<QuestionSet> lessons = lesson.AddCategoriesFromGroups(buf, setPrefix, setLevel);
-                PathTreeNode t = view.GetSummary().CreateNode(lesson.GetName());
+                List<QuestionSet> lessons = lesson.AddCategoriesFromGroups(groups, setPrefix, setLevel);
+                PathTreeNode parentNode = view.GetSummary().CreateNode(lesson.GetName());
                 foreach (QuestionSet item in lessons)
                 {
-                    view.GetSummary().AddSiblingNode(t, item.Name());
+                    view.GetSummary().AddSiblingNode(parentNode, item.Name());
                 }
                 NotificationHelper.ShowNotification(title, string.Format(StringTable.QuizCreatedFormat(), lessons.Count, lesson.GetName()), null);
             });
         }
-        private void GenerateFromCounts(Dictionary<string, int> a)
+        private void GenerateFromCounts(Dictionary<string, int> counts)
         {
             List<string> tags = notebook.GetAllTags(false);
             // setCount comes from the settings dialog, so GenerateFromCounts must run inside a
             // ShowSettings callback.
-            List<List<QuizQuestion>> buf = QuizHelpers.MergeSubjectGroups(notebook.GetCardGroupsByTopic(null), a, tags, setCount);
+            List<List<QuizQuestion>> groups = QuizHelpers.MergeSubjectGroups(notebook.GetCardGroupsByTopic(null), counts, tags, setCount);
             Notebook lesson = notebook.Workspace.AddItem(targetName);
-            List<QuestionSet> lessons = lesson.AddCategoriesFromGroups(buf, setPrefix, setLevel);
-            PathTreeNode t = view.GetSummary().CreateNode(lesson.GetName());
+            List<QuestionSet> lessons = lesson.AddCategoriesFromGroups(groups, setPrefix, setLevel);
+            PathTreeNode parentNode = view.GetSummary().CreateNode(lesson.GetName());
             foreach (QuestionSet item in lessons)
             {
-                view.GetSummary().AddSiblingNode(t, item.Name());
+                view.GetSummary().AddSiblingNode(parentNode, item.Name());
             }
             NotificationHelper.ShowNotification(title, string.Format(StringTable.QuizCreatedFormat(), lessons.Count, lesson.GetName()), null);
         }
-        private void GenerateWithCounts(Dictionary<string, int> a)
+        private void GenerateWithCounts(Dictionary<string, int> counts)
         {
             ShowSettings(() => {
-                GenerateFromCounts(a);
+                GenerateFromCounts(counts);
             });
         }
 
@@ -599,8 +599,7 @@ namespace Dialogs
                 List<string> keys = notebook.GetCardGroupsByTopic(null).Keys.ToList();
                 // In this path the per-topic counts are derived from questionsPerSet across all
                 // topics that have questions, not entered by the user.
-                Dictionary<string, int> buf = notebook.GetTopicAllocation(questionsPerSet, keys);
-                GenerateFromCounts(buf);
+                GenerateFromCounts(notebook.GetTopicAllocation(questionsPerSet, keys));
             });
         }
         public void StartCountBased()
@@ -636,45 +635,45 @@ namespace Dialogs
                 ControlFactory.ShowMessageDialog(StringTable.SingleTopicMessage(), title, StringTable.CachedText54(), null, null);
                 return;
             }
-            ModalDialog bc = ControlFactory.CreateModal(ModalSize.MEDIUM, ModalSize.MEDIUM);
-            TextBox bf = ControlFactory.CreateTextBox(100, 50, 0, 0);
-            bf.Multiline = true;
-            bf.ScrollBars = ScrollBars.Vertical;
-            bc.AddControl(bf, 1.0f, 1.0f, true, StringTable.CachedText54());
-            string error = StringTable.JsonCountsNote();
-            bc.SetTitle(error);
-            bc.SetCancelText(StringTable.CachedText207());
-            bc.SetResizable(false);
-            bc.AddButton(StringTable.OkButton(), null, (_, __) => {
+            ModalDialog modal = ControlFactory.CreateModal(ModalSize.MEDIUM, ModalSize.MEDIUM);
+            TextBox jsonBox = ControlFactory.CreateTextBox(100, 50, 0, 0);
+            jsonBox.Multiline = true;
+            jsonBox.ScrollBars = ScrollBars.Vertical;
+            modal.AddControl(jsonBox, 1.0f, 1.0f, true, StringTable.CachedText54());
+            string heading = StringTable.JsonCountsNote();
+            modal.SetTitle(heading);
+            modal.SetCancelText(StringTable.CachedText207());
+            modal.SetResizable(false);
+            modal.AddButton(StringTable.OkButton(), null, (_, __) => {
                 // The text is read before the dialog closes, and parsing happens after it, so
                 // errors are shown in a separate message dialog.
-                string raw = bf.Text;
-                bc.CloseDialog();
+                string raw = jsonBox.Text;
+                modal.CloseDialog();
                 try
                 {
                     // Values must be integers; a non-numeric value, malformed JSON or a literal
                     // null all end in the invalid-JSON message, either through the catch or the
                     // null check.
-                    Dictionary<string, int> d = JsonConvert.DeserializeObject<Dictionary<string, int>>(raw);
+                    Dictionary<string, int> counts = JsonConvert.DeserializeObject<Dictionary<string, int>>(raw);
                     // An empty object is rejected as well, because a quiz with no topic counts
                     // would be pointless.
-                    if (d == null || d.Count == 0)
+                    if (counts == null || counts.Count == 0)
                     {
-                        ControlFactory.ShowMessageDialog(StringTable.InvalidJsonMessage(), error, StringTable.CachedText54(), null, null);
+                        ControlFactory.ShowMessageDialog(StringTable.InvalidJsonMessage(), heading, StringTable.CachedText54(), null, null);
                         return;
                     }
                     // Topic names in the JSON are not checked against the notebook's tags at this
                     // point.
                     ShowSettings(() => {
-                        GenerateFromCounts(d);
+                        GenerateFromCounts(counts);
                     });
                 }
                 catch
                 {
-                    ControlFactory.ShowMessageDialog(StringTable.InvalidJsonMessage(), error, StringTable.CachedText54(), null, null);
+                    ControlFactory.ShowMessageDialog(StringTable.InvalidJsonMessage(), heading, StringTable.CachedText54(), null, null);
                 }
             }, StringTable.CachedText54(), StringTable.CachedText54());
-            bc.ShowDialog();
+            modal.ShowDialog();
         }
         #endregion
     }

@@ -188,9 +188,9 @@ namespace Editor
         /// entry is put back unchanged, so unknown notation survives instead of being removed. A
         /// null argument is not guarded here.
         /// </summary>
-        public static string ReplaceNotation(string a)
+        public static string ReplaceNotation(string text)
         {
-            return AppEnvironment.notationRegex.Replace(a, (match) =>
+            return AppEnvironment.notationRegex.Replace(text, (match) =>
             {
                 var key = match.Groups[1].Value.ToLower();
                 if (AppEnvironment.NotationLookup.ContainsKey(key))
@@ -448,18 +448,18 @@ namespace Editor
             set { this.backColor = value; }
         }
 
-        public StyledText(string a)
+        public StyledText(string text)
         {
-            Parse(a);
+            Parse(text);
         }
 
         /// <summary>
         /// displayText is replaced only when the content has non-whitespace characters. Empty or
         /// blank input keeps the default display text.
         /// </summary>
-        private void Parse(string a)
+        private void Parse(string text)
         {
-            this.content = a;
+            this.content = text;
             if (StyledText.HasNotation(this.content))
             {
                 this.ApplyNotation(this.content);
@@ -468,14 +468,14 @@ namespace Editor
             this.displayText = (this.content.Trim().Length > 0 ? this.content : this.displayText);
         }
 
-        public static bool HasNotation(string a)
+        public static bool HasNotation(string text)
         {
-            if (string.IsNullOrEmpty(a))
+            if (string.IsNullOrEmpty(text))
             {
                 return false;
             }
 
-            System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(a, notationPattern);
+            System.Text.RegularExpressions.Match match = System.Text.RegularExpressions.Regex.Match(text, notationPattern);
             return match.Success;
         }
 
@@ -484,10 +484,9 @@ namespace Editor
         /// match. If the text holds several matches, their flags accumulate, and the colours from
         /// the last match that has one win.
         /// </summary>
-        private void ApplyNotation(string a)
+        private void ApplyNotation(string text)
         {
-            string result = System.Text.RegularExpressions.Regex.Replace(a, notationPattern, this.ExtractStyle);
-            this.content = result;
+            this.content = System.Text.RegularExpressions.Regex.Replace(text, notationPattern, this.ExtractStyle);
         }
 
         private static string notationPattern = string.Format(Localization.StringTable.nkj(), Localization.StringTable.nkk());
@@ -512,29 +511,29 @@ namespace Editor
         /// style part out of the text. If the content pattern does not match, the whole notation is
         /// replaced with the empty default.
         /// </summary>
-        private string ExtractStyle(System.Text.RegularExpressions.Match a)
+        private string ExtractStyle(System.Text.RegularExpressions.Match match)
         {
-            string text = a.Value;
+            string text = match.Value;
             System.Text.RegularExpressions.Match contentMatch = System.Text.RegularExpressions.Regex.Match(text, contentPattern);
             // The colour and flag patterns run against the style part only, not the whole match.
             // This keeps letters inside the content from being read as style flags.
-            System.Text.RegularExpressions.Match c = System.Text.RegularExpressions.Regex.Match(text, stylePattern);
-            System.Text.RegularExpressions.Match c2 = System.Text.RegularExpressions.Regex.Match(c.Value, foreColorPattern);
-            System.Text.RegularExpressions.Match c3 = System.Text.RegularExpressions.Regex.Match(c.Value, backColorPattern);
-            System.Text.RegularExpressions.Match c4 = System.Text.RegularExpressions.Regex.Match(c.Value, flagsPattern);
-            if (c2.Success)
+            System.Text.RegularExpressions.Match styleMatch = System.Text.RegularExpressions.Regex.Match(text, stylePattern);
+            System.Text.RegularExpressions.Match foreColorMatch = System.Text.RegularExpressions.Regex.Match(styleMatch.Value, foreColorPattern);
+            System.Text.RegularExpressions.Match backColorMatch = System.Text.RegularExpressions.Regex.Match(styleMatch.Value, backColorPattern);
+            System.Text.RegularExpressions.Match flagsMatch = System.Text.RegularExpressions.Regex.Match(styleMatch.Value, flagsPattern);
+            if (foreColorMatch.Success)
             {
-                foreColor = c2.Value;
+                foreColor = foreColorMatch.Value;
             }
 
-            if (c3.Success)
+            if (backColorMatch.Success)
             {
-                backColor = c3.Value;
+                backColor = backColorMatch.Value;
             }
 
-            if (c4.Success)
+            if (flagsMatch.Success)
             {
-                string value = c4.Value;
+                string value = flagsMatch.Value;
                 if (value.Contains(Localization.StringTable.nez()))
                 {
                     bold = true;
@@ -573,29 +572,29 @@ namespace Editor
         /// <summary>
         /// An unrecognised code does nothing. A null code throws on Equals.
         /// </summary>
-        public void ToggleStyle(string a)
+        public void ToggleStyle(string code)
         {
-            if (a.Equals(Localization.StringTable.nez()))
+            if (code.Equals(Localization.StringTable.nez()))
             {
                 bold = !bold;
             }
-            else if (a.Equals(Localization.StringTable.CachedText124()))
+            else if (code.Equals(Localization.StringTable.CachedText124()))
             {
                 italic = !italic;
             }
-            else if (a.Equals(Localization.StringTable.muk()))
+            else if (code.Equals(Localization.StringTable.muk()))
             {
                 strikethrough = !strikethrough;
             }
-            else if (a.Equals(Localization.StringTable.nfa()))
+            else if (code.Equals(Localization.StringTable.nfa()))
             {
                 underline = !underline;
             }
-            else if (a.Equals(Localization.StringTable.CachedText362() + char.ConvertFromUtf32(773)))
+            else if (code.Equals(Localization.StringTable.CachedText362() + char.ConvertFromUtf32(773)))
             {
                 overline = !overline;
             }
-            else if (a.Equals(Localization.StringTable.nfb()))
+            else if (code.Equals(Localization.StringTable.nfb()))
             {
                 System.Windows.Forms.ColorDialog colorDialog = new System.Windows.Forms.ColorDialog();
                 // Cancelling the dialog clears the colour rather than keeping the old one. This is
@@ -609,7 +608,7 @@ namespace Editor
                     foreColor = Localization.StringTable.CachedText54();
                 }
             }
-            else if (a.Equals(Localization.StringTable.nfc()))
+            else if (code.Equals(Localization.StringTable.nfc()))
             {
                 System.Windows.Forms.ColorDialog colorDialog2 = new System.Windows.Forms.ColorDialog();
                 if (colorDialog2.ShowDialog() == System.Windows.Forms.DialogResult.OK)
@@ -629,7 +628,7 @@ namespace Editor
         /// is trimmed and placed inside separators. ForeColor and BackColor must not be null,
         /// because their Length is read.
         /// </summary>
-        public string Wrap(string a)
+        public string Wrap(string body)
         {
             string text = Localization.StringTable.CachedText54();
             if (this.Bold)
@@ -669,11 +668,11 @@ namespace Editor
 
             if (text.Length > 0)
             {
-                text = string.Format(Localization.StringTable.nka(), text, Localization.StringTable.CachedText71() + a.Trim() + Localization.StringTable.CachedText71());
+                text = string.Format(Localization.StringTable.nka(), text, Localization.StringTable.CachedText71() + body.Trim() + Localization.StringTable.CachedText71());
             }
             else
             {
-                text = a;
+                text = body;
             }
 
             return text;
@@ -683,11 +682,11 @@ namespace Editor
         /// Each notation match gets its own new StyledText, so styles from one match never leak
         /// into the next.
         /// </summary>
-        public static string ExpandMarkup(string a)
+        public static string ExpandMarkup(string text)
         {
-            return System.Text.RegularExpressions.Regex.Replace(a, notationPattern, (c) => {
-                StyledText t = new StyledText(c.Value);
-                return t.ToMarkup();
+            return System.Text.RegularExpressions.Regex.Replace(text, notationPattern, (c) => {
+                StyledText styled = new StyledText(c.Value);
+                return styled.ToMarkup();
             });
         }
 

@@ -21,7 +21,7 @@ namespace Dialogs
         /// Shows a read-only preview of the whole set. The virtual host lets relative image paths
         /// in the question HTML load from the set's content folder.
         /// </summary>
-        public static void ShowPreview(QuestionSet _qp)
+        public static void ShowPreview(QuestionSet questionSet)
         {
             var webView = ControlFactory.CreateWebView2((view, ready) =>
             {
@@ -30,22 +30,22 @@ namespace Dialogs
 
                 // WebView2 needs a valid host name, so the set name is mapped to a folder only
                 // after the replacement.
-                view.CoreWebView2.SetVirtualHostNameToFolderMapping(_qp.Name().Replace(StringTable.CachedText71(), StringTable.CachedText54()), _qp.ContentPath(), CoreWebView2HostResourceAccessKind.Allow);
-                string final_html = QuestionFormatter.FormatAllQuestions(_qp, true, true, true, true);
-                final_html = QuestionFormatter.WrapInlineSpan(QuestionFormatter.WrapBlock(_qp.Workspace.GetName() + StringTable.CachedText92() + _qp.Name()) + final_html);
+                view.CoreWebView2.SetVirtualHostNameToFolderMapping(questionSet.Name().Replace(StringTable.CachedText71(), StringTable.CachedText54()), questionSet.ContentPath(), CoreWebView2HostResourceAccessKind.Allow);
+                string final_html = QuestionFormatter.FormatAllQuestions(questionSet, true, true, true, true);
+                final_html = QuestionFormatter.WrapInlineSpan(QuestionFormatter.WrapBlock(questionSet.Workspace.GetName() + StringTable.CachedText92() + questionSet.Name()) + final_html);
                 final_html = QuestionFormatter.WrapWithClass(final_html, QuestionFormatter.GetBlankLine());
                 view.CoreWebView2.NavigateToString(final_html);
             });
 
-            var size = ControlFactory.CreateModal(NiceViews.ModalSize.LARGE, NiceViews.ModalSize.LARGE);
-            size.AddControl(webView, 1f, 1f, false, StringTable.CachedText54());
-            size.SetCancelText(StringTable.PreviewHint());
-            size.SetResizable(false);
+            var modal = ControlFactory.CreateModal(NiceViews.ModalSize.LARGE, NiceViews.ModalSize.LARGE);
+            modal.AddControl(webView, 1f, 1f, false, StringTable.CachedText54());
+            modal.SetCancelText(StringTable.PreviewHint());
+            modal.SetResizable(false);
             // The returned task is not awaited, so failures inside PrintPdfAsync do not come back
             // to the click handler.
-            size.AddButton(StringTable.CachedText161(), null, (sender, e) => { PrintPdfAsync(webView); }, StringTable.CachedText54(), StringTable.CachedText54());
-            size.SetTitle(StringTable.PreviewTitlePrefix() + _qp.Workspace.GetName() + StringTable.CachedText92() + _qp.Name());
-            size.ShowDialog();
+            modal.AddButton(StringTable.CachedText161(), null, (sender, e) => { PrintPdfAsync(webView); }, StringTable.CachedText54(), StringTable.CachedText54());
+            modal.SetTitle(StringTable.PreviewTitlePrefix() + questionSet.Workspace.GetName() + StringTable.CachedText92() + questionSet.Name());
+            modal.ShowDialog();
         }
 
         private static async Task PrintPdfAsync(WebView2 webView)
@@ -73,34 +73,34 @@ namespace Dialogs
             }
         }
 
-        public static void SaveAsExcel(QuestionSet _qp)
+        public static void SaveAsExcel(QuestionSet questionSet)
         {
-            SaveDocumentAsync(_qp, StringTable.ExcelExtension());
+            SaveDocumentAsync(questionSet, StringTable.ExcelExtension());
         }
 
-        public static void SaveAsCsv(QuestionSet _qp)
+        public static void SaveAsCsv(QuestionSet questionSet)
         {
-            SaveDocumentAsync(_qp, StringTable.CsvExtension());
+            SaveDocumentAsync(questionSet, StringTable.CsvExtension());
         }
         /// <summary>
         /// The extension chooses the default file name and the filter. TryExportSpreadsheet later
         /// picks CSV or XLSX again from the path the user chose.
         /// </summary>
-        public static async Task SaveDocumentAsync(QuestionSet _qp, string _exportedFileTypeDotExt)
+        public static async Task SaveDocumentAsync(QuestionSet questionSet, string extension)
         {
-            var SaveFileDialog = new SaveFileDialog();
+            var saveFileDialog = new SaveFileDialog();
 
-            SaveFileDialog.FileName = StringTable.CachedText290() + _exportedFileTypeDotExt;
-            SaveFileDialog.Filter = StringTable.ExportFilterPrefix() + _exportedFileTypeDotExt + StringTable.ExportFilterMiddle() + _exportedFileTypeDotExt + StringTable.ExportFilterSuffix();
-            if (SaveFileDialog.ShowDialog() == DialogResult.OK)
+            saveFileDialog.FileName = StringTable.CachedText290() + extension;
+            saveFileDialog.Filter = StringTable.ExportFilterPrefix() + extension + StringTable.ExportFilterMiddle() + extension + StringTable.ExportFilterSuffix();
+            if (saveFileDialog.ShowDialog() == DialogResult.OK)
             {
-                var excel_file_path = SaveFileDialog.FileName;
+                var filePath = saveFileDialog.FileName;
 
                 // The export runs off the UI thread. Its bool result is dropped, so the saved
                 // notice is shown even when the export failed.
                 await Task.Run(() =>
                 {
-                    TryExportSpreadsheet(_qp, excel_file_path);
+                    TryExportSpreadsheet(questionSet, filePath);
                 });
                 NotificationHelper.ShowNotification(StringTable.ExportTitle(), StringTable.ExportSaved(), null);
             }
@@ -111,29 +111,29 @@ namespace Dialogs
         /// Any exception becomes false. overwriteFile lets an existing file chosen in the dialog be
         /// replaced.
         /// </summary>
-        public static bool TryExportSpreadsheet(QuestionSet _qp, string excel_file_path)
+        public static bool TryExportSpreadsheet(QuestionSet questionSet, string filePath)
         {
             try
             {
-                var isCSV = excel_file_path.EndsWith(StringTable.CsvExtension());
-                var mini = BuildRows(_qp);
+                var isCSV = filePath.EndsWith(StringTable.CsvExtension());
+                var rows = BuildRows(questionSet);
 
 
                 if (isCSV)
                 {
-                    var _configuration1 = new CsvConfiguration()
+                    var csvConfiguration = new CsvConfiguration()
                     {
                         Seperator = ',',
                     };
-                    MiniExcel.SaveAs(excel_file_path, mini, printHeader: false, sheetName: StringTable.SheetName(), excelType: ExcelType.CSV, overwriteFile: true, configuration: _configuration1);
+                    MiniExcel.SaveAs(filePath, rows, printHeader: false, sheetName: StringTable.SheetName(), excelType: ExcelType.CSV, overwriteFile: true, configuration: csvConfiguration);
                 }
                 else
                 {
-                    var _configuration = new OpenXmlConfiguration()
+                    var xlsxConfiguration = new OpenXmlConfiguration()
                     {
                         TableStyles = TableStyles.None,
                     };
-                    MiniExcel.SaveAs(excel_file_path, mini, printHeader: false, sheetName: StringTable.SheetName(), excelType: ExcelType.XLSX, overwriteFile: true, configuration: _configuration);
+                    MiniExcel.SaveAs(filePath, rows, printHeader: false, sheetName: StringTable.SheetName(), excelType: ExcelType.XLSX, overwriteFile: true, configuration: xlsxConfiguration);
                 }
             }
             catch
@@ -148,7 +148,7 @@ namespace Dialogs
         /// Rows are dictionaries keyed by column names. Row 0 holds the header texts and
         /// printHeader is false, so the headers appear exactly once.
         /// </summary>
-        public static List<Dictionary<string, object>> BuildRows(QuestionSet _qp)
+        public static List<Dictionary<string, object>> BuildRows(QuestionSet questionSet)
         {
             var rows = new List<Dictionary<string, object>>();
 
@@ -169,9 +169,9 @@ namespace Dialogs
             {
                 row[col] = q.Question;
             });
-            if (_qp.UsesNumbering())
+            if (questionSet.UsesNumbering())
             {
-                var optionCount = _qp.MaxOptionCount();
+                var optionCount = questionSet.MaxOptionCount();
                 // One column per option up to the largest option count in the set. Questions with
                 // fewer options get blank cells for the rest.
                 for (int j = 0; j < optionCount; j++)
@@ -242,7 +242,7 @@ namespace Dialogs
             }
             rows.Add(dup);
 
-            _qp.ForEachQuestion((q) =>
+            questionSet.ForEachQuestion((q) =>
             {
                 var z = new Dictionary<string, object>();
 
@@ -263,35 +263,35 @@ namespace Dialogs
         /// Asks for the header values first. The field keys become the placeholder names replaced
         /// in the header template.
         /// </summary>
-        public static void ShowSettingsDialog(QuestionSet _qp)
+        public static void ShowSettingsDialog(QuestionSet questionSet)
         {
-            var size = ControlFactory.CreateModal(NiceViews.ModalSize.MEDIUM, NiceViews.ModalSize.MEDIUM);
+            var modal = ControlFactory.CreateModal(NiceViews.ModalSize.MEDIUM, NiceViews.ModalSize.MEDIUM);
 
 
-            size.AddTextField(StringTable.CompanyNameLabel(), 1f, AppSettings.companyName, false, StringTable.CompanyNameKey(), (App.Search.BindingSource)null);
-            size.AddTextField(StringTable.WorkspaceNameLabel(), 1f, _qp.Workspace.GetName(), false, StringTable.WorkspaceNameKey(), (App.Search.BindingSource)null);
-            size.SetCancelText(StringTable.CachedText207());
-            size.SetResizable(false);
-            size.AddButton(StringTable.PreviewButton(), null, (sender, e) =>
+            modal.AddTextField(StringTable.CompanyNameLabel(), 1f, AppSettings.companyName, false, StringTable.CompanyNameKey(), (App.Search.BindingSource)null);
+            modal.AddTextField(StringTable.WorkspaceNameLabel(), 1f, questionSet.Workspace.GetName(), false, StringTable.WorkspaceNameKey(), (App.Search.BindingSource)null);
+            modal.SetCancelText(StringTable.CachedText207());
+            modal.SetResizable(false);
+            modal.AddButton(StringTable.PreviewButton(), null, (sender, e) =>
             {
-                var dic = size.GetValues();
+                var values = modal.GetValues();
                 // The values are read before the dialog is hidden, and the preview then opens as
                 // its own modal.
-                size.Hide();
-                ShowFilledPreview(_qp, dic);
+                modal.Hide();
+                ShowFilledPreview(questionSet, values);
 
             }, StringTable.CachedText54(), StringTable.CachedText54());
 
 
-            size.SetTitle(StringTable.SettingsTitle());
-            size.ShowDialog();
+            modal.SetTitle(StringTable.SettingsTitle());
+            modal.ShowDialog();
         }
-        private static void ShowFilledPreview(QuestionSet _qp, Dictionary<string, string> _stepper_keyValuePairs)
+        private static void ShowFilledPreview(QuestionSet questionSet, Dictionary<string, string> values)
         {
             var image_host = StringTable.LogoHostName();
             // The logo entry is added to the same map, so the template replaces its placeholder
             // with an image tag that points at the virtual host.
-            _stepper_keyValuePairs[StringTable.LogoKey()] = StringTable.ImageTagStart() + image_host + StringTable.ImageTagEnd();
+            values[StringTable.LogoKey()] = StringTable.ImageTagStart() + image_host + StringTable.ImageTagEnd();
 
             var webView = ControlFactory.CreateWebView2((view, ready) =>
             {
@@ -301,33 +301,33 @@ namespace Dialogs
                 // The logo host serves the folder that holds the file, so the tag can find the
                 // image by name under that host.
                 view.CoreWebView2.SetVirtualHostNameToFolderMapping(image_host, Path.GetDirectoryName(AppSettings.discountFile), CoreWebView2HostResourceAccessKind.Allow);
-                view.CoreWebView2.SetVirtualHostNameToFolderMapping(_qp.Name(), _qp.ContentPath(), CoreWebView2HostResourceAccessKind.Allow);
+                view.CoreWebView2.SetVirtualHostNameToFolderMapping(questionSet.Name(), questionSet.ContentPath(), CoreWebView2HostResourceAccessKind.Allow);
 
                 // When the image file does not exist, a template without the logo is used, so no
                 // broken image is shown.
                 var final_html = AppSettings.DiscountFileExists() ? Resources.question_paper_header : Resources.question_paper_header_no_image;
-                foreach (var p in _stepper_keyValuePairs.Keys)
+                foreach (var p in values.Keys)
                 {
                     // Each key is replaced in turn. A value that itself contains another
                     // placeholder's text could also get replaced by a later key.
-                    final_html = final_html.Replace(StringTable.PlaceholderStart() + p + StringTable.CachedText323(), _stepper_keyValuePairs[p]);
+                    final_html = final_html.Replace(StringTable.PlaceholderStart() + p + StringTable.CachedText323(), values[p]);
                 }
 
-                final_html += QuestionFormatter.FormatAllQuestions(_qp, false, false, false, false);
+                final_html += QuestionFormatter.FormatAllQuestions(questionSet, false, false, false, false);
                 final_html = QuestionFormatter.WrapInlineSpan(final_html);
                 final_html = QuestionFormatter.WrapWithClass(final_html, QuestionFormatter.GetBlankLine());
 
                 view.CoreWebView2.NavigateToString(final_html);
             });
 
-            var size = ControlFactory.CreateModal(NiceViews.ModalSize.LARGE, NiceViews.ModalSize.LARGE);
-            size.AddControl(webView, 1f, 1f, false, StringTable.CachedText54());
-            size.SetCancelText(StringTable.PreviewHint());
-            size.SetResizable(false);
-            size.AddButton(StringTable.CachedText161(), null, (sender, e) => { PrintPdfAsync(webView); }, StringTable.CachedText54(), StringTable.CachedText54());
-            size.SetTitle(StringTable.PreviewTitlePrefix() + _qp.Workspace.GetName() + StringTable.CachedText92() + _qp.Name() + StringTable.PreviewTitleSuffix());
+            var modal = ControlFactory.CreateModal(NiceViews.ModalSize.LARGE, NiceViews.ModalSize.LARGE);
+            modal.AddControl(webView, 1f, 1f, false, StringTable.CachedText54());
+            modal.SetCancelText(StringTable.PreviewHint());
+            modal.SetResizable(false);
+            modal.AddButton(StringTable.CachedText161(), null, (sender, e) => { PrintPdfAsync(webView); }, StringTable.CachedText54(), StringTable.CachedText54());
+            modal.SetTitle(StringTable.PreviewTitlePrefix() + questionSet.Workspace.GetName() + StringTable.CachedText92() + questionSet.Name() + StringTable.PreviewTitleSuffix());
 
-            size.ShowDialog();
+            modal.ShowDialog();
         }
     }
 }

@@ -137,13 +137,13 @@ namespace Dialogs
         /// <summary>
         /// 在控件中修改墨水后的操作和事件注册
         /// </summary>
-        public void AddModified(Action<SketchCanvas> a) { modified += a; }
-        public void RemoveModified(Action<SketchCanvas> a) { modified -= a; }
+        public void AddModified(Action<SketchCanvas> handler) { modified += handler; }
+        public void RemoveModified(Action<SketchCanvas> handler) { modified -= handler; }
         /// <summary>
         /// 在控件中开始修改墨水前的操作和事件注册
         /// </summary>
-        public void AddPointAdded(Action<SketchCanvas> a) { pointAdded += a; }
-        public void RemovePointAdded(Action<SketchCanvas> a) { pointAdded -= a; }
+        public void AddPointAdded(Action<SketchCanvas> handler) { pointAdded += handler; }
+        public void RemovePointAdded(Action<SketchCanvas> handler) { pointAdded -= handler; }
         // 网格单元大小
         protected int CellSize = 8;
         // 预览画布
@@ -339,7 +339,7 @@ namespace Dialogs
         /// running, or while the document is rendering or hidden, are not lost: only the latest
         /// request is kept and replayed once the current render ends.
         /// </summary>
-        public void Render(bool a = true)
+        public void Render(bool invalidate = true)
         {
             int clientWidth = ClientSize.Width;
             int clientHeight = ClientSize.Height;
@@ -354,7 +354,7 @@ namespace Dialogs
                 pendingUpdate = true;
                 // A later deferred request overwrites an earlier one's invalidate choice; only the
                 // last request counts.
-                pendingInvalidate = a;
+                pendingInvalidate = invalidate;
                 return;
             }
             isUpdating = true;
@@ -385,7 +385,7 @@ namespace Dialogs
                 PreviewDocument.GetRootElement().Refresh();
             }
             canvasBitmap = SkiaInterop.SkBitmapToBitmap(Document.RenderToBitmapSizedWithOverlays(clientWidth, clientHeight, Welnora.SVGraphics.SVGContentAlignment.TopLeft, PreviewDocument.GetRootElement().Children, SKMatrix.Identity));
-            if (a)
+            if (invalidate)
             {
                 Invalidate();
             }
@@ -413,11 +413,11 @@ namespace Dialogs
             ConfigureGraphics(g);
             g.DrawImage(canvasBitmap, 0, 0);
         }
-        private static void ConfigureGraphics(Graphics a)
+        private static void ConfigureGraphics(Graphics graphics)
         {
-            a.SmoothingMode = SmoothingMode.HighQuality;
-            a.InterpolationMode = InterpolationMode.HighQualityBilinear;
-            a.CompositingQuality = CompositingQuality.HighQuality;
+            graphics.SmoothingMode = SmoothingMode.HighQuality;
+            graphics.InterpolationMode = InterpolationMode.HighQualityBilinear;
+            graphics.CompositingQuality = CompositingQuality.HighQuality;
         }
         protected override void OnMouseDown(MouseEventArgs e)
         {
@@ -494,13 +494,13 @@ namespace Dialogs
         /// line command per later point. Empty strokes are skipped. When there is no drawable ink
         /// the target path is left as it was.
         /// </summary>
-        protected void WritePath(SvgPathElement a)
+        protected void WritePath(SvgPathElement path)
         {
             if (!HasDrawableStroke())
             {
                 return;
             }
-            var pathData = a.PathData();
+            var pathData = path.PathData();
             pathData.Clear();
             foreach (var stroke in Strokes)
             {

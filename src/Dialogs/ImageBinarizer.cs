@@ -247,9 +247,9 @@ namespace Dialogs
                 return pixels;
             }
 
-            public void SetPixels(byte[] a)
+            public void SetPixels(byte[] value)
             {
-                pixels = a;
+                pixels = value;
             }
 
 
@@ -259,9 +259,9 @@ namespace Dialogs
                 return histogram;
             }
 
-            public void SetHistogram(int[] a)
+            public void SetHistogram(int[] value)
             {
-                histogram = a;
+                histogram = value;
             }
 
 
@@ -271,9 +271,9 @@ namespace Dialogs
                 return darkRatio;
             }
 
-            public void SetDarkRatio(double a)
+            public void SetDarkRatio(double value)
             {
-                darkRatio = a;
+                darkRatio = value;
             }
         }
     }

@@ -44,20 +44,20 @@ namespace Dialogs
 			literatureTopics = ContentEditor.Properties.Resources.utme_literature_topics;
 		}
 
-		public TestPlanner(ContentFolder a, string e)
+		public TestPlanner(ContentFolder contentFolder, string planDirectory)
 		{
-			folder = a;
-			directory = e;
-			string g = GetPlanPath();
+			folder = contentFolder;
+			directory = planDirectory;
+			string planPath = GetPlanPath();
 
 			// A missing or unreadable plan file falls back to an empty plan instead of failing the
 			// dialog.
-			if (File.Exists(g))
+			if (File.Exists(planPath))
 			{
 				try
 				{
-					string m = File.ReadAllText(g);
-					plan = new StudyPlan(m);
+					string json = File.ReadAllText(planPath);
+					plan = new StudyPlan(json);
 				}
 				catch
 				{
@@ -94,18 +94,18 @@ namespace Dialogs
 			coursesPanel.Controls.Clear();
 			Padding badgeMargin = new Padding(4, 2, 4, 2);
 
-			foreach (string b in plan.Courses)
+			foreach (string course in plan.Courses)
 			{
-				StatusIcon badge = ControlFactory.CreateBadge(b, null, null);
+				StatusIcon badge = ControlFactory.CreateBadge(course, null, null);
 				badge.Margin = badgeMargin;
 				coursesPanel.Controls.Add(badge);
 			}
 
 			// TOPICS
 			topicsPanel.Controls.Clear();
-			foreach (string b in plan.Topics)
+			foreach (string topic in plan.Topics)
 			{
-				StatusIcon badge = ControlFactory.CreateBadge(b, null, null);
+				StatusIcon badge = ControlFactory.CreateBadge(topic, null, null);
 				badge.Margin = badgeMargin;
 				topicsPanel.Controls.Add(badge);
 			}
@@ -117,9 +117,9 @@ namespace Dialogs
 
 			// TEST DATES
 			testDatesPanel.Controls.Clear();
-			foreach (long b in plan.TestDates)
+			foreach (long timestamp in plan.TestDates)
 			{
-				DateTime date = TimeConverter.GetDateTime(b);
+				DateTime date = TimeConverter.GetDateTime(timestamp);
 				StatusIcon badge = ControlFactory.CreateBadge(date.ToLongDateString() + StringTable.CachedText71() + date.ToShortTimeString(), null, null);
 				badge.Margin = badgeMargin;
 				testDatesPanel.Controls.Add(badge);
@@ -133,16 +133,16 @@ namespace Dialogs
 			ApplyTemplate();
 		}
 
-		void FillBadges(List<string> a, FlowLayoutPanel e)
+		void FillBadges(List<string> labels, FlowLayoutPanel panel)
 		{
-			Padding g = new Padding(4, 2, 4, 2);
+			Padding margin = new Padding(4, 2, 4, 2);
 
-			e.Controls.Clear();
-			foreach (string b in a)
+			panel.Controls.Clear();
+			foreach (string label in labels)
 			{
-				StatusIcon badge = ControlFactory.CreateBadge(b, null, null);
-				badge.Margin = g;
-				e.Controls.Add(badge);
+				StatusIcon badge = ControlFactory.CreateBadge(label, null, null);
+				badge.Margin = margin;
+				panel.Controls.Add(badge);
 			}
 		}
 
@@ -419,7 +419,7 @@ namespace Dialogs
 
 		#region DANH SÁCH CÁC SỰ KIỆN CLICK
 
-		void OnCoursesClicked(object sender, EventArgs a)
+		void OnCoursesClicked(object sender, EventArgs e)
 		{
 			//MỞ DANH SÁCH CÁC KHÓA HỌC
 			ShowSelection(1, plan.Courses, SetCourses);

@@ -16,12 +16,12 @@ abstract class TimelineSegment
     public int Duration;
     public int End;
     public AnimationTimeline Timeline;
-    public TimelineSegment(int _l, int _r, AnimationTimeline path)
+    public TimelineSegment(int begin, int duration, AnimationTimeline timeline)
     {
-        Begin = _l;
-        Duration = _r;
-        Timeline = path;
-        End = _l + _r;
+        Begin = begin;
+        Duration = duration;
+        Timeline = timeline;
+        End = begin + duration;
     }
     /// <summary>
     /// The index is made relative to Begin before the timeline turns it into a progress value.
@@ -30,16 +30,16 @@ abstract class TimelineSegment
     {
         return Timeline.GetActualParameters(index - Begin);
     }
-    public void SetEnd(int _l, int _r)
+    public void SetEnd(int end, int repeatCount)
     {
-        End = _l;
+        End = end;
         // Duration is kept at least 1 even when the new end is at or before Begin.
-        Duration = Math.Max(1,_l - Begin);
-        Timeline.GetActualParameters(Duration, _r, Timeline.GetFromValue(), Timeline.GetToValue());
+        Duration = Math.Max(1,end - Begin);
+        Timeline.GetActualParameters(Duration, repeatCount, Timeline.GetFromValue(), Timeline.GetToValue());
     }
-    public void Render(int _r)
+    public void Render(int repeatCount)
     {
-        Timeline.GetActualParameters(Duration, _r, Timeline.GetFromValue(), Timeline.GetToValue());
+        Timeline.GetActualParameters(Duration, repeatCount, Timeline.GetFromValue(), Timeline.GetToValue());
     }
     public bool HasStarted(int index)
     {

@@ -28,22 +28,22 @@ namespace Dialogs
 
         public TreeNode2() {
             children = new List<TreeNode2>(); }
-        public TreeNode2(string n) : this() {
-            this.Name = n; }
+        public TreeNode2(string name) : this() {
+            this.Name = name; }
         /// <summary>
         /// Setting the parent here does not add this node to the parent's Children; only AddChild
         /// does both.
         /// </summary>
-        public TreeNode2(TreeNode2 p) : this() {
-            this.SetParentNode(p); }
-        public TreeNode2(string n, TreeNode2 p) : this() {
-            this.Name = n;
-            this.SetParentNode(p); }
-        public void SetParentNode(TreeNode2 p) {
-            this.Parent = p;
+        public TreeNode2(TreeNode2 parent) : this() {
+            this.SetParentNode(parent); }
+        public TreeNode2(string name, TreeNode2 parent) : this() {
+            this.Name = name;
+            this.SetParentNode(parent); }
+        public void SetParentNode(TreeNode2 parent) {
+            this.Parent = parent;
             // Depth is not updated for nodes already under this one, so moving a subtree leaves
             // stale depths below its root.
-            if (p != null) this.Depth = p.Depth + 1; }
+            if (parent != null) this.Depth = parent.Depth + 1; }
         public bool IsRoot() {
             // A node with depth zero counts as a root even if it has a parent.
             return this.Parent == null || this.Depth == 0; }
@@ -92,18 +92,18 @@ namespace Dialogs
             }
             return possibleNode;
         }
-        public TreeNode2 AddNewChild(string n) {
-            TreeNode2 dn = new TreeNode2(n);
+        public TreeNode2 AddNewChild(string name) {
+            TreeNode2 dn = new TreeNode2(name);
             this.AddChild(dn);
             return dn; }
 
         /// <summary>
         /// Appends the clones directly to Children without setting their Parent or Depth.
         /// </summary>
-        public TreeNode2 CopyChildrenTo(TreeNode2 p) {
+        public TreeNode2 CopyChildrenTo(TreeNode2 target) {
             foreach (TreeNode2 node in this.Children) {
-                p.Children.Add(DeepClone(node)); }
-            return p; }
+                target.Children.Add(DeepClone(node)); }
+            return target; }
         /// <summary>
         /// Copies only names and structure; Data and the parent link of the top node are not
         /// copied.

@@ -651,11 +651,11 @@ namespace Dialogs
             };
             return map;
         }
-        private void AppendOption(QuizQuestion q, string a)
+        private void AppendOption(QuizQuestion q, string text)
         {
             // Each option column appends the next option, so options take the order of the columns
             // in the header.
-            AddOptionText(q, a, q.Options.Count);
+            AddOptionText(q, text, q.Options.Count);
         }
     }
     class TemplateSaver

@@ -55,14 +55,14 @@ namespace Dialogs
 		public void ItemHeight(int value) { itemHeight = value; }
 		private event Action<SketchCanvas, int> itemResized;
 
-		public void ItemResized(Action<SketchCanvas, int> e)
+		public void ItemResized(Action<SketchCanvas, int> handler)
 		{
-			itemResized += e;
+			itemResized += handler;
 		}
 
-		public void ItemResized2(Action<SketchCanvas, int> e)
+		public void ItemResized2(Action<SketchCanvas, int> handler)
 		{
-			itemResized -= e;
+			itemResized -= handler;
 		}
 		#endregion
 

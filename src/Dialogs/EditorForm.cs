@@ -299,7 +299,7 @@ namespace Dialogs
 		#endregion
 		//--------------------------------
 		//عند تشغيل الواجهة
-		private void onWebViewReady(WebView2 webview, bool e)
+		private void onWebViewReady(WebView2 webview, bool success)
 		{
 			// Host mappings must be registered before navigation so the page can resolve its
 			// virtual paths when it loads.

@@ -12,20 +12,20 @@ namespace Dialogs
 	{
 		List<QuizQuestion> questions;
 
-		public ItemExportJob(List<QuizQuestion> a)
+		public ItemExportJob(List<QuizQuestion> items)
 		{
-			questions = a;
+			questions = items;
 		}
 
 		public void Export()
 		{
 			List<QuizQuestion> selectedItems = new List<QuizQuestion>();
-			foreach (QuizQuestion b in questions)
+			foreach (QuizQuestion question in questions)
 			{
 				// Only multiple-choice questions with a valid answer and an explanation are sent;
 				// an empty result stops before any settings check.
-				if (b.IsMultipleChoice() && b.IsAnswerValid() && b.HasExplanation())
-					selectedItems.Add(b);
+				if (question.IsMultipleChoice() && question.IsAnswerValid() && question.HasExplanation())
+					selectedItems.Add(question);
 			}
 
 			if (selectedItems.Count == 0)

@@ -183,9 +183,9 @@ namespace Dialogs
         {
             return ComputeHash32(StringTable.lsx());
         }
-        public static bool IsSpecialValue(string a)
+        public static bool IsSpecialValue(string value)
         {
-            return StringTable.mie().Equals(a)||StringTable.mif().Equals(a)||StringTable.mig().Equals(a);
+            return StringTable.mie().Equals(value)||StringTable.mif().Equals(value)||StringTable.mig().Equals(value);
         }
 
         public const int RetryLimit = 3;

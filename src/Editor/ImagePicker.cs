@@ -58,11 +58,11 @@ namespace Editor
         /// Size must be assigned before BuildLayout, which reads it. Setting Size later does not
         /// resize the controls already built.
         /// </summary>
-        public ImagePicker(string a, Image e, int g = 150)
+        public ImagePicker(string path, Image image, int size = 150)
         {
-            imagePath = a;
-            defaultImage = e;
-            Size = g;
+            imagePath = path;
+            defaultImage = image;
+            Size = size;
             BuildLayout();
         }
 
@@ -75,11 +75,11 @@ namespace Editor
             };
             // The preview is a square this much smaller than Size, leaving room for the 32-high
             // button row. For example, Size 150 gives a 118 by 118 preview.
-            int a = 32;
+            int buttonRowHeight = 32;
             pictureBox = new PictureBox()
             {
-                Width = Size - a,
-                Height = Size - a,
+                Width = Size - buttonRowHeight,
+                Height = Size - buttonRowHeight,
                 SizeMode = PictureBoxSizeMode.Zoom
             };
             if (File.Exists(imagePath))
@@ -149,25 +149,25 @@ namespace Editor
             fileName = StringTable.CachedText54();
         }
 
-        private void OnEditClick(object a, System.EventArgs e)
+        private void OnEditClick(object sender, System.EventArgs e)
         {
             SelectImage();
         }
 
-        private void OnClearClick(object a, System.EventArgs e)
+        private void OnClearClick(object sender, System.EventArgs e)
         {
             ClearImage();
         }
 
-        private void OnContainerResize(object a, System.EventArgs e)
+        private void OnContainerResize(object sender, System.EventArgs e)
         {
             pictureBox.Left = (container.Width - pictureBox.Width) / 2;
-            var p = 8;
-            // This centers the two buttons with a gap of p between them. For example, width 300
+            var gap = 8;
+            // This centers the two buttons with gap pixels between them. For example, width 300
             // gives (300-8-90-90)/2 = 56, so clear sits at 56 and edit at 154.
-            var c = (container.Width - p - editButton.Width - clearButton.Width) / 2;
-            clearButton.Left = c;
-            editButton.Left = clearButton.Right + p;
+            var left = (container.Width - gap - editButton.Width - clearButton.Width) / 2;
+            clearButton.Left = left;
+            editButton.Left = clearButton.Right + gap;
         }
     }
 }

@@ -104,15 +104,15 @@ namespace Editor
 		}
 
 		private int padding = 16;
-		public NavigationBar(IMainView m)
+		public NavigationBar(IMainView mainView)
 		{
-			this.mainDisplay = m;
+			this.mainDisplay = mainView;
 
 			setupUI();
 
 			// Refreshes the button enabled states whenever the prompt keyed by MaterialInfoKey
 			// fires.
-			m.ShowActionPrompt(new Action(onSelect), StringTable.MaterialInfoKey());
+			mainView.ShowActionPrompt(new Action(onSelect), StringTable.MaterialInfoKey());
 		}
 
 		private void setupUI()

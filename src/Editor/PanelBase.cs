@@ -114,7 +114,7 @@ namespace Editor
         /// <summary>
         /// Subscribing again with the same type and id replaces the earlier action.
         /// </summary>
-        public void ShowConfirmation(string type, Action a, string id)
+        public void ShowConfirmation(string type, Action action, string id)
         {
             Dictionary<string, Action> list = new Dictionary<string, Action>();
 
@@ -128,7 +128,7 @@ namespace Editor
 
             }
 
-            list[id] = a;
+            list[id] = action;
         }
 
         /// <summary>

@@ -34,11 +34,11 @@ namespace Expressions
 		private LectureTestPanel testEditor;
 		private ImportExportPanel importEditor;
 
-		public ContentPanel(IMainView m)
+		public ContentPanel(IMainView mainView)
 		{
-			this.mainDisplay = m;
+			this.mainDisplay = mainView;
 			this.setupUI();
-			m.ShowActionPrompt(new Action(this.loadData), StringTable.EditorContainerKey());
+			mainView.ShowActionPrompt(new Action(this.loadData), StringTable.EditorContainerKey());
 		}
 
 		private void setupUI()

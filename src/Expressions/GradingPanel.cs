@@ -127,7 +127,7 @@ namespace Expressions {
             window.ShowDialog();
         }
 
-        private void UpdateAnswer(object _, KeyEventArgs a) {
+        private void UpdateAnswer(object sender, KeyEventArgs e) {
             var q = this.form.GetActivePanel().CurrentItemContent();
             if (q == null) {
                 return;
@@ -140,7 +140,7 @@ namespace Expressions {
         /// Indexing the mapper throws if the selected text is not one of its keys; the items come
         /// only from those keys.
         /// </summary>
-        private void UpdateAnswer(object _, EventArgs a) {
+        private void UpdateAnswer(object sender, EventArgs e) {
             var q = this.form.GetActivePanel().CurrentItemContent();
             if (q == null) {
                 return;

@@ -37,13 +37,13 @@ namespace Expressions
         /// </summary>
         private List<Control> controls;
 
-        public FilePanel(IMainView m)
+        public FilePanel(IMainView mainView)
         {
             this.controls = new List<Control>();
 
-            mainDisplay = m;
+            mainDisplay = mainView;
 
-            m.ShowConfirmation(StringTable.LocalFile(), new Action(onSelect), StringTable.LoadFileMaterials());
+            mainView.ShowConfirmation(StringTable.LocalFile(), new Action(onSelect), StringTable.LoadFileMaterials());
 
             setupUI();
         }

@@ -70,7 +70,7 @@ namespace Expressions {
             this.form.ShowMessage(StringTable.olm());
         }
 
-        private void OnMarkUpdate(object _, KeyEventArgs a) {
+        private void OnMarkUpdate(object sender, KeyEventArgs e) {
             // The mark is written only when the field's check passes, so invalid input never
             // reaches the question.
             if (!this.markBox.IsValid()) {

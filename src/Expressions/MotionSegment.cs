@@ -7,7 +7,7 @@ class MotionSegment : Dialogs.TimelineSegment
 {
     SKPoint _p1;
     SKPoint _p2;
-    public MotionSegment(int left_mark, int right_mark, Dialogs.AnimationTimeline path, SKPoint p1, SKPoint p2) : base(left_mark, right_mark, path)
+    public MotionSegment(int begin, int duration, Dialogs.AnimationTimeline timeline, SKPoint p1, SKPoint p2) : base(begin, duration, timeline)
     {
         _p1 = p1;
         _p2 = p2;

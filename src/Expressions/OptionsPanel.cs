@@ -300,9 +300,9 @@ namespace Expressions {
         /// <summary>
         /// Move the option the menu was opened for
         /// </summary>
-        /// <param name="e"></param>
-        private void SwapPosition(string e) {
-            SwapPosition(this._menu.Tag as OptionEditor, e);
+        /// <param name="code"></param>
+        private void SwapPosition(string code) {
+            SwapPosition(this._menu.Tag as OptionEditor, code);
         }
 
         private void OnRequestMore(OptionEditor option) {

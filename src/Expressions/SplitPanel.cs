@@ -106,14 +106,14 @@ namespace Expressions
             }
         }
 
-        public void ShowActionPrompt(Action a, string id)
+        public void ShowActionPrompt(Action action, string id)
         {
-            this.actionsByEvent[StringTable.ActionEventKey()][id] = a;
+            this.actionsByEvent[StringTable.ActionEventKey()][id] = action;
         }
 
-        public void ShowDeferredAction(Action a, string id)
+        public void ShowDeferredAction(Action action, string id)
         {
-            this.actionsByEvent[StringTable.NavigationEventKey()][id] = a;
+            this.actionsByEvent[StringTable.NavigationEventKey()][id] = action;
         }
 
         public ContentFolder GetActivePanel()

@@ -29,20 +29,20 @@ class TransformParser//能承载变换信息的类，可以进行变换运算
     /// the order the parts are applied in ComputeMatrix.
     /// </summary>
     private List<KeyValuePair<string,int>> li_index = new List<KeyValuePair<string,int>>();
-    public TransformParser(TransformParser _sVGCTransform)
+    public TransformParser(TransformParser other)
     {
-        TranslateX = _sVGCTransform.TranslateX;
-        TranslateY = _sVGCTransform.TranslateY;
-        RotateAngle = _sVGCTransform.RotateAngle;
-        RotateCenterX = _sVGCTransform.RotateCenterX;
-        RotateCenterY = _sVGCTransform.RotateCenterY;
-        ScaleX = _sVGCTransform.ScaleX;
-        ScaleY = _sVGCTransform.ScaleY;
-        SkewX = _sVGCTransform.SkewX;
-        SkewY = _sVGCTransform.SkewY;
+        TranslateX = other.TranslateX;
+        TranslateY = other.TranslateY;
+        RotateAngle = other.RotateAngle;
+        RotateCenterX = other.RotateCenterX;
+        RotateCenterY = other.RotateCenterY;
+        ScaleX = other.ScaleX;
+        ScaleY = other.ScaleY;
+        SkewX = other.SkewX;
+        SkewY = other.SkewY;
         // Shares the same index list with the source object rather than copying it.
-        li_index = _sVGCTransform.li_index;
-        Matrix = _sVGCTransform.Matrix;
+        li_index = other.li_index;
+        Matrix = other.Matrix;
     }
     public TransformParser(string transform)
     {
@@ -164,12 +164,12 @@ class TransformParser//能承载变换信息的类，可以进行变换运算
     /// Returns a copy whose matrix combines this matrix with the given one; the other fields keep
     /// this object's values.
     /// </summary>
-    public TransformParser MultiplyBy (TransformParser _sVGCTransform)
+    public TransformParser MultiplyBy (TransformParser other)
     {
         TransformParser _result = this.Clone();
         SKMatrix result_matrix = SKMatrix.CreateIdentity();
         result_matrix = result_matrix.PostConcat(Matrix);
-        result_matrix = result_matrix.PreConcat(_sVGCTransform.Matrix);
+        result_matrix = result_matrix.PreConcat(other.Matrix);
         _result.Matrix = result_matrix;
         return _result;
     }

@@ -83,7 +83,7 @@ namespace Dialogs
                     {
                         // Turns the option letter into a zero-based slot: "A" gives 65 - 65 = 0
                         // and "c" becomes "C", which gives 67 - 65 = 2.
-                        singleChoiseIndex = (int)char.ConvertToUtf32(transportText.LevelText2.ToUpper(), 0) - 65;
+                        singleChoiseIndex = char.ConvertToUtf32(transportText.LevelText2.ToUpper(), 0) - 65;
                         //Add Option
                         addOption = op.CreateOptionSetter(singleChoiseIndex);
                     }

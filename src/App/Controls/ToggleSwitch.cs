@@ -145,7 +145,7 @@ namespace App.Controls
             // The track is 2.2 diameters wide and one diameter high. For example, diameter 20
             // gives a 44×20 track.
             int switchWidth = (int)(Get_switchDiameter() * 2.2);
-            int switchHeight = (int)(Get_switchDiameter());
+            int switchHeight = Get_switchDiameter();
             width += switchWidth; //控件值等于了初始左边距+开关外形直径
                                   //文本宽度
             int TextWidth = 0;

@@ -140,10 +140,10 @@ class PathDataBuilder //path缓冲器
             // Control point and end point are both absolute here, so both are shifted; the end
             // point becomes the new current point.
             case "Q":
-                value[0] += (float)offsetX;
-                value[1] += (float)offsetY;
-                value[2] += (float)offsetX;
-                value[3] += (float)offsetY;
+                value[0] += offsetX;
+                value[1] += offsetY;
+                value[2] += offsetX;
+                value[3] += offsetY;
 
                 x1 = value[2];
                 y1 = value[3];
@@ -157,12 +157,12 @@ class PathDataBuilder //path缓冲器
                 currentY = y1;
                 break;
             case "C":
-                value[0] += (float)offsetX;
-                value[1] += (float)offsetY;
-                value[2] += (float)offsetX;
-                value[3] += (float)offsetY;
-                value[4] += (float)offsetX;
-                value[5] += (float)offsetY;
+                value[0] += offsetX;
+                value[1] += offsetY;
+                value[2] += offsetX;
+                value[3] += offsetY;
+                value[4] += offsetX;
+                value[5] += offsetY;
 
                 x1 = value[4];
                 y1 = value[5];
@@ -176,10 +176,10 @@ class PathDataBuilder //path缓冲器
                 currentY = y1;
                 break;
             case "S":
-                value[0] += (float)offsetX;
-                value[1] += (float)offsetY;
-                value[2] += (float)offsetX;
-                value[3] += (float)offsetY;
+                value[0] += offsetX;
+                value[1] += offsetY;
+                value[2] += offsetX;
+                value[3] += offsetY;
 
                 x1 = value[2];
                 y1 = value[3];
@@ -193,8 +193,8 @@ class PathDataBuilder //path缓冲器
                 currentY = y1;
                 break;
             case "T":
-                value[0] += (float)offsetX;
-                value[1] += (float)offsetY;
+                value[0] += offsetX;
+                value[1] += offsetY;
 
                 x1 = value[0];
                 y1 = value[1];
@@ -210,8 +210,8 @@ class PathDataBuilder //path缓冲器
             // For arcs only indices 5 and 6 are coordinates; the radii, rotation and flags at 0 to
             // 4 stay unchanged.
             case "A":
-                value[5] += (float)offsetX;
-                value[6] += (float)offsetY;
+                value[5] += offsetX;
+                value[6] += offsetY;
 
                 x1 = value[5];
                 y1 = value[6];

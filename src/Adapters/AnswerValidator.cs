@@ -298,7 +298,7 @@ namespace Adapters
                     // question is never skipped.
                     ++this.index;
                     // A 1000 ms pause, equal to BatchDelayMs, before the next request.
-                    TaskRunner.Run(new Action(this.ContinueNext), 1000);
+                    TaskRunner.Run(new Action(this.ContinueNext), BatchDelayMs);
                 }
                 catch
                 {

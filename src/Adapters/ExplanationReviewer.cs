@@ -377,7 +377,7 @@ namespace Adapters
                                  if (batchReceived != null)
                                      batchReceived(objectList);
                                  // A 1000 ms pause, equal to ShortDelayMs, before the next batch.
-                                 TaskRunner.Run(new Action(this.ContinueNext), 1000);
+                                 TaskRunner.Run(new Action(this.ContinueNext), ShortDelayMs);
                              }
                          }
                          catch (Exception)
@@ -424,7 +424,7 @@ namespace Adapters
                 ++this.retryCount;
                 // Waits 10000 ms, equal to RetryDelayMs, before resending from the rewound
                 // position.
-                TaskRunner.Run(new Action(this.ContinueNext), 10000);
+                TaskRunner.Run(new Action(this.ContinueNext), RetryDelayMs);
             }
         }
 

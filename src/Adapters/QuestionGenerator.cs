@@ -533,7 +533,7 @@ namespace Adapters
                 batchReady?.Invoke(list2);
                 // The next batch starts after the fixed delay so requests are spaced out; this
                 // runs only on success.
-                TaskRunner.Run(ContinueGenerating, 1000);
+                TaskRunner.Run(ContinueGenerating, NextBatchDelayMs);
             }
             catch
             {

@@ -319,7 +319,7 @@ namespace Adapters
                         TaskRunner.Run(delegate
                         {
                             SolveNextBatch();
-                        }, 1000);
+                        }, NextBatchDelayMs);
                     }
                     catch
                     {

@@ -554,8 +554,8 @@ namespace Dialogs
                 var p = MetadataPath();
                 var data = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(p));
                 var size = Convert.ToInt32(data[StringTable.CountKey()]);
-                var a = JsonHelper.GetList<QuizQuestion>(data, StringTable.QuestionsKey());
-                foreach (var q in a)
+                var loaded = JsonHelper.GetList<QuizQuestion>(data, StringTable.QuestionsKey());
+                foreach (var q in loaded)
                 {
                     // 正式加入小考題目
                     q.SetDocument(this);
@@ -921,14 +921,14 @@ namespace Dialogs
             // 取得關鍵字的問題
             ForEachQuestion(q =>
             {
-                var c = 0;
-                c += re.Matches(q.Question).Count;
+                var matchCount = 0;
+                matchCount += re.Matches(q.Question).Count;
                 foreach (var op in q.Options)
                 {
-                    c += re.Matches(op).Count;
+                    matchCount += re.Matches(op).Count;
                 }
-                c += re.Matches(q.Explanation).Count;
-                if (c > 0)
+                matchCount += re.Matches(q.Explanation).Count;
+                if (matchCount > 0)
                 {
                     results.Add(q);
                 }

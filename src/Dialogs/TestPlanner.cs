@@ -558,11 +558,11 @@ namespace Dialogs
 
 		void AddSectionRow(string labelText, NiceViews.RoundButton[] roundButtons, FlowLayoutPanel location, Padding padding)
 		{
-			Label a = ControlFactory.CreateLabel(labelText, 0, 0, 0, 0, AppFonts.BodyBoldFont);
-			Padding b = new Padding(4);
-			a.Margin = b;
+			Label label = ControlFactory.CreateLabel(labelText, 0, 0, 0, 0, AppFonts.BodyBoldFont);
+			Padding margin = new Padding(4);
+			label.Margin = margin;
 
-			FlowLayoutPanel c = new FlowLayoutPanel()
+			FlowLayoutPanel row = new FlowLayoutPanel()
 			{
 				FlowDirection = FlowDirection.LeftToRight,
 				AutoSize = true,
@@ -570,16 +570,16 @@ namespace Dialogs
 				Margin = padding
 			};
 
-			c.Controls.Add(a);
+			row.Controls.Add(label);
 			if (roundButtons != null)
 			{
 				foreach (NiceViews.RoundButton roundButton in roundButtons)
 				{
-					roundButton.Margin = b;
-					c.Controls.Add(roundButton);
+					roundButton.Margin = margin;
+					row.Controls.Add(roundButton);
 				}
 			}
-			location.Controls.Add(c);
+			location.Controls.Add(row);
 		}
 
 		#endregion
@@ -597,24 +597,24 @@ namespace Dialogs
 			//TÍNH SỐ CÂU HỎI MỖI TOPIC
 			foreach (QuizQuestion question in questions)
 			{
-				string b = question.Topic;
-				if (counts.ContainsKey(b))
+				string topic = question.Topic;
+				if (counts.ContainsKey(topic))
 				{
-					counts[b] += 1; //TĂNG 1 CÂU HỎI
+					counts[topic] += 1; //TĂNG 1 CÂU HỎI
 				}
 				else
 				{
-					counts[b] = 1; //THÊM MỚI
+					counts[topic] = 1; //THÊM MỚI
 				}
 			}
 
-			Dictionary<string, float> d = new Dictionary<string, float>();
+			Dictionary<string, float> percentages = new Dictionary<string, float>();
 			List<string> topics = counts.Keys.ToList();
-			foreach (string b in topics)
+			foreach (string topic in topics)
 			{
 				// Percentages share the full question count as denominator; an empty list yields
 				// no topics, so no division runs.
-				d[b] = counts[b] * 100f / questions.Count;
+				percentages[topic] = counts[topic] * 100f / questions.Count;
 			}
 
 			//SẮP XẾP DANH SÁCH TOPIC
@@ -626,16 +626,16 @@ namespace Dialogs
 
 			//TẠO CHUỖi XUẤT RA
 			string style = StringTable.StatsTableStyle();
-			string f = StringTable.CachedText54();
+			string rows = StringTable.CachedText54();
 
-			foreach (string c in topics)
+			foreach (string topic in topics)
 			{
-				f += string.Format(StringTable.StatsRowFormat(), c, counts[c], d[c].ToString(StringTable.PercentFormat()));
+				rows += string.Format(StringTable.StatsRowFormat(), topic, counts[topic], percentages[topic].ToString(StringTable.PercentFormat()));
 			}
 
-			f += string.Format(StringTable.StatsTotalFormat(), questions.Count);
-			string g = StringTable.StatsHtmlStart() + style + StringTable.StatsHtmlMiddle() + f + StringTable.StatsHtmlEnd();
-			ControlFactory.ShowHtmlDialog(QuestionFormatter.WrapWithClass(StringTable.StatsHeaderStart() + notebook.GetName() + StringTable.StatsHeaderEnd() + g, StringTable.CachedText54()), notebook.GetName() + StringTable.StatsTitleSuffix(), NiceViews.ModalSize.LARGE, NiceViews.ModalSize.LARGE, StringTable.CachedText54(), null, null);
+			rows += string.Format(StringTable.StatsTotalFormat(), questions.Count);
+			string html = StringTable.StatsHtmlStart() + style + StringTable.StatsHtmlMiddle() + rows + StringTable.StatsHtmlEnd();
+			ControlFactory.ShowHtmlDialog(QuestionFormatter.WrapWithClass(StringTable.StatsHeaderStart() + notebook.GetName() + StringTable.StatsHeaderEnd() + html, StringTable.CachedText54()), notebook.GetName() + StringTable.StatsTitleSuffix(), NiceViews.ModalSize.LARGE, NiceViews.ModalSize.LARGE, StringTable.CachedText54(), null, null);
 		}
 	}
 

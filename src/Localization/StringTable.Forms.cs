@@ -613,7 +613,7 @@ namespace Localization
 		public static string CachedText142() { return ".cachedtext142"; }
 
 		// File types of the question import and export (InputFileValidator and TemplateValidator in
-		// aan.cs; ChecklistSession.ApplyRule, which picks the Word, JSON or spreadsheet reader by the
+		// ImportSettingsValidator.cs; ChecklistSession.ApplyRule, which picks the Word, JSON or spreadsheet reader by the
 		// ending; DocumentReader's Word copy; TemplateSaver's templates; MiniExcel, which reads and
 		// writes by the ending): an extension with its dot, the same on both sides.
 		public static string CachedText504() { return ".docx"; }
@@ -726,7 +726,7 @@ namespace Localization
 		public static string DefaultSequence() { return "50"; }
 
 		// The question generator's starting counts of questions and options, read by integer fields
-		// of 1 to 20 and 1 to 7 (the generation dialog in Oy.cs): the first number.
+		// of 1 to 20 and 1 to 7 (the generation dialog in QuestionBatchActions.cs): the first number.
 		public static string DefaultGenerateCount() { return "1"; }
 		public static string DefaultOptionCount() { return "1"; }
 

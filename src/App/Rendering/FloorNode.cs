@@ -6,18 +6,18 @@ using App.Shapes;
 
 namespace App.Rendering
 {
-    internal class Floor2 : FunctionBase
+    internal class FloorNode : FunctionBase
   {
-    public Floor2()
+    public FloorNode()
     {
     }
 
-    public Floor2(List<Term> arguments) => this.GetArguments().AddRange((IEnumerable<Term>) arguments);
+    public FloorNode(List<Term> arguments) => this.GetArguments().AddRange((IEnumerable<Term>) arguments);
 
     public override double Evaluate() => Math.Floor(this.GetArguments()[0].Evaluate());
 
     public override double Evaluate(Dictionary<string, double> variables) => Math.Floor(this.GetArguments()[0].Evaluate(variables));
 
-    public override Expression Differentiate(string variable) => (Expression) new Floor2(this.DifferentiateArguments(variable));
+    public override Expression Differentiate(string variable) => (Expression) new FloorNode(this.DifferentiateArguments(variable));
   }
 }

@@ -6,13 +6,13 @@ using App.Shapes;
 
 namespace App.Rendering
 {
-    internal class Round2 : FunctionBase
+    internal class RoundNode : FunctionBase
   {
-    public Round2()
+    public RoundNode()
     {
     }
 
-    public Round2(List<Term> arguments) => this.GetArguments().AddRange((IEnumerable<Term>) arguments);
+    public RoundNode(List<Term> arguments) => this.GetArguments().AddRange((IEnumerable<Term>) arguments);
 
     public override double Evaluate()
     {
@@ -30,6 +30,6 @@ namespace App.Rendering
       return Math.Round(this.GetArguments()[0].Evaluate(variables), (int) digits);
     }
 
-    public override Expression Differentiate(string variable) => (Expression) new Round2(this.DifferentiateArguments(variable));
+    public override Expression Differentiate(string variable) => (Expression) new RoundNode(this.DifferentiateArguments(variable));
   }
 }

@@ -14,7 +14,7 @@ namespace Dialogs
         Course GetCourse();
 
         /// <summary>
-        /// True for a lecture topic (CourseModule2), false for a notebook.
+        /// True for a lecture topic (CourseTopic), false for a notebook.
         /// </summary>
         bool IsCourseModule();
 

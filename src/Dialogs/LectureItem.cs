@@ -34,7 +34,7 @@ namespace Dialogs
 
 		public List<string> Attachments = new List<string>();
 
-		private CourseModule2 module;
+		private CourseTopic module;
 
 		private List<string> answers = new List<string>();//correct answers
 
@@ -132,7 +132,7 @@ namespace Dialogs
 			answers = value;
 		}
 
-		public LectureItem(string lectureName, string folderName, string kindName, CourseModule2 owner)
+		public LectureItem(string lectureName, string folderName, string kindName, CourseTopic owner)
 		{
 			SetName(lectureName);
 			SetFolder(folderName);
@@ -140,7 +140,7 @@ namespace Dialogs
 			module = owner;
 		}
 
-		public CourseModule2 GetSection()
+		public CourseTopic GetSection()
 		{
 			return module;
 		}

@@ -357,7 +357,7 @@ namespace Dialogs
             // map from category name to questions.
             if (board.IsCourseModule())
             {
-                return ImportJsonSettings(board as CourseModule2, filePath);
+                return ImportJsonSettings(board as CourseTopic, filePath);
             }
             return ImportJsonByTopic(board as Notebook, filePath);
         }
@@ -406,7 +406,7 @@ namespace Dialogs
         /// </summary>
         /// <param name="board">题库试卷编辑区</param>
         /// <param name="sampleFile">文件路径</param>
-        public static OperationResult ImportJsonSettings(CourseModule2 board, string sampleFile)
+        public static OperationResult ImportJsonSettings(CourseTopic board, string sampleFile)
         {
             try
             {

@@ -483,7 +483,7 @@ namespace Dialogs
             int attachments = 0;
             int files = 0;
             int items = 0;
-            foreach (CourseModule2 topic in module.Topics)
+            foreach (CourseTopic topic in module.Topics)
             {
                 Dictionary<string, string> item = topic.GetStatistics();
                 attachments += Convert.ToInt32(item[StringTable.AttachmentCountKey()]);

@@ -531,8 +531,8 @@ namespace Editor
             subset.AddTags(MaterialChecklist.Tags.ToArray());
             foreach (string name in names)
             {
-                CourseModule2 copy = subset.AddTopic(name);
-                CourseModule2 original = MaterialChecklist.FindTopic(name);
+                CourseTopic copy = subset.AddTopic(name);
+                CourseTopic original = MaterialChecklist.FindTopic(name);
                 if (original != null)
                 {
                     copy.MergeFrom(original);
@@ -1901,7 +1901,7 @@ namespace Editor
             }
             else
             {
-                foreach (CourseModule2 module in MaterialChecklist.Topics)
+                foreach (CourseTopic module in MaterialChecklist.Topics)
                 {
                     count += module.BulkUpdate(oldValue, newValue, filter);
                 }
@@ -1998,7 +1998,7 @@ namespace Editor
 
             foreach (string name in topics)
             {
-                CourseModule2 module = MaterialChecklist.FindTopic(name);
+                CourseTopic module = MaterialChecklist.FindTopic(name);
                 if (module == null)
                 {
                     return new App.Search.OperationResult(false, name + StringTable.CachedText1840(), null);
@@ -2035,7 +2035,7 @@ namespace Editor
                 return new App.Search.OperationResult(false, topic + StringTable.CachedText1802(), null);
             }
 
-            CourseModule2 module = MaterialChecklist.FindTopic(topic);
+            CourseTopic module = MaterialChecklist.FindTopic(topic);
             Dictionary<string, Dictionary<string, int>> statistics = new Dictionary<string, Dictionary<string, int>>();
             statistics[StringTable.CachedText1880()] = module.CountByName();
             statistics[StringTable.CachedText1881()] = module.GetNameCounts(StringTable.CachedText148());
@@ -2054,7 +2054,7 @@ namespace Editor
                 return new App.Search.OperationResult(false, topic + StringTable.CachedText1802(), null);
             }
 
-            CourseModule2 module = MaterialChecklist.FindTopic(topic);
+            CourseTopic module = MaterialChecklist.FindTopic(topic);
             try
             {
                 if (!path.EndsWith(StringTable.CachedText922()))

@@ -68,7 +68,7 @@ namespace Editor
                 onAdded?.Invoke(name);
             });
         }
-        public static void OpenSourceFileDialog(CourseModule2 module, string folderPath, List<string> takenNames, Action<string> onAdded, string filter)
+        public static void OpenSourceFileDialog(CourseTopic module, string folderPath, List<string> takenNames, Action<string> onAdded, string filter)
         {
             OpenFileDialog dialog = new OpenFileDialog();
             dialog.Title = StringTable.nks();
@@ -78,7 +78,7 @@ namespace Editor
                 RunSourceFileTask(dialog.FileName, module, folderPath, takenNames, onAdded);
             }
         }
-        public static void RunSourceFileTask(string filePath, CourseModule2 module, string folderPath, List<string> takenNames, Action<string> onAdded)
+        public static void RunSourceFileTask(string filePath, CourseTopic module, string folderPath, List<string> takenNames, Action<string> onAdded)
         {
             string itemLabel = StringTable.nkt();
             string actionLabel = StringTable.mal();
@@ -117,7 +117,7 @@ namespace Editor
                 });
             }, doSpace: true);
         }
-        public static void RunSourceListTask(CourseModule2 module, string folderPath, List<string> takenNames, Action<string> onAdded)
+        public static void RunSourceListTask(CourseTopic module, string folderPath, List<string> takenNames, Action<string> onAdded)
         {
             string itemLabel = StringTable.nkt();
             string actionLabel = StringTable.mal();
@@ -129,7 +129,7 @@ namespace Editor
                 onAdded?.Invoke(name);
             }, doSpace: true);
         }
-        public static void ShowTableEditor(ContentFolder folders, CourseModule2 module, string folderPath, List<string> takenNames, Action<string> onAdded)
+        public static void ShowTableEditor(ContentFolder folders, CourseTopic module, string folderPath, List<string> takenNames, Action<string> onAdded)
         {
             string itemLabel = StringTable.nku();
             string actionLabel = StringTable.mal();
@@ -238,7 +238,7 @@ namespace Editor
                 onRenamed?.Invoke(name);
             });
         }
-        public static void MoveSourceItemTask(CourseModule2 module, string parentPath, string oldName, List<string> takenNames, Action<string> onRenamed)
+        public static void MoveSourceItemTask(CourseTopic module, string parentPath, string oldName, List<string> takenNames, Action<string> onRenamed)
         {
             string itemLabel = StringTable.mrf();
             string actionLabel = StringTable.nky();
@@ -588,7 +588,7 @@ namespace Editor
             // Shown without blocking the main form, unlike the other dialogs here.
             modal.Show(MainForm.GetInstance());
         }
-        public static void EditTwoTextsDialog(CourseModule2 module, Action onAssigned)
+        public static void EditTwoTextsDialog(CourseTopic module, Action onAssigned)
         {
             // The return value is discarded.
             module.GetCourse();

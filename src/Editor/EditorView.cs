@@ -591,8 +591,8 @@ namespace Editor
 
             foreach (var c in items)
             {
-                CourseModule2 t = chapter.AddTopic(c);
-                CourseModule2 material = cp.FindTopic(c);
+                CourseTopic t = chapter.AddTopic(c);
+                CourseTopic material = cp.FindTopic(c);
                 // Each new topic is filled by merging the source topic with the same name.
                 t.MergeFrom(material);
             }

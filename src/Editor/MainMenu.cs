@@ -492,7 +492,7 @@ namespace Editor
                     recordCallback(issues, key);
                 });
             });
-            material.ForEachTopic(delegate (CourseModule2 module)
+            material.ForEachTopic(delegate (CourseTopic module)
             {
                 module.ForEachLecture(delegate (LectureItem lecture)
                 {

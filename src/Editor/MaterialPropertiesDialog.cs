@@ -14,12 +14,12 @@ namespace Editor
 	/// </summary>
 	class MaterialPropertiesDialog
 	{
-		CourseModule2 module;
+		CourseTopic module;
 		ModalDialog dialog;
 		Image defaultImage;
 		ImagePicker imagePicker;
 
-		public MaterialPropertiesDialog(CourseModule2 source)
+		public MaterialPropertiesDialog(CourseTopic source)
 		{
 			module = source;
 			// A cloned copy, so disposing it never touches the shared resource instance.

@@ -238,7 +238,7 @@ namespace Editor
 				return;
 			}
 
-			CourseModule2 section = lecture.GetSection();
+			CourseTopic section = lecture.GetSection();
 			ModalDialog dialog = ControlFactory.CreateModal(ModalSize.SMALL, ModalSize.MEDIUM);
 			Notebook material = questionSet.FindItem(section.Name);
 
@@ -413,7 +413,7 @@ namespace Editor
 
 		public void MoveToPrevious()
 		{
-			CourseModule2 module = mainDisplay.GetNavigator().CurrentTopic();
+			CourseTopic module = mainDisplay.GetNavigator().CurrentTopic();
 			LectureItem cur = mainDisplay.GetNavigator().GetSelectedLecture();
 			// A null lecture or the first lecture leaves the index unchanged, so it never drops
 			// below the first item.
@@ -427,7 +427,7 @@ namespace Editor
 
 		public void MoveToNext()
 		{
-			CourseModule2 module = mainDisplay.GetNavigator().CurrentTopic();
+			CourseTopic module = mainDisplay.GetNavigator().CurrentTopic();
 			LectureItem cur = mainDisplay.GetNavigator().GetSelectedLecture();
 			if (cur == null)
 				return;

@@ -43,7 +43,7 @@ namespace Expressions
             }
         }
         public MaterialCompletionChecklist Checklist = new MaterialCompletionChecklist();
-        public List<CourseModule2> Topics = new List<CourseModule2>();
+        public List<CourseTopic> Topics = new List<CourseTopic>();
         public List<string> Tags = new List<string>();
         public CourseModule(string folderPath)
         {
@@ -78,13 +78,13 @@ namespace Expressions
             }
             return false;
         }
-        public CourseModule2 AddTopic(string nameID)
+        public CourseTopic AddTopic(string nameID)
         {
             if (ContainsName(nameID))
             {
                 return null;
             }
-            CourseModule2 newTopic = new CourseModule2(nameID, this);
+            CourseTopic newTopic = new CourseTopic(nameID, this);
             Topics.Add(newTopic);
             return newTopic;
         }
@@ -110,7 +110,7 @@ namespace Expressions
         {
             return FindTopic(mixedName);
         }
-        public CourseModule2 FindTopic(string name)
+        public CourseTopic FindTopic(string name)
         {
             foreach (var topic in Topics)
             {
@@ -134,7 +134,7 @@ namespace Expressions
             }
         }
 
-        public CourseModule2 CurrentTopic()
+        public CourseTopic CurrentTopic()
         {
             int index = SelectedIndex;
             if (index < 0)
@@ -145,7 +145,7 @@ namespace Expressions
         }
         public LectureItem GetSelectedLecture()
         {
-            CourseModule2 lm = CurrentTopic();
+            CourseTopic lm = CurrentTopic();
             if (lm == null)
             {
                 return null;
@@ -153,18 +153,18 @@ namespace Expressions
             return lm.GetSelectedLecture();
         }
 
-        public void RemoveTopic(CourseModule2 topic)
+        public void RemoveTopic(CourseTopic topic)
         {
             Topics.Remove(topic);
             ClampSelection();
         }
 
-        public void SelectTopic(CourseModule2 topic)
+        public void SelectTopic(CourseTopic topic)
         {
             SelectedIndex = Topics.IndexOf(topic);
         }
 
-        public void MoveTopicBy(CourseModule2 topic, int delta)
+        public void MoveTopicBy(CourseTopic topic, int delta)
         {
             int currentIndex = Topics.IndexOf(topic);
             if (currentIndex < 0)
@@ -179,7 +179,7 @@ namespace Expressions
         /// Does nothing for one topic or fewer, for an unknown topic, or for an out-of-range or
         /// unchanged target. The selection follows the selected topic, not its old position.
         /// </summary>
-        public void MoveTopicTo(CourseModule2 lm, int newIndex)
+        public void MoveTopicTo(CourseTopic lm, int newIndex)
         {
             int totalMaterial = TopicCount();
             if (totalMaterial <= 1)
@@ -204,7 +204,7 @@ namespace Expressions
             }
         }
 
-        public void MoveTopicToLast(CourseModule2 topic)
+        public void MoveTopicToLast(CourseTopic topic)
         {
             MoveTopicTo(topic, TopicCount() - 1);
         }
@@ -215,7 +215,7 @@ namespace Expressions
         /// </summary>
         public void SortTopics(bool isAscending)
         {
-            CourseModule2 currentTopic = CurrentTopic();
+            CourseTopic currentTopic = CurrentTopic();
             Topics.Sort((x, y) => isAscending ? x.Name.CompareTo(y.Name) : y.Name.CompareTo(x.Name));
             if (currentTopic != null)
             {
@@ -223,9 +223,9 @@ namespace Expressions
             }
         }
 
-        public void ForEachTopic(Action<CourseModule2> action)
+        public void ForEachTopic(Action<CourseTopic> action)
         {
-            foreach (CourseModule2 lm in Topics)
+            foreach (CourseTopic lm in Topics)
             {
                 if (action != null)
                 {
@@ -248,7 +248,7 @@ namespace Expressions
             Dictionary<string, object> rObj = new Dictionary<string, object>();
             rObj["NumberOfMaterial"] = TopicCount();
             List<Dictionary<string, object>> allMaterialData = new List<Dictionary<string, object>>();
-            foreach (CourseModule2 lm in Topics)
+            foreach (CourseTopic lm in Topics)
             {
                 allMaterialData.Add(lm.ToDictionary(encodedMedia));
             }
@@ -286,7 +286,7 @@ namespace Expressions
                     List<Dictionary<string, object>> allMaterials = JsonHelper.GetList<Dictionary<string, object>>(settings, "Materials");
                     foreach (var materialSettings in allMaterials)
                     {
-                        CourseModule2 material = new CourseModule2(materialSettings[StringTable.lwq()].ToString(), this);
+                        CourseTopic material = new CourseTopic(materialSettings[StringTable.lwq()].ToString(), this);
                         material.FromDictionary(materialSettings);
                         Topics.Add(material);
                     }
@@ -314,11 +314,11 @@ namespace Expressions
         /// </summary>
         public void MergeFrom(CourseModule other)
         {
-            Dictionary<string, CourseModule2> topicsByKey = new Dictionary<string, CourseModule2>();
+            Dictionary<string, CourseTopic> topicsByKey = new Dictionary<string, CourseTopic>();
             ForEachTopic(topic => topicsByKey[topic.GetSafeFolderName()] = topic);
             foreach (var topic in other.Topics)
             {
-                CourseModule2 target = null;
+                CourseTopic target = null;
                 if (topicsByKey.ContainsKey(topic.GetSafeFolderName()))
                 {
                     target = topicsByKey[topic.GetSafeFolderName()];
@@ -488,7 +488,7 @@ namespace Expressions
             {
                 return items;
             }
-            CourseModule2 topic = FindTopic(topicName);
+            CourseTopic topic = FindTopic(topicName);
             if (parts.Length == 1)
             {
                 foreach (LectureItem item in topic.Lectures)

@@ -106,7 +106,7 @@ namespace Expressions
         /// </summary>
         private bool checkFormatError(string initialText, string finalText)
         {
-            CourseModule2 kt = this.mainDisplay.GetNavigator().CurrentTopic();
+            CourseTopic kt = this.mainDisplay.GetNavigator().CurrentTopic();
             if (kt == null)
             {
                 return false;

@@ -126,7 +126,7 @@ namespace Expressions
 			UpdateProgress(module);
 		}
 
-		private void UpdateProgress(CourseModule2 module)
+		private void UpdateProgress(CourseTopic module)
 		{
 			MaterialName = String.Format(StringTable.oml(), module.CountCompleted(), module.LectureCount);
 		}

@@ -784,7 +784,7 @@ namespace Expressions
         /// </summary>
         /// <param name="node">Folder node.</param>
         /// <param name="module">Subject object.</param>
-        public void AddChildNodes(PathTreeNode node, CourseModule2 module)
+        public void AddChildNodes(PathTreeNode node, CourseTopic module)
         {
             foreach (LectureItem lecture in module.Lectures)
             {
@@ -1348,7 +1348,7 @@ namespace Expressions
         /// </summary>
         /// <param name="setting">Setting property name.</param>
         /// <param name="modules">Subjects.</param>
-        private void ShowSettingDialog(string setting, List<CourseModule2> modules)
+        private void ShowSettingDialog(string setting, List<CourseTopic> modules)
         {
             var dialog = ControlFactory.CreateModal(ModalSize.MEDIUM, ModalSize.SMALL);
             dialog.SetCancelText(StringTable.CachedText207());
@@ -1925,7 +1925,7 @@ namespace Expressions
             var names = GetStore().GetItemNames();
             var dialog = new SelectionDialog(StringTable.oqr(), names, (selected) =>
             {
-                var modules = new List<CourseModule2>();
+                var modules = new List<CourseTopic>();
                 foreach (var name in selected)
                 {
                     // Each selected name is resolved through the store.

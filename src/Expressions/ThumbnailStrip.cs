@@ -61,7 +61,7 @@ namespace Expressions
             // another index.
             item.SetNumber(index + 1);
 
-            CourseModule2 panel = mainView.GetNavigator().CurrentTopic();
+            CourseTopic panel = mainView.GetNavigator().CurrentTopic();
             // The index must be within the current topic's lecture list.
             LectureItem tg = panel.Lectures[index];
             item.SetSelected(index == panel.SelectedIndex);
@@ -79,7 +79,7 @@ namespace Expressions
             // Ignores controls whose number was never set to at least 1.
             if (index < 0) return;
             //打开点击文件
-            CourseModule2 panel = mainView.GetNavigator().CurrentTopic();
+            CourseTopic panel = mainView.GetNavigator().CurrentTopic();
             if (panel == null) return;
             // Clicking the item that is already selected does not refresh the view.
             if (panel.SelectedIndex == index) return;

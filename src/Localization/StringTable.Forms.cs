@@ -354,7 +354,7 @@ namespace Localization
 		public static string ReportRowFormat() { return "ReportRowFormat {0} {1} {2} {3} {4} {5} {6} {7} {8} {9} {10} {11}"; }
 
 		// Messages of the command line's operations filled by string.Format (ChecklistSession's
-		// results, ThresholdOptions' range check, CourseModule2.AssignSubjects, which the materials
+		// results, ThresholdOptions' range check, CourseTopic.AssignSubjects, which the materials
 		// tab's rename shows too): the name and a slot for each value its callers pass.
 		public static string CachedText1352() { return "CachedText1352 {0} {1}"; }
 		public static string CachedText1353() { return "CachedText1353 {0}"; }
@@ -589,7 +589,7 @@ namespace Localization
 		public static string CachedText922() { return ".zip"; }
 
 		// The extension of the entries of a topic's lecture files archive (LectureItem
-		// .GetBackupFileName, for CourseModule2.ExportZip): a dot and the name in lower case.
+		// .GetBackupFileName, for CourseTopic.ExportZip): a dot and the name in lower case.
 		public static string BackupExtension() { return ".backupextension"; }
 
 		// The materials tab's new text item (MaterialTreeView.ImportItemFile writes its file with it;

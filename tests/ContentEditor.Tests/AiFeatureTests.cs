@@ -143,7 +143,7 @@ namespace ContentEditor.Tests
 		[Fact]
 		public void TestsFromLectureMaterialAreTheAnswerTemplatesOfTheReply()
 		{
-			var module = new CourseModule2("Physics", new CourseModule(Path.Combine(folder, "course")));
+			var module = new CourseTopic("Physics", new CourseModule(Path.Combine(folder, "course")));
 			string source = Path.Combine(folder, "Optics.txt");
 			File.WriteAllText(source, "Light bends when it enters glass.\n\nA convex lens focuses light.\n");
 			var lecture = new LectureItem("Optics", "Light", StringTable.mlb(), module);
@@ -224,7 +224,7 @@ namespace ContentEditor.Tests
 		/// </summary>
 		ChatSession NewChat()
 		{
-			var lecture = new LectureItem("Lenses", "Optics", StringTable.mlb(), new CourseModule2("Module", new CourseModule(Path.Combine(folder, "course"))));
+			var lecture = new LectureItem("Lenses", "Optics", StringTable.mlb(), new CourseTopic("Module", new CourseModule(Path.Combine(folder, "course"))));
 			return new ChatSession(PromptBuilder.BuildQuestionPrompt(lecture));
 		}
 	}

@@ -203,7 +203,7 @@ namespace ContentEditor.Tests
 		[Fact]
 		public void RenamingLecturesByPathsRefusesTwoPathsForOneLectureAndKeepsTheOther()
 		{
-			CourseModule2 topic = new CourseModule(Path.Combine(root, "course")).AddTopic("Week 1");
+			CourseTopic topic = new CourseModule(Path.Combine(root, "course")).AddTopic("Week 1");
 			LectureItem first = topic.AddLecture("one", "notes", StringTable.mla());
 			LectureItem second = topic.AddLecture("two", "notes", StringTable.mla());
 			// The materials tab's rename by paths: both new paths name the first lecture.
@@ -735,7 +735,7 @@ namespace ContentEditor.Tests
 			ContentPackage package = NewProject("course");
 			EditorView view = Open(package);
 			AddNotebook(view.GetTestChecklist(true), "Algebra");
-			CourseModule2 topic = view.GetMaterialChecklist().AddTopic("Week 1");
+			CourseTopic topic = view.GetMaterialChecklist().AddTopic("Week 1");
 			topic.AddLecture("first", "quiz", StringTable.mla()).InitTest("Algebra", "Set1");
 			topic.AddLecture("second", "quiz", StringTable.mla()).InitTest("Algebra", "Set1");
 			Save(view);

@@ -123,7 +123,7 @@ namespace App.Validation
             }
             isRefreshing = true;
 
-            CourseModule2 module = view.GetNavigator().CurrentTopic();
+            CourseTopic module = view.GetNavigator().CurrentTopic();
             LectureItem lecture = module.GetSelectedLecture();
             // A loading page is shown while the count runs off the UI thread.
             webView.CoreWebView2.NavigateToString( QuestionFormatter.WrapWithClass( QuestionFormatter.FormatPadded( StringTable.LoadingMessage(), 24 ), StringTable.CachedText54() ) );
@@ -177,7 +177,7 @@ namespace App.Validation
         private int countIssues()
         {
             int total = 0;
-            CourseModule2 module = view.GetNavigator().CurrentTopic();
+            CourseTopic module = view.GetNavigator().CurrentTopic();
             // The cache is cleared first so lectures removed from the module do not survive the
             // recount.
             lock ( issues )

@@ -15,7 +15,7 @@ namespace Expressions
     /// <summary>
     /// 试卷文件夹对象
     /// </summary>
-    class CourseModule2 : IAppGateway
+    class CourseTopic : IAppGateway
     {
         /// <summary>
         /// 文件夹内部的封面图片文件名
@@ -131,7 +131,7 @@ namespace Expressions
         /// </summary>
         /// <param name="FolderName">试卷文件夹名称</param>
         /// <param name="cFolder">试卷集文件夹实例</param>
-        public CourseModule2(string FolderName, CourseModule cFolder)
+        public CourseTopic(string FolderName, CourseModule cFolder)
         {
             // Name and course must be set before EnsureDirectories, because the directory path is
             // built from both. Construction therefore creates the folder and its two subfolders on
@@ -751,7 +751,7 @@ namespace Expressions
         /// 将传入的另一个文件夹实例与当前文件中的试卷合并（用于快照文件夹合并到快照文件夹的情况）
         /// </summary>
         /// <param name="DesPaperDir"></param>
-        public void MergeFrom(CourseModule2 DesPaperDir)
+        public void MergeFrom(CourseTopic DesPaperDir)
         {
             var KV = GetLectureDictionary();
             foreach (var fileInfo in DesPaperDir.Lectures)
@@ -1086,14 +1086,14 @@ namespace Expressions
         public void CopyFrom(IAppGateway innerFDir)
         {
             // The argument is the target: this folder's content is copied into it. A gateway that
-            // is not a CourseModule2 becomes null through the as cast.
-            CopyTo(innerFDir as CourseModule2);
+            // is not a CourseTopic becomes null through the as cast.
+            CopyTo(innerFDir as CourseTopic);
         }
         /// <summary>
         /// 将当前文件夹的试卷和设置复制到目标文件夹中
         /// </summary>
         /// <param name="DesPaperDir"></param>
-        public void CopyTo(CourseModule2 DesPaperDir)
+        public void CopyTo(CourseTopic DesPaperDir)
         {
             // Lectures are appended to whatever the target already holds. No duplicate check is
             // made here.

@@ -82,7 +82,7 @@ namespace Expressions
 			ChatTextPanel chatEditor = new ChatTextPanel(mainDisplay);
 			editors.Add(chatEditor);
 
-			ItemListPanel2 listEditor = new ItemListPanel2(mainDisplay);
+			FlashcardPanel listEditor = new FlashcardPanel(mainDisplay);
 			editors.Add(listEditor);
 
 			// Every section also goes into onChanges so loadData can tell each one to reload.

@@ -10,14 +10,14 @@ namespace Expressions
 	/// Edits the cards (answers) of the selected flashcard lesson, one box per card, saving on
 	/// every key release. A blank box after the last card takes a new card.
 	/// </summary>
-	class ItemListPanel2 : ViewBase, IEditorSection
+	class FlashcardPanel : ViewBase, IEditorSection
 	{
 		Control container;
 		FlowLayoutPanel cardsPanel;
 		IMainView mainView;
 		int boxWidth = 100;
 
-		public ItemListPanel2(IMainView view)
+		public FlashcardPanel(IMainView view)
 		{
 			mainView = view;
 			InitializeControls();

@@ -7,11 +7,11 @@ namespace Dialogs
     /// <summary>
     /// A named node in a tree; Depth is stored on each node and set only when its parent is set.
     /// </summary>
-    class TreeNode2 {
-        public List<TreeNode2> Children {
+    class NamedTreeNode {
+        public List<NamedTreeNode> Children {
             get { return children; }
             set { children = value; } }
-        public TreeNode2 Parent {
+        public NamedTreeNode Parent {
             get { return parent; }
             set { parent = value; } }
         public int Depth {
@@ -26,20 +26,20 @@ namespace Dialogs
             get { return data; }
             set { data = value; } }
 
-        public TreeNode2() {
-            children = new List<TreeNode2>(); }
-        public TreeNode2(string name) : this() {
+        public NamedTreeNode() {
+            children = new List<NamedTreeNode>(); }
+        public NamedTreeNode(string name) : this() {
             this.Name = name; }
         /// <summary>
         /// Setting the parent here does not add this node to the parent's Children; only AddChild
         /// does both.
         /// </summary>
-        public TreeNode2(TreeNode2 parent) : this() {
+        public NamedTreeNode(NamedTreeNode parent) : this() {
             this.SetParentNode(parent); }
-        public TreeNode2(string name, TreeNode2 parent) : this() {
+        public NamedTreeNode(string name, NamedTreeNode parent) : this() {
             this.Name = name;
             this.SetParentNode(parent); }
-        public void SetParentNode(TreeNode2 parent) {
+        public void SetParentNode(NamedTreeNode parent) {
             this.Parent = parent;
             // Depth is not updated for nodes already under this one, so moving a subtree leaves
             // stale depths below its root.
@@ -51,29 +51,29 @@ namespace Dialogs
         public string GetFullPath() {
             List<string> res = new List<string>();
             res.Add(this.Name);
-            for (TreeNode2 p = this.Parent; p != null; p = p.Parent)
+            for (NamedTreeNode p = this.Parent; p != null; p = p.Parent)
                 res.Insert(0, p.Name);
             // The full path always starts with the root's name, which is an empty string by
             // default.
             return string.Join(PathSeparator, res); }
-        public void AddChild(TreeNode2 node) {
+        public void AddChild(NamedTreeNode node) {
             // The duplicate check uses node identity, so two nodes with the same name can both be
             // added.
             if (!Children.Contains(node)) {
                 Children.Add(node);
                 node.SetParentNode(this); } }
-        public void AddChildren(List<TreeNode2> nodes) {
-            foreach (TreeNode2 node in nodes)
+        public void AddChildren(List<NamedTreeNode> nodes) {
+            foreach (NamedTreeNode node in nodes)
                 this.AddChild(node); }
 
         public List<string> GetChildNames() {
             var outList = new List<string>();
-            foreach (TreeNode2 node in Children) {
+            foreach (NamedTreeNode node in Children) {
                 outList.Add(node.Name); }
             return outList; }
 
-        public TreeNode2 FindChild(string text) {
-            foreach (TreeNode2 node in this.Children) {
+        public NamedTreeNode FindChild(string text) {
+            foreach (NamedTreeNode node in this.Children) {
                 // Names match without regard to case, and the first match wins.
                 if (node.Name.Equals(text, System.StringComparison.OrdinalIgnoreCase))
                     return node; }
@@ -83,34 +83,34 @@ namespace Dialogs
         /// Not exactly a "get", GetOrCreate in a way.
         /// as of 1.0.6.8, the new node will be added if not found
         /// </summary>
-        public TreeNode2 GetOrAddChild(string text)
+        public NamedTreeNode GetOrAddChild(string text)
         {
-            TreeNode2 possibleNode = this.FindChild(text);
+            NamedTreeNode possibleNode = this.FindChild(text);
             if (possibleNode == null)
             { //there is no node - create it on the fly
                 return this.AddNewChild(text);
             }
             return possibleNode;
         }
-        public TreeNode2 AddNewChild(string name) {
-            TreeNode2 dn = new TreeNode2(name);
+        public NamedTreeNode AddNewChild(string name) {
+            NamedTreeNode dn = new NamedTreeNode(name);
             this.AddChild(dn);
             return dn; }
 
         /// <summary>
         /// Appends the clones directly to Children without setting their Parent or Depth.
         /// </summary>
-        public TreeNode2 CopyChildrenTo(TreeNode2 target) {
-            foreach (TreeNode2 node in this.Children) {
+        public NamedTreeNode CopyChildrenTo(NamedTreeNode target) {
+            foreach (NamedTreeNode node in this.Children) {
                 target.Children.Add(DeepClone(node)); }
             return target; }
         /// <summary>
         /// Copies only names and structure; Data and the parent link of the top node are not
         /// copied.
         /// </summary>
-        public static TreeNode2 DeepClone(TreeNode2 t) {
-            TreeNode2 newnode = new TreeNode2(t.Name);
-            foreach (TreeNode2 node in t.Children) {
+        public static NamedTreeNode DeepClone(NamedTreeNode t) {
+            NamedTreeNode newnode = new NamedTreeNode(t.Name);
+            foreach (NamedTreeNode node in t.Children) {
                 newnode.AddChild(DeepClone(node)); }
             return newnode; }
 
@@ -121,9 +121,9 @@ namespace Dialogs
         /// Returns null when this node is shallower than level; otherwise walks up until it reaches
         /// that depth or a node at depth zero.
         /// </summary>
-        public TreeNode2 GetAncestorAtDepth(int level) {
+        public NamedTreeNode GetAncestorAtDepth(int level) {
             if (this.Depth < level) return null; // if this level < 'level', return null
-            TreeNode2 ele = this;
+            NamedTreeNode ele = this;
             while (ele.Depth > level && ele.Depth > 0)
                 ele = ele.Parent;
             return ele; } // reduce the depth layer to limited level
@@ -133,7 +133,7 @@ namespace Dialogs
         /// </summary>
         public List<string> GetAllPaths() {
             var outList = new List<string>();
-            foreach (TreeNode2 node in this.Children) {
+            foreach (NamedTreeNode node in this.Children) {
                 if (node.Children.Count == 0) {
                     // it is a leaf element
                     outList.Add(node.Name);
@@ -147,29 +147,29 @@ namespace Dialogs
         /// Consumes the path list in place; callers get an empty list back. Missing nodes are
         /// created along the way.
         /// </summary>
-        public static TreeNode2 GetOrCreatePath(TreeNode2 root, List<string> path) {
+        public static NamedTreeNode GetOrCreatePath(NamedTreeNode root, List<string> path) {
             if (path == null || path.Count == 0) return root;
             string text = path[0];
-            TreeNode2 currentNode = root.GetOrAddChild(text);
+            NamedTreeNode currentNode = root.GetOrAddChild(text);
             path.RemoveAt(0);
             return GetOrCreatePath(currentNode, path); }
         /// <summary>
         /// The first name is matched against the children of node, not against node itself; the
         /// list is consumed, and an empty list gives null.
         /// </summary>
-        public static TreeNode2 FindByPath(TreeNode2 node, List<string> names) {
+        public static NamedTreeNode FindByPath(NamedTreeNode node, List<string> names) {
             if (names.Count == 0) return null;
             string text = names[0];
             names.RemoveAt(0);
-            foreach (TreeNode2 n in node.Children) {
+            foreach (NamedTreeNode n in node.Children) {
                 if (n.Name.Equals(text, System.StringComparison.OrdinalIgnoreCase)) {
                     return FindByPathFrom(n, names); } }
             return null; }
-        public static TreeNode2 FindByPathFrom(TreeNode2 ele, List<string> names) {
+        public static NamedTreeNode FindByPathFrom(NamedTreeNode ele, List<string> names) {
             if (names.Count == 0) return ele;
             string name = names[0];
             names.RemoveAt(0);
-            foreach (TreeNode2 n in ele.Children) {
+            foreach (NamedTreeNode n in ele.Children) {
                 if (n.Name.Equals(name, System.StringComparison.OrdinalIgnoreCase)) {
                     return FindByPathFrom(n, names); } }
             return null; }
@@ -178,9 +178,9 @@ namespace Dialogs
         /// Sorts by ordinal name comparison through a copy and then refills the same list, so
         /// references to the list stay valid.
         /// </summary>
-        public static void SortByName(List<TreeNode2> nodes, bool ac) {
+        public static void SortByName(List<NamedTreeNode> nodes, bool ac) {
             if (nodes.Count <= 1) return;
-            List<TreeNode2> sorted = new List<TreeNode2>(nodes);
+            List<NamedTreeNode> sorted = new List<NamedTreeNode>(nodes);
             sorted.Sort((l, r) => {
                 if (ac) {
                     return l.Name.CompareTo(r.Name); } else {
@@ -191,10 +191,10 @@ namespace Dialogs
         public static string PathSeparator = StringTable.CachedText92();
 
 
-        private TreeNode2 parent;
+        private NamedTreeNode parent;
         private int depth;
         private string name = StringTable.CachedText54();
-        private List<TreeNode2> children = new List<TreeNode2>();
+        private List<NamedTreeNode> children = new List<NamedTreeNode>();
         private object data;
     }
 }

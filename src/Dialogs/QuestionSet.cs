@@ -790,12 +790,12 @@ namespace Dialogs
 
         // 將大題裡的小考題目依照NodePath分群後輸出(如果有透過reformat，NodePath就是
         // 其索引值)
-        public TreeNode2 ToTree()
+        public NamedTreeNode ToTree()
         {
-            var root = new TreeNode2(Name());
+            var root = new NamedTreeNode(Name());
             foreach (var q in Questions())
             {
-                TreeNode2.GetOrCreatePath(root, q.GetPathOrNumber().Split(new string[] { StringTable.CachedText261() }, System.StringSplitOptions.RemoveEmptyEntries).ToList()).Data = q;
+                NamedTreeNode.GetOrCreatePath(root, q.GetPathOrNumber().Split(new string[] { StringTable.CachedText261() }, System.StringSplitOptions.RemoveEmptyEntries).ToList()).Data = q;
             }
             return root;
         }

@@ -331,7 +331,7 @@ namespace Dialogs
             string template = StringTable.QuizTemplateStart() + this.templateVariant + StringTable.TreeTemplateEnd();
             int count = 0;
             string body = StringTable.CachedText54();
-            foreach (TreeNode2 node in questionSet.ToTree().Children)
+            foreach (NamedTreeNode node in questionSet.ToTree().Children)
             {
                 Dictionary<string, object> rendered = this.RenderNode(node);
                 // Each rendered node reports how many questions it holds, and the sum goes into
@@ -388,7 +388,7 @@ namespace Dialogs
         /// A node with data is a question and counts as 1; otherwise it is a group whose count is
         /// the sum of its children, e.g. two groups of 3 and 2 give 5.
         /// </summary>
-        private Dictionary<string, object> RenderNode(TreeNode2 node)
+        private Dictionary<string, object> RenderNode(NamedTreeNode node)
         {
             Dictionary<string, object> dictionary = new Dictionary<string, object>();
             if (node.Data != null)
@@ -402,7 +402,7 @@ namespace Dialogs
             }
             int count = 0;
             string body = StringTable.CachedText54();
-            foreach (TreeNode2 child in node.Children)
+            foreach (NamedTreeNode child in node.Children)
             {
                 Dictionary<string, object> rendered = this.RenderNode(child);
                 count += (int) rendered[StringTable.CountKey()];

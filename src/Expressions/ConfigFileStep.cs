@@ -10,7 +10,7 @@ namespace Expressions
 	/// A package path, a material topic (EnvironmentName) and the settings (a JSON object) of the
 	/// lecture added to it.
 	/// </summary>
-	internal class ConfigFileStep : SettingsBase2
+	internal class ConfigFileStep : ICommandRequest
 	{
 		private string configPath;
 

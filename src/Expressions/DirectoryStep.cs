@@ -9,7 +9,7 @@ namespace Expressions
 	/// A package path, a material topic (EnvironmentName) and the path the topic is written to
 	/// (OutputDirectory).
 	/// </summary>
-	internal class DirectoryStep : SettingsBase2
+	internal class DirectoryStep : ICommandRequest
 	{
 		private string configPath;
 

@@ -9,7 +9,7 @@ namespace Expressions
 	/// Options of the package-wide check and deploy commands: the package path, the switches of
 	/// the inspection checklist and of the package writer, and an exclude pattern (Format).
 	/// </summary>
-	internal class ExportOptions : SettingsBase2
+	internal class ExportOptions : ICommandRequest
 	{
 		public string ReportPath { get; private set; }
 

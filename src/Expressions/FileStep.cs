@@ -8,7 +8,7 @@ namespace Expressions
 	/// <summary>
 	/// A package path and the name of one material topic (EnvironmentName).
 	/// </summary>
-	internal class FileStep : SettingsBase2
+	internal class FileStep : ICommandRequest
 	{
 		private string configPath;
 

@@ -9,7 +9,7 @@ namespace Expressions
 	/// <summary>
 	/// A package path, a collection kind (EnvironmentName) and two switches.
 	/// </summary>
-	internal class FlagStep : SettingsBase2
+	internal class FlagStep : ICommandRequest
 	{
 		private string configPath;
 

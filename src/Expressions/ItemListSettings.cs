@@ -8,7 +8,7 @@ namespace Expressions
 	/// <summary>
 	/// An output package path (Title) and the input packages merged into it (Items).
 	/// </summary>
-	internal class ItemListSettings : SettingsBase2
+	internal class ItemListSettings : ICommandRequest
 	{
 		public string Title { get; private set; }
 

@@ -9,7 +9,7 @@ using Newtonsoft.Json;
 
 namespace Expressions
 {
-	internal class JsonSettings : SettingsBase2
+	internal class JsonSettings : ICommandRequest
 	{
 		private string filePath;
 
@@ -99,7 +99,7 @@ namespace Expressions
 		}
 	}
 
-	internal class ArchiveSettings : SettingsBase2
+	internal class ArchiveSettings : ICommandRequest
 	{
 		private string filePath;
 

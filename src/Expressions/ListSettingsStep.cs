@@ -11,7 +11,7 @@ namespace Expressions
 	/// A package path, a material topic (EnvironmentName), the paths of lectures in it and the
 	/// names (a JSON object of texts) assigned to them.
 	/// </summary>
-	internal class ListSettingsStep : SettingsBase2
+	internal class ListSettingsStep : ICommandRequest
 	{
 		private string configPath;
 

@@ -9,7 +9,7 @@ namespace Expressions
 	/// <summary>
 	/// A package path and the names of material topics.
 	/// </summary>
-	internal class ProfileListStep : SettingsBase2
+	internal class ProfileListStep : ICommandRequest
 	{
 		private string configPath;
 

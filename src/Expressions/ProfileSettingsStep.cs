@@ -12,7 +12,7 @@ namespace Expressions
 	/// A package path, a collection kind (EnvironmentName), the names of entries in it and the
 	/// values (a JSON object) applied to each of them.
 	/// </summary>
-	internal class ProfileSettingsStep : SettingsBase2
+	internal class ProfileSettingsStep : ICommandRequest
 	{
 		private string configPath;
 

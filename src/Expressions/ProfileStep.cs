@@ -10,7 +10,7 @@ namespace Expressions
 	/// <summary>
 	/// A package path, a collection kind (EnvironmentName) and the names of entries in it.
 	/// </summary>
-	internal class ProfileStep : SettingsBase2
+	internal class ProfileStep : ICommandRequest
 	{
 		private string configPath;
 

@@ -9,7 +9,7 @@ namespace Expressions
 	/// A source package, the path of the package to create and the JSON selection (TemplateText)
 	/// of what to copy into it.
 	/// </summary>
-	internal class ReportSettings : SettingsBase2
+	internal class ReportSettings : ICommandRequest
 	{
 		public string InputPath { get; private set; }
 

@@ -9,7 +9,7 @@ namespace Expressions
 	/// A package path and optional JSON content, trimmed. Content counts as required only when one
 	/// of its options is given; without it the command only reads.
 	/// </summary>
-	internal class TrimmedFileStep : SettingsBase2
+	internal class TrimmedFileStep : ICommandRequest
 	{
 		private string configPath;
 

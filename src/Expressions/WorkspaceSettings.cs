@@ -7,7 +7,7 @@ namespace Expressions
 	/// <summary>
 	/// Where a new package is created: a root folder and the project name under it.
 	/// </summary>
-	internal class WorkspaceSettings : SettingsBase2
+	internal class WorkspaceSettings : ICommandRequest
 	{
 		public string RootDirectory { get; private set; }
 

@@ -15,7 +15,7 @@ namespace App.Validation
     /// the other validators use for version and platform. They reuse those messages and the version
     /// rule.
     /// </summary>
-    class BasicFileValidator : SettingsBase2
+    class BasicFileValidator : ICommandRequest
     {
         private string _sourceFile;
         private string _name;

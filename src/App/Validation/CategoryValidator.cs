@@ -13,7 +13,7 @@ namespace App.Validation
     /// (OutputMode), the notebook (TargetPath) and the category (CultureName). Options and
     /// messages are those of the other category commands.
     /// </summary>
-    internal class CategoryValidator : SettingsBase2
+    internal class CategoryValidator : ICommandRequest
     {
         private string sourcePath;
 

@@ -6,7 +6,7 @@ namespace App.Validation
     /// 
     /// T0为请求模型具现化类型
     /// </summary>
-    internal abstract class CommandHandler<T0> : Adapters.IPropertyAccessor where T0 : class, Editor.SettingsBase2, new()
+    internal abstract class CommandHandler<T0> : Adapters.IPropertyAccessor where T0 : class, Editor.ICommandRequest, new()
     {
         /// <summary>
         /// 获取当前命令处理器功能描述

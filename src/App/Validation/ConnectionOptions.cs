@@ -16,7 +16,7 @@ namespace App.Validation
   /// Holds the connection command's settings. Load fills them from the command options and Validate
   /// gathers every problem found instead of stopping at the first one.
   /// </summary>
-  internal class ConnectionOptions : SettingsBase2
+  internal class ConnectionOptions : ICommandRequest
   {
     public string InputPath { get; private set; }
 

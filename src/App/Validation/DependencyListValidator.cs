@@ -14,7 +14,7 @@ namespace App.Validation
     /// Validates a list file, version and platform, plus a list of entries that can come from
     /// several options.
     /// </summary>
-    class DependencyListValidator : SettingsBase2
+    class DependencyListValidator : ICommandRequest
     {
         private string _listPath;
         private string _version;

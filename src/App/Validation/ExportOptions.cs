@@ -14,7 +14,7 @@ namespace App.Validation
   /// Settings for the export command. It holds only the common input, language and host fields plus
   /// one flag, and the flag is never validated.
   /// </summary>
-  internal class ExportOptions : SettingsBase2
+  internal class ExportOptions : ICommandRequest
   {
     public string InputPath { get; private set; }
 

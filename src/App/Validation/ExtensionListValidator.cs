@@ -11,7 +11,7 @@ namespace App.Validation
     /// <summary>
     /// Checks a folder and an optional list of file extensions. An empty extension list passes.
     /// </summary>
-    class ExtensionListValidator : SettingsBase2
+    class ExtensionListValidator : ICommandRequest
     {
         private string _folder;
         private List<string> _extensions = new List<string>();

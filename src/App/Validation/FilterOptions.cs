@@ -16,7 +16,7 @@ namespace App.Validation
   /// Settings for the filter command. Entries can come from JSON, a delimited string or a file, and
   /// the last source present wins.
   /// </summary>
-  internal class FilterOptions : SettingsBase2
+  internal class FilterOptions : ICommandRequest
   {
     public string InputPath { get; private set; }
 

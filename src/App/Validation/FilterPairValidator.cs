@@ -12,7 +12,7 @@ namespace App.Validation
     /// <summary>
     /// Validates a source file, a name, an alias for it and a filter.
     /// </summary>
-    class FilterPairValidator : SettingsBase2
+    class FilterPairValidator : ICommandRequest
     {
         private string _sourceFile;
         private string _name;

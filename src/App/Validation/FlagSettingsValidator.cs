@@ -13,7 +13,7 @@ namespace App.Validation
     /// Validates project file, version and a config value, plus a label that is required only when
     /// the enable flag is given.
     /// </summary>
-    class FlagSettingsValidator : SettingsBase2
+    class FlagSettingsValidator : ICommandRequest
     {
         private string _projectFile;
         private string _targetVersion;

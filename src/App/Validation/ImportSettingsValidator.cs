@@ -13,7 +13,7 @@ namespace App.Validation
     /// Reads one import command's options and checks them all in one pass. Every problem found is
     /// collected, so the user sees the full list at once rather than only the first failure.
     /// </summary>
-    internal class ImportSettingsValidator : SettingsBase2
+    internal class ImportSettingsValidator : ICommandRequest
     {
         private string sourcePath;
 
@@ -143,7 +143,7 @@ namespace App.Validation
     /// Checks a page or entry list command. Entries can come from three options, and they
     /// accumulate in the order loaded.
     /// </summary>
-    internal class PageListValidator : SettingsBase2
+    internal class PageListValidator : ICommandRequest
     {
         private string filePath;
 
@@ -276,7 +276,7 @@ namespace App.Validation
     /// <summary>
     /// Checks a text replacement command whose mapping comes from inline JSON or a JSON file.
     /// </summary>
-    internal class ReplacementValidator : SettingsBase2
+    internal class ReplacementValidator : ICommandRequest
     {
         private string sourcePath;
 
@@ -404,7 +404,7 @@ namespace App.Validation
     /// Checks a command that writes to an output file, whose extension must be one of two values
     /// from the string table.
     /// </summary>
-    internal class TemplateValidator : SettingsBase2
+    internal class TemplateValidator : ICommandRequest
     {
         private string sourcePath;
 
@@ -539,7 +539,7 @@ namespace App.Validation
     /// Checks a command that reads an extra input file, which must exist and have one of four
     /// allowed extensions. Overwrite is only read here, never validated.
     /// </summary>
-    internal class InputFileValidator : SettingsBase2
+    internal class InputFileValidator : ICommandRequest
     {
         private string sourcePath;
 
@@ -681,7 +681,7 @@ namespace App.Validation
     /// Checks a command that maps one key to another. Both keys go through the same rule, and they
     /// must differ.
     /// </summary>
-    internal class KeyMappingValidator : SettingsBase2
+    internal class KeyMappingValidator : ICommandRequest
     {
         private string sourcePath;
 

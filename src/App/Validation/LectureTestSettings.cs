@@ -10,7 +10,7 @@ namespace App.Validation
   /// (CatalogName; empty means every topic), the old value (LectureType) and the new one
   /// (TestMode).
   /// </summary>
-  internal class LectureTestSettings : SettingsBase2
+  internal class LectureTestSettings : ICommandRequest
   {
     public string ContentPath { get; private set; }
 

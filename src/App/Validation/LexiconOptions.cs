@@ -15,7 +15,7 @@ namespace App.Validation
   /// Settings for the lexicon command. The word list, replacement map, target language and category
   /// keep their initial values unless an option supplies them.
   /// </summary>
-  internal class LexiconOptions : SettingsBase2
+  internal class LexiconOptions : ICommandRequest
   {
     /// <summary>
     /// Mode must be one of these three values. The third one also requires a non-empty Replacements

@@ -13,7 +13,7 @@ namespace App.Validation
     /// <summary>
     /// Validates input path, version, configuration, a repeatable items option and an owner.
     /// </summary>
-    class ListSettingsValidator : SettingsBase2
+    class ListSettingsValidator : ICommandRequest
     {
         private string _inputPath;
         private string _version;

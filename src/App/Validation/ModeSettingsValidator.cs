@@ -12,7 +12,7 @@ namespace App.Validation
     /// <summary>
     /// Validates project file, version, platform and a mode that must be one of two values.
     /// </summary>
-    class ModeSettingsValidator : SettingsBase2
+    class ModeSettingsValidator : ICommandRequest
     {
         private string _projectFile;
         private string _targetVersion;

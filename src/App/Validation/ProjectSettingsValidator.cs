@@ -14,7 +14,7 @@ namespace App.Validation
     /// Reads the project build options and checks them in one pass. Validate collects every problem
     /// instead of stopping at the first one.
     /// </summary>
-    class ProjectSettingsValidator : SettingsBase2
+    class ProjectSettingsValidator : ICommandRequest
     {
         private string _projectFile;
         private string _targetVersion;

@@ -11,7 +11,7 @@ namespace App.Validation
   /// (MappingName), the limits per course (Scores) and the quotas per group and name
   /// (NestedScores).
   /// </summary>
-  internal class ResultMappingSettings : SettingsBase2
+  internal class ResultMappingSettings : ICommandRequest
   {
     public string SourcePath { get; private set; }
 

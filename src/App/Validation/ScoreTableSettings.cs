@@ -10,7 +10,7 @@ namespace App.Validation
   /// Settings for updating questions by path: the package, the collection kind (Culture) and a
   /// table mapping each question path to the values applied to it.
   /// </summary>
-  internal class ScoreTableSettings : SettingsBase2
+  internal class ScoreTableSettings : ICommandRequest
   {
     public string SourcePath { get; private set; }
 

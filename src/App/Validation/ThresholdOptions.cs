@@ -14,7 +14,7 @@ namespace App.Validation
   /// <summary>
   /// Settings for the threshold command. The threshold defaults to 0.8 when the option is absent.
   /// </summary>
-  internal class ThresholdOptions : SettingsBase2
+  internal class ThresholdOptions : ICommandRequest
   {
     public string InputPath { get; private set; }
 

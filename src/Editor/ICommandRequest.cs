@@ -4,7 +4,7 @@ namespace Editor
     /// A command's request model: filled from the command options, then checked before the
     /// handler runs.
     /// </summary>
-    internal interface SettingsBase2
+    internal interface ICommandRequest
     {
         void Load(CommandContext context);
 

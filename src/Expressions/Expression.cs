@@ -69,40 +69,40 @@ namespace Expressions
             return new Expression(expr);
         }
 
-        public static Expression operator +(Expression expr2, Expression expr)
+        public static Expression operator +(Expression left, Expression right)
         {
-            return expr2.Add2(expr, false);
+            return left.Add2(right, false);
         }
-        public static Expression operator -(Expression expr2, Expression expr)
+        public static Expression operator -(Expression left, Expression right)
         {
-            return expr2.Subtract(expr, false);
+            return left.Subtract(right, false);
         }
-        public static Expression operator *(Expression expr2, Expression expr)
+        public static Expression operator *(Expression left, Expression right)
         {
-            return expr2.Multiply(expr, false);
+            return left.Multiply(right, false);
         }
-        public static Expression operator /(Expression expr2, Expression expr)
+        public static Expression operator /(Expression left, Expression right)
         {
-            return expr2.Divide(expr, false);
+            return left.Divide(right, false);
         }
-        public static Expression operator ^(Expression expr2, Expression expr)
+        public static Expression operator ^(Expression left, Expression right)
         {
-            return expr2.Power(expr, false);
+            return left.Power(right, false);
         }
 
-        public static bool operator ==(Expression expr2, Expression expr)
+        public static bool operator ==(Expression left, Expression right)
         {
             // Guards the null case before calling Equals, so null == null is true and no instance
             // method runs on null.
-            if (expr2 is null)
+            if (left is null)
             {
-                return expr is null;
+                return right is null;
             }
-            return expr2.Equals(expr);
+            return left.Equals(right);
         }
-        public static bool operator !=(Expression expr2, Expression expr)
+        public static bool operator !=(Expression left, Expression right)
         {
-            return !(expr2 == expr);
+            return !(left == right);
         }
 
         public void Parse(string input)
@@ -126,24 +126,24 @@ namespace Expressions
                 }
                 else if (MathConverter.IsNumberStart(input))
                 {
-                    ConstantNode n = new ConstantNode();
-                    part.Factors().Add(n);
-                    input = MathConverter.Consume(input, (IExpression)n);
-                    input = MathConverter.Consume(input, n);
+                    ConstantNode number = new ConstantNode();
+                    part.Factors().Add(number);
+                    input = MathConverter.Consume(input, (IExpression)number);
+                    input = MathConverter.Consume(input, number);
                 }
                 else if (MathConverter.IsNegationStart(input))
                 {
-                    Negation n = new Negation();
-                    part.Factors().Add(n);
-                    input = MathConverter.Consume(input, (IExpression)n);
-                    input = MathConverter.Consume(input, n);
+                    Negation negation = new Negation();
+                    part.Factors().Add(negation);
+                    input = MathConverter.Consume(input, (IExpression)negation);
+                    input = MathConverter.Consume(input, negation);
                 }
                 else if (MathConverter.IsResultStart(input))
                 {
-                    ResultNode r = new ResultNode();
-                    part.Factors().Add(r);
-                    input = MathConverter.Consume(input, (IExpression)r);
-                    input = MathConverter.Consume(input, r);
+                    ResultNode result = new ResultNode();
+                    part.Factors().Add(result);
+                    input = MathConverter.Consume(input, (IExpression)result);
+                    input = MathConverter.Consume(input, result);
                 }
                 else if (input.StartsWith(StringTable.SuperscriptMarker()) || input.StartsWith(StringTable.CachedText348()))
                 {
@@ -174,13 +174,13 @@ namespace Expressions
                     Match match = MathConverter.FunctionPattern.Match(input);
                     String funcName = match.Groups[1].Value;
 
-                    Operation expr = Operation.Create(funcName, new List<Expression>());
+                    Operation operation = Operation.Create(funcName, new List<Expression>());
 
-                    if (expr == null)
+                    if (operation == null)
                     {
                         // Unknown names still parse, as a generic named operation, so input is
                         // never rejected for an unrecognised function.
-                        expr = new NamedOperation(funcName, new List<Expression>());
+                        operation = new NamedOperation(funcName, new List<Expression>());
                     }
 
                     input = match.Groups[2].Value;
@@ -191,7 +191,7 @@ namespace Expressions
                         // Bounds are read repeatedly until input stops changing, so "name^a_b" and
                         // repeated markers are all taken.
                         inPreviousFormOfReducedInput = input;
-                        input = ParseBounds(input, expr);
+                        input = ParseBounds(input, operation);
                     } while (!inPreviousFormOfReducedInput.Equals(input));
 
                     string[] functionArgsOrMatrixArgsAndWhatsLeftInInput;
@@ -208,10 +208,10 @@ namespace Expressions
 
                     List<Expression> args = MathConverter.SplitArguments(MathConverter.Clean(functionArgsOrMatrixArgsAndWhatsLeftInInput[0]),
                         StringTable.CachedText80()).Select(p => new Expression(p)).ToList();
-                    expr.Operands().AddRange(args);
-                    expr.IsNegative(sign.IsNegative());
+                    operation.Operands().AddRange(args);
+                    operation.IsNegative(sign.IsNegative());
 
-                    part.Factors().Add(expr);
+                    part.Factors().Add(operation);
 
                     input = functionArgsOrMatrixArgsAndWhatsLeftInInput[1];
                 }
@@ -224,21 +224,21 @@ namespace Expressions
                         part = new ExpressionGroup();
                         Terms().Add(part);
                     }
-                    TextValue r = new TextValue();
-                    part.Factors().Add(r);
-                    input = MathConverter.Consume(input, (IExpression)r);
+                    TextValue textValue = new TextValue();
+                    part.Factors().Add(textValue);
+                    input = MathConverter.Consume(input, (IExpression)textValue);
                     Match match = MathConverter.TextPattern.Match(input);
-                    r.Text = match.Groups[2].Value;
+                    textValue.Text = match.Groups[2].Value;
 
                     input = match.Groups[3].Value;
                 }
                 else
                 {
-                    string s = input[0].ToString();
-                    if (s.Equals(StringTable.SuffixMarker()) && part.Factors().Count > 0)
+                    string character = input[0].ToString();
+                    if (character.Equals(StringTable.SuffixMarker()) && part.Factors().Count > 0)
                     {
                         // A suffix attaches to the first factor of the current term, not the last.
-                        part.Factors()[0].AppendSuffix(s);
+                        part.Factors()[0].AppendSuffix(character);
                         input = input.Substring(1);
                     }
 
@@ -270,9 +270,9 @@ namespace Expressions
                 input = input.Substring(1);
                 if (input.Length > 0)
                 {
-                    string[] i = MathConverter.SplitBracket(input);
-                    part.Superscript(new Expression(MathConverter.Clean(i[0])));
-                    input = i[1];
+                    string[] split = MathConverter.SplitBracket(input);
+                    part.Superscript(new Expression(MathConverter.Clean(split[0])));
+                    input = split[1];
                 }
             }
             if (input.StartsWith(StringTable.CachedText348()))
@@ -280,9 +280,9 @@ namespace Expressions
                 input = input.Substring(1);
                 if (input.Length > 0)
                 {
-                    string[] j = MathConverter.SplitBracket(input);
-                    part.Subscript(new Expression(MathConverter.Clean(j[0])));
-                    input = j[1];
+                    string[] split = MathConverter.SplitBracket(input);
+                    part.Subscript(new Expression(MathConverter.Clean(split[0])));
+                    input = split[1];
                 }
             }
 
@@ -296,13 +296,13 @@ namespace Expressions
             StringBuilder sb = new StringBuilder();
             for (int i = Terms().Count, j = 0; j < i; j++)
             {
-                int jj = j;
+                int position = j;
                 // A term after a separator is formatted as if first, so it gets no leading joiner.
                 if (j > 0 && Terms()[j - 1].IsSeparator())
                 {
-                    jj = 0;
+                    position = 0;
                 }
-                sb.Append(Terms()[j].Format(jj));
+                sb.Append(Terms()[j].Format(position));
             }
 
             return MathConverter.Clean(sb.ToString());
@@ -313,12 +313,12 @@ namespace Expressions
             StringBuilder sb = new StringBuilder();
             for (int i = Terms().Count, j = 0; j < i; j++)
             {
-                int jj = j;
+                int position = j;
                 if (j > 0 && Terms()[j - 1].IsSeparator())
                 {
-                    jj = 0;
+                    position = 0;
                 }
-                sb.Append(Terms()[j].FormatPlain(jj));
+                sb.Append(Terms()[j].FormatPlain(position));
             }
 
             return MathConverter.Clean(sb.ToString());
@@ -326,9 +326,9 @@ namespace Expressions
         public List<string> GetSymbols()
         {
             List<string> ret = new List<string>();
-            foreach (ExpressionGroup ie in Terms())
+            foreach (ExpressionGroup term in Terms())
             {
-                ret.AddRange(ie.GetVariables());
+                ret.AddRange(term.GetVariables());
             }
             return ret.Distinct().OrderBy(a => a).ToList();
         }
@@ -336,9 +336,9 @@ namespace Expressions
         public double Evaluate()
         {
             double ret = 0.0;
-            foreach (ExpressionGroup ie in Terms())
+            foreach (ExpressionGroup term in Terms())
             {
-                ret += ie.Evaluate();
+                ret += term.Evaluate();
             }
             return ret;
         }
@@ -346,9 +346,9 @@ namespace Expressions
         public double EvaluateWith(Dictionary<string, double> otherMap)
         {
             double ret = 0;
-            foreach (ExpressionGroup ie in Terms())
+            foreach (ExpressionGroup term in Terms())
             {
-                ret += ie.EvaluateWith(otherMap);
+                ret += term.EvaluateWith(otherMap);
             }
             return ret;
         }
@@ -369,9 +369,9 @@ namespace Expressions
             {
                 return false;
             }
-            foreach (ExpressionGroup ie in Terms())
+            foreach (ExpressionGroup term in Terms())
             {
-                if (!ie.IsMonomial())
+                if (!term.IsMonomial())
                 {
                     return false;
                 }
@@ -464,9 +464,9 @@ namespace Expressions
         }
         public bool IsNormalized()
         {
-            foreach (ExpressionGroup ie in Terms())
+            foreach (ExpressionGroup term in Terms())
             {
-                if (!ie.IsNormalized())
+                if (!term.IsNormalized())
                 {
                     return false;
                 }
@@ -476,77 +476,77 @@ namespace Expressions
         public Expression Copy()
         {
             Expression expression = new Expression();
-            foreach (ExpressionGroup ie in Terms())
+            foreach (ExpressionGroup term in Terms())
             {
-                expression.Terms().Add(ie.Copy());
+                expression.Terms().Add(term.Copy());
             }
             return expression;
         }
         public void EvaluateWith(Dictionary<string, object> otherMap)
         {
-            foreach (ExpressionGroup ie in Terms())
+            foreach (ExpressionGroup term in Terms())
             {
-                ie.Substitute(otherMap);
+                term.Substitute(otherMap);
             }
         }
 
         public Expression Normalize()
         {
-            foreach (ExpressionGroup ie in Terms())
+            foreach (ExpressionGroup term in Terms())
             {
                 // Despite the name, this flips the sign of every term in place, which Subtract
                 // uses.
-                ie.Negate();
+                term.Negate();
             }
             return this;
         }
 
         public Expression Add2(Expression expr, bool reduceOriginal = false)
         {
-            Expression r = reduceOriginal ? this : Copy();
+            Expression result = reduceOriginal ? this : Copy();
 
-            r.Terms().AddRange(expr.Copy().Terms());
+            result.Terms().AddRange(expr.Copy().Terms());
 
-            return r;
+            return result;
         }
         public Expression Subtract(Expression expr, bool reduceOriginal = false)
         {
-            Expression r = reduceOriginal ? this : Copy();
+            Expression result = reduceOriginal ? this : Copy();
             // Subtraction appends the negated copy of each term; like terms are only merged by
             // SimplifyPass.
-            r.Terms().AddRange(expr.Copy().Normalize().Terms());
-            return r;
+            result.Terms().AddRange(expr.Copy().Normalize().Terms());
+            return result;
         }
 
         public Expression Multiply(Expression expr, bool reduceOriginal = false)
         {
-            Expression r = reduceOriginal ? this : Copy();
-            List<ExpressionGroup> codeArray = new List<ExpressionGroup>();
-            foreach (ExpressionGroup part in r.Terms())
+            Expression result = reduceOriginal ? this : Copy();
+            List<ExpressionGroup> products = new List<ExpressionGroup>();
+            foreach (ExpressionGroup part in result.Terms())
             {
                 foreach (ExpressionGroup epart in expr.Terms())
                 {
                     // Full distribution: m terms times n terms give m·n groups, e.g. (a+b)(c+d)
                     // gives four.
-                    codeArray.Add(part.Multiply(epart, false));
+                    products.Add(part.Multiply(epart, false));
                 }
             }
-            r.Terms().Clear();
-            r.Terms().AddRange(codeArray);
-            return r;
+            result.Terms().Clear();
+            result.Terms().AddRange(products);
+            return result;
         }
 
         public Expression Divide(Expression expr, bool reduceOriginal = false)
         {
-            Expression r = reduceOriginal ? this : Copy();
+            Expression result = reduceOriginal ? this : Copy();
             // Dividing by an empty expression leaves the value unchanged rather than failing.
             if (expr.Terms().Count == 0)
             {
-                return r;
+                return result;
             }
             if (expr.Terms().Count == 1)
             {
-                foreach (ExpressionGroup part in r.Terms())
+                foreach (ExpressionGroup part in result.Terms())
                 {
                     // A single-term divisor is divided into each term in place.
                     part.Divide(expr.Terms()[0], true);
@@ -554,16 +554,16 @@ namespace Expressions
             }
             else
             {
-                foreach (ExpressionGroup part in r.Terms())
+                foreach (ExpressionGroup part in result.Terms())
                 {
                     // A multi-term divisor is attached as a negated result node in each term; the
                     // meaning of that flag rests on ResultNode.
-                    ResultNode ep = new ResultNode(expr.Copy());
-                    ep.IsNegative(true);
-                    part.Factors().Add(ep);
+                    ResultNode divisor = new ResultNode(expr.Copy());
+                    divisor.IsNegative(true);
+                    part.Factors().Add(divisor);
                 }
             }
-            return r;
+            return result;
         }
 
 
@@ -576,32 +576,32 @@ namespace Expressions
             }
             // Base is wrapped as a whole with the exponent as its superscript; the power is not
             // expanded.
-            ResultNode ep = new ResultNode(Copy());
-            ep.Superscript(expr.Copy());
-            Expression r = new Expression();
-            ExpressionGroup np = new ExpressionGroup();
-            np.Factors().Add(ep);
-            r.Terms().Add(np);
+            ResultNode power = new ResultNode(Copy());
+            power.Superscript(expr.Copy());
+            Expression result = new Expression();
+            ExpressionGroup group = new ExpressionGroup();
+            group.Factors().Add(power);
+            result.Terms().Add(group);
 
             if (reduceOriginal)
             {
                 Terms().Clear();
-                Terms().AddRange(r.Terms());
+                Terms().AddRange(result.Terms());
             }
-            return r;
+            return result;
         }
 
         public void FlattenTerms()
         {
-            List<ExpressionGroup> codeArray = new List<ExpressionGroup>();
+            List<ExpressionGroup> flattened = new List<ExpressionGroup>();
 
             for (int i = Terms().Count, j = 0; j < i; j++)
             {
                 ExpressionGroup part = Terms()[j];
-                codeArray.AddRange(part.Flatten());
+                flattened.AddRange(part.Flatten());
             }
             Terms().Clear();
-            Terms().AddRange(codeArray);
+            Terms().AddRange(flattened);
         }
 
         public override bool Equals(object obj)
@@ -641,23 +641,23 @@ namespace Expressions
             return this.SimplifyPass(0, new IEvalContext());
         }
 
-        public Expression SimplifyPass(int precedence, IEvalContext wQue)
+        public Expression SimplifyPass(int precedence, IEvalContext context)
         {
             // The text before the pass is kept so the loop can stop once a pass changes nothing.
             string oldString = ToString();
             FlattenTerms();
 
-            wQue.Track(precedence);
-            foreach (ExpressionGroup part2 in Terms())
+            context.Track(precedence);
+            foreach (ExpressionGroup term in Terms())
             {
-                part2.Prepare(precedence + 1, wQue);
+                term.Prepare(precedence + 1, context);
             }
-            ExpandTerms(precedence, wQue);
+            ExpandTerms(precedence, context);
 
             int i = 0;
             while (i < Terms().Count - 1)
             { //Combine terms
-                ExpressionGroup epart2 = Terms()[i];
+                ExpressionGroup current = Terms()[i];
                 int size = Terms().Count;
                 for (int j = i + 1; j < size; j++)
                 {
@@ -665,10 +665,10 @@ namespace Expressions
                     {
                         // After one merge the inner loop restarts from the same i, because the
                         // list has shrunk.
-                        if (epart2.CanCombine(Terms()[j]))
+                        if (current.CanCombine(Terms()[j]))
                         {
-                            epart2 = epart2.Combine(Terms()[j]);
-                            Terms()[i] = epart2;
+                            current = current.Combine(Terms()[j]);
+                            Terms()[i] = current;
                             Terms().RemoveAt(j);
                             break;
                         }
@@ -682,27 +682,27 @@ namespace Expressions
                 }
             }
 
-            this.ForEachTerm(a => a.Reset());
+            this.ForEachTerm(term => term.Reset());
             if (Terms().Count > 1)
             {
-                List<ExpressionGroup> cparts = new List<ExpressionGroup>();
-                foreach (ExpressionGroup ce2 in Terms())
+                List<ExpressionGroup> nonZero = new List<ExpressionGroup>();
+                foreach (ExpressionGroup term in Terms())
                 {
-                    if (!ce2.IsZero())
+                    if (!term.IsZero())
                     {
-                        cparts.Add(ce2);
+                        nonZero.Add(term);
                     }
                 }
                 // Zero terms are dropped unless every term is zero, so at least one term always
                 // remains.
-                if (cparts.Count != Terms().Count && cparts.Count > 0)
+                if (nonZero.Count != Terms().Count && nonZero.Count > 0)
                 {
                     Terms().Clear();
-                    Terms().AddRange(cparts);
+                    Terms().AddRange(nonZero);
                 }
 
             }
-            wQue.Track(precedence);
+            context.Track(precedence);
 
             if (ToString().Equals(oldString))
             {
@@ -710,18 +710,18 @@ namespace Expressions
             }
             // Repeats until the printed form is stable; an expression whose form keeps changing
             // would recurse without end.
-            return SimplifyPass(precedence, wQue);
+            return SimplifyPass(precedence, context);
         }
 
-        public Expression ExpandTerms(int precedence, IEvalContext wQue)
+        public Expression ExpandTerms(int precedence, IEvalContext context)
         {
-            List<ExpressionGroup> codeArray = new List<ExpressionGroup>();
+            List<ExpressionGroup> expanded = new List<ExpressionGroup>();
             foreach (ExpressionGroup part in Terms())
             {
-                codeArray.AddRange(part.Expand(precedence, wQue).Terms());
+                expanded.AddRange(part.Expand(precedence, context).Terms());
             }
             Terms().Clear();
-            Terms().AddRange(codeArray);
+            Terms().AddRange(expanded);
             return this;
         }
 
@@ -760,20 +760,20 @@ namespace Expressions
             return max;
         }
 
-        public void ForEachTerm(Action<ExpressionGroup> f)
+        public void ForEachTerm(Action<ExpressionGroup> action)
         {
-            foreach (ExpressionGroup ie in Terms())
+            foreach (ExpressionGroup term in Terms())
             {
-                f?.Invoke(ie);
+                action?.Invoke(term);
             }
         }
 
-        public Expression SelectSymbol(string allVars)
+        public Expression SelectSymbol(string variable)
         {
             Expression ret = new Expression();
-            foreach (ExpressionGroup ie in Terms())
+            foreach (ExpressionGroup term in Terms())
             {
-                ret.Terms().Add(ie.SelectSymbol(allVars));
+                ret.Terms().Add(term.SelectSymbol(variable));
             }
 
             return ret;
@@ -781,38 +781,38 @@ namespace Expressions
 
         public double SolveFor(double val)
         {
-            SolverContext newtonpp = new SolverContext();
+            SolverContext solver = new SolverContext();
 
-            newtonpp.expression = this;
-            List<string> di = GetSymbols();
+            solver.expression = this;
+            List<string> symbols = GetSymbols();
 
-            if (di.Count == 0)
+            if (symbols.Count == 0)
             {
                 // Solving needs exactly one unknown; none or several give NaN.
                 return double.NaN;
             }
 
-            if (di.Count > 1)
+            if (symbols.Count > 1)
             {
                 return double.NaN;
             }
 
-            newtonpp.variableName = di[0];
-            newtonpp.variables = new Dictionary<string, double>();
+            solver.variableName = symbols[0];
+            solver.variables = new Dictionary<string, double>();
 
             // Slope expression is taken from SelectSymbol on the unknown and simplified once
             // before iterating.
-            newtonpp.derivative = SelectSymbol(newtonpp.variableName);
-            newtonpp.derivative = newtonpp.derivative.SimplifyPass(0, new IEvalContext());
+            solver.derivative = SelectSymbol(solver.variableName);
+            solver.derivative = solver.derivative.SimplifyPass(0, new IEvalContext());
 
             // Newton iteration is set with 10; a result that does not converge is reported as NaN,
             // not as the last estimate.
             NewtonSolver newton = new NewtonSolver(10);
 
-            double d = newton.Solve(newtonpp.EvaluateValueAndSlope, val);
+            double root = newton.Solve(solver.EvaluateValueAndSlope, val);
             if (newton.Converged())
             {
-                return d;
+                return root;
             }
             else
             {
@@ -822,12 +822,12 @@ namespace Expressions
 
         public string GetLabel()
         {
-            foreach (ExpressionGroup ie in Terms())
+            foreach (ExpressionGroup term in Terms())
             {
-                string vp = ie.GetLabel();
-                if (!string.IsNullOrEmpty(vp))
+                string label = term.GetLabel();
+                if (!string.IsNullOrEmpty(label))
                 {
-                    return vp;
+                    return label;
                 }
             }
             return StringTable.CachedText54();
@@ -835,16 +835,16 @@ namespace Expressions
 
         public Dictionary<string, Expression> ParseAssignment()
         {
-            Dictionary<string, Expression> zm = new Dictionary<string, Expression>();
-            string s = ToString();
-            Match m = MathConverter.AssignmentPattern.Match(s);
-            if (m.Success)
+            Dictionary<string, Expression> assignments = new Dictionary<string, Expression>();
+            string text = ToString();
+            Match match = MathConverter.AssignmentPattern.Match(text);
+            if (match.Success)
             {
                 // Only the first match is taken; the third group becomes the value expression
                 // under the first group's name.
-                zm[m.Groups[1].Value] = new Expression(m.Groups[3].Value);
+                assignments[match.Groups[1].Value] = new Expression(match.Groups[3].Value);
             }
-            return zm;
+            return assignments;
         }
 
         private sealed class SolverContext

@@ -59,8 +59,7 @@ namespace Editor
 
         public static RoundButton CreateRoundButton(string text, int width = 0, int height = 40, int left = 0, int top = 0, Color? customColor = null, Image image = null)
         {
-            var cc = customColor ?? ThemeColors.ActiveColor;
-            var hei = height;
+            var fillColor = customColor ?? ThemeColors.ActiveColor;
             // The width never drops below the measured text plus padding. Passing width 0 sizes
             // the button to its text.
             var wid = Math.Max(width, TextRenderer.MeasureText(text, AppFonts.BodyFont).Width + TEXT_PADDING);
@@ -68,13 +67,13 @@ namespace Editor
             {
                 Left = left,
                 Top = top,
-                Height = hei,
-                Radius = hei / 2,
+                Height = height,
+                Radius = height / 2,
                 Width = wid,
                 Text = text,
-                FillColor = cc,
+                FillColor = fillColor,
                 Font = AppFonts.BodyFont,
-                ForeColor = CustomGraphics.ForeColorFromBackColor(cc),
+                ForeColor = CustomGraphics.ForeColorFromBackColor(fillColor),
                 Cursor = Cursors.Hand,
                 TextAlign = ContentAlignment.MiddleLeft,
                 ImageAlign = ContentAlignment.MiddleLeft,
@@ -162,8 +161,7 @@ namespace Editor
         public static void AutoWidthLabel(Label label)
         {
             var size = label.CreateGraphics().MeasureString(label.Text, label.Font);
-            var wid = Convert.ToInt32(size.Width) + LABEL_PADDING;
-            label.Width = wid;
+            label.Width = Convert.ToInt32(size.Width) + LABEL_PADDING;
         }
 
         static Font GetFont(Font font)
@@ -202,11 +200,11 @@ namespace Editor
             // The side lines fill the space on each side of the centred label. For example, width
             // 300 with a label of 100 gives 100 per side. A label wider than the panel gives a
             // negative left position.
-            var left1 = (width - lbl.Width) / 2;
+            var sideWidth = (width - lbl.Width) / 2;
             // The lines sit near the label's vertical middle. For example, a label height of 21
             // gives 21 / 2 - 1 = 9.
-            var top1 = (lbl.Height / 2) - 1;
-            lbl.Left = left1;
+            var lineTop = (lbl.Height / 2) - 1;
+            lbl.Left = sideWidth;
             lbl.Top = 0;            
             
             var panel = new Panel
@@ -217,19 +215,19 @@ namespace Editor
                 Left = left
             };
             
-            var lbl1 = new Label { Height = 1, BackColor = DividerColor, Width = left1, Left = 0, Top = top1 };
-            var lbl2 = new Label { Height = 1, BackColor = DividerColor, Width = left1, Left = lbl.Right, Top = top1 };
+            var leftLine = new Label { Height = 1, BackColor = DividerColor, Width = sideWidth, Left = 0, Top = lineTop };
+            var rightLine = new Label { Height = 1, BackColor = DividerColor, Width = sideWidth, Left = lbl.Right, Top = lineTop };
             
             panel.Controls.Add(lbl);                    
-            panel.Controls.Add(lbl1);
-            panel.Controls.Add(lbl2);
+            panel.Controls.Add(leftLine);
+            panel.Controls.Add(rightLine);
             return panel;
         }
 
         public static Label CreateDivider(int width, int top = 0, int left = 0, Color? customColor = null)
         {
-            var cc = customColor ?? DividerColor;
-            return new Label { Height = 1, BackColor = cc, Width = width, Left = left, Top = top };
+            var color = customColor ?? DividerColor;
+            return new Label { Height = 1, BackColor = color, Width = width, Left = left, Top = top };
         }
 
         public static DateTimePicker CreateDatePicker(
@@ -338,28 +336,28 @@ namespace Editor
         /// </summary>
         public static void ToggleSectionVisibility(object sender, EventArgs e)
         {
-            var c = (sender as Control).Tag as Control;
-            var vis = c.Visible;
+            var section = (sender as Control).Tag as Control;
+            var vis = section.Visible;
 
-            c.Visible = !vis;
-            var p = sender as PictureBox;
+            section.Visible = !vis;
+            var arrow = sender as PictureBox;
             // vis is the state before the toggle. A section that was shown is now hidden and gets
             // the right arrow and the other tooltip.
             if (vis)
             {
-                p.Image = ContentEditor.Properties.Resources.arrow_right;
-                SharedToolTip.SetToolTip(p, StringTable.PageSettings_V());
+                arrow.Image = ContentEditor.Properties.Resources.arrow_right;
+                SharedToolTip.SetToolTip(arrow, StringTable.PageSettings_V());
             }
             else
             {
-                p.Image = ContentEditor.Properties.Resources.arrow_down;
-                SharedToolTip.SetToolTip(p, StringTable.PageSettings_U());
+                arrow.Image = ContentEditor.Properties.Resources.arrow_down;
+                SharedToolTip.SetToolTip(arrow, StringTable.PageSettings_U());
             }
         }
 
         public static ButtonItem CreateListItem(string text, Image image, Lib.ItemAlignment alignment, string objectId = "", int imageSize = 26)
         {
-            var tt = new ButtonItem(text, image, imageSize)
+            var item = new ButtonItem(text, image, imageSize)
             {
                 TextColor = ThemeColors.TertiaryBackColor,
                 LineColor = ThemeColors.AccentBackColor,
@@ -367,16 +365,16 @@ namespace Editor
                 ActiveBackgroundColor = Color.White,
                 Font = AppFonts.BodyBoldFont
             };
-            tt.Alignment = alignment;
-            tt.Tag = objectId;
-            tt.SetHeight(36);
-            tt.Init();
-            return tt;
+            item.Alignment = alignment;
+            item.Tag = objectId;
+            item.SetHeight(36);
+            item.Init();
+            return item;
         }
 
         public static ToolItem CreateIconListItem(string text, Image image, Lib.ItemAlignment alignment, string objectId = "", int imageSize = 26)
         {
-            var tt = new ToolItem(text, image, imageSize)
+            var item = new ToolItem(text, image, imageSize)
             {
                 TextColor = ThemeColors.AccentBackColor,
                 LineColor = ThemeColors.TertiaryBackColor,
@@ -384,24 +382,24 @@ namespace Editor
                 ActiveBackgroundColor = Color.White,
                 Font = AppFonts.BodyBoldFont,
             };
-            tt.Alignment = alignment;
-            tt.Tag = objectId;
-            tt.Init();
-            return tt;
+            item.Alignment = alignment;
+            item.Tag = objectId;
+            item.Init();
+            return item;
         }
 
         public static TextItem CreateSimpleListItem(string text, Lib.ItemAlignment alignment, string objectId = "", int imageSize = 26)
         {
-            var tt = new TextItem(text, imageSize);
-            tt.TextColor = ThemeColors.AccentBackColor;
-            tt.LineColor = ThemeColors.TertiaryBackColor;
-            tt.ShadowColor = Color.WhiteSmoke;
-            tt.ActiveBackgroundColor = Color.White;
-            tt.Font = AppFonts.BodyBoldFont;
-            tt.Alignment = alignment;
-            tt.Tag = objectId;            
-            tt.Init();
-            return tt;
+            var item = new TextItem(text, imageSize);
+            item.TextColor = ThemeColors.AccentBackColor;
+            item.LineColor = ThemeColors.TertiaryBackColor;
+            item.ShadowColor = Color.WhiteSmoke;
+            item.ActiveBackgroundColor = Color.White;
+            item.Font = AppFonts.BodyBoldFont;
+            item.Alignment = alignment;
+            item.Tag = objectId;            
+            item.Init();
+            return item;
         }
 
         public static ModalDialog CreateModal(
@@ -409,28 +407,28 @@ namespace Editor
             ModalSize HEIGHT = ModalSize.MEDIUM
             )
         {
-            var clip = new ModalDialog
+            var modal = new ModalDialog
             {
                 Font = AppFonts.BodyFont
             };
-            clip.WIDTH = WIDTH;
-            clip.HEIGHT = HEIGHT;
+            modal.WIDTH = WIDTH;
+            modal.HEIGHT = HEIGHT;
 
-            clip.MODAL_BACKCOLOR = ThemeColors.HeaderBackColor;
-            clip.BAR_BACKCOLOR = ThemeColors.SecondaryBackColor;
+            modal.MODAL_BACKCOLOR = ThemeColors.HeaderBackColor;
+            modal.BAR_BACKCOLOR = ThemeColors.SecondaryBackColor;
             
-            clip.Icon = AppImages.GetLogoIcon();
-            return clip;
+            modal.Icon = AppImages.GetLogoIcon();
+            return modal;
         }
 
         public static BorderedTextBox CreateTextField(
-            Control c,
+            Control owner,
             string text,
             int width,
             int height,            
             int left = 0)
         {
-            BorderedTextBox field = new BorderedTextBox(c);
+            BorderedTextBox field = new BorderedTextBox(owner);
             field.FieldHeight = height;
             field.Text = text;
             field.Font = AppFonts.BodyFont;
@@ -447,17 +445,17 @@ namespace Editor
         /// <summary>
         /// The pattern is compiled once. A pattern that is not valid throws here, at setup time.
         /// </summary>
-        public static void AddRegexInputFilter(TextInput inputBox, string txt, string msg = "Invalid Input")
+        public static void AddRegexInputFilter(TextInput inputBox, string pattern, string msg = "Invalid Input")
         {
-            var rx = new System.Text.RegularExpressions.Regex(txt);
+            var rx = new System.Text.RegularExpressions.Regex(pattern);
 
             // KeyPress fires before the pressed key changes the text. The check therefore sees the
             // text as it was before this keystroke.
-            inputBox.GetTextBox().KeyPress += (s, e) =>
+            inputBox.GetTextBox().KeyPress += (sender, e) =>
             {
-                var str = inputBox.GetTextBox().Text;
+                var text = inputBox.GetTextBox().Text;
 
-                if (!rx.IsMatch(str))
+                if (!rx.IsMatch(text))
                 {
                     inputBox.SetErrorVisible(true);
                     inputBox.SetErrorText(msg);
@@ -522,14 +520,14 @@ namespace Editor
 
         public static DateTimePicker CreateTimePicker(int width = 100, int left = 0, int top = 0)
         {
-            var dt = new DateTimePicker
+            var picker = new DateTimePicker
             {
                 Font = AppFonts.BodyFont,
                 Width = width,
                 Left = left,
                 Top = top
             };
-            return dt;
+            return picker;
         }
 
         public static CheckBox CreateCheckBox(string text, int height = 30, int left = 0, int top = 0, bool isChecked = false)
@@ -641,9 +639,9 @@ namespace Editor
             return field;
         }
         public static DateTimePicker CreateDefaultDatePicker() {
-            DateTimePicker dt = new DateTimePicker();
-            dt.Font = AppFonts.BodyFont;
-            return dt;
+            DateTimePicker picker = new DateTimePicker();
+            picker.Font = AppFonts.BodyFont;
+            return picker;
         }
 
         /// <summary>
@@ -653,44 +651,44 @@ namespace Editor
         public static ModalDialog ShowDateRangeDialog(string prefix, Action<string, int, int, long, long> action)
         {
             ModalDialog box = CreateModal(ModalSize.SMALL, ModalSize.SMALL);
-            var dt1 = CreateDefaultDatePicker();
-            var dt2 = CreateDefaultDatePicker();
+            var fromPicker = CreateDefaultDatePicker();
+            var toPicker = CreateDefaultDatePicker();
             
             box.AddLabel(StringTable.Calendar_Fry(), false, ContentAlignment.TopLeft, 0.0f, 0.3f, false);
-            box.AddControl(dt1, 0.7f, false);
+            box.AddControl(fromPicker, 0.7f, false);
 
             box.AddLabel(StringTable.Calendar_To(), false, ContentAlignment.TopLeft, 0.0f, 0.3f, false);
-            box.AddControl(dt2, 0.7f, false);
+            box.AddControl(toPicker, 0.7f, false);
 
             box.SetTitle(StringTable.Calendar_Search());
             box.HEADERSEPARATION = 20;
             // The dialog closes before the values are computed and the callback runs. The callback
             // gets the report title, the day-aligned start and end, and the unrounded file times.
-            box.AddButton(StringTable.Report_Generate_U(), null, new EventHandler((ss, ee) =>
+            box.AddButton(StringTable.Report_Generate_U(), null, new EventHandler((sender, e) =>
             {
                 box.CloseDialog();
 
                 // The picker value is turned into a file time and converted by
                 // Common.CSharpToPhPTime before it is cast to int. The action gets these rounded
                 // second bounds as well as the raw file times of both pickers.
-                var val1 = (int)Common.CSharpToPhPTime(dt1.Value.ToFileTime());
-                var val2 = (int)Common.CSharpToPhPTime(dt2.Value.ToFileTime());
+                var fromSeconds = (int)Common.CSharpToPhPTime(fromPicker.Value.ToFileTime());
+                var toSeconds = (int)Common.CSharpToPhPTime(toPicker.Value.ToFileTime());
                 // Rounds down to the start of the day by integer division: 1700003600 / 86400 *
                 // 86400 = 1699920000, which is midnight of that day on the Unix day grid.
-                val1 = val1 / 86400 * 86400;
+                fromSeconds = fromSeconds / 86400 * 86400;
                 // The end bound is the last second of its day, so the range includes the whole
                 // "to" day: 1699920000 + 86399 = 1700006399.
-                val2 = val2 / 86400 * 86400 + 86399;
+                toSeconds = toSeconds / 86400 * 86400 + 86399;
 
                 var title = string.Concat(
                     StringTable.ReportRangeTitle(),
                     prefix,
                     StringTable.ReportRangeFrom(),
-                    dt1.Value.ToLocalTime().ToString(StringTable.ReportDateFormat()),
+                    fromPicker.Value.ToLocalTime().ToString(StringTable.ReportDateFormat()),
                     StringTable.ReportRangeTo(),
-                    dt2.Value.ToLocalTime().ToString(StringTable.ReportDateFormat()));
+                    toPicker.Value.ToLocalTime().ToString(StringTable.ReportDateFormat()));
 
-                action?.Invoke(title, val1, val2, dt1.Value.ToFileTime(), dt2.Value.ToFileTime());
+                action?.Invoke(title, fromSeconds, toSeconds, fromPicker.Value.ToFileTime(), toPicker.Value.ToFileTime());
             }));
 
             return box;
@@ -698,16 +696,16 @@ namespace Editor
         
          public static DateTimePicker[] CreateDateRangePickers(ModalDialog box)
         {
-            var dt1 = CreateDefaultDatePicker();
-            var dt2 = CreateDefaultDatePicker();
+            var fromPicker = CreateDefaultDatePicker();
+            var toPicker = CreateDefaultDatePicker();
 
             box.AddLabel(StringTable.Calendar_Fry(), false, ContentAlignment.TopLeft, 0.0f, 0.3f, false);
-            box.AddControl(dt1, 0.7f, false);
+            box.AddControl(fromPicker, 0.7f, false);
 
             box.AddLabel(StringTable.Calendar_To(), false, ContentAlignment.TopLeft, 0.0f, 0.3f, false);
-            box.AddControl(dt2, 0.7f, false);
+            box.AddControl(toPicker, 0.7f, false);
 
-            return new []{dt1, dt2};
+            return new []{fromPicker, toPicker};
         }
 
         public static WebBrowser CreateWebBrowser(int left = 0, int top = 0, int width = 100, int height = 50)
@@ -730,13 +728,13 @@ namespace Editor
         {
             font = font == null ? AppFonts.BodyFont : font;
             var backcolor = forecolor ?? ThemeColors.HighlightColor;
-            var cc = CustomGraphics.ForeColorFromBackColor(backcolor);
+            var foreColor = CustomGraphics.ForeColorFromBackColor(backcolor);
             var size = CustomGraphics.TextSize(text, font, 0, 0);
 
             return new StatusIcon
             {
                 Text = text,
-                ForeColor = cc,
+                ForeColor = foreColor,
                 FillColor = backcolor,
                 Font = font,
                 Width = Convert.ToInt32((size.Width + size.Height * 2)),
@@ -797,18 +795,18 @@ namespace Editor
             // Image list
             System.Windows.Forms.ImageList imgList = new System.Windows.Forms.ImageList();
             var imgSize = 30;
-            Size s = new Size(imgSize, imgSize);
-            imgList.ImageSize = s;
-            imgList.Images.Add(CustomGraphics.ResizeImage(ContentEditor.Properties.Resources.arrow_right1, s, true));
-            imgList.Images.Add(CustomGraphics.ResizeImage(ContentEditor.Properties.Resources.arrow_down1, s, true));
+            Size size = new Size(imgSize, imgSize);
+            imgList.ImageSize = size;
+            imgList.Images.Add(CustomGraphics.ResizeImage(ContentEditor.Properties.Resources.arrow_right1, size, true));
+            imgList.Images.Add(CustomGraphics.ResizeImage(ContentEditor.Properties.Resources.arrow_down1, size, true));
             tree.ImageList = imgList;
             // The image index is 0, the right arrow. The down arrow at index 1 is for expanded
             // nodes. The state images are an empty ring at 0 and a filled, tinted circle at 1.
             tree.ImageIndex = 0;
 
             System.Windows.Forms.ImageList stateimgList = new System.Windows.Forms.ImageList();
-            stateimgList.Images.Add(CustomGraphics.ResizeImage(ContentEditor.Properties.Resources.ring_circle, s, true));
-            stateimgList.Images.Add(CustomGraphics.Tint(CustomGraphics.ResizeImage(ContentEditor.Properties.Resources.filled_circle, s, true), ThemeColors.FooterColor));
+            stateimgList.Images.Add(CustomGraphics.ResizeImage(ContentEditor.Properties.Resources.ring_circle, size, true));
+            stateimgList.Images.Add(CustomGraphics.Tint(CustomGraphics.ResizeImage(ContentEditor.Properties.Resources.filled_circle, size, true), ThemeColors.FooterColor));
             tree.StateImageList = stateimgList;
 
             return tree;
@@ -874,13 +872,13 @@ namespace Editor
 
         public static ToggleSwitch CreateStatusItem(int width = 80, int height = 32)
         {
-            var cb = new ToggleSwitch();
-            cb.ValueMember = StringTable.CachedText338();
-            cb.DisplayMember = StringTable.CachedText339();
-            cb.Font = AppFonts.BodyFont;
-            cb.Width = width;
-            cb.Height = height;
-            return cb;
+            var toggle = new ToggleSwitch();
+            toggle.ValueMember = StringTable.CachedText338();
+            toggle.DisplayMember = StringTable.CachedText339();
+            toggle.Font = AppFonts.BodyFont;
+            toggle.Width = width;
+            toggle.Height = height;
+            return toggle;
         }
 
 
@@ -1025,11 +1023,11 @@ namespace Editor
         /// </summary>
         public static void ShowTextInputDialog(string title, string subTitle, string defaultText, string buttonText, Func<string, bool> action)
         {            
-            ModalDialog clip = CreateModal(ModalSize.SMALL, ModalSize.LARGE);
-            clip.AddLabel(subTitle, false, ContentAlignment.TopLeft, 0.0f);
+            ModalDialog modal = CreateModal(ModalSize.SMALL, ModalSize.LARGE);
+            modal.AddLabel(subTitle, false, ContentAlignment.TopLeft, 0.0f);
             // The edit box height is two thirds of the child height measured after the subtitle is
             // added. For example, a child height of 90 gives 60.
-            var height = clip.GetChildHeight();
+            var height = modal.GetChildHeight();
             var editBox = new TextBox
             {
                 Font = AppFonts.BodyFont,
@@ -1038,15 +1036,15 @@ namespace Editor
                 Text = defaultText,
                 ScrollBars = ScrollBars.Vertical
             };
-            clip.AddControl(editBox, 1f, false);
-            clip.SetTitle(title);
-            clip.HEADERSEPARATION = 20;
-            clip.AddButton(buttonText, null, (o, e) =>
+            modal.AddControl(editBox, 1f, false);
+            modal.SetTitle(title);
+            modal.HEADERSEPARATION = 20;
+            modal.AddButton(buttonText, null, (sender, e) =>
             {
                 if (action(editBox.Text))
-                    clip.CloseDialog();                
+                    modal.CloseDialog();                
             });
-            clip.ShowDialog();
+            modal.ShowDialog();
         }
     }
 }

@@ -91,54 +91,54 @@ namespace Dialogs
         /// values, re-parsed from their string form. Numbers come in as doubles and are truncated
         /// to int.
         /// </summary>
-        public void LoadConfig(string str)
+        public void LoadConfig(string json)
         {
-            var values = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(str);
+            var values = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(json);
 
             SequenceLength = Convert.ToInt32(values[StringTable.SequenceLengthKey()]);
             VocabularySize = Convert.ToInt32(values[StringTable.VocabularySizeKey()]);
 
-            var dicAtoB = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, double>>(values[StringTable.VocabularyKey()].ToString());
-            FeatureIndexByName = dicAtoB.ToDictionary(kvp => kvp.Key, kvp => (int)kvp.Value);
+            var vocabulary = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, double>>(values[StringTable.VocabularyKey()].ToString());
+            FeatureIndexByName = vocabulary.ToDictionary(kvp => kvp.Key, kvp => (int)kvp.Value);
             // Two vocabulary entries with the same index make ToDictionary throw
             // ArgumentException.
-            FeatureNameByIndex = dicAtoB.ToDictionary(kvp => (int)kvp.Value, kvp => kvp.Key);
+            FeatureNameByIndex = vocabulary.ToDictionary(kvp => (int)kvp.Value, kvp => kvp.Key);
 
-            InputSize = Newtonsoft.Json.JsonConvert.DeserializeObject<List<double>>(values[StringTable.InputSizeKey()].ToString()).Select(s => (int)s).ToList();
+            InputSize = Newtonsoft.Json.JsonConvert.DeserializeObject<List<double>>(values[StringTable.InputSizeKey()].ToString()).Select(size => (int)size).ToList();
         }
 
         // 反向指坐标到字符
-        public string JoinTokens(int[] indexOfData, string splitter)
+        public string JoinTokens(int[] tokenIds, string splitter)
         {
-            return string.Join(splitter, DecodeTokens(indexOfData));
+            return string.Join(splitter, DecodeTokens(tokenIds));
         }
 
         /// <summary>
         /// 将索引解码为字符，遇到结束符停止
         /// </summary>
-        /// <param name="indexOfData"></param>
+        /// <param name="tokenIds"></param>
         /// <returns></returns>
-        public List<string> DecodeTokens(int[] indexOfData)
+        public List<string> DecodeTokens(int[] tokenIds)
         {
-            List<string> candPins = new List<string>();
+            List<string> tokens = new List<string>();
 
             // The start, end and padding ids are never turned into text. The end id also stops
             // decoding.
             var discards = new HashSet<int>() { StartTokenId, EndTokenId, PaddingTokenId };
 
-            foreach (int p in indexOfData)
+            foreach (int tokenId in tokenIds)
             {
-                if (p == EndTokenId)
+                if (tokenId == EndTokenId)
                     break;
 
-                if (discards.Contains(p) == false)
+                if (discards.Contains(tokenId) == false)
                 {
                     // An index that is not in the vocabulary throws KeyNotFoundException.
-                    candPins.Add(FeatureNameByIndex[p]);
+                    tokens.Add(FeatureNameByIndex[tokenId]);
                 }
             }
 
-            return candPins;
+            return tokens;
         }
 
         /// <summary>
@@ -147,43 +147,43 @@ namespace Dialogs
         /// </summary>
         public int[] ArgMax(float[][] data2d)
         {
-            List<int> ints = new List<int>();
+            List<int> indexes = new List<int>();
 
-            foreach (float[] l in data2d)
+            foreach (float[] scores in data2d)
             {
                 // 取得最大值的索引
-                float max = l.Max();
-                int index = Array.IndexOf(l, max);
+                float max = scores.Max();
+                int index = Array.IndexOf(scores, max);
 
                 // 遇到结束符，判断为已经绘制完毕
                 if (index == EndTokenId)
                     break;
 
-                ints.Add(index);
+                indexes.Add(index);
             }
 
-            return ints.ToArray();
+            return indexes.ToArray();
         }
 
         public float[][][] BitmapToTensor(Bitmap source)
         {
-            int w = source.Width;
-            int h = source.Height;
+            int width = source.Width;
+            int height = source.Height;
 
             // InputSize is height first, then width. For example, [32, 128] means 128 wide by 32
             // high.
-            int w1 = InputSize[1];
-            int h1 = InputSize[0];
+            int inputWidth = InputSize[1];
+            int inputHeight = InputSize[0];
 
             // An image with a normalized mean brightness above 0.4 is treated as dark ink on a
             // light background. It is padded with white and its values are inverted, so ink comes
             // out high.
             bool isPaperish = ComputeImageStatistics(source)[StringTable.NormalizedAverageKey()] > 0.4;
 
-            if (w == w1 && h == h1)
+            if (width == inputWidth && height == inputHeight)
                 return BitmapToNormalizedArray(source, isPaperish);
 
-            source = ResizeAndPad(source, w1, h1, isPaperish ? Color.White : Color.Black);
+            source = ResizeAndPad(source, inputWidth, inputHeight, isPaperish ? Color.White : Color.Black);
             using (source)
                 return BitmapToNormalizedArray(source, isPaperish);
         }
@@ -192,36 +192,36 @@ namespace Dialogs
         {
             var gwidth = gray.Width;
             var gheight = gray.Height;
-            var widthration = (float)targetWidth / (float)gwidth;
-            var heightration = (float)targetHeight / (float)gheight;
-            var minration = Math.Min(widthration, heightration);
+            var widthRatio = (float)targetWidth / (float)gwidth;
+            var heightRatio = (float)targetHeight / (float)gheight;
+            var scale = Math.Min(widthRatio, heightRatio);
 
-            int w1 = gwidth;
-            int h1 = gheight;
+            int scaledWidth = gwidth;
+            int scaledHeight = gheight;
 
             // Only shrinks, keeping the aspect ratio. Smaller images keep their size. Example:
             // 400x100 into 128x32 gives a ratio of 0.32, so 128x32.
-            if (minration < 1)
+            if (scale < 1)
             {
-                w1 = (int)(gwidth * minration);
-                h1 = (int)(gheight * minration);
+                scaledWidth = (int)(gwidth * scale);
+                scaledHeight = (int)(gheight * scale);
 
-                gray = new Bitmap(gray, new Size(w1, h1));
+                gray = new Bitmap(gray, new Size(scaledWidth, scaledHeight));
             }
 
             Bitmap bitmap = new Bitmap(targetWidth, targetHeight);
 
-            using (Graphics g = Graphics.FromImage(bitmap))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
             {
-                g.Clear(backgroundColor);
+                graphics.Clear(backgroundColor);
 
                 // The image is placed at the top-left, and the padding fills the right and bottom.
                 int x = 0;
                 int y = 0;
-                g.DrawImage(gray, x, y, w1, h1);
+                graphics.DrawImage(gray, x, y, scaledWidth, scaledHeight);
             }
 
-            if (minration < 1)
+            if (scale < 1)
                 gray.Dispose();
 
             return bitmap;
@@ -231,26 +231,26 @@ namespace Dialogs
         {
             var gwidth = gray.Width;
             var gheight = gray.Height;
-            var widthration = (float)targetWidth / (float)gwidth;
-            var heightration = (float)targetHeight / (float)gheight;
+            var widthRatio = (float)targetWidth / (float)gwidth;
+            var heightRatio = (float)targetHeight / (float)gheight;
             // Scales both up and down, capped at upLimit, then centres the result on white.
             // Example: 64x16 into 128x64 gives a ratio of 2, so 128x32 at offset (0, 16).
-            var minration = Math.Min(Math.Min(widthration, heightration), upLimit);
+            var scale = Math.Min(Math.Min(widthRatio, heightRatio), upLimit);
 
-            var w1 = (int)(gwidth * minration);
-            var h1 = (int)(gheight * minration);
+            var scaledWidth = (int)(gwidth * scale);
+            var scaledHeight = (int)(gheight * scale);
 
-            gray = new Bitmap(gray, new Size(w1, h1));
+            gray = new Bitmap(gray, new Size(scaledWidth, scaledHeight));
 
             Bitmap bitmap = new Bitmap(targetWidth, targetHeight);
 
-            using (Graphics g = Graphics.FromImage(bitmap))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
             {
-                g.Clear(Color.White);
+                graphics.Clear(Color.White);
 
-                int x = (targetWidth - w1) / 2;
-                int y = (targetHeight - h1) / 2;
-                g.DrawImage(gray, x, y, w1, h1);
+                int x = (targetWidth - scaledWidth) / 2;
+                int y = (targetHeight - scaledHeight) / 2;
+                graphics.DrawImage(gray, x, y, scaledWidth, scaledHeight);
             }
 
             gray.Dispose();
@@ -259,7 +259,7 @@ namespace Dialogs
         }
 
         //将Bitmap转Tensor
-        public static float[][][] BitmapToNormalizedArray(Bitmap source, bool isPIMBlack)
+        public static float[][][] BitmapToNormalizedArray(Bitmap source, bool invert)
         {
             int width = source.Width;
             int height = source.Height;
@@ -295,23 +295,23 @@ namespace Dialogs
                 {
                     data[i][j] = new float[1];
 
-                    int p = currentLine + j * bytesPerPixel;
+                    int offset = currentLine + j * bytesPerPixel;
 
-                    byte blue = rgbValues[p];
-                    byte green = rgbValues[p + 1];
-                    byte red = rgbValues[p + 2];
+                    byte blue = rgbValues[offset];
+                    byte green = rgbValues[offset + 1];
+                    byte red = rgbValues[offset + 2];
 
                     // Weights red, green and blue at 0.299, 0.587 and 0.114, then scales to 0..1.
-                    float bw = (0.299f * red + 0.587f * green + 0.114f * blue) / 255f; // 参考灰度计算方法
+                    float gray = (0.299f * red + 0.587f * green + 0.114f * blue) / 255f; // 参考灰度计算方法
 
-                    data[i][j][0] = bw;
+                    data[i][j][0] = gray;
 
-                    cMin = Math.Min(cMin, bw);
-                    cMax = Math.Max(cMax, bw);
+                    cMin = Math.Min(cMin, gray);
+                    cMax = Math.Max(cMax, gray);
                 }
             }
 
-            float jointed = cMax - cMin;
+            float range = cMax - cMin;
 
             for (int i = 0; i < height; i++)
             {
@@ -319,12 +319,12 @@ namespace Dialogs
                 {
                     float value = data[i][j][0];
 
-                    if (jointed != 0)
+                    if (range != 0)
                     {
-                        value = (value - cMin) / jointed;
+                        value = (value - cMin) / range;
                     }
 
-                    if (isPIMBlack)
+                    if (invert)
                     {
                         value = 1.0f - value;
                     }
@@ -342,17 +342,17 @@ namespace Dialogs
         /// </summary>
         public static Bitmap ArrayToBitmap(float[][][] data)
         {
-            int h = data.Length;
-            int w = data[0].Length;
-            Bitmap result = new Bitmap(w, h);
-            for (int y = 0; y < h; y++)
+            int height = data.Length;
+            int width = data[0].Length;
+            Bitmap result = new Bitmap(width, height);
+            for (int y = 0; y < height; y++)
             {
-                for (int x = 0; x < w; x++)
+                for (int x = 0; x < width; x++)
                 {
 
                     int gray = (int)(data[y][x][0] * 255f);
-                    Color c = Color.FromArgb(gray, gray, gray);
-                    result.SetPixel(x, y, c);
+                    Color color = Color.FromArgb(gray, gray, gray);
+                    result.SetPixel(x, y, color);
                 }
             }
 
@@ -390,35 +390,35 @@ namespace Dialogs
 
                 for (int j = 0; j < width; j++)
                 {
-                    int p = currentLine + j * bytesPerPixel;
+                    int offset = currentLine + j * bytesPerPixel;
 
-                    byte blue = rgbValues[p];
-                    byte green = rgbValues[p + 1];
-                    byte red = rgbValues[p + 2];
+                    byte blue = rgbValues[offset];
+                    byte green = rgbValues[offset + 1];
+                    byte red = rgbValues[offset + 2];
 
-                    double bw = (0.299 * red + 0.587 * green + 0.114 * blue) / 255.0; // 参考灰度计算方法
+                    double gray = (0.299 * red + 0.587 * green + 0.114 * blue) / 255.0; // 参考灰度计算方法
 
-                    minValue = Math.Min(minValue, bw);
-                    maxValue = Math.Max(maxValue, bw);
-                    total += bw;
+                    minValue = Math.Min(minValue, gray);
+                    maxValue = Math.Max(maxValue, gray);
+                    total += gray;
                 }
             }
 
-            double aver = total / (width * height);
-            double aver2 = aver;
-            double joint = maxValue - minValue;
+            double average = total / (width * height);
+            double normalizedAverage = average;
+            double range = maxValue - minValue;
             // For a near-uniform image the normalized mean stays equal to the raw mean, which
             // avoids dividing by almost zero.
-            if (joint > 0.00001)
+            if (range > 0.00001)
             {
-                aver2 = (aver - minValue) / joint;
+                normalizedAverage = (average - minValue) / range;
             }
 
             // 输出参数备查
             return new Dictionary<string, double>()
             {
-                { StringTable.AverageKey(), aver},
-                { StringTable.NormalizedAverageKey(), aver2},
+                { StringTable.AverageKey(), average},
+                { StringTable.NormalizedAverageKey(), normalizedAverage},
                 { StringTable.CachedText283(), minValue },
                 { StringTable.MaxValueKey(), maxValue },
             };

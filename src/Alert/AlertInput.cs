@@ -97,17 +97,17 @@ namespace Alert
         /// All string arguments default to empty rather than null, so message, defaultValue and
         /// selectedValue are non-null unless a caller passes null explicitly.
         /// </summary>
-        public AlertInput(AlertInput.InputType inType, string msg = "", string defVal = "", string selVal = "", Control userControl = null)
+        public AlertInput(AlertInput.InputType inputType, string message = "", string defaultValue = "", string selectedValue = "", Control userControl = null)
 
         {
 
-            this.inputType = inType;
+            this.inputType = inputType;
 
-            this.message = msg;
+            this.message = message;
 
-            this.defaultValue = defVal;
+            this.defaultValue = defaultValue;
 
-            this.selectedValue = selVal;
+            this.selectedValue = selectedValue;
 
             this.userControl = userControl;
 
@@ -137,11 +137,11 @@ namespace Alert
 
             {
 
-                ComboBox c = control as ComboBox;
+                ComboBox comboBox = control as ComboBox;
 
                 // With no selection, SelectedItem is null, so this check keeps ToString from
                 // throwing.
-                if (c.SelectedIndex <= -1)
+                if (comboBox.SelectedIndex <= -1)
 
                 {
 
@@ -151,7 +151,7 @@ namespace Alert
 
 
 
-                return c.SelectedItem.ToString();
+                return comboBox.SelectedItem.ToString();
 
             }
 
@@ -159,11 +159,11 @@ namespace Alert
 
             {
 
-                ComboBox c = control as ComboBox;
+                ComboBox comboBox = control as ComboBox;
 
                 // SELECT returns the edit text, which can hold a value typed in that is not in the
                 // item list.
-                return c.Text;
+                return comboBox.Text;
 
             }
 
@@ -183,15 +183,15 @@ namespace Alert
 
         {
 
-            CheckedListBox c = control as CheckedListBox;
+            CheckedListBox listBox = control as CheckedListBox;
 
-            string[] items = new string[c.CheckedItems.Count];
+            string[] items = new string[listBox.CheckedItems.Count];
 
 
 
             int i = 0;
 
-            foreach (var item in c.CheckedItems)
+            foreach (var item in listBox.CheckedItems)
 
             {
 
@@ -213,15 +213,15 @@ namespace Alert
 
         {
 
-            CheckedListBox c = control as CheckedListBox;
+            CheckedListBox listBox = control as CheckedListBox;
 
-            int[] indices = new int[c.CheckedIndices.Count];
+            int[] indices = new int[listBox.CheckedIndices.Count];
 
 
 
             int i = 0;
 
-            foreach (var item in c.CheckedIndices)
+            foreach (var item in listBox.CheckedIndices)
 
             {
 
@@ -244,9 +244,9 @@ namespace Alert
 
         {
 
-            DateTimePicker c = control as DateTimePicker;
+            DateTimePicker picker = control as DateTimePicker;
 
-            return c.Value;
+            return picker.Value;
 
         }
 
@@ -263,9 +263,9 @@ namespace Alert
 
             {
 
-                CheckBox c = control as CheckBox;
+                CheckBox checkBox = control as CheckBox;
 
-                return c.Checked;
+                return checkBox.Checked;
 
             }
 
@@ -273,9 +273,9 @@ namespace Alert
 
             {
 
-                RadioButton c = control as RadioButton;
+                RadioButton radioButton = control as RadioButton;
 
-                return c.Checked;
+                return radioButton.Checked;
 
             }
 
@@ -317,14 +317,14 @@ namespace Alert
 
             {
 
-                CheckedListBox c = control as CheckedListBox;
+                CheckedListBox listBox = control as CheckedListBox;
 
                 // Unchecks items one at a time, so ItemCheck fires once for each item.
-                for (var i = 0; i < c.Items.Count; i++)
+                for (var i = 0; i < listBox.Items.Count; i++)
 
                 {
 
-                    c.SetItemChecked(i, false);
+                    listBox.SetItemChecked(i, false);
 
                 }
 
@@ -365,9 +365,9 @@ namespace Alert
             {
 
                 // The extension is lowercased, so a path in upper case still matches.
-                string extenstion = Path.GetExtension(imagePath).ToLower();
+                string extension = Path.GetExtension(imagePath).ToLower();
 
-                if (extenstion == StringTable.CachedText141() || extenstion == StringTable.CachedText142() || extenstion == StringTable.CachedText144())
+                if (extension == StringTable.CachedText141() || extension == StringTable.CachedText142() || extension == StringTable.CachedText144())
 
                 {
 

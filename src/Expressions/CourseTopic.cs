@@ -193,13 +193,13 @@ namespace Expressions
         /// <param name="FilePaths">文件全路径</param>
         public void ImportContentFiles(List<string> FilePaths)
         {
-            string xPath = GetContentDirectory();
-            foreach (string afVerResUrl in FilePaths)
+            string contentDirectory = GetContentDirectory();
+            foreach (string filePath in FilePaths)
             {
-                FileInfo cFileInfo = new FileInfo(afVerResUrl);
-                string DesFilePath = Path.Combine(xPath, Path.GetFileName(afVerResUrl));
+                FileInfo cFileInfo = new FileInfo(filePath);
+                string targetPath = Path.Combine(contentDirectory, Path.GetFileName(filePath));
                 // A file with the same name already in the target is overwritten.
-                cFileInfo.CopyTo(DesFilePath, true);
+                cFileInfo.CopyTo(targetPath, true);
             }
         }
         /// <summary>
@@ -396,20 +396,20 @@ namespace Expressions
         /// </summary>
         public void EnsureDirectories()
         {
-            string cPath = GetItemDirectory();
-            if (!Directory.Exists(cPath))
+            string itemDirectory = GetItemDirectory();
+            if (!Directory.Exists(itemDirectory))
             {
-                Directory.CreateDirectory(cPath);
+                Directory.CreateDirectory(itemDirectory);
             }
-            string yPath = GetContentDirectory();
-            if (!Directory.Exists(yPath))
+            string contentDirectory = GetContentDirectory();
+            if (!Directory.Exists(contentDirectory))
             {
-                Directory.CreateDirectory(yPath);
+                Directory.CreateDirectory(contentDirectory);
             }
-            string zPath = GetAttachmentDirectory();
-            if (!Directory.Exists(zPath))
+            string attachmentDirectory = GetAttachmentDirectory();
+            if (!Directory.Exists(attachmentDirectory))
             {
-                Directory.CreateDirectory(zPath);
+                Directory.CreateDirectory(attachmentDirectory);
             }
         }
         /// <summary>
@@ -439,12 +439,12 @@ namespace Expressions
         {
             // The getter keeps the index within range, so any value that is not negative indexes a
             // valid lecture.
-            int n = SelectedIndex;
-            if (n < 0)
+            int index = SelectedIndex;
+            if (index < 0)
             {
                 return null;
             }
-            return Lectures[n];
+            return Lectures[index];
         }
         /// <summary>
         /// 将当前试卷文件夹从系统中移除
@@ -455,10 +455,10 @@ namespace Expressions
             // GetItemDirectory still resolves the path used for the recursive delete below.
             Course.RemoveTopic(this);
             //删除文件夹
-            string cPath = GetItemDirectory();
-            if (Directory.Exists(cPath))
+            string itemDirectory = GetItemDirectory();
+            if (Directory.Exists(itemDirectory))
             {
-                Directory.Delete(cPath, true);
+                Directory.Delete(itemDirectory, true);
             }
         }
 
@@ -526,15 +526,15 @@ namespace Expressions
         public Dictionary<string, LectureItem> GetLectureDictionary()
         {
             int kCount = LectureCount;
-            Dictionary<string, LectureItem> d1 = new Dictionary<string, LectureItem>();
+            Dictionary<string, LectureItem> lecturesByPath = new Dictionary<string, LectureItem>();
             for (int i = 0; i < kCount; i++)
             {
                 var fileInfo = Lectures[i];
                 // Lectures that share a relative path collapse to the last one, so a lookup by
                 // path returns only that item.
-                d1[fileInfo.GetRelativePath()] = fileInfo;
+                lecturesByPath[fileInfo.GetRelativePath()] = fileInfo;
             }
-            return d1;
+            return lecturesByPath;
         }
 
         /// <summary>
@@ -545,27 +545,27 @@ namespace Expressions
         {
             // The selected item is captured before the list is rebuilt so that the selection can
             // follow it to its new position.
-            LectureItem crtFI = GetSelectedLecture();
-            var d1 = GetLectureDictionary();
+            LectureItem selected = GetSelectedLecture();
+            var lecturesByPath = GetLectureDictionary();
             var newList = new List<LectureItem>();
             // Keys absent from the dictionary are skipped. A key listed twice adds the same item
             // twice.
             foreach (var key in Keys)
             {
-                if (d1.ContainsKey(key))
+                if (lecturesByPath.ContainsKey(key))
                 {
-                    newList.Add(d1[key]);
+                    newList.Add(lecturesByPath[key]);
                 }
             }
             Lectures.Clear();
             Lectures.AddRange(newList);
             // 还原当前索引
-            if (crtFI != null)
+            if (selected != null)
             {
                 // If the selected item was dropped because its path was not in Keys, IndexOf
                 // yields -1 and the next read of SelectedIndex clamps it. If nothing was selected,
                 // the old index is kept and clamped on read.
-                selectedIndex = Lectures.IndexOf(crtFI);
+                selectedIndex = Lectures.IndexOf(selected);
             }
         }
         /// <summary>
@@ -573,12 +573,12 @@ namespace Expressions
         /// </summary>
         public List<string> GetLectureNames()
         {
-            List<string> d = new List<string>();
+            List<string> paths = new List<string>();
             foreach (var fileInfo in Lectures)
             {
-                d.Add(fileInfo.GetRelativePath());
+                paths.Add(fileInfo.GetRelativePath());
             }
-            return d;
+            return paths;
         }
         /// <summary>
         /// 将Lectures列表中的一个文件移动若干个位置，若为负数则向前移动，若为正数则向后移动
@@ -750,13 +750,13 @@ namespace Expressions
         /// <summary>
         /// 将传入的另一个文件夹实例与当前文件中的试卷合并（用于快照文件夹合并到快照文件夹的情况）
         /// </summary>
-        /// <param name="DesPaperDir"></param>
-        public void MergeFrom(CourseTopic DesPaperDir)
+        /// <param name="source"></param>
+        public void MergeFrom(CourseTopic source)
         {
-            var KV = GetLectureDictionary();
-            foreach (var fileInfo in DesPaperDir.Lectures)
+            var lecturesByPath = GetLectureDictionary();
+            foreach (var fileInfo in source.Lectures)
             {
-                if (!KV.ContainsKey(fileInfo.GetRelativePath()))
+                if (!lecturesByPath.ContainsKey(fileInfo.GetRelativePath()))
                 {
                     // Lectures are matched by relative path. Ones already present keep their own
                     // settings and are not overwritten by the source.
@@ -765,18 +765,18 @@ namespace Expressions
                     fileInfo.CopyTo(cFileInfo);
                 }
             }
-            if (DesPaperDir.HasImage())
+            if (source.HasImage())
             {
-                SaveImage(DesPaperDir.GetImagePath());
+                SaveImage(source.GetImagePath());
             }
             // This reads the field, not the property, so an empty value is detected before the
             // getter replaces it with Name.
             if (string.IsNullOrEmpty(folderName))
             {
-                folderName = DesPaperDir.folderName;
+                folderName = source.folderName;
             }
             //将非试卷的文件复制过来
-            List<string> KeyLists = DesPaperDir.ListAttachmentFiles();
+            List<string> KeyLists = source.ListAttachmentFiles();
             ImportAttachments(KeyLists);
         }
         /// <summary>
@@ -785,15 +785,15 @@ namespace Expressions
         /// <returns>已完成的试卷数量</returns>
         public int CountCompleted()
         {
-            int d1 = 0;
+            int count = 0;
             ForEachLecture(cfileNameInfo =>
             {
                 if (cfileNameInfo.IsComplete())
                 {
-                    d1 += 1;
+                    count += 1;
                 }
             });
-            return d1;
+            return count;
         }
         /// <summary>
         /// 获取试卷集的封面图片路径
@@ -951,13 +951,13 @@ namespace Expressions
         /// <summary>
         /// 将文件夹内的试卷文件全部压缩后写入数据流中
         /// </summary>
-        public bool ExportZip(Stream ms, string npwd)
+        public bool ExportZip(Stream stream, string key)
         {
-            int CountN = 0;
+            int entryCount = 0;
             // leaveOpen is true so the caller's stream survives the archive's disposal. The
             // archive is completed when it is disposed, which is why the rewind comes after the
             // using block.
-            using (ZipArchive innerZip = new ZipArchive(ms, ZipArchiveMode.Create, true))
+            using (ZipArchive innerZip = new ZipArchive(stream, ZipArchiveMode.Create, true))
             {
                 foreach (var lecture in Lectures)
                 {
@@ -965,11 +965,11 @@ namespace Expressions
                     // Each entry is named by file name alone, without folders.
                     if (lecture.HasLocalFile() && !lecture.IsMissingFile())
                     {
-                        CountN += 1;
+                        entryCount += 1;
                         string fileNameInArchive = Path.GetFileName(lecture.GetBackupFileName());
                         using (Stream entryStream = innerZip.CreateEntry(fileNameInArchive, CompressionLevel.Optimal).Open())
                         {
-                            using (Stream source = lecture.OpenStream(false, npwd))
+                            using (Stream source = lecture.OpenStream(false, key))
                             {
                                 source.CopyTo(entryStream);
                             }
@@ -979,13 +979,13 @@ namespace Expressions
                 }
             }
             // False means no entry was written. In that case the stream is not rewound.
-            if (CountN == 0)
+            if (entryCount == 0)
             {
                 return false;
             }
             else
             {
-                ms.Seek(0, SeekOrigin.Begin);
+                stream.Seek(0, SeekOrigin.Begin);
                 return true;
             }
         }
@@ -1014,9 +1014,9 @@ namespace Expressions
                 }
                 else
                 {
-                    var CFA = fileInfo.GetFile();
+                    var file = fileInfo.GetFile();
                     //其他类型的文件只要类型识别是一样的就认为是一样的
-                    Key = CFA.FileExtension + CFA.FileSize.ToString() + CFA.FileType;
+                    Key = file.FileExtension + file.FileSize.ToString() + file.FileType;
                 }
                 if (KeyList.ContainsKey(Key))
                 {
@@ -1028,17 +1028,17 @@ namespace Expressions
                 }
             }
             //重复的试卷的特征是一样的
-            List<List<LectureItem>> xList = new List<List<LectureItem>>();
-            foreach (List<LectureItem> fList in KeyList.Values)
+            List<List<LectureItem>> duplicates = new List<List<LectureItem>>();
+            foreach (List<LectureItem> group in KeyList.Values)
             {
                 // Only keys shared by two or more lectures are reported. Unique items are left
                 // out.
-                if (fList.Count > 1)
+                if (group.Count > 1)
                 {
-                    xList.Add(fList);
+                    duplicates.Add(group);
                 }
             }
-            return xList;
+            return duplicates;
         }
         /// <summary>
         /// 转换为较小体积的性能优化格式
@@ -1092,26 +1092,26 @@ namespace Expressions
         /// <summary>
         /// 将当前文件夹的试卷和设置复制到目标文件夹中
         /// </summary>
-        /// <param name="DesPaperDir"></param>
-        public void CopyTo(CourseTopic DesPaperDir)
+        /// <param name="target"></param>
+        public void CopyTo(CourseTopic target)
         {
             // Lectures are appended to whatever the target already holds. No duplicate check is
             // made here.
             foreach (var lecture in Lectures)
             {
-                LectureItem DeskFI = DesPaperDir.AddLecture(lecture.GetName(), lecture.GetFolder(), lecture.GetKind());
-                lecture.CopyTo(DeskFI);
+                LectureItem copy = target.AddLecture(lecture.GetName(), lecture.GetFolder(), lecture.GetKind());
+                lecture.CopyTo(copy);
             }
 
             // Name and FolderName are not copied. The target keeps its own.
-            DesPaperDir.Subtitle = Subtitle;
-            DesPaperDir.IsVisible = IsVisible;
-            DesPaperDir.Notes = Notes;
+            target.Subtitle = Subtitle;
+            target.IsVisible = IsVisible;
+            target.Notes = Notes;
 
             // 复制封面图
             if (HasImage())
             {
-                DesPaperDir.SaveImage(GetImagePath());
+                target.SaveImage(GetImagePath());
             }
 
         }
@@ -1309,31 +1309,31 @@ namespace Expressions
             {
                 return new OperationResult(false, string.Format(StringTable.ofo(), this.LectureCount, Paths.Count));
             }
-            var fInfos = GetLectureDictionary();
+            var lecturesByPath = GetLectureDictionary();
             //名称列表不一致的情况下返回错误信息
-            foreach (var p in Paths)
+            foreach (var path in Paths)
             {
                 // Names maps each new path to a lecture's current relative path. Every path needs
                 // an entry that resolves to an existing lecture.
-                if (!Names.ContainsKey(p))
+                if (!Names.ContainsKey(path))
                 {
-                    return new OperationResult(false, StringTable.ngl() + p + StringTable.ofp());
+                    return new OperationResult(false, StringTable.ngl() + path + StringTable.ofp());
                 }
-                string n = Names[p];
-                if (!fInfos.ContainsKey(n))
+                string currentPath = Names[path];
+                if (!lecturesByPath.ContainsKey(currentPath))
                 {
-                    return new OperationResult(false, StringTable.ngl() + n + StringTable.ofq());
+                    return new OperationResult(false, StringTable.ngl() + currentPath + StringTable.ofq());
                 }
-                LectureItem cInfo = fInfos[n];
+                LectureItem cInfo = lecturesByPath[currentPath];
                 // A path needs at least two non-empty segments. For segments A, B and C, the name
                 // becomes C and the folder becomes A and B joined by the same separator.
-                var str2 = p.Split(new string[] { StringTable.CachedText261() }, StringSplitOptions.RemoveEmptyEntries);
-                if (str2.Length <= 1)
+                var segments = path.Split(new string[] { StringTable.CachedText261() }, StringSplitOptions.RemoveEmptyEntries);
+                if (segments.Length <= 1)
                 {
-                    return new OperationResult(false, StringTable.ngl() + p + StringTable.ofr());
+                    return new OperationResult(false, StringTable.ngl() + path + StringTable.ofr());
                 }
                 // Names and folders are applied only after every path has passed its checks.
-                segs.Add(str2);
+                segs.Add(segments);
                 cInfos.Add(cInfo);
             }
             int distinctCount = cInfos.Distinct().Count();
@@ -1343,11 +1343,11 @@ namespace Expressions
             }
             for (int i = 0; i < cInfos.Count; i++)
             {
-                string[] str2 = segs[i];
-                cInfos[i].SetName(str2[str2.Length - 1]);
-                string[] str3 = new string[str2.Length - 1];
-                Array.Copy(str2, str3, str3.Length);
-                cInfos[i].SetFolder(string.Join(StringTable.CachedText261(), str3));
+                string[] segments = segs[i];
+                cInfos[i].SetName(segments[segments.Length - 1]);
+                string[] folderSegments = new string[segments.Length - 1];
+                Array.Copy(segments, folderSegments, folderSegments.Length);
+                cInfos[i].SetFolder(string.Join(StringTable.CachedText261(), folderSegments));
             }
             // The list is replaced only after every path is checked, and it takes the order of
             // Paths.
@@ -1358,13 +1358,13 @@ namespace Expressions
         /// <summary>
         /// 按所在目录对试卷分组排序
         /// </summary>
-        /// <param name="xWithK">是否在每组内按排序值排序</param>
-        public void SortLectures(bool xWithK = false)
+        /// <param name="byRank">是否在每组内按排序值排序</param>
+        public void SortLectures(bool byRank = false)
         {
             // 每个类型按照索引排序
-            var cl = Lectures.GroupBy(item => item.GetFolder() ?? string.Empty).SelectMany(group =>
+            var sorted = Lectures.GroupBy(item => item.GetFolder() ?? string.Empty).SelectMany(group =>
             {
-                if (xWithK)
+                if (byRank)
                 {
                     // orderby is stable, so lectures with equal rank keep their relative order.
                     return from item in @group orderby item.GetSortRank() ascending select item;
@@ -1372,7 +1372,7 @@ namespace Expressions
                 return @group.AsEnumerable();
             }).ToList();
             this.Lectures.Clear();
-            this.Lectures.AddRange(cl);
+            this.Lectures.AddRange(sorted);
         }
         /// <summary>
         /// 根据一个文件信息字典添加一个新的文件
@@ -1392,11 +1392,11 @@ namespace Expressions
             }
             LectureItem cFileInfo = new LectureItem(FileName, DateTimeInfo, FileType, this);//第一次初始化试卷的特征值；
             // Path validation runs on the relative path derived from the constructor arguments.
-            OperationResult btm = ValidationRules.ValidateTopics(cFileInfo.GetRelativePath());
+            OperationResult result = ValidationRules.ValidateTopics(cFileInfo.GetRelativePath());
 
-            if (!btm.Success())
+            if (!result.Success())
             {
-                return btm;
+                return result;
             }
             // A relative path that is already present is rejected instead of being added twice.
             if (GetLectureNames().Contains(cFileInfo.GetRelativePath()))
@@ -1438,7 +1438,7 @@ namespace Expressions
         /// <returns></returns>
         public Dictionary<string, int> CountByName()
         {
-            Dictionary<string, int> xCFile = new Dictionary<string, int>();
+            Dictionary<string, int> counts = new Dictionary<string, int>();
             ForEachLecture((cfileNameInfo) =>
             {
                 string FileName = cfileNameInfo.GetKind();
@@ -1448,16 +1448,16 @@ namespace Expressions
                     // separator. Other lectures are keyed by kind alone.
                     FileName = FileName + StringTable.pcs() + cfileNameInfo.GetFile().FileType + StringTable.pcs() + cfileNameInfo.GetFile().Source;
                 }
-                if (xCFile.ContainsKey(FileName))
+                if (counts.ContainsKey(FileName))
                 {
-                    xCFile[FileName]++;
+                    counts[FileName]++;
                 }
                 else
                 {
-                    xCFile[FileName] = 1;
+                    counts[FileName] = 1;
                 }
             });
-            return xCFile;
+            return counts;
         }
         /// <summary>
         /// 获得重复试卷的列表，键为重复试卷的完整路径拼接，值为重复数量
@@ -1466,21 +1466,21 @@ namespace Expressions
         /// <returns></returns>
         public Dictionary<string, int> GetNameCounts(string sep = "\n")
         {
-            Dictionary<string, int> UniList = new Dictionary<string, int>();
+            Dictionary<string, int> nameCounts = new Dictionary<string, int>();
             foreach (List<LectureItem> group in GetDuplicateGroups())
             {
-                int Count = group.Count;
+                int count = group.Count;
 
-                string lns = StringTable.CachedText54();
+                string key = StringTable.CachedText54();
                 foreach (var lecture in group)
                 {
-                    lns = lns + lecture.GetFullPath() + sep;
+                    key = key + lecture.GetFullPath() + sep;
                 }
                 // The key is every full path in the group followed by sep, including a trailing
                 // one. For example, paths p and q give "p\nq\n" with a count of 2.
-                UniList[lns] = Count;
+                nameCounts[key] = count;
             }
-            return UniList;
+            return nameCounts;
 
         }
         #endregion

@@ -106,9 +106,9 @@ namespace Dialogs
             var resDir = ContentPath();
             foreach (var file in files)
             {
-                var fi = new FileInfo(file);
+                var fileInfo = new FileInfo(file);
                 var resFile = Path.Combine(resDir, Path.GetFileName(file));
-                fi.CopyTo(resFile, true);
+                fileInfo.CopyTo(resFile, true);
             }
         }
 
@@ -334,18 +334,18 @@ namespace Dialogs
             Workspace.ClampSelectedIndex();
 
             // 移除
-            var p = FolderPath();
-            if (Directory.Exists(p))
+            var folder = FolderPath();
+            if (Directory.Exists(folder))
             {
-                Directory.Delete(p, recursive: true);
+                Directory.Delete(folder, recursive: true);
             }
         }
 
         // 移除大題裡符合路徑的所有小考題目
         public void ResetMatching(string path)
         {
-            var qs = FindQuestions(path);
-            foreach (var q in qs)
+            var matches = FindQuestions(path);
+            foreach (var q in matches)
             {
                 q.Remove2();
             }
@@ -402,12 +402,12 @@ namespace Dialogs
             // new一個新的Question清單
             var qlist = new System.Collections.Generic.List<QuizQuestion>();
             // 節點順序排序Question
-            foreach (var np in paths)
+            foreach (var nodePath in paths)
             {
-                if (dict.ContainsKey(np))
+                if (dict.ContainsKey(nodePath))
                 {
                     // 這個節點有對應的Question
-                    var q = dict[np];
+                    var q = dict[nodePath];
                     qlist.Add(q);
                 }
             }
@@ -516,11 +516,10 @@ namespace Dialogs
 
         public void Save()
         {
-            var p = MetadataPath();
-            SaveToFile(p);
+            SaveToFile(MetadataPath());
         }
 
-        public void SaveToFile(string p)
+        public void SaveToFile(string path)
         {
             var data = new Dictionary<string, object>()
             {
@@ -531,7 +530,7 @@ namespace Dialogs
             };
 
             var json = Newtonsoft.Json.JsonConvert.SerializeObject(data);
-            File.WriteAllText(p, json);
+            File.WriteAllText(path, json);
         }
 
         // 編輯器關閉要知道個大題裡的小考題目的資訊
@@ -551,8 +550,8 @@ namespace Dialogs
             try
             {
                 Questions().Clear();
-                var p = MetadataPath();
-                var data = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(p));
+                var path = MetadataPath();
+                var data = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(path));
                 var size = Convert.ToInt32(data[StringTable.CountKey()]);
                 var loaded = JsonHelper.GetList<QuizQuestion>(data, StringTable.QuestionsKey());
                 foreach (var q in loaded)
@@ -617,21 +616,21 @@ namespace Dialogs
         //                                                                           也包含資源檔～
         public void SyncFrom(QuestionSet source)
         {
-            var qcds = source.Questions().Count;
-            var qcdt = this.QuestionCount();
-            for (var i = 0; i < qcds; i++)
+            var sourceCount = source.Questions().Count;
+            var targetCount = this.QuestionCount();
+            for (var i = 0; i < sourceCount; i++)
             {
-                // v是要複製回來的暫時小題
-                var v = source.Questions()[i];
-                if (i >= qcdt)
+                // sourceQuestion是要複製回來的暫時小題
+                var sourceQuestion = source.Questions()[i];
+                if (i >= targetCount)
                 {
-                    var newP = AddQuestion();
-                    v.CopyTo(newP);
+                    var copy = AddQuestion();
+                    sourceQuestion.CopyTo(copy);
                 }
                 else
                 {
                     // 覆蓋原始的小考題目
-                    v.CopyTo(this.Questions()[i]);
+                    sourceQuestion.CopyTo(this.Questions()[i]);
                 }
             }
 
@@ -651,16 +650,16 @@ namespace Dialogs
                 return;
             }
 
-            var qcds = source.Questions().Count;
-            for (var i = 0; i < qcds; i++)
+            var sourceCount = source.Questions().Count;
+            for (var i = 0; i < sourceCount; i++)
             {
-                // v是要複製回來的暫時小題
-                var v = source.Questions()[i];
+                // sourceQuestion是要複製回來的暫時小題
+                var sourceQuestion = source.Questions()[i];
                 // The first copy reuses a lone blank question rather than leaving it in front of
                 // the merged ones.
-                var newP = GetFirstOrAddQuestion();
+                var copy = GetFirstOrAddQuestion();
 
-                v.CopyTo(newP);
+                sourceQuestion.CopyTo(copy);
             }
 
             // 複製所有資源檔
@@ -672,12 +671,12 @@ namespace Dialogs
         /// </summary>
         public void ImportFromFolder(string refFolder, Dictionary<string, string> data)
         {
-            var qip = Path.Combine(refFolder, data[StringTable.ReferenceQuestionPathKey()]);
-            var qfp = Path.Combine(refFolder, data[StringTable.ReferenceFilesPathKey()]);
+            var questionsPath = Path.Combine(refFolder, data[StringTable.ReferenceQuestionPathKey()]);
+            var filesPath = Path.Combine(refFolder, data[StringTable.ReferenceFilesPathKey()]);
 
             // The nodes entry is itself a JSON string holding an array of JSON strings, so it is
             // decoded twice.
-            var dict = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(qip));
+            var dict = Newtonsoft.Json.JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(questionsPath));
             var nodes = Newtonsoft.Json.JsonConvert.DeserializeObject<string[]>(dict[StringTable.NodesKey()]);
             var isNewVersion = Workspace.Workspace.IsLocked();
             foreach (var node in nodes)
@@ -696,7 +695,7 @@ namespace Dialogs
             }
 
 
-            var resFiles = Directory.GetFiles(qfp);
+            var resFiles = Directory.GetFiles(filesPath);
             if (resFiles != null && resFiles.Length > 0)
             {
                 ImportFiles(resFiles.ToList());
@@ -739,9 +738,9 @@ namespace Dialogs
         {
             var resdir = this.ContentPath();
             var newfn = QuizKeys.MissingImageExemptPattern.Replace(filename,
-                (Match m) => {
+                (Match match) => {
 
-                    return Path.Combine(resdir, m.Value.Trim());
+                    return Path.Combine(resdir, match.Value.Trim());
 
                 });
 
@@ -754,20 +753,18 @@ namespace Dialogs
         /// </summary>
         public string MakeLinks(string mainUrl, string urlProtocol = "http://")
         {
-            var bank = this;
-
-            var qfn = QuizKeys.MissingImageExemptPattern.Replace(mainUrl, (Match m) =>
+            var links = QuizKeys.MissingImageExemptPattern.Replace(mainUrl, (Match match) =>
             {
 
 
-                var topic = bank.Name();
+                var topic = Name();
                 if (urlProtocol.StartsWith(StringTable.LocalStaticPathPrefix()))
                 {
                     topic = topic.Replace(StringTable.CachedText71(), StringTable.CachedText54());
                 }
-                return urlProtocol + topic + StringTable.CachedText92() + m.Value.Trim();
+                return urlProtocol + topic + StringTable.CachedText92() + match.Value.Trim();
             });
-            return qfn;
+            return links;
         }
 
         /// <summary>
@@ -802,8 +799,8 @@ namespace Dialogs
 
         public void SaveInFolder(string folder)
         {
-            var fn = Path.Combine(folder,SafeName() + StringTable.BankFileExtension());
-            SaveToFile(fn);
+            var path = Path.Combine(folder,SafeName() + StringTable.BankFileExtension());
+            SaveToFile(path);
         }
 
 
@@ -858,18 +855,18 @@ namespace Dialogs
         /// </summary>
         public Dictionary<string, List<List<QuizQuestion>>> GroupByTopicPages(List<string> filter = null)
         {
-            var nps = GroupQuestions(filter);
+            var groups = GroupQuestions(filter);
             var res = new Dictionary<string, List<List<QuizQuestion>>>();
-            foreach (var ps in nps)
+            foreach (var group in groups)
             {
                 // Uses the first question of each group as the group's topic, so each group from
                 // GroupQuestions needs at least one question.
-                var topic = ps[0].Topic;
+                var topic = group[0].Topic;
                 if (!res.ContainsKey(topic))
                 {
                     res[topic] = new List<List<QuizQuestion>>();
                 }
-                res[topic].Add(ps);
+                res[topic].Add(group);
             }
             return res;
         }
@@ -878,25 +875,25 @@ namespace Dialogs
         /// Copies the questions, then their referenced media files, then renumbers so that order
         /// numbers include the new questions.
         /// </summary>
-        public void AddQuestions(List<QuizQuestion> qs)
+        public void AddQuestions(List<QuizQuestion> newQuestions)
         {
-            var msg = new List<string>();
-            foreach (var q in qs)
+            var mediaPaths = new List<string>();
+            foreach (var q in newQuestions)
             {
                 // 先新增一題
                 var newq = AddQuestion();
                 q.CopyTo(newq);
                 // 收集
-                msg.AddRange(q.GetAbsoluteMediaPaths(false));
+                mediaPaths.AddRange(q.GetAbsoluteMediaPaths(false));
             }
-            ImportFiles(msg);
+            ImportFiles(mediaPaths);
             // 重新編號
             RenumberQuestions();
         }
         // 匯出小考所有小考題目
         public List<QuizQuestion> CloneQuestions()
         {
-            var qs = new List<QuizQuestion>();
+            var clones = new List<QuizQuestion>();
             foreach (var q in Questions())
             {
 
@@ -905,10 +902,10 @@ namespace Dialogs
                 var newq = new QuizQuestion();
                 q.CopyTo(newq);
                 newq.Question = q.RenderPlainText(StringTable.CachedText148());
-                qs.Add(newq);
+                clones.Add(newq);
             }
 
-            return qs;
+            return clones;
         }
 
         /// <summary>
@@ -965,13 +962,13 @@ namespace Dialogs
         /// <summary>
         /// 匯入大量題目
         /// </summary>
-        /// <param name="qs">題目</param>
+        /// <param name="newQuestions">題目</param>
         /// <param name="folder">資源路徑</param>
-        public void AddQuestionsFrom(List<QuizQuestion> qs, string folder)
+        public void AddQuestionsFrom(List<QuizQuestion> newQuestions, string folder)
         {
             var tarRes = ContentPath();
             DeleteIfSingleEmpty();
-            foreach (var q in qs)
+            foreach (var q in newQuestions)
             {
                 // 加入題目
                 q.SetDocument(this);
@@ -985,8 +982,8 @@ namespace Dialogs
                     if (File.Exists(srcFn))
                     {
                         var targetFn = Path.Combine(tarRes, resFile);
-                        var fi = new FileInfo(srcFn);
-                        fi.CopyTo(targetFn, true);
+                        var fileInfo = new FileInfo(srcFn);
+                        fileInfo.CopyTo(targetFn, true);
                     }
                 }
             }

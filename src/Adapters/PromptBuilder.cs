@@ -11,17 +11,17 @@ namespace Adapters
         /// </summary>
         public static string BuildQuestionPrompt(LectureItem lecture)
         {
-            string text = StringTable.CachedText54();
+            string descriptionPart = StringTable.CachedText54();
             if (!string.IsNullOrEmpty(lecture.GetDescription()))
             {
-                text = StringTable.odd() + lecture.GetDescription() + StringTable.ode();
+                descriptionPart = StringTable.odd() + lecture.GetDescription() + StringTable.ode();
             }
-            string text2 = StringTable.CachedText54();
+            string tutorRolePart = StringTable.CachedText54();
             if (!string.IsNullOrEmpty(lecture.GetVirtualTutorRole()))
             {
-                text2 = StringTable.odf() + lecture.GetVirtualTutorRole() + StringTable.odg();
+                tutorRolePart = StringTable.odf() + lecture.GetVirtualTutorRole() + StringTable.odg();
             }
-            return StringTable.odh() + lecture.GetSection().GetName() + StringTable.odi() + lecture.GetFolder() + StringTable.odj() + text + StringTable.CachedText71() + text2 + StringTable.odk();
+            return StringTable.odh() + lecture.GetSection().GetName() + StringTable.odi() + lecture.GetFolder() + StringTable.odj() + descriptionPart + StringTable.CachedText71() + tutorRolePart + StringTable.odk();
         }
 
         /// <summary>
@@ -30,17 +30,17 @@ namespace Adapters
         /// </summary>
         public static string BuildSolutionPrompt(LectureItem lecture, QuizQuestion question)
         {
-            string text = StringTable.CachedText54();
+            string descriptionPart = StringTable.CachedText54();
             if (!string.IsNullOrEmpty(lecture.GetDescription()))
             {
-                text = StringTable.odl() + lecture.GetDescription() + StringTable.ode();
+                descriptionPart = StringTable.odl() + lecture.GetDescription() + StringTable.ode();
             }
-            string text2 = StringTable.CachedText54();
+            string tutorRolePart = StringTable.CachedText54();
             if (!string.IsNullOrEmpty(lecture.GetVirtualTutorRole()))
             {
-                text2 = StringTable.odf() + lecture.GetVirtualTutorRole() + StringTable.odg();
+                tutorRolePart = StringTable.odf() + lecture.GetVirtualTutorRole() + StringTable.odg();
             }
-            return StringTable.odm() + question.ToTextBlock(StringTable.CachedText148()) + StringTable.odn() + lecture.GetSection().GetName() + StringTable.odi() + lecture.GetFolder() + StringTable.odj() + text + StringTable.odo() + text2 + StringTable.odp();
+            return StringTable.odm() + question.ToTextBlock(StringTable.CachedText148()) + StringTable.odn() + lecture.GetSection().GetName() + StringTable.odi() + lecture.GetFolder() + StringTable.odj() + descriptionPart + StringTable.odo() + tutorRolePart + StringTable.odp();
         }
     }
 }

@@ -219,39 +219,39 @@ namespace Adapters
             answerCount = answers;
             topic = topicName;
             systemPrompt = StringTable.oaj();
-            List<Dictionary<string, string>> list = new List<Dictionary<string, string>>();
+            List<Dictionary<string, string>> fields = new List<Dictionary<string, string>>();
             // Three field guides: choice with several answers, choice with one answer, and open
             // questions. The first three entries of the two choice guides share their keys.
             if (choiceMode)
             {
                 if (answers > 1)
                 {
-                    list.Add(new Dictionary<string, string>
+                    fields.Add(new Dictionary<string, string>
                     {
                         { StringTable.oak(), StringTable.oal() },
                         { StringTable.oam(), StringTable.oan() }
                     });
-                    list.Add(new Dictionary<string, string>
+                    fields.Add(new Dictionary<string, string>
                     {
                         { StringTable.oak(), StringTable.oao() },
                         { StringTable.oam(), StringTable.oap() }
                     });
-                    list.Add(new Dictionary<string, string>
+                    fields.Add(new Dictionary<string, string>
                     {
                         { StringTable.oak(), StringTable.oaq() },
                         { StringTable.oam(), StringTable.oar() }
                     });
-                    list.Add(new Dictionary<string, string>
+                    fields.Add(new Dictionary<string, string>
                     {
                         { StringTable.oak(), StringTable.oas() },
                         { StringTable.oam(), StringTable.oat() }
                     });
-                    list.Add(new Dictionary<string, string>
+                    fields.Add(new Dictionary<string, string>
                     {
                         { StringTable.oak(), StringTable.oau() },
                         { StringTable.oam(), StringTable.oav() }
                     });
-                    list.Add(new Dictionary<string, string>
+                    fields.Add(new Dictionary<string, string>
                     {
                         { StringTable.oak(), StringTable.oaw() },
                         { StringTable.oam(), StringTable.oax() }
@@ -259,32 +259,32 @@ namespace Adapters
                 }
                 else
                 {
-                    list.Add(new Dictionary<string, string>
+                    fields.Add(new Dictionary<string, string>
                     {
                         { StringTable.oak(), StringTable.oal() },
                         { StringTable.oam(), StringTable.oan() }
                     });
-                    list.Add(new Dictionary<string, string>
+                    fields.Add(new Dictionary<string, string>
                     {
                         { StringTable.oak(), StringTable.oao() },
                         { StringTable.oam(), StringTable.oap() }
                     });
-                    list.Add(new Dictionary<string, string>
+                    fields.Add(new Dictionary<string, string>
                     {
                         { StringTable.oak(), StringTable.oaq() },
                         { StringTable.oam(), StringTable.oay() }
                     });
-                    list.Add(new Dictionary<string, string>
+                    fields.Add(new Dictionary<string, string>
                     {
                         { StringTable.oak(), StringTable.oaz() },
                         { StringTable.oam(), StringTable.oba() }
                     });
-                    list.Add(new Dictionary<string, string>
+                    fields.Add(new Dictionary<string, string>
                     {
                         { StringTable.oak(), StringTable.obb() },
                         { StringTable.oam(), StringTable.obc() }
                     });
-                    list.Add(new Dictionary<string, string>
+                    fields.Add(new Dictionary<string, string>
                     {
                         { StringTable.oak(), StringTable.obd() },
                         { StringTable.oam(), StringTable.obe() }
@@ -293,47 +293,47 @@ namespace Adapters
             }
             else
             {
-                list.Add(new Dictionary<string, string>
+                fields.Add(new Dictionary<string, string>
                 {
                     { StringTable.oak(), StringTable.obf() },
                     { StringTable.oam(), StringTable.obg() }
                 });
-                list.Add(new Dictionary<string, string>
+                fields.Add(new Dictionary<string, string>
                 {
                     { StringTable.oak(), StringTable.obh() },
                     { StringTable.oam(), StringTable.obi() }
                 });
-                list.Add(new Dictionary<string, string>
+                fields.Add(new Dictionary<string, string>
                 {
                     { StringTable.oak(), StringTable.obk() },
                     { StringTable.oam(), StringTable.obl() }
                 });
-                list.Add(new Dictionary<string, string>
+                fields.Add(new Dictionary<string, string>
                 {
                     { StringTable.oak(), StringTable.obm() },
                     { StringTable.oam(), StringTable.obn() }
                 });
-                list.Add(new Dictionary<string, string>
+                fields.Add(new Dictionary<string, string>
                 {
                     { StringTable.oak(), StringTable.obo() },
                     { StringTable.oam(), StringTable.obp() }
                 });
-                list.Add(new Dictionary<string, string>
+                fields.Add(new Dictionary<string, string>
                 {
                     { StringTable.oak(), StringTable.obq() },
                     { StringTable.oam(), StringTable.obr() }
                 });
-                list.Add(new Dictionary<string, string>
+                fields.Add(new Dictionary<string, string>
                 {
                     { StringTable.oak(), StringTable.obs() },
                     { StringTable.oam(), StringTable.obt() }
                 });
-                list.Add(new Dictionary<string, string>
+                fields.Add(new Dictionary<string, string>
                 {
                     { StringTable.oak(), StringTable.obu() },
                     { StringTable.oam(), StringTable.obv() }
                 });
-                list.Add(new Dictionary<string, string>
+                fields.Add(new Dictionary<string, string>
                 {
                     { StringTable.oak(), StringTable.nrm() },
                     { StringTable.oam(), StringTable.obw() }
@@ -341,7 +341,7 @@ namespace Adapters
             }
             // The field guide is the serialized list wrapped in fixed text, passed into every
             // batch prompt.
-            fieldGuide = StringTable.obx() + JsonConvert.SerializeObject(list) + StringTable.oby();
+            fieldGuide = StringTable.obx() + JsonConvert.SerializeObject(fields) + StringTable.oby();
             systemPrompt = systemPrompt + StringTable.obz() + subject + StringTable.CachedText128();
             systemPrompt = systemPrompt + StringTable.oca() + topicName + StringTable.CachedText128();
             if (!string.IsNullOrEmpty(notes))
@@ -353,49 +353,49 @@ namespace Adapters
                 systemPrompt = systemPrompt + StringTable.occ() + context + StringTable.oby();
             }
             apiClient = new ApiClient();
-            List<Dictionary<string, dynamic>> list2 = new List<Dictionary<string, dynamic>>();
-            Dictionary<string, dynamic> dictionary = new Dictionary<string, dynamic>();
+            List<Dictionary<string, dynamic>> sampleItems = new List<Dictionary<string, dynamic>>();
+            Dictionary<string, dynamic> sampleItem = new Dictionary<string, dynamic>();
             // Each branch returns after setting sampleOutput, so only one sample is built; the
             // open mode sample holds two items numbered 1 and 2.
             if (choiceMode)
             {
                 if (answers > 1)
                 {
-                    dictionary[StringTable.mne()] = StringTable.ocd();
-                    dictionary[StringTable.mnf()] = new string[4]
+                    sampleItem[StringTable.mne()] = StringTable.ocd();
+                    sampleItem[StringTable.mnf()] = new string[4]
                     {
                         StringTable.oce(),
                         StringTable.ocf(),
                         StringTable.ocg(),
                         StringTable.och()
                     };
-                    dictionary[StringTable.mnh()] = StringTable.nbr();
-                    dictionary[StringTable.mng()] = StringTable.oci();
-                    dictionary[StringTable.mni()] = 1;
-                    list2.Add(dictionary);
-                    sampleOutput = JsonConvert.SerializeObject(list2);
+                    sampleItem[StringTable.mnh()] = StringTable.nbr();
+                    sampleItem[StringTable.mng()] = StringTable.oci();
+                    sampleItem[StringTable.mni()] = 1;
+                    sampleItems.Add(sampleItem);
+                    sampleOutput = JsonConvert.SerializeObject(sampleItems);
                     return;
                 }
-                dictionary[StringTable.mne()] = StringTable.ocj();
-                dictionary[StringTable.mnh()] = StringTable.ock();
-                dictionary[StringTable.mng()] = StringTable.ocl();
-                dictionary[StringTable.mni()] = 1;
-                list2.Add(dictionary);
-                sampleOutput = JsonConvert.SerializeObject(list2);
+                sampleItem[StringTable.mne()] = StringTable.ocj();
+                sampleItem[StringTable.mnh()] = StringTable.ock();
+                sampleItem[StringTable.mng()] = StringTable.ocl();
+                sampleItem[StringTable.mni()] = 1;
+                sampleItems.Add(sampleItem);
+                sampleOutput = JsonConvert.SerializeObject(sampleItems);
                 return;
             }
-            dictionary[StringTable.mne()] = StringTable.ocm();
-            dictionary[StringTable.mnh()] = StringTable.CachedText54();
-            dictionary[StringTable.mng()] = StringTable.ocn();
-            dictionary[StringTable.mni()] = 1;
-            list2.Add(dictionary);
-            Dictionary<string, dynamic> dictionary2 = new Dictionary<string, dynamic>();
-            dictionary2[StringTable.mne()] = StringTable.oco();
-            dictionary2[StringTable.mnh()] = StringTable.ocp();
-            dictionary2[StringTable.mng()] = StringTable.ocq();
-            dictionary2[StringTable.mni()] = 2;
-            list2.Add(dictionary2);
-            sampleOutput = JsonConvert.SerializeObject(list2);
+            sampleItem[StringTable.mne()] = StringTable.ocm();
+            sampleItem[StringTable.mnh()] = StringTable.CachedText54();
+            sampleItem[StringTable.mng()] = StringTable.ocn();
+            sampleItem[StringTable.mni()] = 1;
+            sampleItems.Add(sampleItem);
+            Dictionary<string, dynamic> secondSampleItem = new Dictionary<string, dynamic>();
+            secondSampleItem[StringTable.mne()] = StringTable.oco();
+            secondSampleItem[StringTable.mnh()] = StringTable.ocp();
+            secondSampleItem[StringTable.mng()] = StringTable.ocq();
+            secondSampleItem[StringTable.mni()] = 2;
+            sampleItems.Add(secondSampleItem);
+            sampleOutput = JsonConvert.SerializeObject(sampleItems);
         }
 
         private void OnStopped()
@@ -430,8 +430,8 @@ namespace Adapters
                 return;
             }
             isRunning = true;
-            List<Dictionary<string, string>> list = new List<Dictionary<string, string>>();
-            list.Add(new Dictionary<string, string>
+            List<Dictionary<string, string>> messages = new List<Dictionary<string, string>>();
+            messages.Add(new Dictionary<string, string>
             {
                 { StringTable.CachedText289(), StringTable.CachedText301() },
                 { StringTable.CachedText290(), systemPrompt }
@@ -449,46 +449,46 @@ namespace Adapters
             // unparsable batch is not retried; the loop moves on and the total can finish short of
             // totalCount. Example: totalCount 12, BatchSize 5 gives batches of 5, 5 and 2.
             generatedCount += currentBatchCount;
-            string text = StringTable.CachedText54();
-            text = ((!choiceMode) ? BuildOpenPrompt(currentBatchCount) : ((answerCount > 1) ? BuildMultiAnswerPrompt(currentBatchCount) : BuildSingleAnswerPrompt(currentBatchCount)));
+            string prompt = StringTable.CachedText54();
+            prompt = ((!choiceMode) ? BuildOpenPrompt(currentBatchCount) : ((answerCount > 1) ? BuildMultiAnswerPrompt(currentBatchCount) : BuildSingleAnswerPrompt(currentBatchCount)));
             // Every earlier question text is appended so the service can avoid repeats; this list
             // grows for the life of the generator and Reset does not clear it.
             if (previousQuestions.Count > 0)
             {
                 // The wording switches between singular and plural on the number of earlier
                 // questions, the same way the batch prompts do on the batch size.
-                string text2 = ((previousQuestions.Count <= 1) ? StringTable.CachedText54() : StringTable.CachedText101());
-                text = text + StringTable.ocr() + text2 + StringTable.ocs() + JsonConvert.SerializeObject(previousQuestions);
+                string plural = ((previousQuestions.Count <= 1) ? StringTable.CachedText54() : StringTable.CachedText101());
+                prompt = prompt + StringTable.ocr() + plural + StringTable.ocs() + JsonConvert.SerializeObject(previousQuestions);
             }
-            list.Add(new Dictionary<string, string>
+            messages.Add(new Dictionary<string, string>
             {
                 { StringTable.CachedText289(), StringTable.CachedText302() },
-                { StringTable.CachedText290(), text }
+                { StringTable.CachedText290(), prompt }
             });
             // Temperature is a random value in [0, 0.3). The seed comes from the current
             // timestamp, so calls in the same second get the same value.
             float temperature = Convert.ToSingle(new Random(Convert.ToInt32(TimeConverter.PhpNowTimestamp())).NextDouble() * 0.3);
-            apiClient.SendUsageReport(list, temperature, HandleResponse);
+            apiClient.SendUsageReport(messages, temperature, HandleResponse);
         }
 
         private string BuildMultiAnswerPrompt(int count)
         {
-            string text = ((count <= 1) ? StringTable.CachedText54() : StringTable.CachedText101());
+            string plural = ((count <= 1) ? StringTable.CachedText54() : StringTable.CachedText101());
             // Format arguments are placed by index, so their order has to match the template text.
-            return string.Format(StringTable.oct(), count, text, fieldGuide, answerCount, sampleOutput);
+            return string.Format(StringTable.oct(), count, plural, fieldGuide, answerCount, sampleOutput);
         }
 
         private string BuildSingleAnswerPrompt(int count)
         {
-            string text = ((count <= 1) ? StringTable.CachedText54() : StringTable.CachedText101());
+            string plural = ((count <= 1) ? StringTable.CachedText54() : StringTable.CachedText101());
             // The plural word is passed twice because the template uses it in two places.
-            return string.Format(StringTable.ocu(), count, text, text, fieldGuide, sampleOutput);
+            return string.Format(StringTable.ocu(), count, plural, plural, fieldGuide, sampleOutput);
         }
 
         private string BuildOpenPrompt(int count)
         {
-            string text = ((count <= 1) ? StringTable.CachedText54() : StringTable.CachedText101());
-            return string.Format(StringTable.ocv(), count, text, fieldGuide, sampleOutput);
+            string plural = ((count <= 1) ? StringTable.CachedText54() : StringTable.CachedText101());
+            return string.Format(StringTable.ocv(), count, plural, fieldGuide, sampleOutput);
         }
 
         private void HandleResponse(ApiResponse response)
@@ -503,21 +503,21 @@ namespace Adapters
             }
             try
             {
-                string text = JsonHelper.GetByPath<Dictionary<string, dynamic>>(response.GetValue<Dictionary<string, dynamic>>(StringTable.mnv()), StringTable.mny())[StringTable.CachedText290()].ToString();
+                string reply = JsonHelper.GetByPath<Dictionary<string, dynamic>>(response.GetValue<Dictionary<string, dynamic>>(StringTable.mnv()), StringTable.mny())[StringTable.CachedText290()].ToString();
                 // Replies that do not start with the expected JSON opening are searched for an
                 // embedded block, and group 1 of the match is parsed instead; with no match the
                 // raw text is parsed and any error falls into the catch below.
-                if (!text.StartsWith(StringTable.CachedText234()))
+                if (!reply.StartsWith(StringTable.CachedText234()))
                 {
-                    Match match = jsonBlockRegex.Match(text);
+                    Match match = jsonBlockRegex.Match(reply);
                     if (match.Success)
                     {
-                        text = match.Groups[1].Value.Trim();
+                        reply = match.Groups[1].Value.Trim();
                     }
                 }
-                List<Dictionary<string, dynamic>> list = JsonConvert.DeserializeObject<List<Dictionary<string, dynamic>>>(text);
-                List<QuizQuestion> list2 = new List<QuizQuestion>();
-                foreach (Dictionary<string, dynamic> item in list)
+                List<Dictionary<string, dynamic>> items = JsonConvert.DeserializeObject<List<Dictionary<string, dynamic>>>(reply);
+                List<QuizQuestion> batch = new List<QuizQuestion>();
+                foreach (Dictionary<string, dynamic> item in items)
                 {
                     // Each parsed item takes a question from the shared set, so the set, Questions
                     // and previousQuestions all grow together.
@@ -526,11 +526,11 @@ namespace Adapters
                     // answer.
                     question.LoadFromAI(item, choiceMode && answerCount == 1);
                     question.Topic = topic;
-                    list2.Add(question);
+                    batch.Add(question);
                     Questions.Add(question);
                     previousQuestions.Add(question.Question);
                 }
-                batchReady?.Invoke(list2);
+                batchReady?.Invoke(batch);
                 // The next batch starts after the fixed delay so requests are spaced out; this
                 // runs only on success.
                 TaskRunner.Run(ContinueGenerating, NextBatchDelayMs);

@@ -257,35 +257,35 @@ namespace Adapters
                 return;
             }
             isRunning = true;
-            List<Dictionary<string, string>> list = new List<Dictionary<string, string>>();
-            list.Add(new Dictionary<string, string>
+            List<Dictionary<string, string>> messages = new List<Dictionary<string, string>>();
+            messages.Add(new Dictionary<string, string>
             {
                 { StringTable.CachedText289(), StringTable.CachedText301() },
                 { StringTable.CachedText290(), systemPrompt }
             });
-            List<QuizQuestion> list2 = TakeNextBatch();
-            if (list2.Count == 0)
+            List<QuizQuestion> batch = TakeNextBatch();
+            if (batch.Count == 0)
             {
                 isRunning = false;
                 finished?.Invoke(Questions);
                 return;
             }
-            List<Dictionary<string, dynamic>> list3 = new List<Dictionary<string, dynamic>>();
-            int count = list2.Count;
-            foreach (QuizQuestion item in list2)
+            List<Dictionary<string, dynamic>> questionData = new List<Dictionary<string, dynamic>>();
+            int count = batch.Count;
+            foreach (QuizQuestion item in batch)
             {
-                list3.Add(item.ToDictionary());
+                questionData.Add(item.ToDictionary());
             }
-            string text = JsonConvert.SerializeObject(list3);
-            string item2 = ((!choiceMode) ? BuildOpenPrompt(text, count) : BuildChoicePrompt(text, count));
-            list.Add(new Dictionary<string, string>
+            string questionsJson = JsonConvert.SerializeObject(questionData);
+            string prompt = ((!choiceMode) ? BuildOpenPrompt(questionsJson, count) : BuildChoicePrompt(questionsJson, count));
+            messages.Add(new Dictionary<string, string>
             {
                 { StringTable.CachedText289(), StringTable.CachedText302() },
-                { StringTable.CachedText290(), item2 }
+                { StringTable.CachedText290(), prompt }
             });
             // Temperature 0 is used so answers to the same questions stay as stable as the service
             // allows.
-            apiClient.SendUsageReport(list, 0f, delegate(ApiResponse response)
+            apiClient.SendUsageReport(messages, 0f, delegate(ApiResponse response)
             {
                 // A failed call skips this batch because the position has already advanced, and
                 // the run goes on with the next batch.
@@ -298,24 +298,24 @@ namespace Adapters
                 {
                     try
                     {
-                        string text2 = JsonHelper.GetByPath<Dictionary<string, dynamic>>(response.GetValue<Dictionary<string, dynamic>>(StringTable.mnv()), StringTable.mny())[StringTable.CachedText290()].ToString();
-                        if (!text2.StartsWith(StringTable.CachedText234()))
+                        string reply = JsonHelper.GetByPath<Dictionary<string, dynamic>>(response.GetValue<Dictionary<string, dynamic>>(StringTable.mnv()), StringTable.mny())[StringTable.CachedText290()].ToString();
+                        if (!reply.StartsWith(StringTable.CachedText234()))
                         {
-                            Match match = jsonBlockRegex.Match(text2);
+                            Match match = jsonBlockRegex.Match(reply);
                             if (match.Success)
                             {
-                                text2 = match.Groups[1].Value.Trim();
+                                reply = match.Groups[1].Value.Trim();
                             }
                         }
-                        List<Dictionary<string, dynamic>> list4 = JsonConvert.DeserializeObject<List<Dictionary<string, dynamic>>>(text2);
+                        List<Dictionary<string, dynamic>> answers = JsonConvert.DeserializeObject<List<Dictionary<string, dynamic>>>(reply);
                         // Replies are matched to questions by position, so the service must return
                         // them in the same order; a longer reply throws and is handled as a parse
                         // failure, a shorter one leaves the rest unsolved.
-                        for (int i = 0; i < list4.Count; i++)
+                        for (int i = 0; i < answers.Count; i++)
                         {
-                            list2[i].ApplyAIResponse(list4[i]);
+                            batch[i].ApplyAIResponse(answers[i]);
                         }
-                        batchSolved?.Invoke(list2);
+                        batchSolved?.Invoke(batch);
                         TaskRunner.Run(delegate
                         {
                             SolveNextBatch();
@@ -332,15 +332,15 @@ namespace Adapters
 
         private string BuildChoicePrompt(string questionsJson, int count)
         {
-            string text = ((count <= 1) ? StringTable.CachedText54() : StringTable.CachedText101());
+            string plural = ((count <= 1) ? StringTable.CachedText54() : StringTable.CachedText101());
             // The plural word appears twice in the prompt, both chosen from the batch size.
-            return StringTable.ocx() + text + StringTable.ocy() + text + StringTable.ocz() + questionsJson + StringTable.oda();
+            return StringTable.ocx() + plural + StringTable.ocy() + plural + StringTable.ocz() + questionsJson + StringTable.oda();
         }
 
         private string BuildOpenPrompt(string questionsJson, int count)
         {
-            string text = ((count <= 1) ? StringTable.CachedText54() : StringTable.CachedText101());
-            return StringTable.odb() + text + StringTable.odc() + text + StringTable.ocz() + questionsJson + StringTable.oda();
+            string plural = ((count <= 1) ? StringTable.CachedText54() : StringTable.CachedText101());
+            return StringTable.odb() + plural + StringTable.odc() + plural + StringTable.ocz() + questionsJson + StringTable.oda();
         }
     }
 }

@@ -540,31 +540,31 @@ namespace Editor
             {
             // The match ignores case. An empty query clears the results instead of listing
             // everything.
-            string text = textBox.Text.Trim().ToLower();
-                if (string.IsNullOrEmpty(text))
+            string query = textBox.Text.Trim().ToLower();
+                if (string.IsNullOrEmpty(query))
                 {
                     webBrowser.DocumentText = StringTable.CachedText54();
                 }
                 else
                 {
-                    List<int> list = new List<int>();
+                    List<int> matches = new List<int>();
                     int index = 0;
                     foreach (LectureItem item in lectures)
                     {
                         string lowerPath = item.GetFullPath().ToLower();
                         // The match works both ways: a path inside the query also matches. For
                         // example, path "a/b" matches the query "a/b/c".
-                        if (lowerPath.Contains(text) || text.Contains(lowerPath))
+                        if (lowerPath.Contains(query) || query.Contains(lowerPath))
                         {
                             // Indices into lectures are kept so the results keep the list's original
                             // order.
-                            list.Add(index);
+                            matches.Add(index);
                         }
 
                         index++;
                     }
 
-                    if (list.Count == 0)
+                    if (matches.Count == 0)
                     {
                         webBrowser.DocumentText = QuestionFormatter.WrapWithClass(StringTable.oke(), StringTable.CachedText54());
                         return;
@@ -573,11 +573,11 @@ namespace Editor
                     string str2 = StringTable.okf();
                     string html = StringTable.okg() + str2 + StringTable.okh() + str2 + StringTable.oki();
                     int number = 0;
-                    foreach (int n in list)
+                    foreach (int matchIndex in matches)
                     {
                         // Results are numbered from 1 in match order, not by their index in lectures.
                         number++;
-                        string path = lectures[n].GetFullPath();
+                        string path = lectures[matchIndex].GetFullPath();
                         html += string.Format(StringTable.okj(), str2, number, str2, path);
                     }
 

@@ -246,9 +246,9 @@ namespace Adapters
             int count = this.Questions.Count;
             if (count == 0 || this.position >= count)
                 return new List<QuizQuestion>();
-            int num = Math.Min(this.BatchSize, count - this.position);
-            List<QuizQuestion> batch = this.Questions.GetRange(this.position, num);
-            this.position += num;
+            int takeCount = Math.Min(this.BatchSize, count - this.position);
+            List<QuizQuestion> batch = this.Questions.GetRange(this.position, takeCount);
+            this.position += takeCount;
             return batch;
         }
 
@@ -399,13 +399,13 @@ namespace Adapters
         /// </summary>
         public int CountMismatches()
         {
-            int num = 0;
+            int mismatches = 0;
             foreach (Dictionary<string, object> result in this.Results)
             {
                 if (!Convert.ToBoolean(result[StringTable.oab()]))
-                    ++num;
+                    ++mismatches;
             }
-            return num;
+            return mismatches;
         }
 
         private void RetryLater()

@@ -629,18 +629,18 @@ namespace Dialogs
 				{
 					return false;
 				}
-				int num = 0;
+				int answerIndex = 0;
 				foreach (string item in GetAnswers())
 				{
 					// A blank answer fails the item unless it is the last one and not the only
 					// one, so a single trailing empty entry is tolerated. With three answers, an
 					// empty answer at index 2 passes but one at index 0 or 1 fails. A list holding
-					// just one empty answer fails because num is 0.
-					if (item.Trim().Length == 0 && (num < GetAnswers().Count - 1 || num == 0))
+					// just one empty answer fails because answerIndex is 0.
+					if (item.Trim().Length == 0 && (answerIndex < GetAnswers().Count - 1 || answerIndex == 0))
 					{
 						return false;
 					}
-					num++;
+					answerIndex++;
 				}
 			}
 			return true;

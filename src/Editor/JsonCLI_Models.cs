@@ -60,13 +60,13 @@ namespace Editor
 				string text;
 				// Splitting happens at the first '='. A name ending in "=" still gets a value,
 				// which is the empty string and not a flag.
-				int num = token.IndexOf('=');
+				int separatorIndex = token.IndexOf('=');
 				// An index of 0 means the token starts with '=', and it is then treated as a whole
 				// name rather than split.
-				if (num > 0)
+				if (separatorIndex > 0)
 				{
-					name = token.Substring(0, num);
-					text = token.Substring(num + 1);
+					name = token.Substring(0, separatorIndex);
+					text = token.Substring(separatorIndex + 1);
 				}
 				else
 				{

@@ -124,15 +124,15 @@ namespace Expressions {
                 return;
             }
             q.MoveOption(indx, newIndex);
-            var tmp = options[indx];
+            var moved = options[indx];
             options.RemoveAt(indx);
-            options.Insert(newIndex, tmp);
+            options.Insert(newIndex, moved);
             // Controls are offset by one because index 0 of the area is the header row.
-            var cont = _area.Controls[indx+1];
-            _area.Controls.SetChildIndex(cont, (newIndex+1));
+            var control = _area.Controls[indx+1];
+            _area.Controls.SetChildIndex(control, (newIndex+1));
             // Every option's label is refreshed, since any of them may have changed position.
-            foreach(var z in options) {
-                z.RefreshChip();
+            foreach(var option in options) {
+                option.RefreshChip();
             }
         }
 

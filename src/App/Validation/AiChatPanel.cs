@@ -51,10 +51,11 @@ namespace App.Validation
             // A visible chat section is reused and reinitialised when it has a question picker
             // exactly when the lecture needs one; otherwise the new panel replaces it when it opens,
             // so at most one chat panel exists per view.
-            if ( view.IsSectionVisible( StringTable.AiChatSectionKey() ) && ( ( view.FindSection( StringTable.AiChatSectionKey() ) as AiChatPanel ).sectionBox == null ) == lecture.IsFile() )
+            AiChatPanel openPanel = view.IsSectionVisible( StringTable.AiChatSectionKey() ) ? view.FindSection( StringTable.AiChatSectionKey() ) as AiChatPanel : null;
+            if ( openPanel != null && ( openPanel.sectionBox == null ) == lecture.IsFile() )
             {
-                ( view.FindSection( StringTable.AiChatSectionKey() ) as AiChatPanel ).SetCurrentEntry( lecture );
-                ( view.FindSection( StringTable.AiChatSectionKey() ) as AiChatPanel ).InitializeContent();
+                openPanel.SetCurrentEntry( lecture );
+                openPanel.InitializeContent();
                 return;
             }
             new AiChatPanel( view, lecture );

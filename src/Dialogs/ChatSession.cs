@@ -19,7 +19,6 @@ namespace Dialogs
         private float temperature = 0.2f;
         private Action<string> failed;
         private Action<string> answered;
-        private ChatMessage pendingEntry;
 
         public ChatSession(string prompt)
         {
@@ -82,7 +81,7 @@ namespace Dialogs
             // The request runs through ApiClient and the result comes back in OnResponse, so the
             // entry count may change between Send and the callback.
             ChatMessage sent = this.LastEntry();
-            this.apiClient.SendUsageReport(messages, this.temperature, new Action<ApiResponse>(r => { this.pendingEntry = sent; this.OnResponse(r); }));
+            this.apiClient.SendUsageReport(messages, this.temperature, new Action<ApiResponse>(r => this.OnResponse(r, sent)));
         }
 
         [System.Runtime.CompilerServices.SpecialName]
@@ -150,15 +149,12 @@ namespace Dialogs
             while (current != previous);
         }
 
-        private void OnResponse(ApiResponse response) {
+        private void OnResponse(ApiResponse response, ChatMessage sent) {
             if (!response.IsSuccess())
             {
                 // Drops the entry that was last when sent, assumed to be the user entry, so a failed
                 // turn is not resent; nothing is removed if it is no longer in the history.
-                if (this.pendingEntry != null)
-                {
-                    this.Entries().Remove(this.pendingEntry);
-                }
+                this.Entries().Remove(sent);
                 if ((this.failed != null) && true)
                 {
                     this.failed(response.GetMessage());
@@ -181,10 +177,7 @@ namespace Dialogs
                 {
                     // The bot entry is added only after the text is read, so this still removes
                     // the user entry and never a bot reply.
-                    if (this.pendingEntry != null)
-                    {
-                        this.Entries().Remove(this.pendingEntry);
-                    }
+                    this.Entries().Remove(sent);
                     if ((this.failed != null) && true)
                     {
                         this.failed(StringTable.ChatErrorText());

@@ -66,14 +66,20 @@ namespace ContentEditor.Tests
 		{
 			var done = new TaskCompletionSource<App.Search.OperationResult>();
 			job(r => done.SetResult(r));
+			PumpUntil(() => done.Task.IsCompleted);
+			Assert.True(done.Task.IsCompleted);
+			return done.Task.Result;
+		}
+
+		/// <summary>Runs the message loop until the condition holds, for ten seconds at most.</summary>
+		static void PumpUntil(Func<bool> condition)
+		{
 			DateTime end = DateTime.Now.AddSeconds(10);
-			while (!done.Task.IsCompleted && DateTime.Now < end)
+			while (!condition() && DateTime.Now < end)
 			{
 				System.Windows.Forms.Application.DoEvents();
 				System.Threading.Thread.Sleep(10);
 			}
-			Assert.True(done.Task.IsCompleted);
-			return done.Task.Result;
 		}
 
 		/// <summary>The toolbar's save.</summary>
@@ -749,12 +755,7 @@ namespace ContentEditor.Tests
 				{
 					page.GetNavigator().CurrentTopic().SelectedIndex = index;
 					AllControls(window).OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.opg()).PerformClick();
-					DateTime end = DateTime.Now.AddSeconds(10);
-					while (!page.IsSectionVisible(StringTable.AiChatSectionKey()) && DateTime.Now < end)
-					{
-						System.Windows.Forms.Application.DoEvents();
-						System.Threading.Thread.Sleep(10);
-					}
+					PumpUntil(() => page.IsSectionVisible(StringTable.AiChatSectionKey()));
 				}
 
 				Assert.EndsWith(page.GetNavigator().CurrentTopic().Lectures[1].GetRelativePath(), page.FindSection(StringTable.AiChatSectionKey()).GetControl().Text);

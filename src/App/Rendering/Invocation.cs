@@ -19,7 +19,7 @@ namespace App.Rendering
 
     public override double Evaluate(Dictionary<string, double> variables) => double.NaN;
 
-    public override Expression Differentiate(string variable) => (Expression) new TermExpression(this.GetArguments()[0].Clone());
+    public override Expression Differentiate(string variable) => (Expression) new Invocation(this.DifferentiateArguments(variable));
 
     public override string ToText()
     {

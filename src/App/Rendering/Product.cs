@@ -31,6 +31,22 @@ namespace App.Rendering
       return str;
     }
 
-    public override Expression Differentiate(string variable) => (Expression) new Product(this.DifferentiateArguments(variable));
+    public override Expression Differentiate(string variable)
+    {
+      Term factor = this.GetArguments()[2];
+      if (!factor.GetVariables().Contains(variable))
+        return (Expression) new Constant(0.0);
+      // Product rule over all factors, with the same bounds: (prod f)' = prod f * sum (f' / f)
+      Operation quotient = new Operation();
+      quotient.GetOperands().Add((Expression) new TermExpression(factor.Differentiate(variable)));
+      TermExpression divisor = new TermExpression(factor.Clone());
+      divisor.SetDivisor(true);
+      quotient.GetOperands().Add((Expression) divisor);
+      Summation summation = new Summation(new List<Term>() { this.GetArguments()[0].Clone(), this.GetArguments()[1].Clone(), new Term(quotient) });
+      Operation operation = new Operation();
+      operation.GetOperands().Add(this.Clone());
+      operation.GetOperands().Add((Expression) summation);
+      return (Expression) new TermExpression(new Term(operation));
+    }
   }
 }

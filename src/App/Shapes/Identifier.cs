@@ -73,6 +73,19 @@ namespace App.Shapes
 
     public override int GetHashCode() => 2;
 
-    public override Expression Differentiate(string variable) => !variable.Equals(this.GetName()) ? (Expression) new Constant(0.0) : ((!this.HasExponent() || this.GetExponent().IsOne()) ? (Expression) new Constant(1.0) : (Expression) new Identifier(variable));
+    public override Expression Differentiate(string variable)
+    {
+      if (!variable.Equals(this.GetName()))
+        return (Expression) new Constant(0.0);
+      if (!this.HasExponent() || this.GetExponent().IsOne())
+        return (Expression) new Constant(1.0);
+      // Power rule: n * x^(n - 1)
+      Operation operation = new Operation();
+      operation.GetOperands().Add((Expression) new Constant(this.GetExponent().Evaluate()));
+      Expression power = (Expression) new Identifier(variable);
+      power.SetExponent(new Term(this.GetExponent().Evaluate() - 1.0));
+      operation.GetOperands().Add(power);
+      return (Expression) new TermExpression(new Term(operation));
+    }
   }
 }

@@ -89,14 +89,16 @@ namespace App.Validation
 
 			//求导
 			ExpressionGroup group = new ExpressionGroup();
+			// In degrees the angle in radians is the operand times π/180, as in Evaluate.
+			Expression angle = IsDegrees() ? operand * new Expression(Math.PI / 180.0) : operand;
 			//cos(x)
-			CosFunction cosine = new CosFunction(new List<Expression>() { operand.Copy() });
+			CosFunction cosine = new CosFunction(new List<Expression>() { angle.Copy() });
 			//d/dx = dy/dx*cos(x)
 			group.Factors().Add(cosine);
 
-			// Chain rule: cos(u) is multiplied by the derivative of u with respect to Attr. The
-			// cos node is built from operand.Copy(), not from the operand itself.
-			return new ResultNode(new Expression(group).Multiply(operand.SelectSymbol(Attr), false));
+			// Chain rule: cos(u) is multiplied by the derivative of the angle u with respect to
+			// Attr. The cos node is built from a copy, not from the operand itself.
+			return new ResultNode(new Expression(group).Multiply(angle.SelectSymbol(Attr), false));
 		}
 		#endregion
 	}

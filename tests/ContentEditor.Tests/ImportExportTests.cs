@@ -252,7 +252,8 @@ namespace ContentEditor.Tests
 		[Theory]
 		[InlineData("(", ")", "\\left(a\\right)")]
 		[InlineData("[", "]", "\\left[a\\right]")]
-		[InlineData(null, null, "\\left\\{a\\right\\}")]
+		[InlineData("{", "}", "\\left\\{a\\right\\}")]
+		[InlineData(null, null, "\\left(a\\right)")]
 		[InlineData("", "", "\\left.a\\right.")]
 		public void WordDelimitersBecomeLeftRightPairs(string begin, string end, string latex)
 		{

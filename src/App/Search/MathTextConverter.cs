@@ -303,8 +303,8 @@ namespace App.Search
         }
         private string Convert(Delimiter delimiter)
         {
-            string begingChr = "{";
-            string closeChr = "}";
+            string begingChr = "(";
+            string closeChr = ")";
             string baseStr = "";
 
             foreach (DocumentFormat.OpenXml.OpenXmlElement item in delimiter.Elements())

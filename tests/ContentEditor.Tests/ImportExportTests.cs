@@ -234,7 +234,7 @@ namespace ContentEditor.Tests
 		[InlineData("UpperLetter", 2, "C")]
 		[InlineData("LowerLetter", 0, "a")]
 		[InlineData("LowerRoman", 3, "iv")]
-		[InlineData("UpperRoman", 8, "ix")]
+		[InlineData("UpperRoman", 8, "IX")]
 		public void ListLabelsFollowTheNumberFormat(string format, int position, string label)
 		{
 			string path = WriteDocx(Text("option"));

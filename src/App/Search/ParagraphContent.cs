@@ -164,14 +164,13 @@ namespace App.Search
 
 
         /// <summary>
-        /// Despite the name, this matches only UpperLetter, so upper-roman labels still come out in
-        /// lower case.
+        /// Matches both UpperLetter and UpperRoman, so their labels come out in upper case.
         /// </summary>
         public bool IsUpperFormat()
 
         {
 
-            return (!string.IsNullOrEmpty(this.NumberFormat2) && this.NumberFormat2.ToLower().StartsWith("upperletter"));
+            return (!string.IsNullOrEmpty(this.NumberFormat2) && this.NumberFormat2.ToLower().StartsWith("upper"));
 
         }
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Localization;
 
 namespace App.Search ;
@@ -12,7 +13,7 @@ class PathDataBuilder //path缓冲器
     public PathDataBuilder (SkiaSharp.SKPoint start)
     {
         // Replaces the initial text, so every builder starts from the constructor's point.
-        pathData = string.Format(StringTable.StartPointFormat(),(start.X),(start.Y));
+        pathData = string.Format(CultureInfo.InvariantCulture, StringTable.StartPointFormat(),(start.X),(start.Y));
     }
     public void AppendClosePath()
     {
@@ -23,23 +24,23 @@ class PathDataBuilder //path缓冲器
         // The flag picks between two command strings, relative when true by default, matching the
         // horizontal helper's naming.
         string command = relative ? StringTable.CachedText118() : StringTable.CachedText130();
-        pathData += string.Format(StringTable.PointCommandFormat(),command, (point.X), (point.Y));
+        pathData += string.Format(CultureInfo.InvariantCulture, StringTable.PointCommandFormat(),command, (point.X), (point.Y));
     }
 
     public void AppendHorizontal (float value, bool relative = true)
     {
         string command = relative ? StringTable.HorizontalRelativeCommand() : StringTable.HorizontalAbsoluteCommand();
-        pathData += string.Format(StringTable.ValueCommandFormat(),command, value);
+        pathData += string.Format(CultureInfo.InvariantCulture, StringTable.ValueCommandFormat(),command, value);
     }
     public void AppendVertical (float value, bool relative = true)
     {
         string command = relative ? StringTable.CachedText122() : StringTable.VerticalAbsoluteCommand();
-        pathData += string.Format(StringTable.ValueCommandFormat(),command, value);
+        pathData += string.Format(CultureInfo.InvariantCulture, StringTable.ValueCommandFormat(),command, value);
     }
     public void AppendLine (SkiaSharp.SKPoint point, bool relative = true)
     {
         string command = relative ? StringTable.CachedText112() : StringTable.CachedText129();
-        pathData += string.Format(StringTable.PointCommandFormat(),command, (point.X), (point.Y));
+        pathData += string.Format(CultureInfo.InvariantCulture, StringTable.PointCommandFormat(),command, (point.X), (point.Y));
     }
     public override string ToString ()
     {

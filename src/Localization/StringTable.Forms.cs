@@ -179,6 +179,7 @@ namespace Localization
 		public static string AliasOption() { return "-AliasOption"; }
 		public static string CompressedOption() { return "-CompressedOption"; }
 		public static string EnableOption() { return "-EnableOption"; }
+		public static string EnableOptionLong() { return "-EnableOptionLong"; }
 		public static string ExtensionsOption() { return "-ExtensionsOption"; }
 		public static string ExtensionsOptionLong() { return "-ExtensionsOptionLong"; }
 		public static string FileOption() { return "-FileOption"; }

@@ -24,6 +24,7 @@ namespace ContentEditor.Tests
 		[InlineData("mlk MoveItemAction -InputOption {F} -PlatformOption mie -VersionOption Ab -AliasOption aB", "AliasSameAsNameMessage")]
 		[InlineData("mlk PageItemsAction -oua {F} -ovw mie -oup nb -pbc 1.5", "pbd 1.5")]
 		[InlineData("mlk SetItemDataAction -InputOption {F} -PlatformOption mie -VersionOption nb -EnableOption", "LabelRequiredWhenEnabledMessage")]
+		[InlineData("mlk SetItemDataAction -InputOption {F} -PlatformOption mie -VersionOption nb -EnableOptionLong", "LabelRequiredWhenEnabledMessage")]
 		[InlineData("mlk ListEntriesAction -InputOption {F} -PlatformOption mie -VersionOption nb -ModeSelectOption Other", "ModeInvalidPrefix")]
 		[InlineData("mlk RemoveAnswerAction -oua {F} -ovw MIE -ovs nb -oup c1", "oyf")]
 		[InlineData("mlk ComputeDistributionAction -oua {F} -ovw mie -oup nb -ozx other -ozy exam -paa 1 -pac 1", "pak")]

@@ -50,7 +50,7 @@ namespace App.Validation
             // ConfigPath comes from the platform option keys. It is checked with
             // QuizKeys.IsSpecialValue, not as a file path.
             ConfigPath(context.Options().GetLastValue(new string[]{StringTable.PlatformOption(), StringTable.PlatformOptionLong()}));
-            IsEnabled(context.Options().HasAny(new string[]{StringTable.EnableOption(), StringTable.SharedOptionLong()}));
+            IsEnabled(context.Options().HasAny(new string[]{StringTable.EnableOption(), StringTable.EnableOptionLong()}));
             if (context.Options().HasAny(new string[]{StringTable.ValueOption()}))
             {
                 Label(context.Options().GetLastValue(new string[]{StringTable.ValueOption()}));

@@ -205,6 +205,7 @@ namespace Localization
 		public static string SharedOptionLong() { return "-SharedOptionLong"; }
 		public static string ShowHeaderOption() { return "-ShowHeaderOption"; }
 		public static string ShowTotalsOption() { return "-ShowTotalsOption"; }
+		public static string StrictOptionLong() { return "-StrictOptionLong"; }
 		public static string UseCacheOption() { return "-UseCacheOption"; }
 		public static string ValueOption() { return "-ValueOption"; }
 		public static string VersionOption() { return "-VersionOption"; }

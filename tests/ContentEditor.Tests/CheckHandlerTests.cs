@@ -83,6 +83,16 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
+		public void FilterItemsTakesThePackageUnderItsSecondNameAndKeepsTheText()
+		{
+			// A content block (mij), which the plain-text form of a question drops.
+			File.WriteAllText(Path.Combine(root, "block.json"), "[{\"Question\":\"mij\",\"Topic\":\"A\"}]");
+			Assert.Equal(0, Run("mlk ApplyRuleAction" + At + "nb -oup c1 -oyu {R}/block.json", out _));
+			Assert.Equal(0, Run("mlk nyn -oub {F} -ovw mie -oxy nb", out var result));
+			Assert.Equal("mij", Read("", result, "data.nbDotSeparatorc1DotSeparator3.Question"));
+		}
+
+		[Fact]
 		public void GetItemSummaryGivesTheNotebookFolder()
 		{
 			Assert.Equal(0, Run("mlk GetItemSummaryAction" + On + "nb", out var result));

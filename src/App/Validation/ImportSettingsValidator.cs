@@ -229,7 +229,7 @@ namespace App.Validation
 
             Strict = context.Options().HasAny(new string[] {
                         StringTable.oym(),
-                        StringTable.oub()
+                        StringTable.StrictOptionLong()
                     });
         }
 

@@ -1127,6 +1127,7 @@ namespace Localization
 		public static string WidthAttribute() { return nameof(WidthAttribute); }
 		public static string WidthName() { return nameof(WidthName); }
 		public static string WordFileText() { return nameof(WordFileText); }
+		public static string WordsInvalidMessage() { return nameof(WordsInvalidMessage); }
 		public static string WorkFolderName() { return nameof(WorkFolderName); }
 		public static string WorkspaceNameKey() { return nameof(WorkspaceNameKey); }
 		public static string WorkspaceNameLabel() { return nameof(WorkspaceNameLabel); }

@@ -28,6 +28,8 @@ namespace ContentEditor.Tests
 		[InlineData("mlk ListEntriesAction -InputOption {F} -PlatformOption mie -VersionOption nb -ModeSelectOption Other", "ModeInvalidPrefix")]
 		[InlineData("mlk RemoveAnswerAction -oua {F} -ovw MIE -ovs nb -oup c1", "oyf")]
 		[InlineData("mlk ComputeDistributionAction -oua {F} -ovw mie -oup nb -ozx other -ozy exam -paa 1 -pac 1", "pak")]
+		[InlineData("mlk ComputeDistributionAction -oua {F} -ovw mie -oup nb -ozx ntq -ozy exam -paa 1 -pac 1 -pah [\"A\"", "WordsInvalidMessage")]
+		[InlineData("mlk ComputeDistributionAction -oua {F} -ovw mie -oup nb -ozx ntq -ozy exam -paa 1 -pac 1 -pai {R}/in.json", "WordsInvalidMessage")]
 		[InlineData("mlk ApplyRuleAction -oua {F} -ovw mie -ovs nb -oup c1 -oyu {R}/pic.png", "oyz")]
 		[InlineData("mlk ExportItemFileAction -oua {F} -ovw mie -ovs nb -oup c1 -oyo c1.txt", "oys")]
 		[InlineData("mlk RemoveTopicItemsAction -InputOption {F} -PlatformOption mie -VersionOption nb", "EntriesRequiredMessage")]

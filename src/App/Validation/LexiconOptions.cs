@@ -56,6 +56,11 @@ namespace App.Validation
 
     public Dictionary<string, int> Replacements { get; private set; } = new Dictionary<string, int>();
 
+    /// <summary>
+    /// Set when the inline words or the words file is not a JSON list; Validate reports it.
+    /// </summary>
+    private bool wordsMalformed;
+
     public void Load(CommandContext context)
     {
       this.InputPath = context.Options().GetLastValue(StringTable.oua(), StringTable.oub());
@@ -105,6 +110,7 @@ namespace App.Validation
         }
         catch
         {
+          this.wordsMalformed = true;
         }
       }
       // The words file is read last and overrides the inline list. A missing file silently keeps
@@ -120,6 +126,7 @@ namespace App.Validation
       }
       catch
       {
+        this.wordsMalformed = true;
       }
     }
 
@@ -166,6 +173,8 @@ namespace App.Validation
       // "null" can give, is treated as empty.
       if (!string.IsNullOrEmpty(this.Mode) && this.Mode.Equals(StringTable.pat()) && (this.Replacements == null || this.Replacements.Count == 0))
         stringList.Add(StringTable.pau());
+      if (this.wordsMalformed)
+        stringList.Add(StringTable.WordsInvalidMessage());
       return stringList.Count > 0 ? OperationResult.CreateFailureFromList(stringList) : OperationResult.CreateSuccess();
     }
   }

@@ -327,7 +327,7 @@ public static class Common
         return Regex.Replace(str.ToLower(), @"(^\w)|(\s\w)", m => m.Value.ToUpper());
     }
 
-    public static void CopyAllTo(string sourceFolder, string destFolder)
+    public static bool CopyAllTo(string sourceFolder, string destFolder)
     {
         var seps = new string[] { "\\", "/" };
         // An empty folder string throws here, outside the try. A trailing separator is needed
@@ -343,8 +343,8 @@ public static class Common
             destFolder += "\\";
         }
 
-        // Any failure is swallowed, so the copy can stop partway without a signal. Files that
-        // already exist in the destination are overwritten.
+        // Any failure stops the copy partway and returns false. Files that already exist in the
+        // destination are overwritten.
         try
         {
             string[] files = Directory.GetFiles(sourceFolder);
@@ -364,11 +364,16 @@ public static class Common
                 string dest = destFolder + name;
                 Directory.CreateDirectory(dest);
                 // 指定子目录的源目录和目的目录，并在目的目录下创建一个同名子目录  
-                CopyAllTo(dir + "\\", dest + "\\");
+                if (!CopyAllTo(dir + "\\", dest + "\\"))
+                {
+                    return false;
+                }
             }
+            return true;
         }
         catch (Exception)
         {
+            return false;
         }
     }
 

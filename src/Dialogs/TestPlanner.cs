@@ -500,9 +500,9 @@ namespace Dialogs
 
 			void OnDateConfirmed(object sender, EventArgs e)
 			{
-				// Test dates are stored as PHP-style seconds, converted from the picker's UTC file
-				// time; the day rounding below works on that UTC value.
-				long x = Common.CSharpToPhPTime(datePicker.Value.ToFileTimeUtc());
+				// Test dates are stored as PHP-style seconds of the picked local date and time, as
+				// Common.PhPToCSharpTime reads them back; the day rounding below works on that value.
+				long x = Common.CSharpToPhPTime(DateTime.SpecifyKind(datePicker.Value, DateTimeKind.Utc).ToFileTimeUtc());
 
 				// Rounds the picked day down to whole days of seconds, then adds the time picker's
 				// seconds of day; a date of 1000000 with 9:30 gives 950400 + 34200 = 984600.

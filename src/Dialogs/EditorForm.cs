@@ -301,6 +301,8 @@ namespace Dialogs
 		//عند تشغيل الواجهة
 		private void onWebViewReady(WebView2 webview, bool success)
 		{
+			if (!success)
+				return;
 			// Host mappings must be registered before navigation so the page can resolve its
 			// virtual paths when it loads.
 			foreach (var item in virtualPathMapping.Keys)

@@ -953,9 +953,10 @@ namespace Editor
             Action<ModalDialog> action = null,
             Form form = null)
         {
-            // The success flag is not checked here. CoreWebView2 is used as if initialization
-            // succeeded.
+            // When initialization fails CoreWebView2 is null, so the dialog stays blank.
             Action<WebView2, bool> act = (browser, success) => {
+                if (!success)
+                    return;
                 browser.CoreWebView2.NavigateToString(content);
             };
             ShowWebDialog(act, title, WIDTH, HEIGHT, buttonText, action, form, true);

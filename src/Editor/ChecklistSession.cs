@@ -31,7 +31,8 @@ namespace Editor
 
         /// <summary>
         /// Defaults to the same table entry that keys the test collection in the settings file.
-        /// SaveState writes it into ExtraData, and Import copies it to the new package.
+        /// SaveState writes it into ExtraData, Restore reads it back, and Import copies it to the
+        /// new package.
         /// </summary>
         public string ContentKey { get; set; } = StringTable.mie();
 
@@ -99,6 +100,10 @@ namespace Editor
             if (data.ContainsKey(StringTable.HiddenFieldsKey()))
             {
                 ExtraData = data[StringTable.HiddenFieldsKey()];
+                if (ExtraData.ContainsKey(StringTable.CurrentPageKey()))
+                {
+                    ContentKey = ExtraData[StringTable.CurrentPageKey()].ToString();
+                }
             }
 
             return new App.Search.OperationResult(true, StringTable.CachedText1779(), null);

@@ -245,9 +245,14 @@ namespace ContentEditor.Tests
 		public void AWindowSavedProjectThatTheCommandLineEditsSwitchesInWithItsSections()
 		{
 			ContentPackage package = NewProject("course");
-			Save(Open(package));
+			EditorView saved = Open(package);
+			saved.SelectPage(StringTable.mig());
+			Save(saved);
 			Assert.Equal(0, PackageFixture.RunTyped(new[] { "-oty", "mlk", "AddItemAction", "-InputOption", package.ProjectFilePath, "-PlatformOption", "mie", "-VersionOption", "bank" }, out _, out _));
-			Assert.Contains(StringTable.CustomWordsKey(), new ContentPackage(package.ProjectFilePath).ReadSettingsFile()[StringTable.HiddenFieldsKey()].Keys);
+			Dictionary<string, object> hidden = new ContentPackage(package.ProjectFilePath).ReadSettingsFile()[StringTable.HiddenFieldsKey()];
+			Assert.Contains(StringTable.CustomWordsKey(), hidden.Keys);
+			// The page the window saved on stays the one the project reopens on.
+			Assert.Equal(StringTable.mig(), hidden[StringTable.CurrentPageKey()]);
 
 			// File, switch project: from the open project to the one the command line saved.
 			EditorView view = Open(NewProject("other"));

@@ -1250,10 +1250,10 @@ namespace Editor
         }
 
         /// <summary>
-        /// Copies into existing slots of the target notebook: each card in scope that has any of
-        /// the listed topics fills one target card whose topic equals the given topic,
-        /// case-insensitively. For example, 5 selected cards and 8 matching slots fill the first 5
-        /// slots. 6 cards and 5 slots fails before any copy.
+        /// Fills cards from slots of the target notebook, as the tree's topic assignment does: each
+        /// card in scope that has any of the listed topics takes the content of one target card
+        /// whose topic equals the given topic, case-insensitively. For example, 5 selected cards
+        /// and 8 matching slots take the first 5 slots. 6 cards and 5 slots fails before any copy.
         /// </summary>
         public App.Search.OperationResult DrawSample(string kind, string name, List<string> topics, string target, string topic, bool shuffle, string scope = "")
         {

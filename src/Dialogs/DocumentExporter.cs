@@ -96,13 +96,16 @@ namespace Dialogs
             {
                 var filePath = saveFileDialog.FileName;
 
-                // The export runs off the UI thread. Its bool result is dropped, so the saved
-                // notice is shown even when the export failed.
-                await Task.Run(() =>
+                // The export runs off the UI thread. Its bool result picks the saved or the failed
+                // notice.
+                if (await Task.Run(() => TryExportSpreadsheet(questionSet, filePath)))
                 {
-                    TryExportSpreadsheet(questionSet, filePath);
-                });
-                NotificationHelper.ShowNotification(StringTable.ExportTitle(), StringTable.ExportSaved(), null);
+                    NotificationHelper.ShowNotification(StringTable.ExportTitle(), StringTable.ExportSaved(), null);
+                }
+                else
+                {
+                    NotificationHelper.ShowNotification(StringTable.ExportTitle(), StringTable.SaveFailed(), null);
+                }
             }
         }
 

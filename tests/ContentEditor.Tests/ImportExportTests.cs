@@ -363,6 +363,26 @@ namespace ContentEditor.Tests
 			Assert.Contains("\"Define energy\",", File.ReadAllText(path));
 		}
 
+		[Fact]
+		public void CsvExportThatCannotWriteItsFileDoesNotSayItSaved()
+		{
+			QuestionSet set = NewSet(false);
+			Add(set, "Define energy", "The capacity to do work");
+			// The set's menu, CSV export, and a name typed in a folder that does not exist.
+			string path = Path.Combine(root, "missing", "bank" + StringTable.CsvExtension());
+
+			using (ProjectTests.WhenFileDialogOpens(path))
+			{
+				DocumentExporter.SaveAsCsv(set);
+			}
+			// The notification: its title, then its message.
+			string[] notice = null;
+			ProjectTests.PumpUntil(() => (notice = System.Windows.Forms.Application.OpenForms.Cast<System.Windows.Forms.Form>().Select(f => f.Controls.OfType<System.Windows.Forms.Label>().Select(l => l.Text).ToArray()).LastOrDefault(t => t.FirstOrDefault() == StringTable.ExportTitle())) != null);
+
+			Assert.Equal(new[] { StringTable.ExportTitle(), StringTable.SaveFailed() }, notice);
+			Assert.False(File.Exists(path));
+		}
+
 		[Theory]
 		[InlineData(".xlsx")]
 		[InlineData(".csv")]

@@ -72,7 +72,7 @@ namespace ContentEditor.Tests
 		}
 
 		/// <summary>Runs the message loop until the condition holds, for ten seconds at most.</summary>
-		static void PumpUntil(Func<bool> condition)
+		internal static void PumpUntil(Func<bool> condition)
 		{
 			DateTime end = DateTime.Now.AddSeconds(10);
 			while (!condition() && DateTime.Now < end)

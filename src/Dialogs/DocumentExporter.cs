@@ -304,7 +304,7 @@ namespace Dialogs
                 // The logo host serves the folder that holds the file, so the tag can find the
                 // image by name under that host.
                 view.CoreWebView2.SetVirtualHostNameToFolderMapping(image_host, Path.GetDirectoryName(AppSettings.discountFile), CoreWebView2HostResourceAccessKind.Allow);
-                view.CoreWebView2.SetVirtualHostNameToFolderMapping(questionSet.Name(), questionSet.ContentPath(), CoreWebView2HostResourceAccessKind.Allow);
+                view.CoreWebView2.SetVirtualHostNameToFolderMapping(questionSet.Name().Replace(StringTable.CachedText71(), StringTable.CachedText54()), questionSet.ContentPath(), CoreWebView2HostResourceAccessKind.Allow);
 
                 // When the image file does not exist, a template without the logo is used, so no
                 // broken image is shown.

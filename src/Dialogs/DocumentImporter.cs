@@ -59,7 +59,7 @@ namespace Dialogs
 
             config.SetResizable(false);
 
-            config.AddButton(StringTable.mth(), null, delegate
+            config.AddButton(StringTable.mth(), null, async delegate
             {
                 // Blocks a second run while processId holds a status item id. ResetProcess clears
                 // it after a failure or a stop.
@@ -82,8 +82,16 @@ namespace Dialogs
 
                 this.templetTitle = txt_title.Text.Trim();
 
-                // Not awaited, so the click handler returns while the files are still read.
-                RunImportAsync();
+                // The click handler returns while the files are still read; a failure to read one
+                // ends the run as a failed request does.
+                try
+                {
+                    await RunImportAsync();
+                }
+                catch (Exception ex)
+                {
+                    FaildTempletCreate(ex.Message);
+                }
 
             }, StringTable.CachedText54(), StringTable.CachedText54());
 

@@ -161,6 +161,33 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
+		public void LectureTestsFromAFileThatCannotBeReadReportTheFailureAndEndTheRun()
+		{
+			var module = new CourseTopic("Physics", new CourseModule(Path.Combine(folder, "course")));
+			var lecture = new LectureItem("Optics", "Light", StringTable.mlb(), module);
+			lecture.LoadFile(LectureFileTests.WritePdf(Path.Combine(folder, "Optics.pdf"), "Light bends when it enters glass."));
+			// The copy in the course's content folder is damaged after it was loaded.
+			File.WriteAllText(lecture.GetFilePath(), "damaged");
+			var target = new LectureItem("Tests", "Light", StringTable.mlc(), module);
+			System.Windows.Forms.Control bar = StatusPanel.GetInstance().ItemGroup.GetControl();
+			int items = bar.Controls.Count;
+			ModalDialog config = ShowImportDialog(lecture, target, null);
+			bool reported = false;
+
+			// The run's message dialog, closed once it shows.
+			using (ProjectTests.WhenFormOpens(f => f is ModalDialog && f != config, f => { reported = true; f.Close(); }))
+			{
+				Click(config, StringTable.mth());
+				ProjectTests.PumpUntil(() => reported);
+			}
+
+			Assert.True(reported);
+			Assert.Equal(items, bar.Controls.Count);
+			Assert.Empty(target.GetAnswers());
+			config.Close();
+		}
+
+		[Fact]
 		public void TutorChatKeepsTheConversationAndSendsItBack()
 		{
 			ChatSession chat = NewChat();
@@ -195,6 +222,20 @@ namespace ContentEditor.Tests
 		QuestionSet NewSet()
 		{
 			return new UserLibrary(Path.Combine(folder, "data")).AddItem("Maths").AddCategory("Set1");
+		}
+
+		/// <summary>
+		/// The material tree's import dialog for tests from lecture material, on one lecture's file.
+		/// </summary>
+		static ModalDialog ShowImportDialog(LectureItem lecture, LectureItem target, Action complete)
+		{
+			new DocumentImporter(new List<LectureItem> { lecture }, target, complete).ShowImportDialog();
+			return System.Windows.Forms.Application.OpenForms.OfType<ModalDialog>().Last();
+		}
+
+		static void Click(ModalDialog dialog, string text)
+		{
+			ProjectTests.AllControls(dialog).OfType<NiceViews.RoundButton>().Single(b => b.Text == text).PerformClick();
 		}
 
 		/// <summary>

@@ -543,7 +543,7 @@ namespace ContentEditor.Tests
 		}
 
 		/// <summary>Acts on the first open form that matches, once it is open.</summary>
-		static System.Windows.Forms.Timer WhenFormOpens(Func<System.Windows.Forms.Form, bool> match, Action<System.Windows.Forms.Form> act)
+		internal static System.Windows.Forms.Timer WhenFormOpens(Func<System.Windows.Forms.Form, bool> match, Action<System.Windows.Forms.Form> act)
 		{
 			var timer = new System.Windows.Forms.Timer { Interval = 100 };
 			timer.Tick += (o, e) =>

@@ -38,6 +38,7 @@ namespace Dialogs
         List<LectureItem> selecteds = new List<LectureItem>();
         private Action onTempletCompelte;
         string processId = StringTable.CachedText54();
+        bool stopRequested;
 
         public void ShowImportDialog()
         {
@@ -97,6 +98,7 @@ namespace Dialogs
 
             config.AddSecondaryButton(StringTable.CachedText207(), null, delegate
             {
+                stopRequested = true;
                 if (IARai != null)
                     IARai.StopRequested = true;
                 config.CloseDialog();
@@ -139,6 +141,12 @@ namespace Dialogs
                     }
                 }
             });
+            // A cancel pressed while the files were read stops the run before the validator starts.
+            if (stopRequested)
+            {
+                StopTempletCreate();
+                return;
+            }
             // Built only after all files are read. Contents go to Questions and paths to Answers.
             this.IARai = new AnswerValidator
             {

@@ -188,6 +188,31 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
+		public void LectureTestsCancelledWhileTheFilesAreReadLeaveTheTargetAsItWas()
+		{
+			string source = Path.Combine(folder, "Optics.txt");
+			File.WriteAllText(source, "Light bends when it enters glass.\n\nA convex lens focuses light.\n");
+			var module = new CourseTopic("Physics", new CourseModule(Path.Combine(folder, "course")));
+			var lecture = new LectureItem("Optics", "Light", StringTable.mlb(), module);
+			lecture.LoadFile(source);
+			var target = new LectureItem("Tests", "Light", StringTable.mlc(), module);
+			target.GetAnswers().Add("An earlier test");
+			System.Windows.Forms.Control bar = StatusPanel.GetInstance().ItemGroup.GetControl();
+			int items = bar.Controls.Count;
+			bool completed = false;
+			ModalDialog config = ShowImportDialog(lecture, target, () => completed = true);
+
+			// OK, then cancel before the read files come back to the dialog.
+			Click(config, StringTable.mth());
+			Click(config, StringTable.CachedText207());
+			ProjectTests.PumpUntil(() => bar.Controls.Count == items);
+
+			Assert.Equal(items, bar.Controls.Count);
+			Assert.False(completed);
+			Assert.Equal(new[] { "An earlier test" }, target.GetAnswers());
+		}
+
+		[Fact]
 		public void TutorChatKeepsTheConversationAndSendsItBack()
 		{
 			ChatSession chat = NewChat();

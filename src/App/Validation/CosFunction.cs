@@ -46,11 +46,12 @@ namespace App.Validation
 			{
 				return new ConstantNode(0);
 			}
-			// d/dx cos(u) = -sin(u) * du/dx
+			// d/dx cos(u) = -sin(u) * du/dx; in degrees the angle u is the operand times π/180, as in Evaluate.
+			Expression angle = IsDegrees() ? operand * new Expression(Math.PI / 180.0) : operand;
 			ExpressionGroup group = new ExpressionGroup();
 			group.SetOperator(StringTable.CachedText132());
-			group.Factors().Add(new SinFunction(new List<Expression>() { operand.Copy() }));
-			return new ResultNode(new Expression(group).Multiply(operand.SelectSymbol(Attr), false));
+			group.Factors().Add(new SinFunction(new List<Expression>() { angle.Copy() }));
+			return new ResultNode(new Expression(group).Multiply(angle.SelectSymbol(Attr), false));
 		}
 	}
 }

@@ -88,8 +88,10 @@ namespace App.Validation
 
 			//求导
 			ExpressionGroup group = new ExpressionGroup(new ConstantNode(1));
+			// In degrees the angle u is the operand times π/180, as in Evaluate.
+			Expression angle = IsDegrees() ? operand * new Expression(Math.PI / 180.0) : operand;
 			//cos
-			CosFunction cosine = new CosFunction(new List<Expression>() { operand.Copy() });
+			CosFunction cosine = new CosFunction(new List<Expression>() { angle.Copy() });
 			//指数
 			cosine.Superscript(new Expression(2));
 			//在分数中
@@ -98,7 +100,7 @@ namespace App.Validation
 			// multiplied by the derivative of u.
 			group.Factors().Add(cosine);
 
-			return new ResultNode(new Expression(group).Multiply(operand.SelectSymbol(Attr), false));
+			return new ResultNode(new Expression(group).Multiply(angle.SelectSymbol(Attr), false));
 		}
 		#endregion
 	}

@@ -18,6 +18,6 @@ namespace App.Rendering
 
     public override double Evaluate(Dictionary<string, double> variables) => Math.Ceiling(this.GetArguments()[0].Evaluate(variables));
 
-    public override Expression Differentiate(string variable) => (Expression) new CeilingNode(this.DifferentiateArguments(variable));
+    public override Expression Differentiate(string variable) => (Expression) new Constant(0.0);
   }
 }

@@ -30,6 +30,6 @@ namespace App.Rendering
       return Math.Round(this.GetArguments()[0].Evaluate(variables), (int) digits);
     }
 
-    public override Expression Differentiate(string variable) => (Expression) new RoundNode(this.DifferentiateArguments(variable));
+    public override Expression Differentiate(string variable) => (Expression) new Constant(0.0);
   }
 }

@@ -12,5 +12,14 @@ namespace Expressions
         {
             return degrees;
         }
+
+        /// <summary>
+        /// The operand as an angle in radians: times π/180 when the degree flag is set, as
+        /// Evaluate converts it.
+        /// </summary>
+        protected Expression Angle(Expression operand)
+        {
+            return degrees ? operand * new Expression(System.Math.PI / 180.0) : operand;
+        }
     }
 }

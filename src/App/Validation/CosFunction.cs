@@ -46,8 +46,8 @@ namespace App.Validation
 			{
 				return new ConstantNode(0);
 			}
-			// d/dx cos(u) = -sin(u) * du/dx; in degrees the angle u is the operand times π/180, as in Evaluate.
-			Expression angle = IsDegrees() ? operand * new Expression(Math.PI / 180.0) : operand;
+			// d/dx cos(u) = -sin(u) * du/dx; u is the angle in radians.
+			Expression angle = Angle(operand);
 			ExpressionGroup group = new ExpressionGroup();
 			group.SetOperator(StringTable.CachedText132());
 			group.Factors().Add(new SinFunction(new List<Expression>() { angle.Copy() }));

@@ -89,8 +89,7 @@ namespace App.Validation
 
 			//求导
 			ExpressionGroup group = new ExpressionGroup();
-			// In degrees the angle in radians is the operand times π/180, as in Evaluate.
-			Expression angle = IsDegrees() ? operand * new Expression(Math.PI / 180.0) : operand;
+			Expression angle = Angle(operand);
 			//cos(x)
 			CosFunction cosine = new CosFunction(new List<Expression>() { angle.Copy() });
 			//d/dx = dy/dx*cos(x)

@@ -88,8 +88,7 @@ namespace App.Validation
 
 			//求导
 			ExpressionGroup group = new ExpressionGroup(new ConstantNode(1));
-			// In degrees the angle u is the operand times π/180, as in Evaluate.
-			Expression angle = IsDegrees() ? operand * new Expression(Math.PI / 180.0) : operand;
+			Expression angle = Angle(operand);
 			//cos
 			CosFunction cosine = new CosFunction(new List<Expression>() { angle.Copy() });
 			//指数

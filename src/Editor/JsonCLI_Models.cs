@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
@@ -171,7 +172,7 @@ namespace Editor
 			{
 				return defaultValue;
 			}
-			if (!double.TryParse(text, out var result))
+			if (!double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out var result))
 			{
 				throw new CliException(StringTable.nwp() + name + StringTable.CachedText152() + text, 2, StringTable.nwq());
 			}

@@ -147,9 +147,8 @@ public static class Common
         {
             using (var stream = File.OpenRead(filename))
             {
-                // The hash bytes are decoded through the default code page rather than written as
-                // hex.
-                return Encoding.Default.GetString(md5.ComputeHash(stream));
+                // Hex pairs separated by hyphens, as GetSha1Hash gives.
+                return BitConverter.ToString(md5.ComputeHash(stream));
             }
         }
     }

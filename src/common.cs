@@ -22,9 +22,9 @@ public static class Common
 
     public static bool IsUrl(string url)
     {
-        // This matches the scheme text anywhere in the string, not just at the start. The first
-        // path alone decides between URL and file-system joining.
-        return Regex.IsMatch(url, "http|ftp|mms");
+        // A URL opens with its scheme and "://". The first path alone decides between URL and
+        // file-system joining.
+        return Regex.IsMatch(url, "^(https?|ftp|mms)://");
     }
 
     public static string PathCombine(params string[] paths)

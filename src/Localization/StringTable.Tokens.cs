@@ -400,6 +400,7 @@ namespace Localization
 		public static string EnabledSettingText() { return nameof(EnabledSettingText); }
 		public static string EnabledTag() { return nameof(EnabledTag); }
 		public static string EncryptedFileExtension() { return nameof(EncryptedFileExtension); }
+		public static string EntriesInvalidMessage() { return nameof(EntriesInvalidMessage); }
 		public static string EntriesRequiredMessage() { return nameof(EntriesRequiredMessage); }
 		public static string EntryInvalidSuffix() { return nameof(EntryInvalidSuffix); }
 		public static string EquationPrefix() { return nameof(EquationPrefix); }

@@ -157,6 +157,11 @@ namespace App.Validation
 
         private bool strict;
 
+        /// <summary>
+        /// Set when the inline entries cannot be read as a JSON list; Validate reports it.
+        /// </summary>
+        private bool entriesMalformed;
+
         public string FilePath { get { return filePath; } private set { filePath = value; } }
 
         public List<string> Entries { get { return entries; } private set { entries = value; } }
@@ -190,10 +195,8 @@ namespace App.Validation
                         StringTable.oya()
                     }))
             {
-                // A parse failure is swallowed here. So is a JSON literal null, which makes
-                // AddRange throw on a null argument. Either way the entries loaded so far are
-                // kept, and the only visible trace is the empty-list error if nothing else added
-                // entries.
+                // A parse failure, or a JSON literal null, which makes AddRange throw on a null
+                // argument, is flagged here and reported by Validate.
                 try
                 {
                     Entries.AddRange(JsonConvert.DeserializeObject<List<string>>(context.Options().GetLastValue(new string[] {
@@ -204,6 +207,7 @@ namespace App.Validation
 
                 catch
                 {
+                    entriesMalformed = true;
                 }
             }
 
@@ -212,8 +216,8 @@ namespace App.Validation
                         StringTable.oyc()
                     }))
             {
-                // Same handling for a JSON list read from a file. An unreadable or missing file is
-                // also swallowed, not reported.
+                // A parse failure of a JSON list read from a file is swallowed, not reported. So is
+                // an unreadable or missing file.
                 try
                 {
                     Entries.AddRange(JsonConvert.DeserializeObject<List<string>>(File.ReadAllText(context.Options().GetLastValue(new string[] {
@@ -252,6 +256,11 @@ namespace App.Validation
             if (Entries == null || Entries.Count == 0)
             {
                 errors.Add(StringTable.oyd());
+            }
+
+            if (entriesMalformed)
+            {
+                errors.Add(StringTable.EntriesInvalidMessage());
             }
 
             if (string.IsNullOrWhiteSpace(OutputMode))

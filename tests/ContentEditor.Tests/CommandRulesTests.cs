@@ -31,6 +31,7 @@ namespace ContentEditor.Tests
 		[InlineData("mlk ComputeDistributionAction -oua {F} -ovw mie -oup nb -ozx ntq -ozy exam -paa 1 -pac 1 -pah [\"A\"", "WordsInvalidMessage")]
 		[InlineData("mlk ComputeDistributionAction -oua {F} -ovw mie -oup nb -ozx ntq -ozy exam -paa 1 -pac 1 -pai {R}/in.json", "WordsInvalidMessage")]
 		[InlineData("mlk nyn -oua {F} -ovw mie -oxy nb -oxz [\"nb\"", "EntriesInvalidMessage")]
+		[InlineData("mlk nyn -oua {F} -ovw mie -oxy nb -oyb {R}/none.json", "EntriesInvalidMessage")]
 		[InlineData("mlk ApplyRuleAction -oua {F} -ovw mie -ovs nb -oup c1 -oyu {R}/pic.png", "oyz")]
 		[InlineData("mlk ExportItemFileAction -oua {F} -ovw mie -ovs nb -oup c1 -oyo c1.txt", "oys")]
 		[InlineData("mlk RemoveTopicItemsAction -InputOption {F} -PlatformOption mie -VersionOption nb", "EntriesRequiredMessage")]

@@ -158,7 +158,8 @@ namespace App.Validation
         private bool strict;
 
         /// <summary>
-        /// Set when the inline entries cannot be read as a JSON list; Validate reports it.
+        /// Set when the inline entries or the entries file cannot be read as a JSON list; Validate
+        /// reports it.
         /// </summary>
         private bool entriesMalformed;
 
@@ -216,8 +217,8 @@ namespace App.Validation
                         StringTable.oyc()
                     }))
             {
-                // A parse failure of a JSON list read from a file is swallowed, not reported. So is
-                // an unreadable or missing file.
+                // Same handling for a JSON list read from a file. An unreadable or missing file is
+                // flagged as well.
                 try
                 {
                     Entries.AddRange(JsonConvert.DeserializeObject<List<string>>(File.ReadAllText(context.Options().GetLastValue(new string[] {
@@ -228,6 +229,7 @@ namespace App.Validation
 
                 catch
                 {
+                    entriesMalformed = true;
                 }
             }
 

@@ -265,6 +265,18 @@ namespace ContentEditor.Tests
 			Assert.Equal(latex, new MathTextConverter().ConvertMath(Math(delimiter)).Text);
 		}
 
+		[Theory]
+		[InlineData(null, "\\left(a|b|c\\right)")]
+		[InlineData(",", "\\left(a,b,c\\right)")]
+		public void WordDelimitersKeepEveryArgumentBetweenTheirSeparators(string separator, string latex)
+		{
+			var properties = new M.DelimiterProperties();
+			if (separator != null) properties.Append(new M.SeparatorChar { Val = separator });
+			var delimiter = new M.Delimiter(properties, new M.Base(MathText("a")), new M.Base(MathText("b")), new M.Base(MathText("c")));
+
+			Assert.Equal(latex, new MathTextConverter().ConvertMath(Math(delimiter)).Text);
+		}
+
 		[Fact]
 		public void SpreadsheetImportReadsTheColumnsItsHeaderNamesAndRefusesAHeaderAlone()
 		{

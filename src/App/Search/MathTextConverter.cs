@@ -305,7 +305,8 @@ namespace App.Search
         {
             string begingChr = "(";
             string closeChr = ")";
-            string baseStr = "";
+            string sepChr = "|";
+            List<string> bases = new List<string>();
 
             foreach (DocumentFormat.OpenXml.OpenXmlElement item in delimiter.Elements())
             {
@@ -321,11 +322,15 @@ namespace App.Search
                         {
                             closeChr = ((EndChar)item1).Val.Value;
                         }
+                        else if (item1 is SeparatorChar)
+                        {
+                            sepChr = ((SeparatorChar)item1).Val.Value;
+                        }
                     }
                 }
                 else if (item is Base)
                 {
-                    baseStr = Convert(item);
+                    bases.Add(Convert(item));
                 }
             }
 
@@ -351,7 +356,7 @@ namespace App.Search
                 closeChr = ".";
             }
 
-            return "\\left" + begingChr + baseStr + "\\right" + closeChr;
+            return "\\left" + begingChr + string.Join(sepChr, bases) + "\\right" + closeChr;
         }
         private string Convert(LimitLower lowerLimit)
         {

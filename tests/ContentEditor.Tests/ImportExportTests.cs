@@ -17,6 +17,7 @@ using A = DocumentFormat.OpenXml.Drawing;
 using DW = DocumentFormat.OpenXml.Drawing.Wordprocessing;
 using M = DocumentFormat.OpenXml.Math;
 using PIC = DocumentFormat.OpenXml.Drawing.Pictures;
+using WPS = DocumentFormat.OpenXml.Office2010.Word.DrawingShape;
 
 namespace ContentEditor.Tests
 {
@@ -275,6 +276,27 @@ namespace ContentEditor.Tests
 			var delimiter = new M.Delimiter(properties, new M.Base(MathText("a")), new M.Base(MathText("b")), new M.Base(MathText("c")));
 
 			Assert.Equal(latex, new MathTextConverter().ConvertMath(Math(delimiter)).Text);
+		}
+
+		[Theory]
+		[InlineData("chart")]
+		[InlineData("shape")]
+		[InlineData("picture")]
+		public void WordParagraphsWithAChartShapeOrLinkedPictureKeepTheirTextAndNoPicture(string kind)
+		{
+			OpenXmlElement content = kind == "chart"
+				? new DocumentFormat.OpenXml.Drawing.Charts.ChartReference { Id = "rId9" }
+				: kind == "shape"
+				? new WPS.WordprocessingShape(new WPS.NonVisualDrawingShapeProperties(), new WPS.ShapeProperties(), new WPS.TextBodyProperties())
+				: (OpenXmlElement)new PIC.Picture(new PIC.BlipFill(new A.Blip { Link = "rId9" }));
+			var inline = new DW.Inline(new DW.Extent { Cx = 19050, Cy = 19050 }, new DW.DocProperties { Id = 1U, Name = kind },
+				new A.Graphic(new A.GraphicData(content) { Uri = "http://schemas.openxmlformats.org/drawingml/2006/" + kind }));
+			string path = WriteDocx(new Paragraph(new Run(new Text("Read the graph.")), new Run(new Drawing(inline))));
+
+			var paragraph = Assert.IsType<ParagraphContent>(Assert.Single(new DocumentReader(path).ExtractBlocks().Blocks));
+
+			Assert.Equal("Read the graph.", paragraph.ToPlainText());
+			Assert.False(paragraph.HasImages());
 		}
 
 		[Fact]

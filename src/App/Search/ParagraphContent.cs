@@ -380,7 +380,7 @@ namespace App.Search
 
                                     obj.pic,
 
-                                    picChild = obj.pic.ElementAt(0).FirstOrDefault()
+                                    picChild = obj.pic.FirstOrDefault()?.FirstOrDefault()
 
                                 })
 
@@ -399,6 +399,9 @@ namespace App.Search
                                     blip = obj.pic.Descendants<Dml.Blip>().FirstOrDefault()
 
                                 })
+
+                                // Charts, shapes and linked pictures hold no embedded picture.
+                                .Where((obj) => obj.blip?.Embed != null)
 
                                 .Select((obj) => new
 

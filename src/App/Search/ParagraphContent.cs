@@ -431,7 +431,15 @@ namespace App.Search
 
                 {
 
-                    Image image = Image.FromStream(stream);
+                    // GDI+ reads an image's stream for as long as the image lives, and this one is
+                    // closed with the package, so the image gets a copy of its own that stays open.
+                    MemoryStream copy = new MemoryStream();
+
+                    stream.CopyTo(copy);
+
+                    copy.Position = 0;
+
+                    Image image = Image.FromStream(copy);
 
                     // Keys are random 8-character codes, so a picture embedded twice is stored
                     // twice.

@@ -227,7 +227,7 @@ namespace ContentEditor.Tests
 			Assert.Equal(1, grid.Margin);
 			Assert.Equal(new[] { "x", "y", "1", "2" }, grid.Rows.SelectMany(r => r.Select(c => Assert.Single(c.Paragraphs).ToPlainText())));
 			var equations = Assert.IsType<ParagraphContent>(blocks[3]);
-			Assert.Equal("[$\\frac{1}{2}$][$x^{2}$][$\\sqrt{y}$]", equations.ToPlainText());
+			Assert.Equal("[$\\frac{1}{2}$][$x^{2}$][$\\sqrt[3]{y}$]", equations.ToPlainText());
 		}
 
 		[Theory]

@@ -241,18 +241,22 @@ namespace App.Search
         private string Convert(Radical radical)
         {
             string degStr = "";
+            string baseStr = "";
 
             foreach (DocumentFormat.OpenXml.OpenXmlElement item in radical.Elements())
             {
-                if (item is Base)
+                if (item is Degree)
                 {
-                    // Only the Base is read, so any degree is dropped and every radical renders as
-                    // a square root.
                     degStr = Convert(item);
+                }
+                else if (item is Base)
+                {
+                    baseStr = Convert(item);
                 }
             }
 
-            return "\\sqrt{" + degStr + "}";
+            // An empty degree (a square root) writes no optional argument.
+            return "\\sqrt" + (degStr.Length > 0 ? "[" + degStr + "]" : "") + "{" + baseStr + "}";
         }
         private string Convert(Matrix matrix)
         {

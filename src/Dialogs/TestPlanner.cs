@@ -232,6 +232,7 @@ namespace Dialogs
 
 			questionsPerTestInput = ComboFactory.CreateTextInput(StringTable.QuestionsPerTestLabel(), width2, 80, 4);
 			questionsPerTestInput.Margin = rowMargin;
+			questionsPerTestInput.SetRules(ValidationRules.CreateIntegerField(StringTable.QuestionsPerTestLabel(), 0, int.MaxValue));
 			content.Controls.Add(questionsPerTestInput);
 
 			//COURSES
@@ -263,12 +264,15 @@ namespace Dialogs
 			content.Controls.Add(topicsPanel);
 
 			nationalTestsInput = ComboFactory.CreateTextInput(StringTable.NationalTestCountLabel(), width2, 80, 4);
+			nationalTestsInput.SetRules(ValidationRules.CreateIntegerField(StringTable.NationalTestCountLabel(), 0, int.MaxValue));
 			content.Controls.Add(nationalTestsInput);
 
 			attemptsInput = ComboFactory.CreateTextInput(StringTable.AttemptCountLabel(), width2, 80, 4);
+			attemptsInput.SetRules(ValidationRules.CreateIntegerField(StringTable.AttemptCountLabel(), 0, int.MaxValue));
 			content.Controls.Add(attemptsInput);
 
 			durationInput = ComboFactory.CreateTextInput(StringTable.DurationLabel(), width2, 80, 4);
+			durationInput.SetRules(ValidationRules.CreateIntegerField(StringTable.DurationLabel(), 0, int.MaxValue));
 			content.Controls.Add(durationInput);
 
 			//TEST DATES
@@ -331,8 +335,12 @@ namespace Dialogs
 				return;
 			}
 
-			// Fields are copied from the inputs before BuildDescription, which reads them from
-			// plan; Convert.ToInt32 throws on non-numeric text, aborting the save.
+			// An empty or non-numeric field shows its error and stops the save before the fields
+			// are copied from the inputs; BuildDescription reads them from plan.
+			if (!attemptsInput.IsValid() | !nationalTestsInput.IsValid() | !questionsPerTestInput.IsValid() | !durationInput.IsValid())
+			{
+				return;
+			}
 			plan.TestCount = plan.TestDates.Count;
 			plan.AttemptCount = Convert.ToInt32(attemptsInput.GetValue().Trim());
 			plan.NationalTestCount = Convert.ToInt32(nationalTestsInput.GetValue().Trim());

@@ -642,6 +642,24 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
+		public void ThePlannerRefusesAnEmptyNumberWithoutSaving()
+		{
+			// Inspection, test planner, on a plan with a course: the questions-per-test field
+			// emptied, then Save.
+			string planPath = Path.Combine(root, StringTable.PlanFileName());
+			File.WriteAllText(planPath, new StudyPlan { Courses = { "Algebra" } }.ToJson());
+			new TestPlanner(new UserLibrary(root), root).Show();
+			using (System.Windows.Forms.Form planner = System.Windows.Forms.Application.OpenForms.OfType<System.Windows.Forms.Form>().Single(f => f.Text == StringTable.PlannerTitle()))
+			{
+				List<System.Windows.Forms.Control> controls = AllControls(planner).ToList();
+				((Adapters.TextInput)controls.OfType<System.Windows.Forms.Label>().Single(l => l.Text == StringTable.QuestionsPerTestLabel()).Parent).GetTextBox().Text = "";
+				controls.OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.SaveText()).PerformClick();
+			}
+
+			Assert.False(File.Exists(Path.Combine(root, StringTable.ExportFileName())));
+		}
+
+		[Fact]
 		public void TheQuickViewsChecklistTakesADecimalMarkAsAWholeNumber()
 		{
 			EditorView view = Open(NewProject("course"));

@@ -449,9 +449,9 @@ namespace Editor
         {
             var rx = new System.Text.RegularExpressions.Regex(pattern);
 
-            // KeyPress fires before the pressed key changes the text. The check therefore sees the
-            // text as it was before this keystroke.
-            inputBox.GetTextBox().KeyPress += (sender, e) =>
+            // TextChanged fires after each change of the text, typed, deleted or pasted, so the
+            // check sees the text as it now is.
+            inputBox.GetTextBox().TextChanged += (sender, e) =>
             {
                 var text = inputBox.GetTextBox().Text;
 

@@ -32,6 +32,17 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
+		public void AFilteredBoxChecksTheTextAsItNowIs()
+		{
+			Adapters.TextInput input = ComboFactory.CreateTextInput("Count", 100, 80, 4);
+			ControlFactory.AddRegexInputFilter(input, @"^\d*$", "digits");
+
+			input.GetTextBox().Text = "12a";
+
+			Assert.Contains(input.Controls.OfType<Label>(), l => l.Text == "digits");
+		}
+
+		[Fact]
 		public void AChoiceConfirmedEnablesTheOtherWindowsAgain()
 		{
 			// As the test planner's course choice: a window is open, and the choice dialog, shown

@@ -530,12 +530,12 @@ namespace Editor
             return picker;
         }
 
-        public static CheckBox CreateCheckBox(string text, int height = 30, int left = 0, int top = 0, bool isChecked = false)
+        public static CheckBox CreateCheckBox(string text, int width = 30, int left = 0, int top = 0, bool isChecked = false)
         {         
              return new CheckBox
              {
                  Text = text,
-                 Width = height,
+                 Width = width,
                  Left = left,
                  Top = top,
                  Font = AppFonts.BodyFont,

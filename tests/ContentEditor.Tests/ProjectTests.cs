@@ -679,6 +679,43 @@ namespace ContentEditor.Tests
 		}
 
 		[Fact]
+		public void TheCheckPanelsTotalFollowsItsChangedSettings()
+		{
+			ContentPackage package = NewProject("course");
+			EditorView view = Open(package);
+			QuizQuestion second = AddNotebook(view.GetTestChecklist(true), "Algebra").FindCategory("Set1").AddQuestion();
+			second.Question = "What is three plus three?";
+			second.Options = new List<string> { "6", "6", "7" };
+			second.Answer = "1";
+			Save(view);
+
+			using (System.Windows.Forms.Form window = ShowWindow(package))
+			{
+				// The question page's check panel: two questions, the second with a repeated option.
+				SplitPanel page = EditorView.Current().TestPage(true);
+				ChecklistView.Show(page);
+				PumpUntil(() => page.IsSectionVisible(StringTable.ChecklistSection()));
+				ControlBase panel = page.FindSection(StringTable.ChecklistSection());
+				var status = (System.Windows.Forms.Control)typeof(ChecklistView).GetField("statusLabel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+				PumpUntil(() => status.Text == string.Format(StringTable.IssueCountFormat(), 1));
+				Assert.Equal(string.Format(StringTable.IssueCountFormat(), 1), status.Text);
+				// Its settings, with the repeated-option check turned off and confirmed.
+				var menu = (ActionMenu)typeof(ChecklistView).GetField("toolbar", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(panel);
+				using (WhenDialogOpens(dialog =>
+				{
+					AllControls(dialog).OfType<System.Windows.Forms.CheckBox>().Single(b => b.Text == StringTable.CheckRepeatedOptionsText()).Checked = false;
+					AllControls(dialog).OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.OkText()).PerformClick();
+				}))
+				{
+					menu.Menu().Items.OfType<System.Windows.Forms.ToolStripMenuItem>().Single(i => i.Text == StringTable.ChecklistSettingsText()).PerformClick();
+				}
+				PumpUntil(() => status.Text == string.Format(StringTable.IssueCountFormat(), 0));
+
+				Assert.Equal(string.Format(StringTable.IssueCountFormat(), 0), status.Text);
+			}
+		}
+
+		[Fact]
 		public void TheTreesDailyLimitSettingTakesADecimalAsAWholeNumber()
 		{
 			EditorView view = Open(NewProject("course"));

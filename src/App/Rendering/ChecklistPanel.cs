@@ -209,6 +209,10 @@ namespace App.Rendering {
 			OptionsHolder.ShowForControl(SettingsFilter, true);
 		}
 		void SetChecklistItems() {
+			// Inspections kept under the old settings are dropped, so the refresh scans every item.
+			lock (ItemsLock) {
+				ChecklistItems.Clear();
+			}
 			ParentForm.RefreshView();
 		}
 		/***********************************************/

@@ -234,6 +234,12 @@ namespace App.Validation
 
         private void OnChecklistChanged()
         {
+            // Issues cached under the old settings are dropped, so the refresh checks every question.
+            lock (this.checklistCache)
+            {
+                this.checklistCache.Clear();
+            }
+
             this.host.SaveChanges();
         }
 

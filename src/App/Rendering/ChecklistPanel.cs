@@ -120,6 +120,10 @@ namespace App.Rendering {
 				return TextUtil.CenteredMessage(Labels.NoIssues(), 24);
 				}
 			}, (string Html) => {
+				// A panel closed while the scan ran has disposed its browser; nothing is shown then.
+				if (WebContainer.IsDisposed) {
+					return;
+				}
 				WebContainer.CoreWebView2.NavigateToString(TextUtil.WrapHtml(Html, Labels.Empty()));
 				// Runs after the background work returns; the label and flags are updated together
 				// with the page.

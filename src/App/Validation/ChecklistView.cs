@@ -309,6 +309,12 @@ namespace App.Validation
             /// </summary>
             internal void ShowChecklistHtml(string html)
             {
+                // A panel closed while the check ran has disposed its browser; nothing is shown then.
+                if (this.owner.previewBrowser.IsDisposed)
+                {
+                    return;
+                }
+
                 this.owner.previewBrowser.CoreWebView2.NavigateToString(QuestionFormatter.WrapWithClass(html, StringTable.CachedText54()));
                 this.owner.statusLabel.Text = string.Format(StringTable.IssueCountFormat(), this.owner.issueCount);
                 this.owner.UpdateTitle(this.currentItem);

@@ -147,7 +147,7 @@ namespace Expressions {
 				checklist.OptionPerQuestion = Convert.ToInt32(nchoice.GetValue());
 				// Mark accepts a decimal in the field, but Convert.ToInt32 rounds it to an integer
 				// here, e.g. 2.5 becomes 2.
-				checklist.Mark = Convert.ToInt32(Convert.ToDouble(mark.GetValue()));
+				checklist.Mark = Convert.ToInt32(Convert.ToDouble(mark.GetValue(), System.Globalization.CultureInfo.InvariantCulture));
 				
 				// Redraws every page so tiles reflect the new completion rules.
 				update_all_questions();

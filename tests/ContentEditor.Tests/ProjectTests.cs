@@ -82,6 +82,16 @@ namespace ContentEditor.Tests
 			}
 		}
 
+		/// <summary>Runs the action on a machine of the given culture; the fields take a point as the
+		/// decimal mark in every one.</summary>
+		static void InCulture(string culture, Action act)
+		{
+			System.Globalization.CultureInfo machine = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(culture);
+			try { act(); }
+			finally { System.Threading.Thread.CurrentThread.CurrentCulture = machine; }
+		}
+
 		/// <summary>The toolbar's save.</summary>
 		static void Save(EditorView view)
 		{
@@ -659,8 +669,10 @@ namespace ContentEditor.Tests
 			Assert.False(File.Exists(Path.Combine(root, StringTable.ExportFileName())));
 		}
 
-		[Fact]
-		public void TheQuickViewsChecklistTakesADecimalMarkAsAWholeNumber()
+		[Theory]
+		[InlineData("en-US")]
+		[InlineData("de-DE")]
+		public void TheQuickViewsChecklistTakesADecimalMarkAsAWholeNumber(string culture)
 		{
 			EditorView view = Open(NewProject("course"));
 			// The question page's quick view, as its host builds it, and its menu's checklist item.
@@ -672,7 +684,7 @@ namespace ContentEditor.Tests
 				AllControls(dialog).OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.ApplyLabel()).PerformClick();
 			}))
 			{
-				menu.Menu().Items.OfType<System.Windows.Forms.ToolStripMenuItem>().Single(i => i.Text == StringTable.ShowChecklist()).PerformClick();
+				InCulture(culture, () => menu.Menu().Items.OfType<System.Windows.Forms.ToolStripMenuItem>().Single(i => i.Text == StringTable.ShowChecklist()).PerformClick());
 			}
 
 			Assert.Equal(2, view.GetTestChecklist(true).Checklist().Mark);

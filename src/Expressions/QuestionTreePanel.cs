@@ -1418,11 +1418,11 @@ namespace Expressions
                     {
                         // The field rule here accepts decimals, so the value is read as a number
                         // first and Convert.ToInt32 then rounds it by banker's rounding.
-                        notebook.SetDailyLimit(Convert.ToInt32(Convert.ToDouble(value)));
+                        notebook.SetDailyLimit(Convert.ToInt32(Convert.ToDouble(value, System.Globalization.CultureInfo.InvariantCulture)));
                     }
                     else if (setting.Equals(StringTable.VersionSettingText()))
                     {
-                        notebook.SetVersion(Convert.ToInt32(Convert.ToDouble(value)));
+                        notebook.SetVersion(Convert.ToInt32(Convert.ToDouble(value, System.Globalization.CultureInfo.InvariantCulture)));
                     }
                     else if (setting.Equals(StringTable.EnabledSettingText()))
                     {

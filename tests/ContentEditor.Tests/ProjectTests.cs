@@ -727,8 +727,10 @@ namespace ContentEditor.Tests
 			}
 		}
 
-		[Fact]
-		public void TheTreesDailyLimitSettingTakesADecimalAsAWholeNumber()
+		[Theory]
+		[InlineData("en-US")]
+		[InlineData("de-DE")]
+		public void TheTreesDailyLimitSettingTakesADecimalAsAWholeNumber(string culture)
 		{
 			EditorView view = Open(NewProject("course"));
 			Notebook notebook = AddNotebook(view.GetTestChecklist(true), "Algebra");
@@ -743,7 +745,7 @@ namespace ContentEditor.Tests
 				AllControls(dialog).OfType<NiceViews.RoundButton>().Single(b => b.Text == StringTable.ConfirmText()).PerformClick();
 			}))
 			{
-				settings.DropDownItems.OfType<System.Windows.Forms.ToolStripMenuItem>().Single(i => i.Text == StringTable.DailyLimitSettingText()).PerformClick();
+				InCulture(culture, () => settings.DropDownItems.OfType<System.Windows.Forms.ToolStripMenuItem>().Single(i => i.Text == StringTable.DailyLimitSettingText()).PerformClick());
 			}
 
 			Assert.Equal(2, notebook.GetDailyLimit());

@@ -31,6 +31,20 @@ namespace ContentEditor.Tests
 			Assert.True(field.IsValid("10"));
 		}
 
+		[Theory]
+		[InlineData("en-US")]
+		[InlineData("de-DE")]
+		public void ADecimalFieldChecksTheRangeOfItsValue(string culture)
+		{
+			BindingSource field = ValidationRules.CreateFloatField("Limit", 1, 1000);
+
+			ProjectTests.InCulture(culture, () =>
+			{
+				Assert.False(field.IsValid("0.5"));
+				Assert.True(field.IsValid("2.5"));
+			});
+		}
+
 		[Fact]
 		public void AFilteredBoxChecksTheTextAsItNowIs()
 		{

@@ -84,7 +84,7 @@ namespace ContentEditor.Tests
 
 		/// <summary>Runs the action on a machine of the given culture; the fields take a point as the
 		/// decimal mark in every one.</summary>
-		static void InCulture(string culture, Action act)
+		internal static void InCulture(string culture, Action act)
 		{
 			System.Globalization.CultureInfo machine = System.Threading.Thread.CurrentThread.CurrentCulture;
 			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo(culture);

@@ -1,5 +1,6 @@
 using Localization;
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 
@@ -101,7 +102,8 @@ namespace App.Controls
             this._max = max;
         }
         /// <summary>
-        /// The value is parsed with the current culture. Text that is not a number gets its own
+        /// The value is parsed with a point as the decimal mark, as the number and decimal field
+        /// patterns take it, in every culture. Text that is not a number gets its own
         /// message instead of the range message.
         /// </summary>
         public override bool Validate(string value)
@@ -112,7 +114,7 @@ namespace App.Controls
             }
             bool result = false;
             double d;
-            if (double.TryParse(value, out d))
+            if (double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out d))
             {
                 // Both bounds are inclusive, so for 0..10 the values 0 and 10 pass.
                 result = d >= _min && d <= _max;
@@ -147,7 +149,7 @@ namespace App.Controls
             }
             bool result = false;
             double d;
-            if (double.TryParse(value, out d))
+            if (double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out d))
             {
                 // The bound is inclusive. Non-numeric input always fails.
                 result = d >= _min;
@@ -186,7 +188,7 @@ namespace App.Controls
             }
             bool result = false;
             double d;
-            if (double.TryParse(value, out d))
+            if (double.TryParse(value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out d))
             {
                 // The bound is inclusive. Non-numeric input always fails.
                 result = d <= _max;

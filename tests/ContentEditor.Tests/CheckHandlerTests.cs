@@ -95,16 +95,7 @@ namespace ContentEditor.Tests
 		[Fact]
 		public void AThresholdWithADotIsTheSameFractionWhereTheCultureWritesAComma()
 		{
-			var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
-			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
-			try
-			{
-				Assert.Equal(0, Run("mlk PageItemsAction" + For + "nb -pbc 0.5 -owd c1", out _));
-			}
-			finally
-			{
-				System.Threading.Thread.CurrentThread.CurrentCulture = culture;
-			}
+			ProjectTests.InCulture("de-DE", () => Assert.Equal(0, Run("mlk PageItemsAction" + For + "nb -pbc 0.5 -owd c1", out _)));
 		}
 
 		[Fact]

@@ -98,14 +98,8 @@ namespace Dialogs
 
                 // The export runs off the UI thread. Its bool result picks the saved or the failed
                 // notice.
-                if (await Task.Run(() => TryExportSpreadsheet(questionSet, filePath)))
-                {
-                    NotificationHelper.ShowNotification(StringTable.ExportTitle(), StringTable.ExportSaved(), null);
-                }
-                else
-                {
-                    NotificationHelper.ShowNotification(StringTable.ExportTitle(), StringTable.SaveFailed(), null);
-                }
+                bool saved = await Task.Run(() => TryExportSpreadsheet(questionSet, filePath));
+                NotificationHelper.ShowNotification(StringTable.ExportTitle(), saved ? StringTable.ExportSaved() : StringTable.SaveFailed(), null);
             }
         }
 

@@ -336,7 +336,8 @@ namespace Dialogs
 			}
 
 			// An empty or non-numeric field shows its error and stops the save before the fields
-			// are copied from the inputs; BuildDescription reads them from plan.
+			// are copied from the inputs; BuildDescription reads them from plan. The checks are
+			// joined with | so that every field is checked and each bad one shows its error.
 			if (!attemptsInput.IsValid() | !nationalTestsInput.IsValid() | !questionsPerTestInput.IsValid() | !durationInput.IsValid())
 			{
 				return;

@@ -24,6 +24,7 @@ namespace ContentEditor.Tests
 		public void CapturedEquationIsRecognisedWithTheShippedModel()
 		{
 			string saved = AppEnvironment.configDirectory;
+			SynchronizationContext test = SynchronizationContext.Current;
 			try
 			{
 				AppEnvironment.configDirectory = Shipped;
@@ -35,13 +36,15 @@ namespace ContentEditor.Tests
 				image.SetPixel(3, 0, Color.Black);
 				image.SetPixel(5, 1, Color.Black);
 				string text = null;
-				var done = new ManualResetEventSlim();
-				AppEnvironment.GetDataStore().RecognizeEquation(image, t => { text = t; done.Set(); });
-				Assert.True(done.Wait(30000));
+				// As the editor calls it: on the window's thread, which the result comes back to.
+				SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
+				AppEnvironment.GetDataStore().RecognizeEquation(image, t => text = t);
+				ProjectTests.PumpUntil(() => text != null);
 				Assert.Equal("3" + StringTable.CachedText71() + "5", text);
 			}
 			finally
 			{
+				SynchronizationContext.SetSynchronizationContext(test);
 				AppEnvironment.configDirectory = saved;
 			}
 		}

@@ -91,7 +91,7 @@ namespace Dialogs
             Dictionary<string, Dictionary<string, object>> settings = new Dictionary<string, Dictionary<string, object>>();
             try
             {
-                settings = JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, object>>>(CryptoHelper.Decrypt(File.ReadAllText(ProjectFilePath), StorageKey()));
+                settings = JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, object>>>(CryptoHelper.Decrypt(File.ReadAllText(ProjectFilePath), StorageKey())) ?? settings;
                 if (settings.ContainsKey(StringTable.mlz())) ApplyObjectSettings(settings[StringTable.mlz()]);
             }
             catch { }
